@@ -1,0 +1,871 @@
+using _CrtSetBreakAlloc_impl;
+using ATL;
+
+using delta_ee369ef49dd8436e87456ab443c20396;
+
+using General;
+
+using _s_f4540ad8_21ec_4c37_ac24_b3a052fa5557;
+
+using _s_a16f34422abd4319a73aa2c86253d0a2;
+
+internal unsafe partial class Module1 {
+    internal static CAthlete* loa(CAthlete* a, CAthlete* ath) {
+        // Copying a record onto itself is skipped so the string and array copies below never read
+        // from what they are overwriting.
+        if (a != ath) {
+            a->HeatNum = ath->HeatNum;
+            a->Place = ath->Place;
+
+            ofm(&a->Bib, &ath->Bib);
+            a->LaneNum = ath->LaneNum;
+
+            ofm(&a->LastName, &ath->LastName);
+            ofm(&a->FirstName, &ath->FirstName);
+
+            lmo(&a->Affils, &ath->Affils);
+            ofm(&a->Nationality, &ath->Nationality);
+            a->Gender = ath->Gender;
+
+            jvq(&a->Finish.Wind, &ath->Finish.Wind);
+            jvq(&a->Finish.SplitTime, &ath->Finish.SplitTime);
+
+            a->Finish.Place = ath->Finish.Place;
+            ofm(&a->IndivEventCode, &ath->IndivEventCode);
+            lpm(&a->Events, &ath->Events);
+            lpq(&a->HistoricResults, &ath->HistoricResults);
+            lpu(&a->Predecessors, &ath->Predecessors);
+            loz(&a->PreferredMark, &ath->PreferredMark);
+            jvq(&a->HighJumpFinish.Wind, &ath->HighJumpFinish.Wind);
+            jvq(&a->HighJumpFinish.SplitTime, &ath->HighJumpFinish.SplitTime);
+
+            a->HighJumpFinish.Place = ath->HighJumpFinish.Place;
+            loz(&a->TrialHJMark, &ath->TrialHJMark);
+            jvq(&a->FinalFinish.Wind, &ath->FinalFinish.Wind);
+            jvq(&a->FinalFinish.SplitTime, &ath->FinalFinish.SplitTime);
+
+            a->FinalFinish.Place = ath->FinalFinish.Place;
+            jvq(&a->SEvtFinish.Wind, &ath->SEvtFinish.Wind);
+            jvq(&a->SEvtFinish.SplitTime, &ath->SEvtFinish.SplitTime);
+
+            a->SEvtFinish.Place = ath->SEvtFinish.Place;
+            a->HasSEvtFinish = ath->HasSEvtFinish;
+            a->HasHEHeat = ath->HasHEHeat;
+            a->TotalPoints = ath->TotalPoints;
+            a->GoalPoints = ath->GoalPoints;
+            a->Rule39_IAAF_Cat = ath->Rule39_IAAF_Cat;
+            ofm(&a->SexParam, &ath->SexParam);
+            lll(&a->RecentItems, &ath->RecentItems);
+            lgh(&a->SEPoints, &ath->SEPoints);
+            ofm(&a->ARR_CAU_PEN, &ath->ARR_CAU_PEN);
+            a->HasSEvtResults = ath->HasSEvtResults;
+            int num = ath->Flags;
+            // Flags are copied only when the source has some set; a zero source leaves the
+            // destination's flags unchanged, unlike every other field.
+            if (num != 0) {
+                a->Flags = num;
+            }
+        }
+
+        return a;
+    }
+
+    /// <summary>
+    /// Returns 1 only when Bib, both names and the affiliations all pass their checks; any failure
+    /// gives 0.
+    /// </summary>
+    internal static int lob(CAthlete* a) {
+        if (ofw(&a->Bib)) {
+            if (ofw(&a->LastName)) {
+                if (ofw(&a->FirstName)) {
+                    if (lmp(&a->Affils)) {
+                        return 1;
+                    }
+                }
+            }
+        }
+
+        return 0;
+    }
+
+    internal static int lof(CAthlete* a, CAthlete* evt) {
+        // Records with SEvt results match on nationality and last name alone; the bib, first name,
+        // affiliation and sex checks below apply only to the others.
+        if (a->HasSEvtResults != 0) {
+            if (oin(&a->Nationality, ofj(&evt->Nationality)) == 0) {
+                if (oin(&a->LastName, ofj(&evt->LastName)) == 0) {
+                    return 1;
+                }
+            }
+
+            return 0;
+        }
+
+        if (!(oin(&a->Bib, ofj(&evt->Bib)) == 0 && oin(&a->LastName, ofj(&evt->LastName)) == 0 &&
+                oin(&a->FirstName, ofj(&evt->FirstName)) == 0)) {
+            return 0;
+        }
+
+        if (lmn(&a->Affils, &evt->Affils) == 0) {
+            return 0;
+        }
+
+        if (oin(&a->SexParam, ofj(&evt->SexParam)) != 0) {
+            return 0;
+        }
+
+        return 1;
+    }
+
+    internal static void loh(kq* array) {
+        lpr((ge*)array);
+    }
+
+    internal static void lok(kr* array) {
+        lpr((ge*)array);
+    }
+
+    internal static CAthleteEvents* lov(CAthleteEvents* a, CAthleteEvents* evts) {
+        if (a != evts) {
+            a->AthNum = evts->AthNum;
+            a->EventType = evts->EventType;
+        }
+
+        return a;
+    }
+
+    internal static CMark* loz(CMark* a, CMark* mrk) {
+        a->InCompType = mrk->InCompType;
+        a->CompCode = mrk->CompCode;
+        a->Auxiliary = mrk->Auxiliary;
+        a->Measurement = mrk->Measurement;
+        ofm(&a->PreferredToStringMetric, &mrk->PreferredToStringMetric);
+        return a;
+    }
+
+    internal static CStringEx* lpa(CMark* mark) {
+        return &mark->PreferredToStringMetric;
+    }
+
+    internal static int lpb(CMark* a) {
+        int count = 0;
+        int inCompType = a->InCompType;
+        // Counts how many of the three mark codes hold one of the values -1, -2 or -3; the result
+        // ranges from 0 to 3.
+        if (inCompType == -3 || inCompType == -2 || inCompType == -1) {
+            count = 1;
+        }
+
+        int compCode = a->CompCode;
+        if (compCode == -3 || compCode == -2 || compCode == -1) {
+            count++;
+        }
+
+        int auxiliary = a->Auxiliary;
+        if (auxiliary == -3 || auxiliary == -2 || auxiliary == -1) {
+            count++;
+        }
+
+        return count;
+    }
+
+    //2.54cm/inch
+    //100.0cm/meter
+    internal static void lpd(CMark* a, int eventType, int resultingMeasurementSystem) {
+        // Only positive measurements are converted; zero and negative values (no mark or a special
+        // result) are left as they are.
+        double num = a->Measurement;
+        if (num > 0.0) {
+            // Target 1 converts meters to inches: the value is first scaled to centimeters, then a
+            // per-event amount of centimeters is added before dividing by 2.54. E.g. 2.00 m in
+            // event 8193 becomes (200 + 0.2) / 2.54 = 78.82.
+            if (resultingMeasurementSystem == 1) {
+                num *= 100.0;
+                // Measurement holds the centimeter value here only briefly; every path below
+                // overwrites it with the inch result.
+                a->Measurement = num;
+                switch (eventType) {
+                case 8193:
+                case 8194:
+                    a->Measurement = (num + 0.2) / 2.54;
+                    return;
+                case 16387:
+                case 16388:
+                case 32777:
+                case 32778:
+                    a->Measurement = (num + 0.5) / 2.54;
+                    return;
+                }
+
+                // Event types not listed above get a full 1.0 cm added before conversion, e.g.
+                // 7.00 m becomes (700 + 1.0) / 2.54 = 276.0.
+                a->Measurement = (num + 1.0) / 2.54;
+            } else {
+                // Any other target multiplies by 2.54 with no scaling back to meters, so the
+                // result is in centimeters, not meters.
+                a->Measurement = num * 2.54;
+            }
+        }
+    }
+
+    internal static CSplit* lpi(CSplit* a, CSplit* mrk) {
+        ofm(&a->SplitMark, &mrk->SplitMark);
+        ofm(&a->Pace, &mrk->Pace);
+        return a;
+    }
+
+    internal static int CompareAthleteNames(CAthlete* ath1, CAthlete* ath2, int other, void* pData) {
+        int num = klk(&ath1->LastName, ofj(&ath2->LastName), -1);
+        if (num == 0) {
+            num = klk(&ath1->FirstName, ofj(&ath2->FirstName), -1);
+        }
+
+        return num;
+    }
+
+    internal static int CompareAthleteLaneNumbers(CAthlete* ath1, CAthlete* ath2, int other, void* pData) {
+        ushort laneNum = ath1->LaneNum;
+        ushort laneNum2 = ath2->LaneNum;
+        if (laneNum < laneNum2) {
+            return -1;
+        }
+
+        // Lanes compare as unsigned values in ascending order.
+        return (uint)laneNum > (uint)laneNum2 ? 1 : 0;
+    }
+
+    /// <summary>
+    /// Athletes with a positive place sort ahead of those with none. Among two non-positive places
+    /// the larger value comes first, so 0 sorts before -1; positive places sort in ascending order.
+    /// </summary>
+    internal static int CompareAthletePlaces(CAthlete* ath1, CAthlete* ath2, int other, void* pData) {
+        int num = ath1->Place;
+        if (num > 0 && ath2->Place <= 0) {
+            return -1;
+        }
+
+        if (num <= 0 && ath2->Place > 0) {
+            return 1;
+        }
+
+        int num2;
+        if (num <= 0) {
+            num2 = ath2->Place;
+            if (num2 <= 0) {
+                if (num > num2) {
+                    return -1;
+                }
+
+                return num < num2 ? 1 : 0;
+            }
+        }
+
+        num2 = ath2->Place;
+        if (num < num2) {
+            return -1;
+        }
+
+        return num > num2 ? 1 : 0;
+    }
+
+    internal static int CompareAthletePlacesByRound(CAthlete* ath1, CAthlete* ath2, int other, void* pData) {
+        int num = CompareAthletePlaces(ath1, ath2, other, pData);
+        if (num == 0) {
+            num = CompareAthletePerformances_BrkTiesWithHEPlace(ath1, ath2, -1, null);
+        }
+
+        return num;
+    }
+
+    internal static int CompareAthleteAffiliations(CAthlete* ath1, CAthlete* ath2, int other, void* pData) {
+        int num = klk(&ath1->Affils.AffiliationCode, ofj(&ath2->Affils.AffiliationCode), -1);
+        if (num == 0) {
+            num = CompareAthleteNames(ath1, ath2, other, pData);
+        }
+
+        return num;
+    }
+
+    internal static int CompareAthletePerformances_BrkTiesWithHEPlaceButNotHeatPlace(CAthlete* ath1, CAthlete* ath2, int other, void* pData) {
+        int num = CompareAthletePerformances(ath1, ath2, -1, null);
+        // A tie in performance is broken by heat number only when either athlete has an HE heat;
+        // the lower heat number sorts first.
+        if (num == 0 && (ath1->HasHEHeat != 0 || ath2->HasHEHeat != 0)) {
+            int heatNum = ath1->HeatNum;
+            int num2 = (heatNum >= ath2->HeatNum) ? num : (-1);
+            num = ((heatNum <= ath2->HeatNum) ? num2 : 1);
+        }
+
+        return num;
+    }
+
+    /// <summary>
+    /// Larger positive marks sort first; any negative mark sorts after a positive one, and two
+    /// negatives compare equal. A zero mark falls through to the plain numeric comparison.
+    /// </summary>
+    internal static int CompareHorizMarks(CMark* mark1, CMark* mark2, int other, void* pData) {
+        double measurement = mark1->Measurement;
+        int result;
+        if (measurement < 0.0 && mark2->Measurement < 0.0) {
+            result = 0;
+        } else if (measurement > 0.0 && mark2->Measurement < 0.0) {
+            result = -1;
+        } else if (measurement < 0.0 && mark2->Measurement > 0.0) {
+            result = 1;
+        } else {
+            double measurement2 = mark2->Measurement;
+            if (measurement < measurement2) {
+                result = 1;
+            } else if (measurement > measurement2) {
+                result = -1;
+            } else {
+                result = 0;
+            }
+        }
+
+        return result;
+    }
+
+    /// <summary>
+    /// Points sort in ascending order, so the lowest total comes first.
+    /// </summary>
+    internal static int CompareAthletePoints(CAthlete* ath1, CAthlete* ath2, int other, void* pData) {
+        double totalPoints = ath1->TotalPoints;
+        double totalPoints2 = ath2->TotalPoints;
+        if (totalPoints < totalPoints2) {
+            return -1;
+        }
+
+        if (totalPoints > totalPoints2) {
+            return 1;
+        }
+
+        return 0;
+    }
+
+    internal static void lpm(gc* a, gc* src) {
+        if (a != src) {
+            lpl(a, src->m_nSize, -1);
+            lqg(a->m_pData, src->m_pData, src->m_nSize);
+        }
+    }
+
+    internal static void lpo(gc* a, CArchive* A_0) {
+        // Bit 1 of m_nMode marks a loading archive; when it is clear the element count is written
+        // first, otherwise it is read back and the array is resized to it before the raw elements
+        // are read into its buffer.
+        if ((A_0->m_nMode & 1) == 0) {
+            ofe(A_0, (uint)a->m_nSize);
+        } else {
+            uint num = ofd(A_0);
+            lpl(a, (int)num, -1);
+        }
+
+        lqh(A_0, a->m_pData, a->m_nSize);
+    }
+
+    internal static void lpq(ge* a, ge* src) {
+        if (a != src) {
+            lhb(a, src->m_nSize, -1);
+            lqk(a->m_pData, src->m_pData, src->m_nSize);
+        }
+    }
+
+    internal static void lps(ge* a, CArchive* A_0) {
+        if ((A_0->m_nMode & 1) == 0) {
+            ofe(A_0, (uint)a->m_nSize);
+        } else {
+            uint num = ofd(A_0);
+            lhb(a, (int)num, -1);
+        }
+
+        lql(A_0, a->m_pData, a->m_nSize);
+    }
+
+    internal static void lpu(gf* a, gf* src) {
+        if (a != src) {
+            lqm(a, src->m_nSize, -1);
+            lqn(a->m_pData, src->m_pData, src->m_nSize);
+        }
+    }
+
+    internal static void lpw(gf* a, CArchive* A_0) {
+        if ((A_0->m_nMode & 1) == 0) {
+            ofe(A_0, (uint)a->m_nSize);
+        } else {
+            uint num = ofd(A_0);
+            lqm(a, (int)num, -1);
+        }
+
+        lqo(A_0, a->m_pData, a->m_nSize);
+    }
+
+    internal static void lpz(gg* a, CArchive* A_0) {
+        if ((A_0->m_nMode & 1) == 0) {
+            ofe(A_0, (uint)a->m_nSize);
+        } else {
+            uint num = ofd(A_0);
+            llr(a, (int)num, -1);
+        }
+
+        lqp(A_0, a->m_pData, a->m_nSize);
+    }
+
+    internal static void lqf(CAthleteEvents* events) {
+    }
+
+    internal static void lqg(CAthleteEvents* pDest, CAthleteEvents* pSrc, int nCount) {
+        if (nCount != 0) {
+            if (pDest == null || pSrc == null) {
+                AfxThrowInvalidArgException();
+            }
+
+            // The byte distance between the two arrays is computed once, so each destination
+            // element is found by adding it to the advancing source pointer.
+            long num = (byte*)pDest - (byte*)pSrc;
+            do {
+                nCount--;
+                lov((CAthleteEvents*)(num + (byte*)pSrc), pSrc);
+                pSrc = &pSrc[1];
+            } while (nCount != 0);
+        }
+    }
+
+    internal static void lqh(CArchive* ar, CAthleteEvents* pElements, int nCount) {
+        if (nCount != 0 && pElements == null) {
+            AfxThrowInvalidArgException();
+        }
+
+        if ((ar->m_nMode & 1) == 0) {
+            uint num = (uint)nCount;
+            // Chunks of at most 178956970 elements so that count * 12 bytes fits in a uint and in
+            // a positive int; 178956970 * 12 = 2147483640.
+            for (CAthleteEvents* pPrev = pElements; num > 0; num -= (((uint)num < 178956970u) ? ((uint)num) : 178956970u)) {
+                uint nMax = (uint)((((uint)num < 178956970u) ? ((uint)num) : 178956970u) * 12);
+                ofc(ar, pPrev, nMax);
+                pPrev = (CAthleteEvents*)(void*)(unchecked((int)nMax) + (byte*)pPrev);
+            }
+        } else {
+            uint num2 = (uint)nCount;
+            CAthleteEvents* ptr = pElements;
+            while (num2 > 0) {
+                uint num3 = (((uint)num2 < 178956970u) ? ((uint)num2) : 178956970u);
+                uint num4 = (num3 * 12);
+                // A short read means the archive ended before the stored element count was
+                // satisfied, so it is raised as an archive exception instead of leaving part of
+                // the array unfilled.
+                if (ofb(ar, ptr, num4) != num4) {
+                    AfxThrowArchiveException(3, 0);
+                }
+
+                num2 -= num3;
+                ptr = ((CAthleteEvents*)(void*)(unchecked((int)num4) + (byte*)ptr));
+            }
+        }
+    }
+
+    internal static void lqi(gd* a, int nIndex, CStringEx* newElement) {
+        if (nIndex < 0) {
+            AfxThrowInvalidArgException();
+        }
+
+        // Writing past the end grows the array to nIndex + 1, so any index from 0 upward is
+        // accepted; only negatives throw.
+        if (nIndex >= a->m_nSize) {
+            lgg(a, nIndex + 1, -1);
+        }
+
+        ofm(a->m_pData + nIndex, newElement);
+    }
+
+    /// <summary>
+    /// Reading is bounds-checked; an index outside 0 to m_nSize - 1 throws instead of growing the
+    /// array.
+    /// </summary>
+    internal static CMark* lqj(ge* a, int nIndex) {
+        if (nIndex >= 0 && nIndex < a->m_nSize) {
+            return a->m_pData + nIndex;
+        }
+
+        AfxThrowInvalidArgException();
+        return null;
+    }
+
+    internal static void lqk(CMark* pDest, CMark* pSrc, int nCount) {
+        if (nCount != 0) {
+            if (pDest == null || pSrc == null) {
+                AfxThrowInvalidArgException();
+            }
+
+            // The destination is addressed as an offset from the moving source pointer; the arrays
+            // are walked front to back, one CMark at a time through loz.
+            long num = (byte*)pDest - (byte*)pSrc;
+            do {
+                nCount--;
+                loz((CMark*)(num + (byte*)pSrc), pSrc);
+                pSrc = &pSrc[1];
+            } while (nCount != 0);
+        }
+    }
+
+    internal static void lql(CArchive* ar, CMark* pElements, int nCount) {
+        if (nCount != 0 && pElements == null) {
+            AfxThrowInvalidArgException();
+        }
+
+        if ((ar->m_nMode & 1) == 0) {
+            uint num = (uint)nCount;
+            // Chunks of at most 67108863 elements so that count * 32 bytes stays within a uint;
+            // e.g. 67108863 * 32 = 2147483616, just under 2^31, which also keeps the unchecked int
+            // cast of the byte count non-negative when advancing the pointer.
+            for (CMark* pPrev = pElements; num > 0; num -= (((uint)num < 67108863u) ? ((uint)num) : 67108863u)) {
+                uint nMax = (uint)((((uint)num < 67108863u) ? ((uint)num) : 67108863u) * 32);
+                ofc(ar, pPrev, nMax);
+                pPrev = (CMark*)(void*)(unchecked((int)nMax) + (byte*)pPrev);
+            }
+        } else {
+            uint num2 = (uint)nCount;
+            CMark* ptr = pElements;
+            while (num2 > 0) {
+                uint num3 = (((uint)num2 < 67108863u) ? ((uint)num2) : 67108863u);
+                uint num4 = (num3 * 32);
+                if (ofb(ar, ptr, num4) != num4) {
+                    AfxThrowArchiveException(3, 0);
+                }
+
+                num2 -= num3;
+                ptr = ((CMark*)(void*)(unchecked((int)num4) + (byte*)ptr));
+            }
+        }
+    }
+
+    internal static void lqn(CSplit* pDest, CSplit* pSrc, int nCount) {
+        if (nCount != 0) {
+            if (pDest == null || pSrc == null) {
+                AfxThrowInvalidArgException();
+            }
+
+            long num = (byte*)pDest - (byte*)pSrc;
+            do {
+                nCount--;
+                lpi((CSplit*)(num + (byte*)pSrc), pSrc);
+                pSrc = &pSrc[1];
+            } while (nCount != 0);
+        }
+    }
+
+    internal static void lqo(CArchive* ar, CSplit* pElements, int nCount) {
+        if (nCount != 0 && pElements == null) {
+            AfxThrowInvalidArgException();
+        }
+
+        if ((ar->m_nMode & 1) == 0) {
+            uint num = (uint)nCount;
+            // Same 12-byte chunking as for CAthleteEvents: 178956970 * 12 = 2147483640 keeps each
+            // byte count below 2^31.
+            for (CSplit* pPrev = pElements; num > 0; num -= (((uint)num < 178956970u) ? ((uint)num) : 178956970u)) {
+                uint nMax = (uint)((((uint)num < 178956970u) ? ((uint)num) : 178956970u) * 12);
+                ofc(ar, pPrev, nMax);
+                pPrev = (CSplit*)(void*)(unchecked((int)nMax) + (byte*)pPrev);
+            }
+        } else {
+            uint num2 = (uint)nCount;
+            CSplit* ptr = pElements;
+            while (num2 > 0) {
+                uint num3 = (((uint)num2 < 178956970u) ? ((uint)num2) : 178956970u);
+                uint num4 = (num3 * 12);
+                if (ofb(ar, ptr, num4) != num4) {
+                    AfxThrowArchiveException(3, 0);
+                }
+
+                num2 -= num3;
+                ptr = ((CSplit*)(void*)(unchecked((int)num4) + (byte*)ptr));
+            }
+        }
+    }
+
+    internal static void lqp(CArchive* ar, CRelayAthlete* pElements, int nCount) {
+        if (nCount != 0 && pElements == null) {
+            AfxThrowInvalidArgException();
+        }
+
+        if ((ar->m_nMode & 1) == 0) {
+            uint num = (uint)nCount;
+            // Chunks of at most 76695844 elements so that count * 28 bytes stays below 2^31;
+            // 76695844 * 28 = 2147483632.
+            for (CRelayAthlete* pPrev = pElements; num > 0; num -= (((uint)num < 76695844u) ? ((uint)num) : 76695844u)) {
+                uint nMax = (uint)((((uint)num < 76695844u) ? ((uint)num) : 76695844u) * 28);
+                ofc(ar, pPrev, nMax);
+                pPrev = (CRelayAthlete*)(void*)(unchecked((int)nMax) + (byte*)pPrev);
+            }
+        } else {
+            uint num2 = (uint)nCount;
+            CRelayAthlete* ptr = pElements;
+            while (num2 > 0) {
+                uint num3 = (((uint)num2 < 76695844u) ? ((uint)num2) : 76695844u);
+                uint num4 = (num3 * 28);
+                if (ofb(ar, ptr, num4) != num4) {
+                    AfxThrowArchiveException(3, 0);
+                }
+
+                num2 -= num3;
+                ptr = ((CRelayAthlete*)(void*)(unchecked((int)num4) + (byte*)ptr));
+            }
+        }
+    }
+
+    internal static double* lqq(gh* a, int nIndex) {
+        if (nIndex >= 0 && nIndex < a->m_nSize) {
+            return a->m_pData + nIndex;
+        }
+
+        AfxThrowInvalidArgException();
+        return null;
+    }
+
+    internal static CRuntimeClass* lqr() {
+        return olt();
+    }
+
+    internal static void lqw(CAthleteMoreInfoDlg* a, CDataExchange* pDX) {
+    }
+
+    internal static AFX_MSGMAP* lqx(CAthleteMoreInfoDlg* dlg) {
+        return lqy();
+    }
+
+    internal static void lra(CAthleteMoreInfoDlg* dlg) {
+        // Each of these handlers only marks the dialog as edited; they differ only in which
+        // control change they are wired to.
+        dlg->m_bEdited = 1;
+    }
+
+    internal static void lrb(CAthleteMoreInfoDlg* dlg) {
+        dlg->m_bEdited = 1;
+    }
+
+    internal static void lrc(CAthleteMoreInfoDlg* dlg) {
+        dlg->m_bEdited = 1;
+    }
+
+    internal static void lrd(CAthleteMoreInfoDlg* dlg) {
+        dlg->m_bEdited = 1;
+    }
+
+    internal static void lre(CAthleteMoreInfoDlg* dlg) {
+        dlg->m_bEdited = 1;
+    }
+
+    internal static void lrf(CAthleteMoreInfoDlg* dlg) {
+        dlg->m_bEdited = 1;
+    }
+
+    internal static void lrg(CAthleteMoreInfoDlg* dlg) {
+        dlg->m_bEdited = 1;
+    }
+
+    internal static void lrh(CAthleteMoreInfoDlg* dlg) {
+        dlg->m_bEdited = 1;
+    }
+
+    internal static void lri(CAthleteMoreInfoDlg* dlg) {
+        dlg->m_bEdited = 1;
+    }
+
+    internal static void lrj(CAthleteMoreInfoDlg* dlg) {
+        dlg->m_bEdited = 1;
+    }
+
+    internal static void lrk(CAthleteMoreInfoDlg* dlg) {
+        dlg->m_bEdited = 1;
+    }
+
+    internal static void lrl(CAthleteMoreInfoDlg* dlg) {
+        dlg->m_bEdited = 1;
+    }
+
+    internal static void lrm(CAthleteMoreInfoDlg* dlg) {
+        dlg->m_bEdited = 1;
+    }
+
+    internal static void lrn(CAthleteMoreInfoDlg* dlg) {
+        dlg->m_bEdited = 1;
+    }
+
+    internal static void lro(CAthleteMoreInfoDlg* dlg) {
+        dlg->m_bEdited = 1;
+    }
+
+    internal static void lru(CAthleteNumberingDlg* a, CDataExchange* pDX) {
+        DDX_Radio(pDX, 1302, &a->m_UseOptions);
+        DDX_Radio(pDX, 1136, &a->m_LQ);
+        DDX_Text(pDX, 1299, &a->m_SequenceNumberStarter);
+    }
+
+    internal static AFX_MSGMAP* lrv(CAthleteNumberingDlg* dlg) {
+        return lrw();
+    }
+
+    internal static int lrz(CFormView* a, tagVARIANT varChild, IDispatch** ppdispChild) {
+        return olx((CWnd*)a, varChild, ppdispChild);
+    }
+
+    internal static int lsa(CFormView* a, int* pcountChildren) {
+        *pcountChildren = olw((CWnd*)a);
+        return 0;
+    }
+
+    internal static int lsb(CFormView* a, tagVARIANT varChild, char** pszName) {
+        return oly((CWnd*)a, varChild, pszName);
+    }
+
+    internal static int lsc(CFormView* a, int* pxLeft, int* pyTop, int* pcxWidth, int* pcyHeight, tagVARIANT varChild) {
+        return olz((CWnd*)a, varChild, pxLeft, pyTop, pcxWidth, pcyHeight);
+    }
+
+    internal static int lsd(CFormView* a, int xLeft, int yTop, tagVARIANT* pvarChild) {
+        return oma((CWnd*)a, xLeft, yTop, pvarChild);
+    }
+
+    internal static CObject* lse() {
+        // The view is allocated raw and then constructed; if construction throws, the memory is
+        // released before rethrowing. A failed allocation returns null.
+        CAthleteView* ptr = (CAthleteView*)@new(1296u);
+        CAthleteView* result;
+        try {
+            if (ptr != null) {
+                result = lsk(ptr);
+            } else {
+                result = null;
+            }
+        } catch {
+            jsv(ptr);
+            throw;
+        }
+
+        return (CObject*)result;
+    }
+
+    internal static CRuntimeClass* lsf() {
+        return omg();
+    }
+
+    internal static AFX_MSGMAP* lsi(CAthleteView* view) {
+        return lsj();
+    }
+
+    internal static void lsn(CAthleteView* a, CDataExchange* pDX) {
+        DDX_Control(pDX, 1091, (CWnd*)&a->m_Grid);
+    }
+
+    internal static void lso(CAthleteView* view, CDC* pDC) {
+    }
+
+    internal static int lsp(CAthleteView* a, CPrintInfo* pInfo) {
+        return ome((CView*)a, pInfo);
+    }
+
+    internal static void lsq(CAthleteView* view, CDC* pDC, CPrintInfo* pInfo) {
+    }
+
+    internal static void lsr(CAthleteView* view, CDC* pDC, CPrintInfo* pInfo) {
+    }
+
+    internal static void lst(CAthleteView* a, CView* pSender, int lHint, CObject* pHint) {
+        // Only update hints 3, 4, 7 and 8 rebuild the grid; any other hint leaves the view
+        // untouched.
+        switch (lHint) {
+        case 3:
+        case 4:
+        case 7:
+        case 8: {
+            CDorteNiaDoc* dorteNiaDoc = a->m_dorteNiaDoc;
+            CGridCtrl* ptr = (CGridCtrl*)&a->m_Grid;
+            // One extra row is added to the count returned from the document, for the header row.
+            kwq(ptr, myx(dorteNiaDoc, (ushort)lyw((CAthleteViewFrm*)olv((CWnd*)a)), (ushort)lzb((CAthleteViewFrm*)olv((CWnd*)a))) + 1);
+            lsx(a);
+            kvp(ptr, -1, -1, -1, -1, 0, 1);
+            break;
+        }
+        }
+    }
+
+    internal static void ltq(kx* array) {
+        lxz((gk*)array);
+    }
+
+    internal static void ltr(ky* array) {
+        lxz((gk*)array);
+    }
+
+    internal static void lud(CFinishlynxDatabaseNotificationDlg* dlg) {
+        ojo((CDialog*)dlg);
+    }
+
+    internal static void lue(CAthleteView* view, uint nID, int lParam) {
+        // Command 61536 skips the call that other command IDs trigger.
+        if (nID != 61536) {
+            ogh((CWnd*)view);
+        }
+    }
+
+    internal static void lvy(CAthleteView* a) {
+        nam(a->m_dorteNiaDoc);
+    }
+
+    internal static void lwb(CAthleteView* a) {
+        mzp(a->m_dorteNiaDoc);
+    }
+
+    internal static void lwe(CAthleteView* a) {
+        mzq(a->m_dorteNiaDoc, ';');
+    }
+
+    internal static void lwg(CAthleteView* a) {
+        mzq(a->m_dorteNiaDoc, ',');
+    }
+
+    internal static void lwo(CAthleteView* a) {
+        mzs(a->m_dorteNiaDoc);
+    }
+
+    internal static void lxb(CAthleteView* view) {
+        // The scoreboard handlers do nothing when no scoreboard object exists.
+        if (gScoreboards != null) {
+            // Flips the current GoSoon display state: shown becomes hidden, hidden becomes shown.
+            byte b = ((gScoreboards->GoSoonShown != 0) ? ((byte)0) : ((byte)1));
+            nuz(gScoreboards, b != 0);
+        }
+    }
+
+    internal static void lxd(CAthleteView* view) {
+        if (gScoreboards != null) {
+            // Flips the Standard display state in the same way.
+            byte b = ((gScoreboards->StandardShown != 0) ? ((byte)0) : ((byte)1));
+            nuy(gScoreboards, b != 0);
+        }
+    }
+
+    internal static void lxf(CAthleteView* view) {
+        if (gScoreboards != null) {
+            nve(gScoreboards);
+        }
+    }
+
+    internal static void lxr(CAthleteView* view) {
+        if (gScoreboards != null) {
+            nux(gScoreboards, 0, 0, 0);
+        }
+    }
+
+    internal static void lya(gk* a, CArchive* A_0) {
+        if ((A_0->m_nMode & 1) == 0) {
+            ofe(A_0, (uint)a->m_nSize);
+        } else {
+            uint num = ofd(A_0);
+            lyc(a, (int)num, -1);
+        }
+
+        lyd(A_0, a->m_pData, a->m_nSize);
+    }
+}

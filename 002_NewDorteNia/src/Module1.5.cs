@@ -1,0 +1,1284 @@
+using System;
+using System.Runtime.InteropServices;
+
+internal partial class Module1
+{
+
+	internal static unsafe void SerializeRoundElements(CArchive* ar, CLRound* pElements, int nCount)
+	{
+		// An empty range may come with a null pointer; a non-empty one must point at nCount
+		// elements.
+		if (nCount != 0 && pElements == null)
+		{
+			AfxThrowInvalidArgException();
+		}
+		// Bit 0 of the archive mode flags set means loading; clear means storing, so the first
+		// branch writes and the second reads.
+		if ((*(int*)((nint)ar + 24) & 1) == 0)
+		{
+			uint remaining = (uint)nCount;
+			CLRound* current = pElements;
+			if ((uint)nCount > 0U)
+			{
+				do
+				{
+					// Each element is 152 bytes, so chunks of at most 14128181 elements keep the
+					// byte count within 32 bits: 14128181 * 152 = 2147483512, just under 2^31.
+					uint chunk = (remaining >= 14128181U) ? 14128181U : remaining;
+					uint byteCount = chunk * 152U;
+					ofc(ar, (void*)current, byteCount);
+					remaining = remaining - chunk;
+					current = (CLRound*)((nint)current + (int)byteCount);
+				}
+				while (remaining > 0U);
+			}
+		}
+		else
+		{
+			uint remaining = (uint)nCount;
+			CLRound* current = pElements;
+			if ((uint)nCount > 0U)
+			{
+				do
+				{
+					uint chunk = (remaining >= 14128181U) ? 14128181U : remaining;
+					uint byteCount = chunk * 152U;
+					// A short read means the file ended early; it is raised as an archive
+					// exception instead of leaving part of the array unfilled.
+					if (ofb(ar, (void*)current, byteCount) != byteCount)
+					{
+						AfxThrowArchiveException(3, 0);
+						break;
+					}
+					remaining = remaining - chunk;
+					current = (CLRound*)((nint)current + (int)byteCount);
+				}
+				while (remaining > 0U);
+			}
+		}
+	}
+
+	internal static unsafe int GetChildFrameState(CMDIChildWnd* frame)
+	{
+		return 0;
+	}
+
+	internal static unsafe CObject* CreateAthleteViewFrm()
+	{
+		// If construction throws, the finally block frees the raw 748-byte allocation so it does
+		// not leak; flag is set only once construction has returned.
+		CAthleteViewFrm* obj = (CAthleteViewFrm*)@new(748U);
+		bool flag = false;
+		CAthleteViewFrm* result;
+		try
+		{
+			if (obj != null)
+			{
+				result = lyj(obj);
+				flag = true;
+			}
+			else
+			{
+				result = null;
+				flag = true;
+			}
+		}
+		finally
+		{
+			if (!flag)
+			{
+				___CxxCallUnwindDelDtor((delegate*<void*, void>)(&jsv), (void*)obj);
+			}
+		}
+		return (CObject*)result;
+	}
+
+	internal static unsafe CRuntimeClass* GetAthleteViewFrmBaseClass()
+	{
+		return omu();
+	}
+
+	internal static unsafe void ForwardToFrame(CMDIChildWnd* frame)
+	{
+		onb((CFrameWnd*)frame);
+	}
+
+	internal static unsafe AFX_MSGMAP* GetAthleteViewFrmMessageMap(CAthleteViewFrm* frame)
+	{
+		return lyr();
+	}
+
+	internal static unsafe uint GetAthleteGenderFilter(CAthleteViewFrm* frame)
+	{
+		// The selected index plus 32798 maps index 1 to 1 and index 2 to 2; any other selection,
+		// including none, gives 0.
+		uint num = (uint)(SendMessageW(*(int*)((nint)frame + 540), 327U, 0U, 0) + 32798);
+		if (num == 32799U)
+		{
+			return 1U;
+		}
+		int result = ((num == 32800U) ? 2 : 0);
+		return (uint)result;
+	}
+
+	/// <summary>
+	/// Only 1 and 2 are kept; any other value selects item 0.
+	/// </summary>
+	internal static unsafe void SetAthleteGenderFilter(CAthleteViewFrm* frame, int gender)
+	{
+		uint num = 0U;
+		if (gender == 1)
+		{
+			num = 1U;
+		}
+		else
+		{
+			uint num2 = ((gender == 2) ? 2U : num);
+			num = num2;
+		}
+		SendMessageW(*(int*)((nint)frame + 540), 334U, num, 0);
+	}
+
+	internal static unsafe uint GetAthleteTypeFilter(CAthleteViewFrm* frame)
+	{
+		// Same mapping as the gender filter: index 1 gives 1, index 2 gives 2, anything else 0.
+		uint num = (uint)(SendMessageW(*(int*)((nint)frame + 656), 327U, 0U, 0) + 32802);
+		if (num == 32803U)
+		{
+			return 1U;
+		}
+		int result = ((num == 32804U) ? 2 : 0);
+		return (uint)result;
+	}
+
+	internal static unsafe void SetAthleteTypeFilter(CAthleteViewFrm* frame, int type)
+	{
+		uint num = 0U;
+		if (type == 1)
+		{
+			num = 1U;
+		}
+		else
+		{
+			uint num2 = ((type == 2) ? 2U : num);
+			num = num2;
+		}
+		SendMessageW(*(int*)((nint)frame + 656), 334U, num, 0);
+	}
+
+	internal static unsafe void AthleteViewFrmAssertValid(CAthleteViewFrm* frame)
+	{
+	}
+
+	internal static unsafe int AthleteViewFrmPreCreateWindow(CAthleteViewFrm* frame, tagCREATESTRUCTW* cs)
+	{
+		*(int*)((nint)cs + 32) = *(int*)((nint)cs + 32) & -32769;
+		return omw((CMDIChildWnd*)frame, cs);
+	}
+
+	internal static unsafe void BreakTiesDlgDoDataExchange(CBreakTiesDlg* dlg, CDataExchange* pDX)
+	{
+		DDX_Control(pDX, 1306, (CWnd*)((nint)dlg + 148));
+	}
+
+	internal static unsafe AFX_MSGMAP* GetBreakTiesDlgMessageMap(CBreakTiesDlg* dlg)
+	{
+		return lzn();
+	}
+
+	internal static unsafe int FolderDialogSetInitialPath(CFolderDialog* dlg, char* lpszPath)
+	{
+		// lstrcpyW returns the destination, so a non-null result reports success; the buffer at
+		// offset 180 must hold the whole path.
+		int result = (((nint)lstrcpyW((char*)((nint)dlg + 180), lpszPath) != 0) ? 1 : 0);
+		return result;
+	}
+
+	internal static unsafe void CompetitionDlgDoDataExchange(CCompetitionDlg* dlg, CDataExchange* pDX)
+	{
+		DDX_Control(pDX, 1029, (CWnd*)((nint)dlg + 148));
+		DDX_Text(pDX, 1006, (ATL.bb*)((nint)dlg + 264));
+		DDX_Text(pDX, 1005, (ATL.bb*)((nint)dlg + 268));
+		DDX_Check(pDX, 1250, (int*)((nint)dlg + 272));
+		DDX_Text(pDX, 1286, (ATL.bb*)((nint)dlg + 276));
+	}
+
+	internal static unsafe AFX_MSGMAP* GetCompetitionDlgMessageMap(CCompetitionDlg* dlg)
+	{
+		return lzx();
+	}
+
+	internal static unsafe CRuntimeClass* GetCompetitionDlgBaseClass()
+	{
+		return olt();
+	}
+
+	internal static unsafe void CreateLoadCompetitionDlgDoDataExchange(CCreateLoadCompetitionDlg* dlg, CDataExchange* pDX)
+	{
+		DDX_Radio(pDX, 1459, (int*)((nint)dlg + 276));
+		DDX_Control(pDX, 1482, (CWnd*)((nint)dlg + 148));
+	}
+
+	internal static unsafe AFX_MSGMAP* GetCreateLoadCompetitionDlgMessageMap(CCreateLoadCompetitionDlg* dlg)
+	{
+		return mai();
+	}
+
+	internal static unsafe void CreateLoadCompetitionDlgOnInitDialog(CCreateLoadCompetitionDlg* dlg)
+	{
+		olb((CWnd*)dlg, 1);
+		// The radio choice is copied to a second field before the dialog ends, so the choice made
+		// at init can be read later.
+		int num = *(int*)((nint)dlg + 276);
+		*(int*)((nint)dlg + 268) = num;
+		if (num == 1)
+		{
+			ohr((CWnd*)((nint)dlg + 148), (ATL.bb*)((nint)dlg + 272));
+		}
+		olh((CDialog*)dlg);
+	}
+
+	internal static unsafe void CreateLoadCompetitionDlgSelectFirst(CCreateLoadCompetitionDlg* dlg)
+	{
+		ola(okz((CWnd*)dlg, 1482), 0);
+	}
+
+	internal static unsafe void CreateLoadCompetitionDlgSelectSecond(CCreateLoadCompetitionDlg* dlg)
+	{
+		ola(okz((CWnd*)dlg, 1482), 1);
+	}
+
+	[return: MarshalAs(UnmanagedType.U1)]
+	internal static unsafe bool IsDateAfter(ATL.COleDateTime* date1, ATL.COleDateTime* date2)
+	{
+		// Only two valid dates compare; if either is invalid the result is false, not an ordering.
+		if (*(int*)((nint)date1 + 8) == 0 && 0 == *(int*)((nint)date2 + 8))
+		{
+			double num = *(double*)date1;
+			double num2;
+			// Negative OLE dates store the time of day as a positive fraction, so the raw doubles
+			// do not sort. Values below about -0.5 s are rebuilt as a linear number: -1.25 gives
+			// ceil -1, then -1 - (-0.25) = -0.75.
+			if (num > -5.787037037037037e-06)
+			{
+				num2 = num;
+			}
+			else
+			{
+				double num3 = ceil(num);
+				num2 = num3 - (num - num3);
+			}
+			double num4 = *(double*)date2;
+			double num5;
+			if (num4 > -5.787037037037037e-06)
+			{
+				num5 = num4;
+			}
+			else
+			{
+				double num3 = ceil(num4);
+				double num6 = num3 - (num4 - num3);
+				num5 = num6;
+			}
+			return num2 > num5;
+		}
+		return false;
+	}
+
+	internal static unsafe CRuntimeClass* GetRuntimeBaseClass()
+	{
+		return ohg();
+	}
+
+	internal static unsafe void DestructArray(jr* array)
+	{
+		lgo((gl*)array);
+	}
+
+	internal static unsafe int EventsEqual(CLEvent* evt1, CLEvent* evt2)
+	{
+		// Events are equal when their number fields match; other fields are not compared.
+		return (*(int*)((nint)evt1 + 4) == *(int*)((nint)evt2 + 4)) ? 1 : 0;
+	}
+
+	internal static unsafe void ResetEvent(CLEvent* evt)
+	{
+		*(sbyte*)((nint)evt + 22) = 0;
+		lhi((gl*)((nint)evt + 72), 0, -1);
+	}
+
+	internal static unsafe int GetEventInfo(CLEvent* evt)
+	{
+		return *(int*)((nint)evt + 56);
+	}
+
+	internal static unsafe void RemoveEventItem(CLEvent* evt, int pos)
+	{
+		mbm((gk*)((nint)evt + 48), pos, 1);
+	}
+
+	internal static unsafe void UpdateEventTick(CLEvent* evt)
+	{
+		*(int*)((nint)evt + 40) = (int)GetTickCount();
+	}
+
+	/// <summary>
+	/// Sort callback: orders events by number ascending, 0 when equal.
+	/// </summary>
+	internal static unsafe int CompareEventNumbers(CLEvent* evt1, CLEvent* evt2, int other, void* pData)
+	{
+		int num = *(int*)((nint)evt1 + 4);
+		int num2 = *(int*)((nint)evt2 + 4);
+		if (num < num2)
+		{
+			return -1;
+		}
+		return (num > num2) ? 1 : 0;
+	}
+
+	internal static unsafe CObject* CreateEventView()
+	{
+		CEventView* ptr = (CEventView*)@new(1300U);
+		bool flag = false;
+		CEventView* result;
+		try
+		{
+			if (ptr != null)
+			{
+				result = mbu(ptr);
+				flag = true;
+			}
+			else
+			{
+				result = null;
+				flag = true;
+			}
+		}
+		finally
+		{
+			if (!flag)
+			{
+				___CxxCallUnwindDelDtor((delegate*<void*, void>)(&jsv), (void*)ptr);
+			}
+		}
+		return (CObject*)result;
+	}
+
+	internal static unsafe CRuntimeClass* GetEventViewBaseClass()
+	{
+		return omg();
+	}
+
+	internal static unsafe AFX_MSGMAP* GetEventViewMessageMap(CEventView* view)
+	{
+		return mbt();
+	}
+
+	internal static unsafe void EventViewDoDataExchange(CEventView* view, CDataExchange* pDX)
+	{
+		DDX_Control(pDX, 1041, (CWnd*)((nint)view + 192));
+	}
+
+	internal static unsafe void EventViewOnDraw(CEventView* view, CDC* pDC)
+	{
+	}
+
+	internal static unsafe int EventViewOnPreparePrinting(CEventView* view, CPrintInfo* pInfo)
+	{
+		return ome((CView*)view, pInfo);
+	}
+
+	internal static unsafe void EventViewOnBeginPrinting(CEventView* view, CDC* pDC, CPrintInfo* pInfo)
+	{
+	}
+
+	internal static unsafe void EventViewOnEndPrinting(CEventView* view, CDC* pDC, CPrintInfo* pInfo)
+	{
+	}
+
+	internal static unsafe void EventViewOnUpdate(CEventView* view, CView* pSender, int lHint, CObject* pHint)
+	{
+		// Hints 2, 3 and 8 rebuild the whole grid and repaint it; hint 1 moves to the last entry
+		// the document reports (count minus one). Other hints are ignored.
+		switch (lHint)
+		{
+		case 2:
+		case 3:
+		case 8:
+			kxd((CGridCtrl*)((nint)view + 192));
+			InvalidateRect(*(int*)((nint)view + 224), 0, 1);
+			mcm(view, 0, 0, false);
+			break;
+		case 1:
+		{
+			CDorteNiaDoc* doc = (CDorteNiaDoc*)*(int*)((nint)view + 116);
+			mcm(view, (ushort)(myv(doc) - 1), 0, true);
+			break;
+		}
+		}
+	}
+
+	internal static unsafe uint EventViewOnDragOver(CEventView* view, COleDataObject* pDataObject, uint dwKeyState, CPoint point)
+	{
+		return onj((CView*)view, pDataObject, dwKeyState, point);
+	}
+
+	internal static unsafe int EventViewOnDrop(CEventView* view, COleDataObject* pDataObject, uint dropEffect, CPoint point)
+	{
+		return onk((CView*)view, pDataObject, dropEffect, point);
+	}
+
+	internal static unsafe void EventViewUndo(CEventView* view)
+	{
+		nam((CDorteNiaDoc*)*(int*)((nint)view + 116));
+	}
+
+	internal static unsafe void EventViewCopy(CEventView* view)
+	{
+		mzp((CDorteNiaDoc*)*(int*)((nint)view + 116));
+	}
+
+	internal static unsafe void EventViewCopySemicolon(CEventView* view)
+	{
+		mzq((CDorteNiaDoc*)*(int*)((nint)view + 116), ';');
+	}
+
+	internal static unsafe void EventViewCopyComma(CEventView* view)
+	{
+		mzq((CDorteNiaDoc*)*(int*)((nint)view + 116), ',');
+	}
+
+	internal static unsafe void EventViewPaste(CEventView* view)
+	{
+		mzs((CDorteNiaDoc*)*(int*)((nint)view + 116));
+	}
+
+	internal static unsafe void ReleaseEventList(lj* list)
+	{
+		mgq((gq*)list);
+	}
+
+	internal static unsafe void ReleaseShortArray(lk* list)
+	{
+		mgn((gb*)list);
+	}
+
+	internal static unsafe void EventViewToggleOvertimes(CEventView* view)
+	{
+		if (gScoreboards != null)
+		{
+			// Toggles the flag stored at offset 193; does nothing when no scoreboard is set up.
+			bool overtimes = *(byte*)((nint)gScoreboards + 193) == 0;
+			nuz(gScoreboards, overtimes);
+		}
+	}
+
+	internal static unsafe void EventViewToggleNextEvent(CEventView* view)
+	{
+		if (gScoreboards != null)
+		{
+			bool nextEvent = *(byte*)((nint)gScoreboards + 192) == 0;
+			nuy(gScoreboards, nextEvent);
+		}
+	}
+
+	internal static unsafe void EventViewScoreboardRefresh(CEventView* view)
+	{
+		if (gScoreboards != null)
+		{
+			nve(gScoreboards);
+		}
+	}
+
+	internal static unsafe void EventViewScoreboardClear(CEventView* view)
+	{
+		if (gScoreboards != null)
+		{
+			nux(gScoreboards, 0, 0, 0);
+		}
+	}
+
+	internal static unsafe void SerializeShortArray(gb* array, CArchive* ar)
+	{
+		// The count is written or read before the elements, so the reader can size the array
+		// before the block read fills it.
+		if ((*(int*)((nint)ar + 24) & 1) == 0)
+		{
+			ofe(ar, (uint)(*(int*)((nint)array + 8)));
+		}
+		else
+		{
+			uint count = ofd(ar);
+			mgu(array, (int)count, -1);
+		}
+		SerializeShortElements(ar, (short*)*(int*)((nint)array + 4), *(int*)((nint)array + 8));
+	}
+
+	internal static unsafe void SerializeWordArray(gq* array, CArchive* ar)
+	{
+		if ((*(int*)((nint)ar + 24) & 1) == 0)
+		{
+			ofe(ar, (uint)(*(int*)((nint)array + 8)));
+		}
+		else
+		{
+			uint count = ofd(ar);
+			mgw(array, (int)count, -1);
+		}
+		jtd(ar, *(int*)((nint)array + 4), *(int*)((nint)array + 8));
+	}
+
+	internal static unsafe void SerializeShortElements(CArchive* ar, short* pElements, int nCount)
+	{
+		if (nCount != 0 && pElements == null)
+		{
+			AfxThrowInvalidArgException();
+		}
+		if ((*(int*)((nint)ar + 24) & 1) == 0)
+		{
+			uint remaining = (uint)nCount;
+			short* current = pElements;
+			if ((uint)nCount > 0U)
+			{
+				do
+				{
+					// 2-byte elements: chunks of 1073741823 keep the byte count below 2^31.
+					uint chunk = (remaining >= 1073741823U) ? 1073741823U : remaining;
+					ofc(ar, (void*)current, chunk * 2U);
+					remaining = remaining - chunk;
+					current = (short*)((nint)current + (int)(chunk * 2U));
+				}
+				while (remaining > 0U);
+			}
+		}
+		else
+		{
+			uint remaining = (uint)nCount;
+			short* current = pElements;
+			if ((uint)nCount > 0U)
+			{
+				do
+				{
+					uint chunk = (remaining >= 1073741823U) ? 1073741823U : remaining;
+					uint byteCount = chunk * 2U;
+					if (ofb(ar, (void*)current, byteCount) != byteCount)
+					{
+						AfxThrowArchiveException(3, 0);
+						break;
+					}
+					remaining = remaining - chunk;
+					current = (short*)((nint)current + (int)byteCount);
+				}
+				while (remaining > 0U);
+			}
+		}
+	}
+
+	internal static unsafe CObject* CreateEventViewFrm()
+	{
+		CEventViewFrm* ptr = (CEventViewFrm*)@new(624U);
+		bool flag = false;
+		CEventViewFrm* result;
+		try
+		{
+			if (ptr != null)
+			{
+				result = mhb(ptr);
+				flag = true;
+			}
+			else
+			{
+				result = null;
+				flag = true;
+			}
+		}
+		finally
+		{
+			if (!flag)
+			{
+				___CxxCallUnwindDelDtor((delegate*<void*, void>)(&jsv), (void*)ptr);
+			}
+		}
+		return (CObject*)result;
+	}
+
+	internal static unsafe CRuntimeClass* GetEventViewFrmBaseClass()
+	{
+		return omu();
+	}
+
+	internal static unsafe AFX_MSGMAP* GetEventViewFrmMessageMap(CEventViewFrm* frame)
+	{
+		return mhi();
+	}
+
+	internal static unsafe void EventViewFrmAssertValid(CEventViewFrm* frame)
+	{
+	}
+
+	internal static unsafe int EventViewFrmPreCreateWindow(CEventViewFrm* frame, tagCREATESTRUCTW* cs)
+	{
+		*(int*)((nint)cs + 32) = *(int*)((nint)cs + 32) & -32769;
+		return omw((CMDIChildWnd*)frame, cs);
+	}
+
+	internal static unsafe void FieldSeriesDlgDoDataExchange(CFieldSeriesDlg* dlg, CDataExchange* pDX)
+	{
+		DDX_Control(pDX, 1038, (CWnd*)((nint)dlg + 148));
+	}
+
+	internal static unsafe AFX_MSGMAP* GetFieldSeriesDlgMessageMap(CFieldSeriesDlg* dlg)
+	{
+		return mhu();
+	}
+
+	internal static unsafe void NotificationDlgDoDataExchange(CTelretraDatabaseNotificationDlg* dlg, CDataExchange* pDX)
+	{
+	}
+
+	internal static unsafe AFX_MSGMAP* GetNotificationDlgMessageMap(CTelretraDatabaseNotificationDlg* dlg)
+	{
+		return mic();
+	}
+
+	internal static unsafe CRuntimeClass* GetNotificationDlgBaseClass()
+	{
+		return olt();
+	}
+
+	internal static unsafe AFX_MSGMAP* GetFolderDialogMessageMap(CFolderDialog* dlg)
+	{
+		return mik();
+	}
+
+	internal static unsafe void FolderDialogOnInitialized(CFolderDialog* dlg)
+	{
+		CFolderDialog* path = (CFolderDialog*)((nint)dlg + 180);
+		// Only a non-empty initial path is sent, so an empty one leaves the browse dialog on its
+		// default folder.
+		if (lstrlenW((char*)path) > 0)
+		{
+			SendMessageW(*(int*)((nint)dlg + 1220), 1127U, 1U, (int)path);
+		}
+	}
+
+	internal static unsafe int FolderDialogOnValidateFailed(CFolderDialog* dlg, char* path)
+	{
+		MessageBeep(16U);
+		// Returning 1 after the beep keeps the folder dialog open.
+		return 1;
+	}
+
+	internal static unsafe void FolderDialogOnIUnknown(CFolderDialog* dlg, IUnknown* unknown)
+	{
+	}
+
+	internal static unsafe void SetAthleteResultTime(CAthlete* athlete, LTime* rt)
+	{
+		// The 14-byte time is copied as two 6-byte parts and a trailing int at offset 12.
+		CAthlete* target = (CAthlete*)((nint)athlete + 196);
+		jvq((int48*)target, (int48*)rt);
+		jvq((int48*)((nint)target + 6), (int48*)((nint)rt + 6));
+		*(int*)((nint)target + 12) = *(int*)((nint)rt + 12);
+	}
+
+	internal static unsafe void ReleaseBarHeights(ln* list)
+	{
+		mjw((gh*)list);
+	}
+
+	internal static unsafe void ReleaseMarkList(lo* list)
+	{
+		mjw((gh*)list);
+	}
+
+	internal static unsafe CLHeat* CopyHeat(CLHeat* heat, CLHeat* ht)
+	{
+		// Self-assignment is skipped; clearing the athlete list first would lose the source.
+		if ((nint)heat != (nint)ht)
+		{
+			*(int*)((nint)heat + 4) = *(int*)((nint)ht + 4);
+			// The target athlete list is emptied, then one new slot is added per source entry and
+			// copied in, 376 bytes apiece.
+			lhd((gi*)((nint)heat + 64), 0, -1);
+			int num = 0;
+			if (0 < *(int*)((nint)ht + 72))
+			{
+				int num2 = 0;
+				do
+				{
+					int num3 = mja(heat);
+					// Both indices are bounds-checked before the copy; a failure throws and stops
+					// the loop.
+					if (num < 0 || num >= *(int*)((nint)ht + 64 + 8))
+					{
+						AfxThrowInvalidArgException();
+						break;
+					}
+					if (num3 < 0 || num3 >= *(int*)((nint)heat + 64 + 8))
+					{
+						AfxThrowInvalidArgException();
+						break;
+					}
+					loa(num3 * 376 + *(int*)((nint)heat + 64 + 4), *(int*)((nint)ht + 64 + 4) + num2);
+					num++;
+					num2 += 376;
+				}
+				while (num < *(int*)((nint)ht + 72));
+			}
+			CopyDoubleArray((gh*)((nint)heat + 40), (gh*)((nint)ht + 40));
+			*(int*)((nint)heat + 8) = *(int*)((nint)ht + 8);
+			*(int*)((nint)heat + 12) = *(int*)((nint)ht + 12);
+			ofm((ATL.bb*)((nint)heat + 16), (ATL.bb*)((nint)ht + 16));
+			ofm((ATL.bb*)((nint)heat + 20), (ATL.bb*)((nint)ht + 20));
+			*(byte*)((nint)heat + 24) = *(byte*)((nint)ht + 24);
+			uint markFieldSize = (uint)(*(int*)((nint)ht + 28));
+			// A zero size in the source keeps the target's current value instead of clearing it.
+			if (markFieldSize != 0)
+			{
+				*(int*)((nint)heat + 28) = (int)markFieldSize;
+			}
+		}
+		return heat;
+	}
+
+	internal static unsafe int CountHeatAthletes(CLHeat* heat, int eventType)
+	{
+		int result = 0;
+		int num5 = 0;
+		if (0 < *(int*)((nint)heat + 72))
+		{
+			int num = 0;
+			// When any of bits 0xE000 of the event type is set, one test decides who counts;
+			// otherwise a test on the field at offset 144 of each entry decides.
+			int num2 = eventType & 57344;
+			do
+			{
+				if (num2 != 0)
+				{
+					if (num5 < 0 || num5 >= *(int*)((nint)heat + 64 + 8))
+					{
+						AfxThrowInvalidArgException();
+						break;
+					}
+					if (lom(*(int*)((nint)heat + 64 + 4) + num))
+					{
+						result++;
+					}
+				}
+				else
+				{
+					if (num5 < 0 || num5 >= *(int*)((nint)heat + 64 + 8))
+					{
+						AfxThrowInvalidArgException();
+						break;
+					}
+					if (mtc(*(int*)((nint)heat + 64 + 4) + num + 144) != 0)
+					{
+						result++;
+					}
+				}
+				num5++;
+				num += 376;
+			}
+			while (num5 < *(int*)((nint)heat + 72));
+		}
+		return result;
+	}
+
+	internal static unsafe int FindBestHeightIndex(CLHeat* heat, CAthlete* thisAthlete, ushort* bestHeightIndex)
+	{
+		int result = 0;
+		*(short*)bestHeightIndex = 0;
+		// Scans from the athlete's last height downward; bestHeightIndex stays 0 and the result 0
+		// when none matches or there are no heights.
+		int num = *(int*)((nint)thisAthlete + 260) - 1;
+		if (num >= 0)
+		{
+			while (mjg(heat, thisAthlete, (ushort)num, -1, 3) == 0)
+			{
+				num--;
+				if (num < 0)
+				{
+					return result;
+				}
+			}
+			*(short*)bestHeightIndex = (short)num;
+			result = 1;
+		}
+		return result;
+	}
+
+	internal static unsafe void ReleaseHeatList(js* list)
+	{
+		llo((gi*)list);
+	}
+
+	internal static unsafe int CompareHeatNumbers(CLHeat* ht1, CLHeat* ht2, int other, void* pData)
+	{
+		int num = *(int*)((nint)ht1 + 4);
+		int num2 = *(int*)((nint)ht2 + 4);
+		if (num < num2)
+		{
+			return -1;
+		}
+		return (num > num2) ? 1 : 0;
+	}
+
+	/// <summary>
+	/// Sort callback for bar heights, ascending; NaN compares equal to everything.
+	/// </summary>
+	internal static unsafe int CompareBarHeights(double* bh1, double* bh2, int other, void* pData)
+	{
+		double num = *bh1;
+		double num2 = *bh2;
+		if (num < num2)
+		{
+			return -1;
+		}
+		if (num > num2)
+		{
+			return 1;
+		}
+		return 0;
+	}
+
+	internal static unsafe void CopyDoubleArray(gh* array, gh* src)
+	{
+		if ((nint)array != (nint)src)
+		{
+			// The target is resized to the source count first, so the copy fills every slot.
+			mka(array, *(int*)((nint)src + 8), -1);
+			int num = *(int*)((nint)src + 8);
+			double* ptr = (double*)*(int*)((nint)src + 4);
+			double* ptr2 = (double*)*(int*)((nint)array + 4);
+			if (num != 0)
+			{
+				if (ptr2 == null || ptr == null)
+				{
+					AfxThrowInvalidArgException();
+				}
+				do
+				{
+					num--;
+					*ptr2 = *ptr;
+					ptr2++;
+					ptr++;
+				}
+				while (num != 0);
+			}
+		}
+	}
+
+	internal static unsafe void SerializeDoubleArray(gh* array, CArchive* ar)
+	{
+		if ((*(int*)((nint)ar + 24) & 1) == 0)
+		{
+			ofe(ar, (uint)(*(int*)((nint)array + 8)));
+		}
+		else
+		{
+			uint count = ofd(ar);
+			mka(array, (int)count, -1);
+		}
+		SerializeDoubleElements(ar, (double*)*(int*)((nint)array + 4), *(int*)((nint)array + 8));
+	}
+
+	internal static unsafe void SetSplitAtGrow(gf* array, int nIndex, CSplit* newElement)
+	{
+		// Negative indices throw; an index past the end grows the array to nIndex + 1 before the
+		// 12-byte element is set.
+		if (nIndex < 0)
+		{
+			AfxThrowInvalidArgException();
+		}
+		if (nIndex >= *(int*)((nint)array + 8))
+		{
+			lqm(array, nIndex + 1, -1);
+		}
+		lpi(nIndex * 12 + *(int*)((nint)array + 4), newElement);
+	}
+
+	internal static unsafe void SerializeDoubleElements(CArchive* ar, double* pElements, int nCount)
+	{
+		if (nCount != 0 && pElements == null)
+		{
+			AfxThrowInvalidArgException();
+		}
+		if ((*(int*)((nint)ar + 24) & 1) == 0)
+		{
+			uint remaining = (uint)nCount;
+			double* current = pElements;
+			if ((uint)nCount > 0U)
+			{
+				do
+				{
+					// 8-byte elements: chunks of 268435455 keep the byte count below 2^31.
+					uint chunk = (remaining >= 268435455U) ? 268435455U : remaining;
+					ofc(ar, (void*)current, chunk * 8U);
+					remaining = remaining - chunk;
+					current = (double*)((nint)current + (int)(chunk * 8U));
+				}
+				while (remaining > 0U);
+			}
+		}
+		else
+		{
+			uint remaining = (uint)nCount;
+			double* current = pElements;
+			if ((uint)nCount > 0U)
+			{
+				do
+				{
+					uint chunk = (remaining >= 268435455U) ? 268435455U : remaining;
+					uint byteCount = chunk * 8U;
+					if (ofb(ar, (void*)current, byteCount) != byteCount)
+					{
+						AfxThrowArchiveException(3, 0);
+						break;
+					}
+					remaining = remaining - chunk;
+					current = (double*)((nint)current + (int)byteCount);
+				}
+				while (remaining > 0U);
+			}
+		}
+	}
+
+	internal static unsafe CObject* CreateHeatView()
+	{
+		CHeatView* ptr = (CHeatView*)@new(1300U);
+		bool flag = false;
+		CHeatView* result;
+		try
+		{
+			if (ptr != null)
+			{
+				result = mkl(ptr);
+				flag = true;
+			}
+			else
+			{
+				result = null;
+				flag = true;
+			}
+		}
+		finally
+		{
+			if (!flag)
+			{
+				___CxxCallUnwindDelDtor((delegate*<void*, void>)(&jsv), (void*)ptr);
+			}
+		}
+		return (CObject*)result;
+	}
+
+	internal static unsafe CRuntimeClass* GetHeatViewBaseClass()
+	{
+		return omg();
+	}
+
+	internal static unsafe AFX_MSGMAP* GetHeatViewMessageMap(CHeatView* view)
+	{
+		return mkk();
+	}
+
+	internal static unsafe void HeatViewDoDataExchange(CHeatView* view, CDataExchange* pDX)
+	{
+		DDX_Control(pDX, 1020, (CWnd*)((nint)view + 192));
+	}
+
+	internal static unsafe int HeatViewOnCreate(CHeatView* view, tagCREATESTRUCTW* cs)
+	{
+		return onu((CView*)view, cs);
+	}
+
+	internal static unsafe void HeatViewOnDraw(CHeatView* view, CDC* pDC)
+	{
+	}
+
+	internal static unsafe int HeatViewOnPreparePrinting(CHeatView* view, CPrintInfo* pInfo)
+	{
+		return ome((CView*)view, pInfo);
+	}
+
+	internal static unsafe void HeatViewOnBeginPrinting(CHeatView* view, CDC* pDC, CPrintInfo* pInfo)
+	{
+	}
+
+	internal static unsafe void HeatViewOnEndPrinting(CHeatView* view, CDC* pDC, CPrintInfo* pInfo)
+	{
+	}
+
+	internal static unsafe uint HeatViewOnDragOver(CHeatView* view, COleDataObject* pDataObject, uint dwKeyState, CPoint point)
+	{
+		return ont((CView*)view, pDataObject, dwKeyState, point);
+	}
+
+	internal static unsafe int HeatViewOnDrop(CHeatView* view, COleDataObject* pDataObject, uint dropEffect, CPoint point)
+	{
+		return onk((CView*)view, pDataObject, dropEffect, point);
+	}
+
+	internal static unsafe void HeatViewSortByMark(CHeatView* view)
+	{
+		CFrameWnd* frame = olv((CWnd*)view);
+		// Each sort is bracketed by the wait cursor calls, which must stay paired.
+		ojw((CCmdTarget*)view);
+		// Toolbar selection 1 picks the first sort code, anything above 1 the second; 0 or no
+		// selection leaves the order as is. Place sorting only acts on selection 1.
+		int num = SendMessageW(*(int*)((nint)GetHeatToolBarCombo(mri((CHeatViewFrm*)frame)) + 32), 327U, 0U, 0);
+		if (num == 1)
+		{
+			mlo(view, 6);
+		}
+		else if (num > 1)
+		{
+			mlo(view, 5);
+		}
+		ojx((CCmdTarget*)view);
+	}
+
+	internal static unsafe void HeatViewSortByName(CHeatView* view)
+	{
+		CFrameWnd* frame = olv((CWnd*)view);
+		ojw((CCmdTarget*)view);
+		int num = SendMessageW(*(int*)((nint)GetHeatToolBarCombo(mri((CHeatViewFrm*)frame)) + 32), 327U, 0U, 0);
+		if (num == 1)
+		{
+			mlo(view, 4);
+		}
+		else if (num > 1)
+		{
+			mlo(view, 3);
+		}
+		ojx((CCmdTarget*)view);
+	}
+
+	internal static unsafe void HeatViewSortByPlace(CHeatView* view)
+	{
+		CFrameWnd* frame = olv((CWnd*)view);
+		ojw((CCmdTarget*)view);
+		if (SendMessageW(*(int*)((nint)GetHeatToolBarCombo(mri((CHeatViewFrm*)frame)) + 32), 327U, 0U, 0) == 1)
+		{
+			mlo(view, 1);
+		}
+		ojx((CCmdTarget*)view);
+	}
+
+	internal static unsafe void HeatViewSortByLane(CHeatView* view)
+	{
+		CFrameWnd* frame = olv((CWnd*)view);
+		ojw((CCmdTarget*)view);
+		int num = SendMessageW(*(int*)((nint)GetHeatToolBarCombo(mri((CHeatViewFrm*)frame)) + 32), 327U, 0U, 0);
+		if (num == 1)
+		{
+			mlo(view, 3);
+		}
+		else if (num > 1)
+		{
+			mlo(view, 2);
+		}
+		ojx((CCmdTarget*)view);
+	}
+
+	internal static unsafe void HeatViewSortByBib(CHeatView* view)
+	{
+		CFrameWnd* frame = olv((CWnd*)view);
+		ojw((CCmdTarget*)view);
+		int num = SendMessageW(*(int*)((nint)GetHeatToolBarCombo(mri((CHeatViewFrm*)frame)) + 32), 327U, 0U, 0);
+		if (num == 1)
+		{
+			mlo(view, 2);
+		}
+		else if (num > 1)
+		{
+			mlo(view, 1);
+		}
+		ojx((CCmdTarget*)view);
+	}
+
+	internal static unsafe void HeatViewSortByTeam(CHeatView* view)
+	{
+		CFrameWnd* frame = olv((CWnd*)view);
+		ojw((CCmdTarget*)view);
+		int num = SendMessageW(*(int*)((nint)GetHeatToolBarCombo(mri((CHeatViewFrm*)frame)) + 32), 327U, 0U, 0);
+		if (num == 1)
+		{
+			mlo(view, 5);
+		}
+		else if (num > 1)
+		{
+			mlo(view, 4);
+		}
+		ojx((CCmdTarget*)view);
+	}
+
+	internal static unsafe void HeatViewSortByTime(CHeatView* view)
+	{
+		CFrameWnd* frame = olv((CWnd*)view);
+		ojw((CCmdTarget*)view);
+		int num = SendMessageW(*(int*)((nint)GetHeatToolBarCombo(mri((CHeatViewFrm*)frame)) + 32), 327U, 0U, 0);
+		if (num == 1)
+		{
+			mlo(view, 8);
+		}
+		else if (num > 1)
+		{
+			mlo(view, 7);
+		}
+		ojx((CCmdTarget*)view);
+	}
+
+	internal static unsafe void HeatViewSortDefault(CHeatView* view)
+	{
+		CFrameWnd* frame = olv((CWnd*)view);
+		ojw((CCmdTarget*)view);
+		int num = SendMessageW(*(int*)((nint)GetHeatToolBarCombo(mri((CHeatViewFrm*)frame)) + 32), 327U, 0U, 0);
+		if (num == 1)
+		{
+			mlo(view, 0);
+		}
+		else if (num > 1)
+		{
+			mlo(view, 0);
+		}
+		ojx((CCmdTarget*)view);
+	}
+
+	internal static unsafe void HeatViewSortByWind(CHeatView* view)
+	{
+		CFrameWnd* frame = olv((CWnd*)view);
+		ojw((CCmdTarget*)view);
+		int num = SendMessageW(*(int*)((nint)GetHeatToolBarCombo(mri((CHeatViewFrm*)frame)) + 32), 327U, 0U, 0);
+		if (num == 1)
+		{
+			mlo(view, 11);
+		}
+		else if (num > 1)
+		{
+			mlo(view, 10);
+		}
+		ojx((CCmdTarget*)view);
+	}
+
+	internal static unsafe void HeatViewSortByPoints(CHeatView* view)
+	{
+		CFrameWnd* frame = olv((CWnd*)view);
+		ojw((CCmdTarget*)view);
+		int num = SendMessageW(*(int*)((nint)GetHeatToolBarCombo(mri((CHeatViewFrm*)frame)) + 32), 327U, 0U, 0);
+		if (num == 1)
+		{
+			mlo(view, 10);
+		}
+		else if (num > 1)
+		{
+			mlo(view, 9);
+		}
+		ojx((CCmdTarget*)view);
+	}
+
+	internal static unsafe void HeatViewUndo(CHeatView* view)
+	{
+		nam((CDorteNiaDoc*)*(int*)((nint)view + 116));
+	}
+
+	internal static unsafe void HeatViewCopy(CHeatView* view)
+	{
+		mzp((CDorteNiaDoc*)*(int*)((nint)view + 116));
+	}
+
+	internal static unsafe void HeatViewCopySemicolon(CHeatView* view)
+	{
+		mzq((CDorteNiaDoc*)*(int*)((nint)view + 116), ';');
+	}
+
+	internal static unsafe void HeatViewCopyComma(CHeatView* view)
+	{
+		mzq((CDorteNiaDoc*)*(int*)((nint)view + 116), ',');
+	}
+
+	internal static unsafe void HeatViewPaste(CHeatView* view)
+	{
+		mzs((CDorteNiaDoc*)*(int*)((nint)view + 116));
+	}
+
+	internal static unsafe void HeatViewToggleOvertimes(CHeatView* view)
+	{
+		if (gScoreboards != null)
+		{
+			bool overtimes = *(byte*)((nint)gScoreboards + 193) == 0;
+			nuz(gScoreboards, overtimes);
+		}
+	}
+
+	internal static unsafe void HeatViewToggleNextEvent(CHeatView* view)
+	{
+		if (gScoreboards != null)
+		{
+			bool nextEvent = *(byte*)((nint)gScoreboards + 192) == 0;
+			nuy(gScoreboards, nextEvent);
+		}
+	}
+
+	internal static unsafe void HeatViewScoreboardRefresh(CHeatView* view)
+	{
+		if (gScoreboards != null)
+		{
+			nve(gScoreboards);
+		}
+	}
+
+	internal static unsafe void HeatViewScoreboardClear(CHeatView* view)
+	{
+		if (gScoreboards != null)
+		{
+			nux(gScoreboards, 0, 0, 0);
+		}
+	}
+
+	internal static unsafe CComboBox* GetHeatToolBarCombo(CHeatToolBar* toolBar)
+	{
+		// The combo box is embedded in the toolbar at offset 220, so the pointer lives only as
+		// long as the toolbar.
+		return (CComboBox*)((nint)toolBar + 220);
+	}
+
+	internal static unsafe CObject* CreateHeatViewFrm()
+	{
+		CHeatViewFrm* ptr = (CHeatViewFrm*)@new(624U);
+		bool flag = false;
+		CHeatViewFrm* result;
+		try
+		{
+			if (ptr != null)
+			{
+				result = mrd(ptr);
+				flag = true;
+			}
+			else
+			{
+				result = null;
+				flag = true;
+			}
+		}
+		finally
+		{
+			if (!flag)
+			{
+				___CxxCallUnwindDelDtor((delegate*<void*, void>)(&jsv), (void*)ptr);
+			}
+		}
+		return (CObject*)result;
+	}
+
+	internal static unsafe CRuntimeClass* GetHeatViewFrmBaseClass()
+	{
+		return omu();
+	}
+
+	internal static unsafe AFX_MSGMAP* GetHeatViewFrmMessageMap(CHeatViewFrm* frame)
+	{
+		return mrh();
+	}
+}

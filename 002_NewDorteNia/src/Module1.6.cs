@@ -1,0 +1,1445 @@
+using System;
+using System.Runtime.InteropServices;
+using System.Threading;
+
+internal partial class Module1
+{
+	internal static unsafe CHeatToolBar* mri(CHeatViewFrm* a)
+	{
+		return (CHeatToolBar*)((nint)a + 280);
+	}
+
+	internal static unsafe uint mrl(CHeatViewFrm* a, uint control)
+	{
+		int num = 0;
+		if (control == 0)
+		{
+			// Only control 0 is queried. Any other control returns 0, which cannot be told apart
+			// from selection index 0.
+			num = SendMessageW(*(int*)((nint)a + 532), 327u, 0u, 0);
+		}
+		return unchecked((uint)num);
+	}
+
+	internal static unsafe void mrm(CHeatViewFrm* a)
+	{
+	}
+
+	/// <summary>
+	/// Clears bit 0x8000 of the window style in the create struct before the base pre-create call
+	/// sees it.
+	/// </summary>
+	internal static unsafe int mrn(CHeatViewFrm* a, tagCREATESTRUCTW* cs)
+	{
+		*(int*)((nint)cs + 32) &= -32769;
+		return omw((CMDIChildWnd*)a, cs);
+	}
+
+	internal static unsafe CRuntimeClass* mrr()
+	{
+		return olt();
+	}
+
+	internal static unsafe void mrw(CImportResultsDlg* a, CDataExchange* pDX)
+	{
+		DDX_Control(pDX, 1328, (CWnd*)((nint)a + 168));
+	}
+
+	internal static unsafe AFX_MSGMAP* mrx(CImportResultsDlg* a)
+	{
+		return mry();
+	}
+
+	internal static unsafe void msd(CLaneOrder* a)
+	{
+		// Removes every element from index 0 onward. A count of -1 means to the end.
+		mgu((gb*)((nint)a + 4), 0, -1);
+	}
+
+	internal static void msy()
+	{
+	}
+
+	internal static unsafe int jvw(LTime* x, LTime* y)
+	{
+		return jvw((int48*)x, (int48*)y);
+	}
+
+	internal static unsafe int jvx(LTime* x, LTime* y)
+	{
+		return jvx((int48*)x, (int48*)y);
+	}
+
+	internal static unsafe int jvz(LTime* x, LTime* y)
+	{
+		return jvz((int48*)x, (int48*)y);
+	}
+
+	internal static unsafe int jvy(LTime* x, LTime* y)
+	{
+		return jvy((int48*)x, (int48*)y);
+	}
+
+	[return: MarshalAs(UnmanagedType.U1)]
+	internal static bool mtf([MarshalAs(UnmanagedType.U2)] char c)
+	{
+		int num;
+		// True only for the three characters egu, ehf and ehm.
+		if (c != egu && c != ehf && c != ehm)
+		{
+			num = 0;
+		}
+		else
+		{
+			num = 1;
+		}
+		return (byte)num != 0;
+	}
+
+	internal static unsafe int CreateDirectory(char* lpPathName, _SECURITY_ATTRIBUTES* lpSecurityAttributes)
+	{
+		return CreateDirectoryW(lpPathName, lpSecurityAttributes);
+	}
+
+	internal static unsafe int MessageBox(HWND__* hWnd, char* lpText, char* lpCaption, uint uType)
+	{
+		return MessageBoxW(hWnd, lpText, lpCaption, uType);
+	}
+
+	internal static unsafe int mtg(CWinApp* a)
+	{
+		// Each of these accessors tests one bit of the same flags word at offset 172. The result
+		// is the masked bit, not 0 or 1.
+		return *(int*)((nint)a + 172) & 1;
+	}
+
+	internal static unsafe int mth(CWinApp* a)
+	{
+		return *(int*)((nint)a + 172) & 2;
+	}
+
+	internal static unsafe int mti(CWinApp* a)
+	{
+		return *(int*)((nint)a + 172) & 4;
+	}
+
+	internal static unsafe int mtj(CWinApp* a)
+	{
+		return *(int*)((nint)a + 172) & 8;
+	}
+
+	internal static unsafe int mtk(CWinApp* a)
+	{
+		return *(int*)((nint)a + 172) & 0x10;
+	}
+
+	internal static unsafe int mtl(CWinApp* a)
+	{
+		return *(int*)((nint)a + 172) & 0x20;
+	}
+
+	internal static unsafe uint mtm(CWinApp* a)
+	{
+		return 0u;
+	}
+
+	internal static unsafe void* mtn(CWinApp* a)
+	{
+		return null;
+	}
+
+	internal static unsafe uint mto(CWinApp* a)
+	{
+		return 5000u;
+	}
+
+	internal static unsafe void mtv(KRandom* a)
+	{
+	}
+
+	internal static unsafe AFX_MSGMAP* mtx(CDorteNiaApp* a)
+	{
+		return mty();
+	}
+
+	internal static unsafe void muu(CXceedZip* a)
+	{
+		ofv((COleDispatchDriver*)a);
+	}
+
+	internal static unsafe void mwc(CAboutDlg* a, CDataExchange* pDX)
+	{
+		DDX_Text(pDX, 525, (ATL.bb*)((nint)a + 148));
+		DDX_Text(pDX, 526, (ATL.bb*)((nint)a + 152));
+		DDX_Text(pDX, 528, (ATL.bb*)((nint)a + 156));
+		DDX_Text(pDX, 527, (ATL.bb*)((nint)a + 160));
+		DDX_Text(pDX, 1229, (ATL.bb*)((nint)a + 164));
+	}
+
+	internal static unsafe AFX_MSGMAP* mwd(CAboutDlg* a)
+	{
+		return mwe();
+	}
+
+	internal static unsafe int mwy(ATL.IDocument* a)
+	{
+		// The increment is atomic and returns the new count.
+		return Interlocked.Increment(ref *(int*)((nint)a + 4));
+	}
+
+	internal static unsafe void* mxk(CDocument.CDocumentAdapter* a)
+	{
+		return (void*)*(int*)((nint)a + 8);
+	}
+
+	internal static unsafe void mxn(CDocument* a)
+	{
+	}
+
+	internal static unsafe void mxo(CDocument* a)
+	{
+	}
+
+	internal static unsafe void mxp(CDocument* a)
+	{
+	}
+
+	internal static unsafe void mxq(CDocument* a)
+	{
+	}
+
+	internal static unsafe void mxr(CDocument* a)
+	{
+	}
+
+	internal static unsafe void mxs(CDocument* a)
+	{
+	}
+
+	internal static unsafe int mxu(CDocument* a)
+	{
+		return *(int*)((nint)a + 72);
+	}
+
+	/// <summary>
+	/// Sets the document's modified flag. The getter above reads the same field at offset 72.
+	/// </summary>
+	internal static unsafe void mxv(CDocument* a, int bModified)
+	{
+		*(int*)((nint)a + 72) = bModified;
+	}
+
+	internal static unsafe CObject* myd()
+	{
+		// If the constructor throws, the flag stays false and the finally block frees the raw
+		// allocation. If the allocation returns null, the method returns null without constructing
+		// anything.
+		CDorteNiaDoc* ptr = (CDorteNiaDoc*)@new(444u);
+		bool flag = false;
+		CDorteNiaDoc* result;
+		try
+		{
+			if (ptr == null)
+			{
+				result = null;
+				flag = true;
+			}
+			else
+			{
+				result = myj(ptr);
+				flag = true;
+			}
+		}
+		finally
+		{
+			if (!flag)
+			{
+				___CxxCallUnwindDelDtor((delegate*<void*, void>)(&jsv), ptr);
+			}
+		}
+		return (CObject*)result;
+	}
+
+	internal static unsafe CRuntimeClass* mye()
+	{
+		return oot();
+	}
+
+	internal static unsafe AFX_MSGMAP* myh(CDorteNiaDoc* a)
+	{
+		return myi();
+	}
+
+	internal static unsafe void myl(fz* a)
+	{
+		lgt((gm*)a);
+	}
+
+	internal static unsafe void mym(mw* a)
+	{
+		nbe((gn*)a);
+	}
+
+	internal static unsafe void myq(CDorteNiaDoc* a, CArchive* ar)
+	{
+	}
+
+	internal static unsafe int myv(CDorteNiaDoc* a)
+	{
+		return *(int*)((nint)a + 264);
+	}
+
+	internal static unsafe void myw(CDorteNiaDoc* a, int pos)
+	{
+		// Removes exactly one element at pos.
+		mgp((gm*)((nint)a + 256), pos, 1);
+	}
+
+	internal static unsafe void mzy(CDorteNiaDoc* a)
+	{
+		mzz(a, 1);
+	}
+
+	internal static unsafe void orh(CDorteNiaDoc* a, int48* A_0)
+	{
+		nab(a, 0);
+		CDorteNiaDoc* ptr = (CDorteNiaDoc*)((nint)a + 392);
+		// The stored time at offset 392 is replaced only when jvx reports it differs from the new
+		// one.
+		if (jvx((int48*)ptr, A_0) != 0)
+		{
+			jvq((int48*)ptr, A_0);
+		}
+	}
+
+	internal static unsafe void ori(CDorteNiaDoc* a, int48* A_0)
+	{
+		nad(a, 0);
+		CDorteNiaDoc* ptr = (CDorteNiaDoc*)((nint)a + 398);
+		// Same rule as above, using the time stored at offset 398.
+		if (jvx((int48*)ptr, A_0) != 0)
+		{
+			jvq((int48*)ptr, A_0);
+		}
+	}
+
+	internal static unsafe void nar(CDorteNiaDoc* a)
+	{
+		mzx(a);
+	}
+
+	internal unsafe static int CompareStrings(CStringEx* s1, CStringEx* s2, int other, void* pData)
+	{
+		return klk(s1, ofj((ATL.bd*)s2), -1);
+	}
+
+	internal unsafe static int nba(gd* a, gd* src)
+	{
+		// Appending an array to itself is rejected, because growing the destination would
+		// reallocate the source buffer while it is being copied.
+		if ((nint)a == (nint)src)
+		{
+			AfxThrowInvalidArgException();
+		}
+		int result;
+		// Returns the count from before the append, which is the index of the first copied
+		// element. The copy goes to the old end, at 4 bytes per element.
+		int num = (result = *(int*)((nint)a + 8));
+		lgg(a, num + *(int*)((nint)src + 8), -1);
+		lgz(num * 4 + *(int*)((nint)a + 4), *(int*)((nint)src + 4), *(int*)((nint)src + 8));
+		return result;
+	}
+
+	internal unsafe static int nbc(gi* a, gi* src)
+	{
+		if ((nint)a == (nint)src)
+		{
+			AfxThrowInvalidArgException();
+		}
+		int result;
+		// This is the same append, with elements 376 bytes wide.
+		int num = (result = *(int*)((nint)a + 8));
+		lhd(a, num + *(int*)((nint)src + 8), -1);
+		llt(num * 376 + *(int*)((nint)a + 4), *(int*)((nint)src + 4), *(int*)((nint)src + 8));
+		return result;
+	}
+
+	internal unsafe static void nbf(gn* a, CArchive* A_0)
+	{
+		// When storing, the element count is written first. When loading, the count is read first
+		// and the array is resized to it before its elements are read in.
+		if ((*(int*)((nint)A_0 + 24) & 1) == 0)
+		{
+			ofe(A_0, *(uint*)((nint)a + 8));
+		}
+		else
+		{
+			uint num = ofd(A_0);
+			nbj(a, (int)num, -1);
+		}
+		nbl(A_0, (CPlacePoints*)*(int*)((nint)a + 4), *(int*)((nint)a + 8));
+	}
+
+	internal unsafe static void nbh(gk* a, int nIndex, CLRound* newElement)
+	{
+		if (nIndex < 0)
+		{
+			AfxThrowInvalidArgException();
+		}
+		// This is set-at-grow. An index at or past the count grows the array to index+1, so the
+		// slot always exists before it is assigned. Negative indexes throw.
+		if (nIndex >= *(int*)((nint)a + 8))
+		{
+			lyc(a, nIndex + 1, -1);
+		}
+		ntc(nIndex * 152 + *(int*)((nint)a + 4), newElement);
+	}
+
+	internal unsafe static void nbi(gm* a, int nIndex, CLEvent* newElement)
+	{
+		if (nIndex < 0)
+		{
+			AfxThrowInvalidArgException();
+		}
+		if (nIndex >= *(int*)((nint)a + 8))
+		{
+			lhn(a, nIndex + 1, -1);
+		}
+		mbb(nIndex * 92 + *(int*)((nint)a + 4), newElement);
+	}
+
+	internal unsafe static void nbk(gn* a, int nIndex, CPlacePoints* newElement)
+	{
+		if (nIndex < 0)
+		{
+			AfxThrowInvalidArgException();
+		}
+		if (nIndex >= *(int*)((nint)a + 8))
+		{
+			nbj(a, nIndex + 1, -1);
+		}
+		nka(nIndex * 12 + *(int*)((nint)a + 4), newElement);
+	}
+
+	internal unsafe static void nbl(CArchive* ar, CPlacePoints* pElements, int nCount)
+	{
+		// A null buffer is accepted only when the count is zero.
+		if (nCount != 0 && pElements == null)
+		{
+			AfxThrowInvalidArgException();
+		}
+		uint remaining = (uint)nCount;
+		CPlacePoints* current = pElements;
+		// Bit 1 of the archive mode marks loading. When it is clear, the elements are written.
+		// When it is set, they are read.
+		if ((*(int*)((nint)ar + 24) & 1) == 0)
+		{
+			while (remaining > 0u)
+			{
+				// Each chunk holds at most 178956970 elements. At 12 bytes each that is 2147483640
+				// bytes, so chunk*12 stays below 2^31 and the int cast in the pointer step cannot
+				// overflow.
+				uint chunk = (remaining >= 178956970u) ? 178956970u : remaining;
+				uint size = chunk * 12u;
+				ofc(ar, (void*)current, size);
+				remaining -= chunk;
+				current = (CPlacePoints*)((nint)current + (int)size);
+			}
+		}
+		else
+		{
+			while (remaining > 0u)
+			{
+				uint chunk = (remaining >= 178956970u) ? 178956970u : remaining;
+				uint size = chunk * 12u;
+				// A short read means the archive ended early. This throws an archive exception
+				// rather than leaving part of the array filled.
+				if (ofb(ar, (void*)current, size) != size)
+				{
+					AfxThrowArchiveException(3, 0);
+					break;
+				}
+				remaining -= chunk;
+				current = (CPlacePoints*)((nint)current + (int)size);
+			}
+		}
+	}
+
+	[return: MarshalAs(UnmanagedType.U1)]
+	internal unsafe static bool CheckStringForAlphas(ATL.bb* s)
+	{
+		int num = 0;
+		if (0 < ofl((ATL.bd*)s))
+		{
+			while (iswalpha((ushort)ogx((ATL.bd*)s, num)) == 0)
+			{
+				num++;
+				if (num >= ofl((ATL.bd*)s))
+				{
+					return false;
+				}
+			}
+			return true;
+		}
+		return false;
+	}
+
+	[return: MarshalAs(UnmanagedType.U1)]
+	internal unsafe static bool CheckStringForAlphanumerics(ATL.bb* s)
+	{
+		int num = 0;
+		if (0 < ofl((ATL.bd*)s))
+		{
+			while (iswalnum((ushort)ogx((ATL.bd*)s, num)) != 0)
+			{
+				num++;
+				if (num >= ofl((ATL.bd*)s))
+				{
+					return true;
+				}
+			}
+			return false;
+		}
+		return true;
+	}
+
+	/// <summary>
+	/// Returns combined-event points for one performance. Timed events read the time and score
+	/// A*(B-T)^C. Measured events read the mark and score A*(M-B)^C. The result is truncated to
+	/// int. It returns 0 when there is no valid performance, when the event type is not listed, or
+	/// when the gender has no coefficients for that event.
+	/// </summary>
+	internal unsafe static int CalculateMultiEventPoints(double mark, LTime* time, int meType, int gender)
+	{
+		bool isHeightInCm = false;
+		int result = 0;
+		double coefC = 0.0;
+		double coefB = 0.0;
+		double coefA = 0.0;
+		int calcType;
+		if (meType == 4118)
+		{
+			// Every timed event returns 0 before any coefficient is chosen when mtc reports no
+			// usable time.
+			if (mtc(time) == 0)
+			{
+				return result;
+			}
+			if (gender == 1)
+			{
+				coefA = 25.1955;
+				coefB = 14.25;
+				coefC = 1.92;
+			}
+			else
+			{
+				coefA = 25.5966;
+				coefB = 15.5;
+				coefC = 1.835;
+			}
+			calcType = 0;
+		}
+		else if (meType == 4119)
+		{
+			if (mtc(time) == 0)
+			{
+				return result;
+			}
+			if (gender == 1)
+			{
+				coefA = 20.5173;
+				coefB = 15.5;
+				coefC = 1.92;
+			}
+			else
+			{
+				coefA = 20.0479;
+				coefB = 17.0;
+				coefC = 1.835;
+			}
+			calcType = 0;
+		}
+		else if (meType == 4120)
+		{
+			if (mtc(time) == 0)
+			{
+				return result;
+			}
+			if (gender == 2)
+			{
+				coefA = 9.23076;
+				coefB = 26.7;
+				coefC = 1.835;
+			}
+			calcType = 0;
+		}
+		else if (meType == 4121)
+		{
+			if (mtc(time) == 0)
+			{
+				return result;
+			}
+			if (gender == 1)
+			{
+				coefA = 5.74352;
+				coefB = 28.5;
+				coefC = 1.92;
+			}
+			calcType = 0;
+		}
+		else if (meType == 4107)
+		{
+			if (mtc(time) == 0)
+			{
+				return result;
+			}
+			if (gender == 1)
+			{
+				coefA = 72.7291;
+				coefB = 10.0;
+				coefC = 1.81;
+			}
+			else
+			{
+				coefA = 66.6476;
+				coefB = 11.0;
+				coefC = 1.81;
+			}
+			calcType = 0;
+		}
+		else if (meType == 4108)
+		{
+			if (mtc(time) == 0)
+			{
+				return result;
+			}
+			if (gender == 1)
+			{
+				coefA = 65.372;
+				coefB = 10.75;
+				coefC = 1.81;
+			}
+			else
+			{
+				coefA = 56.3662;
+				coefB = 12.0;
+				coefC = 1.81;
+			}
+			calcType = 0;
+		}
+		else if (meType == 4109)
+		{
+			if (mtc(time) == 0)
+			{
+				return result;
+			}
+			if (gender == 1)
+			{
+				coefA = 58.015;
+				coefB = 11.5;
+				coefC = 1.81;
+			}
+			else
+			{
+				coefA = 46.0849;
+				coefB = 13.0;
+				coefC = 1.81;
+			}
+			calcType = 0;
+		}
+		else if (meType == 4110)
+		{
+			if (mtc(time) == 0)
+			{
+				return result;
+			}
+			if (gender == 1)
+			{
+				coefA = 42.71;
+				coefB = 13.8;
+				coefC = 1.81;
+			}
+			else
+			{
+				coefA = 33.4188;
+				coefB = 15.7;
+				coefC = 1.81;
+			}
+			calcType = 0;
+		}
+		else if (meType == 4111)
+		{
+			if (mtc(time) == 0)
+			{
+				return result;
+			}
+			if (gender == 1)
+			{
+				coefA = 25.4347;
+				coefB = 18.0;
+				coefC = 1.81;
+			}
+			else
+			{
+				coefA = 17.857;
+				coefB = 21.0;
+				coefC = 1.81;
+			}
+			calcType = 0;
+		}
+		else if (meType == 4112)
+		{
+			if (mtc(time) == 0)
+			{
+				return result;
+			}
+			if (gender == 1)
+			{
+				coefA = 5.8425;
+				coefB = 38.0;
+				coefC = 1.81;
+			}
+			else
+			{
+				coefA = 4.99087;
+				coefB = 42.5;
+				coefC = 1.81;
+			}
+			calcType = 0;
+		}
+		else if (meType == 4113)
+		{
+			if (mtc(time) == 0)
+			{
+				return result;
+			}
+			if (gender == 1)
+			{
+				coefA = 2.58503;
+				coefB = 60.1;
+				coefC = 1.81;
+			}
+			calcType = 0;
+		}
+		else if (meType == 4114)
+		{
+			if (mtc(time) == 0)
+			{
+				return result;
+			}
+			if (gender == 1)
+			{
+				coefA = 1.53775;
+				coefB = 82.0;
+				coefC = 1.81;
+			}
+			calcType = 1;
+		}
+		else if (meType == 4115)
+		{
+			if (mtc(time) == 0)
+			{
+				return result;
+			}
+			if (gender == 2)
+			{
+				coefA = 0.11193;
+				coefB = 254.0;
+				coefC = 1.88;
+			}
+			calcType = 2;
+		}
+		else if (meType == 4116)
+		{
+			if (mtc(time) == 0)
+			{
+				return result;
+			}
+			if (gender == 1)
+			{
+				coefA = 0.08713;
+				coefB = 305.5;
+				coefC = 1.85;
+			}
+			calcType = 2;
+		}
+		else if (meType == 4117)
+		{
+			if (mtc(time) == 0)
+			{
+				return result;
+			}
+			if (gender == 1)
+			{
+				coefA = 0.03768;
+				coefB = 480.0;
+				coefC = 1.85;
+			}
+			calcType = 2;
+		}
+		else if (meType == 8193)
+		{
+			// Measured events accept only a strictly positive mark. A zero, a negative mark or NaN
+			// all return 0.
+			if (!(mark > 0.0))
+			{
+				return result;
+			}
+			if (gender == 1)
+			{
+				coefA = 0.8465;
+				coefB = 75.0;
+				coefC = 1.42;
+			}
+			else
+			{
+				coefA = 1.84523;
+				coefB = 75.0;
+				coefC = 1.348;
+			}
+			calcType = 3;
+			isHeightInCm = true;
+		}
+		else if (meType == 8194)
+		{
+			if (!(mark > 0.0))
+			{
+				return result;
+			}
+			if (gender == 1)
+			{
+				coefA = 0.2797;
+				coefB = 100.0;
+				coefC = 1.35;
+			}
+			calcType = 3;
+			isHeightInCm = true;
+		}
+		else if (meType == 16387)
+		{
+			if (!(mark > 0.0))
+			{
+				return result;
+			}
+			if (gender == 1)
+			{
+				coefA = 0.14354;
+				coefB = 220.0;
+				coefC = 1.4;
+			}
+			else
+			{
+				coefA = 0.188807;
+				coefB = 210.0;
+				coefC = 1.41;
+			}
+			calcType = 3;
+			isHeightInCm = true;
+		}
+		else if (meType == 32777)
+		{
+			if (!(mark > 0.0))
+			{
+				return result;
+			}
+			if (gender == 1)
+			{
+				coefA = 51.39;
+				coefB = 1.5;
+				coefC = 1.05;
+			}
+			else
+			{
+				coefA = 56.0211;
+				coefB = 1.5;
+				coefC = 1.05;
+			}
+			calcType = 3;
+		}
+		else if (meType == 32778)
+		{
+			if (!(mark > 0.0))
+			{
+				return result;
+			}
+			if (gender == 1)
+			{
+				coefA = 47.8338;
+				coefB = 1.5;
+				coefC = 1.05;
+			}
+			else
+			{
+				coefA = 52.1403;
+				coefB = 1.5;
+				coefC = 1.05;
+			}
+			calcType = 3;
+		}
+		else if (meType == 32773)
+		{
+			if (!(mark > 0.0))
+			{
+				return result;
+			}
+			if (gender == 1)
+			{
+				coefA = 12.91;
+				coefB = 4.0;
+				coefC = 1.1;
+			}
+			else
+			{
+				coefA = 12.3311;
+				coefB = 3.0;
+				coefC = 1.1;
+			}
+			calcType = 3;
+		}
+		else if (meType == 32774)
+		{
+			if (!(mark > 0.0))
+			{
+				return result;
+			}
+			if (gender == 1)
+			{
+				coefA = 13.0449;
+				coefB = 7.0;
+				coefC = 1.05;
+			}
+			else
+			{
+				coefA = 17.5458;
+				coefB = 6.0;
+				coefC = 1.05;
+			}
+			calcType = 3;
+		}
+		else
+		{
+			// Any meType not matched above also ends here and returns 0.
+			if (meType != 32775 || !(mark > 0.0))
+			{
+				return result;
+			}
+			if (gender == 1)
+			{
+				coefA = 10.14;
+				coefB = 7.0;
+				coefC = 1.08;
+			}
+			else
+			{
+				coefA = 15.9803;
+				coefB = 3.8;
+				coefC = 1.04;
+			}
+			calcType = 3;
+		}
+		// Events that set coefficients for only one gender leave all three at zero for the other
+		// gender. That case lands here and scores 0.
+		if (coefA > 0.0 && coefB > 0.0 && coefC > 0.0)
+		{
+			double performance;
+			if (calcType == 0 || calcType == 1 || calcType == 2)
+			{
+				// The time is cut to whole hundredths before scoring. If mtb returns 12345, then
+				// 12345/10 is truncated to 1234, which gives 12.34.
+				performance = (int)(mtb(time) / 10.0) / 100.0;
+				performance = ((calcType == 0) ? (coefB - performance) : ((calcType != 1) ? (coefB - performance) : (coefB - performance)));
+			}
+			else
+			{
+				// Worked example for meType 8193, gender 1, mark 2.00: 2.00*100 = 200, and 200-75
+				// = 125. Then 125^1.42 is about 950, and 950*0.8465 gives about 804 points.
+				performance = mark;
+				// These event types take the mark in metres and score it in centimetres. The other
+				// measured types use the mark as given.
+				if (isHeightInCm)
+				{
+					performance = mark * 100.0;
+				}
+				performance -= coefB;
+			}
+			result = (int)(Math.Pow(performance, coefC) * coefA);
+		}
+		return result;
+	}
+
+	internal static unsafe uint nbm(CFrameWnd* a)
+	{
+		return (uint)(*(int*)((nint)a + 200));
+	}
+
+	internal static unsafe CRuntimeClass* nbn()
+	{
+		return opa();
+	}
+
+	internal static unsafe AFX_MSGMAP* nbp(CMainFrame* a)
+	{
+		return nbq();
+	}
+
+	internal static unsafe void nbt(CMDIFrameWnd* a)
+	{
+		onb((CFrameWnd*)a);
+	}
+
+	internal static unsafe int nby(CMainFrame* a, tagCREATESTRUCTW* cs)
+	{
+		*(int*)((nint)cs + 32) &= -32769;
+		int result;
+		if (opd((CMDIFrameWnd*)a, cs) != 0)
+		{
+			result = 1;
+		}
+		else
+		{
+			result = 0;
+		}
+		return result;
+	}
+
+	internal static unsafe void nbz(CMainFrame* a)
+	{
+		ncb(a);
+	}
+
+	internal static unsafe void nca(CMainFrame* a)
+	{
+		ncc(a);
+	}
+
+	internal static unsafe void ncf(CMainFrame* a, CMDIChildWnd* pWnd, int x, int y, int cx, int cy)
+	{
+		// Flag 20 is passed to the window-position call together with the given position and size.
+		okf((CWnd*)pWnd, 0, x, y, cx, cy, 20u);
+	}
+
+	internal static unsafe void nde(CMainFrame* a)
+	{
+		if (gScoreboards != null)
+		{
+			// Inverts the flag at offset 193 and passes the new value, so each call toggles the
+			// setting. It does nothing when no scoreboard object exists.
+			byte b = ((*(byte*)((nint)gScoreboards + 193) != 0) ? ((byte)0) : ((byte)1));
+			nuz(gScoreboards, b != 0);
+		}
+	}
+
+	internal static unsafe void ndg(CMainFrame* a)
+	{
+		if (gScoreboards != null)
+		{
+			// This is the same toggle, using the flag at offset 192.
+			byte b = ((*(byte*)((nint)gScoreboards + 192) != 0) ? ((byte)0) : ((byte)1));
+			nuy(gScoreboards, b != 0);
+		}
+	}
+
+	internal static unsafe void ndi(CMainFrame* a)
+	{
+		if (gScoreboards != null)
+		{
+			nve(gScoreboards);
+		}
+	}
+
+	internal static unsafe void ndk(CMainFrame* a)
+	{
+	}
+
+	internal static unsafe void ndl(CMainFrame* a)
+	{
+	}
+
+	internal static unsafe void ndo(CMainFrame* a)
+	{
+		if (gScoreboards != null)
+		{
+			// Calls nux on the scoreboards with all-zero arguments. Nothing happens when no
+			// scoreboard object exists.
+			nux(gScoreboards, 0, 0, 0);
+		}
+	}
+
+	internal static unsafe CMultiEvent* ndu(CMultiEvent* a)
+	{
+		return a;
+	}
+
+	internal static unsafe void ndv(CMultiEvent* a)
+	{
+	}
+
+	internal static unsafe CRuntimeClass* ndw()
+	{
+		return olt();
+	}
+
+	internal static unsafe void neb(CMultiEventSelectionDlg* a, CDataExchange* pDX)
+	{
+		DDX_Control(pDX, 1451, (CWnd*)((nint)a + 148));
+	}
+
+	internal static unsafe AFX_MSGMAP* nec(CMultiEventSelectionDlg* a)
+	{
+		return ned();
+	}
+
+	internal static unsafe void nef(CMultiEventSelectionDlg* a)
+	{
+		olb((CWnd*)a, 1);
+		// The field at offset 268 selects which of two selection-to-event tables applies. The two
+		// lists differ in length and order, so index 6 maps to 4113 in one table and 4115 in the
+		// other. If the selection matches no entry, the field at offset 264 keeps its previous
+		// value.
+		if (*(int*)((nint)a + 268) == 0)
+		{
+			// Message 327 is CB_GETCURSEL, which returns the zero-based combo box selection. It
+			// returns -1 when nothing is selected, and that value matches no branch.
+			if (SendMessageW(*(int*)((nint)a + 180), 327u, 0u, 0) == 0)
+			{
+				*(int*)((nint)a + 264) = 4107;
+			}
+			else if (SendMessageW(*(int*)((nint)a + 180), 327u, 0u, 0) == 1)
+			{
+				*(int*)((nint)a + 264) = 4108;
+			}
+			else if (SendMessageW(*(int*)((nint)a + 180), 327u, 0u, 0) == 2)
+			{
+				*(int*)((nint)a + 264) = 4109;
+			}
+			else if (SendMessageW(*(int*)((nint)a + 180), 327u, 0u, 0) == 3)
+			{
+				*(int*)((nint)a + 264) = 4110;
+			}
+			else if (SendMessageW(*(int*)((nint)a + 180), 327u, 0u, 0) == 4)
+			{
+				*(int*)((nint)a + 264) = 4111;
+			}
+			else if (SendMessageW(*(int*)((nint)a + 180), 327u, 0u, 0) == 5)
+			{
+				*(int*)((nint)a + 264) = 4112;
+			}
+			else if (SendMessageW(*(int*)((nint)a + 180), 327u, 0u, 0) == 6)
+			{
+				*(int*)((nint)a + 264) = 4113;
+			}
+			else if (SendMessageW(*(int*)((nint)a + 180), 327u, 0u, 0) == 7)
+			{
+				*(int*)((nint)a + 264) = 4114;
+			}
+			else if (SendMessageW(*(int*)((nint)a + 180), 327u, 0u, 0) == 8)
+			{
+				*(int*)((nint)a + 264) = 4116;
+			}
+			else if (SendMessageW(*(int*)((nint)a + 180), 327u, 0u, 0) == 9)
+			{
+				*(int*)((nint)a + 264) = 4117;
+			}
+			else if (SendMessageW(*(int*)((nint)a + 180), 327u, 0u, 0) == 10)
+			{
+				*(int*)((nint)a + 264) = 4118;
+			}
+			else if (SendMessageW(*(int*)((nint)a + 180), 327u, 0u, 0) == 11)
+			{
+				*(int*)((nint)a + 264) = 4119;
+			}
+			else if (SendMessageW(*(int*)((nint)a + 180), 327u, 0u, 0) == 12)
+			{
+				*(int*)((nint)a + 264) = 4121;
+			}
+			else if (SendMessageW(*(int*)((nint)a + 180), 327u, 0u, 0) == 13)
+			{
+				*(int*)((nint)a + 264) = 8193;
+			}
+			else if (SendMessageW(*(int*)((nint)a + 180), 327u, 0u, 0) == 14)
+			{
+				*(int*)((nint)a + 264) = 8194;
+			}
+			else if (SendMessageW(*(int*)((nint)a + 180), 327u, 0u, 0) == 15)
+			{
+				*(int*)((nint)a + 264) = 16387;
+			}
+			else if (SendMessageW(*(int*)((nint)a + 180), 327u, 0u, 0) == 16)
+			{
+				*(int*)((nint)a + 264) = 32777;
+			}
+			else if (SendMessageW(*(int*)((nint)a + 180), 327u, 0u, 0) == 17)
+			{
+				*(int*)((nint)a + 264) = 32778;
+			}
+			else if (SendMessageW(*(int*)((nint)a + 180), 327u, 0u, 0) == 18)
+			{
+				*(int*)((nint)a + 264) = 32773;
+			}
+			else if (SendMessageW(*(int*)((nint)a + 180), 327u, 0u, 0) == 19)
+			{
+				*(int*)((nint)a + 264) = 32774;
+			}
+			else if (SendMessageW(*(int*)((nint)a + 180), 327u, 0u, 0) == 20)
+			{
+				*(int*)((nint)a + 264) = 32775;
+			}
+		}
+		else if (SendMessageW(*(int*)((nint)a + 180), 327u, 0u, 0) == 0)
+		{
+			*(int*)((nint)a + 264) = 4107;
+		}
+		else if (SendMessageW(*(int*)((nint)a + 180), 327u, 0u, 0) == 1)
+		{
+			*(int*)((nint)a + 264) = 4108;
+		}
+		else if (SendMessageW(*(int*)((nint)a + 180), 327u, 0u, 0) == 2)
+		{
+			*(int*)((nint)a + 264) = 4109;
+		}
+		else if (SendMessageW(*(int*)((nint)a + 180), 327u, 0u, 0) == 3)
+		{
+			*(int*)((nint)a + 264) = 4110;
+		}
+		else if (SendMessageW(*(int*)((nint)a + 180), 327u, 0u, 0) == 4)
+		{
+			*(int*)((nint)a + 264) = 4111;
+		}
+		else if (SendMessageW(*(int*)((nint)a + 180), 327u, 0u, 0) == 5)
+		{
+			*(int*)((nint)a + 264) = 4112;
+		}
+		else if (SendMessageW(*(int*)((nint)a + 180), 327u, 0u, 0) == 6)
+		{
+			*(int*)((nint)a + 264) = 4115;
+		}
+		else if (SendMessageW(*(int*)((nint)a + 180), 327u, 0u, 0) == 7)
+		{
+			*(int*)((nint)a + 264) = 4118;
+		}
+		else if (SendMessageW(*(int*)((nint)a + 180), 327u, 0u, 0) == 8)
+		{
+			*(int*)((nint)a + 264) = 4119;
+		}
+		else if (SendMessageW(*(int*)((nint)a + 180), 327u, 0u, 0) == 9)
+		{
+			*(int*)((nint)a + 264) = 4120;
+		}
+		else if (SendMessageW(*(int*)((nint)a + 180), 327u, 0u, 0) == 10)
+		{
+			*(int*)((nint)a + 264) = 8193;
+		}
+		else if (SendMessageW(*(int*)((nint)a + 180), 327u, 0u, 0) == 11)
+		{
+			*(int*)((nint)a + 264) = 16387;
+		}
+		else if (SendMessageW(*(int*)((nint)a + 180), 327u, 0u, 0) == 12)
+		{
+			*(int*)((nint)a + 264) = 32777;
+		}
+		else if (SendMessageW(*(int*)((nint)a + 180), 327u, 0u, 0) == 13)
+		{
+			*(int*)((nint)a + 264) = 32778;
+		}
+		else if (SendMessageW(*(int*)((nint)a + 180), 327u, 0u, 0) == 14)
+		{
+			*(int*)((nint)a + 264) = 32773;
+		}
+		else if (SendMessageW(*(int*)((nint)a + 180), 327u, 0u, 0) == 15)
+		{
+			*(int*)((nint)a + 264) = 32774;
+		}
+		else if (SendMessageW(*(int*)((nint)a + 180), 327u, 0u, 0) == 16)
+		{
+			*(int*)((nint)a + 264) = 32775;
+		}
+		// This base call runs only after the event type has been stored, so the stored value is in
+		// place when the dialog closes.
+		olh((CDialog*)a);
+	}
+
+	internal static unsafe CObject* neg()
+	{
+		// This uses the same allocate-then-construct pattern, and frees the block if the
+		// constructor throws.
+		COptionsAthletePage* ptr = (COptionsAthletePage*)@new(180u);
+		bool flag = false;
+		COptionsAthletePage* result;
+		try
+		{
+			if (ptr == null)
+			{
+				result = null;
+				flag = true;
+			}
+			else
+			{
+				result = nej(ptr);
+				flag = true;
+			}
+		}
+		finally
+		{
+			if (!flag)
+			{
+				___CxxCallUnwindDelDtor((delegate*<void*, void>)(&jsv), ptr);
+			}
+		}
+		return (CObject*)result;
+	}
+
+	internal static unsafe CRuntimeClass* neh()
+	{
+		return opn();
+	}
+
+	internal static unsafe void nem(COptionsAthletePage* a, CDataExchange* pDX)
+	{
+		DDX_Radio(pDX, 1187, (int*)((nint)a + 168));
+		DDX_Check(pDX, 1481, (int*)((nint)a + 172));
+	}
+
+	internal static unsafe AFX_MSGMAP* nen(COptionsAthletePage* a)
+	{
+		return neo();
+	}
+
+	internal static unsafe CObject* ner()
+	{
+		COptionsDatabasePage* ptr = (COptionsDatabasePage*)@new(1296u);
+		bool flag = false;
+		COptionsDatabasePage* result;
+		try
+		{
+			if (ptr == null)
+			{
+				result = null;
+				flag = true;
+			}
+			else
+			{
+				result = neu(ptr);
+				flag = true;
+			}
+		}
+		finally
+		{
+			if (!flag)
+			{
+				___CxxCallUnwindDelDtor((delegate*<void*, void>)(&jsv), ptr);
+			}
+		}
+		return (CObject*)result;
+	}
+
+	internal static unsafe CRuntimeClass* nes()
+	{
+		return opn();
+	}
+
+	internal static unsafe void ney(COptionsDatabasePage* a, CDataExchange* pDX)
+	{
+		DDX_Radio(pDX, 1204, (int*)((nint)a + 168));
+		DDX_Control(pDX, 1283, (CWnd*)((nint)a + 172));
+	}
+
+	internal static unsafe AFX_MSGMAP* nez(COptionsDatabasePage* a)
+	{
+		return nfa();
+	}
+
+	internal static unsafe CObject* nfh()
+	{
+		COptionsGeneralPage* ptr = (COptionsGeneralPage*)@new(424u);
+		bool flag = false;
+		COptionsGeneralPage* result;
+		try
+		{
+			if (ptr == null)
+			{
+				result = null;
+				flag = true;
+			}
+			else
+			{
+				result = nfk(ptr);
+				flag = true;
+			}
+		}
+		finally
+		{
+			if (!flag)
+			{
+				___CxxCallUnwindDelDtor((delegate*<void*, void>)(&jsv), ptr);
+			}
+		}
+		return (CObject*)result;
+	}
+
+	internal static unsafe CRuntimeClass* nfi()
+	{
+		return opn();
+	}
+
+	internal static unsafe void nfn(COptionsGeneralPage* a, CDataExchange* pDX)
+	{
+		DDX_Control(pDX, 1029, (CWnd*)((nint)a + 168));
+		DDX_Control(pDX, 1002, (CWnd*)((nint)a + 284));
+		DDX_Text(pDX, 1093, (ATL.bb*)((nint)a + 400));
+		DDX_Text(pDX, 1035, (ATL.bb*)((nint)a + 404));
+		DDX_Text(pDX, 1092, (ATL.bb*)((nint)a + 408));
+		DDX_Check(pDX, 1185, (int*)((nint)a + 412));
+		DDX_Check(pDX, 1186, (int*)((nint)a + 416));
+	}
+
+	internal static unsafe AFX_MSGMAP* nfo(COptionsGeneralPage* a)
+	{
+		return nfp();
+	}
+
+	internal static unsafe void nft(COptionsGeneralPage* a)
+	{
+		opr((CPropertyPage*)a, 1);
+		// The parent window is downcast to the options sheet. If the parent is some other kind of
+		// window, the cast gives null and the sheet is not notified.
+		CPropertySheet* ptr = (CPropertySheet*)ohn(GetParent(*(int*)((nint)a + 32)));
+		COptionsSheet* sheet = (COptionsSheet*)AfxDynamicDownCast(njm(), (CObject*)ptr);
+		if (sheet != null)
+		{
+			njv(sheet, 1u);
+		}
+	}
+
+	internal static unsafe CObject* nfv()
+	{
+		COptionsPrintingPage* ptr = (COptionsPrintingPage*)@new(296u);
+		bool flag = false;
+		COptionsPrintingPage* result;
+		try
+		{
+			if (ptr == null)
+			{
+				result = null;
+				flag = true;
+			}
+			else
+			{
+				result = nfy(ptr);
+				flag = true;
+			}
+		}
+		finally
+		{
+			if (!flag)
+			{
+				___CxxCallUnwindDelDtor((delegate*<void*, void>)(&jsv), ptr);
+			}
+		}
+		return (CObject*)result;
+	}
+
+	internal static unsafe CRuntimeClass* nfw()
+	{
+		return opn();
+	}
+}

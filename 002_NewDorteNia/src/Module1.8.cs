@@ -1,0 +1,1004 @@
+#nullable disable
+using ATL;
+using Microsoft.VisualC.MFC;
+using System;
+using System.Runtime.InteropServices;
+using System.Security;
+using System.Windows.Forms;
+
+
+partial class Module1
+{
+internal static unsafe void nov(CPrintMultiResultsDlg* dlg)
+{
+  kvp((CGridCtrl*) ((nint) dlg + 148L), *(int*) ((nint) dlg + 420L), *(int*) ((nint) dlg + 428L), *(int*) ((nint) dlg + 416L) - 1, *(int*) ((nint) dlg + 424L) - 1, 1, 1);
+}
+
+internal static unsafe void now(CPrintMultiResultsDlg* dlg)
+{
+  kvp((CGridCtrl*) ((nint) dlg + 148L), -1, -1, -1, -1, 1, 1);
+}
+
+internal static unsafe void npa(CWnd* wnd, CWnd* pClipAppWnd, void* hRect)
+{
+  ogh(wnd);
+}
+
+/// <summary>
+/// Throws an invalid-argument exception when either the events helper or its hosted control is
+/// missing.
+/// </summary>
+internal static unsafe Control npb(CWinFormsControlSite* site)
+{
+  CWinFormsControlSite* helper = (CWinFormsControlSite*) ((nint) site + 240L);
+  Control control = npe((be*) helper).m_pControl;
+  if (npd((be*) helper) == null || control == null)
+    AfxThrowInvalidArgException();
+  return control;
+}
+
+/// <summary>
+/// Frees the GC handle held in the creation info and zeroes it, so a second call cannot free the
+/// same handle again.
+/// </summary>
+internal static unsafe void npc(CControlCreationInfoEx* info)
+{
+  GCHandle handle = (GCHandle) (IntPtr) (*(int*) ((nint) info + 4L));
+  handle.Free();
+  *(int*) ((nint) info + 4L) = 0;
+}
+
+[SecuritySafeCritical]
+internal static unsafe CWinFormsEventsHelper npd(be* handle)
+{
+  GCHandle gcHandle = (GCHandle) new IntPtr(*(int*) handle);
+  return (CWinFormsEventsHelper) gcHandle.Target;
+}
+
+[SecuritySafeCritical]
+internal static unsafe CWinFormsEventsHelper npe(be* handle)
+{
+  GCHandle gcHandle = (GCHandle) new IntPtr(*(int*) handle);
+  return (CWinFormsEventsHelper) gcHandle.Target;
+}
+
+internal static unsafe CRuntimeClass* npf()
+{
+  return olt();
+}
+
+internal static unsafe void npj(qp* control)
+{
+  ogi((CWnd*) control);
+}
+
+internal static unsafe void npl(CPrintPreviewDlg* dlg, CDataExchange* pDX)
+{
+  npr(pDX, 1466, (qp*) ((nint) dlg + 148L));
+}
+
+internal static unsafe AFX_MSGMAP* npm(CPrintPreviewDlg* dlg)
+{
+  return npn();
+}
+
+/// <summary>
+/// The embedded window is resized to fill the client area only after the flag at +180 shows it
+/// exists.
+/// </summary>
+internal static unsafe void npp(CPrintPreviewDlg* dlg, uint nType, int cx, int cy)
+{
+  ogh((CWnd*) dlg);
+  if (*(int*) ((nint) dlg + 180L) != 0)
+    oiu((CWnd*) ((nint) dlg + 148L), 0, 0, cx, cy, 1);
+}
+
+internal static unsafe void npr(CDataExchange* pDX, int nIDC, qp* control)
+{
+  // Throws when the control is neither subclassed, already attached to a window, nor creatable for
+  // the dialog item.
+  if (*(int*) ((nint) control + 32L) == 0 && oqc((CWnd*) control) == null && (npt(control, 0U, nIDC, *(int*) ((nint) pDX + 4L)) == 0))
+    AfxThrowNotSupportedException();
+}
+
+internal static unsafe HWND__* npu(qp* control)
+{
+  CWinFormsControlSite* ptr = (CWinFormsControlSite*) (*(int*) ((nint) control + 108L));
+  Control ctrl = null;
+  if (ptr != null)
+    ctrl = npb(ptr);
+  return (HWND__*) (void*) ctrl.Handle;
+}
+
+internal static unsafe void npy(CPrintResultsDlg* dlg, CDataExchange* pDX)
+{
+  DDX_Radio(pDX, 1111, (int*) ((nint) dlg + 148L));
+  DDX_Radio(pDX, 1115, (int*) ((nint) dlg + 152L));
+  DDX_Radio(pDX, 1121, (int*) ((nint) dlg + 156L));
+  DDX_Radio(pDX, 1125, (int*) ((nint) dlg + 160L));
+  DDX_Radio(pDX, 1128, (int*) ((nint) dlg + 164L));
+  DDX_Control(pDX, 1109, (CWnd*) ((nint) dlg + 168L));
+  DDX_Check(pDX, 1192, (int*) ((nint) dlg + 1272L));
+  DDX_Check(pDX, 1193, (int*) ((nint) dlg + 1276L));
+  DDX_Check(pDX, 1194, (int*) ((nint) dlg + 1280L));
+  DDX_Check(pDX, 1195, (int*) ((nint) dlg + 1284L));
+  DDX_Check(pDX, 1197, (int*) ((nint) dlg + 1288L));
+  DDX_Check(pDX, 1198, (int*) ((nint) dlg + 1292L));
+  DDX_Check(pDX, 1199, (int*) ((nint) dlg + 1296L));
+  DDX_Check(pDX, 1200, (int*) ((nint) dlg + 1300L));
+  DDX_Check(pDX, 1201, (int*) ((nint) dlg + 1304L));
+}
+
+internal static unsafe AFX_MSGMAP* npz(CPrintResultsDlg* dlg)
+{
+  return nqa();
+}
+
+internal static unsafe void nqg(CPrintResultsDlg* dlg)
+{
+  olb((CWnd*) dlg, 1);
+  nqd(dlg, *(int*) ((nint) dlg + 148L), *(int*) ((nint) dlg + 152L));
+}
+
+internal static unsafe void nqh(CPrintResultsDlg* dlg)
+{
+  olb((CWnd*) dlg, 1);
+  nqd(dlg, *(int*) ((nint) dlg + 148L), *(int*) ((nint) dlg + 152L));
+}
+
+internal static unsafe void nqi(CPrintResultsDlg* dlg)
+{
+  olb((CWnd*) dlg, 1);
+  nqd(dlg, *(int*) ((nint) dlg + 148L), *(int*) ((nint) dlg + 152L));
+}
+
+internal static unsafe void nqj(CPrintResultsDlg* dlg)
+{
+  olb((CWnd*) dlg, 1);
+  nqd(dlg, *(int*) ((nint) dlg + 148L), *(int*) ((nint) dlg + 152L));
+}
+
+internal static unsafe void nqk(CPrintResultsDlg* dlg)
+{
+  olb((CWnd*) dlg, 1);
+  nqd(dlg, *(int*) ((nint) dlg + 148L), *(int*) ((nint) dlg + 152L));
+}
+
+internal static unsafe void nql(CPrintResultsDlg* dlg)
+{
+  olb((CWnd*) dlg, 1);
+  nqd(dlg, *(int*) ((nint) dlg + 148L), *(int*) ((nint) dlg + 152L));
+}
+
+internal static unsafe void nqm(CPrintResultsDlg* dlg)
+{
+  olb((CWnd*) dlg, 1);
+  nqd(dlg, *(int*) ((nint) dlg + 148L), *(int*) ((nint) dlg + 152L));
+}
+
+/// <summary>
+/// Enables the option check boxes and radio group controls together; nqo and nqp disable the same
+/// set.
+/// </summary>
+internal static unsafe void nqn(CPrintResultsDlg* dlg)
+{
+  ola(okz((CWnd*) dlg, 1192), 1);
+  ola(okz((CWnd*) dlg, 1193), 1);
+  ola(okz((CWnd*) dlg, 1195), 1);
+  ola(okz((CWnd*) dlg, 1197), 1);
+  ola(okz((CWnd*) dlg, 1200), 1);
+  ola(okz((CWnd*) dlg, 1201), 1);
+  ola(okz((CWnd*) dlg, 1124), 1);
+  ola(okz((CWnd*) dlg, 1125), 1);
+  ola(okz((CWnd*) dlg, 1126), 1);
+}
+
+internal static unsafe void nqo(CPrintResultsDlg* dlg)
+{
+  ola(okz((CWnd*) dlg, 1192), 0);
+  ola(okz((CWnd*) dlg, 1193), 0);
+  ola(okz((CWnd*) dlg, 1195), 0);
+  ola(okz((CWnd*) dlg, 1197), 0);
+  ola(okz((CWnd*) dlg, 1200), 0);
+  ola(okz((CWnd*) dlg, 1201), 0);
+  ola(okz((CWnd*) dlg, 1124), 0);
+  ola(okz((CWnd*) dlg, 1125), 0);
+  ola(okz((CWnd*) dlg, 1126), 0);
+}
+
+internal static unsafe void nqp(CPrintResultsDlg* dlg)
+{
+  ola(okz((CWnd*) dlg, 1192), 0);
+  ola(okz((CWnd*) dlg, 1193), 0);
+  ola(okz((CWnd*) dlg, 1195), 0);
+  ola(okz((CWnd*) dlg, 1197), 0);
+  ola(okz((CWnd*) dlg, 1200), 0);
+  ola(okz((CWnd*) dlg, 1201), 0);
+  ola(okz((CWnd*) dlg, 1124), 0);
+  ola(okz((CWnd*) dlg, 1125), 0);
+  ola(okz((CWnd*) dlg, 1126), 0);
+}
+
+internal static unsafe void nqq(CPrintResultsDlg* dlg)
+{
+  ola(okz((CWnd*) dlg, 1192), 0);
+  ola(okz((CWnd*) dlg, 1193), 0);
+}
+
+internal static unsafe void nqr(CPrintResultsDlg* dlg)
+{
+  ola(okz((CWnd*) dlg, 1192), 1);
+  ola(okz((CWnd*) dlg, 1193), 1);
+}
+
+internal static unsafe void nqs(CPrintResultsDlg* dlg)
+{
+  kvp((CGridCtrl*) ((nint) dlg + 168L), *(int*) ((nint) dlg + 440L), *(int*) ((nint) dlg + 448L), *(int*) ((nint) dlg + 436L) - 1, *(int*) ((nint) dlg + 444L) - 1, 1, 1);
+}
+
+internal static unsafe void nqt(CPrintResultsDlg* dlg)
+{
+  kvp((CGridCtrl*) ((nint) dlg + 168L), -1, -1, -1, -1, 1, 1);
+}
+
+internal static unsafe CRuntimeClass* nqy()
+{
+  return olt();
+}
+
+internal static unsafe void nrd(CPrintStandingsDlg* dlg, CDataExchange* pDX)
+{
+  DDX_Control(pDX, 1376, (CWnd*) ((nint) dlg + 152L));
+  DDX_Control(pDX, 1197, (CWnd*) ((nint) dlg + 268L));
+  DDX_Control(pDX, 1198, (CWnd*) ((nint) dlg + 384L));
+}
+
+internal static unsafe AFX_MSGMAP* nre(CPrintStandingsDlg* dlg)
+{
+  return nrf();
+}
+
+internal static unsafe CRuntimeClass* nrl()
+{
+  return olt();
+}
+
+internal static unsafe void nrq(CPurgeMeetDlg* dlg, CDataExchange* pDX)
+{
+}
+
+internal static unsafe AFX_MSGMAP* nrr(CPurgeMeetDlg* dlg)
+{
+  return nrs();
+}
+
+/// <summary>
+/// The count is read once and element 0 is removed that many times, so each removal takes the
+/// current head until the list is empty.
+/// </summary>
+internal static unsafe void nrv(CPurgeMeetDlg* dlg)
+{
+  nsa(dlg, 1);
+  nsa(dlg, 2);
+  nry(dlg, 1);
+  nry(dlg, 2);
+  nrz(dlg, 1);
+  nrz(dlg, 2);
+  int remaining;
+  int count = myv(*(int*) ((nint) dlg + 148L));
+  if (0 < count)
+  {
+    remaining = count;
+    do
+    {
+      myw(*(int*) ((nint) dlg + 148L), 0);
+      remaining = remaining - 1;
+    }
+    while ((uint) remaining > 0U);
+  }
+}
+
+internal static unsafe void nrx(CPurgeMeetDlg* dlg)
+{
+  lhi(*(int*) ((nint) dlg + 148L) + 276, 0, -1);
+}
+
+internal static unsafe void nse(CRelayAthlete* athlete)
+{
+  ofk((bd*) ((nint) athlete + 4L));
+  *(short*) ((nint) athlete + 8L) = (short) 0;
+  ofk((bd*) ((nint) athlete + 12L));
+  ofk((bd*) ((nint) athlete + 16L));
+  *(short*) ((nint) athlete + 20L) = (short) 0;
+}
+
+[return: MarshalAs(UnmanagedType.U1)]
+internal static unsafe bool nsf(CRelayAthlete* athlete)
+{
+  // Reports true only when all three string fields pass ofw.
+  return ofw((bd*) ((nint) athlete + 4L)) && ofw((bd*) ((nint) athlete + 12L)) && ofw((bd*) ((nint) athlete + 16L));
+}
+
+/// <summary>
+/// Copy assignment. Self-assignment is a no-op. The field at +24 is copied only when the source
+/// value is non-zero, so a zero source keeps the target's own value.
+/// </summary>
+internal static unsafe CRelayAthlete* nsg(CRelayAthlete* athlete, CRelayAthlete* ath)
+{
+  if (athlete != ath)
+  {
+    bb* ptr = (bb*) ((nint) ath + 4L);
+    bb* owner = (bb*) ((nint) athlete + 4L);
+    ofm(owner, ptr);
+    *(ushort*) ((nint) athlete + 8L) = *(ushort*) ((nint) ath + 8L);
+    bb* ptr2 = (bb*) ((nint) ath + 12L);
+    owner = (bb*) ((nint) athlete + 12L);
+    ofm(owner, ptr2);
+    bb* ptr3 = (bb*) ((nint) ath + 16L);
+    owner = (bb*) ((nint) athlete + 16L);
+    ofm(owner, ptr3);
+    *(ushort*) ((nint) athlete + 20L) = *(ushort*) ((nint) ath + 20L);
+    uint i = (uint) (*(int*) ((nint) ath + 24L));
+    if (i != 0U)
+      *(int*) ((nint) athlete + 24L) = (int) i;
+  }
+  return athlete;
+}
+
+internal static unsafe CRuntimeClass* nsh()
+{
+  return olt();
+}
+
+internal static unsafe void nsm(CRenumberingMessageBox* box, CDataExchange* pDX)
+{
+  DDX_Text(pDX, 1463, (bb*) ((nint) box + 152L));
+  DDX_Control(pDX, 1462, (CWnd*) ((nint) box + 160L));
+}
+
+internal static unsafe AFX_MSGMAP* nsn(CRenumberingMessageBox* box)
+{
+  return nso();
+}
+
+internal static unsafe void nsq(CRenumberingMessageBox* box)
+{
+  olh((CDialog*) box);
+}
+
+internal static unsafe void nsr(CRenumberingMessageBox* box)
+{
+  olu((CDialog*) box);
+}
+
+internal static unsafe CRuntimeClass* nss()
+{
+  return ohg();
+}
+
+internal static unsafe void nsw(qr* list)
+{
+  ntz((gj*) list);
+}
+
+internal static unsafe void nsz(lq* list)
+{
+  ntz((gj*) list);
+}
+
+/// <summary>
+/// Orders rounds by round number ascending, returning -1, 0 or 1 for sort callbacks.
+/// </summary>
+internal static unsafe int CompareRoundNumbers(CLRound* rnd1, CLRound* rnd2, int other, void* pData)
+{
+  int first = *(int*) ((nint) rnd1 + 8L);
+  int second = *(int*) ((nint) rnd2 + 8L);
+  if (first < second)
+    return -1;
+  return first > second ? 1 : 0;
+}
+
+/// <summary>
+/// Orders rounds by start date/time; returns 0 when neither time comes before the other.
+/// </summary>
+internal static unsafe int CompareRoundDateTime(CLRound* rnd1, CLRound* rnd2, int other, void* pData)
+{
+  COleDateTime* first = (COleDateTime*) ((nint) rnd1 + 116L);
+  COleDateTime* second = (COleDateTime*) ((nint) rnd2 + 116L);
+  if (lhz(first, second))
+    return -1;
+  return mao(first, second) ? 1 : 0;
+}
+
+/// <summary>
+/// Bit 1 of the archive mode marks loading. When storing, the element count is written first. When
+/// loading, the count is read and the array is resized to it before the raw records are read into
+/// its buffer.
+/// </summary>
+internal static unsafe void nua(gj* list, CArchive* ar)
+{
+  if ((*(int*) ((nint) ar + 24L) & 1) == 0)
+    ofe(ar, (uint) (*(int*) ((nint) list + 8L)));
+  else
+    nuc(list, (int) ofd(ar), -1);
+  nud(ar, (CLHeat*) (*(int*) ((nint) list + 4L)), *(int*) ((nint) list + 8L));
+}
+
+/// <summary>
+/// Moves nCount fixed 88-byte heat records in raw binary form. A null buffer is accepted only when
+/// nCount is 0.
+/// </summary>
+internal static unsafe void nud(CArchive* ar, CLHeat* pElements, int nCount)
+{
+  if (nCount != 0 && pElements == null)
+    AfxThrowInvalidArgException();
+  if ((*(int*) ((nint) ar + 24L) & 1) == 0)
+  {
+    uint remaining = (uint) nCount;
+    CLHeat* ptr = pElements;
+    while (remaining > 0U)
+    {
+      uint chunk;
+      // The chunk is capped so that chunk * 88 stays below int.MaxValue: 24403223 * 88 =
+      // 2147483624. This keeps the (int) size cast used for pointer advance from overflowing.
+      if (remaining >= 24403223U)
+        chunk = 24403223U;
+      else
+        chunk = remaining;
+      uint size = chunk * 88U;
+      ofc(ar, ptr, size);
+      remaining -= chunk;
+      ptr = (CLHeat*) ((nint) ptr + (int) size);
+    }
+  }
+  else
+  {
+    uint remaining = (uint) nCount;
+    CLHeat* ptr2 = pElements;
+    while (remaining > 0U)
+    {
+      uint length;
+      if (remaining >= 24403223U)
+        length = 24403223U;
+      else
+        length = remaining;
+      uint size = length * 88U;
+      // A short read means the archive ended early, so it raises an archive exception instead of
+      // leaving part of the buffer filled.
+      if (ofb(ar, ptr2, size) != size)
+      {
+        AfxThrowArchiveException(3, 0);
+        return;
+      }
+      remaining -= length;
+      ptr2 = (CLHeat*) ((nint) ptr2 + (int) size);
+    }
+  }
+}
+
+internal static unsafe void nuk()
+{
+  nvn();
+  izp = 0;
+  iyf = 0;
+}
+
+/// <summary>
+/// Counts groups by walking the whole list, so the cost grows with list length.
+/// </summary>
+internal static unsafe int nun()
+{
+  int count = 0;
+  for (KRGroup* group = nuo(null); group != null; group = nuo(group))
+    ++count;
+  return count;
+}
+
+/// <summary>
+/// Walks the group list from its start and returns the element at zero-based index. For example,
+/// index 0 gives the first group. It returns null for a negative index or one past the end.
+/// </summary>
+internal static unsafe KRGroup* nup(int index)
+{
+  KRGroup* krGroupPtr = null;
+  if (index >= 0)
+  {
+    int num;
+    do
+    {
+      krGroupPtr = nuo(krGroupPtr);
+      if (krGroupPtr == null)
+        break;
+      num = index;
+      index = index - 1;
+    }
+    while (num > 0);
+  }
+  return krGroupPtr;
+}
+
+/// <summary>
+/// Same positional walk as nup, applied to the string list.
+/// </summary>
+internal static unsafe KRString* nur(int i)
+{
+  KRString* krStringPtr = null;
+  if (i >= 0)
+  {
+    int num;
+    do
+    {
+      krStringPtr = nuq(krStringPtr);
+      if (krStringPtr == null)
+        break;
+      num = i;
+      i = i - 1;
+    }
+    while (num > 0);
+  }
+  return krStringPtr;
+}
+
+/// <summary>
+/// Resets the three times and their flags to a cleared state.
+/// </summary>
+internal static unsafe CScoreboards.State* nus(CScoreboards.State* state)
+{
+  msz((LTime*) state);
+  msz((LTime*) ((nint) state + 24L));
+  msz((LTime*) ((nint) state + 44L));
+  *(int*) ((nint) state + 16L) = 0;
+  *(sbyte*) ((nint) state + 20L) = (sbyte) 0;
+  *(sbyte*) ((nint) state + 40L) = (sbyte) 0;
+  *(sbyte*) ((nint) state + 60L) = (sbyte) 0;
+  return state;
+}
+
+/// <summary>
+/// All counters are cleared while holding the board's mutex, so another thread never sees a
+/// half-reset state.
+/// </summary>
+internal static unsafe void nux(CScoreboards* boards, CLEvent* evt, CLRound* round, CLHeat* heat)
+{
+  CScoreboards* thisPtr = (CScoreboards*) ((nint) boards + 188L);
+  jxn((KMutex*) thisPtr, -1, 0);
+  *(int*) ((nint) boards + 160L) = 0;
+  *(int*) ((nint) boards + 164L) = 0;
+  *(int*) ((nint) boards + 168L) = 0;
+  *(int*) ((nint) boards + 172L) = 0;
+  *(int*) ((nint) boards + 176L) = 0;
+  *(int*) ((nint) boards + 180L) = 0;
+  *(sbyte*) ((nint) boards + 184L) = (sbyte) 0;
+  *(int*) ((nint) boards + 152L) = 0;
+  jxo((KMutex*) thisPtr, 0);
+}
+
+internal static unsafe void nuy(CScoreboards* boards, [MarshalAs(UnmanagedType.U1)] bool x)
+{
+  CScoreboards* thisPtr = (CScoreboards*) ((nint) boards + 188L);
+  jxn((KMutex*) thisPtr, -1, 0);
+  *(bool*) ((nint) boards + 192L) = x;
+  jxo((KMutex*) thisPtr, 0);
+}
+
+internal static unsafe void nuz(CScoreboards* boards, [MarshalAs(UnmanagedType.U1)] bool x)
+{
+  CScoreboards* thisPtr = (CScoreboards*) ((nint) boards + 188L);
+  jxn((KMutex*) thisPtr, -1, 0);
+  *(bool*) ((nint) boards + 193L) = x;
+  jxo((KMutex*) thisPtr, 0);
+}
+
+/// <summary>
+/// A null message gives the first message of the board; otherwise it gives the link stored in that
+/// message.
+/// </summary>
+internal static unsafe MessageText* nvb(CScoreboards* boards, MessageText* message)
+{
+  int num;
+  if (message == null)
+    num = *(int*) ((nint) boards + 208L);
+  else
+    num = *(int*) ((nint) message + 8L);
+  return (MessageText*) num;
+}
+
+internal static unsafe void nve(CScoreboards* boards)
+{
+  CScoreboards* thisPtr = (CScoreboards*) ((nint) boards + 188L);
+  jxn((KMutex*) thisPtr, -1, 0);
+  *(sbyte*) ((nint) boards + 216L) = (sbyte) 1;
+  jxo((KMutex*) thisPtr, 0);
+}
+
+internal static void nvn()
+{
+}
+
+[return: MarshalAs(UnmanagedType.U1)]
+internal static unsafe bool nvr(KRString* source, CStringEx* text, void* context)
+{
+  jyi(source, text, 0);
+  nvs((CScoreboard*) context);
+  return true;
+}
+
+/// <summary>
+/// When the global flag is set, the characters are appended one at a time to the board's buffer.
+/// Otherwise the text goes straight out through the handle, and only if that handle is non-zero.
+/// </summary>
+internal static unsafe void nvt(CScoreboard* board, CStringEx* text)
+{
+  uint num;
+  if (*(int*) ((nint) izk + 32L) != 0)
+  {
+    int index = 0;
+    if (0 < (int) ofl((bd*) (void*) text))
+    {
+      CScoreboard* thisPtr = (CScoreboard*) ((nint) board + 132L);
+      do
+      {
+        ofn((bb*) (void*) thisPtr, klc(text, index));
+        ++index;
+      }
+      while (index < ofl((bd*) (void*) text));
+    }
+  }
+  else
+  {
+    num = (uint) (*(int*) ((nint) board + 124L));
+    if (num != 0U)
+      khx(num, text);
+  }
+}
+
+[return: MarshalAs(UnmanagedType.U1)]
+internal static unsafe bool nvu(KRString* source, CStringEx* text, void* context)
+{
+  jyi(source, text, 0);
+  nvv((CScoreboard*) context);
+  return true;
+}
+
+/// <summary>
+/// Frees each distinct section held in the 23 slots exactly once. When the same section pointer
+/// appears in several slots, the later copies are zeroed before the first is deleted, so it is
+/// never deleted twice.
+/// </summary>
+internal static unsafe void nvx(CScoreboard* board)
+{
+  *(int*) ((nint) board + 344L) = 0;
+  CScoreboard* slot = (CScoreboard*) ((nint) board + 28L);
+  int position = 1;
+  for (uint remaining = 23U; remaining > 0U; --remaining)
+  {
+    if (*(int*) slot != 0)
+    {
+      int current = position;
+      if (current < 23)
+      {
+        CScoreboard* later = (CScoreboard*) ((nint) slot + 4L);
+        // It scans only the slots after the current one, 23 - position of them; earlier duplicates
+        // were already cleared.
+        for (int count = 23 - current; count > 0; --count)
+        {
+          if (*(int*) later == *(int*) slot)
+            *(int*) later = 0;
+          later = (CScoreboard*) ((nint) later + 4L);
+        }
+      }
+      CScoreboard.LSSSection* section = (CScoreboard.LSSSection*) (*(int*) slot);
+      if (section != null)
+      {
+        kge((KSparseArray*) section);
+        delete((void*) section);
+      }
+      *(int*) slot = 0;
+    }
+    slot = (CScoreboard*) ((nint) slot + 4L);
+    position = position + 1;
+  }
+}
+
+internal static unsafe CScoreboard.LSSSection* nvz(CScoreboard.LSSSection* section)
+{
+  kgc((KSparseArray*) section);
+  return section;
+}
+
+internal static unsafe void nwf(CScoreboard* board, bool* dataSent, bool* noDelay)
+{
+}
+
+internal static unsafe void nwg(CScoreboard* board, bool* dataSent, bool* noDelay)
+{
+}
+
+/// <summary>
+/// Both fields are zeroed together under the board's lock.
+/// </summary>
+internal static unsafe void nwi(CScoreboard* board)
+{
+  CScoreboard* thisPtr = (CScoreboard*) ((nint) board + 24L);
+  jxn((KMutex*) thisPtr, -1, 0);
+  *(int*) ((nint) board + 172L) = 0;
+  *(int*) ((nint) board + 340L) = 0;
+  jxo((KMutex*) thisPtr, 0);
+}
+
+internal static unsafe CScoreboard.SSI* nwl(CScoreboard.SSI* item, CScoreboard.LSSSection* section, int index)
+{
+  jvm((int48*) ((nint) item + 12L), 0);
+  nwk(item);
+  nint page;
+  if (section != null)
+    page = *(int*) ((nint) section + 8L);
+  else
+    page = 0;
+  *(int*) item = (int) page;
+  *(int*) ((nint) item + 4L) = index;
+  return item;
+}
+
+internal static unsafe CScoreboard.SSI* nwl(CScoreboard.SSI* item, CScoreboard.LSSSection* section, int index, LTime* time, int48* precision)
+{
+  jvm((int48*) ((nint) item + 12L), 0);
+  nwk(item);
+  nint page;
+  if (section != null)
+    page = *(int*) ((nint) section + 8L);
+  else
+    page = 0;
+  *(int*) item = (int) page;
+  *(int*) ((nint) item + 4L) = index;
+  *(int*) ((nint) item + 8L) = (int) time;
+  jvq((int48*) ((nint) item + 12L), precision);
+  return item;
+}
+
+internal static unsafe CScoreboard.SSI* nwl(
+  CScoreboard.SSI* item,
+  CScoreboard.LSSPage* page,
+  int index,
+  CLEvent* evt,
+  CLRound* round,
+  CLHeat* heat,
+  CAthlete* ath)
+{
+  jvm((int48*) ((nint) item + 12L), 0);
+  nwk(item);
+  *(int*) item = (int) page;
+  *(int*) ((nint) item + 4L) = index;
+  *(int*) ((nint) item + 20L) = (int) evt;
+  *(int*) ((nint) item + 24L) = (int) round;
+  *(int*) ((nint) item + 28L) = (int) heat;
+  *(int*) ((nint) item + 32L) = (int) ath;
+  return item;
+}
+
+internal static unsafe CScoreboard.SSI* nwl(CScoreboard.SSI* item, CScoreboard.LSSSection* section, int index, MessageText* message)
+{
+  jvm((int48*) ((nint) item + 12L), 0);
+  nwk(item);
+  nint page;
+  if (section != null)
+    page = *(int*) ((nint) section + 8L);
+  else
+    page = 0;
+  *(int*) item = (int) page;
+  *(int*) ((nint) item + 4L) = index;
+  *(int*) ((nint) item + 36L) = (int) message;
+  return item;
+}
+
+internal static unsafe void nwn(CScoreboard* board, CScoreboard.SSI* item)
+{
+  *(int*) ((nint) item + 20L) = *(int*) ((nint) board + 144L);
+}
+
+/// <summary>
+/// Formats the time into text, but only when mtc reports a value; otherwise text is left untouched.
+/// If the separator is missing it is appended first, so the padding below always has a position to
+/// work from.
+/// </summary>
+internal static unsafe void nwp(CScoreboard* board, CStringEx* text, LTime* time, int48* precision)
+{
+  if (mtc(time) == 0)
+    return;
+  mte(time, text, precision, 0, 0);
+  char separator = egt;
+  int position = (int) ofq((bb*) (void*) text, separator, 0);
+  if (position == -1)
+  {
+    ofn((bb*) (void*) text, separator);
+    position = (int) ofq((bb*) (void*) text, separator, 0);
+  }
+  if (position < 0)
+    return;
+  // The space count is position + 4 - length. For example, separator at 2 in a 4-character text
+  // gives 2.
+  kli(text, ' ', (int) ofl((bd*) (void*) text), position - (int) ofl((bd*) (void*) text) + 4);
+}
+
+internal static unsafe void nww(CScoreboard* board, int offset, int num)
+{
+  nwv(board, *(int*) ((nint) board + 96L));
+  nww(board, offset, num, *(int*) ((nint) board + 104L));
+  nwv(board, *(int*) ((nint) board + 100L));
+}
+
+internal static unsafe ushort nxb(CScoreboard* board, int value)
+{
+  ushort crc1 = (ushort) ((int) (ushort) value << 8);
+  int tap1;
+  if (((int) crc1 & (int) short.MinValue) == 0)
+    tap1 = 0;
+  else
+    tap1 = 4129;
+  ushort crc2 = (ushort) ((int) crc1 << 1 ^ tap1);
+  int tap2;
+  if (((int) crc2 & (int) short.MinValue) == 0)
+    tap2 = 0;
+  else
+    tap2 = 4129;
+  ushort crc3 = (ushort) ((int) crc2 << 1 ^ tap2);
+  int tap3;
+  if (((int) crc3 & (int) short.MinValue) == 0)
+    tap3 = 0;
+  else
+    tap3 = 4129;
+  ushort crc4 = (ushort) ((int) crc3 << 1 ^ tap3);
+  int tap4;
+  if (((int) crc4 & (int) short.MinValue) == 0)
+    tap4 = 0;
+  else
+    tap4 = 4129;
+  ushort crc5 = (ushort) ((int) crc4 << 1 ^ tap4);
+  int tap5;
+  if (((int) crc5 & (int) short.MinValue) == 0)
+    tap5 = 0;
+  else
+    tap5 = 4129;
+  ushort crc6 = (ushort) ((int) crc5 << 1 ^ tap5);
+  int tap6;
+  if (((int) crc6 & (int) short.MinValue) == 0)
+    tap6 = 0;
+  else
+    tap6 = 4129;
+  ushort crc7 = (ushort) ((int) crc6 << 1 ^ tap6);
+  int tap7;
+  if (((int) crc7 & (int) short.MinValue) == 0)
+    tap7 = 0;
+  else
+    tap7 = 4129;
+  ushort crc8 = (ushort) ((int) crc7 << 1 ^ tap7);
+  int tap8;
+  if (((int) crc8 & (int) short.MinValue) == 0)
+    tap8 = 0;
+  else
+    tap8 = 4129;
+  return (ushort) ((int) crc8 << 1 ^ tap8);
+}
+
+/// <summary>
+/// MSB-first CRC-16 over the first n characters, starting from 0. Each step mixes one byte with the
+/// high byte of the running CRC, looks up the shifted entry through nxb and folds in the low byte
+/// moved up by 8. If n is 0 or less the result is 0.
+/// </summary>
+internal static unsafe int nxc(CScoreboard* board, CStringEx* text, int n)
+{
+  int index = 0;
+  ushort initialCrc = 0;
+  if (0 < n)
+  {
+    do
+    {
+      // Only the low 8 bits of each character take part, so characters above 255 are truncated.
+      int value = (byte) klc(text, index) ^ (int) initialCrc >> 8;
+      initialCrc = (ushort) ((uint) nxb(board, value) ^ (uint) initialCrc << 8);
+      ++index;
+    }
+    while (index < n);
+  }
+  return (int) initialCrc;
+}
+
+/// <summary>
+/// XOR of the low bytes of the first n characters into seed. If n is 0 or less the seed is returned
+/// unchanged.
+/// </summary>
+internal static unsafe int nxd(CScoreboard* board, CStringEx* text, int n, int seed)
+{
+  int index = 0;
+  if (0 < n)
+  {
+    do
+    {
+      seed ^= (byte) klc(text, index);
+      ++index;
+    }
+    while (index < n);
+  }
+  return seed;
+}
+
+/// <summary>
+/// Plain sum of the low bytes of the first n characters, added to seed. It is not truncated here,
+/// so callers wanting a byte or word checksum must mask the result.
+/// </summary>
+internal static unsafe int nxe(CScoreboard* board, CStringEx* text, int n, int seed)
+{
+  int index = 0;
+  if (0 < n)
+  {
+    do
+    {
+      seed = (byte) klc(text, index) + seed;
+      ++index;
+    }
+    while (index < n);
+  }
+  return seed;
+}
+
+/// <summary>
+/// LSB-first (reflected) 16-bit CRC with caller-supplied seed and polynomial. The eight unrolled
+/// steps handle one byte each, and all arithmetic is truncated to 16 bits. If n is 0 or less the
+/// seed comes back cut to 16 bits.
+/// </summary>
+internal static unsafe int nxf(CScoreboard* board, CStringEx* text, int n, int seed, int poly)
+{
+  ushort num = (ushort) seed;
+  int index = 0;
+  if (0 < n)
+  {
+    do
+    {
+      num ^= (ushort) (byte) klc(text, index);
+      num = (ushort) (((int) num & 1) == 0 ? num >> 1 : (int) num >> 1 ^ (ushort) poly);
+      num = (ushort) (((int) num & 1) == 0 ? num >> 1 : (int) num >> 1 ^ (ushort) poly);
+      num = (ushort) (((int) num & 1) == 0 ? num >> 1 : (int) num >> 1 ^ (ushort) poly);
+      num = (ushort) (((int) num & 1) == 0 ? num >> 1 : (int) num >> 1 ^ (ushort) poly);
+      num = (ushort) (((int) num & 1) == 0 ? num >> 1 : (int) num >> 1 ^ (ushort) poly);
+      num = (ushort) (((int) num & 1) == 0 ? num >> 1 : (int) num >> 1 ^ (ushort) poly);
+      num = (ushort) (((int) num & 1) == 0 ? num >> 1 : (int) num >> 1 ^ (ushort) poly);
+      num = (ushort) (((int) num & 1) == 0 ? num >> 1 : (int) num >> 1 ^ (ushort) poly);
+      ++index;
+    }
+    while (index < n);
+  }
+  return (int) num;
+}
+
+/// <summary>
+/// Same reflected CRC as nxf, but the register is 32 bits wide, so poly and seed keep all 32 bits.
+/// </summary>
+internal static unsafe int nxg(CScoreboard* board, CStringEx* text, int n, int seed, int poly)
+{
+  uint num = (uint) seed;
+  int index = 0;
+  if (0 < n)
+  {
+    do
+    {
+      num ^= (uint) (byte) klc(text, index);
+      num = (((int) num & 1) == 0 ? num >> 1 : (num >> 1 ^ (uint) poly));
+      num = (((int) num & 1) == 0 ? num >> 1 : (num >> 1 ^ (uint) poly));
+      num = (((int) num & 1) == 0 ? num >> 1 : (num >> 1 ^ (uint) poly));
+      num = (((int) num & 1) == 0 ? num >> 1 : (num >> 1 ^ (uint) poly));
+      num = (((int) num & 1) == 0 ? num >> 1 : (num >> 1 ^ (uint) poly));
+      num = (((int) num & 1) == 0 ? num >> 1 : (num >> 1 ^ (uint) poly));
+      num = (((int) num & 1) == 0 ? num >> 1 : (num >> 1 ^ (uint) poly));
+      num = (((int) num & 1) == 0 ? num >> 1 : (num >> 1 ^ (uint) poly));
+      ++index;
+    }
+    while (index < n);
+  }
+  return (int) num;
+}
+
+internal static unsafe CRuntimeClass* nxi()
+{
+  return olt();
+}
+}

@@ -1,0 +1,1116 @@
+using System.Runtime.InteropServices;
+using ATL;
+
+internal partial class Module1 {
+	/// <summary>
+	/// -2147024882 is E_OUTOFMEMORY, so it is raised as a memory exception instead of an OLE
+	/// exception.
+	/// </summary>
+	internal static void jrm(int hr) {
+		if (hr == -2147024882) {
+			AfxThrowMemoryException();
+		}
+		AfxThrowOleException(hr);
+	}
+
+	internal static unsafe void jst(CObject* self) { }
+
+	internal static unsafe void jsu(CObject* self, CArchive* ar) { }
+
+	internal static unsafe void jsv(void* p) {
+		delete(p);
+	}
+
+	internal static unsafe void jsw(CObject* self) { }
+
+	internal static unsafe void jsx(CObject* self, CDumpContext* dc) { }
+
+	internal static unsafe void jsz() {
+		_atexit_m(&jta);
+	}
+
+	internal static unsafe void jtd(CArchive* ar, uint* pElements, int nCount) {
+		uint remaining;
+		uint bytes;
+		uint chunk;
+		uint* cursor;
+		// A zero count with a null pointer is allowed. Any other count needs a buffer.
+		if (nCount != 0 && pElements == null) {
+			AfxThrowInvalidArgException();
+		}
+		// Bit 0 of the archive flag word set means loading: elements are read. Clear means
+		// storing: elements are written.
+		if ((*(int*)((byte*)ar + 24) & 1) != 0) {
+			remaining = (uint)nCount;
+			cursor = pElements;
+			if ((uint)nCount > 0) {
+				do {
+					// Cap each pass at 536870911 elements so chunk * 4 stays below 2^31 bytes and
+					// the uint byte count cannot overflow.
+					if (remaining < 536870911) {
+						chunk = remaining;
+					} else {
+						chunk = 536870911;
+					}
+					bytes = chunk * 4;
+					// A short read means the archive ended early. It raises an archive exception
+					// rather than leaving part of the array unfilled.
+					if (ofb(ar, cursor, bytes) != bytes) {
+						AfxThrowArchiveException(3, 0);
+						break;
+					}
+					remaining = remaining - chunk;
+					cursor = (uint*)((byte*)cursor + bytes);
+				} while (remaining > 0);
+			}
+		} else {
+			remaining = (uint)nCount;
+			cursor = pElements;
+			if ((uint)nCount > 0) {
+				do {
+					if (remaining < 536870911) {
+						chunk = remaining;
+					} else {
+						chunk = 536870911;
+					}
+					bytes = chunk * 4;
+					ofc(ar, cursor, bytes);
+					remaining = remaining - chunk;
+					cursor = (uint*)((byte*)cursor + bytes);
+				} while (remaining > 0);
+			}
+		}
+	}
+
+	internal static unsafe void jte(CArchive* ar, int* pElements, int nCount) {
+		uint remaining;
+		uint bytes;
+		uint chunk;
+		int* cursor;
+		if (nCount != 0 && pElements == null) {
+			AfxThrowInvalidArgException();
+		}
+		if ((*(int*)((byte*)ar + 24) & 1) != 0) {
+			remaining = (uint)nCount;
+			cursor = pElements;
+			if ((uint)nCount > 0) {
+				do {
+					// Same chunking as the unsigned overload: at most 536870911 four-byte elements
+					// per pass, so the byte count fits in 32 bits.
+					if (remaining < 536870911) {
+						chunk = remaining;
+					} else {
+						chunk = 536870911;
+					}
+					bytes = chunk * 4;
+					if (ofb(ar, cursor, bytes) != bytes) {
+						AfxThrowArchiveException(3, 0);
+						break;
+					}
+					remaining = remaining - chunk;
+					cursor = (int*)((byte*)cursor + bytes);
+				} while (remaining > 0);
+			}
+		} else {
+			remaining = (uint)nCount;
+			cursor = pElements;
+			if ((uint)nCount > 0) {
+				do {
+					if (remaining < 536870911) {
+						chunk = remaining;
+					} else {
+						chunk = 536870911;
+					}
+					bytes = chunk * 4;
+					ofc(ar, cursor, bytes);
+					remaining = remaining - chunk;
+					cursor = (int*)((byte*)cursor + bytes);
+				} while (remaining > 0);
+			}
+		}
+	}
+
+	internal static unsafe void jtg(fm* self) {
+		jtq((fn*)self);
+	}
+
+	internal static unsafe int jtk(EasyRandom* self) {
+		// Returns a value in [low, high] inclusive. For low 5 and high 10 the range is rand() % 6
+		// + 5, so 5 through 10. The range must not be empty.
+		return jtn(self) + rand() % (1 - jtn(self) + jtm(self));
+	}
+
+	internal static unsafe int jtm(EasyRandom* self) {
+		return *(int*)((byte*)self + 24);
+	}
+
+	internal static unsafe int jtn(EasyRandom* self) {
+		return *(int*)((byte*)self + 20);
+	}
+
+	/// <summary>
+	/// When loading, the stored count is read first and the array is resized to it before the
+	/// elements are read into the buffer. When storing, the current count at offset 8 is written
+	/// ahead of the data.
+	/// </summary>
+	internal static unsafe void jtr(fn* self, CArchive* ar) {
+		if ((*(int*)((byte*)ar + 24) & 1) != 0) {
+			uint count = ofd(ar);
+			jtt(self, (int)count, -1);
+		} else {
+			ofe(ar, (uint)(*(int*)((byte*)self + 8)));
+		}
+		jte(ar, *(int**)((byte*)self + 4), *(int*)((byte*)self + 8));
+	}
+
+	internal static unsafe void jtv(CFile* self, char* lpszNewName) {
+		if (lpszNewName == null) {
+			AfxThrowInvalidArgException();
+			return;
+		}
+		ofm((bb*)((byte*)self + 12), lpszNewName);
+	}
+
+	internal static unsafe CStringEx* jtw(CStringEx* self) {
+		oez((bb*)self);
+		return self;
+	}
+
+	internal static unsafe CStringEx* jtw(CStringEx* self, bb* stringSrc) {
+		oez((bb*)self, stringSrc);
+		return self;
+	}
+
+	internal static unsafe char jtx(CStringEx* self, int i) {
+		return klc(self, i);
+	}
+
+	internal static unsafe void jty(CStringEx* self) {
+		ofa((bb*)self);
+	}
+
+	internal static unsafe int juc(CFileEx* self) {
+		return *(int*)((byte*)self + 36) & 15;
+	}
+
+	/// <summary>
+	/// The low four bits of the word at offset 36 hold the line-ending mode. The two shorts at 28
+	/// and 30 are cleared first so a mode outside the switch leaves no stale terminator.
+	/// </summary>
+	internal static unsafe void jud(CFileEx* self, int lineEnding) {
+		*(int*)((byte*)self + 36) = *(int*)((byte*)self + 36) & -16 | lineEnding;
+		*(short*)((byte*)self + 30) = 0;
+		*(short*)((byte*)self + 28) = 0;
+		// Modes 2 and 4 put a carriage return (13) in the first terminator slot. Modes 3 and 5 put
+		// a line feed (10) there.
+		switch (juc(self) - 2) {
+			case 0:
+			case 2: {
+				*(short*)((byte*)self + 28) = 13;
+				break;
+			}
+			case 1:
+			case 3: {
+				*(short*)((byte*)self + 28) = 10;
+				break;
+			}
+		}
+	}
+
+	internal static unsafe int jue(CFileEx* self) {
+		return *(int*)((byte*)self + 40) & 15;
+	}
+
+	internal static unsafe void juf(CFileEx* self, int value) {
+		*(int*)((byte*)self + 40) = *(int*)((byte*)self + 40) & -16 | value;
+	}
+
+	internal static unsafe int jug(CFileEx* self) {
+		// Bits 4 to 7 of the word at offset 36 hold a second four-bit field. The setter masks with
+		// -241 (~0xF0) so the other bits survive.
+		return *(int*)((byte*)self + 36) >> 4 & 15;
+	}
+
+	internal static unsafe void juh(CFileEx* self, int value) {
+		*(int*)((byte*)self + 36) = *(int*)((byte*)self + 36) & -241 | value << 4;
+	}
+
+	internal static unsafe int jui(CFileEx* self) {
+		return *(int*)((byte*)self + 40) >> 4 & 15;
+	}
+
+	internal static unsafe void juj(CFileEx* self, int value) {
+		*(int*)((byte*)self + 40) = *(int*)((byte*)self + 40) & -241 | value << 4;
+	}
+
+	/// <summary>
+	/// A value of 3 in the field read by jui is resolved before writing: it takes jug's value, or 1
+	/// when jug is also 3. Only 1 writes the U+FEFF byte-order mark, and the result is what jul
+	/// returns for it. Every other value writes nothing and returns 0.
+	/// </summary>
+	internal static unsafe int juk(CFileEx* self) {
+		int result;
+		if (jui(self) == 3) {
+			if (jug(self) != 3) {
+				result = jug(self);
+			} else {
+				result = 1;
+			}
+			juj(self, result);
+		}
+		if (jui(self) == 1) {
+			result = jul(self, '\uFEFF');
+		} else {
+			result = 0;
+		}
+		return result;
+	}
+
+	/// <summary>
+	/// Writes each character through jul and returns the sum of jul's results. An empty string
+	/// writes nothing and returns 0.
+	/// </summary>
+	internal static unsafe int jum(CFileEx* self, CStringEx* src) {
+		int index;
+		int ch;
+		int total;
+		index = 0;
+		total = 0;
+		if (ofl((bd*)src) > 0) {
+			do {
+				ch = klc(src, index);
+				total = jul(self, (char)ch) + total;
+				index = index + 1;
+			} while (index < ofl((bd*)src));
+		}
+		return total;
+	}
+
+	/// <summary>
+	/// Start of the file name: one past the last backslash in the path at offset 24. With no
+	/// backslash, ofr's result plus one gives 0 when ofr returns -1.
+	/// </summary>
+	internal static unsafe int jus(CFileEx* self) {
+		return ofr((bb*)((byte*)self + 24), '\\') + 1;
+	}
+
+	internal static unsafe CStringEx* juu(CStringEx* self, CStringEx* other) {
+		ofm((bb*)self, (bb*)other);
+		return self;
+	}
+
+	internal static unsafe void juw(CFileEx* self, CStringEx* _name, bool getExtension) {
+		int length;
+		int extension;
+		// int.MaxValue takes everything to the end. Without an extension being asked for, the
+		// length stops before the dot.
+		length = int.MaxValue;
+		if (!getExtension) {
+			extension = juy(self);
+			if (extension >= 0) {
+				length = extension - jus(self) - 1;
+			}
+		}
+		klh((CStringEx*)((byte*)self + 24), _name, jus(self), length);
+	}
+
+	/// <summary>
+	/// Returns the index just after the last dot. It returns -1 when that index lies before the
+	/// last three characters or before the name start. For "C:\a\b.txt" (length 10) the dot is at
+	/// 6, so the result is 7. A dot inside a directory name is rejected by the name-start check.
+	/// </summary>
+	internal static unsafe int juy(CFileEx* self) {
+		int position;
+		bb* path = (bb*)((byte*)self + 24);
+		position = ofr(path, '.');
+		if (position >= 0) {
+			position = position + 1;
+		}
+		if (position < ofl((bd*)path) - 3) {
+			position = -1;
+		}
+		if (position < jus(self)) {
+			position = -1;
+		}
+		return position;
+	}
+
+	internal static unsafe void juz(CFileEx* self, CStringEx* ext) {
+		int position;
+		position = juy(self);
+		if (position >= 0) {
+			klh((CStringEx*)((byte*)self + 24), ext, position, int.MaxValue);
+		} else {
+			kld(ext, 0);
+		}
+	}
+
+	internal static unsafe bool jvb(CFileEx* self, int mode, bool create, CFileException* pError) {
+		if (create) {
+			// 4096 is OR-ed into the open mode when create is requested. The other mode bits are
+			// passed through unchanged.
+			mode = mode | 4096;
+		}
+
+		return ofu((CStdioFile*)self, ofj((bd*)((byte*)self + 24)), (uint)mode, pError) != 0;
+	}
+
+	internal static unsafe int jvc(CFileEx* self) {
+		return jus(self) - 1;
+	}
+
+	/// <summary>
+	/// Keeps the directory part without the trailing backslash. When there is no backslash the
+	/// result is cut to zero length.
+	/// </summary>
+	internal static unsafe void jvd(CFileEx* self, CStringEx* s) {
+		int length;
+		jut(self, s);
+		if (0 > jvc(self)) {
+			length = 0;
+		} else {
+			length = jvc(self);
+		}
+		kld(s, length);
+	}
+
+	/// <summary>
+	/// The old path is released before the other file's path is assigned.
+	/// </summary>
+	internal static unsafe void jvf(CFileEx* self, CFileEx* f) {
+		ofk((bd*)((byte*)self + 24));
+		ofn((bb*)((byte*)self + 24), (bd*)((byte*)f + 24));
+	}
+
+	internal static unsafe void SetFlag(int* flags, int flag, bool set) {
+		if (set) {
+			*flags = *flags | flag;
+			return;
+		}
+		*flags = *flags & ~flag;
+	}
+
+	/// <summary>
+	/// The low 32 bits are stored as two 16-bit halves. jvo is then called with 31.
+	/// </summary>
+	internal static unsafe int48* jvm(int48* self, int value) {
+		kie((uint48*)self, 0);
+		*(short*)self = (short)value;
+		*(short*)((byte*)self + 2) = (short)(value >> 16);
+		jvo(self, 31);
+		return self;
+	}
+
+	[System.Runtime.CompilerServices.SpecialName]
+	internal static unsafe int48* jvm(int48* self, int48* value) {
+		kie((uint48*)self, 0);
+		jvq(self, value);
+		return self;
+	}
+
+	internal static unsafe int48* jvm(int48* self, uint48* value) {
+		kie((uint48*)self, 0);
+		kig((uint48*)self, value);
+		return self;
+	}
+
+	/// <summary>
+	/// The sign is the top bit of the third 16-bit word, which is bit 47 of the 48-bit value.
+	/// </summary>
+	internal static unsafe int jvn(int48* self) {
+		return *(ushort*)((byte*)self + 4) >> 15;
+	}
+
+	internal static unsafe int jvp(int48* self) {
+		return (int)kif((uint48*)self);
+	}
+
+	internal static unsafe int48* jvq(int48* self, int48* other) {
+		kig((uint48*)self, (uint48*)other);
+		return self;
+	}
+
+	internal static unsafe int jvw(int48* x, int48* y) {
+		return jvw((uint48*)x, (uint48*)y);
+	}
+
+	internal static unsafe int jvx(int48* x, int48* y) {
+		int result;
+		if (jvw(x, y) != 0) {
+			result = 0;
+		} else {
+			result = 1;
+		}
+		return result;
+	}
+
+	/// <summary>
+	/// A negative value sorts below any non-negative one. Only values with the same sign fall
+	/// through to the unsigned comparison.
+	/// </summary>
+	internal static unsafe int jvy(int48* x, int48* y) {
+		bool xNegative = jvn(x) != 0;
+		bool yNegative = jvn(y) != 0;
+		if (xNegative) {
+			if (!yNegative) {
+				return 0;
+			}
+			return jvy((uint48*)x, (uint48*)y);
+		}
+		if (yNegative) {
+			return 1;
+		}
+		return jvy((uint48*)x, (uint48*)y);
+	}
+
+	internal static unsafe int jvz(int48* x, int48* y) {
+		return jvy(y, x);
+	}
+
+	internal static unsafe int jwa(int48* x, int48* y) {
+		int result;
+		if (jvz(x, y) == 0) {
+			result = 1;
+		} else {
+			result = 0;
+		}
+		return result;
+	}
+
+	internal static unsafe int jwb(int48* x, int48* y) {
+		int result;
+		if (jvy(x, y) != 0) {
+			result = 0;
+		} else {
+			result = 1;
+		}
+		return result;
+	}
+
+	internal static unsafe CStringEx* jtw(CStringEx* self, char* lpsz) {
+		oez((bb*)self, lpsz);
+		return self;
+	}
+
+	internal static unsafe void jwh(KPersistent* self, CFileEx* file) { }
+
+	internal static unsafe void jwi(KPersistent* self, CFileEx* file) { }
+
+	internal static unsafe int jwt(KList* list, KListItem* item) {
+		return jwv(list, item, -1);
+	}
+
+	/// <summary>
+	/// Returns -1 when the item is null or belongs to another list. If the walk runs off the end
+	/// without a match, the result is the number of steps taken, not -1.
+	/// </summary>
+	internal static unsafe int jww(KList* list, KListItem* item) {
+		int index;
+		KListItem* current;
+		if (item != null && *(KList**)((byte*)item + 4) == list) {
+			current = null;
+			for (index = 0; ; index = index + 1) {
+				if (current == null) {
+					current = *(KListItem**)((byte*)list + 8);
+				} else {
+					current = *(KListItem**)((byte*)current + 8);
+				}
+				if (current == null || current == item) {
+					break;
+				}
+			}
+		} else {
+			index = -1;
+		}
+		return index;
+	}
+
+	/// <summary>
+	/// Indices outside [0, count) return null rather than walking the chain.
+	/// </summary>
+	internal static unsafe KListItem* jwx(KList* list, int index) {
+		KListItem* current;
+		if (index >= 0 && index < *(int*)((byte*)list + 4)) {
+			current = *(KListItem**)((byte*)list + 8);
+			if (index > 0) {
+				do {
+					index = index - 1;
+					if (current == null) {
+						current = *(KListItem**)((byte*)list + 8);
+					} else {
+						current = *(KListItem**)((byte*)current + 8);
+					}
+				} while (index > 0);
+			}
+			return current;
+		}
+		return null;
+	}
+
+	/// <summary>
+	/// Removes the head repeatedly until the count at offset 4 reaches zero. jwz must lower that
+	/// count, or the loop never ends.
+	/// </summary>
+	internal static unsafe void jxa(KList* list) {
+		if (*(int*)((byte*)list + 4) > 0) {
+			KListItem** head = (KListItem**)((byte*)list + 8);
+			do {
+				jwz(list, *head);
+			} while (*(int*)((byte*)list + 4) > 0);
+		}
+	}
+
+	internal static unsafe void jxb(KList* list) {
+		*(int*)((byte*)list + 4) = 0;
+		*(int*)((byte*)list + 8) = 0;
+		*(int*)((byte*)list + 12) = 0;
+	}
+
+	internal static unsafe void delete(void* memory, void* place) { }
+
+	internal static unsafe void jxd(CMarkup.ElemPos* pos) {
+		*(int*)pos = 0;
+		*(int*)((byte*)pos + 4) = 0;
+		*(int*)((byte*)pos + 8) = 0;
+		*(int*)((byte*)pos + 12) = 0;
+		*(int*)((byte*)pos + 16) = 0;
+		*(int*)((byte*)pos + 20) = 0;
+		*(int*)((byte*)pos + 24) = 0;
+		*(int*)((byte*)pos + 28) = 0;
+	}
+
+	/// <summary>
+	/// Same count-then-elements layout as the int array serializer, with 32-byte position records.
+	/// </summary>
+	internal static unsafe void jxh(go* self, CArchive* ar) {
+		if ((*(int*)((byte*)ar + 24) & 1) != 0) {
+			uint count = ofd(ar);
+			jxj(self, (int)count, -1);
+		} else {
+			ofe(ar, (uint)(*(int*)((byte*)self + 8)));
+		}
+		jxk(ar, *(CMarkup.ElemPos**)((byte*)self + 4), *(int*)((byte*)self + 8));
+	}
+
+	internal static unsafe void jxk(CArchive* ar, CMarkup.ElemPos* pElements, int nCount) {
+		uint remaining;
+		uint bytes;
+		uint chunk;
+		CMarkup.ElemPos* cursor;
+		if (nCount != 0 && pElements == null) {
+			AfxThrowInvalidArgException();
+		}
+		if ((*(int*)((byte*)ar + 24) & 1) != 0) {
+			remaining = (uint)nCount;
+			cursor = pElements;
+			if ((uint)nCount > 0) {
+				do {
+					// Elements here are 32 bytes, so the cap drops to 67108863 per pass to keep
+					// chunk * 32 below 2^31.
+					if (remaining < 67108863) {
+						chunk = remaining;
+					} else {
+						chunk = 67108863;
+					}
+					bytes = chunk * 32;
+					// A short read raises an archive exception and stops before the cursor moves
+					// past unread data.
+					if (ofb(ar, cursor, bytes) != bytes) {
+						AfxThrowArchiveException(3, 0);
+						return;
+					}
+					remaining = remaining - chunk;
+					cursor = (CMarkup.ElemPos*)((byte*)cursor + bytes);
+				} while (remaining > 0);
+			}
+		} else {
+			remaining = (uint)nCount;
+			cursor = pElements;
+			if ((uint)nCount > 0) {
+				do {
+					if (remaining < 67108863) {
+						chunk = remaining;
+					} else {
+						chunk = 67108863;
+					}
+					bytes = chunk * 32;
+					ofc(ar, cursor, bytes);
+					remaining = remaining - chunk;
+					cursor = (CMarkup.ElemPos*)((byte*)cursor + bytes);
+				} while (remaining > 0);
+			}
+		}
+	}
+
+	internal static unsafe KMutex* jxl(KMutex* self) {
+		*(int*)self = CreateMutexA(0, 0, 0);
+		return self;
+	}
+
+	internal static unsafe void jxm(KMutex* self) {
+		uint handle = (uint)(*(int*)self);
+		if (handle != 0) {
+			CloseHandle(handle);
+			*(int*)self = 0;
+		}
+	}
+
+	/// <summary>
+	/// A negative timeout waits forever (-1 as INFINITE). A result of 128, WAIT_ABANDONED, also
+	/// counts as acquired, because ownership still passes to this thread when the previous owner
+	/// died holding it.
+	/// </summary>
+	internal static unsafe bool jxn(KMutex* self, int timeout, int thread) {
+		int wait;
+		bool acquired;
+		if (timeout < 0) {
+			wait = -1;
+		} else {
+			wait = timeout;
+		}
+		uint milliseconds = (uint)wait;
+		switch (WaitForSingleObject(*(int*)self, milliseconds)) {
+			case 0:
+			case 128: {
+				acquired = true;
+				break;
+			}
+			default: {
+				acquired = false;
+				break;
+			}
+		}
+		return acquired;
+	}
+
+	internal static unsafe bool jxo(KMutex* self, int thread) {
+		return ReleaseMutex(*(int*)self) == 1;
+	}
+
+	internal static unsafe KRandom* jxv(KRandom* self, uint seed, uint @add, uint mul) {
+		*(int*)self = (int)seed;
+		*(int*)((byte*)self + 4) = (int)@add;
+		*(int*)((byte*)self + 8) = (int)mul;
+		return self;
+	}
+
+	/// <summary>
+	/// Linear congruential step: state = add + mul * state, wrapping at 32 bits. The result is bits
+	/// 16 to 30, so it is always in 0 to 32767.
+	/// </summary>
+	internal static unsafe short jxw(KRandom* self) {
+		uint state = (uint)(*(int*)((byte*)self + 4) + *(int*)((byte*)self + 8) * *(int*)self);
+		*(int*)self = (int)state;
+		return (short)(state >> 16 & 32767);
+	}
+
+	internal static unsafe void jxx(KRNode* self, bool x) {
+		SetFlag((int*)((byte*)self + 28), 4, x);
+	}
+
+	/// <summary>
+	/// If the constructor throws, the raw block is freed in finally. After construction succeeds,
+	/// the caller owns the node.
+	/// </summary>
+	internal static unsafe KRNode* jya(KRGroup* self) {
+		KRGroup* group;
+		KRGroup* memory = (KRGroup*)@new(56);
+		bool constructed = false;
+		try {
+			if (memory != null) {
+				group = jzj(memory);
+			} else {
+				group = null;
+			}
+			constructed = true;
+		} finally {
+			if (!constructed) {
+				delete(memory);
+			}
+		}
+		return (KRNode*)group;
+	}
+
+	internal static unsafe KRNode* jyc(KRBool* self) {
+		KRBool* node;
+		KRBool* memory = (KRBool*)@new(36);
+		bool constructed = false;
+		try {
+			if (memory != null) {
+				node = kak(memory);
+			} else {
+				node = null;
+			}
+			constructed = true;
+		} finally {
+			if (!constructed) {
+				delete(memory);
+			}
+		}
+		return (KRNode*)node;
+	}
+
+	internal static unsafe KRNode* jyf(KRInt* self) {
+		KRInt* node;
+		KRInt* memory = (KRInt*)@new(52);
+		bool constructed = false;
+		try {
+			if (memory != null) {
+				node = kat(memory);
+			} else {
+				node = null;
+			}
+			constructed = true;
+		} finally {
+			if (!constructed) {
+				delete(memory);
+			}
+		}
+		return (KRNode*)node;
+	}
+
+	internal static unsafe KRNode* jyh(KRFloat* self) {
+		KRFloat* node;
+		KRFloat* memory = (KRFloat*)@new(56);
+		bool constructed = false;
+		try {
+			if (memory != null) {
+				node = kbc(memory);
+			} else {
+				node = null;
+			}
+			constructed = true;
+		} finally {
+			if (!constructed) {
+				delete(memory);
+			}
+		}
+		return (KRNode*)node;
+	}
+
+	internal static unsafe KRNode* jyk(KRString* self) {
+		KRString* node;
+		KRString* memory = (KRString*)@new(44);
+		bool constructed = false;
+		try {
+			if (memory != null) {
+				node = kbl(memory);
+			} else {
+				node = null;
+			}
+			constructed = true;
+		} finally {
+			if (!constructed) {
+				delete(memory);
+			}
+		}
+		return (KRNode*)node;
+	}
+
+	internal static unsafe KRNode* jyq(KRNode* self, CStringEx* text, int* flags) {
+		return null;
+	}
+
+	internal static unsafe void jys(KRNode* self, CStringEx* text) { }
+
+	internal static unsafe void jyu(KRNode* self, CStringEx* text) { }
+
+	internal static unsafe void jyw(KRNode* self, CFileEx* file, CStringEx* text) { }
+
+	internal static unsafe bool jyy(KRNode* self, CStringEx* text) {
+		return false;
+	}
+
+	/// <summary>
+	/// The key matches only if the text starts with the name and the next character does not
+	/// continue it. A letter, digit, underscore or backslash after the name means a longer key or a
+	/// subgroup. For name "port", "port=3" matches but "ports" and "port\x" do not.
+	/// </summary>
+	internal static unsafe bool jzg(KRValue* self, CStringEx* text) {
+		bd* name = (bd*)((byte*)self + 20);
+		char next = klc(text, ofl(name));
+		bool identifierChar = iswalnum(next) != 0 || next == '_';
+		return !identifierChar && next != '\\' && klk(text, ofj(name), ofl(name)) == 0;
+	}
+
+	internal static unsafe bool jzv(KRGroup* self, CStringEx* name) {
+		return jyt((KRNode*)self, name);
+	}
+
+	internal static unsafe void jzw(KRGroup* self, CStringEx* name) { }
+
+	/// <summary>
+	/// The new group gets this group at offset 16 as its parent. This is skipped when allocation
+	/// returned null.
+	/// </summary>
+	internal static unsafe KRNode* jzx(KRGroup* self, CStringEx* name) {
+		KRGroup* group;
+		KRGroup* memory = (KRGroup*)@new(56);
+		bool constructed = false;
+		try {
+			if (memory != null) {
+				group = jzj(memory);
+			} else {
+				group = null;
+			}
+			constructed = true;
+		} finally {
+			if (!constructed) {
+				delete(memory);
+			}
+		}
+		if (group != null) {
+			*(KRGroup**)((byte*)group + 16) = self;
+		}
+		return (KRNode*)group;
+	}
+
+	/// <summary>
+	/// A group prefix matches only when the name is followed directly by a backslash.
+	/// </summary>
+	internal static unsafe bool kaa(KRGroup* self, CStringEx* text) {
+		bd* name = (bd*)((byte*)self + 20);
+		return klc(text, ofl(name)) == '\\' && klk(text, ofj(name), ofl(name)) == 0;
+	}
+
+	internal static unsafe void kag(KRegistry* self, CFileEx* file) {
+		jyv((KRNode*)self, file);
+	}
+
+	internal static unsafe void kah(KRegistry* self, CFileEx* file) {
+		jyw((KRNode*)self, file);
+	}
+
+	internal static unsafe void kam(KRBool* self) {
+		jzb((KRValue*)self);
+	}
+
+	internal static unsafe bool kan(KRBool* self, CStringEx* value) {
+		return jzc((KRValue*)self, value);
+	}
+
+	internal static unsafe void kao(KRBool* self, CStringEx* value) {
+		jzd((KRValue*)self, value);
+	}
+
+	internal static unsafe void kav(KRInt* self) {
+		jzb((KRValue*)self);
+	}
+
+	internal static unsafe bool jyd(KRInt* self, int value, void* context) {
+		*(int*)((byte*)self + 32) = value;
+		return true;
+	}
+
+	internal static unsafe void kbe(KRFloat* self) {
+		jzb((KRValue*)self);
+	}
+
+	internal static unsafe bool kbo(KRString* self, CStringEx* value) {
+		return jzc((KRValue*)self, value);
+	}
+
+	internal static unsafe void kbp(KRString* self, CStringEx* value) {
+		jzd((KRValue*)self, value);
+	}
+
+	internal static unsafe void kbr(KRString* self, CStringEx* value) {
+		ofn((bb*)value, (bd*)((byte*)self + 32));
+	}
+
+	[return: MarshalAs(UnmanagedType.U1)]
+	internal static unsafe bool jyi(KRString* self, CStringEx* value, void* context) {
+		ofk((bd*)((byte*)self + 32));
+		ofn((bb*)((byte*)self + 32), (bd*)value);
+		return true;
+	}
+
+	internal static unsafe bool kcc(CStringEx* text, int* values, int field) {
+		return kgq(text, values, field);
+	}
+
+	internal static unsafe bool kcd(CStringEx* text, int value) {
+		return kgr(text, value);
+	}
+
+	[return: MarshalAs(UnmanagedType.U1)]
+	internal static unsafe bool kch(CStringEx* text, int dataBits) {
+		switch (dataBits) {
+			case 0: {
+				ofn((bb*)text, '8');
+				break;
+			}
+			case 1: {
+				ofn((bb*)text, '7');
+				break;
+			}
+			case 2: {
+				ofn((bb*)text, '6');
+				break;
+			}
+			case 3: {
+				ofn((bb*)text, '5');
+				break;
+			}
+			case 4: {
+				ofn((bb*)text, '4');
+				break;
+			}
+		}
+		return true;
+	}
+
+	/// <summary>
+	/// Codes 0 to 4 map to N, O, E, M, S parity letters. Other codes append nothing.
+	/// </summary>
+	internal static unsafe bool kcj(CStringEx* text, int parity) {
+		switch (parity) {
+			case 0: {
+				ofn((bb*)text, 'N');
+				break;
+			}
+			case 1: {
+				ofn((bb*)text, 'O');
+				break;
+			}
+			case 2: {
+				ofn((bb*)text, 'E');
+				break;
+			}
+			case 3: {
+				ofn((bb*)text, 'M');
+				break;
+			}
+			case 4: {
+				ofn((bb*)text, 'S');
+				break;
+			}
+		}
+		return true;
+	}
+
+	/// <summary>
+	/// Builds "port,baud,data,parity,stop", for example "1,9600,8,N,1". A repeat period is appended
+	/// only when it is non-zero.
+	/// </summary>
+	internal static unsafe bool kcn(CStringEx* text, int port, int baud, int dataBits, int parity, int stopBits, int repeatPeriod) {
+		kcd(text, port);
+		ofn((bb*)text, ',');
+		kcf(text, baud);
+		ofn((bb*)text, ',');
+		kch(text, dataBits);
+		ofn((bb*)text, ',');
+		kcj(text, parity);
+		ofn((bb*)text, ',');
+		kcl(text, stopBits);
+		if (repeatPeriod != 0) {
+			ofn((bb*)text, ',');
+			kcf(text, repeatPeriod);
+		}
+		return true;
+	}
+
+	internal static unsafe bool kcr(KSerialPort* self, int count) {
+		return count > 0;
+	}
+
+	/// <summary>
+	/// With no clone given, a new port is built from this port's fields at offsets 76, 84 and 128.
+	/// The state is then copied into the clone. It returns null only when allocation fails.
+	/// </summary>
+	internal static unsafe KStream* kcs(KSerialPort* self, KStream* clone) {
+		KSerialPort* port;
+		if (clone == null) {
+			KSerialPort* memory = (KSerialPort*)@new(152);
+			bool constructed = false;
+			try {
+				if (memory != null) {
+					port = kco(memory, *(int*)((byte*)self + 76), *(int*)((byte*)self + 84), *(int*)((byte*)self + 128));
+				} else {
+					port = null;
+				}
+				constructed = true;
+			} finally {
+				if (!constructed) {
+					delete(memory);
+				}
+			}
+			clone = (KStream*)port;
+			if (port == null) {
+				return null;
+			}
+		}
+		kgw((KStream*)self, clone);
+		return clone;
+	}
+
+	internal static unsafe void kdn(KSerialPort* self) {
+		kdd(self);
+	}
+
+	internal static unsafe void kdr(KSerialPort* self) {
+		kdh(self);
+	}
+
+	/// <summary>
+	/// Swaps bytes 0 and 3 and bytes 1 and 2, so 0x11223344 becomes 0x44332211.
+	/// </summary>
+	internal static unsafe void ReverseEndian(uint* p) {
+		byte* bytes = (byte*)p;
+		byte second;
+		byte first = bytes[0];
+		bytes[0] = bytes[3];
+		bytes[3] = first;
+		second = bytes[1];
+		bytes[1] = bytes[2];
+		bytes[2] = second;
+	}
+
+	/// <summary>
+	/// WSACleanup runs only when startup is marked done. The flags are then reset so another
+	/// cleanup does not call it twice.
+	/// </summary>
+	internal static unsafe void kdu() {
+		if (ags) {
+			WSACleanup();
+		}
+		ags = false;
+		agt = 0;
+		ofh((void*)agg);
+		agg = 0;
+	}
+
+	internal static unsafe bool kdy(CStringEx* text, uint address) {
+		return kdw(text, address);
+	}
+
+	internal static unsafe void kee(KSocket* self) {
+		uint handle = (uint)(*(int*)((byte*)self + 4));
+		// uint.MaxValue matches INVALID_SOCKET. The handle is set back to -1 afterwards so a
+		// second close does nothing.
+		if (handle != uint.MaxValue) {
+			closesocket(handle);
+		}
+		*(int*)((byte*)self + 4) = -1;
+		*(sbyte*)((byte*)self + 8) = 1;
+	}
+
+	/// <summary>
+	/// Builds "index,address,port".
+	/// </summary>
+	internal static unsafe bool keh(CStringEx* text, int index, uint address, ushort port) {
+		kgr(text, index);
+		ofn((bb*)text, ',');
+		kdy(text, address);
+		ofn((bb*)text, ',');
+		kea(text, port);
+		return true;
+	}
+
+	/// <summary>
+	/// True only for error -3 while the count at offset 76 is positive.
+	/// </summary>
+	internal static unsafe bool kel(KUDPSocket* self, int error) {
+		return *(int*)((byte*)self + 76) > 0 && error == -3;
+	}
+}

@@ -1,0 +1,1207 @@
+using System;
+using System.Windows.Forms;
+
+namespace NewDorteNia
+{
+    using DorteNia;
+
+    internal unsafe partial class Module1    
+    {
+        /// <summary>
+        /// Bounds-checked element access: offset 8 holds the element count and offset 4 the buffer,
+        /// with 376-byte athlete records. An index of count or more, or below zero, throws instead
+        /// of returning a pointer.
+        /// </summary>
+        internal static CAthlete* lhe(gi* self, int nIndex)
+        {
+            if (nIndex >= 0 && nIndex < *((int*)((int)self + 8)))
+            {
+                return (CAthlete*)(nIndex * 376 + *((int*)((int)self + 4)));
+            }
+            AfxThrowInvalidArgException();
+            return null;
+        }
+
+        /// <summary>
+        /// Setting past the end grows the array to nIndex + 1 first, so the slot exists before it
+        /// is assigned. A negative index throws.
+        /// </summary>
+        internal static void lhf(gi* self, int nIndex, CAthlete* newElement)
+        {
+            if (nIndex < 0)
+            {
+                AfxThrowInvalidArgException();
+            }
+            if (nIndex >= *((int*)((int)self + 8)))
+            {
+                // Growing with -1 lets the array keep its own grow step.
+                lhd(self, nIndex + 1, -1);
+            }
+            loa((CAthlete*)(nIndex * 376 + *((int*)((int)self + 4))), newElement);
+        }
+
+        internal static CLHeat* lhg(gj* self, int nIndex)
+        {
+            if (nIndex >= 0 && nIndex < *((int*)((int)self + 8)))
+            {
+                return (CLHeat*)(nIndex * 88 + *((int*)((int)self + 4)));
+            }
+            AfxThrowInvalidArgException();
+            return null;
+        }
+
+        internal static CLRound* lhh(gk* self, int nIndex)
+        {
+            if (nIndex >= 0 && nIndex < *((int*)((int)self + 8)))
+            {
+                return (CLRound*)(nIndex * 152 + *((int*)((int)self + 4)));
+            }
+            AfxThrowInvalidArgException();
+            return null;
+        }
+
+        internal static CAffiliation* lhj(gl* self, int nIndex)
+        {
+            if (nIndex >= 0 && nIndex < *((int*)((int)self + 8)))
+            {
+                return (CAffiliation*)(nIndex * 56 + *((int*)((int)self + 4)));
+            }
+            AfxThrowInvalidArgException();
+            return null;
+        }
+
+        internal static void lhk(gl* self, int nIndex, CAffiliation* newElement)
+        {
+            if (nIndex < 0)
+            {
+                AfxThrowInvalidArgException();
+            }
+            if (nIndex >= *((int*)((int)self + 8)))
+            {
+                lhi(self, nIndex + 1, -1);
+            }
+            lmo((CAffiliation*)(nIndex * 56 + *((int*)((int)self + 4))), newElement);
+        }
+
+        /// <summary>
+        /// Copies nCount affiliations element by element through the assignment routine, not a raw
+        /// memory copy, so string members are assigned properly. Zero count does nothing, even with
+        /// null pointers.
+        /// </summary>
+        internal static void lhl(CAffiliation* pDest, CAffiliation* pSrc, int nCount)
+        {
+            if (nCount != 0)
+            {
+                if (pDest == null || pSrc == null)
+                {
+                    AfxThrowInvalidArgException();
+                }
+                // The distance between the two buffers is fixed, so each destination is found from
+                // the advancing source pointer.
+                int offset = (int)((int)pDest - (int)pSrc);
+                do
+                {
+                    nCount--;
+                    lmo((CAffiliation*)(offset + (int)pSrc), pSrc);
+                    pSrc = (CAffiliation*)((int)pSrc + 56);
+                }
+                while (nCount != 0);
+            }
+        }
+
+        /// <summary>
+        /// Stores or loads nCount affiliations as raw 56-byte blocks. A nonzero count with a null
+        /// buffer throws; zero count with a null buffer is allowed.
+        /// </summary>
+        internal static void lhm(CArchive* ar, CAffiliation* pElements, int nCount)
+        {
+            if ((nCount != 0) && (pElements == null))
+            {
+                AfxThrowInvalidArgException();
+            }
+            // Chunks cap each byte count: 0x2492492 elements times 56 bytes is 2147483632, just
+            // under int.MaxValue, so size and the pointer step never overflow.
+            uint remaining = (uint)nCount;
+            CAffiliation* current = pElements;
+            // Bit 1 of the archive mode is the load flag; clear means storing, so this branch
+            // writes the raw element bytes.
+            if ((*((int*)((int)ar + 0x18)) & 1) == 0)
+            {
+                while (remaining > 0)
+                {
+                    uint chunk;
+                    if (remaining >= 0x2492492)
+                    {
+                        chunk = 0x2492492;
+                    }
+                    else
+                    {
+                        chunk = remaining;
+                    }
+                    uint size = chunk * 0x38;
+                    ofc(ar, current, size);
+                    remaining -= chunk;
+                    // Advancing by the chunk's byte size keeps current on an element boundary,
+                    // because size is always a whole multiple of 56.
+                    current = (CAffiliation*)((int)size + (int)current);
+                }
+            }
+            else
+            {
+                while (remaining > 0)
+                {
+                    uint chunk;
+                    if (remaining >= 0x2492492)
+                    {
+                        chunk = 0x2492492;
+                    }
+                    else
+                    {
+                        chunk = remaining;
+                    }
+                    uint size = chunk * 0x38;
+                    // A short read means the file ended early; archive exception 3 is raised
+                    // instead of leaving partly filled elements.
+                    if (ofb(ar, current, size) != size)
+                    {
+                        AfxThrowArchiveException(3, null);
+                        return;
+                    }
+                    remaining -= chunk;
+                    current = (CAffiliation*)((int)size + (int)current);
+                }
+            }
+        }
+
+        internal static CLEvent* lho(gm* self, int nIndex)
+        {
+            if (nIndex >= 0 && nIndex < *((int*)((int)self + 8)))
+            {
+                return (CLEvent*)(nIndex * 92 + *((int*)((int)self + 4)));
+            }
+            AfxThrowInvalidArgException();
+            return null;
+        }
+
+        /// <summary>
+        /// Same element-wise copy as for affiliations, for 92-byte event records.
+        /// </summary>
+        internal static void lhp(CLEvent* pDest, CLEvent* pSrc, int nCount)
+        {
+            if (nCount != 0)
+            {
+                if (pDest == null || pSrc == null)
+                {
+                    AfxThrowInvalidArgException();
+                }
+                int offset = (int)((int)pDest - (int)pSrc);
+                do
+                {
+                    nCount--;
+                    mbb((CLEvent*)(offset + (int)pSrc), pSrc);
+                    pSrc = (CLEvent*)((int)pSrc + 92);
+                }
+                while (nCount != 0);
+            }
+        }
+
+        internal static void lhq(CArchive* ar, CLEvent* pElements, int nCount)
+        {
+            if ((nCount != 0) && (pElements == null))
+            {
+                AfxThrowInvalidArgException();
+            }
+            uint remaining = (uint)nCount;
+            CLEvent* current = pElements;
+            if ((*((int*)((int)ar + 0x18)) & 1) == 0)
+            {
+                while (remaining > 0)
+                {
+                    uint chunk;
+                    // 0x1642C85 events times 92 bytes is 2147483596, the largest whole number of
+                    // events under int.MaxValue bytes.
+                    if (remaining >= 0x1642C85)
+                    {
+                        chunk = 0x1642C85;
+                    }
+                    else
+                    {
+                        chunk = remaining;
+                    }
+                    uint size = chunk * 0x5c;
+                    ofc(ar, current, size);
+                    remaining -= chunk;
+                    current = (CLEvent*)((int)size + (int)current);
+                }
+            }
+            else
+            {
+                while (remaining > 0)
+                {
+                    uint chunk;
+                    if (remaining >= 0x1642C85)
+                    {
+                        chunk = 0x1642C85;
+                    }
+                    else
+                    {
+                        chunk = remaining;
+                    }
+                    uint size = chunk * 0x5c;
+                    if (ofb(ar, current, size) != size)
+                    {
+                        AfxThrowArchiveException(3, null);
+                        return;
+                    }
+                    remaining -= chunk;
+                    current = (CLEvent*)((int)size + (int)current);
+                }
+            }
+        }
+
+        /// <summary>
+        /// Marks the span invalid (status 1 at offset 8) when its day count is outside the
+        /// supported range; a span inside the range keeps its status.
+        /// </summary>
+        internal static void lhr(ATL.COleDateTimeSpan* self)
+        {
+            double m_span = *((double*)self);
+            if (m_span < -3.615897e+006 || m_span > 3.615897e+006)
+            {
+                *((int*)((int)self + 8)) = 1;
+            }
+        }
+
+        /// <summary>
+        /// Equality with half-second tolerance: 5.787037037037037e-06 days is 0.5 / 86400. Two
+        /// valid times 0.4 s apart are equal; 0.6 s apart are not.
+        /// </summary>
+        internal static bool lhy(ATL.COleDateTime* self, ATL.COleDateTime* date)
+        {
+            int m_dt_status = *((int*)((int)self + 8));
+            bool result;
+            // Different statuses are never equal.
+            if (m_dt_status == *((int*)((int)date + 8)))
+            {
+                if (m_dt_status == 0)
+                {
+                    double m_dt1 = *((double*)self);
+                    double m_dt2 = *((double*)date);
+                    result = ((m_dt1 + 5.787037037037037e-06) > m_dt2 && (m_dt1 - 5.787037037037037e-06) < m_dt2);
+                }
+                else
+                {
+                    // Two null dates (status 2) compare equal; two invalid ones do not.
+                    result = (m_dt_status == 2);
+                }
+            }
+            else
+            {
+                result = false;
+            }
+            return result;
+        }
+
+        /// <summary>
+        /// Less-than for two valid dates only; if either is not valid the result is false, so
+        /// neither orders before the other.
+        /// </summary>
+        internal static bool lhz(ATL.COleDateTime* self, ATL.COleDateTime* date)
+        {
+            if (*((int*)((int)self + 8)) != 0)
+            {
+                return false;
+            }
+            if (0 != *((int*)((int)date + 8)))
+            {
+                return false;
+            }
+            double left;
+            double right;
+            double m_dt = *((double*)self);
+            // Dates before the base day store a negative day count with a positive time fraction.
+            // This folds them onto one linear scale, e.g. -1.25 gives ceiling -1 and -1 - (-0.25)
+            // = -0.75.
+            if (m_dt <= -5.787037037037037e-06)
+            {
+                double ceiling = Math.Ceiling(m_dt);
+                left = ceiling - (m_dt - ceiling);
+            }
+            else
+            {
+                left = m_dt;
+            }
+            double dt = *((double*)date);
+            if (dt <= -5.787037037037037e-06)
+            {
+                double dateCeiling = Math.Ceiling(dt);
+                right = dateCeiling - (dt - dateCeiling);
+            }
+            else
+            {
+                right = dt;
+            }
+            return (left < right);
+        }
+
+        internal static void lic(KRNode* self, bool x)
+        {
+            SetFlag((int*)((int)self + 28), 1, x);
+        }
+
+        internal static ATL.bb* lid(CLRound* self)
+        {
+            return ((ATL.bb*)((int)self + 4));
+        }
+
+        internal static uint lie(CLRound* self)
+        {
+            return (uint)(*((int*)((int)self + 12)));
+        }
+
+        internal static int lif(CLRound* self)
+        {
+            return (int)((uint)(*((int*)((int)self + 16))));
+        }
+
+        internal static ATL.COleDateTime* lig(CLRound* self)
+        {
+            return ((ATL.COleDateTime*)((int)self + 0x74));
+        }
+
+        internal static int lih(CSeedInfo* self)
+        {
+            return *((int*)((int)self + 4));
+        }
+
+        internal static int lii(CSeedInfo* self)
+        {
+            return *((int*)((int)self + 8));
+        }
+
+        internal static int lij(CSeedInfo* self)
+        {
+            return *((int*)((int)self + 12));
+        }
+
+        internal static int lik(CSeedInfo* self)
+        {
+            return *((int*)((int)self + 16));
+        }
+
+        internal static int lil(CSeedInfo* self)
+        {
+            return *((int*)((int)self + 20));
+        }
+
+        internal static void lio(kf* self)
+        {
+            ljt((gp*)self);
+        }
+
+        internal static void lir(CAddEditEventDlg* self, CDataExchange* pDX)
+        {
+            DDX_Control(pDX, 0x3f0, (CWnd*)((int)self + 0x94));
+            DDX_Control(pDX, 0x3f1, (CWnd*)((int)self + 0x108));
+            DDX_Control(pDX, 0x3ed, (CWnd*)((int)self + 380));
+            DDX_Control(pDX, 0x3eb, (CWnd*)((int)self + 0x1f0));
+            DDX_Control(pDX, 0x3ee, (CWnd*)((int)self + 0x264));
+            DDX_Control(pDX, 0x3ea, (CWnd*)((int)self + 0x2d8));
+            DDX_Control(pDX, 0x3ef, (CWnd*)((int)self + 0x34c));
+            DDX_Control(pDX, 0x3f2, (CWnd*)((int)self + 0x3c0));
+            DDX_Control(pDX, 0x3f3, (CWnd*)((int)self + 0x434));
+            DDX_Control(pDX, 0x3ec, (CWnd*)((int)self + 0x4a8));
+            DDX_Text(pDX, 0x436, (ATL.bb*)((int)self + 0x8f8));
+            DDX_Text(pDX, 0x435, (int*)((int)self + 0x8fc));
+            // The value must lie between 1 and 0x7fff; validation fails the exchange otherwise.
+            DDV_MinMaxDWord(pDX, (uint)(*((int*)((int)self + 0x8fc))), 1, 0x7fff);
+            DDX_Text(pDX, 0x430, (int*)((int)self + 0x900));
+            // Allowed range is 0 to 0x7a120.
+            DDV_MinMaxLong(pDX, *((int*)((int)self + 0x900)), 0, 0x7a120);
+            DDX_Text(pDX, 0x431, (ATL.bb*)((int)self + 0x904));
+            DDX_Text(pDX, 0x482, (ATL.bb*)((int)self + 0x908));
+            DDX_Text(pDX, 0x483, (ATL.bb*)((int)self + 0x90c));
+            DDX_Check(pDX, 0x4dc, (int*)((int)self + 0x910));
+            DDX_Check(pDX, 0x4dd, (int*)((int)self + 0x914));
+        }
+
+        internal static AFX_MSGMAP* lis(CAddEditEventDlg* self)
+        {
+            return lit();
+        }
+
+        /// <summary>
+        /// Command ids 0x415 and 0x416 enable three controls and 0x417 to 0x41f disable them. Every
+        /// command still goes to the base handler afterwards.
+        /// </summary>
+        internal static int liy(CAddEditEventDlg* self, uint wParam, int lParam)
+        {
+            switch (wParam)
+            {
+                case 0x415:
+                case 0x416:
+                    ola(okz((CWnd*)self, 0x489), 1);
+                    ola(okz((CWnd*)self, 0x3ee), 1);
+                    ola(okz((CWnd*)self, 0x430), 1);
+                    break;
+
+                case 0x417:
+                case 0x418:
+                case 0x419:
+                case 0x41a:
+                case 0x41b:
+                case 0x41c:
+                case 0x41d:
+                case 0x41e:
+                case 0x41f:
+                    ola(okz((CWnd*)self, 0x489), 0);
+                    ola(okz((CWnd*)self, 0x3ee), 0);
+                    ola(okz((CWnd*)self, 0x430), 0);
+                    break;
+            }
+            return olm((CWnd*)self, wParam, lParam);
+        }
+
+        internal static void lja(CAddEditEventDlg* self)
+        {
+            ola(okz((CWnd*)self, 3), 1);
+        }
+
+        internal static void ljb(CAddEditEventDlg* self)
+        {
+            // 0x147 is CB_GETCURSEL; the 0x430 field is enabled only when the selected item is at
+            // index 15.
+            if (SendMessageW(*((HWND__**)((int)self + 0x284)), 0x147u, 0, 0) == 15)
+            {
+                ola(okz((CWnd*)self, 0x430), 1);
+            }
+            else
+            {
+                ola(okz((CWnd*)self, 0x430), 0);
+            }
+        }
+
+        /// <summary>
+        /// Runs ljd first, then stores the combo's current selection (CB_GETCURSEL) at offset
+        /// 0x934.
+        /// </summary>
+        internal static void ljc(CAddEditEventDlg* self)
+        {
+            ljd(self);
+            HWND__* huwnd = *((HWND__**)((int)self + 528));
+            *((int*)((int)self + 0x934)) = SendMessageW(huwnd, 0x147, 0, 0);
+        }
+
+        /// <summary>
+        /// The 0x483 field follows the 0x4dc check box: enabled when checked, disabled when not.
+        /// </summary>
+        internal static void ljh(CAddEditEventDlg* self)
+        {
+            if (oll((CWnd*)self, 0x4dc) != 0)
+            {
+                ola(okz((CWnd*)self, 0x483), 1);
+            }
+            else
+            {
+                ola(okz((CWnd*)self, 0x483), 0);
+            }
+        }
+
+        /// <summary>
+        /// Returns the element at i_index (28-byte records) with no bounds check, so callers must
+        /// pass a valid index.
+        /// </summary>
+        internal static CSeedInfo* ljo(kf* self, int i_index)
+        {
+            return (CSeedInfo*)(i_index * 0x1c + *((int*)((int)self + 4)));
+        }
+
+        internal static int ljp(gk* self)
+        {
+            return *((int*)((int)self + 8));
+        }
+
+        /// <summary>
+        /// Self-assignment is skipped. Otherwise the size is set to the source count before
+        /// copying, so the destination buffer holds every element.
+        /// </summary>
+        internal static void ljs(gp* self, gp* src)
+        {
+            if (self != src)
+            {
+                ljr(self, *((int*)((int)src + 8)), -1);
+                lkb(*((CSeedInfo**)((int)self + 4)), *((CSeedInfo**)((int)src + 4)), *((int*)((int)src + 8)));
+            }
+        }
+
+        /// <summary>
+        /// The count is written before the elements on store. On load it is read first and the
+        /// array resized, so the bulk read has room.
+        /// </summary>
+        internal static void lju(gp* self, CArchive* ar)
+        {
+            if ((*((int*)((int)ar + 0x18)) & 1) == 0)
+            {
+                ofe(ar, (uint)(*((int*)((int)self + 8))));
+            }
+            else
+            {
+                uint count = ofd(ar);
+                ljr(self, (int)count, -1);
+            }
+            lkc(ar, *((CSeedInfo**)((int)self + 4)), *((int*)((int)self + 8)));
+        }
+
+        internal static void ljy(gr* self, CArchive* ar)
+        {
+            if ((*((int*)((int)ar + 0x18)) & 1) == 0)
+            {
+                ofe(ar, (uint)(*((int*)((int)self + 8))));
+            }
+            else
+            {
+                uint count = ofd(ar);
+                lkd(self, (int)count, -1);
+            }
+            lkf(ar, *((CMultiEvent**)((int)self + 4)), *((int*)((int)self + 8)));
+        }
+
+        internal static void lkb(CSeedInfo* pDest, CSeedInfo* pSrc, int nCount)
+        {
+            if (nCount != 0)
+            {
+                if (pDest == null || pSrc == null)
+                {
+                    AfxThrowInvalidArgException();
+                }
+                int offset = (int)((int)pDest - (int)pSrc);
+                do
+                {
+                    nCount--;
+                    nzx((CSeedInfo*)(offset + (int)pSrc), pSrc);
+                    pSrc = (CSeedInfo*)((int)pSrc + 0x1c);
+                }
+                while (nCount != 0);
+            }
+        }
+
+        internal static void lkc(CArchive* ar, CSeedInfo* pElements, int nCount)
+        {
+            if ((nCount != 0) && (pElements == null))
+            {
+                AfxThrowInvalidArgException();
+            }
+            uint remaining = (uint)nCount;
+            CSeedInfo* current = pElements;
+            if ((*((int*)((int)ar + 0x18)) & 1) == 0)
+            {
+                while (remaining > 0)
+                {
+                    uint chunk;
+                    // 0x4924924 records times 28 bytes is 2147483632, under int.MaxValue.
+                    if (remaining >= 0x4924924)
+                    {
+                        chunk = 0x4924924;
+                    }
+                    else
+                    {
+                        chunk = remaining;
+                    }
+                    uint size = chunk * 0x1c;
+                    ofc(ar, current, size);
+                    remaining -= chunk;
+                    current = (CSeedInfo*)((int)size + (int)current);
+                }
+            }
+            else
+            {
+                while (remaining > 0)
+                {
+                    uint chunk;
+                    if (remaining >= 0x4924924)
+                    {
+                        chunk = 0x4924924;
+                    }
+                    else
+                    {
+                        chunk = remaining;
+                    }
+                    uint size = chunk * 0x1c;
+                    if (ofb(ar, current, size) != size)
+                    {
+                        AfxThrowArchiveException(3, null);
+                        return;
+                    }
+                    remaining -= chunk;
+                    current = (CSeedInfo*)((int)size + (int)current);
+                }
+            }
+        }
+
+        /// <summary>
+        /// Elements are 4 bytes wide, so each slot is a pointer-sized value.
+        /// </summary>
+        internal static CMultiEvent* lke(gr* self, int nIndex)
+        {
+            if (nIndex >= 0 && nIndex < *((int*)((int)self + 8)))
+            {
+                return (CMultiEvent*)(nIndex * 4 + *((int*)((int)self + 4)));
+            }
+            AfxThrowInvalidArgException();
+            return null;
+        }
+
+        internal static void lkf(CArchive* ar, CMultiEvent* pElements, int nCount)
+        {
+            if ((nCount != 0) && (pElements == null))
+            {
+                AfxThrowInvalidArgException();
+            }
+            uint remaining = (uint)nCount;
+            CMultiEvent* current = pElements;
+            if ((*((int*)((int)ar + 0x18)) & 1) == 0)
+            {
+                while (remaining > 0)
+                {
+                    uint chunk;
+                    // 0x1fffffff times 4 is 2147483644, the largest chunk whose byte count stays
+                    // under int.MaxValue.
+                    if (remaining >= 0x1fffffff)
+                    {
+                        chunk = 0x1fffffff;
+                    }
+                    else
+                    {
+                        chunk = remaining;
+                    }
+                    ofc(ar, current, chunk * 4);
+                    remaining -= chunk;
+                    current = (CMultiEvent*)((int)(chunk * 4) + (int)current);
+                }
+            }
+            else
+            {
+                while (remaining > 0)
+                {
+                    uint chunk;
+                    if (remaining >= 0x1fffffff)
+                    {
+                        chunk = 0x1fffffff;
+                    }
+                    else
+                    {
+                        chunk = remaining;
+                    }
+                    uint size = chunk * 4;
+                    if (ofb(ar, current, size) != size)
+                    {
+                        AfxThrowArchiveException(3, null);
+                        return;
+                    }
+                    remaining -= chunk;
+                    current = (CMultiEvent*)((int)size + (int)current);
+                }
+            }
+        }
+
+        internal static void lki(kh* self)
+        {
+            llo((gi*)self);
+        }
+
+        internal static void lkm(ki* self)
+        {
+            llo((gi*)self);
+        }
+
+        internal static void lko(CAddEditRelayDlg* self, CDataExchange* pDX)
+        {
+            DDX_Control(pDX, 0x529, (CWnd*)((int)self + 0x210));
+            DDX_Control(pDX, 0x52e, (CWnd*)((int)self + 0x284));
+            DDX_Control(pDX, 0x52a, (CWnd*)((int)self + 0x6d4));
+            DDX_Control(pDX, 0x524, (CWnd*)((int)self + 0xb24));
+            DDX_Text(pDX, 0x522, (ATL.bb*)((int)self + 0xb98));
+            DDX_Text(pDX, 0x525, (ATL.bb*)((int)self + 0xb9c));
+            DDX_Text(pDX, 0x527, (ATL.bb*)((int)self + 0xba0));
+        }
+
+        internal static AFX_MSGMAP* lkp(CAddEditRelayDlg* self)
+        {
+            return lkq();
+        }
+
+        /// <summary>
+        /// Passes the notification's item and subitem fields (offsets 12 and 16) on to lkv.
+        /// </summary>
+        internal static void lkz(CAddEditRelayDlg* self, tagNMHDR* pNotifyStruct, int* pResult)
+        {
+            lkv(self, *((int*)((int)pNotifyStruct + 12)), *((int*)((int)pNotifyStruct + 0x10)), 0);
+        }
+
+        /// <summary>
+        /// Stores the combo selection index from CB_GETCURSEL at offset 0xba4.
+        /// </summary>
+        internal static void lle(CAddEditRelayDlg* self)
+        {
+            HWND__* huwnd = *((HWND__**)((int)self + 560));
+            *((int*)((int)self + 0xba4)) = SendMessageW(huwnd, 0x147, 0, 0);
+        }
+
+        internal static void lll(gg* self, gg* src)
+        {
+            if (self != src)
+            {
+                llr(self, *((int*)((int)src + 8)), -1);
+                lls(*((CRelayAthlete**)((int)self + 4)), *((CRelayAthlete**)((int)src + 4)), *((int*)((int)src + 8)));
+            }
+        }
+
+        internal static void lln(gi* self, gi* src)
+        {
+            if (self != src)
+            {
+                lhd(self, *((int*)((int)src + 8)), -1);
+                llt(*((CAthlete**)((int)self + 4)), *((CAthlete**)((int)src + 4)), *((int*)((int)src + 8)));
+            }
+        }
+
+        /// <summary>
+        /// Same store/load order as for seed info: the count first, then the 376-byte records.
+        /// </summary>
+        internal static void llp(gi* self, CArchive* ar)
+        {
+            if ((*((int*)((int)ar + 0x18)) & 1) == 0)
+            {
+                ofe(ar, (uint)(*((int*)((int)self + 8))));
+            }
+            else
+            {
+                uint count = ofd(ar);
+                lhd(self, (int)count, -1);
+            }
+            llu(ar, *((CAthlete**)((int)self + 4)), *((int*)((int)self + 8)));
+        }
+
+        internal static void lls(CRelayAthlete* pDest, CRelayAthlete* pSrc, int nCount)
+        {
+            if (nCount != 0)
+            {
+                if (pDest == null || pSrc == null)
+                {
+                    AfxThrowInvalidArgException();
+                }
+                int offset = (int)((int)pDest - (int)pSrc);
+                do
+                {
+                    nCount--;
+                    nsg((CRelayAthlete*)(offset + (int)pSrc), pSrc);
+                    pSrc = (CRelayAthlete*)((int)pSrc + 28);
+                }
+                while (nCount != 0);
+            }
+        }
+
+        internal static void llt(CAthlete* pDest, CAthlete* pSrc, int nCount)
+        {
+            if (nCount != 0)
+            {
+                if (pDest == null || pSrc == null)
+                {
+                    AfxThrowInvalidArgException();
+                }
+                int offset = (int)((int)pDest - (int)pSrc);
+                do
+                {
+                    nCount--;
+                    loa((CAthlete*)(offset + (int)pSrc), pSrc);
+                    pSrc = (CAthlete*)((int)pSrc + 0x178);
+                }
+                while (nCount != 0);
+            }
+        }
+
+        internal static void llu(CArchive* ar, CAthlete* pElements, int nCount)
+        {
+            if ((nCount != 0) && (pElements == null))
+            {
+                AfxThrowInvalidArgException();
+            }
+            uint remaining = (uint)nCount;
+            CAthlete* current = pElements;
+            if ((*((int*)((int)ar + 0x18)) & 1) == 0)
+            {
+                while (remaining > 0)
+                {
+                    uint chunk;
+                    // 0x572620 athletes times 376 bytes is 2147483392, under int.MaxValue.
+                    if (remaining >= 0x572620)
+                    {
+                        chunk = 0x572620;
+                    }
+                    else
+                    {
+                        chunk = remaining;
+                    }
+                    uint size = chunk * 0x178;
+                    ofc(ar, current, size);
+                    remaining -= chunk;
+                    current = (CAthlete*)((int)size + (int)current);
+                }
+            }
+            else
+            {
+                while (remaining > 0)
+                {
+                    uint chunk;
+                    if (remaining >= 0x572620)
+                    {
+                        chunk = 0x572620;
+                    }
+                    else
+                    {
+                        chunk = remaining;
+                    }
+                    uint size = chunk * 0x178;
+                    if (ofb(ar, current, size) != size)
+                    {
+                        AfxThrowArchiveException(3, null);
+                        return;
+                    }
+                    remaining -= chunk;
+                    current = (CAthlete*)((int)size + (int)current);
+                }
+            }
+        }
+
+        internal static void llz(CAdvancementSelectionDlg* self, CDataExchange* pDX)
+        {
+            DDX_Control(pDX, 0x4c2, (CWnd*)((int)self + 0x94));
+            DDX_Text(pDX, 0x409, (ATL.bb*)((int)self + 0x108));
+        }
+
+        internal static AFX_MSGMAP* lma(CAdvancementSelectionDlg* self)
+        {
+            return lmb();
+        }
+
+        /// <summary>
+        /// Clears both lists from index 0 to the end (-1) and empties the list box with
+        /// LB_RESETCONTENT.
+        /// </summary>
+        internal static void lmh(CAdvancementSelectionDlg* self)
+        {
+            ola(okz((CWnd*)self, 0x3fe), 1);
+            jtt((fn*)((int)self + 304), 0, -1);
+            jtt((fn*)((int)self + 324), 0, -1);
+            SendMessageW(*((HWND__**)((int)self + 180)), 0x184, 0, 0);
+        }
+
+        /// <summary>
+        /// Empties the three strings and then zeroes the points and counters.
+        /// </summary>
+        internal static void lml(CAffiliation* self)
+        {
+            ofk((ATL.bd*)((int)self + 4));
+            ofk((ATL.bd*)((int)self + 8));
+            ofk((ATL.bd*)((int)self + 12));
+            lmm(self);
+        }
+
+        /// <summary>
+        /// Offsets 0x10, 0x18 and 0x20 are the men's, women's and mixed points the sort comparers
+        /// read, so resetting them puts the team at zero in every ranking.
+        /// </summary>
+        internal static void lmm(CAffiliation* self)
+        {
+            *((double*)((int)self + 0x10)) = 0;
+            *((double*)((int)self + 0x18)) = 0;
+            *((double*)((int)self + 0x20)) = 0;
+            *((short*)((int)self + 40)) = 0;
+            *((short*)((int)self + 0x2a)) = 0;
+            *((short*)((int)self + 0x2c)) = 0;
+            *((short*)((int)self + 0x2e)) = 0;
+            *((short*)((int)self + 0x30)) = 0;
+            *((short*)((int)self + 50)) = 0;
+        }
+
+        /// <summary>
+        /// Returns 0 when the first name strings match and 1 otherwise, so it tests equality only
+        /// and gives no ordering.
+        /// </summary>
+        internal static int lmn(CAffiliation* self, CAffiliation* affil)
+        {
+            int  result;
+            if (oin((ATL.bb*)((int)self + 4), ofj((ATL.bd*)((int)affil + 4))) != 0)
+            {
+                result = 0;
+            }
+            else
+            {
+                result=  1;
+            }
+            return result;
+        }
+
+        /// <summary>
+        /// Member-wise assignment that keeps each string's own buffer. Self-assignment is a no-op,
+        /// and self is returned so calls can chain.
+        /// </summary>
+        internal static CAffiliation* lmo(CAffiliation* self, CAffiliation* affil)
+        {
+            if (self != affil)
+            {
+                ofm((ATL.bb*)((int)self + 4), (ATL.bb*)((int)affil + 4));
+                ofm((ATL.bb*)((int)self + 8), (ATL.bb*)((int)affil + 8));
+                ofm((ATL.bb*)((int)self + 12), (ATL.bb*)((int)affil + 12));
+                *((double*)((int)self + 0x10)) = *((double*)((int)affil + 0x10));
+                *((double*)((int)self + 0x18)) = *((double*)((int)affil + 0x18));
+                *((double*)((int)self + 0x20)) = *((double*)((int)affil + 0x20));
+                *((ushort*)((int)self + 40)) = *((ushort*)((int)affil + 40));
+                *((ushort*)((int)self + 0x2a)) = *((ushort*)((int)affil + 0x2a));
+                *((ushort*)((int)self + 0x2c)) = *((ushort*)((int)affil + 0x2c));
+                *((ushort*)((int)self + 0x2e)) = *((ushort*)((int)affil + 0x2e));
+                *((ushort*)((int)self + 0x30)) = *((ushort*)((int)affil + 0x30));
+                *((ushort*)((int)self + 50)) = *((ushort*)((int)affil + 50));
+            }
+            return self;
+        }
+
+        /// <summary>
+        /// True only when both the first and second strings report true from ofw.
+        /// </summary>
+        internal static bool lmp(CAffiliation* self)
+        {
+            bool  result;
+            if (ofw((ATL.bd*)((int)self + 4)))
+            {
+                if (ofw((ATL.bd*)((int)self + 8)))
+                {
+                    result = true;
+                }
+                else
+                {
+                    result = false;
+                }
+            }
+            else
+            {
+                result = false;
+            }
+            return result;
+        }
+
+        internal static CStringEx* lmq(CAffiliation* self)
+        {
+            return (CStringEx*)((int)self + 8);
+        }
+
+        /// <summary>
+        /// Rebuilds the string at offset 12 from the first string, or from the second when ofw
+        /// reports true for the first. Whatever it held before is discarded.
+        /// </summary>
+        internal static CStringEx* lms(CAffiliation* self)
+        {
+            CAffiliation*  pvarg2 = (CAffiliation*)((int)self + 12);
+            ofk((ATL.bd*)(pvarg2));
+            CAffiliation* pSrc = (CAffiliation*)((int)self + 4);
+            if (false == ofw((ATL.bd*)pSrc))
+            {
+                ofm((ATL.bb*)(pvarg2), (ATL.bb*)(pSrc));
+            }
+            else
+            {
+                ofm((ATL.bb*)(pvarg2), (ATL.bb*)((int)self + 8));
+            }
+            return (CStringEx*)pvarg2;
+        }
+
+        /// <summary>
+        /// Descending order on men's points: the higher score sorts first and equal scores return
+        /// 0. The two trailing parameters are ignored.
+        /// </summary>
+        internal static int CompareAffiliationPointsMale(CAffiliation* affil1, CAffiliation* affil2, int other, void* pData)
+        {
+            double points1 = *((double*)((int)affil1 + 16));
+            double points2 = *((double*)((int)affil2 + 16));
+            if (points1 < points2)
+            {
+                return 1;
+            }
+            if (points1 > points2)
+            {
+                return -1;
+            }
+            return 0;
+        }
+
+        /// <summary>
+        /// Descending order on women's points at offset 0x18.
+        /// </summary>
+        internal static int CompareAffiliationPointsFemale(CAffiliation* affil1, CAffiliation* affil2, int other, void* pData)
+        {
+            double points1 = *((double*)((int)affil1 + 0x18));
+            double points2 = *((double*)((int)affil2 + 0x18));
+            if (points1 < points2)
+            {
+                return 1;
+            }
+            if (points1 > points2)
+            {
+                return -1;
+            }
+            return 0;
+        }
+
+        /// <summary>
+        /// Descending order on mixed points at offset 0x20.
+        /// </summary>
+        internal static int CompareAffiliationPointsMixed(CAffiliation* affil1, CAffiliation* affil2, int other, void* pData)
+        {
+            double points1 = *((double*)((int)affil1 + 0x20));
+            double points2 = *((double*)((int)affil2 + 0x20));
+            if (points1 < points2)
+            {
+                return 1;
+            }
+            if (points1 > points2)
+            {
+                return -1;
+            }
+            return 0;
+        }
+
+        /// <summary>
+        /// Ascending twin of the men's comparer; the signs are swapped so the lowest score sorts
+        /// first.
+        /// </summary>
+        internal static int CompareAffiliationPointsMaleAscending(CAffiliation* affil1, CAffiliation* affil2, int other, void* pData)
+        {
+            double points1 = *((double*)((int)affil1 + 16));
+            double points2 = *((double*)((int)affil2 + 16));
+            if (points1 < points2)
+            {
+                return -1;
+            }
+            if (points1 > points2)
+            {
+                return 1;
+            }
+            return 0;
+        }
+
+        internal static int CompareAffiliationPointsFemaleAscending(CAffiliation* affil1, CAffiliation* affil2, int other, void* pData)
+        {
+            double points1 = *((double*)((int)affil1 + 0x18));
+            double points2 = *((double*)((int)affil2 + 0x18));
+            if (points1 < points2)
+            {
+                return -1;
+            }
+            if (points1 > points2)
+            {
+                return 1;
+            }
+            return 0;
+        }
+
+        internal static int CompareAffiliationPointsMixedAscending(CAffiliation* affil1, CAffiliation* affil2, int other, void* pData)
+        {
+            double points1 = *((double*)((int)affil1 + 0x20));
+            double points2 = *((double*)((int)affil2 + 0x20));
+            if (points1 < points2)
+            {
+                return -1;
+            }
+            if (points1 > points2)
+            {
+                return 1;
+            }
+            return 0;
+        }
+
+        /// <summary>
+        /// Returns the position minus one as the current index, then advances pos with
+        /// LVM_GETNEXTITEM and LVNI_SELECTED. When there is no further selected item the message
+        /// returns -1, so pos becomes 0 and iteration ends.
+        /// </summary>
+        internal static int lmx(CListCtrl* self, __POSITION** pos)
+        {
+            uint index = (uint)(*((int*)pos) - 1);
+            HWND__* huwnd = *((HWND__**)((int)self + 0x20));
+            *((int*)pos) = SendMessageW(huwnd, 0x100c, index, 2) + 1;
+            return (int)index;
+        }
+
+        internal static void lna(CAffiliationSetupDlg* self, CDataExchange* pDX)
+        {
+            DDX_Control(pDX, 0x4d7, (CWnd*)((int)self + 0x94));
+            DDX_Text(pDX, 0x4d5, (ATL.bb*)((int)self + 0x108));
+            // The first text field is limited to 4 characters.
+            DDV_MaxChars(pDX, (ATL.bb*)((int)self + 0x108), 4);
+            DDX_Text(pDX, 0x4d3, (ATL.bb*)((int)self + 0x10c));
+        }
+
+        internal static AFX_MSGMAP* lnb(CAffiliationSetupDlg* self)
+        {
+            return lnc();
+        }
+
+        internal static void lnh(CAffiliationSetupDlg* self)
+        {
+            ola(okz((CWnd*)self, 0x4d0), 1);
+            // LVM_GETSELECTEDCOUNT: the 0x4d8 button is enabled only when some list item is
+            // selected. It is never disabled here.
+            if (SendMessageW(*((HWND__**)((int)self + 180)), 0x1032, 0, 0) != 0)
+            {
+                ola(okz((CWnd*)self, 0x4d8), 1);
+            }
+        }
+
+        internal static void lni(CAffiliationSetupDlg* self)
+        {
+            ola(okz((CWnd*)self, 0x4d0), 1);
+            if (SendMessageW(*((HWND__**)((int)self + 180)), 0x1032, 0, 0) != 0)
+            {
+                ola(okz((CWnd*)self, 0x4d8), 1);
+            }
+        }
+
+        /// <summary>
+        /// Escape (WM_KEYDOWN with VK_ESCAPE) is swallowed so the key does not close the dialog;
+        /// all other messages go to the base class.
+        /// </summary>
+        internal static int lnl(CAffiliationSetupDlg* self, tagMSG* pMsg)
+        {
+            if ((((uint)(*((void**)((int)pMsg + 4)))) == 0x100) && (((uint)(*((void**)((int)pMsg + 8)))) == 0x1b))
+            {
+                return 1;
+            }
+            return olo((CDialog*)self, pMsg);
+        }
+
+        internal static void lnp(fy* self)
+        {
+            lpn((gc*)self);
+        }
+
+        internal static void lnq(ko* self)
+        {
+            lgi((gd*)self);
+        }
+
+        internal static void lnr(jq* self)
+        {
+            lpr((ge*)self);
+        }
+
+        internal static void lns(kp* self)
+        {
+            lpv((gf*)self);
+        }
+
+        internal static void lnt(kj* self)
+        {
+            lpy((gg*)self);
+        }
+    }
+}
