@@ -1,13 +1,4 @@
-using _CrtSetBreakAlloc_impl;
 using ATL;
-
-using delta_ee369ef49dd8436e87456ab443c20396;
-
-using General;
-
-using _s_f4540ad8_21ec_4c37_ac24_b3a052fa5557;
-
-using _s_a16f34422abd4319a73aa2c86253d0a2;
 
 internal unsafe partial class Module1 {
     internal static CAthlete* loa(CAthlete* a, CAthlete* ath) {

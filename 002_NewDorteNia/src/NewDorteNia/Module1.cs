@@ -1,10 +1,6 @@
 using System;
 using System.Windows.Forms;
 
-namespace NewDorteNia
-{
-    using DorteNia;
-
     internal unsafe partial class Module1    
     {
         /// <summary>
@@ -1204,4 +1200,3 @@ namespace NewDorteNia
             lpy((gg*)self);
         }
     }
-}
