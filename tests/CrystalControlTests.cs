@@ -8,6 +8,8 @@ using CrystalDecisions.CrystalReports.Engine;
 using CrystalReportsPreview;
 using Xunit;
 
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 public class CrystalControlTests : IDisposable
 {
 	readonly string dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Path.GetRandomFileName())).FullName;

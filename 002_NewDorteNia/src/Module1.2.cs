@@ -710,7 +710,7 @@ internal partial class Module1
 		{
 			return -1;
 		}
-		ogg((CWnd*)window, 0);
+		ogg((CWnd*)window, null);
 		return 0;
 	}
 

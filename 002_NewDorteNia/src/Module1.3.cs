@@ -487,7 +487,7 @@ internal partial class Module1
         if (((*(int*)a) != 0))
         {
             oio((std._Container_base0*)a);
-            delete(*(int*)a);
+            delete((void*)*(int*)a);
             *(int*)a = 0;
             *(int*)((nint)a + 4) = 0;
             *(int*)((nint)a + 8) = 0;
@@ -594,7 +594,7 @@ internal partial class Module1
         uint b = (uint)(*(int*)a);
         if ((b != 0U))
         {
-            delete(b);
+            delete((void*)b);
         }
     }
 
@@ -836,7 +836,7 @@ internal partial class Module1
     {
         // 1031 is TTM_RELAYEVENT, which relays every message to the tooltip at 200 before normal
         // translation.
-        SendMessageW(*(int*)((nint)a + 200), 1031, 0, pMsg);
+        SendMessageW(*(int*)((nint)a + 200), 1031, 0, (int)pMsg);
         return (int)((long)oht((CWnd*)a, pMsg));
     }
 
@@ -887,7 +887,7 @@ internal partial class Module1
                 {
                     b = (void*)(*(int*)((nint)c + 4));
                 }
-                SendMessageW(*(int*)((nint)a + 32), 48, b, 1);
+                SendMessageW(*(int*)((nint)a + 32), 48, (uint)b, 1);
             }
             InvalidateRect(*(int*)((nint)a + 32), 0, 1);
             // Starts a 100 ms timer using the ID at 312. lct kills the same ID.
@@ -943,7 +943,7 @@ internal partial class Module1
                     {
                         d = (void*)(*(int*)((nint)e + 4));
                     }
-                    SendMessageW(*(int*)((nint)a + 32), 48, d, 1);
+                    SendMessageW(*(int*)((nint)a + 32), 48, (uint)d, 1);
                 }
                 else
                 {
@@ -956,7 +956,7 @@ internal partial class Module1
                     {
                         b = (void*)(*(int*)((nint)c + 4));
                     }
-                    SendMessageW(*(int*)((nint)a + 32), 48, b, 1);
+                    SendMessageW(*(int*)((nint)a + 32), 48, (uint)b, 1);
                 }
                 InvalidateRect(*(int*)((nint)a + 32), 0, 1);
             }
@@ -1270,7 +1270,7 @@ internal partial class Module1
         if (((nint)a != (nint)src))
         {
             lhi(a, *(int*)((nint)src + 8), -1);
-            lhl(*(int*)((nint)a + 4), *(int*)((nint)src + 4), *(int*)((nint)src + 8));
+            lhl((CAffiliation*)*(int*)((nint)a + 4), (CAffiliation*)*(int*)((nint)src + 4), *(int*)((nint)src + 8));
         }
     }
 
@@ -1285,7 +1285,7 @@ internal partial class Module1
             uint b = ofd(A_0);
             lhi(a, (int)b, -1);
         }
-        lhm(A_0, *(int*)((nint)a + 4), *(int*)((nint)a + 8));
+        lhm(A_0, (CAffiliation*)*(int*)((nint)a + 4), *(int*)((nint)a + 8));
     }
 
     internal static unsafe int lgr(gm* a)
@@ -1298,7 +1298,7 @@ internal partial class Module1
         if (((nint)a != (nint)src))
         {
             lhn(a, *(int*)((nint)src + 8), -1);
-            lhp(*(int*)((nint)a + 4), *(int*)((nint)src + 4), *(int*)((nint)src + 8));
+            lhp((CLEvent*)*(int*)((nint)a + 4), (CLEvent*)*(int*)((nint)src + 4), *(int*)((nint)src + 8));
         }
     }
 
@@ -1313,7 +1313,7 @@ internal partial class Module1
             uint b = ofd(A_0);
             lhn(a, (int)b, -1);
         }
-        lhq(A_0, *(int*)((nint)a + 4), *(int*)((nint)a + 8));
+        lhq(A_0, (CLEvent*)*(int*)((nint)a + 4), *(int*)((nint)a + 8));
     }
 
     internal static unsafe CStringEx* lgy(gd* a, int nIndex)
@@ -1431,6 +1431,6 @@ internal partial class Module1
         {
             lhb(a, (int)(nIndex + 1), -1);
         }
-        loz((nIndex << 5) + *(int*)((nint)a + 4), newElement);
+        loz((CMark*)((nIndex << 5) + *(int*)((nint)a + 4)), newElement);
     }
 }

@@ -206,9 +206,9 @@ internal unsafe partial class Module1 {
     }
 
     internal static int CompareAthleteNames(CAthlete* ath1, CAthlete* ath2, int other, void* pData) {
-        int num = klk(&ath1->LastName, ofj(&ath2->LastName), -1);
+        int num = StringCompareNoCase(&ath1->LastName, ofj(&ath2->LastName), -1);
         if (num == 0) {
-            num = klk(&ath1->FirstName, ofj(&ath2->FirstName), -1);
+            num = StringCompareNoCase(&ath1->FirstName, ofj(&ath2->FirstName), -1);
         }
 
         return num;
@@ -269,7 +269,7 @@ internal unsafe partial class Module1 {
     }
 
     internal static int CompareAthleteAffiliations(CAthlete* ath1, CAthlete* ath2, int other, void* pData) {
-        int num = klk(&ath1->Affils.AffiliationCode, ofj(&ath2->Affils.AffiliationCode), -1);
+        int num = StringCompareNoCase(&ath1->Affils.AffiliationCode, ofj(&ath2->Affils.AffiliationCode), -1);
         if (num == 0) {
             num = CompareAthleteNames(ath1, ath2, other, pData);
         }
@@ -773,7 +773,7 @@ internal unsafe partial class Module1 {
             CDorteNiaDoc* dorteNiaDoc = a->m_dorteNiaDoc;
             CGridCtrl* ptr = (CGridCtrl*)&a->m_Grid;
             // One extra row is added to the count returned from the document, for the header row.
-            kwq(ptr, myx(dorteNiaDoc, (ushort)lyw((CAthleteViewFrm*)olv((CWnd*)a)), (ushort)lzb((CAthleteViewFrm*)olv((CWnd*)a))) + 1);
+            kwq(ptr, myx(dorteNiaDoc, (ushort)GetAthleteGenderFilter((CAthleteViewFrm*)olv((CWnd*)a)), (ushort)GetAthleteTypeFilter((CAthleteViewFrm*)olv((CWnd*)a))) + 1);
             lsx(a);
             kvp(ptr, -1, -1, -1, -1, 0, 1);
             break;
@@ -845,7 +845,7 @@ internal unsafe partial class Module1 {
 
     internal static void lxr(CAthleteView* view) {
         if (gScoreboards != null) {
-            nux(gScoreboards, 0, 0, 0);
+            nux(gScoreboards, null, null, null);
         }
     }
 
@@ -857,6 +857,6 @@ internal unsafe partial class Module1 {
             lyc(a, (int)num, -1);
         }
 
-        lyd(A_0, a->m_pData, a->m_nSize);
+        SerializeRoundElements(A_0, a->m_pData, a->m_nSize);
     }
 }

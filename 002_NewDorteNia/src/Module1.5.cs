@@ -494,7 +494,7 @@ internal partial class Module1
 	{
 		if (gScoreboards != null)
 		{
-			nux(gScoreboards, 0, 0, 0);
+			nux(gScoreboards, null, null, null);
 		}
 	}
 
@@ -525,7 +525,7 @@ internal partial class Module1
 			uint count = ofd(ar);
 			mgw(array, (int)count, -1);
 		}
-		jtd(ar, *(int*)((nint)array + 4), *(int*)((nint)array + 8));
+		jtd(ar, (uint*)*(int*)((nint)array + 4), *(int*)((nint)array + 8));
 	}
 
 	internal static unsafe void SerializeShortElements(CArchive* ar, short* pElements, int nCount)
@@ -720,7 +720,7 @@ internal partial class Module1
 						AfxThrowInvalidArgException();
 						break;
 					}
-					loa(num3 * 376 + *(int*)((nint)heat + 64 + 4), *(int*)((nint)ht + 64 + 4) + num2);
+					loa((CAthlete*)(num3 * 376 + *(int*)((nint)heat + 64 + 4)), (CAthlete*)(*(int*)((nint)ht + 64 + 4) + num2));
 					num++;
 					num2 += 376;
 				}
@@ -761,7 +761,7 @@ internal partial class Module1
 						AfxThrowInvalidArgException();
 						break;
 					}
-					if (lom(*(int*)((nint)heat + 64 + 4) + num))
+					if (lom((CAthlete*)(*(int*)((nint)heat + 64 + 4) + num)))
 					{
 						result++;
 					}
@@ -773,7 +773,7 @@ internal partial class Module1
 						AfxThrowInvalidArgException();
 						break;
 					}
-					if (mtc(*(int*)((nint)heat + 64 + 4) + num + 144) != 0)
+					if (mtc((LTime*)(*(int*)((nint)heat + 64 + 4) + num + 144)) != 0)
 					{
 						result++;
 					}
@@ -896,7 +896,7 @@ internal partial class Module1
 		{
 			lqm(array, nIndex + 1, -1);
 		}
-		lpi(nIndex * 12 + *(int*)((nint)array + 4), newElement);
+		lpi((CSplit*)(nIndex * 12 + *(int*)((nint)array + 4)), newElement);
 	}
 
 	internal static unsafe void SerializeDoubleElements(CArchive* ar, double* pElements, int nCount)
@@ -1233,7 +1233,7 @@ internal partial class Module1
 	{
 		if (gScoreboards != null)
 		{
-			nux(gScoreboards, 0, 0, 0);
+			nux(gScoreboards, null, null, null);
 		}
 	}
 

@@ -330,7 +330,7 @@ internal partial class Module1
 
 	internal unsafe static int CompareStrings(CStringEx* s1, CStringEx* s2, int other, void* pData)
 	{
-		return klk(s1, ofj((ATL.bd*)s2), -1);
+		return StringCompareNoCase(s1, ofj((ATL.bd*)s2), -1);
 	}
 
 	internal unsafe static int nba(gd* a, gd* src)
@@ -346,7 +346,7 @@ internal partial class Module1
 		// element. The copy goes to the old end, at 4 bytes per element.
 		int num = (result = *(int*)((nint)a + 8));
 		lgg(a, num + *(int*)((nint)src + 8), -1);
-		lgz(num * 4 + *(int*)((nint)a + 4), *(int*)((nint)src + 4), *(int*)((nint)src + 8));
+		lgz((CStringEx*)(num * 4 + *(int*)((nint)a + 4)), (CStringEx*)*(int*)((nint)src + 4), *(int*)((nint)src + 8));
 		return result;
 	}
 
@@ -360,7 +360,7 @@ internal partial class Module1
 		// This is the same append, with elements 376 bytes wide.
 		int num = (result = *(int*)((nint)a + 8));
 		lhd(a, num + *(int*)((nint)src + 8), -1);
-		llt(num * 376 + *(int*)((nint)a + 4), *(int*)((nint)src + 4), *(int*)((nint)src + 8));
+		llt((CAthlete*)(num * 376 + *(int*)((nint)a + 4)), (CAthlete*)*(int*)((nint)src + 4), *(int*)((nint)src + 8));
 		return result;
 	}
 
@@ -392,7 +392,7 @@ internal partial class Module1
 		{
 			lyc(a, nIndex + 1, -1);
 		}
-		ntc(nIndex * 152 + *(int*)((nint)a + 4), newElement);
+		ntc((CLRound*)(nIndex * 152 + *(int*)((nint)a + 4)), newElement);
 	}
 
 	internal unsafe static void nbi(gm* a, int nIndex, CLEvent* newElement)
@@ -405,7 +405,7 @@ internal partial class Module1
 		{
 			lhn(a, nIndex + 1, -1);
 		}
-		mbb(nIndex * 92 + *(int*)((nint)a + 4), newElement);
+		mbb((CLEvent*)(nIndex * 92 + *(int*)((nint)a + 4)), newElement);
 	}
 
 	internal unsafe static void nbk(gn* a, int nIndex, CPlacePoints* newElement)
@@ -418,7 +418,7 @@ internal partial class Module1
 		{
 			nbj(a, nIndex + 1, -1);
 		}
-		nka(nIndex * 12 + *(int*)((nint)a + 4), newElement);
+		nka((CPlacePoints*)(nIndex * 12 + *(int*)((nint)a + 4)), newElement);
 	}
 
 	internal unsafe static void nbl(CArchive* ar, CPlacePoints* pElements, int nCount)
@@ -1015,7 +1015,7 @@ internal partial class Module1
 	internal static unsafe void ncf(CMainFrame* a, CMDIChildWnd* pWnd, int x, int y, int cx, int cy)
 	{
 		// Flag 20 is passed to the window-position call together with the given position and size.
-		okf((CWnd*)pWnd, 0, x, y, cx, cy, 20u);
+		okf((CWnd*)pWnd, null, x, y, cx, cy, 20u);
 	}
 
 	internal static unsafe void nde(CMainFrame* a)
@@ -1061,7 +1061,7 @@ internal partial class Module1
 		{
 			// Calls nux on the scoreboards with all-zero arguments. Nothing happens when no
 			// scoreboard object exists.
-			nux(gScoreboards, 0, 0, 0);
+			nux(gScoreboards, null, null, null);
 		}
 	}
 

@@ -285,13 +285,13 @@ internal static unsafe void nrv(CPurgeMeetDlg* dlg)
   nrz(dlg, 1);
   nrz(dlg, 2);
   int remaining;
-  int count = myv(*(int*) ((nint) dlg + 148L));
+  int count = myv((CDorteNiaDoc*) *(int*) ((nint) dlg + 148L));
   if (0 < count)
   {
     remaining = count;
     do
     {
-      myw(*(int*) ((nint) dlg + 148L), 0);
+      myw((CDorteNiaDoc*) *(int*) ((nint) dlg + 148L), 0);
       remaining = remaining - 1;
     }
     while ((uint) remaining > 0U);
@@ -300,7 +300,7 @@ internal static unsafe void nrv(CPurgeMeetDlg* dlg)
 
 internal static unsafe void nrx(CPurgeMeetDlg* dlg)
 {
-  lhi(*(int*) ((nint) dlg + 148L) + 276, 0, -1);
+  lhi((gl*) (*(int*) ((nint) dlg + 148L) + 276), 0, -1);
 }
 
 internal static unsafe void nse(CRelayAthlete* athlete)
@@ -407,7 +407,7 @@ internal static unsafe int CompareRoundDateTime(CLRound* rnd1, CLRound* rnd2, in
   COleDateTime* second = (COleDateTime*) ((nint) rnd2 + 116L);
   if (lhz(first, second))
     return -1;
-  return mao(first, second) ? 1 : 0;
+  return IsDateAfter(first, second) ? 1 : 0;
 }
 
 /// <summary>
@@ -618,7 +618,7 @@ internal static void nvn()
 [return: MarshalAs(UnmanagedType.U1)]
 internal static unsafe bool nvr(KRString* source, CStringEx* text, void* context)
 {
-  jyi(source, text, 0);
+  jyi(source, text, null);
   nvs((CScoreboard*) context);
   return true;
 }
@@ -638,7 +638,7 @@ internal static unsafe void nvt(CScoreboard* board, CStringEx* text)
       CScoreboard* thisPtr = (CScoreboard*) ((nint) board + 132L);
       do
       {
-        ofn((bb*) (void*) thisPtr, klc(text, index));
+        ofn((bb*) (void*) thisPtr, StringGetAt(text, index));
         ++index;
       }
       while (index < ofl((bd*) (void*) text));
@@ -648,14 +648,14 @@ internal static unsafe void nvt(CScoreboard* board, CStringEx* text)
   {
     num = (uint) (*(int*) ((nint) board + 124L));
     if (num != 0U)
-      khx(num, text);
+      StreamWriteString((KStream*)num, text);
   }
 }
 
 [return: MarshalAs(UnmanagedType.U1)]
 internal static unsafe bool nvu(KRString* source, CStringEx* text, void* context)
 {
-  jyi(source, text, 0);
+  jyi(source, text, null);
   nvv((CScoreboard*) context);
   return true;
 }
@@ -817,7 +817,7 @@ internal static unsafe void nwp(CScoreboard* board, CStringEx* text, LTime* time
     return;
   // The space count is position + 4 - length. For example, separator at 2 in a 4-character text
   // gives 2.
-  kli(text, ' ', (int) ofl((bd*) (void*) text), position - (int) ofl((bd*) (void*) text) + 4);
+  StringInsert(text, ' ', (int) ofl((bd*) (void*) text), position - (int) ofl((bd*) (void*) text) + 4);
 }
 
 internal static unsafe void nww(CScoreboard* board, int offset, int num)
@@ -894,7 +894,7 @@ internal static unsafe int nxc(CScoreboard* board, CStringEx* text, int n)
     do
     {
       // Only the low 8 bits of each character take part, so characters above 255 are truncated.
-      int value = (byte) klc(text, index) ^ (int) initialCrc >> 8;
+      int value = (byte) StringGetAt(text, index) ^ (int) initialCrc >> 8;
       initialCrc = (ushort) ((uint) nxb(board, value) ^ (uint) initialCrc << 8);
       ++index;
     }
@@ -914,7 +914,7 @@ internal static unsafe int nxd(CScoreboard* board, CStringEx* text, int n, int s
   {
     do
     {
-      seed ^= (byte) klc(text, index);
+      seed ^= (byte) StringGetAt(text, index);
       ++index;
     }
     while (index < n);
@@ -933,7 +933,7 @@ internal static unsafe int nxe(CScoreboard* board, CStringEx* text, int n, int s
   {
     do
     {
-      seed = (byte) klc(text, index) + seed;
+      seed = (byte) StringGetAt(text, index) + seed;
       ++index;
     }
     while (index < n);
@@ -954,7 +954,7 @@ internal static unsafe int nxf(CScoreboard* board, CStringEx* text, int n, int s
   {
     do
     {
-      num ^= (ushort) (byte) klc(text, index);
+      num ^= (ushort) (byte) StringGetAt(text, index);
       num = (ushort) (((int) num & 1) == 0 ? num >> 1 : (int) num >> 1 ^ (ushort) poly);
       num = (ushort) (((int) num & 1) == 0 ? num >> 1 : (int) num >> 1 ^ (ushort) poly);
       num = (ushort) (((int) num & 1) == 0 ? num >> 1 : (int) num >> 1 ^ (ushort) poly);
@@ -981,7 +981,7 @@ internal static unsafe int nxg(CScoreboard* board, CStringEx* text, int n, int s
   {
     do
     {
-      num ^= (uint) (byte) klc(text, index);
+      num ^= (uint) (byte) StringGetAt(text, index);
       num = (((int) num & 1) == 0 ? num >> 1 : (num >> 1 ^ (uint) poly));
       num = (((int) num & 1) == 0 ? num >> 1 : (num >> 1 ^ (uint) poly));
       num = (((int) num & 1) == 0 ? num >> 1 : (num >> 1 ^ (uint) poly));

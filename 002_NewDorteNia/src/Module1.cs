@@ -182,7 +182,7 @@ internal partial class Module1 {
 	}
 
 	internal static unsafe char jtx(CStringEx* self, int i) {
-		return klc(self, i);
+		return StringGetAt(self, i);
 	}
 
 	internal static unsafe void jty(CStringEx* self) {
@@ -278,7 +278,7 @@ internal partial class Module1 {
 		total = 0;
 		if (ofl((bd*)src) > 0) {
 			do {
-				ch = klc(src, index);
+				ch = StringGetAt(src, index);
 				total = jul(self, (char)ch) + total;
 				index = index + 1;
 			} while (index < ofl((bd*)src));
@@ -311,7 +311,7 @@ internal partial class Module1 {
 				length = extension - jus(self) - 1;
 			}
 		}
-		klh((CStringEx*)((byte*)self + 24), _name, jus(self), length);
+		StringCopyRange((CStringEx*)((byte*)self + 24), _name, jus(self), length);
 	}
 
 	/// <summary>
@@ -339,9 +339,9 @@ internal partial class Module1 {
 		int position;
 		position = juy(self);
 		if (position >= 0) {
-			klh((CStringEx*)((byte*)self + 24), ext, position, int.MaxValue);
+			StringCopyRange((CStringEx*)((byte*)self + 24), ext, position, int.MaxValue);
 		} else {
-			kld(ext, 0);
+			StringTruncate(ext, 0);
 		}
 	}
 
@@ -371,7 +371,7 @@ internal partial class Module1 {
 		} else {
 			length = jvc(self);
 		}
-		kld(s, length);
+		StringTruncate(s, length);
 	}
 
 	/// <summary>
@@ -394,7 +394,7 @@ internal partial class Module1 {
 	/// The low 32 bits are stored as two 16-bit halves. jvo is then called with 31.
 	/// </summary>
 	internal static unsafe int48* jvm(int48* self, int value) {
-		kie((uint48*)self, 0);
+		Uint48Assign((uint48*)self, 0);
 		*(short*)self = (short)value;
 		*(short*)((byte*)self + 2) = (short)(value >> 16);
 		jvo(self, 31);
@@ -403,14 +403,14 @@ internal partial class Module1 {
 
 	[System.Runtime.CompilerServices.SpecialName]
 	internal static unsafe int48* jvm(int48* self, int48* value) {
-		kie((uint48*)self, 0);
+		Uint48Assign((uint48*)self, 0);
 		jvq(self, value);
 		return self;
 	}
 
 	internal static unsafe int48* jvm(int48* self, uint48* value) {
-		kie((uint48*)self, 0);
-		kig((uint48*)self, value);
+		Uint48Assign((uint48*)self, 0);
+		Uint48Copy((uint48*)self, value);
 		return self;
 	}
 
@@ -422,16 +422,16 @@ internal partial class Module1 {
 	}
 
 	internal static unsafe int jvp(int48* self) {
-		return (int)kif((uint48*)self);
+		return (int)Uint48ToUInt32((uint48*)self);
 	}
 
 	internal static unsafe int48* jvq(int48* self, int48* other) {
-		kig((uint48*)self, (uint48*)other);
+		Uint48Copy((uint48*)self, (uint48*)other);
 		return self;
 	}
 
 	internal static unsafe int jvw(int48* x, int48* y) {
-		return jvw((uint48*)x, (uint48*)y);
+		return Uint48Equals((uint48*)x, (uint48*)y);
 	}
 
 	internal static unsafe int jvx(int48* x, int48* y) {
@@ -455,12 +455,12 @@ internal partial class Module1 {
 			if (!yNegative) {
 				return 0;
 			}
-			return jvy((uint48*)x, (uint48*)y);
+			return Uint48Greater((uint48*)x, (uint48*)y);
 		}
 		if (yNegative) {
 			return 1;
 		}
-		return jvy((uint48*)x, (uint48*)y);
+		return Uint48Greater((uint48*)x, (uint48*)y);
 	}
 
 	internal static unsafe int jvz(int48* x, int48* y) {
@@ -828,9 +828,9 @@ internal partial class Module1 {
 	/// </summary>
 	internal static unsafe bool jzg(KRValue* self, CStringEx* text) {
 		bd* name = (bd*)((byte*)self + 20);
-		char next = klc(text, ofl(name));
+		char next = StringGetAt(text, ofl(name));
 		bool identifierChar = iswalnum(next) != 0 || next == '_';
-		return !identifierChar && next != '\\' && klk(text, ofj(name), ofl(name)) == 0;
+		return !identifierChar && next != '\\' && StringCompareNoCase(text, ofj(name), ofl(name)) == 0;
 	}
 
 	internal static unsafe bool jzv(KRGroup* self, CStringEx* name) {
@@ -870,7 +870,7 @@ internal partial class Module1 {
 	/// </summary>
 	internal static unsafe bool kaa(KRGroup* self, CStringEx* text) {
 		bd* name = (bd*)((byte*)self + 20);
-		return klc(text, ofl(name)) == '\\' && klk(text, ofj(name), ofl(name)) == 0;
+		return StringGetAt(text, ofl(name)) == '\\' && StringCompareNoCase(text, ofj(name), ofl(name)) == 0;
 	}
 
 	internal static unsafe void kag(KRegistry* self, CFileEx* file) {
@@ -1040,7 +1040,7 @@ internal partial class Module1 {
 				return null;
 			}
 		}
-		kgw((KStream*)self, clone);
+		StreamCopyTo((KStream*)self, clone);
 		return clone;
 	}
 

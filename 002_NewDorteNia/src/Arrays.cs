@@ -1,0 +1,110 @@
+// The record arrays' SetSize, RemoveAt and destructors, and the records' destructors that they
+// run on the elements they drop.
+internal unsafe partial class Module1 {
+	/// <summary>
+	/// CArray::SetSize over data +4, size +8, capacity +12 and grow step +16. New elements start
+	/// zeroed, which is every record's empty state; dropped ones go through destroy. A grow step of
+	/// -1 keeps the array's own; a step of 0 grows by an eighth of the size, at least 4 and at most
+	/// 1024 elements.
+	/// </summary>
+	static void ArraySetSize(void* a, int newSize, int growBy, int elementSize, delegate*<byte*, void> destroy) {
+		if (newSize < 0) AfxThrowInvalidArgException();
+		byte* p = (byte*)a;
+		if (growBy >= 0) *(int*)(p + 16) = growBy;
+		byte* data = (byte*)*(int*)(p + 4);
+		int size = *(int*)(p + 8), capacity = *(int*)(p + 12);
+		if (destroy != null) for (int i = newSize; i < size; i++) destroy(data + i * elementSize);
+		if (newSize == 0) {
+			delete(data);
+			*(int*)(p + 4) = 0;
+			*(int*)(p + 12) = 0;
+		} else if (newSize > capacity) {
+			int step = *(int*)(p + 16);
+			if (step == 0) step = size / 8 < 4 ? 4 : size / 8 > 1024 ? 1024 : size / 8;
+			int newCapacity = newSize > capacity + step ? newSize : capacity + step;
+			byte* grown = (byte*)@new((uint)(newCapacity * elementSize));
+			if (size > 0) memmove(grown, data, (uint)(size * elementSize));
+			delete(data);
+			*(int*)(p + 4) = (int)grown;
+			*(int*)(p + 12) = newCapacity;
+		} else {
+			for (int i = size * elementSize; i < newSize * elementSize; i++) data[i] = 0;
+		}
+		*(int*)(p + 8) = newSize;
+	}
+
+	/// <summary>
+	/// CArray::RemoveAt: the elements after the removed ones move down. A range outside the array
+	/// throws.
+	/// </summary>
+	static void ArrayRemoveAt(void* a, int index, int count, int elementSize, delegate*<byte*, void> destroy) {
+		byte* p = (byte*)a;
+		int size = *(int*)(p + 8);
+		if (index < 0 || count < 0 || index + count > size) AfxThrowInvalidArgException();
+		byte* data = (byte*)*(int*)(p + 4);
+		if (destroy != null) for (int i = index; i < index + count; i++) destroy(data + i * elementSize);
+		memmove(data + index * elementSize, data + (index + count) * elementSize, (uint)((size - index - count) * elementSize));
+		for (int i = (size - count) * elementSize; i < size * elementSize; i++) data[i] = 0;
+		*(int*)(p + 8) = size - count;
+	}
+
+	static void DestroyString(byte* s) => ofa((ATL.bb*)s);
+	static void DestroyMark(byte* m) => ofa((ATL.bb*)(m + 24));
+	static void DestroySplit(byte* s) { ofa((ATL.bb*)(s + 4)); ofa((ATL.bb*)(s + 8)); }
+	static void DestroyAffiliation(byte* a) { ofa((ATL.bb*)(a + 4)); ofa((ATL.bb*)(a + 8)); ofa((ATL.bb*)(a + 12)); }
+	static void DestroyRelayAthlete(byte* r) { ofa((ATL.bb*)(r + 4)); ofa((ATL.bb*)(r + 12)); ofa((ATL.bb*)(r + 16)); }
+	static void DestroyRound(byte* r) => ofa((ATL.bb*)(r + 4));
+	static void DestroyEvent(byte* e) { lxz((gk*)(e + 48)); lgo((gl*)(e + 72)); }
+	static void DestroyHeat(byte* h) { ofa((ATL.bb*)(h + 16)); ofa((ATL.bb*)(h + 20)); mjw((gh*)(h + 40)); llo((gi*)(h + 64)); }
+	static void DestroyAthlete(byte* p) {
+		var a = (CAthlete*)p;
+		foreach (var s in new[] { &a->Bib, &a->LastName, &a->FirstName, &a->Nationality, &a->IndivEventCode, &a->SexParam,
+				&a->ARR_CAU_PEN, &a->PreferredMark.PreferredToStringMetric, &a->TrialHJMark.PreferredToStringMetric })
+			ofa((ATL.bb*)s);
+		DestroyAffiliation((byte*)&a->Affils);
+		lpn(&a->Events);
+		lpv(&a->Predecessors);
+		lpr(&a->HistoricResults);
+		lpy(&a->RecentItems);
+		lgi(&a->SEPoints);
+	}
+
+	internal static void jtt(fn* a, int newSize, int growBy) => ArraySetSize(a, newSize, growBy, 4, null);
+	internal static void jxj(go* a, int newSize, int growBy) => ArraySetSize(a, newSize, growBy, 32, null);
+	internal static void lgg(gd* a, int newSize, int growBy) => ArraySetSize(a, newSize, growBy, 4, &DestroyString);
+	internal static void lhb(ge* a, int newSize, int growBy) => ArraySetSize(a, newSize, growBy, 32, &DestroyMark);
+	internal static void lhd(gi* a, int newSize, int growBy) => ArraySetSize(a, newSize, growBy, 376, &DestroyAthlete);
+	internal static void lhi(gl* a, int newSize, int growBy) => ArraySetSize(a, newSize, growBy, 56, &DestroyAffiliation);
+	internal static void lhn(gm* a, int newSize, int growBy) => ArraySetSize(a, newSize, growBy, 92, &DestroyEvent);
+	internal static void ljr(gp* a, int newSize, int growBy) => ArraySetSize(a, newSize, growBy, 28, null);
+	internal static void lkd(gr* a, int newSize, int growBy) => ArraySetSize(a, newSize, growBy, 4, null);
+	internal static void llr(gg* a, int newSize, int growBy) => ArraySetSize(a, newSize, growBy, 28, &DestroyRelayAthlete);
+	internal static void lpl(gc* a, int newSize, int growBy) => ArraySetSize(a, newSize, growBy, 12, null);
+	internal static void lqm(gf* a, int newSize, int growBy) => ArraySetSize(a, newSize, growBy, 12, &DestroySplit);
+	internal static void lyc(gk* a, int newSize, int growBy) => ArraySetSize(a, newSize, growBy, 152, &DestroyRound);
+	internal static void mgu(gb* a, int newSize, int growBy) => ArraySetSize(a, newSize, growBy, 2, null);
+	internal static void mgw(gq* a, int newSize, int growBy) => ArraySetSize(a, newSize, growBy, 4, null);
+	internal static void mka(gh* a, int newSize, int growBy) => ArraySetSize(a, newSize, growBy, 8, null);
+	internal static void nbj(gn* a, int newSize, int growBy) => ArraySetSize(a, newSize, growBy, 12, null);
+	internal static void nuc(gj* a, int newSize, int growBy) => ArraySetSize(a, newSize, growBy, 88, &DestroyHeat);
+
+	internal static void mbm(gk* a, int index, int count) => ArrayRemoveAt(a, index, count, 152, &DestroyRound);
+	internal static void mgp(gm* a, int index, int count) => ArrayRemoveAt(a, index, count, 92, &DestroyEvent);
+
+	internal static void jtq(fn* a) => jtt(a, 0, -1);
+	internal static void lgi(gd* a) => lgg(a, 0, -1);
+	internal static void lgo(gl* a) => lhi(a, 0, -1);
+	internal static void lgt(gm* a) => lhn(a, 0, -1);
+	internal static void ljt(gp* a) => ljr(a, 0, -1);
+	internal static void llo(gi* a) => lhd(a, 0, -1);
+	internal static void lpn(gc* a) => lpl(a, 0, -1);
+	internal static void lpr(ge* a) => lhb(a, 0, -1);
+	internal static void lpv(gf* a) => lqm(a, 0, -1);
+	internal static void lpy(gg* a) => llr(a, 0, -1);
+	internal static void lxz(gk* a) => lyc(a, 0, -1);
+	internal static void mgn(gb* a) => mgu(a, 0, -1);
+	internal static void mgq(gq* a) => mgw(a, 0, -1);
+	internal static void mjw(gh* a) => mka(a, 0, -1);
+	internal static void nbe(gn* a) => nbj(a, 0, -1);
+	internal static void ntz(gj* a) => nuc(a, 0, -1);
+}
