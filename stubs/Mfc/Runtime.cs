@@ -63,7 +63,9 @@ internal unsafe partial class Module1 {
 	internal static void _atexit_m(delegate*<void> func) => AppDomain.CurrentDomain.ProcessExit += (s, e) => func();
 
 	internal static void* memmove(void* dst, void* src, uint n) {
-		Buffer.MemoryCopy(src, dst, n, n);
+		// Mono's MemoryCopy runs forward, so a block moving up over itself is copied from its end.
+		if (dst > src && (byte*)dst < (byte*)src + n) for (uint i = n; i-- > 0;) ((byte*)dst)[i] = ((byte*)src)[i];
+		else Buffer.MemoryCopy(src, dst, n, n);
 		return dst;
 	}
 
