@@ -48,10 +48,10 @@ internal partial class Module1
 
 	internal static unsafe void UdpSocketReset(KUDPSocket* socket)
 	{
-		kee((KSocket*)socket);
-		*(int*)((nint)socket + 12) = 0;
-		*(short*)((nint)socket + 16) = 0;
-		*(int*)((nint)socket + 28) = 0;
+		kee((KSocket*)((nint)socket + 52));
+		*(int*)((nint)socket + 64) = 0;
+		*(short*)((nint)socket + 68) = 0;
+		*(int*)((nint)socket + 80) = 0;
 	}
 
 	internal static unsafe void UdpSocketClearState(KUDPSocket* socket)
@@ -125,10 +125,10 @@ internal partial class Module1
 
 	internal static unsafe void TcpSocketReset(KTCPSocket* socket)
 	{
-		kee((KSocket*)socket);
-		*(int*)((nint)socket + 12) = 0;
-		*(int*)((nint)socket + 24) = 0;
-		*(short*)((nint)socket + 28) = 0;
+		kee((KSocket*)((nint)socket + 52));
+		*(int*)((nint)socket + 64) = 0;
+		*(int*)((nint)socket + 76) = 0;
+		*(short*)((nint)socket + 80) = 0;
 	}
 
 	internal static unsafe void TcpSocketCloseHandle(KTCPSocket* socket)

@@ -1,0 +1,271 @@
+using Xunit;
+
+// Streams, serial port settings, sockets, scoreboards and the XML markup, on records in the arena.
+public unsafe class LinksTests {
+	static byte* New(uint size) => (byte*)Module1.@new(size);
+	static CStringEx* S(string v = "") { var s = (CStringEx*)New(4); Module1.SetStr(s, v); return s; }
+	static char* C(string v) => Module1.ofj(S(v));
+	static int I(void* p, int offset) => *(int*)((byte*)p + offset);
+	static short H(void* p, int offset) => *(short*)((byte*)p + offset);
+
+	[Fact]
+	public void StreamModesFormatsTimeoutsAndCopy() {
+		var s = Module1.kgs((KStream*)New(52));
+		Module1.StreamSetReadFormat(s, 1);
+		Module1.StreamSetReadMode(s, 2);
+		Assert.Equal(13, H(s, 4));
+		Module1.StreamSetReadMode(s, 3);
+		Assert.Equal(10, H(s, 4));
+		Assert.Equal(1, Module1.StreamGetReadFormat(s));
+		Module1.StreamSetWriteMode(s, 4);
+		Module1.StreamSetWriteFormat(s, 1);
+		Assert.Equal(4, Module1.StreamGetWriteMode(s));
+		Assert.Equal(-2, Module1.StreamSetStatus(s, -2));
+		Module1.StreamSetReadTimeout(s, 100);
+		Module1.StreamSetWriteTimeout(s, 200);
+		var copy = Module1.StreamCopyTo(s, null);
+		Assert.Equal(new[] { 10, 0x13, 0x14, 100, 200 }, new[] { H(copy, 4), I(copy, 12), I(copy, 16), I(copy, 28), I(copy, 32) });
+		Assert.Equal(0, I(copy, 24)); // the status is not copied
+		Module1.StreamSetReadMode(s, 7);
+		Assert.Equal(0, H(s, 4));
+		// The base stream is never open, so nothing is written.
+		Assert.Equal(0, Module1.StreamWriteString(s, S("abc")));
+	}
+
+	[Theory]
+	[InlineData(1, 9600, 0, 0, 0, 0, "1,9600,8,N,1")]
+	[InlineData(2, 19200, 1, 2, 1, 500, "2,19200,7,E,1.5,500")]
+	[InlineData(3, 300, 4, 4, 2, 0, "3,300,4,S,2")]
+	[InlineData(4, 110, 9, 9, 9, 0, "4,110,,,")]
+	public void SerialSettingsText(int port, int baud, int dataBits, int parity, int stopBits, int repeat, string expected) {
+		var text = S();
+		Module1.kcn(text, port, baud, dataBits, parity, stopBits, repeat);
+		Assert.Equal(expected, Module1.Str(text));
+	}
+
+	[Fact]
+	public void SerialSettingsParseBackAndClone() {
+		var text = S("1,9600,8,N,1");
+		int value = -5;
+		Assert.True(Module1.kcc(text, &value, 1));
+		Assert.Equal(9600, value);
+		value = -5;
+		Assert.False(Module1.kcc(text, &value, 3));
+		Assert.False(Module1.kcc(text, &value, 5));
+		Assert.Equal(-5, value);
+
+		var port = (KSerialPort*)New(152);
+		Module1.kco(port, 4, 9600, 7);
+		Module1.StreamSetReadMode((KStream*)port, 2);
+		var clone = Module1.kcs(port, null);
+		Assert.Equal(new[] { 4, 9600, 7, 13 }, new[] { I(clone, 76), I(clone, 84), I(clone, 128), H(clone, 4) });
+		*(int*)((byte*)port + 56) = 1 << 30; // a handle that no one holds
+		Module1.kdn(port);
+		Assert.Equal(-1, I(port, 56));
+	}
+
+	static KUDPSocket* OpenUdp() {
+		var u = (KUDPSocket*)New(88);
+		Module1.kei(u, 3, 9);
+		*(int*)((byte*)u + 56) = 5;
+		*(uint*)((byte*)u + 64) = 0x7F000001;
+		*(ushort*)((byte*)u + 68) = 4000;
+		Module1.StreamSetReadMode((KStream*)u, 2);
+		Module1.StreamSetReadTimeout((KStream*)u, 50);
+		return u;
+	}
+
+	[Fact]
+	public void UdpCloneReadyAndReset() {
+		var u = OpenUdp();
+		Assert.True(Module1.UdpSocketIsReady(u));
+		Assert.True(Module1.kel(u, -3));
+		Assert.False(Module1.kel(u, -1));
+		var clone = (KUDPSocket*)Module1.UdpSocketClone(u, null);
+		Assert.Equal(new[] { 3, 9, 13, 50 }, new[] { I(clone, 76), I(clone, 84), H(clone, 4), I(clone, 28) });
+		Assert.False(Module1.UdpSocketIsReady(clone)); // a clone is not connected
+		*(int*)((byte*)u + 80) = 1;
+		Module1.UdpSocketReset(u);
+		Assert.False(Module1.UdpSocketIsReady(u));
+		Assert.Equal(new[] { -1, 0, 0, 0 }, new[] { I(u, 56), I(u, 64), (int)H(u, 68), I(u, 80) });
+		// The stream's own settings survive the reset.
+		Assert.Equal(new[] { 13, 2, 50 }, new[] { H(u, 4), I(u, 12), I(u, 28) });
+	}
+
+	[Fact]
+	public void TcpCloneValidateResetCloseAndOption() {
+		var t = (KTCPSocket*)New(96);
+		Module1.kex(t, 2);
+		Module1.TcpSocketSetOption(t, true);
+		Module1.TcpSocketSetOption(t, true);
+		Assert.Equal(1, *((byte*)t + 72));
+		*((byte*)t + 82) = 1;
+		*(int*)((byte*)t + 84) = 77;
+		var clone = Module1.TcpSocketClone(t, null);
+		Assert.Equal(new[] { 2, 1, 1, 77 }, new[] { I(clone, 68), *((byte*)clone + 72), *((byte*)clone + 82), I(clone, 84) });
+		*(int*)((byte*)t + 56) = 6;
+		*(uint*)((byte*)t + 64) = 0x0A000001;
+		*(ushort*)((byte*)t + 80) = 80;
+		Module1.StreamSetReadMode((KStream*)t, 3);
+		Assert.True(Module1.TcpSocketValidate(t));
+		Module1.TcpSocketReset(t);
+		Assert.False(Module1.TcpSocketValidate(t));
+		Assert.Equal(new[] { -1, 10, 3 }, new[] { I(t, 56), H(t, 4), I(t, 12) });
+		*(int*)((byte*)t + 88) = 9;
+		Module1.TcpSocketCloseHandle(t);
+		Module1.TcpSocketCloseHandle(t);
+		Assert.Equal(-1, I(t, 88));
+		Assert.Equal(new[] { true, true, false, false }, new[] { Module1.TcpSocketIsError(t, -1), Module1.TcpSocketIsError(t, -2), Module1.TcpSocketIsError(t, -3), Module1.TcpSocketIsError(t, 0) });
+	}
+
+	[Fact]
+	public void SocketAddressText() {
+		var text = S();
+		Module1.FormatSocketAddress(text, 2, 0xC0A80105, 8080);
+		Assert.Equal("2,192.168.1.5,8080", Module1.Str(text));
+		text = S();
+		Module1.keh(text, 1, 0x7F000001, 21);
+		Assert.Equal("1,127.0.0.1,21", Module1.Str(text));
+	}
+
+	[Fact]
+	public void ScoreboardTogglesClearAndRefreshFromTheCommands() {
+		var b = (CScoreboards*)New(220);
+		Module1.jxl((KMutex*)((byte*)b + 188));
+		for (int i = 152; i <= 184; i += 4) *(int*)((byte*)b + i) = 9;
+		Module1.gScoreboards = b;
+		try {
+			Module1.nde(null);
+			Module1.lxd(null);
+			Assert.Equal(new byte[] { 1, 1 }, new[] { b->GoSoonShown, b->StandardShown });
+			Module1.EventViewToggleOvertimes(null);
+			Assert.Equal(0, b->GoSoonShown);
+			Module1.ndi(null);
+			Assert.Equal(1, *((byte*)b + 216));
+			Module1.ndo(null);
+			Assert.Equal(new[] { 0, 0, 0, 0, 0, 0, 0, 0 }, new[] { I(b, 152), I(b, 160), I(b, 164), I(b, 168), I(b, 172), I(b, 176), I(b, 180), I(b, 184) });
+			// The mutex was released each time: another thread can take it.
+			var mutex = (System.IntPtr)((byte*)b + 188);
+			Assert.True(System.Threading.Tasks.Task.Run(() => Module1.jxn((KMutex*)mutex, 0, 0)).Result);
+		} finally {
+			Module1.gScoreboards = null;
+		}
+		Module1.nde(null); // no scoreboards: nothing happens
+	}
+
+	[Fact]
+	public void ScoreboardMessagesAndSettingsLists() {
+		var b = (CScoreboards*)New(220);
+		byte* m1 = New(12), m2 = New(12);
+		*(int*)((byte*)b + 208) = (int)m1;
+		*(int*)(m1 + 8) = (int)m2;
+		Assert.True(Module1.nvb(b, null) == m1 && Module1.nvb(b, (MessageText*)m1) == m2 && Module1.nvb(b, (MessageText*)m2) == null);
+
+		byte* g1 = New(56), g2 = New(56), s1 = New(44);
+		*(int*)(g1 + 8) = (int)g2;
+		Module1.iyf = (int)g1;
+		Module1.izp = (int)s1;
+		Assert.Equal(2, Module1.nun());
+		Assert.True(Module1.nup(1) == g2 && Module1.nup(2) == null && Module1.nup(-1) == null);
+		Assert.True(Module1.nur(0) == s1 && Module1.nur(1) == null);
+		Module1.nuk();
+		Assert.Equal(0, Module1.nun());
+		Assert.True(Module1.nur(0) == null);
+	}
+
+	[Fact]
+	public void ScoreboardTextGoesToTheBufferOrTheStream() {
+		var board = (CScoreboard*)New(348);
+		var setting = (KRBool*)New(36);
+		*(int*)((byte*)setting + 32) = 1;
+		Module1.izk = setting;
+		*(int*)((byte*)board + 96) = '<';
+		*(int*)((byte*)board + 100) = '>';
+		*(int*)((byte*)board + 104) = ',';
+		Module1.nvt(board, S("Hi "));
+		Module1.nww(board, 12, 5);
+		Assert.Equal("Hi <12,5>", Module1.Str((byte*)board + 132));
+		*(int*)((byte*)setting + 32) = 0;
+		*(int*)((byte*)board + 124) = (int)Module1.kgs((KStream*)New(52));
+		Module1.nvt(board, S("X"));
+		Assert.Equal(9, Module1.ofl((ATL.bd*)((byte*)board + 132)));
+		// A new connection setting releases the board's stream.
+		var port = New(44);
+		Assert.True(Module1.nvr((KRString*)port, S("1,9600,8,N,1"), board));
+		Assert.Equal("1,9600,8,N,1", Module1.Str(port + 32));
+		Assert.Equal(0, I(board, 124));
+		*(int*)((byte*)board + 144) = 1234;
+		var item = (CScoreboard.SSI*)New(40);
+		Module1.nwn(board, item);
+		Assert.Equal(1234, I(item, 20));
+	}
+
+	[Theory]
+	[InlineData(0, 9, 0, 0, 0x31C3)]
+	[InlineData(1, 9, 0, 0, 0x31)]
+	[InlineData(2, 9, 0, 0, 477)]
+	[InlineData(3, 9, 0, 0xA001, 0xBB3D)]
+	[InlineData(3, 9, 0xFFFF, 0x8408, 0x6F91)]
+	[InlineData(3, 0, 0x12345, 1, 0x2345)]
+	[InlineData(4, 9, -1, unchecked((int)0xEDB88320), 0x340BC6D9)]
+	[InlineData(0, 0, 0, 0, 0)]
+	public void ScoreboardChecksums(int kind, int n, int seed, int poly, int expected) {
+		var text = S("123456789");
+		int result = kind == 0 ? Module1.nxc(null, text, n) : kind == 1 ? Module1.nxd(null, text, n, seed)
+			: kind == 2 ? Module1.nxe(null, text, n, seed) : kind == 3 ? Module1.nxf(null, text, n, seed, poly) : Module1.nxg(null, text, n, seed, poly);
+		Assert.Equal(expected, result);
+	}
+
+	static CMarkup* NewMarkup() {
+		byte* m = New(52);
+		Module1.jxj((go*)(m + 12), 2, -1);
+		*(int*)(m + 44) = 1; // index 0 is no element
+		return (CMarkup*)m;
+	}
+
+	static string Element(CMarkup* m, int index) {
+		string doc = Module1.Str((byte*)m + 4);
+		int* p = (int*)Module1.ElemPosArrayGetAt((go*)((byte*)m + 12), index);
+		return doc.Substring(p[0], p[3] - p[0]) + "|" + doc.Substring(p[1], p[2] - p[1]);
+	}
+
+	[Fact]
+	public void MarkupAddElementsAndChildren() {
+		var m = NewMarkup();
+		Assert.False(Module1.nke(m, C("Event"), C(""))); // no current element to hold a child
+		Assert.True(Module1.nkd(m, C("Meet"), C("")));
+		Assert.True(Module1.nke(m, C("Event"), C("100m")));
+		Assert.True(Module1.nke(m, C("Event"), C("200m")));
+		Assert.True(Module1.nkd(m, C("Club"), C("X")));
+		Assert.Equal("<Meet><Event>100m</Event><Event>200m</Event></Meet><Club>X</Club>", Module1.Str((byte*)m + 4));
+		Assert.Equal("<Meet><Event>100m</Event><Event>200m</Event></Meet>|<Event>100m</Event><Event>200m</Event>", Element(m, 1));
+		Assert.Equal("<Event>200m</Event>|200m", Element(m, 3));
+		Assert.Equal("<Club>X</Club>|X", Element(m, 4));
+		Assert.Equal(new[] { 4, 5, 6 }, new[] { I(m, 36), I(m, 44), I(m, 20) }); // 2 slots grew to 3, 4, then 6
+	}
+
+	[Fact]
+	public void MarkupPositionErrorAndFindChar() {
+		var m = NewMarkup();
+		Assert.False(Module1.MarkupRestorePosition(m));
+		*(int*)((byte*)m + 36) = 1;
+		*(int*)((byte*)m + 40) = 3;
+		*(int*)((byte*)m + 48) = 1;
+		Assert.True(Module1.MarkupRestorePosition(m));
+		Assert.Equal(new[] { 1, 3, 0, 1 }, new[] { I(m, 32), I(m, 36), I(m, 40), I(m, 48) });
+
+		Module1.MarkupAllocateElement(m);
+		Assert.Equal(-1, Module1.MarkupParseError(m, C("Missing end tag for %s"), C("Meet")));
+		Assert.Equal("Missing end tag for Meet", Module1.Str((byte*)m + 8));
+		Assert.Equal(1, I(m, 44));
+		Module1.MarkupParseError(m, C("Bad"), null);
+		Assert.Equal("Bad", Module1.Str((byte*)m + 8));
+
+		int at = 0;
+		char* doc = C("a<b>c");
+		Assert.True(Module1.MarkupFindChar(doc, &at, '>'));
+		Assert.Equal(3, at);
+		Assert.False(Module1.MarkupFindChar(doc, &at, '#'));
+		Assert.Equal(5, at);
+	}
+}
