@@ -748,7 +748,7 @@ using System.Windows.Forms;
             if (self != src)
             {
                 llr(self, *((int*)((int)src + 8)), -1);
-                lls(*((CRelayAthlete**)((int)self + 4)), *((CRelayAthlete**)((int)src + 4)), *((int*)((int)src + 8)));
+                lls((CRelayAthlete*)*((int*)((int)self + 4)), (CRelayAthlete*)*((int*)((int)src + 4)), *((int*)((int)src + 8)));
             }
         }
 
@@ -757,7 +757,7 @@ using System.Windows.Forms;
             if (self != src)
             {
                 lhd(self, *((int*)((int)src + 8)), -1);
-                llt(*((CAthlete**)((int)self + 4)), *((CAthlete**)((int)src + 4)), *((int*)((int)src + 8)));
+                llt((CAthlete*)*((int*)((int)self + 4)), (CAthlete*)*((int*)((int)src + 4)), *((int*)((int)src + 8)));
             }
         }
 

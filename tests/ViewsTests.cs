@@ -1,0 +1,248 @@
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using Xunit;
+
+public unsafe class ViewsTests
+{
+	// The program as its start makes it: child frame n (0 athletes, 1 events, 2 heats), its view
+	// and the document they share.
+	readonly CMainFrame* main = Module1.Start();
+	CWnd* Frame(int n) => Module1.okz((CWnd*)main, 0xFF00 + n);
+	CWnd* View(int n) => Module1.okz(Frame(n), 0xE900);
+	CDorteNiaDoc* Doc => (CDorteNiaDoc*)At(View(0), 116);
+	static ref int At(void* p, int offset) => ref *(int*)((nint)p + offset);
+	static CGridCtrl* Grid(CWnd* view) => (CGridCtrl*)((nint)view + 192);
+	static string Column(CWnd* view, int c) => string.Join(" ", Enumerable.Range(1, At(Grid(view), 268) - 1).Select(r => Module1.GridGetItemText(Grid(view), r, c)));
+	gi* Athletes => (gi*)((nint)Doc + 296);
+
+	CAthlete* AddAthlete(string bib, string last, int gender, bool relay = false)
+	{
+		int n = At(Athletes, 8);
+		Module1.lhd(Athletes, n + 1, -1);
+		var a = Module1.lhe(Athletes, n);
+		Module1.SetStr(&a->Bib, bib);
+		Module1.SetStr(&a->LastName, last);
+		a->Gender = gender;
+		if (relay) Module1.llr(&a->RecentItems, 1, -1);
+		return a;
+	}
+
+	void AddEvent(int number)
+	{
+		var events = (gm*)((nint)Doc + 256);
+		int n = At(events, 8);
+		Module1.lhn(events, n + 1, -1);
+		At(Module1.lho(events, n), 4) = number;
+	}
+
+	static string Clipboard()
+	{
+		Module1.OpenClipboard(0);
+		string text = new string((char*)Module1.GetClipboardData(13));
+		Module1.CloseClipboard();
+		return text;
+	}
+
+	[Theory]
+	[InlineData(0, 0)]
+	[InlineData(1, 1)]
+	[InlineData(2, 2)]
+	[InlineData(3, 0)]
+	public void AthleteFiltersKeepOnlyOneAndTwo(int set, int expected)
+	{
+		var frame = (CAthleteViewFrm*)Frame(0);
+		Module1.SetAthleteGenderFilter(frame, set);
+		Module1.SetAthleteTypeFilter(frame, set);
+		Assert.Equal(new[] { expected, expected }, new[] { (int)Module1.GetAthleteGenderFilter(frame), (int)Module1.GetAthleteTypeFilter(frame) });
+		Module1.SendMessageW(At(frame, 540), 334, 9, 0);
+		Assert.Equal(0u, Module1.GetAthleteGenderFilter(frame));
+	}
+
+	[Fact]
+	public void AthleteViewShowsTheAthletesThatPassTheFiltersOnItsHints()
+	{
+		var view = (CAthleteView*)View(0);
+		AddAthlete("7", "Berg", 1);
+		AddAthlete("8", "Ahl", 2);
+		AddAthlete("9", "Relay", 1, true);
+		Module1.SetAthleteGenderFilter((CAthleteViewFrm*)Frame(0), 1);
+		foreach (int hint in new[] { 3, 4, 7, 8 })
+		{
+			Module1.SetAthleteTypeFilter((CAthleteViewFrm*)Frame(0), hint == 3 ? 0 : hint == 4 ? 1 : 2);
+			Module1.lst(view, null, hint, null);
+			Assert.Equal(hint == 3 ? 3 : 2, At(Grid(View(0)), 268));
+		}
+		Assert.Equal("Relay", Column(View(0), 1));
+		Assert.Equal("Bib", Module1.GridGetItemText(Grid(View(0)), 0, 0));
+		Module1.SetAthleteTypeFilter((CAthleteViewFrm*)Frame(0), 0);
+		foreach (int hint in new[] { 0, 1, 2, 5, 6 }) Module1.lst(view, null, hint, null);
+		Assert.Equal("Relay", Column(View(0), 1));
+		Assert.Equal(1, Module1.myx(Doc, 2, 0));
+	}
+
+	[Fact]
+	public void EventViewRebuildsOnHints238AndRefreshesTheLastEventOnHint1()
+	{
+		var view = (CEventView*)View(1);
+		AddEvent(11);
+		AddEvent(12);
+		Module1.EventViewOnUpdate(view, null, 2, null);
+		Assert.Equal("11 12", Column(View(1), 0));
+		AddEvent(13);
+		Module1.EventViewOnUpdate(view, null, 1, null);
+		Assert.Equal("11 12 13", Column(View(1), 0));
+		Assert.Equal("0 0 0", Column(View(1), 1));
+		Module1.myw(Doc, 0);
+		Module1.EventViewOnUpdate(view, null, 5, null);
+		Assert.Equal("11 12 13", Column(View(1), 0));
+		foreach (int hint in new[] { 3, 8 })
+		{
+			Module1.EventViewOnUpdate(view, null, hint, null);
+			Assert.Equal("12 13", Column(View(1), 0));
+		}
+	}
+
+	[Fact]
+	public void HeatSortsPickTheColumnByTheToolbarsModeWithTheWaitCursorBalanced()
+	{
+		var view = (CHeatView*)View(2);
+		var grid = Grid(View(2));
+		Module1.GridSetColumnCount(grid, 12);
+		Module1.kwq(grid, 4);
+		Module1.GridSetFixedCounts(grid, 1, 0);
+		string[] names = { "b", "c", "a" }, lanes = { "2", "3", "1" }, places = { "3", "1", "2" };
+		for (int r = 1; r < 4; r++)
+		{
+			Module1.GridSetItemText(grid, r, 0, r.ToString());
+			Module1.GridSetItemText(grid, r, 1, places[r - 1]);
+			Module1.GridSetItemText(grid, r, 3, lanes[r - 1]);
+			Module1.GridSetItemText(grid, r, 4, names[r - 1]);
+		}
+		int combo = At(Module1.GetHeatToolBarCombo(Module1.mri((CHeatViewFrm*)Frame(2))), 32), wait = Module1.waitCursor;
+		Module1.HeatViewSortByName(view);
+		Assert.Equal("a b c", Column(View(2), 4));
+		Module1.HeatViewSortDefault(view);
+		Assert.Equal("1 2 3", Column(View(2), 0));
+		Module1.HeatViewSortByPlace(view);
+		Assert.Equal("1 2 3", Column(View(2), 1));
+		Module1.SendMessageW(combo, 334, 2, 0);
+		Assert.Equal(2u, Module1.mrl((CHeatViewFrm*)Frame(2), 0));
+		Module1.HeatViewSortByName(view);
+		Assert.Equal("1 2 3", Column(View(2), 3));
+		Module1.SendMessageW(combo, 334, 0, 0);
+		Module1.HeatViewSortByBib(view);
+		Assert.Equal("1 2 3", Column(View(2), 3));
+		Assert.Equal(wait, Module1.waitCursor);
+	}
+
+	[Fact]
+	public void EditCommandsOfTheViewsCopyPasteAndUndoTheDocumentsAthletes()
+	{
+		var view = (CAthleteView*)View(0);
+		AddAthlete("7", "Berg", 1);
+		Module1.lwb(view);
+		Assert.Equal("7\tBerg\t\t\t1\r\n", Clipboard());
+		Module1.EventViewCopySemicolon((CEventView*)View(1));
+		Assert.Equal("7;Berg;;;1\r\n", Clipboard());
+		Module1.HeatViewCopyComma((CHeatView*)View(2));
+		Assert.Equal("7,Berg,,,1\r\n", Clipboard());
+		Module1.lwo(view);
+		Module1.lwe(view);
+		Assert.Equal("7;Berg;;;1\r\n7;Berg;;;1\r\n", Clipboard());
+		Assert.Equal(new[] { 2, 1, 3 }, new[] { At(Athletes, 8), Module1.mxu((CDocument*)Doc), At(Grid(View(0)), 268) });
+		Module1.HeatViewUndo((CHeatView*)View(2));
+		Assert.Equal(new[] { 1, 2 }, new[] { At(Athletes, 8), At(Grid(View(0)), 268) });
+		Module1.lvy(view);
+		Assert.Equal(1, At(Athletes, 8));
+	}
+
+	[Fact]
+	public void ScoreboardCommandsToggleUnderTheMutexAndDoNothingWithoutScoreboards()
+	{
+		var view = (CAthleteView*)View(0);
+		Module1.lxb(view);
+		Module1.ndo(main);
+		var boards = (CScoreboards*)Module1.@new(220);
+		Module1.jxl((KMutex*)((nint)boards + 188));
+		At(boards, 152) = 5;
+		Module1.gScoreboards = boards;
+		try
+		{
+			Module1.lxb(view);
+			Module1.ndg(main);
+			Assert.Equal(new[] { 1, 1 }, new[] { (int)boards->GoSoonShown, (int)boards->StandardShown });
+			Module1.EventViewToggleOvertimes((CEventView*)View(1));
+			Module1.HeatViewToggleNextEvent((CHeatView*)View(2));
+			Assert.Equal(new[] { 0, 0 }, new[] { (int)boards->GoSoonShown, (int)boards->StandardShown });
+			Module1.lxf(view);
+			Module1.lxr(view);
+			Assert.Equal(new[] { 1, 0 }, new[] { (int)*(byte*)((nint)boards + 216), At(boards, 152) });
+		}
+		finally
+		{
+			Module1.gScoreboards = null;
+		}
+	}
+
+	[Fact]
+	public void DocumentKeepsEventsModifiedFlagAndTimesAndPurgesTheMeet()
+	{
+		AddEvent(1);
+		AddEvent(2);
+		Module1.myw(Doc, 0);
+		Assert.Equal(1, Module1.myv(Doc));
+		Module1.mxv((CDocument*)Doc, 1);
+		Assert.Equal(1, Module1.mxu((CDocument*)Doc));
+		var time = (int48*)Module1.@new(8);
+		At(time, 0) = 1234;
+		Module1.orh(Doc, time);
+		Assert.Equal(new[] { 1234, 0 }, new[] { At(Doc, 392), At(Doc, 398) });
+		Module1.ori(Doc, time);
+		Assert.Equal(1234, At(Doc, 398));
+
+		AddAthlete("1", "Man", 1);
+		AddAthlete("2", "Woman", 2, true);
+		AddAthlete("3", "Nobody", 0);
+		var affiliations = (gl*)((nint)Doc + 276);
+		Module1.lhi(affiliations, 1, -1);
+		var points = (double*)((nint)Module1.lhj(affiliations, 0) + 16);
+		points[0] = points[1] = points[2] = 5;
+		var dlg = (CPurgeMeetDlg*)Module1.@new(152);
+		At(dlg, 148) = (int)Doc;
+		Module1.nrv(dlg);
+		Assert.Equal(new[] { 0, 1 }, new[] { Module1.myv(Doc), At(Athletes, 8) });
+		Assert.Equal("Nobody", Module1.Str(&Module1.lhe(Athletes, 0)->LastName));
+		Assert.Equal(new[] { 0.0, 0, 5 }, new[] { points[0], points[1], points[2] });
+		Module1.nrx(dlg);
+		Assert.Equal(0, At(affiliations, 8));
+	}
+
+	[Fact]
+	public void MainFrameDropsTheTitleStyleAndArrangesItsChildFrames()
+	{
+		var cs = (tagCREATESTRUCTW*)Module1.@new(48);
+		At(cs, 32) = 0x10CF8000;
+		Assert.Equal(1, Module1.nby(main, cs));
+		Assert.Equal(0x10CF0000, At(cs, 32));
+		Module1.nbz(main);
+		var frames = Enumerable.Range(0, 3).Select(n => Module1.W(At(Frame(n), 32))).ToArray();
+		Assert.Equal("0,512,1024,256", string.Join(",", frames[2].X, frames[2].Y, frames[2].Cx, frames[2].Cy));
+		Module1.nca(main);
+		Assert.Equal("682,0,341,768", string.Join(",", frames[2].X, frames[2].Y, frames[2].Cx, frames[2].Cy));
+	}
+
+	[Fact]
+	public void StartsAndEndsWithZero()
+	{
+		Assert.Equal(new[] { 1091, 1041, 1020 }, Enumerable.Range(0, 3).Select(n => Module1.W(At(View(n), 224)).Id));
+		Assert.Equal(new[] { At(View(0), 116), At(View(0), 116) }, new[] { At(View(1), 116), At(View(2), 116) });
+		string root = Path.GetFullPath(Path.Combine(System.AppDomain.CurrentDomain.BaseDirectory, "../../../.."));
+		var start = new ProcessStartInfo("mono", "002_NewDorteNia/bin/Debug/net48/NewDorteNia.exe") { WorkingDirectory = root, UseShellExecute = false };
+		using (var p = Process.Start(start))
+		{
+			Assert.True(p.WaitForExit(60000));
+			Assert.Equal(0, p.ExitCode);
+		}
+	}
+}
