@@ -1,30 +1,213 @@
 // The dialogs, the options sheet and its pages, the splash screen, the hyperlink and the progress bar.
 internal unsafe partial class Module1 {
-	internal static CSplashThread* kkc(CSplashThread* thread) => throw new System.NotImplementedException();
-	internal static int kkt(CSplashWnd* wnd) => throw new System.NotImplementedException();
-	internal static void ldi(CHyperLink* a) => throw new System.NotImplementedException();
-	internal static void ldl(CHyperLink* a, int error) => throw new System.NotImplementedException();
-	internal static int ldm(CHyperLink* a, char* url, int showCmd) => throw new System.NotImplementedException();
-	internal static CProgressBar* ldt(CProgressBar* a) => throw new System.NotImplementedException();
-	internal static int lee(CProgressBar* a) => throw new System.NotImplementedException();
-	internal static void ljd(CAddEditEventDlg* self) => throw new System.NotImplementedException();
-	internal static void lkv(CAddEditRelayDlg* self, int item, int subItem, int a) => throw new System.NotImplementedException();
-	internal static COptionsAthletePage* nej(COptionsAthletePage* page) => throw new System.NotImplementedException();
-	internal static COptionsDatabasePage* neu(COptionsDatabasePage* page) => throw new System.NotImplementedException();
-	internal static COptionsGeneralPage* nfk(COptionsGeneralPage* page) => throw new System.NotImplementedException();
-	internal static COptionsPrintingPage* nfy(COptionsPrintingPage* page) => throw new System.NotImplementedException();
-	internal static COptionsResultsPage* ngj(COptionsResultsPage* page) => throw new System.NotImplementedException();
-	internal static COptionsScoringPage* nim(COptionsScoringPage* page) => throw new System.NotImplementedException();
-	internal static COptionsSeedingPage* niz(COptionsSeedingPage* page) => throw new System.NotImplementedException();
-	internal static void nhn(COptionsScoreboardPage* page) => throw new System.NotImplementedException();
-	internal static void nho(COptionsScoreboardPage* page) => throw new System.NotImplementedException();
-	internal static void nhp(COptionsScoreboardPage* page, CStringEx* setting, int a) => throw new System.NotImplementedException();
-	internal static void nig(COptionsScoreboardPage* page) => throw new System.NotImplementedException();
-	internal static CRuntimeClass* njm() => throw new System.NotImplementedException();
-	internal static void nkm(CPrintEntriesDlg* dlg, int kind) => throw new System.NotImplementedException();
-	internal static void nli(CPrintEventsDlg* dlg, int kind, int a) => throw new System.NotImplementedException();
-	internal static void nmc(CPrintFieldScoreSheetsDlg* dlg, int kind, int a) => throw new System.NotImplementedException();
-	internal static void nmw(CPrintFinishLineSheetsDlg* dlg, int kind, int a) => throw new System.NotImplementedException();
-	internal static void nnt(CPrintMeetProgramDlg* dlg, int kind, int a) => throw new System.NotImplementedException();
-	internal static void nqd(CPrintResultsDlg* dlg, int kind, int a) => throw new System.NotImplementedException();
+	// CSplashThread: its CSplashWnd is embedded at +68, whose version, release and copyright
+	// strings the thread sets at +200, +204 and +208.
+	internal static CSplashThread* kkc(CSplashThread* thread) {
+		*(int*)thread = Vtable(RuntimeClass("CSplashThread", ogl(), 368));
+		*(int*)((nint)thread + 68) = Vtable(RuntimeClass("CSplashWnd", WndClass()));
+		oez((ATL.bb*)((nint)thread + 200));
+		oez((ATL.bb*)((nint)thread + 204));
+		oez((ATL.bb*)((nint)thread + 208));
+		oez((ATL.bb*)((nint)thread + 364));
+		return thread;
+	}
+
+	/// <summary>
+	/// Creates the borderless topmost splash window the size of its bitmap, which is read from the
+	/// file set at +296 (flag +288); without one there is no bitmap and no window.
+	/// </summary>
+	internal static int kkt(CSplashWnd* wnd) {
+		int bitmap = *(int*)((nint)wnd + 288) != 0 ? LoadImageW(0, ofj((ATL.bd*)((nint)wnd + 296)), 0, 0, 0, 0x10) : 0;
+		if (bitmap == 0) return 0;
+		*(int*)((nint)wnd + 152) = bitmap;
+		int* size = (int*)@new(24);
+		GetObjectW(bitmap, 24, size);
+		CWndAttach((CWnd*)wnd, CreateWindowExW(0x88, "SplashWnd", "", 0x90000000, 0, 0));
+		oiu((CWnd*)wnd, 0, 0, size[1], size[2], 0);
+		delete(size);
+		return SplashWndOnCreate(wnd, null) == 0 ? 1 : 0;
+	}
+
+	// Sizes the link to its text (+140 asks for it), keeping its place.
+	internal static void ldi(CHyperLink* a) {
+		int h = *(int*)((nint)a + 32);
+		if (IsWindow(h) == 0 || *(int*)((nint)a + 140) == 0) return;
+		var text = (ATL.bb*)@new(4);
+		ohr((CWnd*)a, text);
+		int dc = GetDC(h);
+		uint extent = GetTabbedTextExtentW(dc, ofj((ATL.bd*)text), ofl((ATL.bd*)text), 0, null);
+		ReleaseDC(h, dc);
+		ofa(text);
+		delete(text);
+		okf((CWnd*)a, null, 0, 0, (int)(extent & 0xFFFF), (int)(extent >> 16), 6);
+	}
+
+	// Tells the user why the shell could not open the link.
+	internal static void ldl(CHyperLink* a, int error) {
+		var text = (ATL.bb*)@new(4);
+		switch (error) {
+			case 0: SetStr(text, "The operating system is out of memory or resources."); break;
+			case 2: case 3: SetStr(text, "The link's file or path was not found."); break;
+			case 31: SetStr(text, "No application is associated with this link."); break;
+			default: SetStr(text, "The link could not be opened (error " + error + ")."); break;
+		}
+		MessageBoxW((HWND__*)*(int*)((nint)a + 32), ofj((ATL.bd*)text), null, 0x30);
+		ofa(text);
+		delete(text);
+	}
+
+	internal static int ldm(CHyperLink* a, char* url, int showCmd) => ShellExecuteW(0, null, url, null, null, showCmd);
+
+	// CProgressBar: message +124, size in percent of the pane +128, last placed rectangle +132.
+	internal static CProgressBar* ldt(CProgressBar* a) {
+		*(int*)a = Vtable(RuntimeClass("CProgressBar", okq(), 148));
+		oez((ATL.bb*)((nint)a + 124));
+		*(int*)((nint)a + 128) = 100;
+		return a;
+	}
+
+	/// <summary>
+	/// Shows the message in the status bar (the bar's parent) while the bar is visible, and places
+	/// the bar after the message over the given share of the bar's width, 10% in from top and bottom.
+	/// </summary>
+	internal static int lee(CProgressBar* a) {
+		int h = a == null ? 0 : *(int*)((nint)a + 32), bar = GetParent(h);
+		if (IsWindow(h) == 0 || IsWindow(bar) == 0) return 0;
+		char* message = ofj((ATL.bd*)((nint)a + 124));
+		int length = ofl((ATL.bd*)((nint)a + 124));
+		if (IsWindowVisible(h) != 0) SetWindowTextW(bar, message);
+		int dc = GetDC(bar);
+		int width = (int)(GetTabbedTextExtentW(dc, message, length, 0, null) & 0xFFFF);
+		ReleaseDC(bar, dc);
+		int* rc = (int*)@new(16);
+		GetClientRect(bar, rc);
+		if (length > 0) rc[0] += width + 2 * width / length;
+		rc[2] -= (rc[2] - rc[0]) * (100 - *(int*)((nint)a + 128)) / 100;
+		if (rc[2] < rc[0]) rc[2] = rc[0];
+		int margin = (rc[3] - rc[1]) / 10;
+		rc[1] += margin;
+		rc[3] -= margin;
+		int* placed = (int*)((nint)a + 132);
+		if (placed[0] != rc[0] || placed[1] != rc[1] || placed[2] != rc[2] || placed[3] != rc[3]) {
+			oiu((CWnd*)a, rc[0], rc[1], rc[2] - rc[0], rc[3] - rc[1], 1);
+			memmove(placed, rc, 16);
+		}
+		delete(rc);
+		return 1;
+	}
+
+	// A new choice in the event's combo is an edit like any other: it enables button 3 (as lja).
+	internal static void ljd(CAddEditEventDlg* self) {
+		ola(okz((CWnd*)self, 3), 1);
+	}
+
+	// A click in the legs grid (+0x284) selects the clicked row whole; a repaints it at once.
+	internal static void lkv(CAddEditRelayDlg* self, int item, int subItem, int a) {
+		CGridCtrl* grid = (CGridCtrl*)((nint)self + 0x284);
+		if (item >= *(int*)((nint)grid + 272) && item < *(int*)((nint)grid + 268))
+			kvp(grid, item, 0, item, *(int*)((nint)grid + 276) - 1, a, 1);
+	}
+
+	// The options pages: each sets its class and data exchange.
+	internal static COptionsAthletePage* nej(COptionsAthletePage* page) {
+		*(int*)page = Vtable(RuntimeClass("COptionsAthletePage", opn(), 180), (void*)(delegate*<COptionsAthletePage*, CDataExchange*, void>)&nem);
+		return page;
+	}
+	internal static COptionsDatabasePage* neu(COptionsDatabasePage* page) {
+		*(int*)page = Vtable(RuntimeClass("COptionsDatabasePage", opn(), 1296), (void*)(delegate*<COptionsDatabasePage*, CDataExchange*, void>)&ney);
+		return page;
+	}
+	internal static COptionsGeneralPage* nfk(COptionsGeneralPage* page) {
+		*(int*)page = Vtable(RuntimeClass("COptionsGeneralPage", opn(), 424), (void*)(delegate*<COptionsGeneralPage*, CDataExchange*, void>)&nfn);
+		return page;
+	}
+	internal static COptionsPrintingPage* nfy(COptionsPrintingPage* page) {
+		*(int*)page = Vtable(RuntimeClass("COptionsPrintingPage", opn(), 296), (void*)(delegate*<COptionsPrintingPage*, CDataExchange*, void>)&ngb);
+		return page;
+	}
+	internal static COptionsResultsPage* ngj(COptionsResultsPage* page) {
+		*(int*)page = Vtable(RuntimeClass("COptionsResultsPage", opn(), 292), (void*)(delegate*<COptionsResultsPage*, CDataExchange*, void>)&ngm);
+		return page;
+	}
+	internal static COptionsScoringPage* nim(COptionsScoringPage* page) {
+		*(int*)page = Vtable(RuntimeClass("COptionsScoringPage", opn(), 1316), (void*)(delegate*<COptionsScoringPage*, CDataExchange*, void>)&nip);
+		return page;
+	}
+	internal static COptionsSeedingPage* niz(COptionsSeedingPage* page) {
+		*(int*)page = Vtable(RuntimeClass("COptionsSeedingPage", opn(), 196), (void*)(delegate*<COptionsSeedingPage*, CDataExchange*, void>)&njc);
+		return page;
+	}
+
+	// The scoreboard page edits the scoreboard of the grid's selected row: nhn takes the
+	// controls' values, nho shows them and applies the enabling rules.
+	internal static void nhn(COptionsScoreboardPage* page) => olb((CWnd*)page, 1);
+	internal static void nho(COptionsScoreboardPage* page) {
+		olb((CWnd*)page, 0);
+		nig(page);
+		nhj(page);
+	}
+
+	/// <summary>
+	/// Applies a link setting: "port,baud,data,parity,stop[,repeat]" for a serial port (data bits
+	/// 8..4, parity N O E M S, stop bits 1 1.5 2) or "index,address,port" for a network link
+	/// (index below 0); a is the page's new modified flag.
+	/// </summary>
+	internal static void nhp(COptionsScoreboardPage* page, CStringEx* setting, int a) {
+		string[] f = Str(setting).Split(',');
+		if (!int.TryParse(f[0], out int port)) return;
+		nhr(page, port);
+		if (port >= 0 && f.Length >= 5 && int.TryParse(f[1], out int baud)) {
+			nht(page, baud);
+			nhv(page, "87654".IndexOf(f[2]));
+			nhx(page, "NOEMS".IndexOf(f[3]));
+			nhz(page, System.Array.IndexOf(new[] { "1", "1.5", "2" }, f[4]));
+		} else if (port < 0 && f.Length == 3 && ushort.TryParse(f[2], out ushort number)) {
+			SetStr((ATL.bb*)((nint)page + 2580), f[1]);
+			nid(page, number);
+		}
+		opr((CPropertyPage*)page, a);
+	}
+
+	// The serial settings are for a serial port (selections 1 up to the count at +1280), the
+	// address and port number for the network entries after them; entry 0 uses neither.
+	internal static void nig(COptionsScoreboardPage* page) {
+		int selection = SendMessageW(*(int*)((nint)page + 2032), 327u, 0u, 0), count = *(int*)((nint)page + 1280);
+		int serial = selection > 0 && selection < count ? 1 : 0, network = selection >= count && count > 0 ? 1 : 0;
+		foreach (int id in new[] { 1337, 1339, 1338, 1340 }) ola(okz((CWnd*)page, id), serial);
+		ola(okz((CWnd*)page, 1349), network);
+		ola(okz((CWnd*)page, 1348), network);
+	}
+
+	internal static CRuntimeClass* njm() => RuntimeClass("COptionsSheet", opv());
+
+	// The print dialogs' radio handlers: the entries dialog has one enabling set per kind.
+	internal static void nkm(CPrintEntriesDlg* dlg, int kind) {
+		switch (kind) {
+			case 0: nko(dlg); break;
+			case 1: nkp(dlg); break;
+			case 2: nkq(dlg); break;
+		}
+	}
+
+	// The others: the grid is for the third choice of the second group (the chosen items, as the
+	// entries dialog's grid is editable only then); their options are for the first kind only.
+	static void PrintChoice(CWnd* dlg, int grid, int second, int kind, params int[] options) {
+		ola(okz(dlg, grid), second == 2 ? 1 : 0);
+		foreach (int id in options) ola(okz(dlg, id), kind == 0 ? 1 : 0);
+	}
+	internal static void nli(CPrintEventsDlg* dlg, int kind, int a) => PrintChoice((CWnd*)dlg, 1130, a, kind, 1414, 1424, 1425);
+	internal static void nmc(CPrintFieldScoreSheetsDlg* dlg, int kind, int a) => PrintChoice((CWnd*)dlg, 1162, a, kind, 1173, 1479);
+	internal static void nmw(CPrintFinishLineSheetsDlg* dlg, int kind, int a) => PrintChoice((CWnd*)dlg, 1120, a, kind, 1134, 1135);
+	internal static void nnt(CPrintMeetProgramDlg* dlg, int kind, int a) => PrintChoice((CWnd*)dlg, 1390, a, kind, 1417, 1409, 1410, 1411);
+	// The results dialog has an enabling set for each of its five kinds.
+	internal static void nqd(CPrintResultsDlg* dlg, int kind, int a) {
+		PrintChoice((CWnd*)dlg, 1109, a, kind);
+		switch (kind) {
+			case 0: nqn(dlg); break;
+			case 1: nqo(dlg); break;
+			case 2: nqp(dlg); break;
+			case 3: nqq(dlg); break;
+			case 4: nqr(dlg); break;
+		}
+	}
 }

@@ -31,10 +31,9 @@ internal static unsafe void npa(CWnd* wnd, CWnd* pClipAppWnd, void* hRect)
 internal static unsafe Control npb(CWinFormsControlSite* site)
 {
   CWinFormsControlSite* helper = (CWinFormsControlSite*) ((nint) site + 240L);
-  Control control = npe((be*) helper).m_pControl;
-  if (npd((be*) helper) == null || control == null)
+  if (npd((be*) helper) == null || npe((be*) helper).m_pControl == null)
     AfxThrowInvalidArgException();
-  return control;
+  return npe((be*) helper).m_pControl;
 }
 
 /// <summary>

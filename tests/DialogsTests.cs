@@ -1,0 +1,389 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.InteropServices;
+using Xunit;
+using static Module1;
+
+// The dialogs, the options sheet, the print dialogs and preview, the splash screen, the hyperlink
+// and the progress bar, driven as MFC would drive them on the stand-in's window table.
+public unsafe class DialogsTests {
+	static int Hw(void* o) => *(int*)((byte*)o + 32);
+	static Wnd C(void* d, int id) => windows.FindLast(w => w != null && w.Alive && w.Parent == Hw(d) && w.Id == id);
+	static void* Fn(string name) => (void*)typeof(Module1).GetMethod(name, BindingFlags.Static | BindingFlags.NonPublic).MethodHandle.GetFunctionPointer();
+	static int Ok(void* d, int save) => olb((CWnd*)d, save);
+	static char* Chars(string s) {
+		var p = (char*)@new((uint)(2 * s.Length + 2));
+		for (int i = 0; i < s.Length; i++) p[i] = s[i];
+		return p;
+	}
+	static ATL.bb* Text(string s) {
+		var p = (ATL.bb*)@new(4);
+		SetStr(p, s);
+		return p;
+	}
+
+	// A dialog as MFC makes one: the object with its class's vtable (DoDataExchange ddx), its window
+	// and a child for each control id; a negative id starts a radio group.
+	static byte* Dlg(string cls, string ddx, params int[] ids) {
+		var d = (byte*)@new(8192);
+		*(int*)d = Vtable(RuntimeClass(cls, olt()), ddx == null ? null : Fn(ddx));
+		return Window(d, 0, ids);
+	}
+	static byte* Window(byte* d, int parent, params int[] ids) {
+		CWndAttach((CWnd*)d, CreateWindowExW(0, "Dialog", "", 0x10000000, parent, 0));
+		foreach (int id in ids) CreateWindowExW(0, "Control", "", id < 0 ? 0x20000u : 0, Hw(d), Math.Abs(id));
+		return d;
+	}
+
+	[Theory]
+	[InlineData("CAboutDlg", "mwc", 148, 525, 526, 528, 527, 1229)]
+	[InlineData("CCompetitionDlg", "CompetitionDlgDoDataExchange", 264, 1006, 1029, 1005, 1250, 1286)]
+	[InlineData("CAddEditAthleteDlg", "lep", 1864, 1259, 1274, 1084, 1273, 1257, 1262, 1270, 1275)]
+	[InlineData("CAddEditRelayDlg", "lko", 0xb98, 0x522, 0x529, 0x52e, 0x52a, 0x524, 0x525, 0x527)]
+	[InlineData("CAdvancementSelectionDlg", "llz", 0x108, 0x409, 0x4c2)]
+	[InlineData("CRenumberingMessageBox", "nsm", 152, 1463, 1462)]
+	public void TextsGoBothWays(string cls, string ddx, int offset, params int[] ids) {
+		var d = Dlg(cls, ddx, ids);
+		SetStr(d + offset, "Meet 1");
+		Assert.Equal(1, Ok(d, 0));
+		Assert.Equal("Meet 1", C(d, ids[0]).Text);
+		C(d, ids[0]).Text = "Meet 2";
+		Assert.Equal(1, Ok(d, 1));
+		Assert.Equal("Meet 2", Str(d + offset));
+	}
+
+	[Fact]
+	public void NumberingRadiosAndStarter() {
+		var d = Dlg("CAthleteNumberingDlg", "lru", -1302, 1303, -1136, 1137, 1138, -1299);
+		*(int*)(d + 148) = 1;
+		*(int*)(d + 152) = 2;
+		*(int*)(d + 156) = 100;
+		Ok(d, 0);
+		Assert.Equal(new[] { 0, 1, 0, 0, 1 }, new[] { 1302, 1303, 1136, 1137, 1138 }.Select(id => C(d, id).Check));
+		Assert.Equal("100", C(d, 1299).Text);
+		C(d, 1302).Check = 1;
+		C(d, 1303).Check = 0;
+		C(d, 1299).Text = "one";
+		Assert.Equal(0, Ok(d, 1));
+		C(d, 1299).Text = "7";
+		Assert.Equal(1, Ok(d, 1));
+		Assert.Equal(0, *(int*)(d + 148));
+		Assert.Equal(7, *(int*)(d + 156));
+	}
+
+	[Fact]
+	public void SmallDialogs() {
+		var more = Dlg("CAthleteMoreInfoDlg", "lqw");
+		lrk((CAthleteMoreInfoDlg*)more);
+		Assert.Equal(1, ((CAthleteMoreInfoDlg*)more)->m_bEdited);
+
+		var ties = Dlg("CBreakTiesDlg", "BreakTiesDlgDoDataExchange", 1306);
+		var series = Dlg("CFieldSeriesDlg", "FieldSeriesDlgDoDataExchange", 1038);
+		Ok(ties, 0);
+		Ok(series, 0);
+		Assert.Equal(C(ties, 1306).Object, (int)(ties + 148));
+		Assert.Equal(C(series, 1038).Object, (int)(series + 148));
+
+		var lynx = Dlg("CFinishlynxDatabaseNotificationDlg", null);
+		lud((CFinishlynxDatabaseNotificationDlg*)lynx);
+		Assert.Equal(0, Hw(lynx));
+
+		var renumber = Dlg("CRenumberingMessageBox", "nsm", 1463, 1462);
+		int h = Hw(renumber);
+		C(renumber, 1463).Text = "Renumber 12 athletes?";
+		nsq((CRenumberingMessageBox*)renumber);
+		Assert.Equal(1, windows[h].DialogResult);
+		Assert.Equal("Renumber 12 athletes?", Str(renumber + 152));
+		renumber = Dlg("CRenumberingMessageBox", "nsm", 1463, 1462);
+		h = Hw(renumber);
+		nsr((CRenumberingMessageBox*)renumber);
+		Assert.Equal(2, windows[h].DialogResult);
+	}
+
+	[Fact]
+	public void CreateLoadKeepsTheChoice() {
+		var d = Dlg("CCreateLoadCompetitionDlg", "CreateLoadCompetitionDlgDoDataExchange", -1459, 1460, -1482);
+		int h = Hw(d);
+		Ok(d, 0);
+		CreateLoadCompetitionDlgSelectFirst((CCreateLoadCompetitionDlg*)d);
+		Assert.False(C(d, 1482).Enabled);
+		CreateLoadCompetitionDlgSelectSecond((CCreateLoadCompetitionDlg*)d);
+		Assert.True(C(d, 1482).Enabled);
+		C(d, 1459).Check = 0;
+		C(d, 1460).Check = 1;
+		C(d, 1482).Text = "Indoor.mdb";
+		CreateLoadCompetitionDlgOnInitDialog((CCreateLoadCompetitionDlg*)d);
+		Assert.Equal(1, *(int*)(d + 268));
+		Assert.Equal("Indoor.mdb", Str(d + 272));
+		Assert.Equal(1, windows[h].DialogResult);
+	}
+
+	[Fact]
+	public void FolderDialogPathAndValidation() {
+		var d = Dlg("CFolderDialog", null);
+		var browse = (byte*)@new(64);
+		Window(browse, 0);
+		*(int*)(d + 1220) = Hw(browse);
+		FolderDialogOnInitialized((CFolderDialog*)d);
+		Assert.Empty(W(Hw(browse)).Log);
+		Assert.Equal(1, FolderDialogSetInitialPath((CFolderDialog*)d, Chars("C:\\Meets")));
+		FolderDialogOnInitialized((CFolderDialog*)d);
+		Assert.Equal("C:\\Meets", W(Hw(browse)).Text);
+		Assert.Equal(1, FolderDialogOnValidateFailed((CFolderDialog*)d, Chars("Q:\\")));
+		Assert.Equal(16, lastBeep);
+	}
+
+	static byte* EventDlg() => Dlg("CAddEditEventDlg", "lir", 0x3f0, 0x3f1, 0x3ed, 0x3eb, 0x3ee, 0x3ea, 0x3ef, 0x3f2, 0x3f3, 0x3ec,
+		0x436, 0x435, 0x430, 0x431, 0x482, 0x483, 0x4dc, 0x4dd, 0x489, 3);
+
+	[Theory]
+	[InlineData("1", "0", 1)]
+	[InlineData("0", "0", 0)]
+	[InlineData("32768", "0", 0)]
+	[InlineData("32767", "500000", 1)]
+	[InlineData("5", "500001", 0)]
+	public void EventLimits(string heats, string distance, int ok) {
+		var d = EventDlg();
+		C(d, 0x435).Text = heats;
+		C(d, 0x430).Text = distance;
+		Assert.Equal(ok, Ok(d, 1));
+	}
+
+	[Fact]
+	public void EventCommandsAndCombos() {
+		var d = EventDlg();
+		Ok(d, 0);
+		var ids = new[] { 0x489, 0x3ee, 0x430 };
+		liy((CAddEditEventDlg*)d, 0x41c, 0);
+		Assert.All(ids, id => Assert.False(C(d, id).Enabled));
+		liy((CAddEditEventDlg*)d, 0x416, 0);
+		Assert.All(ids, id => Assert.True(C(d, id).Enabled));
+		C(d, 0x3ee).Sel = 3;
+		ljb((CAddEditEventDlg*)d);
+		Assert.False(C(d, 0x430).Enabled);
+		C(d, 0x3ee).Sel = 15;
+		ljb((CAddEditEventDlg*)d);
+		Assert.True(C(d, 0x430).Enabled);
+		C(d, 3).Enabled = false;
+		C(d, 0x3eb).Sel = 2;
+		ljc((CAddEditEventDlg*)d);
+		Assert.True(C(d, 3).Enabled);
+		Assert.Equal(2, *(int*)(d + 0x934));
+		C(d, 0x4dc).Check = 1;
+		ljh((CAddEditEventDlg*)d);
+		Assert.True(C(d, 0x483).Enabled);
+		C(d, 0x4dc).Check = 0;
+		ljh((CAddEditEventDlg*)d);
+		Assert.False(C(d, 0x483).Enabled);
+	}
+
+	[Fact]
+	public void AthleteAndRelayKeepTheirComboChoice() {
+		var athlete = Dlg("CAddEditAthleteDlg", "lep", 1274, 1084, 1273, 1259, 1257, 1262, 1270, 1275);
+		var relay = Dlg("CAddEditRelayDlg", "lko", 0x529, 0x52e, 0x52a, 0x524, 0x522, 0x525, 0x527);
+		Ok(athlete, 0);
+		Ok(relay, 0);
+		C(athlete, 1274).Sel = 4;
+		C(relay, 0x529).Sel = 1;
+		lfq((CAddEditAthleteDlg*)athlete);
+		lle((CAddEditRelayDlg*)relay);
+		Assert.Equal(4, *(int*)(athlete + 1996));
+		Assert.Equal(1, *(int*)(relay + 0xba4));
+	}
+
+	[Fact]
+	public void AdvancementAndAffiliationLists() {
+		var adv = Dlg("CAdvancementSelectionDlg", "llz", 0x4c2, 0x409, 0x3fe);
+		Ok(adv, 0);
+		jtt((fn*)(adv + 304), 3, -1);
+		jtt((fn*)(adv + 324), 2, -1);
+		C(adv, 0x4c2).Items.Add("Heat 1");
+		C(adv, 0x3fe).Enabled = false;
+		lmh((CAdvancementSelectionDlg*)adv);
+		Assert.Equal(0, *(int*)(adv + 312) + *(int*)(adv + 332));
+		Assert.Empty(C(adv, 0x4c2).Items);
+		Assert.True(C(adv, 0x3fe).Enabled);
+
+		var aff = Dlg("CAffiliationSetupDlg", "lna", 0x4d7, 0x4d5, 0x4d3, 0x4d0, 0x4d8);
+		C(aff, 0x4d5).Text = "OSLOS";
+		Assert.Equal(0, Ok(aff, 1));
+		C(aff, 0x4d5).Text = "OSLO";
+		Assert.Equal(1, Ok(aff, 1));
+		Assert.Equal("OSLO", Str(aff + 0x108));
+		C(aff, 0x4d0).Enabled = C(aff, 0x4d8).Enabled = false;
+		lnh((CAffiliationSetupDlg*)aff);
+		Assert.True(C(aff, 0x4d0).Enabled);
+		Assert.False(C(aff, 0x4d8).Enabled);
+		C(aff, 0x4d7).Selected.Add(0);
+		lni((CAffiliationSetupDlg*)aff);
+		Assert.True(C(aff, 0x4d8).Enabled);
+		var msg = (tagMSG*)@new(28);
+		*(int*)((byte*)msg + 4) = 0x100;
+		*(int*)((byte*)msg + 8) = 0x1b;
+		Assert.Equal(1, lnl((CAffiliationSetupDlg*)aff, msg));
+		*(int*)((byte*)msg + 8) = 0x0d;
+		Assert.Equal(0, lnl((CAffiliationSetupDlg*)aff, msg));
+	}
+
+	[Theory]
+	[InlineData(0, 6, 4113)]
+	[InlineData(1, 6, 4115)]
+	[InlineData(1, 16, 32775)]
+	[InlineData(0, -1, 7)]
+	public void MultiEventCodes(int table, int selection, int code) {
+		var d = Dlg("CMultiEventSelectionDlg", "neb", 1451);
+		int h = Hw(d);
+		*(int*)(d + 264) = 7;
+		*(int*)(d + 268) = table;
+		C(d, 1451).Sel = selection;
+		nef((CMultiEventSelectionDlg*)d);
+		Assert.Equal(code, *(int*)(d + 264));
+		Assert.Equal(1, windows[h].DialogResult);
+	}
+
+	// The options sheet with its eight pages at their offsets; the scoreboard page has no
+	// constructor of its own, so it gets its class here.
+	static byte* Sheet() {
+		var s = (byte*)@new(6792);
+		*(int*)s = Vtable(njm());
+		Window(s, 0, 1);
+		nfk((COptionsGeneralPage*)(s + 204));
+		neu((COptionsDatabasePage*)(s + 628));
+		nej((COptionsAthletePage*)(s + 1924));
+		niz((COptionsSeedingPage*)(s + 2104));
+		ngj((COptionsResultsPage*)(s + 2300));
+		nfy((COptionsPrintingPage*)(s + 2592));
+		nim((COptionsScoringPage*)(s + 2888));
+		*(int*)(s + 4204) = Vtable(RuntimeClass("COptionsScoreboardPage", opn()), Fn("ngx"));
+		return s;
+	}
+	static readonly int[] Board = { 1083, 1333, 1346, 1345, 1347, 1341, 1354, 1342, 1343, 1344, 1336, 1337, 1339, 1338, 1340, 1349, 1348, -1334, 1335, -1350, 1351, -1 };
+	static byte* ScoreboardPage() {
+		var s = Sheet();
+		var p = Window(s + 4204, Hw(s), Board);
+		foreach (var (id, n) in new[] { (1336, 8), (1337, 14), (1339, 5), (1338, 5), (1340, 3) })
+			C(p, id).Items.AddRange(Enumerable.Repeat("", n));
+		*(int*)(p + 1280) = 5;
+		Ok(p, 0);
+		return p;
+	}
+
+	[Fact]
+	public void OptionsSheetPagesInOrder() {
+		var s = Sheet();
+		nju((COptionsSheet*)s);
+		var pages = SheetPages((CPropertySheet*)s);
+		Assert.Equal(new[] { 204, 628, 1924, 2104, 2300, 2888, 2592, 4204 }, pages.Select(p => p - (int)s));
+		Assert.All(pages, p => Assert.True(IsKindOf((CObject*)p, opn())));
+		var general = Window(s + 204, Hw(s), 1029, 1002, 1093, 1035, 1092, 1185, 1186);
+		nft((COptionsGeneralPage*)general);
+		Assert.True(IsPageModified((CPropertyPage*)general));
+		Assert.False(C(s, 1).Enabled);
+	}
+
+	[Theory]
+	[InlineData("999", "ABC", "ABCD", 1)]
+	[InlineData("1000", "A", "A", 0)]
+	[InlineData("-1", "A", "A", 0)]
+	[InlineData("5", "ABCD", "A", 0)]
+	[InlineData("5", "A", "ABCDE", 0)]
+	public void ScoreboardPageValidation(string number, string first, string second, int ok) {
+		var p = ScoreboardPage();
+		C(p, 1342).Text = number;
+		C(p, 1343).Text = first;
+		C(p, 1344).Text = second;
+		Assert.Equal(ok, Ok(p, 1));
+	}
+
+	[Fact]
+	public void ScoreboardPageCombos() {
+		var p = ScoreboardPage();
+		var page = (COptionsScoreboardPage*)p;
+		nht(page, 9600);
+		Assert.Equal(6, C(p, 1337).Sel);
+		nht(page, 9601);
+		Assert.Equal(-1, C(p, 1337).Sel);
+		nhv(page, 3);
+		nhx(page, 4);
+		nhz(page, 3);
+		Assert.Equal(new[] { 3, 4, -1 }, new[] { 1339, 1338, 1340 }.Select(id => C(p, id).Sel));
+		nhr(page, -2);
+		Assert.Equal(6, C(p, 1336).Sel);
+		int port;
+		nhq(page, &port);
+		Assert.Equal(-2, port);
+		Assert.True(C(p, 1349).Enabled && C(p, 1348).Enabled && !C(p, 1337).Enabled);
+		C(p, 1336).Sel = 0;
+		nih(page);
+		Assert.False(C(p, 1349).Enabled || C(p, 1337).Enabled);
+
+		nhp(page, (CStringEx*)Text("-1,192.168.1.20,1950"), 1);
+		Assert.Equal(5, C(p, 1336).Sel);
+		Assert.Equal("192.168.1.20", C(p, 1349).Text);
+		ushort number;
+		nic(page, &number);
+		Assert.Equal(1950, number);
+		Assert.True(IsPageModified((CPropertyPage*)p));
+		nhm(page);
+		Assert.False(IsPageModified((CPropertyPage*)p));
+	}
+
+	[Fact]
+	public void ScoreboardPageCheckEnablesItsFields() {
+		var p = ScoreboardPage();
+		C(p, 1341).Enabled = false;
+		C(p, 1341).Check = 1;
+		nhg((COptionsScoreboardPage*)p);
+		Assert.All(new[] { 1341, 1342, 1343, 1344 }, id => Assert.True(C(p, id).Enabled));
+		C(p, 1341).Check = 0;
+		nhk((COptionsScoreboardPage*)p);
+		Assert.All(new[] { 1342, 1343, 1344 }, id => Assert.False(C(p, id).Enabled));
+	}
+
+	// The radio handlers read the kind (first group) and the second group, then enable the grid
+	// for the second group's third choice and the options by the kind.
+	[Theory]
+	[InlineData("CPrintEventsDlg", "nld", "nll", 1130, 1424, 1132, 1136, 1414, 1424, 1425, 1130)]
+	[InlineData("CPrintFieldScoreSheetsDlg", "nlx", "nmf", 1162, 1479, 1164, 1168, 1173, 1479, 1162)]
+	[InlineData("CPrintFinishLineSheetsDlg", "nmr", "nmz", 1120, 1134, 1122, 1126, 1134, 1135, 1120)]
+	[InlineData("CPrintMeetProgramDlg", "nno", "nnw", 1390, 1410, 1395, 1406, 1417, 1409, 1410, 1411, 1390)]
+	[InlineData("CPrintResultsDlg", "npy", "nqg", 1109, 1192, 1111, 1115, 1121, 1125, 1128, 1109, 1192, 1193, 1194, 1195, 1197, 1198, 1199, 1200, 1201)]
+	public void PrintDialogRadios(string cls, string ddx, string handler, int grid, int option, params int[] ids) {
+		var d = Dlg(cls, ddx, new[] { -ids[0], 1, 2, 3, 4, -ids[1], 5, 6 }.Concat(ids.Skip(2).Select(id => -id)).ToArray());
+		var run = (delegate*<void*, void>)Fn(handler);
+		foreach (var (kind, second) in new[] { (0, 2), (1, 0) }) {
+			*(int*)(d + 148) = kind;
+			*(int*)(d + 152) = second;
+			Ok(d, 0);
+			run(d);
+			Assert.Equal(second == 2, C(d, grid).Enabled);
+			Assert.Equal(kind == 0, C(d, option).Enabled);
+		}
+	}
+
+	[Fact]
+	public void PrintPreviewHostsTheReportControl() {
+		var d = Dlg("CPrintPreviewDlg", "npl", 1466);
+		Ok(d, 0);
+		var control = (qp*)(d + 148);
+		Assert.Equal("WindowsForms10.Window", W(*(int*)(d + 180)).Class);
+		Assert.Equal(1466, W(*(int*)(d + 180)).Id);
+		npp((CPrintPreviewDlg*)d, 0, 640, 480);
+		Assert.Equal(new[] { 0, 0, 640, 480 }, new[] { C(d, 1466).X, C(d, 1466).Y, C(d, 1466).Cx, C(d, 1466).Cy });
+		var site = (CWinFormsControlSite*)*(int*)((byte*)control + 108);
+		var shown = npb(site);
+		Assert.IsType<CrystalReportsPreview.CrystalControl>(shown);
+		Assert.Equal(shown.Handle, (IntPtr)npu(control));
+
+		var info = (CControlCreationInfoEx*)@new(8);
+		var handle = GCHandle.Alloc(typeof(CrystalReportsPreview.CrystalControl));
+		*(int*)((byte*)info + 4) = (int)GCHandle.ToIntPtr(handle);
+		npc(info);
+		Assert.Equal(0, *(int*)((byte*)info + 4));
+
+		*(int*)((byte*)site + 240) = (int)GCHandle.ToIntPtr(GCHandle.Alloc(null));
+		Assert.Equal("CInvalidArgException", Assert.Throws<MfcException>(() => npu(control)).Kind);
+	}
+}
