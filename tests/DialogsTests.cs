@@ -386,4 +386,81 @@ public unsafe class DialogsTests {
 		*(int*)((byte*)site + 240) = (int)GCHandle.ToIntPtr(GCHandle.Alloc(null));
 		Assert.Equal("CInvalidArgException", Assert.Throws<MfcException>(() => npu(control)).Kind);
 	}
+
+	[Fact]
+	public void SplashScreen() {
+		if (AfxGetApp() == null) *(int*)((byte*)AfxGetModuleState() + 4) = (int)@new(64);
+		var bmp = Path.GetTempFileName();
+		var header = new byte[54];
+		header[0] = (byte)'B';
+		header[1] = (byte)'M';
+		BitConverter.GetBytes(320).CopyTo(header, 18);
+		BitConverter.GetBytes(200).CopyTo(header, 22);
+		File.WriteAllBytes(bmp, header);
+		var bare = (CSplashThread*)SplashThreadCreateObject();
+		Assert.Equal(0, SplashThreadInitInstance(bare));
+		SplashThreadHideSplash(bare);
+		Assert.Equal(0, *(int*)((byte*)bare + 212));
+
+		var t = (CSplashThread*)SplashThreadCreateObject();
+		Assert.True(IsKindOf((CObject*)t, ogl()));
+		SplashThreadSetVersion(t, Text("2.1"));
+		SplashThreadSetBitmapFile(t, Text(bmp));
+		Assert.Equal(1, SplashThreadInitInstance(t));
+		File.Delete(bmp);
+		var splash = (byte*)t + 68;
+		Assert.Equal((int)splash, *(int*)((byte*)t + 32));
+		var w = W(Hw(splash));
+		Assert.Equal(new[] { 352, 284, 320, 200 }, new[] { w.X, w.Y, w.Cx, w.Cy });
+		Assert.Equal("2.1", Str(splash + 132));
+		SplashWndOnLButtonDown((CSplashWnd*)splash, 0, default);
+		Assert.Equal(new[] { 514, 274 }, w.Log.Select(m => m[0]));
+		SplashThreadHideSplash(t);
+		Assert.False(w.Alive);
+		Assert.Equal(1, *(int*)((byte*)t + 212));
+	}
+
+	[Fact]
+	public void HyperlinkSizesAndOpens() {
+		var link = (CHyperLink*)@new(320);
+		Window((byte*)link, 0);
+		var w = W(Hw(link));
+		w.Text = "Results online";
+		SetStr((byte*)link + 144, "http://results.example");
+		*(int*)((byte*)link + 312) = 7;
+		ldh(link, 1);
+		Assert.Equal(new[] { 112, 16 }, new[] { w.Cx, w.Cy });
+		lda(link, 0, default);
+		Assert.Equal(7, w.Timer);
+		lcy(link);
+		Assert.Equal(0, *(int*)((byte*)link + 132));
+		Assert.Equal(48, lastBeep);
+		Assert.Equal(-1, w.Log.Last()[0]);
+		lct(link);
+		Assert.Equal(0, w.Timer);
+		Assert.False(w.Alive);
+	}
+
+	[Fact]
+	public void ProgressBarInTheStatusBar() {
+		var bar = (byte*)@new(64);
+		Window(bar, 0);
+		W(Hw(bar)).Text = "Ready";
+		W(Hw(bar)).Cx = 400;
+		W(Hw(bar)).Cy = 20;
+		var p = (CProgressBar*)ldo();
+		Assert.True(IsKindOf((CObject*)p, okq()));
+		Assert.Equal(0, lea(p, 0, 50, 5) + leb(p, 1) + led(p) + lee(p));
+		CWndAttach((CWnd*)p, CreateWindowExW(0, "msctls_progress32", "", 0x40000000, Hw(bar), 0));
+		var w = W(Hw(p));
+		Assert.Equal(1, ldz(p, Chars("Saving")));
+		Assert.Equal("Ready", W(Hw(bar)).Text);
+		Assert.Equal(1, lea(p, 0, 50, 5));
+		Assert.Equal(0, leb(p, 10));
+		Assert.Equal(10, led(p));
+		Assert.Equal(15, w.Pos);
+		Assert.Equal(1, ldz(p, Chars("Saving")));
+		Assert.Equal("Saving", W(Hw(bar)).Text);
+		Assert.Equal(new[] { 64, 2, 336, 16 }, new[] { w.X, w.Y, w.Cx, w.Cy });
+	}
 }
