@@ -342,6 +342,53 @@ public unsafe class DialogsTests {
 		Assert.All(new[] { 1342, 1343, 1344 }, id => Assert.False(C(p, id).Enabled));
 	}
 
+	// A dialog with a grid: its first two radio groups have five and three buttons, each other control
+	// stands alone; the grid at +grid (if any) has 4 rows and 3 columns, one of each fixed.
+	static byte* GridDlg(string cls, string ddx, int grid, params int[] ids) {
+		var d = Dlg(cls, ddx, new[] { -ids[0], 1, 2, 3, 4, -ids.ElementAtOrDefault(1), 5, 6 }.Concat(ids.Skip(2).Select(id => -id)).ToArray());
+		if (grid != 0) GridConstruct((CGridCtrl*)(d + grid));
+		Ok(d, 0);
+		if (grid != 0) {
+			GridSetColumnCount((CGridCtrl*)(d + grid), 3);
+			kwq((CGridCtrl*)(d + grid), 4);
+			GridSetFixedCounts((CGridCtrl*)(d + grid), 1, 1);
+		}
+		return d;
+	}
+	static int Selected(byte* g) => Enumerable.Range(0, 16).Count(i => kyr((CGridCtrl*)g, i / 4, i % 4) != 0);
+
+	[Theory]
+	[InlineData("CPrintEntriesDlg", "nkh", 168, "nkx", "nky", 1144, 1140, 1468, 1387, 1388, 1279)]
+	[InlineData("CPrintEventsDlg", "nld", 168, "nls", "nlt", 1132, 1136, 1414, 1424, 1425, 1130)]
+	[InlineData("CPrintFieldScoreSheetsDlg", "nlx", 164, "nmm", "nmn", 1164, 1168, 1173, 1479, 1162)]
+	[InlineData("CPrintFinishLineSheetsDlg", "nmr", 164, "nng", "nnh", 1122, 1126, 1134, 1135, 1120)]
+	[InlineData("CPrintMeetProgramDlg", "nno", 172, "nod", "noe", 1395, 1406, 1417, 1409, 1410, 1411, 1390)]
+	[InlineData("CPrintMultiResultsDlg", "nom", 148, "nov", "now", 1452)]
+	[InlineData("CPrintResultsDlg", "npy", 168, "nqs", "nqt", 1111, 1115, 1121, 1125, 1128, 1109, 1192, 1193, 1194, 1195, 1197, 1198, 1199, 1200, 1201)]
+	public void PrintDialogSelectAllAndNone(string cls, string ddx, int grid, string all, string none, params int[] ids) {
+		var d = GridDlg(cls, ddx, grid, ids);
+		((delegate*<void*, void>)Fn(all))(d);
+		Assert.Equal(6, Selected(d + grid));
+		((delegate*<void*, void>)Fn(none))(d);
+		Assert.Equal(0, Selected(d + grid));
+	}
+
+	[Fact]
+	public void PrintEntriesKinds() {
+		var d = GridDlg("CPrintEntriesDlg", "nkh", 168, 1144, 1140, 1468, 1387, 1388, 1279, 1289, 1290, 1467, 1469);
+		foreach (var (kind, second, white) in new[] { (1, 2, true), (0, 0, false), (2, 2, true) }) {
+			*(int*)(d + 148) = kind;
+			*(int*)(d + 152) = second;
+			Ok(d, 0);
+			nkx((CPrintEntriesDlg*)d);
+			((delegate*<void*, void>)Fn(kind == 2 ? "nkw" : "nkt"))(d);
+			Assert.All(new[] { 1289, 1290, 1279, 1387, 1388 }, id => Assert.Equal(kind == 1, C(d, id).Enabled));
+			Assert.All(new[] { 1467, 1468, 1469 }, id => Assert.Equal(kind != 1, C(d, id).Enabled));
+			Assert.Equal(white ? 0xFFFFFFu : 0xD3D3D3u, *(uint*)((byte*)GridCell((CGridCtrl*)(d + 168), 3, 2) + 12));
+			Assert.Equal(0, Selected(d + 168));
+		}
+	}
+
 	// The radio handlers read the kind (first group) and the second group, then enable the grid
 	// for the second group's third choice and the options by the kind.
 	[Theory]
@@ -351,7 +398,7 @@ public unsafe class DialogsTests {
 	[InlineData("CPrintMeetProgramDlg", "nno", "nnw", 1390, 1410, 1395, 1406, 1417, 1409, 1410, 1411, 1390)]
 	[InlineData("CPrintResultsDlg", "npy", "nqg", 1109, 1192, 1111, 1115, 1121, 1125, 1128, 1109, 1192, 1193, 1194, 1195, 1197, 1198, 1199, 1200, 1201)]
 	public void PrintDialogRadios(string cls, string ddx, string handler, int grid, int option, params int[] ids) {
-		var d = Dlg(cls, ddx, new[] { -ids[0], 1, 2, 3, 4, -ids[1], 5, 6 }.Concat(ids.Skip(2).Select(id => -id)).ToArray());
+		var d = GridDlg(cls, ddx, 0, ids);
 		var run = (delegate*<void*, void>)Fn(handler);
 		foreach (var (kind, second) in new[] { (0, 2), (1, 0) }) {
 			*(int*)(d + 148) = kind;
@@ -462,5 +509,31 @@ public unsafe class DialogsTests {
 		Assert.Equal(1, ldz(p, Chars("Saving")));
 		Assert.Equal("Saving", W(Hw(bar)).Text);
 		Assert.Equal(new[] { 64, 2, 336, 16 }, new[] { w.X, w.Y, w.Cx, w.Cy });
+	}
+
+	[Fact]
+	public void GridRowsPickedByClick() {
+		var relay = GridDlg("CAddEditRelayDlg", "lko", 0x284, 0x529, 0x52e, 0x52a, 0x524, 0x522, 0x525, 0x527);
+		var click = (tagNMHDR*)@new(20);
+		*(int*)((byte*)click + 12) = 2;
+		*(int*)((byte*)click + 16) = 1;
+		lkz((CAddEditRelayDlg*)relay, click, null);
+		Assert.Equal(2, Selected(relay + 0x284));
+		Assert.Equal(1, kyr((CGridCtrl*)(relay + 0x284), 2, 2));
+		*(int*)((byte*)click + 12) = 0;
+		lkz((CAddEditRelayDlg*)relay, click, null);
+		Assert.Equal(2, Selected(relay + 0x284));
+
+		var p = ScoreboardPage();
+		var grid = (CGridCtrl*)(p + 168);
+		GridSetColumnCount(grid, 3);
+		kwq(grid, 4);
+		GridSetFixedCounts(grid, 1, 0);
+		C(p, 1349).Text = "10.0.0.9";
+		C(p, 1336).Sel = 0;
+		Assert.True(nhc((COptionsScoreboardPage*)p, 3));
+		Assert.Equal(new[] { 1, 1, 1 }, new[] { 0, 1, 2 }.Select(col => kyr(grid, 3, col)));
+		Assert.Equal("10.0.0.9", Str(p + 2580));
+		Assert.False(C(p, 1349).Enabled);
 	}
 }

@@ -35,11 +35,11 @@ internal unsafe partial class Module1 {
 		var text = (ATL.bb*)@new(4);
 		ohr((CWnd*)a, text);
 		int dc = GetDC(h);
-		uint extent = GetTabbedTextExtentW(dc, ofj((ATL.bd*)text), ofl((ATL.bd*)text), 0, null);
+		CSize extent = GetTextExtent(dc, (ATL.bd*)text);
 		ReleaseDC(h, dc);
 		ofa(text);
 		delete(text);
-		okf((CWnd*)a, null, 0, 0, (int)(extent & 0xFFFF), (int)(extent >> 16), 6);
+		okf((CWnd*)a, null, 0, 0, extent.cx, extent.cy, 6);
 	}
 
 	// Tells the user why the shell could not open the link.
@@ -73,26 +73,23 @@ internal unsafe partial class Module1 {
 	internal static int lee(CProgressBar* a) {
 		int h = a == null ? 0 : *(int*)((nint)a + 32), bar = GetParent(h);
 		if (IsWindow(h) == 0 || IsWindow(bar) == 0) return 0;
-		char* message = ofj((ATL.bd*)((nint)a + 124));
-		int length = ofl((ATL.bd*)((nint)a + 124));
-		if (IsWindowVisible(h) != 0) SetWindowTextW(bar, message);
+		var message = (ATL.bd*)((nint)a + 124);
+		int length = ofl(message);
+		if (IsWindowVisible(h) != 0) SetWindowTextW(bar, ofj(message));
 		int dc = GetDC(bar);
-		int width = (int)(GetTabbedTextExtentW(dc, message, length, 0, null) & 0xFFFF);
+		int width = GetTextExtent(dc, message).cx;
 		ReleaseDC(bar, dc);
-		int* rc = (int*)@new(16);
-		GetClientRect(bar, rc);
-		if (length > 0) rc[0] += width + 2 * width / length;
-		rc[2] -= (rc[2] - rc[0]) * (100 - *(int*)((nint)a + 128)) / 100;
-		if (rc[2] < rc[0]) rc[2] = rc[0];
-		int margin = (rc[3] - rc[1]) / 10;
-		rc[1] += margin;
-		rc[3] -= margin;
-		int* placed = (int*)((nint)a + 132);
-		if (placed[0] != rc[0] || placed[1] != rc[1] || placed[2] != rc[2] || placed[3] != rc[3]) {
-			oiu((CWnd*)a, rc[0], rc[1], rc[2] - rc[0], rc[3] - rc[1], 1);
-			memmove(placed, rc, 16);
+		GetClientRect(bar, out CSize client);
+		int left = length > 0 ? width + 2 * width / length : 0, top = client.cy / 10, bottom = client.cy - top;
+		int right = System.Math.Max(left, client.cx - (client.cx - left) * (100 - *(int*)((nint)a + 128)) / 100);
+		int* rc = (int*)((nint)a + 132);
+		if (rc[0] != left || rc[1] != top || rc[2] != right || rc[3] != bottom) {
+			rc[0] = left;
+			rc[1] = top;
+			rc[2] = right;
+			rc[3] = bottom;
+			oiu((CWnd*)a, left, top, right - left, bottom - top, 1);
 		}
-		delete(rc);
 		return 1;
 	}
 

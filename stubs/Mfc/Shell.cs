@@ -1,28 +1,17 @@
-// Stand-in for the shell's ShellExecuteW and the few Win32 window, text and bitmap calls that the
-// splash screen, the hyperlink and the progress bar make. Nothing is launched: no program here is
+// Stand-in for the shell's ShellExecuteW and the few Win32 window and bitmap calls that the splash
+// screen, the hyperlink and the progress bar make. Nothing is launched: no program here is
 // registered to open anything, so ShellExecuteW answers as the shell does then (SE_ERR_NOASSOC).
-// Text is measured in the one fixed-pitch system font, 8 by 16 pixels a character. A bitmap is
-// loaded from a .bmp file's header (the program carries no resources here).
+// A bitmap is loaded from a .bmp file's header (the program carries no resources here).
 using System.Collections.Generic;
 using System.IO;
 
 internal unsafe partial class Module1 {
 	internal static int ShellExecuteW(int owner, char* verb, char* file, char* parameters, char* directory, int showCmd) => 31;
 
-	// The extent's width is in the low word, its height in the high word.
-	internal static uint GetTabbedTextExtentW(int dc, char* text, int count, int tabs, int* tabPositions) => (uint)(16 << 16 | 8 * count);
-
 	internal static int IsWindowVisible(int h) => W(h)?.Visible == true ? 1 : 0;
 	internal static int SetWindowTextW(int h, char* text) {
 		var w = W(h);
 		if (w != null) w.Text = new string(text);
-		return w != null ? 1 : 0;
-	}
-	internal static int GetClientRect(int h, int* rect) {
-		var w = W(h);
-		rect[0] = rect[1] = 0;
-		rect[2] = w?.Cx ?? 0;
-		rect[3] = w?.Cy ?? 0;
 		return w != null ? 1 : 0;
 	}
 
