@@ -170,9 +170,9 @@ internal partial class Module1
 
 	internal static unsafe KListItem* SparseArrayRemove(KSparseArray* array, KListItem* item)
 	{
-		// If the removed item is the remembered position, that position moves to the item's next
-		// link, or to the list head when the item is null, before unlinking so it never points at
-		// a removed item.
+		// If the removed item is the remembered position, that position moves to the item's
+		// previous link, or to the list's tail when the item is null, before unlinking so it never
+		// points at a removed item.
 		if ((nint)(nuint)(uint)(*(int*)((nint)array + 16)) == (nint)item)
 		{
 			*(int*)((nint)array + 16) = ((!(item == null)) ? (*(int*)((nint)item + 12)) : (*(int*)((nint)array + 12)));

@@ -192,9 +192,8 @@ internal unsafe partial class Module1 {
                 // 7.00 m becomes (700 + 1.0) / 2.54 = 276.0.
                 a->Measurement = (num + 1.0) / 2.54;
             } else {
-                // Any other target multiplies by 2.54 with no scaling back to meters, so the
-                // result is in centimeters, not meters.
-                a->Measurement = num * 2.54;
+                // Any other target converts inches back to meters.
+                a->Measurement = num * 2.54 / 100.0;
             }
         }
     }

@@ -160,7 +160,7 @@ internal partial class Module1 {
 		} else {
 			ofe(ar, (uint)(*(int*)((byte*)self + 8)));
 		}
-		jte(ar, *(int**)((byte*)self + 4), *(int*)((byte*)self + 8));
+		jte(ar, (int*)*(int*)((byte*)self + 4), *(int*)((byte*)self + 8));
 	}
 
 	internal static unsafe void jtv(CFile* self, char* lpszNewName) {
@@ -507,13 +507,13 @@ internal partial class Module1 {
 	internal static unsafe int jww(KList* list, KListItem* item) {
 		int index;
 		KListItem* current;
-		if (item != null && *(KList**)((byte*)item + 4) == list) {
+		if (item != null && *(int*)((byte*)item + 4) == (int)list) {
 			current = null;
 			for (index = 0; ; index = index + 1) {
 				if (current == null) {
-					current = *(KListItem**)((byte*)list + 8);
+					current = (KListItem*)*(int*)((byte*)list + 8);
 				} else {
-					current = *(KListItem**)((byte*)current + 8);
+					current = (KListItem*)*(int*)((byte*)current + 8);
 				}
 				if (current == null || current == item) {
 					break;
@@ -531,14 +531,14 @@ internal partial class Module1 {
 	internal static unsafe KListItem* jwx(KList* list, int index) {
 		KListItem* current;
 		if (index >= 0 && index < *(int*)((byte*)list + 4)) {
-			current = *(KListItem**)((byte*)list + 8);
+			current = (KListItem*)*(int*)((byte*)list + 8);
 			if (index > 0) {
 				do {
 					index = index - 1;
 					if (current == null) {
-						current = *(KListItem**)((byte*)list + 8);
+						current = (KListItem*)*(int*)((byte*)list + 8);
 					} else {
-						current = *(KListItem**)((byte*)current + 8);
+						current = (KListItem*)*(int*)((byte*)current + 8);
 					}
 				} while (index > 0);
 			}
@@ -553,9 +553,9 @@ internal partial class Module1 {
 	/// </summary>
 	internal static unsafe void jxa(KList* list) {
 		if (*(int*)((byte*)list + 4) > 0) {
-			KListItem** head = (KListItem**)((byte*)list + 8);
+			int* head = (int*)((byte*)list + 8);
 			do {
-				jwz(list, *head);
+				jwz(list, (KListItem*)*head);
 			} while (*(int*)((byte*)list + 4) > 0);
 		}
 	}
@@ -589,7 +589,7 @@ internal partial class Module1 {
 		} else {
 			ofe(ar, (uint)(*(int*)((byte*)self + 8)));
 		}
-		jxk(ar, *(CMarkup.ElemPos**)((byte*)self + 4), *(int*)((byte*)self + 8));
+		jxk(ar, (CMarkup.ElemPos*)*(int*)((byte*)self + 4), *(int*)((byte*)self + 8));
 	}
 
 	internal static unsafe void jxk(CArchive* ar, CMarkup.ElemPos* pElements, int nCount) {

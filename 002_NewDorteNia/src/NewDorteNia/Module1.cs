@@ -526,7 +526,7 @@ using System.Windows.Forms;
             if (self != src)
             {
                 ljr(self, *((int*)((int)src + 8)), -1);
-                lkb(*((CSeedInfo**)((int)self + 4)), *((CSeedInfo**)((int)src + 4)), *((int*)((int)src + 8)));
+                lkb((CSeedInfo*)*((int*)((int)self + 4)), (CSeedInfo*)*((int*)((int)src + 4)), *((int*)((int)src + 8)));
             }
         }
 
@@ -545,7 +545,7 @@ using System.Windows.Forms;
                 uint count = ofd(ar);
                 ljr(self, (int)count, -1);
             }
-            lkc(ar, *((CSeedInfo**)((int)self + 4)), *((int*)((int)self + 8)));
+            lkc(ar, (CSeedInfo*)*((int*)((int)self + 4)), *((int*)((int)self + 8)));
         }
 
         internal static void ljy(gr* self, CArchive* ar)
@@ -559,7 +559,7 @@ using System.Windows.Forms;
                 uint count = ofd(ar);
                 lkd(self, (int)count, -1);
             }
-            lkf(ar, *((CMultiEvent**)((int)self + 4)), *((int*)((int)self + 8)));
+            lkf(ar, (CMultiEvent*)*((int*)((int)self + 4)), *((int*)((int)self + 8)));
         }
 
         internal static void lkb(CSeedInfo* pDest, CSeedInfo* pSrc, int nCount)
@@ -748,7 +748,7 @@ using System.Windows.Forms;
             if (self != src)
             {
                 llr(self, *((int*)((int)src + 8)), -1);
-                lls(*((CRelayAthlete**)((int)self + 4)), *((CRelayAthlete**)((int)src + 4)), *((int*)((int)src + 8)));
+                lls((CRelayAthlete*)*((int*)((int)self + 4)), (CRelayAthlete*)*((int*)((int)src + 4)), *((int*)((int)src + 8)));
             }
         }
 
@@ -757,7 +757,7 @@ using System.Windows.Forms;
             if (self != src)
             {
                 lhd(self, *((int*)((int)src + 8)), -1);
-                llt(*((CAthlete**)((int)self + 4)), *((CAthlete**)((int)src + 4)), *((int*)((int)src + 8)));
+                llt((CAthlete*)*((int*)((int)self + 4)), (CAthlete*)*((int*)((int)src + 4)), *((int*)((int)src + 8)));
             }
         }
 
@@ -775,7 +775,7 @@ using System.Windows.Forms;
                 uint count = ofd(ar);
                 lhd(self, (int)count, -1);
             }
-            llu(ar, *((CAthlete**)((int)self + 4)), *((int*)((int)self + 8)));
+            llu(ar, (CAthlete*)*((int*)((int)self + 4)), *((int*)((int)self + 8)));
         }
 
         internal static void lls(CRelayAthlete* pDest, CRelayAthlete* pSrc, int nCount)
@@ -921,8 +921,8 @@ using System.Windows.Forms;
         }
 
         /// <summary>
-        /// Returns 0 when the first name strings match and 1 otherwise, so it tests equality only
-        /// and gives no ordering.
+        /// Returns 1 when the first strings (the codes) match and 0 otherwise, so it tests equality
+        /// only and gives no ordering.
         /// </summary>
         internal static int lmn(CAffiliation* self, CAffiliation* affil)
         {

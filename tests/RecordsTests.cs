@@ -1,0 +1,529 @@
+using System;
+using System.IO;
+using Xunit;
+using static Module1;
+
+// Part 002's records, arrays, files, sort rules, points, times, strings, settings and lists, run
+// through the module's own functions on records in the stand-in's arena.
+public unsafe class RecordsTests : IDisposable {
+	readonly string dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Path.GetRandomFileName())).FullName;
+	public void Dispose() => Directory.Delete(dir, true);
+
+	static byte* N(int size) => (byte*)@new((uint)size);
+	static string S(void* s) => Str(s);
+	static CStringEx* Text(string v) { var s = (CStringEx*)N(4); SetStr(s, v); return s; }
+	static void Throws(Action a, string kind = "CInvalidArgException") => Assert.Equal(kind, Assert.Throws<MfcException>(a).Kind);
+	static LTime* Time(int ms) { var t = (LTime*)N(16); jvm(&t->Wind, ms); return t; }
+	static CAthlete* Ath(string bib, string last, string first) {
+		var a = (CAthlete*)N(376);
+		SetStr(&a->Bib, bib);
+		SetStr(&a->LastName, last);
+		SetStr(&a->FirstName, first);
+		return a;
+	}
+	// A CFileEx (path +24, modes +36/+40) opened through jvb on a file of the test folder.
+	CFileEx* Open(string name, bool write) {
+		var f = (CFileEx*)N(44);
+		SetStr((byte*)f + 24, Path.Combine(dir, name).Replace('/', '\\'));
+		Assert.True(jvb(f, write ? 1 : 0, write, null));
+		return f;
+	}
+
+	[Fact]
+	public void AthleteRecordsCopyCompareAndConvert() {
+		var a = Ath("12", "Berg", "Ida");
+		a->Finish.Place = 3;
+		lpl(&a->Events, 1, -1);
+		a->Events.m_pData[0].EventType = 4;
+		var split = N(12);
+		SetStr(split + 4, "10.2");
+		SetSplitAtGrow(&a->Predecessors, 1, (CSplit*)split);
+		lhb(&a->HistoricResults, 1, -1);
+		a->HistoricResults.m_pData[0].Measurement = 1.9;
+		llr(&a->RecentItems, 1, -1);
+		SetStr((byte*)a->RecentItems.m_pData + 16, "Kari");
+		lqi(&a->SEPoints, 0, Text("850"));
+		var b = (CAthlete*)N(376);
+		b->Flags = 9;
+		Assert.Equal(1, lob(b));
+		loa(b, a);
+		Assert.Equal(("12", "Berg", 3, 9, 0), (S(&b->Bib), S(&b->LastName), b->Finish.Place, b->Flags, lob(b)));
+		Assert.Equal((4, 2, "10.2", 1.9, "Kari", "850"), (b->Events.m_pData[0].EventType, b->Predecessors.m_nSize, S(&b->Predecessors.m_pData[1].SplitMark),
+			b->HistoricResults.m_pData[0].Measurement, S((byte*)b->RecentItems.m_pData + 16), S(b->SEPoints.m_pData)));
+		Assert.Equal(1, lof(b, a));
+		SetStr(&b->FirstName, "Eva");
+		Assert.Equal(0, lof(b, a));
+		b->HasSEvtResults = 1;
+		Assert.Equal(1, lof(b, a));
+
+		var m = (CMark*)N(32);
+		*m = new CMark { InCompType = -1, CompCode = 2, Auxiliary = -3, Measurement = 2.0 };
+		SetStr(lpa(m), "2.00");
+		Assert.Equal(2, lpb(m));
+		lpd(m, 8193, 1);
+		Assert.Equal(78.82, m->Measurement, 2);
+		lpd(m, 8193, 0);
+		Assert.Equal(2.002, m->Measurement, 3);
+		var copy = loz((CMark*)N(32), m);
+		Assert.Equal((-3, "2.00"), (copy->Auxiliary, S(lpa(copy))));
+	}
+
+	[Fact]
+	public void RelayAffiliationPlaceAndSeedRecords() {
+		byte* r = N(28), r2 = N(28);
+		SetStr(r + 4, "7");
+		*(int*)(r + 24) = 4;
+		nsg((CRelayAthlete*)r2, (CRelayAthlete*)r);
+		*(int*)(r + 24) = 0;
+		nsg((CRelayAthlete*)r2, (CRelayAthlete*)r);
+		Assert.Equal(("7", 4, false), (S(r2 + 4), *(int*)(r2 + 24), nsf((CRelayAthlete*)r2)));
+		nse((CRelayAthlete*)r2);
+		Assert.True(nsf((CRelayAthlete*)r2));
+
+		var af = (CAffiliation*)N(56);
+		SetStr((byte*)af + 8, "Oslo IL");
+		Assert.Equal("Oslo IL", S(lms(af)));
+		SetStr((byte*)af + 4, "OIL");
+		Assert.Equal(("OIL", false), (S(lms(af)), lmp(af)));
+		lml(af);
+		Assert.True(lmp(af));
+
+		byte* p = N(12), p2 = N(12), s = N(28), s2 = N(28);
+		*(short*)(p + 6) = 5;
+		*(int*)(s + 20) = 8;
+		Assert.Equal(5, *(short*)((byte*)nka((CPlacePoints*)p2, (CPlacePoints*)p) + 6));
+		Assert.Equal(8, lil(nzx((CSeedInfo*)s2, (CSeedInfo*)s)));
+	}
+
+	[Fact]
+	public void EventsRoundsAndHeats() {
+		byte* e = N(92), e2 = N(92), round = N(152), af = N(56);
+		*(int*)(e + 4) = 7;
+		e[22] = 1;
+		SetStr(round + 4, "Final");
+		*(double*)(round + 116) = 45000.5;
+		nbh((gk*)(e + 48), 1, (CLRound*)round);
+		SetStr(af + 4, "OIL");
+		lhk((gl*)(e + 72), 0, (CAffiliation*)af);
+		mbb((CLEvent*)e2, (CLEvent*)e);
+		SetStr((byte*)lhh((gk*)(e + 48), 1) + 4, "Heats");
+		Assert.Equal(("Final", 45000.5, 1, 2), (S((byte*)lgl((gk*)(e2 + 48), 1) + 4), *(double*)((byte*)lgl((gk*)(e2 + 48), 1) + 116),
+			EventsEqual((CLEvent*)e, (CLEvent*)e2), GetEventInfo((CLEvent*)e2)));
+		RemoveEventItem((CLEvent*)e2, 0);
+		ResetEvent((CLEvent*)e2);
+		UpdateEventTick((CLEvent*)e2);
+		Assert.Equal((1, "Final", 0, 0, 1), (GetEventInfo((CLEvent*)e2), S((byte*)lgl((gk*)(e2 + 48), 0) + 4), (int)e2[22], *(int*)(e2 + 80), *(int*)(e + 80)));
+		Assert.InRange(*(int*)(e2 + 40) - Environment.TickCount, -1000, 0);
+
+		var heat = (CLHeat*)N(88);
+		for (int i = 0; i < 3; i++) Assert.Equal(i, mja(heat));
+		var athletes = (gi*)((byte*)heat + 64);
+		leg(lhe(athletes, 0), Time(10500));
+		lhe(athletes, 1)->PreferredMark.Measurement = 6.5;
+		SetStr(&lhe(athletes, 1)->Bib, "9");
+		Assert.Equal((1, 1), (CountHeatAthletes(heat, 0), CountHeatAthletes(heat, 0x2000)));
+		var heat2 = (CLHeat*)N(88);
+		CopyHeat(heat2, heat);
+		Assert.Equal((3, 10500, "9"), (*(int*)((byte*)heat2 + 72), mtb(&lhe((gi*)((byte*)heat2 + 64), 0)->Finish), S(&lhe((gi*)((byte*)heat2 + 64), 1)->Bib)));
+
+		var a = lhe(athletes, 2);
+		lhb(&a->HistoricResults, 3, -1);
+		var best = (ushort*)N(2);
+		*best = 9;
+		Assert.Equal((0, 0), (FindBestHeightIndex(heat, a, best), (int)*best));
+		lqj(&a->HistoricResults, 0)->InCompType = 3;
+		lqj(&a->HistoricResults, 1)->CompCode = 3;
+		Assert.Equal((1, 1), (FindBestHeightIndex(heat, a, best), (int)*best));
+		Assert.Equal((1, 0), (mjg(heat, a, 1, 1, 3), mjg(heat, a, 1, 0, 3)));
+		SetAthleteResultTime(a, Time(9000));
+		Assert.Equal(9000, mtb(&a->SEvtFinish));
+	}
+
+	[Fact]
+	public void RecordArraysGetSetAppendCopyRemove() {
+		var ath = (gi*)N(20);
+		Throws(() => lhe(ath, 0));
+		lhf(ath, 2, Ath("5", "Lie", "Ola"));
+		Assert.Equal((3, "5"), (*(int*)((byte*)ath + 8), S(&lhe(ath, 2)->Bib)));
+		Throws(() => lhe(ath, 3));
+		Throws(() => lhf(ath, -1, Ath("", "", "")));
+		var more = (gi*)N(20);
+		lhf(more, 0, Ath("6", "Moe", "Kai"));
+		Assert.Equal(3, nbc(ath, more));
+		Assert.Equal((4, "6"), (*(int*)((byte*)ath + 8), S(&lhe(ath, 3)->Bib)));
+		Throws(() => nbc(ath, ath));
+		var copy = (gi*)N(20);
+		lln(copy, ath);
+		Assert.Equal((4, "6"), (*(int*)((byte*)copy + 8), S(&lhe(copy, 3)->Bib)));
+		gp* seeds = (gp*)N(20), seeds2 = (gp*)N(20);
+		ljr(seeds, 1, -1);
+		*(int*)((byte*)ljo((kf*)seeds, 0) + 8) = 42;
+		ljs(seeds2, seeds);
+		Assert.Equal(42, lii(ljo((kf*)seeds2, 0)));
+
+		gd* s = (gd*)N(20), s2 = (gd*)N(20);
+		lqi(s, 1, Text("b"));
+		lgh(s2, s);
+		SetStr(lgy(s, 1), "z");
+		Assert.Equal((2, "b", 2), (nba(s2, s), S(lgy(s2, 1)), s->m_nSize));
+		Throws(() => nba(s, s));
+
+		var doc = (CDorteNiaDoc*)N(444);
+		var events = (gm*)((byte*)doc + 256);
+		for (int i = 0; i < 3; i++) nbi(events, i, (CLEvent*)N(92));
+		for (int i = 0; i < 3; i++) *(int*)((byte*)lho(events, i) + 4) = i + 1;
+		myw(doc, 1);
+		Assert.Equal((2, 3), (myv(doc), lel(lho(events, 1))));
+	}
+
+	delegate void Resize(byte* a, int n);
+	delegate void Serial(byte* a, CArchive* ar);
+	static readonly (int size, Resize resize, Serial serialize)[] Arrays = {
+		(4, (a, n) => jtt((fn*)a, n, -1), (a, ar) => jtr((fn*)a, ar)), (32, (a, n) => jxj((go*)a, n, -1), (a, ar) => jxh((go*)a, ar)),
+		(4, (a, n) => lgg((gd*)a, n, -1), (a, ar) => lgj((gd*)a, ar)), (56, (a, n) => lhi((gl*)a, n, -1), (a, ar) => lgp((gl*)a, ar)),
+		(92, (a, n) => lhn((gm*)a, n, -1), (a, ar) => lgu((gm*)a, ar)), (28, (a, n) => ljr((gp*)a, n, -1), (a, ar) => lju((gp*)a, ar)),
+		(4, (a, n) => lkd((gr*)a, n, -1), (a, ar) => ljy((gr*)a, ar)), (376, (a, n) => lhd((gi*)a, n, -1), (a, ar) => llp((gi*)a, ar)),
+		(12, (a, n) => lpl((gc*)a, n, -1), (a, ar) => lpo((gc*)a, ar)), (32, (a, n) => lhb((ge*)a, n, -1), (a, ar) => lps((ge*)a, ar)),
+		(12, (a, n) => lqm((gf*)a, n, -1), (a, ar) => lpw((gf*)a, ar)), (28, (a, n) => llr((gg*)a, n, -1), (a, ar) => lpz((gg*)a, ar)),
+		(152, (a, n) => lyc((gk*)a, n, -1), (a, ar) => lya((gk*)a, ar)), (12, (a, n) => nbj((gn*)a, n, -1), (a, ar) => nbf((gn*)a, ar)),
+		(88, (a, n) => nuc((gj*)a, n, -1), (a, ar) => nua((gj*)a, ar)), (2, (a, n) => mgu((gb*)a, n, -1), (a, ar) => SerializeShortArray((gb*)a, ar)),
+		(4, (a, n) => mgw((gq*)a, n, -1), (a, ar) => SerializeWordArray((gq*)a, ar)), (8, (a, n) => mka((gh*)a, n, -1), (a, ar) => SerializeDoubleArray((gh*)a, ar)),
+	};
+
+	[Fact]
+	public void CompetitionDataThroughArchive() {
+		var f = Open("meet.dat", true);
+		var ar = CArchiveConstruct((CArchive*)N(32), (CFile*)f, 0);
+		var saved = new byte*[Arrays.Length];
+		for (int i = 0; i < Arrays.Length; i++) {
+			Arrays[i].resize(saved[i] = N(20), 2);
+			for (int j = 0; j < 2 * Arrays[i].size; j++) ((byte*)*(int*)(saved[i] + 4))[j] = (byte)(i + j);
+			Arrays[i].serialize(saved[i], ar);
+		}
+		CFileClose((CFile*)f);
+		string path = Path.Combine(dir, "meet.dat");
+		Assert.Equal(new byte[] { 2, 0, 0, 1 }, System.Linq.Enumerable.Take(File.ReadAllBytes(path), 4));
+		f = Open("meet.dat", false);
+		ar = CArchiveConstruct((CArchive*)N(32), (CFile*)f, 1);
+		for (int i = 0; i < Arrays.Length; i++) {
+			byte* loaded = N(20);
+			Arrays[i].serialize(loaded, ar);
+			Assert.Equal(2, *(int*)(loaded + 8));
+			for (int j = 0; j < 2 * Arrays[i].size; j++) Assert.Equal(((byte*)*(int*)(saved[i] + 4))[j], ((byte*)*(int*)(loaded + 4))[j]);
+		}
+		CFileClose((CFile*)f);
+
+		File.WriteAllBytes(path, new byte[] { 2, 0, 1, 2, 3, 4, 5, 6, 7, 8 });
+		f = Open("meet.dat", false);
+		ar = CArchiveConstruct((CArchive*)N(32), (CFile*)f, 1);
+		var d = (gh*)N(20);
+		var e = Assert.Throws<MfcException>(() => SerializeDoubleArray(d, ar));
+		Throws(() => SerializeDoubleArray(d, ar), "CArchiveException");
+		CFileClose((CFile*)f);
+		Assert.Equal(("CArchiveException", 3, 2), (e.Kind, e.Cause, d->m_nSize));
+	}
+
+	[Fact]
+	public void SortRules() {
+		CAthlete* a = Ath("1", "berg", "Ida"), b = Ath("2", "Berg", "Ola"), c = Ath("3", "BERG", "ida");
+		Assert.Equal((-1, 0, 1), (CompareAthleteNames(a, b, 0, null), CompareAthleteNames(a, c, 0, null), CompareAthleteNames(b, c, 0, null)));
+		a->LaneNum = 2;
+		b->LaneNum = 5;
+		SetStr(&a->Affils.AffiliationCode, "OIL");
+		SetStr(&b->Affils.AffiliationCode, "bsk");
+		Assert.Equal((-1, 1), (CompareAthleteLaneNumbers(a, b, 0, null), CompareAthleteAffiliations(a, b, 0, null)));
+		int Places(int p1, int p2) { a->Place = p1; b->Place = p2; return CompareAthletePlaces(a, b, 0, null); }
+		Assert.Equal((-1, 1, -1, 1), (Places(1, 0), Places(-1, 3), Places(0, -1), Places(3, 2)));
+
+		a->TotalPoints = 10;
+		Assert.Equal(1, CompareAthletePoints(a, b, 0, null));
+		CMark* m1 = (CMark*)N(32), m2 = (CMark*)N(32);
+		m1->Measurement = -1;
+		m2->Measurement = -2;
+		Assert.Equal(0, CompareHorizMarks(m1, m2, 0, null));
+		m2->Measurement = 6.5;
+		Assert.Equal(1, CompareHorizMarks(m1, m2, 0, null));
+		m1->Measurement = 7;
+		Assert.Equal(-1, CompareHorizMarks(m1, m2, 0, null));
+
+		byte* e1 = N(152), e2 = N(152);
+		*(int*)(e1 + 4) = *(int*)(e1 + 8) = 2;
+		*(int*)(e2 + 4) = *(int*)(e2 + 8) = 1;
+		*(double*)(e1 + 116) = 100;
+		*(double*)(e2 + 116) = 101;
+		Assert.Equal((1, 1, 1, -1), (CompareEventNumbers((CLEvent*)e1, (CLEvent*)e2, 0, null), CompareHeatNumbers((CLHeat*)e1, (CLHeat*)e2, 0, null),
+			CompareRoundNumbers((CLRound*)e1, (CLRound*)e2, 0, null), CompareRoundDateTime((CLRound*)e1, (CLRound*)e2, 0, null)));
+		var heights = (double*)N(16);
+		heights[0] = 1.8;
+		heights[1] = 1.75;
+		Assert.Equal(1, CompareBarHeights(heights, heights + 1, 0, null));
+		CAffiliation* t1 = (CAffiliation*)N(56), t2 = (CAffiliation*)N(56);
+		*(double*)((byte*)t1 + 16) = *(double*)((byte*)t1 + 24) = *(double*)((byte*)t1 + 32) = 5;
+		Assert.Equal((-1, -1, -1, 1), (CompareAffiliationPointsMale(t1, t2, 0, null), CompareAffiliationPointsFemale(t1, t2, 0, null),
+			CompareAffiliationPointsMixed(t1, t2, 0, null), CompareAffiliationPointsMaleAscending(t1, t2, 0, null)));
+		Assert.Equal((1, 1), (CompareAffiliationPointsFemaleAscending(t1, t2, 0, null), CompareAffiliationPointsMixedAscending(t1, t2, 0, null)));
+		Assert.Equal(0, CompareStrings(Text("Oslo"), Text("OSLO"), 0, null));
+	}
+
+	[Fact]
+	public void PerformancesTimesFirstThenMarksWithTieBreaks() {
+		CAthlete* a = Ath("1", "A", ""), b = Ath("2", "B", "");
+		leg(a, Time(10500));
+		b->PreferredMark.Measurement = 7.1;
+		Assert.Equal(-1, CompareAthletePerformances(a, b, -1, null));
+		leg(b, Time(10400));
+		Assert.Equal(1, CompareAthletePerformances(a, b, -1, null));
+		leg(b, Time(10500));
+		a->Place = b->Place = 1;
+		a->HighJumpFinish.Place = 2;
+		b->HighJumpFinish.Place = 1;
+		Assert.Equal((1, 1), (CompareAthletePerformances_BrkTiesWithHEPlace(a, b, -1, null), CompareAthletePlacesByRound(a, b, 0, null)));
+		b->HighJumpFinish.Place = 0;
+		Assert.Equal(-1, CompareAthletePerformances_BrkTiesWithHEPlace(a, b, -1, null));
+		a->HeatNum = 2;
+		b->HeatNum = 1;
+		b->HasHEHeat = 1;
+		Assert.Equal(1, CompareAthletePerformances_BrkTiesWithHEPlaceButNotHeatPlace(a, b, -1, null));
+
+		leg(a, Time(0));
+		leg(b, Time(-1));
+		a->PreferredMark.Measurement = 6.8;
+		Assert.Equal((1, -1), (CompareAthletePerformances(a, b, -1, null), CompareAthletePerformances(b, Ath("", "", ""), -1, null)));
+		b->PreferredMark.Measurement = -1;
+		Assert.Equal(-1, CompareAthletePerformances(a, b, -1, null));
+	}
+
+	[Fact]
+	public void CombinedEventsPoints() {
+		Assert.Equal((975, 803, 790), (CalculateMultiEventPoints(0, Time(10500), 4111, 1), CalculateMultiEventPoints(2.0, null, 8193, 1),
+			CalculateMultiEventPoints(15.0, null, 32777, 1)));
+		Assert.Equal((0, 0, 0), (CalculateMultiEventPoints(0, Time(10500), 4121, 2), CalculateMultiEventPoints(0, Time(0), 4111, 1),
+			CalculateMultiEventPoints(-1, null, 8193, 1)));
+
+		var dlg = N(280);
+		int combo = CreateWindowExW(0, "ComboBox", "", 0, 0, 1451);
+		*(int*)(dlg + 180) = combo;
+		int Choose(int table, uint index) { *(int*)(dlg + 268) = table; SendMessageW(combo, 0x14E, index, 0); nef((CMultiEventSelectionDlg*)dlg); return *(int*)(dlg + 264); }
+		for (int i = 0; i < 21; i++) SendMessageW(combo, 0x143, 0, (int)ofj(Text("x")));
+		Assert.Equal((8193, 4113, 4115), (Choose(0, 13), Choose(0, 6), Choose(1, 6)));
+	}
+
+	[Fact]
+	public void TimesAndDates() {
+		var x = jvm((int48*)N(8), -5);
+		var y = jvm((int48*)N(8), 3);
+		Assert.Equal((1, -5, 0xFFFF), (jvn(x), jvp(x), (int)*(ushort*)((byte*)x + 4)));
+		Assert.Equal((0, 1, 0, 1, 0, 1), (jvw(x, y), jvx(x, y), jvy(x, y), jvz(x, y), jwa(x, y), jwb(x, y)));
+		Assert.Equal(1, jvy(jvm((int48*)N(8), -1), x));
+		uint48* u = (uint48*)N(8), v = (uint48*)N(8), sum = (uint48*)N(8);
+		Uint48Assign(u, 0xFFFFu);
+		Uint48Assign(v, 1u);
+		Assert.Equal(0x10000u, Uint48ToUInt32(Uint48Add(sum, u, v)));
+		Uint48Complement(Uint48Assign(u, 0u), v);
+		Assert.Equal((0xFFFFFFFFu, 0xFFFF), (Uint48ToUInt32(v), (int)*(ushort*)((byte*)v + 4)));
+
+		var t = Time(62345);
+		t->Place = 4;
+		var text = Text("");
+		mte(t, text, null, 0, 0);
+		Assert.Equal("1:02.345", S(text));
+		mte(Time(12345), text, jvm((int48*)N(8), 10), 0, 0);
+		Assert.Equal("12.34", S(text));
+		mte(Time(3605000), text, jvm((int48*)N(8), 100), 0, 0);
+		Assert.Equal("1:00:05.0", S(text));
+		Assert.Equal((62345, 1, 0, 0), (mtb(t), mtc(t), mtc(Time(0)), mtc(Time(-3))));
+		msz(t);
+		Assert.Equal((0, 0, 0), (mtb(t), mtc(t), t->Place));
+
+		double* d1 = (double*)N(16), d2 = (double*)N(16);
+		*d1 = 45000.5;
+		*d2 = 45000.5 + 0.4 / 86400;
+		Assert.True(lhy((ATL.COleDateTime*)d1, (ATL.COleDateTime*)d2));
+		*d2 = 45000.5 + 0.6 / 86400;
+		Assert.Equal((false, true, false, true), (lhy((ATL.COleDateTime*)d1, (ATL.COleDateTime*)d2), lhz((ATL.COleDateTime*)d1, (ATL.COleDateTime*)d2),
+			IsDateAfter((ATL.COleDateTime*)d1, (ATL.COleDateTime*)d2), IsDateAfter((ATL.COleDateTime*)d2, (ATL.COleDateTime*)d1)));
+		*d1 = -1.25;
+		*d2 = -1.5;
+		Assert.True(lhz((ATL.COleDateTime*)d1, (ATL.COleDateTime*)d2));
+		*(int*)(d2 + 1) = 1;
+		Assert.False(lhz((ATL.COleDateTime*)d1, (ATL.COleDateTime*)d2));
+		*d1 = 4e6;
+		lhr((ATL.COleDateTimeSpan*)d1);
+		Assert.Equal(1, *(int*)(d1 + 1));
+	}
+
+	[Fact]
+	public void StringHelpers() {
+		var s = jtw((CStringEx*)N(4), (char*)ofj(Text("Hello")));
+		var dst = jtw((CStringEx*)N(4));
+		Assert.Equal(('e', '\0', '\0'), (jtx(s, 1), StringGetAt(s, 5), StringGetAt(s, -1)));
+		StringCopyRange(s, dst, 3, 10);
+		StringInsert(dst, 'x', 1, 2);
+		StringInsert(dst, Text("!"), 99);
+		Assert.Equal("lxxo!", S(dst));
+		Assert.Equal("olleH", S(StringReverse(juu(dst, s), 0, 10)));
+		Assert.Equal(2, StringTruncate(dst, 2));
+		Assert.Equal((0, -1, 1, 0, -1), (StringCompare(Text("abc"), Text("abd"), 2), StringCompare(Text("abc"), Text("abd"), -1),
+			StringCompare(Text("abcd"), Text("abc"), -1), StringCompareNoCase(Text("ABC"), (char*)ofj(Text("abc")), -1), StringCompareNoCase(Text("ab"), (char*)ofj(Text("abc")), -1)));
+		sbyte* ansi = StringToAnsi(Text("\u00e9t\u00e9"), null, 0);
+		StringAppendAnsi(dst, ansi);
+		Assert.Equal("ol\u00e9t\u00e9", S(dst));
+
+		Assert.Equal((true, false, true, false), (CheckStringForAlphas((ATL.bb*)Text("12a")), CheckStringForAlphas((ATL.bb*)Text("12")),
+			CheckStringForAlphanumerics((ATL.bb*)Text("a1")), CheckStringForAlphanumerics((ATL.bb*)Text("a-1"))));
+		Assert.Equal((true, true, true, false), (mtf(':'), mtf('.'), mtf(','), mtf('-')));
+		uint* w = (uint*)N(4);
+		*w = 0x11223344;
+		ReverseEndian(w);
+		var flags = (int*)N(4);
+		*flags = 1;
+		SetFlag(flags, 4, true);
+		SetFlag(flags, 1, false);
+		Assert.Equal((0x44332211u, 4), (*w, *flags));
+	}
+
+	[Fact]
+	public void TextFilesPathsModesAndWriting() {
+		var f = (CFileEx*)N(44);
+		SetStr((byte*)f + 24, "C:\\meet.v2\\results.txt");
+		CStringEx* name = Text(""), ext = Text(""), folder = Text("");
+		juw(f, name, false);
+		juz(f, ext);
+		jvd(f, folder);
+		Assert.Equal((11, 10, 19, "results", "txt", "C:\\meet.v2"), (jus(f), jvc(f), juy(f), S(name), S(ext), S(folder)));
+		var g = (CFileEx*)N(44);
+		jvf(g, f);
+		jtv((CFile*)g, (char*)ofj(Text("x.txt")));
+		Assert.Equal(("C:\\meet.v2\\results.txt", "x.txt"), (S((byte*)g + 24), S((byte*)g + 12)));
+		SetStr((byte*)f + 24, "C:\\meet.v2\\page.html");
+		Assert.Equal(-1, juy(f));
+		SetStr((byte*)f + 24, "C:\\ab.c\\d");
+		juz(f, ext);
+		Assert.Equal((-1, ""), (juy(f), S(ext)));
+		Throws(() => jtv((CFile*)g, null));
+
+		jud(f, 2);
+		Assert.Equal((2, 13), (juc(f), (int)*(short*)((byte*)f + 28)));
+		jud(f, 5);
+		Assert.Equal((5, 10), (juc(f), (int)*(short*)((byte*)f + 28)));
+		juh(f, 3);
+		juf(f, 4);
+		juj(f, 3);
+		Assert.Equal((3, 4, 3, 5), (jug(f), jue(f), jui(f), juc(f)));
+
+		f = Open("out.txt", true);
+		juh(f, 3);
+		juj(f, 3);
+		Assert.Equal((2, 1, 4), (juk(f), jui(f), jum(f, Text("a\u00e9"))));
+		juj(f, 0);
+		Assert.Equal((0, 2), (juk(f), jum(f, Text("b\u00e9"))));
+		CFileClose((CFile*)f);
+		Assert.Equal(new byte[] { 0xFF, 0xFE, 0x61, 0, 0xE9, 0, 0x62, 0xE9 }, File.ReadAllBytes(Path.Combine(dir, "out.txt")));
+		f = (CFileEx*)N(44);
+		SetStr((byte*)f + 24, Path.Combine(dir, "none.txt"));
+		Assert.False(jvb(f, 0, false, null));
+	}
+
+	// A settings node of the given constructor, named and linked under its group as the tree keeps it.
+	static byte* Node(byte* group, int size, delegate*<void*, void*> ctor, string name) {
+		byte* node = (byte*)ctor(N(size));
+		SetStr(node + 20, name);
+		*(int*)(node + 16) = (int)group;
+		jwt((KList*)(group + 32), (KListItem*)node);
+		return node;
+	}
+	static void* Bool(void* p) => kak((KRBool*)p);
+	static void* Int(void* p) => kat((KRInt*)p);
+	static void* Float(void* p) => kbc((KRFloat*)p);
+	static void* String(void* p) => kbl((KRString*)p);
+	static byte*[] Tree() {
+		byte* root = (byte*)jzj((KRGroup*)N(56)), board = (byte*)jzx((KRGroup*)root, null);
+		SetStr(board + 20, "Board");
+		jwt((KList*)(root + 32), (KListItem*)board);
+		return new[] { root, Node(board, 36, &Bool, "On"), Node(board, 52, &Int, "Port"), Node(board, 56, &Float, "Height"), Node(root, 44, &String, "Title") };
+	}
+
+	[Fact]
+	public void SettingsSavedAndLoadedBack() {
+		var t = Tree();
+		Assert.True(kan((KRBool*)t[1], Text("1")) && jzc((KRValue*)t[2], Text(" 3")) && jzc((KRValue*)t[3], Text("2.25")) && kbo((KRString*)t[4], Text("Meet = 1")));
+		Assert.False(jzc((KRValue*)t[2], Text("x3")));
+		var f = Open("reg.ini", true);
+		juj(f, 1);
+		kah((KRegistry*)t[0], f);
+		CFileClose((CFile*)f);
+		Assert.Equal("\uFEFFBoard\\On=1\r\nBoard\\Port=3\r\nBoard\\Height=2.25\r\nTitle=Meet = 1\r\n", System.Text.Encoding.Unicode.GetString(File.ReadAllBytes(Path.Combine(dir, "reg.ini"))));
+
+		var back = Tree();
+		f = Open("reg.ini", false);
+		kag((KRegistry*)back[0], f);
+		CFileClose((CFile*)f);
+		var text = Text("");
+		kbp((KRString*)back[4], text);
+		Assert.Equal((1, 3, 2.25, "Meet = 1"), (*(int*)(back[1] + 32), *(int*)(back[2] + 32), *(double*)(back[3] + 32), S(text)));
+		kam((KRBool*)back[1]);
+		kav((KRInt*)back[2]);
+		kbe((KRFloat*)back[3]);
+		ofk((ATL.bd*)text);
+		kao((KRBool*)back[1], text);
+		Assert.Equal((0, 0, 0.0, "0"), (*(int*)(back[1] + 32), *(int*)(back[2] + 32), *(double*)(back[3] + 32), S(text)));
+
+		File.WriteAllText(Path.Combine(dir, "reg.ini"), "board\\port=7\nTitle\\x=1\nBoard\\Ports=9\nboard\\height=\n");
+		f = Open("reg.ini", false);
+		kag((KRegistry*)back[0], f);
+		CFileClose((CFile*)f);
+		Assert.Equal((7, 0.0, "Meet = 1"), (*(int*)(back[2] + 32), *(double*)(back[3] + 32), S(back[4] + 32)));
+	}
+
+	[Theory]
+	[InlineData("port=3", true, false)]
+	[InlineData("Port 3", true, false)]
+	[InlineData("ports=3", false, false)]
+	[InlineData("port_a", false, false)]
+	[InlineData("port\\x=1", false, true)]
+	[InlineData("por", false, false)]
+	public void SettingKeysMatchWholeNames(string line, bool value, bool group) {
+		var node = N(56);
+		SetStr(node + 20, "port");
+		Assert.Equal((value, group), (jzg((KRValue*)node, Text(line)), kaa((KRGroup*)node, Text(line))));
+		Assert.True(jzv((KRGroup*)node, Text("PORT")));
+	}
+
+	[Fact]
+	public void ListsMutexAndRandom() {
+		var list = jwq((KList*)N(16));
+		byte* a = N(16), b = N(16), c = N(16);
+		Assert.Equal((0, 1, 0), (jwt(list, (KListItem*)a), jwt(list, (KListItem*)b), jwv(list, (KListItem*)c, 0)));
+		Assert.Equal((3, 2, -1), (*(int*)((byte*)list + 4), jww(list, (KListItem*)b), jww(list, null)));
+		Assert.True(jwx(list, 1) == (KListItem*)a && jwx(list, 3) == null);
+		Assert.True(jwy(list, (KListItem*)a) == (KListItem*)b && jwx(list, 1) == (KListItem*)b);
+		jws(list);
+		Assert.Equal((0, 0), (*(int*)((byte*)list + 4), *(int*)((byte*)list + 8)));
+
+		var sparse = kgc((KSparseArray*)N(20));
+		byte* i1 = N(20), i2 = N(20);
+		*(int*)(i2 + 16) = 5;
+		jwt((KList*)sparse, (KListItem*)i1);
+		jwt((KList*)sparse, (KListItem*)i2);
+		*(int*)((byte*)sparse + 16) = (int)i2;
+		Assert.True(SparseArrayRemove(sparse, (KListItem*)i2) == null);
+		Assert.Equal(((int)i1, 5), (*(int*)((byte*)sparse + 16), SparseArrayItemGetValue((KSparseArrayItem*)i2)));
+		kge(sparse);
+		Assert.Equal((0, 0), (*(int*)((byte*)sparse + 4), *(int*)((byte*)sparse + 16)));
+
+		var mutex = jxl((KMutex*)N(4));
+		Assert.True(jxn(mutex, -1, 0) && jxo(mutex, 0));
+		Assert.False(jxo(mutex, 0));
+		jxm(mutex);
+		Assert.Equal(0, *(int*)mutex);
+
+		var random = jxv((KRandom*)N(12), 1, 12345, 1103515245);
+		Assert.Equal((short)((1103515245u + 12345u) >> 16 & 32767), jxw(random));
+		var easy = N(28);
+		*(int*)(easy + 20) = 5;
+		*(int*)(easy + 24) = 7;
+		var seen = new System.Collections.Generic.HashSet<int>();
+		for (int i = 0; i < 200; i++) seen.Add(jtk((EasyRandom*)easy));
+		Assert.Equal(new[] { 5, 6, 7 }, System.Linq.Enumerable.OrderBy(seen, n => n));
+	}
+}
