@@ -507,7 +507,7 @@ internal partial class Module1 {
 	internal static unsafe int jww(KList* list, KListItem* item) {
 		int index;
 		KListItem* current;
-		if (item != null && (KList*)*(int*)((byte*)item + 4) == list) {
+		if (item != null && *(int*)((byte*)item + 4) == (int)list) {
 			current = null;
 			for (index = 0; ; index = index + 1) {
 				if (current == null) {
