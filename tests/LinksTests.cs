@@ -269,3 +269,56 @@ public unsafe class LinksTests {
 		Assert.Equal(5, at);
 	}
 }
+
+public unsafe class LinksMenuAndScoreboardTests {
+	static byte* New(uint size) => (byte*)Module1.@new(size);
+	static int I(void* p, int offset) => *(int*)((byte*)p + offset);
+
+	[Xunit.Fact]
+	public void StreamMenuAddsEachStreamFirstAndDestroys() {
+		var menu = (KStreamMenu*)New(16);
+		Module1.StreamMenuInit(menu);
+		var s1 = (KStream*)New(52);
+		var s2 = (KStream*)New(52);
+		Module1.StreamMenuAdd(menu, s1);
+		Module1.StreamMenuAdd(menu, s2);
+		Xunit.Assert.Equal(new[] { 2, (int)s2, (int)s1 }, new[] { I(menu, 4), I((void*)I(menu, 8), 16), I(Module1.jwx((KList*)menu, 1), 16) });
+		Module1.StreamMenuDestroy(menu);
+		Xunit.Assert.Equal(0, I(menu, 4));
+	}
+
+	[Xunit.Fact]
+	public void ScoreboardStateSectionsItemsAndTimePadding() {
+		byte* state = New(64);
+		for (int i = 0; i < 64; i += 4) *(int*)(state + i) = -1;
+		Module1.nus((CScoreboards.State*)state);
+		for (int i = 0; i < 64; i += 4) Xunit.Assert.Equal(i % 20 == 0 && i > 0 ? -256 : 0, I(state, i));
+
+		var board = (CScoreboard*)New(348);
+		var section = Module1.nvz((CScoreboard.LSSSection*)New(20));
+		*(int*)((byte*)board + 28) = *(int*)((byte*)board + 48) = (int)section;
+		*(int*)((byte*)board + 116) = (int)Module1.nvz((CScoreboard.LSSSection*)New(20));
+		*(int*)((byte*)board + 344) = 7;
+		Module1.nvu((KRString*)New(44), (CStringEx*)New(4), board);
+		for (int i = 28; i <= 116; i += 4) Xunit.Assert.Equal(0, I(board, i));
+		Xunit.Assert.Equal(0, I(board, 344));
+
+		byte* item = New(40), page = New(20);
+		for (int i = 0; i < 40; i += 4) *(int*)(item + i) = -1;
+		*(int*)(page + 8) = 0x1234;
+		Module1.nwl((CScoreboard.SSI*)item, (CScoreboard.LSSSection*)page, 5, (MessageText*)0x99);
+		Xunit.Assert.Equal(new[] { 0x1234, 5, 0, 0, 0, 0, 0, 0, 0x99 }, new[] { I(item, 0), I(item, 4), I(item, 8), I(item, 12), I(item, 20), I(item, 24), I(item, 28), I(item, 32), I(item, 36) });
+
+		var time = Module1.msz((LTime*)New(16));
+		var precision = (int48*)New(8);
+		Module1.jvm((int48*)time, 62000);
+		Module1.jvm(precision, 1000);
+		var text = (CStringEx*)New(4);
+		Module1.nwp(board, text, time, precision);
+		Xunit.Assert.Equal("1:02.   ", Module1.Str(text));
+		Module1.msz(time);
+		Module1.SetStr(text, "keep");
+		Module1.nwp(board, text, time, precision);
+		Xunit.Assert.Equal("keep", Module1.Str(text));
+	}
+}
