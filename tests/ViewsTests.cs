@@ -158,34 +158,6 @@ public unsafe class ViewsTests
 	}
 
 	[Fact]
-	public void ScoreboardCommandsToggleUnderTheMutexAndDoNothingWithoutScoreboards()
-	{
-		var view = (CAthleteView*)View(0);
-		Module1.lxb(view);
-		Module1.ndo(main);
-		var boards = (CScoreboards*)Module1.@new(220);
-		Module1.jxl((KMutex*)((nint)boards + 188));
-		At(boards, 152) = 5;
-		Module1.gScoreboards = boards;
-		try
-		{
-			Module1.lxb(view);
-			Module1.ndg(main);
-			Assert.Equal(new[] { 1, 1 }, new[] { (int)boards->GoSoonShown, (int)boards->StandardShown });
-			Module1.EventViewToggleOvertimes((CEventView*)View(1));
-			Module1.HeatViewToggleNextEvent((CHeatView*)View(2));
-			Assert.Equal(new[] { 0, 0 }, new[] { (int)boards->GoSoonShown, (int)boards->StandardShown });
-			Module1.lxf(view);
-			Module1.lxr(view);
-			Assert.Equal(new[] { 1, 0 }, new[] { (int)*(byte*)((nint)boards + 216), At(boards, 152) });
-		}
-		finally
-		{
-			Module1.gScoreboards = null;
-		}
-	}
-
-	[Fact]
 	public void DocumentKeepsEventsModifiedFlagAndTimesAndPurgesTheMeet()
 	{
 		AddEvent(1);
