@@ -224,13 +224,10 @@ internal unsafe partial class Module1 {
 		kwe(a);
 		if (*(int*)((nint)a + 156) == 0) {
 			GridFreeRow(a, nRow);
-			int* rows = (int*)*(int*)((nint)a + 328);
-			lan(rows + nRow + 1, rows + n, rows + nRow);
-			*(int*)((nint)a + 332) = n - 1;
+			ArrayRemoveAt((void*)((nint)a + 324), nRow, 1, 4, null);
 		}
-		int* heights = (int*)*(int*)((nint)a + 288), order = (int*)*(int*)((nint)a + 1064);
-		lan(heights + nRow + 1, heights + n, heights + nRow);
-		*(int*)((nint)a + 292) = n - 1;
+		ArrayRemoveAt((void*)((nint)a + 284), nRow, 1, 4, null);
+		int* order = (int*)*(int*)((nint)a + 1064);
 		*(int*)((nint)a + 1068) = (int)lan(order + nRow + 1, order + n, order + nRow);
 		*(int*)((nint)a + 268) = n - 1;
 		if (nRow < *(int*)((nint)a + 272)) *(int*)((nint)a + 272) -= 1;

@@ -132,7 +132,10 @@ internal unsafe partial class Module1 {
 	static readonly Dictionary<int, int> dcPalettes = new Dictionary<int, int>();
 	static int lastDc;
 	internal static int GetDC(int h) => ++lastDc;
-	internal static int ReleaseDC(int h, int dc) => dcPalettes.Remove(dc) ? 1 : 1;
+	internal static int ReleaseDC(int h, int dc) {
+		dcPalettes.Remove(dc);
+		return 1;
+	}
 	internal static uint RealizePalette(int dc) => 0;
 	internal static CDC* ogo(int dc) {
 		var p = (CDC*)@new(8);
