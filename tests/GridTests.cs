@@ -121,22 +121,22 @@ public unsafe class GridTests
 	public void HeaderClickSortsRowsAndTogglesTheOrder()
 	{
 		var g = Grid(4, 2);
-		Module1.GridSetItemText(g, 1, 1, "b");
-		Module1.GridSetItemText(g, 2, 1, "c");
-		Module1.GridSetItemText(g, 3, 1, "a");
+		Module1.GridSetItemText(g, 1, 1, "+1.2");
+		Module1.GridSetItemText(g, 2, 1, "+2.1");
+		Module1.GridSetItemText(g, 3, 1, "-0.4");
 		((int*)At(g, 288))[3] = 30;
 		Module1.kzl(g, Cell(0, 1));
 		Assert.Equal(0, At(g, 656));
 		At(g, 204) = 1;
 		Module1.kzl(g, Cell(0, 1));
-		Assert.Equal("0,1 a b c", Column(g, 1));
+		Assert.Equal("0,1 -0.4 +1.2 +2.1", Column(g, 1));
 		Assert.Equal(new[] { 0, 3, 1, 2 }, Order(g));
 		Assert.Equal(new[] { 1, 1, 30 }, new[] { At(g, 656), At(g, 1020), Module1.kxx(g, 1) });
 		Module1.kzl(g, Cell(2, 1));
-		Assert.Equal("0,1 c b a", Column(g, 1));
+		Assert.Equal("0,1 +2.1 +1.2 -0.4", Column(g, 1));
 		Assert.Equal(3, At(g, 656));
 		Module1.kzl(g, Cell(4, 1));
-		Assert.Equal("0,1 c b a", Column(g, 1));
+		Assert.Equal("0,1 +2.1 +1.2 -0.4", Column(g, 1));
 	}
 
 	[Fact]

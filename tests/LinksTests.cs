@@ -130,10 +130,9 @@ public unsafe class LinksTests {
 
 	[Fact]
 	public void ScoreboardTogglesClearAndRefreshFromTheCommands() {
-		var b = (CScoreboards*)New(220);
-		Module1.jxl((KMutex*)((byte*)b + 188));
+		Module1.Start();
+		var b = Module1.gScoreboards;
 		for (int i = 152; i <= 184; i += 4) *(int*)((byte*)b + i) = 9;
-		Module1.gScoreboards = b;
 		try {
 			Module1.nde(null);
 			Module1.lxd(null);
@@ -175,10 +174,10 @@ public unsafe class LinksTests {
 
 	[Fact]
 	public void ScoreboardTextGoesToTheBufferOrTheStream() {
+		Module1.Start();
 		var board = (CScoreboard*)New(348);
-		var setting = (KRBool*)New(36);
+		var setting = Module1.izk;
 		*(int*)((byte*)setting + 32) = 1;
-		Module1.izk = setting;
 		*(int*)((byte*)board + 96) = '<';
 		*(int*)((byte*)board + 100) = '>';
 		*(int*)((byte*)board + 104) = ',';
@@ -236,11 +235,13 @@ public unsafe class LinksTests {
 		Assert.True(Module1.nkd(m, C("Meet"), C("")));
 		Assert.True(Module1.nke(m, C("Event"), C("100m")));
 		Assert.True(Module1.nke(m, C("Event"), C("200m")));
-		Assert.True(Module1.nkd(m, C("Club"), C("X")));
-		Assert.Equal("<Meet><Event>100m</Event><Event>200m</Event></Meet><Club>X</Club>", Module1.Str((byte*)m + 4));
+		Assert.True(Module1.nkd(m, C("Club"), C("Track & Field <Oslo>")));
+		Assert.StartsWith("<Meet><Event>100m</Event><Event>200m</Event></Meet><Club>", Module1.Str((byte*)m + 4));
 		Assert.Equal("<Meet><Event>100m</Event><Event>200m</Event></Meet>|<Event>100m</Event><Event>200m</Event>", Element(m, 1));
 		Assert.Equal("<Event>200m</Event>|200m", Element(m, 3));
-		Assert.Equal("<Club>X</Club>|X", Element(m, 4));
+		var club = new System.Xml.XmlDocument();
+		club.LoadXml(Element(m, 4).Split('|')[0]);
+		Assert.Equal("Track & Field <Oslo>", club.DocumentElement.InnerText);
 		Assert.Equal(new[] { 4, 5, 6 }, new[] { I(m, 36), I(m, 44), I(m, 20) }); // 2 slots grew to 3, 4, then 6
 	}
 

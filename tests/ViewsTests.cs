@@ -109,30 +109,33 @@ public unsafe class ViewsTests
 		var view = (CHeatView*)View(2);
 		var grid = Grid(View(2));
 		Module1.GridSetColumnCount(grid, 12);
-		Module1.kwq(grid, 4);
+		Module1.kwq(grid, 5);
 		Module1.GridSetFixedCounts(grid, 1, 0);
-		string[] names = { "b", "c", "a" }, lanes = { "2", "3", "1" }, places = { "3", "1", "2" };
-		for (int r = 1; r < 4; r++)
+		string[] names = { "Moe", "Berg", "Aas", "berg" }, bibs = { "130", "5", "12", "7" }, lanes = { "2", "3", "1", "4" }, places = { "3", "1", "2", "4" };
+		for (int r = 1; r < 5; r++)
 		{
 			Module1.GridSetItemText(grid, r, 0, r.ToString());
 			Module1.GridSetItemText(grid, r, 1, places[r - 1]);
+			Module1.GridSetItemText(grid, r, 2, bibs[r - 1]);
 			Module1.GridSetItemText(grid, r, 3, lanes[r - 1]);
 			Module1.GridSetItemText(grid, r, 4, names[r - 1]);
 		}
 		int combo = At(Module1.GetHeatToolBarCombo(Module1.mri((CHeatViewFrm*)Frame(2))), 32), wait = Module1.waitCursor;
 		Module1.HeatViewSortByName(view);
-		Assert.Equal("a b c", Column(View(2), 4));
+		Assert.Equal("Aas Berg berg Moe", Column(View(2), 4));
+		Module1.HeatViewSortByBib(view);
+		Assert.Equal("5 7 12 130", Column(View(2), 2));
 		Module1.HeatViewSortDefault(view);
-		Assert.Equal("1 2 3", Column(View(2), 0));
+		Assert.Equal("1 2 3 4", Column(View(2), 0));
 		Module1.HeatViewSortByPlace(view);
-		Assert.Equal("1 2 3", Column(View(2), 1));
+		Assert.Equal("1 2 3 4", Column(View(2), 1));
 		Module1.SendMessageW(combo, 334, 2, 0);
 		Assert.Equal(2u, Module1.mrl((CHeatViewFrm*)Frame(2), 0));
 		Module1.HeatViewSortByName(view);
-		Assert.Equal("1 2 3", Column(View(2), 3));
+		Assert.Equal("1 2 3 4", Column(View(2), 3));
 		Module1.SendMessageW(combo, 334, 0, 0);
 		Module1.HeatViewSortByBib(view);
-		Assert.Equal("1 2 3", Column(View(2), 3));
+		Assert.Equal("1 2 3 4", Column(View(2), 3));
 		Assert.Equal(wait, Module1.waitCursor);
 	}
 
@@ -197,11 +200,18 @@ public unsafe class ViewsTests
 		At(cs, 32) = 0x10CF8000;
 		Assert.Equal(1, Module1.nby(main, cs));
 		Assert.Equal(0x10CF0000, At(cs, 32));
-		Module1.nbz(main);
 		var frames = Enumerable.Range(0, 3).Select(n => Module1.W(At(Frame(n), 32))).ToArray();
-		Assert.Equal("0,512,1024,256", string.Join(",", frames[2].X, frames[2].Y, frames[2].Cx, frames[2].Cy));
+		string Places(params int[] n) => string.Join(" ", n.Select(i => string.Join(",", frames[i].X, frames[i].Y, frames[i].Cx, frames[i].Cy)));
+		Module1.nbz(main);
+		Assert.Equal("0,512,1024,256", Places(2));
 		Module1.nca(main);
-		Assert.Equal("682,0,341,768", string.Join(",", frames[2].X, frames[2].Y, frames[2].Cx, frames[2].Cy));
+		Assert.Equal("682,0,341,768", Places(2));
+		// After the event frame closes, the frames that are left share the area.
+		Module1.SendMessageW(At(Frame(1), 32), 16, 0, 0);
+		Module1.nbz(main);
+		Assert.Equal("0,0,1024,384 0,384,1024,384", Places(0, 2));
+		Module1.nca(main);
+		Assert.Equal("0,0,512,768 512,0,512,768", Places(0, 2));
 	}
 
 	[Fact]

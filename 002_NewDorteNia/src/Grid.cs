@@ -3,6 +3,8 @@
 // CObArray +324 (each row a CObArray of cell pointers), scroll ranges +344 (rows) and +348
 // (columns), sort ascending +1024. A cell (16 bytes): state +4, text CString +8, background +12.
 using System;
+using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 
 internal unsafe partial class Module1 {
@@ -138,7 +140,8 @@ internal unsafe partial class Module1 {
 
 	/// <summary>
 	/// The header click's sort: the rows below the fixed ones by the column's text, ascending unless
-	/// that column is sorted ascending already. Cells, heights and row-order entries move together.
+	/// that column is sorted ascending already. Numbers compare as numbers and come before other text,
+	/// which compares without regard to case. Cells, heights and row-order entries move together.
 	/// </summary>
 	internal static void kvu(CGridCtrl* a, CCellID* cell) {
 		int col = *(int*)((nint)cell + 4), fixedRows = *(int*)((nint)a + 272), n = *(int*)((nint)a + 268) - fixedRows;
@@ -147,13 +150,21 @@ internal unsafe partial class Module1 {
 		var keys = new string[n];
 		for (int i = 0; i < n; i++) keys[i] = GridGetItemText(a, fixedRows + i, col);
 		var rows = Enumerable.Range(0, n);
-		int[] order = (ascending != 0 ? rows.OrderBy(i => keys[i], StringComparer.Ordinal) : rows.OrderByDescending(i => keys[i], StringComparer.Ordinal)).ToArray();
+		var compare = Comparer<string>.Create(GridCompareCells);
+		int[] order = (ascending != 0 ? rows.OrderBy(i => keys[i], compare) : rows.OrderByDescending(i => keys[i], compare)).ToArray();
 		if (*(int*)((nint)a + 156) == 0) GridPermute((int*)*(int*)((nint)a + 328) + fixedRows, order);
 		GridPermute((int*)*(int*)((nint)a + 288) + fixedRows, order);
 		GridPermute((int*)*(int*)((nint)a + 1064) + fixedRows, order);
 		*(int*)((nint)a + 1024) = ascending;
 		kym(a, col);
 		kyo(a);
+	}
+
+	static int GridCompareCells(string x, string y) {
+		bool xNumber = double.TryParse(x, NumberStyles.Float, CultureInfo.InvariantCulture, out double dx);
+		bool yNumber = double.TryParse(y, NumberStyles.Float, CultureInfo.InvariantCulture, out double dy);
+		if (xNumber && yNumber) return dx.CompareTo(dy);
+		return xNumber != yNumber ? (xNumber ? -1 : 1) : string.Compare(x, y, StringComparison.OrdinalIgnoreCase);
 	}
 
 	static void GridPermute(int* p, int[] order) {

@@ -160,7 +160,8 @@ internal unsafe partial class Module1 {
 	/// Adds "&lt;name&gt;data&lt;/name&gt;" to the document at +4: after the current element (+36)
 	/// under the parent (+32), or with child set after the current child (+40) of the current
 	/// element; insert puts it before instead. ElemPos: +0 start tag, +4 its end, +8 end tag, +12
-	/// its end; index 0 is no element. Positions at or after the new text move by its length.
+	/// its end; index 0 is no element. The data's &amp;, &lt; and &gt; are written as entities.
+	/// Positions at or after the new text move by its length.
 	/// </summary>
 	internal static bool kjg(CMarkup* markup, char* name, char* data, bool insert, bool child) {
 		byte* m = (byte*)markup;
@@ -179,7 +180,8 @@ internal unsafe partial class Module1 {
 		} else {
 			at = insert ? 0 : ofl((bd*)(m + 4));
 		}
-		string tag = new string(name), open = "<" + tag + ">", text = open + new string(data) + "</" + tag + ">";
+		string tag = new string(name), open = "<" + tag + ">";
+		string text = open + new string(data).Replace("&", "&amp;").Replace("<", "&lt;").Replace(">", "&gt;") + "</" + tag + ">";
 		for (int i = 1; i < index; i++) {
 			int* pos = (int*)ElemPosArrayGetAt(elements, i);
 			for (int f = 0; f < 4; f++) {

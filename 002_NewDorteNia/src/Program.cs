@@ -6,8 +6,8 @@ internal unsafe partial class Module1 {
 	}
 
 	/// <summary>
-	/// Creates the main frame, the document and the three views in their frames, and gives each
-	/// view its first update (the heat view has no OnUpdate: its default sort fills it).
+	/// Creates the main frame, the document, the scoreboards and the three views in their frames, and
+	/// gives each view its first update (the heat view has no OnUpdate: its default sort fills it).
 	/// </summary>
 	internal static CMainFrame* Start() {
 		// The code gives no size for the main frame; MFC's frame members (to +204) fit in 256 bytes.
@@ -19,6 +19,10 @@ internal unsafe partial class Module1 {
 		CWndAttach((CWnd*)main, CreateWindowExW(0, "MDIFrame", "NewDorteNia", (uint)*(int*)((nint)cs + 32), 0, 0));
 		oiu((CWnd*)main, 0, 0, 1024, 768, 0);
 		var doc = (CDocument*)myd();
+		// The one scoreboards record (its mutex at +188) and the scoreboard text setting.
+		gScoreboards = (CScoreboards*)@new(220);
+		jxl((KMutex*)((nint)gScoreboards + 188));
+		izk = kak((KRBool*)@new(36));
 
 		var athletes = lse();
 		var frame = CreateAthleteViewFrm();

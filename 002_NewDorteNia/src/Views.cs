@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 
 // The document, the views, their frames and the main frame.
 // CDorteNiaDoc beyond the offsets the first commit fixes: the athletes (a CAthlete array) +296,
@@ -187,18 +188,19 @@ internal unsafe partial class Module1 {
 	internal static void nad(CDorteNiaDoc* doc, int sender) => DocumentUpdateAllViews((CDocument*)doc, (CView*)sender, 6, null);
 
 	/// <summary>
-	/// The main frame's arrangements of its child frames (ids from 0xFF00 on, as the MDI client
-	/// numbers them) over its client area: ncb one above another, ncc side by side.
+	/// The main frame's arrangements of its live child frames in id order (ids from 0xFF00 on, as the
+	/// MDI client numbers them) over its client area: ncb one above another, ncc side by side.
 	/// </summary>
 	internal static void ncb(CMainFrame* frame) => ArrangeFrames(frame, false);
 	internal static void ncc(CMainFrame* frame) => ArrangeFrames(frame, true);
 
 	static void ArrangeFrames(CMainFrame* frame, bool sideBySide) {
-		int n = 0;
-		while (okz((CWnd*)frame, 0xFF00 + n) != null) n++;
+		var children = new List<int>();
+		for (int id = 0xFF00; id <= 0xFFFF; id++) if (okz((CWnd*)frame, id) != null) children.Add((int)okz((CWnd*)frame, id));
+		int n = children.Count;
 		GetClientRect(*(int*)((nint)frame + 32), out CSize size);
 		for (int i = 0; i < n; i++) {
-			var child = (CMDIChildWnd*)okz((CWnd*)frame, 0xFF00 + i);
+			var child = (CMDIChildWnd*)children[i];
 			if (sideBySide) ncf(frame, child, i * size.cx / n, 0, size.cx / n, size.cy);
 			else ncf(frame, child, 0, i * size.cy / n, size.cx, size.cy / n);
 		}
