@@ -13,6 +13,8 @@ public unsafe class DialogsTests {
 	static Wnd C(void* d, int id) => windows.FindLast(w => w != null && w.Alive && w.Parent == Hw(d) && w.Id == id);
 	static void* Fn(string name) => (void*)typeof(Module1).GetMethod(name, BindingFlags.Static | BindingFlags.NonPublic).MethodHandle.GetFunctionPointer();
 	static int Ok(void* d, int save) => olb((CWnd*)d, save);
+	static System.Collections.Generic.List<int> SheetPages(CPropertySheet* sheet) => sheetPages[(int)sheet];
+	static bool IsPageModified(CPropertyPage* page) => modifiedPages.Contains((int)page);
 	static char* Chars(string s) {
 		var p = (char*)@new((uint)(2 * s.Length + 2));
 		for (int i = 0; i < s.Length; i++) p[i] = s[i];
@@ -473,16 +475,20 @@ public unsafe class DialogsTests {
 		Window((byte*)link, 0);
 		var w = W(Hw(link));
 		w.Text = "Results online";
-		SetStr((byte*)link + 144, "http://results.example");
+		string file = Path.GetTempFileName();
+		SetStr((byte*)link + 144, file);
 		*(int*)((byte*)link + 312) = 7;
 		ldh(link, 1);
 		Assert.Equal(new[] { 112, 16 }, new[] { w.Cx, w.Cy });
 		lda(link, 0, default);
 		Assert.Equal(7, w.Timer);
 		lcy(link);
+		Assert.Equal(1, *(int*)((byte*)link + 132));
+		File.Delete(file);
+		lcy(link);
 		Assert.Equal(0, *(int*)((byte*)link + 132));
 		Assert.Equal(48, lastBeep);
-		Assert.Equal(-1, w.Log.Last()[0]);
+		Assert.Equal("The link's file or path was not found.", new string((char*)w.Log.Last()[1]));
 		lct(link);
 		Assert.Equal(0, w.Timer);
 		Assert.False(w.Alive);
@@ -506,6 +512,11 @@ public unsafe class DialogsTests {
 		Assert.Equal(0, leb(p, 10));
 		Assert.Equal(10, led(p));
 		Assert.Equal(15, w.Pos);
+		lea(p, 10, 110, 5);
+		leb(p, 500);
+		Assert.Equal(110, w.Pos);
+		leb(p, 0);
+		Assert.Equal(10, w.Pos);
 		Assert.Equal(1, ldz(p, Chars("Saving")));
 		Assert.Equal("Saving", W(Hw(bar)).Text);
 		Assert.Equal(new[] { 64, 2, 336, 16 }, new[] { w.X, w.Y, w.Cx, w.Cy });

@@ -12,6 +12,13 @@ public unsafe class RecordsTests : IDisposable {
 	static byte* N(int size) => (byte*)@new((uint)size);
 	static string S(void* s) => Str(s);
 	static CStringEx* Text(string v) { var s = (CStringEx*)N(4); SetStr(s, v); return s; }
+	// What MFC's CFile::Close and CArchive's constructor do, on the stand-in's open files.
+	static void CFileClose(CFile* f) => files[*(int*)((byte*)f + 4)].Dispose();
+	static CArchive* CArchiveConstruct(CArchive* ar, CFile* file, uint mode) {
+		*(int*)((byte*)ar + 24) = (int)mode;
+		*(int*)((byte*)ar + 28) = (int)file;
+		return ar;
+	}
 	static void Throws(Action a, string kind = "CInvalidArgException") => Assert.Equal(kind, Assert.Throws<MfcException>(a).Kind);
 	static LTime* Time(int ms) { var t = (LTime*)N(16); jvm(&t->Wind, ms); return t; }
 	static CAthlete* Ath(string bib, string last, string first) {

@@ -5,7 +5,7 @@ using System.Collections.Generic;
 using System.IO;
 
 internal unsafe partial class Module1 {
-	static readonly List<FileStream> files = new List<FileStream> { null };
+	internal static readonly List<FileStream> files = new List<FileStream> { null };
 
 	static FileStream FileOf(CFile* f) => files[*(int*)((byte*)f + 4)];
 
@@ -36,21 +36,6 @@ internal unsafe partial class Module1 {
 		uint n = 0;
 		for (int b; n < count && (b = s.ReadByte()) >= 0; n++) ((byte*)buffer)[n] = (byte)b;
 		return n;
-	}
-
-	internal static void CFileClose(CFile* f) {
-		int h = *(int*)((byte*)f + 4);
-		if (h == 0) return;
-		files[h].Dispose();
-		files[h] = null;
-		*(int*)((byte*)f + 4) = 0;
-	}
-
-	// nMode 1 loads, 0 stores.
-	internal static CArchive* CArchiveConstruct(CArchive* ar, CFile* file, uint nMode) {
-		*(int*)((byte*)ar + 24) = (int)nMode;
-		*(int*)((byte*)ar + 28) = (int)file;
-		return ar;
 	}
 
 	static CFile* ArchiveFile(CArchive* ar) => (CFile*)*(int*)((byte*)ar + 28);

@@ -1,12 +1,19 @@
 // Stand-in for the shell's ShellExecuteW and the few Win32 window and bitmap calls that the splash
-// screen, the hyperlink and the progress bar make. Nothing is launched: no program here is
-// registered to open anything, so ShellExecuteW answers as the shell does then (SE_ERR_NOASSOC).
-// A bitmap is loaded from a .bmp file's header (the program carries no resources here).
+// screen, the hyperlink and the progress bar make. Nothing is launched: ShellExecuteW answers as
+// the shell does from its input. A bitmap is loaded from a .bmp file's header (the program
+// carries no resources here).
+using System;
 using System.Collections.Generic;
 using System.IO;
 
 internal unsafe partial class Module1 {
-	internal static int ShellExecuteW(int owner, char* verb, char* file, char* parameters, char* directory, int showCmd) => 31;
+	// A URL, or a local file or folder that exists, counts as opened (above 32); a local path that
+	// does not exist gives SE_ERR_FNF (2).
+	internal static int ShellExecuteW(int owner, char* verb, char* file, char* parameters, char* directory, int showCmd) {
+		string target = new string(file), path = target.Replace('\\', Path.DirectorySeparatorChar);
+		bool url = Uri.TryCreate(target, UriKind.Absolute, out Uri uri) && !uri.IsFile;
+		return url || File.Exists(path) || Directory.Exists(path) ? 33 : 2;
+	}
 
 	internal static int IsWindowVisible(int h) => W(h)?.Visible == true ? 1 : 0;
 	internal static int SetWindowTextW(int h, char* text) {

@@ -97,7 +97,7 @@ internal unsafe partial class Module1 {
 				for (int i = (int)wParam + 1; i < w.Items.Count; i++) if (w.Selected.Contains(i)) return i;
 				return -1;
 			case 0x1032: return w.Selected.Count;                               // LVM_GETSELECTEDCOUNT
-			case 1026: old = w.Pos; w.Pos = (int)wParam; return old;            // PBM_SETPOS
+			case 1026: old = w.Pos; w.Pos = Math.Max(w.Lower, Math.Min(w.Upper, (int)wParam)); return old; // PBM_SETPOS, kept in the range
 			case 1028: old = w.Step; w.Step = (int)wParam; return old;          // PBM_SETSTEP
 			case 1029:                                                          // PBM_STEPIT
 				old = w.Pos;
@@ -320,17 +320,15 @@ internal unsafe partial class Module1 {
 	}
 
 	// Property sheets keep their pages; a page keeps its modified flag.
-	static readonly Dictionary<int, List<int>> sheetPages = new Dictionary<int, List<int>>();
-	static readonly HashSet<int> modifiedPages = new HashSet<int>();
+	internal static readonly Dictionary<int, List<int>> sheetPages = new Dictionary<int, List<int>>();
+	internal static readonly HashSet<int> modifiedPages = new HashSet<int>();
 	internal static void opx(CPropertySheet* sheet, CPropertyPage* page) {
 		if (!sheetPages.TryGetValue((int)sheet, out var pages)) sheetPages[(int)sheet] = pages = new List<int>();
 		pages.Add((int)page);
 	}
-	internal static List<int> SheetPages(CPropertySheet* sheet) => sheetPages.TryGetValue((int)sheet, out var p) ? p : new List<int>();
 	internal static void opr(CPropertyPage* page, int modified) {
 		if (modified != 0) modifiedPages.Add((int)page); else modifiedPages.Remove((int)page);
 	}
-	internal static bool IsPageModified(CPropertyPage* page) => modifiedPages.Contains((int)page);
 	internal static void opp(CPropertyPage* page) => opr(page, 0);
 
 	// The module state keeps the running application at +4.
