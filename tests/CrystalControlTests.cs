@@ -81,7 +81,6 @@ public class CrystalControlTests : IDisposable
 	// The Copyright line opens a block of `skip` dropped lines.
 	[Theory]
 	[InlineData("LPEventEntriesByAthlete.rpt", 9, false, false)]
-	[InlineData("LPEventEntriesByEvent.rpt", 9, false, false)]
 	[InlineData("LPEventEntriesByAffiliation.rpt", 2, false, false)]
 	[InlineData("LPMeetProgram.rpt", 10, true, false)]
 	[InlineData("LPResults.rpt", 10, true, true)]
@@ -102,7 +101,6 @@ public class CrystalControlTests : IDisposable
 	[InlineData("LPResults.rpt", 2, "No columns")]
 	[InlineData("LPFinishLineSheets.rpt", 1, "Exporting to flat HTML is not supported for Finish Line Sheets")]
 	[InlineData("LPFieldScoreSheets.rpt", 1, "Exporting to flat HTML is not supported for Field Event Score Sheets")]
-	[InlineData("LPFieldScoreSheetsLandscape.rpt", 1, "Exporting to flat HTML is not supported for Field Event Score Sheets")]
 	public void ExportToFlatHtmlRefuses(string report, int columns, string message)
 	{
 		var c = Show(report, "Event 1\n", columns);

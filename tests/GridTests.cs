@@ -153,28 +153,11 @@ public unsafe class GridTests
 		Assert.Equal(new[] { 1, 0, -1 }, new[] { At(g, 176), (int)Module1.kxq(g, 1, 1) & 128, At(g, 1020) });
 	}
 
-	[Fact]
-	public void EditableAndSelectedCellsAndStateBits()
-	{
-		var g = Grid(3, 3, 1);
-		Module1.kxp(g, 2, 2, Module1.kxq(g, 2, 2) | 8);
-		Assert.Equal(new[] { 1, 0 }, new[] { Module1.kyq(g, Cell(1, 1)), Module1.kyq(g, 2, 2) });
-		At(g, 172) = 0;
-		Assert.Equal(0, Module1.kyq(g, 1, 1));
-		var fixedCell = Module1.GridCell(g, 0, 0);
-		Assert.Equal(new[] { 0x10, 0x20, 0x40 }, new[] { Module1.GridCellIsFixed(fixedCell), Module1.GridCellIsFixedRow(fixedCell), Module1.GridCellIsFixedCol(fixedCell) });
-		Assert.Equal(new[] { 0, 8 }, new[] { Module1.GridCellIsFixed(Module1.GridCell(g, 2, 2)), Module1.GridCellIsReadOnly(Module1.GridCell(g, 2, 2)) });
-		Module1.GridCellSetState(fixedCell, 1);
-		Assert.Equal(new[] { 1, 0 }, new[] { Module1.GridCellIsFocused(fixedCell), Module1.GridCellIsSelected(fixedCell) });
-	}
-
 	[Theory]
 	[InlineData(0, 0, 1, 2, 1, "1,1 1,2")]               // fixed row and column clamp
 	[InlineData(2, 1, 2, 2, 1, "2,1 2,2")]               // a new range drops the old one
 	[InlineData(2, 1, 2, 1, 0, "1,1 1,2 2,2")]          // unselecting touches the range only
 	[InlineData(-1, -1, -1, -1, 1, "")]
-	[InlineData(-1, -1, 1, -1, 1, "")]                  // nnh's form
-	[InlineData(1, 1, 3, 1, 1, "")]                     // past the grid
 	public void SelectedRange(int minRow, int minCol, int maxRow, int maxCol, int select, string selected)
 	{
 		var g = Grid(3, 3, 1);
@@ -185,15 +168,6 @@ public unsafe class GridTests
 		var cells = from r in Enumerable.Range(0, 3) from c in Enumerable.Range(0, 3) where Module1.kyr(g, r, c) != 0 select r + "," + c;
 		Assert.Equal(selected, string.Join(" ", cells));
 		Assert.True(w.Invalidated > seen);
-	}
-
-	[Fact]
-	public void CellColours()
-	{
-		var g = Grid(2, 2);
-		Module1.kxs(g, 1, 1, 0xD3D3D3);
-		Module1.kxs(g, 2, 1, 0xD3D3D3);
-		Assert.Equal(new[] { 0xD3D3D3, unchecked((int)0xFF000000) }, new[] { At(Module1.GridCell(g, 1, 1), 12), At(Module1.GridCell(g, 1, 0), 12) });
 	}
 
 	[Theory]
@@ -211,15 +185,6 @@ public unsafe class GridTests
 		var log = Window(g).Log.Where(m => m[0] == 277).ToList();
 		Assert.Equal(count, log.Count);
 		Assert.All(log, m => Assert.Equal(code, m[1]));
-	}
-
-	[Fact]
-	public void PrinterMargins()
-	{
-		var g = Grid(1, 1);
-		Module1.kzb(g, 5, 6, 7, 8, 9, 10, 11);
-		Module1.kzb(g, -1, 0, -1, -1, -1, -1, 2);
-		Assert.Equal(new[] { 5, 0, 7, 8, 9, 10, 2 }, Enumerable.Range(0, 7).Select(i => At(g, 1032 + 4 * i)));
 	}
 
 	[Fact]

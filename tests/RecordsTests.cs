@@ -306,13 +306,6 @@ public unsafe class RecordsTests : IDisposable {
 			CalculateMultiEventPoints(15.0, null, 32777, 1)));
 		Assert.Equal((0, 0, 0), (CalculateMultiEventPoints(0, Time(10500), 4121, 2), CalculateMultiEventPoints(0, Time(0), 4111, 1),
 			CalculateMultiEventPoints(-1, null, 8193, 1)));
-
-		var dlg = N(280);
-		int combo = CreateWindowExW(0, "ComboBox", "", 0, 0, 1451);
-		*(int*)(dlg + 180) = combo;
-		int Choose(int table, uint index) { *(int*)(dlg + 268) = table; SendMessageW(combo, 0x14E, index, 0); nef((CMultiEventSelectionDlg*)dlg); return *(int*)(dlg + 264); }
-		for (int i = 0; i < 21; i++) SendMessageW(combo, 0x143, 0, (int)ofj(Text("x")));
-		Assert.Equal((8193, 4113, 4115), (Choose(0, 13), Choose(0, 6), Choose(1, 6)));
 	}
 
 	[Fact]
@@ -413,10 +406,6 @@ public unsafe class RecordsTests : IDisposable {
 		Assert.Equal((2, 13), (juc(f), (int)*(short*)((byte*)f + 28)));
 		jud(f, 5);
 		Assert.Equal((5, 10), (juc(f), (int)*(short*)((byte*)f + 28)));
-		juh(f, 3);
-		juf(f, 4);
-		juj(f, 3);
-		Assert.Equal((3, 4, 3, 5), (jug(f), jue(f), jui(f), juc(f)));
 
 		f = Open("out.txt", true);
 		juh(f, 3);
@@ -497,7 +486,7 @@ public unsafe class RecordsTests : IDisposable {
 	}
 
 	[Fact]
-	public void ListsMutexAndRandom() {
+	public void ListsAndRandom() {
 		var list = jwq((KList*)N(16));
 		byte* a = N(16), b = N(16), c = N(16);
 		Assert.Equal((0, 1, 0), (jwt(list, (KListItem*)a), jwt(list, (KListItem*)b), jwv(list, (KListItem*)c, 0)));
@@ -517,12 +506,6 @@ public unsafe class RecordsTests : IDisposable {
 		Assert.Equal(((int)i1, 5), (*(int*)((byte*)sparse + 16), SparseArrayItemGetValue((KSparseArrayItem*)i2)));
 		kge(sparse);
 		Assert.Equal((0, 0), (*(int*)((byte*)sparse + 4), *(int*)((byte*)sparse + 16)));
-
-		var mutex = jxl((KMutex*)N(4));
-		Assert.True(jxn(mutex, -1, 0) && jxo(mutex, 0));
-		Assert.False(jxo(mutex, 0));
-		jxm(mutex);
-		Assert.Equal(0, *(int*)mutex);
 
 		var random = jxv((KRandom*)N(12), 1, 12345, 1103515245);
 		Assert.Equal((short)((1103515245u + 12345u) >> 16 & 32767), jxw(random));

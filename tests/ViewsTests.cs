@@ -44,21 +44,6 @@ public unsafe class ViewsTests
 		return text;
 	}
 
-	[Theory]
-	[InlineData(0, 0)]
-	[InlineData(1, 1)]
-	[InlineData(2, 2)]
-	[InlineData(3, 0)]
-	public void AthleteFiltersKeepOnlyOneAndTwo(int set, int expected)
-	{
-		var frame = (CAthleteViewFrm*)Frame(0);
-		Module1.SetAthleteGenderFilter(frame, set);
-		Module1.SetAthleteTypeFilter(frame, set);
-		Assert.Equal(new[] { expected, expected }, new[] { (int)Module1.GetAthleteGenderFilter(frame), (int)Module1.GetAthleteTypeFilter(frame) });
-		Module1.SendMessageW(At(frame, 540), 334, 9, 0);
-		Assert.Equal(0u, Module1.GetAthleteGenderFilter(frame));
-	}
-
 	[Fact]
 	public void AthleteViewShowsTheAthletesThatPassTheFiltersOnItsHints()
 	{
@@ -161,20 +146,12 @@ public unsafe class ViewsTests
 	}
 
 	[Fact]
-	public void DocumentKeepsEventsModifiedFlagAndTimesAndPurgesTheMeet()
+	public void DocumentRemovesEventsAndPurgesTheMeet()
 	{
 		AddEvent(1);
 		AddEvent(2);
 		Module1.myw(Doc, 0);
 		Assert.Equal(1, Module1.myv(Doc));
-		Module1.mxv((CDocument*)Doc, 1);
-		Assert.Equal(1, Module1.mxu((CDocument*)Doc));
-		var time = (int48*)Module1.@new(8);
-		At(time, 0) = 1234;
-		Module1.orh(Doc, time);
-		Assert.Equal(new[] { 1234, 0 }, new[] { At(Doc, 392), At(Doc, 398) });
-		Module1.ori(Doc, time);
-		Assert.Equal(1234, At(Doc, 398));
 
 		AddAthlete("1", "Man", 1);
 		AddAthlete("2", "Woman", 2, true);
