@@ -196,7 +196,10 @@ internal unsafe partial class Module1 {
 
 	static void ArrangeFrames(CMainFrame* frame, bool sideBySide) {
 		var children = new List<int>();
-		for (int id = 0xFF00; id <= 0xFFFF; id++) if (okz((CWnd*)frame, id) != null) children.Add((int)okz((CWnd*)frame, id));
+		for (int id = 0xFF00; id <= 0xFFFF; id++) {
+			var child = okz((CWnd*)frame, id);
+			if (child != null) children.Add((int)child);
+		}
 		int n = children.Count;
 		GetClientRect(*(int*)((nint)frame + 32), out CSize size);
 		for (int i = 0; i < n; i++) {
