@@ -408,6 +408,8 @@ public unsafe class DialogsTests {
 
 		*(int*)((byte*)site + 240) = (int)GCHandle.ToIntPtr(GCHandle.Alloc(null));
 		Assert.Equal("CInvalidArgException", Assert.Throws<MfcException>(() => npu(control)).Kind);
+		*(int*)((byte*)control + 108) = 0;
+		Assert.True(npu(control) == null);
 	}
 
 	[Fact]

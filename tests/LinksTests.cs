@@ -23,7 +23,7 @@ public unsafe class LinksTests {
 		Module1.StreamSetWriteTimeout(s, 200);
 		var copy = Module1.StreamCopyTo(s, null);
 		Assert.Equal(new[] { 10, 0x13, 0x14, 100, 200 }, new[] { H(copy, 4), I(copy, 12), I(copy, 16), I(copy, 28), I(copy, 32) });
-		Assert.Equal(0, I(copy, 24)); // the status is not copied
+		Assert.Equal(-2, I(copy, 24));
 		Module1.StreamSetReadMode(s, 7);
 		Assert.Equal(0, H(s, 4));
 	}

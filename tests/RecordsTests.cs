@@ -304,8 +304,8 @@ public unsafe class RecordsTests : IDisposable {
 	public void CombinedEventsPoints() {
 		Assert.Equal((975, 803, 790), (CalculateMultiEventPoints(0, Time(10500), 4111, 1), CalculateMultiEventPoints(2.0, null, 8193, 1),
 			CalculateMultiEventPoints(15.0, null, 32777, 1)));
-		Assert.Equal((0, 0, 0), (CalculateMultiEventPoints(0, Time(10500), 4121, 2), CalculateMultiEventPoints(0, Time(0), 4111, 1),
-			CalculateMultiEventPoints(-1, null, 8193, 1)));
+		Assert.Equal((0, 0, 0, 0), (CalculateMultiEventPoints(0, Time(10500), 4121, 2), CalculateMultiEventPoints(0, Time(0), 4111, 1),
+			CalculateMultiEventPoints(-1, null, 8193, 1), CalculateMultiEventPoints(0.5, null, 8193, 1)));
 	}
 
 	[Fact]

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Net;
 using System.ComponentModel;
 using System.Windows.Forms;
 using System.Drawing;
@@ -71,6 +72,8 @@ namespace CrystalReportsPreview
 				ExportToFlatHTMLButton.Text = saveFlatHTMLText;
 				numColumns = _NumColumns;
 
+				if (thisDocument != null)
+					thisDocument.Close();
 				thisDocument = new ReportDocument();
 
 				thisDocument.Load(_path + "\\" + _reportName);
@@ -123,12 +126,13 @@ namespace CrystalReportsPreview
 
 			SaveFileDialog SaveFileDialogResult = new SaveFileDialog();
 			SaveFileDialogResult.Filter = "HTML Files (*.html)|*.html";
-			SaveFileDialogResult.Title = saveHTMLText;
+			SaveFileDialogResult.Title = saveFlatHTMLText;
 			SaveFileDialogResult.RestoreDirectory = true;
 			if (SaveFileDialogResult.ShowDialog() == DialogResult.OK && SaveFileDialogResult.FileName != "")
 			{
 				// The report is first exported as plain text beside the chosen file, with ".tmp"
-				// appended to its name, and that text is then rewritten into the HTML file.
+				// appended to its name, and that text is then rewritten into the HTML file, its
+				// lines HTML-encoded.
 				thisDocument.ExportToDisk(ExportFormatType.Text, SaveFileDialogResult.FileName + ".tmp");
 				StreamWriter writer = new StreamWriter(SaveFileDialogResult.FileName);
 				writer.WriteLine("<HTML>");
@@ -186,13 +190,13 @@ namespace CrystalReportsPreview
 							if (newLine.ToLower() != lastEventName.ToLower())
 							{
 								writer.WriteLine(" ");
-								writer.WriteLine(newLine);
+								writer.WriteLine(WebUtility.HtmlEncode(newLine));
 							}
 						}
 						else
 						{
 							writer.WriteLine(" ");
-							writer.WriteLine(newLine);
+							writer.WriteLine(WebUtility.HtmlEncode(newLine));
 						}
 						// This is updated for every report, but it is only compared in results.
 						lastEventName = newLine;
@@ -205,23 +209,24 @@ namespace CrystalReportsPreview
 							// 12-character affiliation gets 12 '='.
 							string line2 = "".PadLeft(newLine.Length, '=');
 							writer.WriteLine(line2);
-							writer.WriteLine(newLine);
+							writer.WriteLine(WebUtility.HtmlEncode(newLine));
 							writer.WriteLine(line2);
 						}
 						else
 						{
-							writer.WriteLine(newLine);
+							writer.WriteLine(WebUtility.HtmlEncode(newLine));
 						}
 					}
 					else if (newLine != "")
 					{
-						writer.WriteLine(newLine);
+						writer.WriteLine(WebUtility.HtmlEncode(newLine));
 					}
 				}
 				writer.WriteLine("</PRE>");
 				writer.WriteLine("</BODY>");
 				writer.WriteLine("</HTML>");
 				writer.Close();
+				File.Delete(SaveFileDialogResult.FileName + ".tmp");
 
 				MessageBox.Show(saveCompleteText, "DorteNia");
 
@@ -233,6 +238,10 @@ namespace CrystalReportsPreview
 			if (disposing && components != null)
 			{
 				components.Dispose();
+			}
+			if (disposing && thisDocument != null)
+			{
+				thisDocument.Close();
 			}
 			base.Dispose(disposing);
 		}

@@ -260,7 +260,7 @@ internal partial class Module1
 		*(short*)((nint)stream + 4) = *(short*)((nint)source + 4);
 		*(int*)((nint)stream + 12) = *(int*)((nint)source + 12);
 		*(int*)((nint)stream + 16) = *(int*)((nint)source + 16);
-		*(int*)((nint)stream + 20) = *(int*)((nint)source + 20);
+		*(int*)((nint)stream + 24) = *(int*)((nint)source + 24);
 		*(int*)((nint)stream + 28) = *(int*)((nint)source + 28);
 		*(int*)((nint)stream + 32) = *(int*)((nint)source + 32);
 		return stream;

@@ -506,8 +506,8 @@ internal partial class Module1
 	/// <summary>
 	/// Returns combined-event points for one performance. Timed events read the time and score
 	/// A*(B-T)^C. Measured events read the mark and score A*(M-B)^C. The result is truncated to
-	/// int. It returns 0 when there is no valid performance, when the event type is not listed, or
-	/// when the gender has no coefficients for that event.
+	/// int. It returns 0 when there is no valid performance, when it falls short of B, when the
+	/// event type is not listed, or when the gender has no coefficients for that event.
 	/// </summary>
 	internal unsafe static int CalculateMultiEventPoints(double mark, LTime* time, int meType, int gender)
 	{
@@ -962,7 +962,9 @@ internal partial class Module1
 				}
 				performance -= coefB;
 			}
-			result = (int)(Math.Pow(performance, coefC) * coefA);
+			// A time slower than B, or a mark short of B, scores 0.
+			if (performance > 0.0)
+				result = (int)(Math.Pow(performance, coefC) * coefA);
 		}
 		return result;
 	}

@@ -82,12 +82,11 @@ internal partial class Module1
         DDV_MinMaxInt(pDX, *number, 0, 999);
         CString* firstText = (CString*)((nint)page + 1984);
         DDX_Text(pDX, 1343, firstText);
+        // Each length limit follows its own text exchange. A too-long value fails validation
+        // here, not when it is read. The first text field allows 3 characters and the second 4.
+        DDV_MaxChars(pDX, firstText, 3);
         CString* secondText = (CString*)((nint)page + 1988);
         DDX_Text(pDX, 1344, secondText);
-        // The length limits are applied after both text exchanges. A too-long value fails
-        // validation here, not when it is read. The first text field allows 3 characters and the
-        // second allows 4.
-        DDV_MaxChars(pDX, firstText, 3);
         DDV_MaxChars(pDX, secondText, 4);
         DDX_Radio(pDX, 1334, (int*)((nint)page + 1992));
         DDX_Radio(pDX, 1350, (int*)((nint)page + 1996));
@@ -905,7 +904,7 @@ internal partial class Module1
 
     internal static unsafe void nnh(CPrintFinishLineSheetsDlg* dlg)
     {
-        kvp((CGridCtrl*)((nint)dlg + 164), -1, -1, 1, -1, 1, 1);
+        kvp((CGridCtrl*)((nint)dlg + 164), -1, -1, -1, -1, 1, 1);
     }
 
     internal static unsafe void nno(CPrintMeetProgramDlg* dlg, CDataExchange* pDX)

@@ -106,7 +106,7 @@ internal static unsafe HWND__* npu(qp* control)
   Control ctrl = null;
   if (ptr != null)
     ctrl = npb(ptr);
-  return (HWND__*) (void*) ctrl.Handle;
+  return ctrl == null ? null : (HWND__*) (void*) ctrl.Handle;
 }
 
 internal static unsafe void npy(CPrintResultsDlg* dlg, CDataExchange* pDX)

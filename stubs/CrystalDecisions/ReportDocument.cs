@@ -24,5 +24,10 @@ namespace CrystalDecisions.CrystalReports.Engine
 			else
 				File.WriteAllText(file, "<html><body><pre>\n" + WebUtility.HtmlEncode(string.Join("\n", Lines)) + "\n</pre></body></html>\n");
 		}
+
+		public void Close()
+		{
+			Lines = new string[0];
+		}
 	}
 }
