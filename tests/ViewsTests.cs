@@ -197,7 +197,7 @@ public unsafe class ViewsTests
 		Assert.Equal(new[] { 1091, 1041, 1020 }, Enumerable.Range(0, 3).Select(n => Module1.W(At(View(n), 224)).Id));
 		Assert.Equal(new[] { At(View(0), 116), At(View(0), 116) }, new[] { At(View(1), 116), At(View(2), 116) });
 		string root = Path.GetFullPath(Path.Combine(System.AppDomain.CurrentDomain.BaseDirectory, "../../../.."));
-		var start = new ProcessStartInfo("mono", "002_NewDorteNia/bin/Debug/net48/NewDorteNia.exe") { WorkingDirectory = root, UseShellExecute = false };
+		var start = new ProcessStartInfo("mono", "NewDorteNia/bin/Debug/net48/NewDorteNia.exe") { WorkingDirectory = root, UseShellExecute = false };
 		using (var p = Process.Start(start))
 		{
 			Assert.True(p.WaitForExit(60000));
