@@ -12,7 +12,7 @@ public unsafe class DialogsTests {
 	static int Hw(void* o) => *(int*)((byte*)o + 32);
 	static Wnd C(void* d, int id) => windows.FindLast(w => w != null && w.Alive && w.Parent == Hw(d) && w.Id == id);
 	static void* Fn(string name) => (void*)typeof(Module1).GetMethod(name, BindingFlags.Static | BindingFlags.NonPublic).MethodHandle.GetFunctionPointer();
-	static int Ok(void* d, int save) => olb((CWnd*)d, save);
+	static int Ok(void* d, int save) => CWndUpdateData((CWnd*)d, save);
 	static System.Collections.Generic.List<int> SheetPages(CPropertySheet* sheet) => sheetPages[(int)sheet];
 	static bool IsPageModified(CPropertyPage* page) => modifiedPages.Contains((int)page);
 	static char* Chars(string s) {
@@ -30,7 +30,7 @@ public unsafe class DialogsTests {
 	// and a child for each control id; a negative id starts a radio group.
 	static byte* Dlg(string cls, string ddx, params int[] ids) {
 		var d = (byte*)@new(8192);
-		*(int*)d = Vtable(RuntimeClass(cls, olt()), ddx == null ? null : Fn(ddx));
+		*(int*)d = Vtable(RuntimeClass(cls, DialogClass()), ddx == null ? null : Fn(ddx));
 		return Window(d, 0, ids);
 	}
 	static byte* Window(byte* d, int parent, params int[] ids) {
@@ -238,7 +238,7 @@ public unsafe class DialogsTests {
 		ngj((COptionsResultsPage*)(s + 2300));
 		nfy((COptionsPrintingPage*)(s + 2592));
 		nim((COptionsScoringPage*)(s + 2888));
-		*(int*)(s + 4204) = Vtable(RuntimeClass("COptionsScoreboardPage", opn()), Fn("ngx"));
+		*(int*)(s + 4204) = Vtable(RuntimeClass("COptionsScoreboardPage", PropertyPageClass()), Fn("ngx"));
 		return s;
 	}
 	static readonly int[] Board = { 1083, 1333, 1346, 1345, 1347, 1341, 1354, 1342, 1343, 1344, 1336, 1337, 1339, 1338, 1340, 1349, 1348, -1334, 1335, -1350, 1351, -1 };
@@ -258,7 +258,7 @@ public unsafe class DialogsTests {
 		nju((COptionsSheet*)s);
 		var pages = SheetPages((CPropertySheet*)s);
 		Assert.Equal(new[] { 204, 628, 1924, 2104, 2300, 2888, 2592, 4204 }, pages.Select(p => p - (int)s));
-		Assert.All(pages, p => Assert.True(IsKindOf((CObject*)p, opn())));
+		Assert.All(pages, p => Assert.True(IsKindOf((CObject*)p, PropertyPageClass())));
 		var general = Window(s + 204, Hw(s), 1029, 1002, 1093, 1035, 1092, 1185, 1186);
 		nft((COptionsGeneralPage*)general);
 		Assert.True(IsPageModified((CPropertyPage*)general));

@@ -354,7 +354,7 @@ public unsafe class RecordsTests : IDisposable {
 
 	[Fact]
 	public void StringHelpers() {
-		var s = jtw((CStringEx*)N(4), (char*)ofj(Text("Hello")));
+		var s = jtw((CStringEx*)N(4), (char*)CStringGetString(Text("Hello")));
 		var dst = jtw((CStringEx*)N(4));
 		Assert.Equal(('e', '\0', '\0'), (jtx(s, 1), StringGetAt(s, 5), StringGetAt(s, -1)));
 		StringCopyRange(s, dst, 3, 10);
@@ -364,7 +364,7 @@ public unsafe class RecordsTests : IDisposable {
 		Assert.Equal("olleH", S(StringReverse(juu(dst, s), 0, 10)));
 		Assert.Equal(2, StringTruncate(dst, 2));
 		Assert.Equal((0, -1, 1, 0, -1), (StringCompare(Text("abc"), Text("abd"), 2), StringCompare(Text("abc"), Text("abd"), -1),
-			StringCompare(Text("abcd"), Text("abc"), -1), StringCompareNoCase(Text("ABC"), (char*)ofj(Text("abc")), -1), StringCompareNoCase(Text("ab"), (char*)ofj(Text("abc")), -1)));
+			StringCompare(Text("abcd"), Text("abc"), -1), StringCompareNoCase(Text("ABC"), (char*)CStringGetString(Text("abc")), -1), StringCompareNoCase(Text("ab"), (char*)CStringGetString(Text("abc")), -1)));
 		sbyte* ansi = StringToAnsi(Text("\u00e9t\u00e9"), null, 0);
 		StringAppendAnsi(dst, ansi);
 		Assert.Equal("ol\u00e9t\u00e9", S(dst));
@@ -393,7 +393,7 @@ public unsafe class RecordsTests : IDisposable {
 		Assert.Equal((11, 10, 19, "results", "txt", "C:\\meet.v2"), (jus(f), jvc(f), juy(f), S(name), S(ext), S(folder)));
 		var g = (CFileEx*)N(44);
 		jvf(g, f);
-		jtv((CFile*)g, (char*)ofj(Text("x.txt")));
+		jtv((CFile*)g, (char*)CStringGetString(Text("x.txt")));
 		Assert.Equal(("C:\\meet.v2\\results.txt", "x.txt"), (S((byte*)g + 24), S((byte*)g + 12)));
 		SetStr((byte*)f + 24, "C:\\meet.v2\\page.html");
 		Assert.Equal(-1, juy(f));
@@ -460,7 +460,7 @@ public unsafe class RecordsTests : IDisposable {
 		kam((KRBool*)back[1]);
 		kav((KRInt*)back[2]);
 		kbe((KRFloat*)back[3]);
-		ofk((ATL.bd*)text);
+		CStringEmpty((ATL.bd*)text);
 		kao((KRBool*)back[1], text);
 		Assert.Equal((0, 0, 0.0, "0"), (*(int*)(back[1] + 32), *(int*)(back[2] + 32), *(double*)(back[3] + 32), S(text)));
 

@@ -8,8 +8,8 @@ public unsafe class ViewsTests
 	// The program as its start makes it: child frame n (0 athletes, 1 events, 2 heats), its view
 	// and the document they share.
 	readonly CMainFrame* main = Module1.Start();
-	CWnd* Frame(int n) => Module1.okz((CWnd*)main, 0xFF00 + n);
-	CWnd* View(int n) => Module1.okz(Frame(n), 0xE900);
+	CWnd* Frame(int n) => Module1.CWndGetDlgItem((CWnd*)main, 0xFF00 + n);
+	CWnd* View(int n) => Module1.CWndGetDlgItem(Frame(n), 0xE900);
 	CDorteNiaDoc* Doc => (CDorteNiaDoc*)At(View(0), 116);
 	static ref int At(void* p, int offset) => ref *(int*)((nint)p + offset);
 	static CGridCtrl* Grid(CWnd* view) => (CGridCtrl*)((nint)view + 192);

@@ -48,19 +48,19 @@ internal unsafe partial class Module1 {
 		*(int*)(p + 8) = size - count;
 	}
 
-	static void DestroyString(byte* s) => ofa((ATL.bb*)s);
-	static void DestroyMark(byte* m) => ofa((ATL.bb*)(m + 24));
-	static void DestroySplit(byte* s) { ofa((ATL.bb*)(s + 4)); ofa((ATL.bb*)(s + 8)); }
-	static void DestroyAffiliation(byte* a) { ofa((ATL.bb*)(a + 4)); ofa((ATL.bb*)(a + 8)); ofa((ATL.bb*)(a + 12)); }
-	static void DestroyRelayAthlete(byte* r) { ofa((ATL.bb*)(r + 4)); ofa((ATL.bb*)(r + 12)); ofa((ATL.bb*)(r + 16)); }
-	static void DestroyRound(byte* r) => ofa((ATL.bb*)(r + 4));
+	static void DestroyString(byte* s) => CStringDestroy((ATL.bb*)s);
+	static void DestroyMark(byte* m) => CStringDestroy((ATL.bb*)(m + 24));
+	static void DestroySplit(byte* s) { CStringDestroy((ATL.bb*)(s + 4)); CStringDestroy((ATL.bb*)(s + 8)); }
+	static void DestroyAffiliation(byte* a) { CStringDestroy((ATL.bb*)(a + 4)); CStringDestroy((ATL.bb*)(a + 8)); CStringDestroy((ATL.bb*)(a + 12)); }
+	static void DestroyRelayAthlete(byte* r) { CStringDestroy((ATL.bb*)(r + 4)); CStringDestroy((ATL.bb*)(r + 12)); CStringDestroy((ATL.bb*)(r + 16)); }
+	static void DestroyRound(byte* r) => CStringDestroy((ATL.bb*)(r + 4));
 	static void DestroyEvent(byte* e) { lxz((gk*)(e + 48)); lgo((gl*)(e + 72)); }
-	static void DestroyHeat(byte* h) { ofa((ATL.bb*)(h + 16)); ofa((ATL.bb*)(h + 20)); mjw((gh*)(h + 40)); llo((gi*)(h + 64)); }
+	static void DestroyHeat(byte* h) { CStringDestroy((ATL.bb*)(h + 16)); CStringDestroy((ATL.bb*)(h + 20)); mjw((gh*)(h + 40)); llo((gi*)(h + 64)); }
 	static void DestroyAthlete(byte* p) {
 		var a = (CAthlete*)p;
 		foreach (var s in new[] { &a->Bib, &a->LastName, &a->FirstName, &a->Nationality, &a->IndivEventCode, &a->SexParam,
 				&a->ARR_CAU_PEN, &a->PreferredMark.PreferredToStringMetric, &a->TrialHJMark.PreferredToStringMetric })
-			ofa((ATL.bb*)s);
+			CStringDestroy((ATL.bb*)s);
 		DestroyAffiliation((byte*)&a->Affils);
 		lpn(&a->Events);
 		lpv(&a->Predecessors);

@@ -3,12 +3,12 @@ internal unsafe partial class Module1 {
 	// CSplashThread: its CSplashWnd is embedded at +68, whose version, release and copyright
 	// strings the thread sets at +200, +204 and +208.
 	internal static CSplashThread* kkc(CSplashThread* thread) {
-		*(int*)thread = Vtable(RuntimeClass("CSplashThread", ogl(), 368));
+		*(int*)thread = Vtable(RuntimeClass("CSplashThread", WinThreadClass(), 368));
 		*(int*)((nint)thread + 68) = Vtable(RuntimeClass("CSplashWnd", WndClass()));
-		oez((ATL.bb*)((nint)thread + 200));
-		oez((ATL.bb*)((nint)thread + 204));
-		oez((ATL.bb*)((nint)thread + 208));
-		oez((ATL.bb*)((nint)thread + 364));
+		CStringInit((ATL.bb*)((nint)thread + 200));
+		CStringInit((ATL.bb*)((nint)thread + 204));
+		CStringInit((ATL.bb*)((nint)thread + 208));
+		CStringInit((ATL.bb*)((nint)thread + 364));
 		return thread;
 	}
 
@@ -17,13 +17,13 @@ internal unsafe partial class Module1 {
 	/// file set at +296 (flag +288); without one there is no bitmap and no window.
 	/// </summary>
 	internal static int kkt(CSplashWnd* wnd) {
-		int bitmap = *(int*)((nint)wnd + 288) != 0 ? LoadImageW(0, ofj((ATL.bd*)((nint)wnd + 296)), 0, 0, 0, 0x10) : 0;
+		int bitmap = *(int*)((nint)wnd + 288) != 0 ? LoadImageW(0, CStringGetString((ATL.bd*)((nint)wnd + 296)), 0, 0, 0, 0x10) : 0;
 		if (bitmap == 0) return 0;
 		*(int*)((nint)wnd + 152) = bitmap;
 		int* size = (int*)@new(24);
 		GetObjectW(bitmap, 24, size);
 		CWndAttach((CWnd*)wnd, CreateWindowExW(0x88, "SplashWnd", "", 0x90000000, 0, 0));
-		oiu((CWnd*)wnd, 0, 0, size[1], size[2], 0);
+		CWndMoveWindow((CWnd*)wnd, 0, 0, size[1], size[2], 0);
 		delete(size);
 		return SplashWndOnCreate(wnd, null) == 0 ? 1 : 0;
 	}
@@ -33,13 +33,13 @@ internal unsafe partial class Module1 {
 		int h = *(int*)((nint)a + 32);
 		if (IsWindow(h) == 0 || *(int*)((nint)a + 140) == 0) return;
 		var text = (ATL.bb*)@new(4);
-		ohr((CWnd*)a, text);
+		CWndGetWindowText((CWnd*)a, text);
 		int dc = GetDC(h);
 		CSize extent = GetTextExtent(dc, (ATL.bd*)text);
 		ReleaseDC(h, dc);
-		ofa(text);
+		CStringDestroy(text);
 		delete(text);
-		okf((CWnd*)a, null, 0, 0, extent.cx, extent.cy, 6);
+		CWndSetWindowPos((CWnd*)a, null, 0, 0, extent.cx, extent.cy, 6);
 	}
 
 	// Tells the user why the shell could not open the link.
@@ -51,8 +51,8 @@ internal unsafe partial class Module1 {
 			case 31: SetStr(text, "No application is associated with this link."); break;
 			default: SetStr(text, "The link could not be opened (error " + error + ")."); break;
 		}
-		MessageBoxW((HWND__*)*(int*)((nint)a + 32), ofj((ATL.bd*)text), null, 0x30);
-		ofa(text);
+		MessageBoxW((HWND__*)*(int*)((nint)a + 32), CStringGetString((ATL.bd*)text), null, 0x30);
+		CStringDestroy(text);
 		delete(text);
 	}
 
@@ -60,8 +60,8 @@ internal unsafe partial class Module1 {
 
 	// CProgressBar: message +124, size in percent of the pane +128, last placed rectangle +132.
 	internal static CProgressBar* ldt(CProgressBar* a) {
-		*(int*)a = Vtable(RuntimeClass("CProgressBar", okq(), 148));
-		oez((ATL.bb*)((nint)a + 124));
+		*(int*)a = Vtable(RuntimeClass("CProgressBar", ProgressCtrlClass(), 148));
+		CStringInit((ATL.bb*)((nint)a + 124));
 		*(int*)((nint)a + 128) = 100;
 		return a;
 	}
@@ -74,8 +74,8 @@ internal unsafe partial class Module1 {
 		int h = a == null ? 0 : *(int*)((nint)a + 32), bar = GetParent(h);
 		if (IsWindow(h) == 0 || IsWindow(bar) == 0) return 0;
 		var message = (ATL.bd*)((nint)a + 124);
-		int length = ofl(message);
-		if (IsWindowVisible(h) != 0) SetWindowTextW(bar, ofj(message));
+		int length = CStringGetLength(message);
+		if (IsWindowVisible(h) != 0) SetWindowTextW(bar, CStringGetString(message));
 		int dc = GetDC(bar);
 		int width = GetTextExtent(dc, message).cx;
 		ReleaseDC(bar, dc);
@@ -88,14 +88,14 @@ internal unsafe partial class Module1 {
 			rc[1] = top;
 			rc[2] = right;
 			rc[3] = bottom;
-			oiu((CWnd*)a, left, top, right - left, bottom - top, 1);
+			CWndMoveWindow((CWnd*)a, left, top, right - left, bottom - top, 1);
 		}
 		return 1;
 	}
 
 	// A new choice in the event's combo is an edit like any other: it enables button 3 (as lja).
 	internal static void ljd(CAddEditEventDlg* self) {
-		ola(okz((CWnd*)self, 3), 1);
+		CWndEnableWindow(CWndGetDlgItem((CWnd*)self, 3), 1);
 	}
 
 	// A click in the legs grid (+0x284) selects the clicked row whole; a repaints it at once.
@@ -107,39 +107,39 @@ internal unsafe partial class Module1 {
 
 	// The options pages: each sets its class and data exchange.
 	internal static COptionsAthletePage* nej(COptionsAthletePage* page) {
-		*(int*)page = Vtable(RuntimeClass("COptionsAthletePage", opn(), 180), (void*)(delegate*<COptionsAthletePage*, CDataExchange*, void>)&nem);
+		*(int*)page = Vtable(RuntimeClass("COptionsAthletePage", PropertyPageClass(), 180), (void*)(delegate*<COptionsAthletePage*, CDataExchange*, void>)&nem);
 		return page;
 	}
 	internal static COptionsDatabasePage* neu(COptionsDatabasePage* page) {
-		*(int*)page = Vtable(RuntimeClass("COptionsDatabasePage", opn(), 1296), (void*)(delegate*<COptionsDatabasePage*, CDataExchange*, void>)&ney);
+		*(int*)page = Vtable(RuntimeClass("COptionsDatabasePage", PropertyPageClass(), 1296), (void*)(delegate*<COptionsDatabasePage*, CDataExchange*, void>)&ney);
 		return page;
 	}
 	internal static COptionsGeneralPage* nfk(COptionsGeneralPage* page) {
-		*(int*)page = Vtable(RuntimeClass("COptionsGeneralPage", opn(), 424), (void*)(delegate*<COptionsGeneralPage*, CDataExchange*, void>)&nfn);
+		*(int*)page = Vtable(RuntimeClass("COptionsGeneralPage", PropertyPageClass(), 424), (void*)(delegate*<COptionsGeneralPage*, CDataExchange*, void>)&nfn);
 		return page;
 	}
 	internal static COptionsPrintingPage* nfy(COptionsPrintingPage* page) {
-		*(int*)page = Vtable(RuntimeClass("COptionsPrintingPage", opn(), 296), (void*)(delegate*<COptionsPrintingPage*, CDataExchange*, void>)&ngb);
+		*(int*)page = Vtable(RuntimeClass("COptionsPrintingPage", PropertyPageClass(), 296), (void*)(delegate*<COptionsPrintingPage*, CDataExchange*, void>)&ngb);
 		return page;
 	}
 	internal static COptionsResultsPage* ngj(COptionsResultsPage* page) {
-		*(int*)page = Vtable(RuntimeClass("COptionsResultsPage", opn(), 292), (void*)(delegate*<COptionsResultsPage*, CDataExchange*, void>)&ngm);
+		*(int*)page = Vtable(RuntimeClass("COptionsResultsPage", PropertyPageClass(), 292), (void*)(delegate*<COptionsResultsPage*, CDataExchange*, void>)&ngm);
 		return page;
 	}
 	internal static COptionsScoringPage* nim(COptionsScoringPage* page) {
-		*(int*)page = Vtable(RuntimeClass("COptionsScoringPage", opn(), 1316), (void*)(delegate*<COptionsScoringPage*, CDataExchange*, void>)&nip);
+		*(int*)page = Vtable(RuntimeClass("COptionsScoringPage", PropertyPageClass(), 1316), (void*)(delegate*<COptionsScoringPage*, CDataExchange*, void>)&nip);
 		return page;
 	}
 	internal static COptionsSeedingPage* niz(COptionsSeedingPage* page) {
-		*(int*)page = Vtable(RuntimeClass("COptionsSeedingPage", opn(), 196), (void*)(delegate*<COptionsSeedingPage*, CDataExchange*, void>)&njc);
+		*(int*)page = Vtable(RuntimeClass("COptionsSeedingPage", PropertyPageClass(), 196), (void*)(delegate*<COptionsSeedingPage*, CDataExchange*, void>)&njc);
 		return page;
 	}
 
 	// The scoreboard page edits the scoreboard of the grid's selected row: nhn takes the
 	// controls' values, nho shows them and applies the enabling rules.
-	internal static void nhn(COptionsScoreboardPage* page) => olb((CWnd*)page, 1);
+	internal static void nhn(COptionsScoreboardPage* page) => CWndUpdateData((CWnd*)page, 1);
 	internal static void nho(COptionsScoreboardPage* page) {
-		olb((CWnd*)page, 0);
+		CWndUpdateData((CWnd*)page, 0);
 		nig(page);
 		nhj(page);
 	}
@@ -162,7 +162,7 @@ internal unsafe partial class Module1 {
 			SetStr((ATL.bb*)((nint)page + 2580), f[1]);
 			nid(page, number);
 		}
-		opr((CPropertyPage*)page, a);
+		CPropertyPageSetModified((CPropertyPage*)page, a);
 	}
 
 	// The serial settings are for a serial port (selections 1 up to the count at +1280), the
@@ -170,12 +170,12 @@ internal unsafe partial class Module1 {
 	internal static void nig(COptionsScoreboardPage* page) {
 		int selection = SendMessageW(*(int*)((nint)page + 2032), 327u, 0u, 0), count = *(int*)((nint)page + 1280);
 		int serial = selection > 0 && selection < count ? 1 : 0, network = selection >= count && count > 0 ? 1 : 0;
-		foreach (int id in new[] { 1337, 1339, 1338, 1340 }) ola(okz((CWnd*)page, id), serial);
-		ola(okz((CWnd*)page, 1349), network);
-		ola(okz((CWnd*)page, 1348), network);
+		foreach (int id in new[] { 1337, 1339, 1338, 1340 }) CWndEnableWindow(CWndGetDlgItem((CWnd*)page, id), serial);
+		CWndEnableWindow(CWndGetDlgItem((CWnd*)page, 1349), network);
+		CWndEnableWindow(CWndGetDlgItem((CWnd*)page, 1348), network);
 	}
 
-	internal static CRuntimeClass* njm() => RuntimeClass("COptionsSheet", opv());
+	internal static CRuntimeClass* njm() => RuntimeClass("COptionsSheet", PropertySheetClass());
 
 	// The print dialogs' radio handlers: the entries dialog has one enabling set per kind.
 	internal static void nkm(CPrintEntriesDlg* dlg, int kind) {
@@ -189,8 +189,8 @@ internal unsafe partial class Module1 {
 	// The others: the grid is for the third choice of the second group (the chosen items, as the
 	// entries dialog's grid is editable only then); their options are for the first kind only.
 	static void PrintChoice(CWnd* dlg, int grid, int second, int kind, params int[] options) {
-		ola(okz(dlg, grid), second == 2 ? 1 : 0);
-		foreach (int id in options) ola(okz(dlg, id), kind == 0 ? 1 : 0);
+		CWndEnableWindow(CWndGetDlgItem(dlg, grid), second == 2 ? 1 : 0);
+		foreach (int id in options) CWndEnableWindow(CWndGetDlgItem(dlg, id), kind == 0 ? 1 : 0);
 	}
 	internal static void nli(CPrintEventsDlg* dlg, int kind, int a) => PrintChoice((CWnd*)dlg, 1130, a, kind, 1414, 1424, 1425);
 	internal static void nmc(CPrintFieldScoreSheetsDlg* dlg, int kind, int a) => PrintChoice((CWnd*)dlg, 1162, a, kind, 1173, 1479);

@@ -51,7 +51,7 @@ internal unsafe partial class Module1 {
 		int row = ((int*)*(int*)((nint)a + 328))[nRow];
 		for (int col = fromCol; col < *(int*)((nint)a + 276); col++) {
 			int c = ((int*)*(int*)(row + 4))[col];
-			ofa((ATL.bb*)(c + 8));
+			CStringDestroy((ATL.bb*)(c + 8));
 			delete((void*)c);
 		}
 		return row;
@@ -85,10 +85,10 @@ internal unsafe partial class Module1 {
 		if (*(int*)((nint)a + 704) >= nCols) *(int*)((nint)a + 700) = *(int*)((nint)a + 704) = -1;
 		for (int row = 0; *(int*)((nint)a + 156) == 0 && row < *(int*)((nint)a + 268); row++) {
 			var r = (fw*)GridFreeCells(a, row, nCols);
-			if (nCols < old) ojj((CUIntArray*)r, nCols, -1);
+			if (nCols < old) CUIntArraySetSize((CUIntArray*)r, nCols, -1);
 			for (int col = old; col < nCols; col++) kzz(r, col, GridNewCell(a, row, col), 1);
 		}
-		ojj((CUIntArray*)((nint)a + 304), nCols, -1);
+		CUIntArraySetSize((CUIntArray*)((nint)a + 304), nCols, -1);
 		for (int col = old; col < nCols; col++) ((int*)*(int*)((nint)a + 308))[col] = GridColumnWidth;
 		*(int*)((nint)a + 276) = nCols;
 		kyn(a, 1, -1, -1);
@@ -192,7 +192,7 @@ internal unsafe partial class Module1 {
 		for (int col = 0; col < *(int*)((nint)a + 276); col++) width += kxy(a, col);
 		*(int*)((nint)a + 344) = height > client.cy ? height - kyb(a) - 1 : 0;
 		*(int*)((nint)a + 348) = width > client.cx ? width - kyc(a) - 1 : 0;
-		oko((CWnd*)a, 0x300000, (height > client.cy ? 0x200000u : 0) | (width > client.cx ? 0x100000u : 0), 0);
+		CWndModifyStyle((CWnd*)a, 0x300000, (height > client.cy ? 0x200000u : 0) | (width > client.cx ? 0x100000u : 0), 0);
 	}
 
 	/// <summary>
@@ -207,8 +207,8 @@ internal unsafe partial class Module1 {
 		if (nRows < *(int*)((nint)a + 272)) *(int*)((nint)a + 272) = nRows;
 		if (*(int*)((nint)a + 700) >= nRows) *(int*)((nint)a + 700) = *(int*)((nint)a + 704) = -1;
 		for (int row = nRows; cells && row < old; row++) GridFreeRow(a, row);
-		if (cells && nRows < old) ojj((CUIntArray*)((nint)a + 324), nRows, -1);
-		ojj((CUIntArray*)((nint)a + 284), nRows, -1);
+		if (cells && nRows < old) CUIntArraySetSize((CUIntArray*)((nint)a + 324), nRows, -1);
+		CUIntArraySetSize((CUIntArray*)((nint)a + 284), nRows, -1);
 		kzv((std.fx*)((nint)a + 1064), (uint)nRows);
 		for (int row = old; row < nRows; row++) {
 			((int*)*(int*)((nint)a + 288))[row] = GridRowHeight;
@@ -355,10 +355,10 @@ internal unsafe partial class Module1 {
 		*(int*)((nint)info + 12) = *(int*)((nint)a + 116);
 		*(int*)((nint)info + 16) = *(int*)((nint)a + 120);
 		*(int*)((nint)info + 44) = *(int*)((nint)a + 128);
-		ohr((CWnd*)a, (ATL.bb*)((nint)info + 144));
+		CWndGetWindowText((CWnd*)a, (ATL.bb*)((nint)info + 144));
 		SendMessageW(GetParent(h), 78, (uint)GetDlgCtrlID(h), (int)info);
 		if (IsWindow(h) != 0) SendMessageW(h, 16, 0, 0);
-		ofa((ATL.bb*)((nint)info + 144));
+		CStringDestroy((ATL.bb*)((nint)info + 144));
 		delete(info);
 	}
 }

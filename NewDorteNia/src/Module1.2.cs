@@ -63,9 +63,9 @@ internal partial class Module1
 	internal static unsafe bool FormatSocketAddress(CStringEx* text, int kind, uint address, ushort port)
 	{
 		kgr(text, kind);
-		ofn((ATL.bb*)text, ',');
+		CStringAppend((ATL.bb*)text, ',');
 		kdy(text, address);
-		ofn((ATL.bb*)text, ',');
+		CStringAppend((ATL.bb*)text, ',');
 		kea(text, port);
 		return true;
 	}
@@ -382,7 +382,7 @@ internal partial class Module1
 	{
 		int total = 0;
 		// The length is read again on each pass and the per-character byte counts are summed.
-		for (int i = 0; i < ofl((ATL.bd*)src); i++)
+		for (int i = 0; i < CStringGetLength((ATL.bd*)src); i++)
 		{
 			int written = khw(stream, (char)StringGetAt(src, i));
 			total += written;
@@ -557,11 +557,11 @@ internal partial class Module1
 	{
 		if (szName != null)
 		{
-			ofz((ATL.bb*)((nint)markup + 8), szError, (ushort*)szName);
+			CStringFormat((ATL.bb*)((nint)markup + 8), szError, (ushort*)szName);
 		}
 		else
 		{
-			ofm((ATL.bb*)((nint)markup + 8), szError);
+			CStringAssign((ATL.bb*)((nint)markup + 8), szError);
 		}
 		MarkupReleaseElement(markup);
 		return -1;
@@ -604,7 +604,7 @@ internal partial class Module1
 
 	internal static unsafe int WndOnCreate(CWnd* window, tagCREATESTRUCTW* lpCreateStruct)
 	{
-		return ogh(window);
+		return CWndDefault(window);
 	}
 
 	internal static unsafe void WndDoDataExchange(CWnd* window, CDataExchange* pDX)
@@ -623,7 +623,7 @@ internal partial class Module1
 
 	internal static unsafe AFX_MSGMAP* SplashThreadGetMessageMap(CSplashThread* thread)
 	{
-		return kjx();
+		return GetSplashThreadThisMessageMap();
 	}
 
 	internal static unsafe CObject* SplashThreadCreateObject()
@@ -648,7 +648,7 @@ internal partial class Module1
 
 	internal static unsafe CRuntimeClass* SplashThreadGetThisClass()
 	{
-		return ogl();
+		return WinThreadClass();
 	}
 
 	internal static unsafe int SplashThreadInitInstance(CSplashThread* thread)
@@ -686,31 +686,31 @@ internal partial class Module1
 
 	internal static unsafe void SplashThreadSetVersion(CSplashThread* thread, ATL.bb* version)
 	{
-		ofm((ATL.bb*)((nint)thread + 200), version);
+		CStringAssign((ATL.bb*)((nint)thread + 200), version);
 	}
 
 	internal static unsafe void SplashThreadSetRelease(CSplashThread* thread, ATL.bb* release)
 	{
-		ofm((ATL.bb*)((nint)thread + 204), release);
+		CStringAssign((ATL.bb*)((nint)thread + 204), release);
 	}
 
 	internal static unsafe void SplashThreadSetCopyright(CSplashThread* thread, ATL.bb* copyright)
 	{
-		ofm((ATL.bb*)((nint)thread + 208), copyright);
+		CStringAssign((ATL.bb*)((nint)thread + 208), copyright);
 	}
 
 	internal static unsafe AFX_MSGMAP* SplashWndGetMessageMap(CSplashWnd* window)
 	{
-		return kkn();
+		return GetSplashWndThisMessageMap();
 	}
 
 	internal static unsafe int SplashWndOnCreate(CSplashWnd* window, tagCREATESTRUCTW* lpCreateStruct)
 	{
-		if (ogh((CWnd*)window) == -1)
+		if (CWndDefault((CWnd*)window) == -1)
 		{
 			return -1;
 		}
-		ogg((CWnd*)window, null);
+		CWndCenterWindow((CWnd*)window, null);
 		return 0;
 	}
 
@@ -727,18 +727,18 @@ internal partial class Module1
 	{
 		if (*(int*)((nint)window + 144) != 0)
 		{
-			ogh((CWnd*)window);
+			CWndDefault((CWnd*)window);
 		}
 	}
 
 	internal static unsafe int SplashWndRealizePalette(CSplashWnd* window, int bForceBkgnd)
 	{
-		CDC* dc = ogo(GetDC(*(int*)((nint)window + 32)));
+		CDC* dc = CDCFromHandle(GetDC(*(int*)((nint)window + 32)));
 		// The palette is selected and realized, then the old one is restored; the count from the
 		// first realization decides whether to repaint.
-		CPalette* pOldPalette = ogs(dc, (CPalette*)((nint)window + 156), bForceBkgnd);
+		CPalette* pOldPalette = CDCSelectPalette(dc, (CPalette*)((nint)window + 156), bForceBkgnd);
 		uint changed = RealizePalette(*(int*)((nint)dc + 4));
-		ogs(dc, pOldPalette, 1);
+		CDCSelectPalette(dc, pOldPalette, 1);
 		RealizePalette(*(int*)((nint)dc + 4));
 		ReleaseDC(*(int*)((nint)window + 32), *(int*)((nint)dc + 4));
 		if (changed != 0 || bForceBkgnd != 0)
@@ -756,44 +756,44 @@ internal partial class Module1
 	internal static unsafe void SplashWndSetBitmapFile(CSplashWnd* window, ATL.bb* sFilename)
 	{
 		*(int*)((nint)window + 288) = 1;
-		ofm((ATL.bb*)((nint)window + 296), sFilename);
+		CStringAssign((ATL.bb*)((nint)window + 296), sFilename);
 	}
 
 	[return: MarshalAs(UnmanagedType.U2)]
 	internal static unsafe char StringGetAt(CStringEx* text, int index)
 	{
 		// Out-of-range indexes give '\0' instead of failing.
-		return (char)((index >= 0 && index < ofl((ATL.bd*)text) && ofl((ATL.bd*)text) > 0) ? ogx((ATL.bd*)text, index) : 0);
+		return (char)((index >= 0 && index < CStringGetLength((ATL.bd*)text) && CStringGetLength((ATL.bd*)text) > 0) ? CStringGetAt((ATL.bd*)text, index) : 0);
 	}
 
 	internal static unsafe int StringTruncate(CStringEx* text, int length)
 	{
 		// Characters are removed one at a time from the cut point; a length that is negative or
 		// not shorter leaves the text as it is.
-		if (length >= 0 && length < ofl((ATL.bd*)text))
+		if (length >= 0 && length < CStringGetLength((ATL.bd*)text))
 		{
-			int excess = ofl((ATL.bd*)text) - length;
+			int excess = CStringGetLength((ATL.bd*)text) - length;
 			if (0 < excess)
 			{
 				int remaining = excess;
 				do
 				{
-					ogz((ATL.bb*)text, length, 1);
+					CStringDelete((ATL.bb*)text, length, 1);
 					remaining--;
 				}
 				while ((uint)remaining > 0u);
 			}
 		}
-		return ofl((ATL.bd*)text);
+		return CStringGetLength((ATL.bd*)text);
 	}
 
 	internal static unsafe CStringEx* StringReverse(CStringEx* text, int start, int n)
 	{
-		if (start >= 0 && start < ofl((ATL.bd*)text))
+		if (start >= 0 && start < CStringGetLength((ATL.bd*)text))
 		{
 			// The count is clamped to the end of the text; e.g. length 5, start 3, n 10 gives 2
 			// characters and one swap.
-			int count = ((n < ofl((ATL.bd*)text) - start) ? n : (ofl((ATL.bd*)text) - start));
+			int count = ((n < CStringGetLength((ATL.bd*)text) - start) ? n : (CStringGetLength((ATL.bd*)text) - start));
 			int half = count / 2;
 			if (0 < half)
 			{
@@ -803,8 +803,8 @@ internal partial class Module1
 				do
 				{
 					char c = StringGetAt(text, front);
-					ogy((ATL.bd*)text, front, StringGetAt(text, back));
-					ogy((ATL.bd*)text, back, c);
+					CStringSetAt((ATL.bd*)text, front, StringGetAt(text, back));
+					CStringSetAt((ATL.bd*)text, back, c);
 					front++;
 					back--;
 					swaps--;
@@ -817,9 +817,9 @@ internal partial class Module1
 
 	internal static unsafe void StringCopyRange(CStringEx* text, CStringEx* dst, int start, int n)
 	{
-		if (start >= 0 && start < ofl((ATL.bd*)text))
+		if (start >= 0 && start < CStringGetLength((ATL.bd*)text))
 		{
-			int count = ((n < ofl((ATL.bd*)text) - start) ? n : (ofl((ATL.bd*)text) - start));
+			int count = ((n < CStringGetLength((ATL.bd*)text) - start) ? n : (CStringGetLength((ATL.bd*)text) - start));
 			n = count;
 			if (count > 0)
 			{
@@ -827,7 +827,7 @@ internal partial class Module1
 				{
 					n--;
 					char c = StringGetAt(text, start);
-					ofn((ATL.bb*)dst, c);
+					CStringAppend((ATL.bb*)dst, c);
 					start++;
 				}
 				while (n > 0);
@@ -837,20 +837,20 @@ internal partial class Module1
 
 	internal static unsafe void StringInsert(CStringEx* text, CStringEx* src, int start)
 	{
-		if (start >= ofl((ATL.bd*)text))
+		if (start >= CStringGetLength((ATL.bd*)text))
 		{
-			ofn((ATL.bb*)text, (ATL.bd*)src);
+			CStringAppend((ATL.bb*)text, (ATL.bd*)src);
 		}
 		else if (start >= 0)
 		{
-			oha((ATL.bb*)text, start, ofj((ATL.bd*)src));
+			CStringInsert((ATL.bb*)text, start, CStringGetString((ATL.bd*)src));
 		}
 	}
 
 	internal static unsafe void StringInsert(CStringEx* text, [MarshalAs(UnmanagedType.U2)] char c, int start, int n)
 	{
 		// A start past the end appends; a negative start inserts nothing.
-		int position = ((start < ofl((ATL.bd*)text)) ? start : ofl((ATL.bd*)text));
+		int position = ((start < CStringGetLength((ATL.bd*)text)) ? start : CStringGetLength((ATL.bd*)text));
 		if (position >= 0)
 		{
 			if (0 < n)
@@ -858,7 +858,7 @@ internal partial class Module1
 				int offset = 0;
 				do
 				{
-					oha((ATL.bb*)text, position + offset, c);
+					CStringInsert((ATL.bb*)text, position + offset, c);
 					offset++;
 				}
 				while (offset < n);
@@ -868,13 +868,13 @@ internal partial class Module1
 
 	internal static unsafe int StringCompare(CStringEx* text, CStringEx* other, int n)
 	{
-		int otherLength = ofl((ATL.bd*)other);
-		int longest = ((ofl((ATL.bd*)text) > otherLength) ? ofl((ATL.bd*)text) : otherLength);
+		int otherLength = CStringGetLength((ATL.bd*)other);
+		int longest = ((CStringGetLength((ATL.bd*)text) > otherLength) ? CStringGetLength((ATL.bd*)text) : otherLength);
 		int limit = ((n < longest) ? n : longest);
 		// A negative n compares the whole strings, shorter first; otherwise only the first n
 		// characters count, so "abc" and "abd" with n 2 are equal.
-		int textLimit = ((limit < 0) ? ofl((ATL.bd*)text) : ((limit < ofl((ATL.bd*)text)) ? limit : ofl((ATL.bd*)text)));
-		otherLength = ofl((ATL.bd*)other);
+		int textLimit = ((limit < 0) ? CStringGetLength((ATL.bd*)text) : ((limit < CStringGetLength((ATL.bd*)text)) ? limit : CStringGetLength((ATL.bd*)text)));
+		otherLength = CStringGetLength((ATL.bd*)other);
 		int count = ((textLimit < otherLength) ? textLimit : otherLength);
 		for (int i = 0; i < count; i++)
 		{
@@ -887,17 +887,17 @@ internal partial class Module1
 		}
 		if (limit < 0)
 		{
-			if (ofl((ATL.bd*)text) == ofl((ATL.bd*)other))
+			if (CStringGetLength((ATL.bd*)text) == CStringGetLength((ATL.bd*)other))
 			{
 				return 0;
 			}
-			return (ofl((ATL.bd*)text) <= ofl((ATL.bd*)other)) ? (-1) : 1;
+			return (CStringGetLength((ATL.bd*)text) <= CStringGetLength((ATL.bd*)other)) ? (-1) : 1;
 		}
 		if (limit == count)
 		{
 			return 0;
 		}
-		return (ofl((ATL.bd*)text) <= ofl((ATL.bd*)other)) ? (-1) : 1;
+		return (CStringGetLength((ATL.bd*)text) <= CStringGetLength((ATL.bd*)other)) ? (-1) : 1;
 	}
 
 	internal static unsafe int StringCompareNoCase(CStringEx* text, char* lpsz, int n)
@@ -907,7 +907,7 @@ internal partial class Module1
 		{
 			otherLength++;
 		}
-		int textLength = ofl((ATL.bd*)text);
+		int textLength = CStringGetLength((ATL.bd*)text);
 		int longest = ((textLength > otherLength) ? textLength : otherLength);
 		int limit = ((n < longest) ? n : longest);
 		int textLimit = ((limit < 0) ? textLength : ((limit < textLength) ? limit : textLength));
@@ -945,21 +945,21 @@ internal partial class Module1
 		// the buffer needs dstSize+1 bytes. Characters keep only their low byte.
 		if (dst == null)
 		{
-			dstSize = ofl((ATL.bd*)text);
-			dst = (sbyte*)ofi((uint)(dstSize + 1));
+			dstSize = CStringGetLength((ATL.bd*)text);
+			dst = (sbyte*)malloc((uint)(dstSize + 1));
 			if (dst == null)
 			{
 				return null;
 			}
 		}
 		int index = 0;
-		if (0 < ofl((ATL.bd*)text))
+		if (0 < CStringGetLength((ATL.bd*)text))
 		{
 			while (index < dstSize)
 			{
 				dst[index] = (sbyte)StringGetAt(text, index);
 				index++;
-				if (index >= ofl((ATL.bd*)text))
+				if (index >= CStringGetLength((ATL.bd*)text))
 				{
 					break;
 				}
@@ -977,7 +977,7 @@ internal partial class Module1
 			do
 			{
 				// Bytes are widened without sign, so 0x80 to 0xFF become U+0080 to U+00FF.
-				ofn((ATL.bb*)text, (char)(byte)b);
+				CStringAppend((ATL.bb*)text, (char)(byte)b);
 				src = (sbyte*)((nint)src + 1);
 				b = *src;
 			}

@@ -6,7 +6,7 @@ internal partial class Module1
 {
 
     /// <summary>
-    /// When 156 is set and 268 differs from 272, kwq, kzv and ojj run with 272, 700 and 704 become
+    /// When 156 is set and 268 differs from 272, kwq, kzv and CUIntArraySetSize run with 272, 700 and 704 become
     /// -1, and kyn marks the whole grid modified. Otherwise kxc is called from 268 down to 272
     /// inclusive, which is nothing when 268 is below 272. Always returns 1.
     /// </summary>
@@ -22,7 +22,7 @@ internal partial class Module1
             {
                 kwq(a, b);
                 kzv((std.@fx*)((nint)a + 1064), (uint)b);
-                ojj((CUIntArray*)((nint)a + 284), b, -1);
+                CUIntArraySetSize((CUIntArray*)((nint)a + 284), b, -1);
                 *(int*)((nint)a + 704) = -1;
                 *(int*)((nint)a + 700) = -1;
                 kwi(a);
@@ -342,7 +342,7 @@ internal partial class Module1
                 while (d > 0U);
             }
         }
-        return (int)((long)ogh((CWnd*)a));
+        return (int)((long)CWndDefault((CWnd*)a));
     }
 
     /// <summary>
@@ -383,7 +383,7 @@ internal partial class Module1
 
     internal static unsafe void kzj(CGridCtrl* a, CDC* pDC, CPrintInfo* pInfo)
     {
-        ogk((CGdiObject*)((nint)a + 624));
+        CGdiObjectDeleteObject((CGdiObject*)((nint)a + 624));
     }
 
     /// <summary>
@@ -409,7 +409,7 @@ internal partial class Module1
 
     internal static unsafe void kzt(fv* a, int nIndex, fw* newElement, int nCount)
     {
-        ojf((CObArray*)a, nIndex, (CObject*)newElement, nCount);
+        CObArrayInsertAt((CObArray*)a, nIndex, (CObject*)newElement, nCount);
     }
 
     internal static unsafe void kzu(std.@fx* a)
@@ -464,13 +464,13 @@ internal partial class Module1
     /// </summary>
     internal static unsafe void kzy(std.@fx* a)
     {
-        oio((std._Container_base0*)a);
+        ContainerOrphanAll((std._Container_base0*)a);
         *(int*)((nint)a + 4) = *(int*)a;
     }
 
     internal static unsafe void kzz(fw* a, int nIndex, CGridCellBase* newElement, int nCount)
     {
-        ojf((CObArray*)a, nIndex, (CObject*)newElement, nCount);
+        CObArrayInsertAt((CObArray*)a, nIndex, (CObject*)newElement, nCount);
     }
 
     internal static unsafe uint laa(std.@fx* a)
@@ -486,7 +486,7 @@ internal partial class Module1
     {
         if (((*(int*)a) != 0))
         {
-            oio((std._Container_base0*)a);
+            ContainerOrphanAll((std._Container_base0*)a);
             delete((void*)*(int*)a);
             *(int*)a = 0;
             *(int*)((nint)a + 4) = 0;
@@ -549,7 +549,7 @@ internal partial class Module1
                         i = (int)b;
                     }
                     e = (uint)(i);
-                    ofc(ar, (void*)f, e << 3);
+                    CArchiveWrite(ar, (void*)f, e << 3);
                     b = b - e;
                     f = (CCellID*)((int)(e << 3) + (nint)f);
                 }
@@ -576,7 +576,7 @@ internal partial class Module1
                     uint h = (uint)(n);
                     c = h << 3;
                     // A short read raises the end-of-file archive exception (code 3).
-                    if (ofb(ar, (void*)d, c) != c)
+                    if (CArchiveRead(ar, (void*)d, c) != c)
                     {
                         AfxThrowArchiveException(3, 0);
                         break;
@@ -717,7 +717,7 @@ internal partial class Module1
 
     internal static unsafe AFX_MSGMAP* lbv(CInPlaceEdit* a)
     {
-        return lbw();
+        return GetInPlaceEditThisMessageMap();
     }
 
     /// <summary>
@@ -738,12 +738,12 @@ internal partial class Module1
                 if (((((((*(int*)((nint)a + 132))) != 0)) || ((GetKeyState(17) < 0)))))
                 {
                     *(int*)((nint)a + 128) = (int)((long)nChar);
-                    ohs(ohn(GetParent(*(int*)((nint)a + 32))));
+                    CWndSetFocus(CWndFromHandle(GetParent(*(int*)((nint)a + 32))));
                     return;
                 }
                 break;
         }
-        ogh((CWnd*)a);
+        CWndDefault((CWnd*)a);
     }
 
     /// <summary>
@@ -751,7 +751,7 @@ internal partial class Module1
     /// </summary>
     internal static unsafe void lby(CInPlaceEdit* a, CWnd* pNewWnd)
     {
-        ogh((CWnd*)a);
+        CWndDefault((CWnd*)a);
         lcd(a);
     }
 
@@ -770,18 +770,18 @@ internal partial class Module1
         {
             return 1;
         }
-        return (int)(((long)oht((CWnd*)a, pMsg)));
+        return (int)(((long)CWndPreTranslateMessage((CWnd*)a, pMsg)));
     }
 
     internal static unsafe AFX_MSGMAP* lch(CTitleTip* a)
     {
-        return lci();
+        return GetTitleTipThisMessageMap();
     }
 
     internal static unsafe int lck(CTitleTip* a)
     {
         *(int*)((nint)a + 160) = 0;
-        return (int)(((long)oit((CWnd*)a)));
+        return (int)(((long)CWndDestroyWindow((CWnd*)a)));
     }
 
     internal static unsafe void lcm(CTitleTip* a)
@@ -798,7 +798,7 @@ internal partial class Module1
         if (IsWindow(d) != 0)
         {
             HWND__* b;
-            CWnd* c = ohn(GetCapture());
+            CWnd* c = CWndFromHandle(GetCapture());
             int e;
             if (c == null)
             {
@@ -822,14 +822,14 @@ internal partial class Module1
             {
                 ReleaseCapture();
             }
-            okg((CWnd*)a, null);
+            CWndShowWindow((CWnd*)a, null);
         }
     }
 
     internal static unsafe int lct(CHyperLink* a)
     {
         KillTimer(*(int*)((nint)a + 32), (uint)(*(int*)((nint)a + 312)));
-        return (int)((long)oit((CWnd*)a));
+        return (int)((long)CWndDestroyWindow((CWnd*)a));
     }
 
     internal static unsafe int lcu(CHyperLink* a, tagMSG* pMsg)
@@ -837,19 +837,19 @@ internal partial class Module1
         // 1031 is TTM_RELAYEVENT, which relays every message to the tooltip at 200 before normal
         // translation.
         SendMessageW(*(int*)((nint)a + 200), 1031, 0, (int)pMsg);
-        return (int)((long)oht((CWnd*)a, pMsg));
+        return (int)((long)CWndPreTranslateMessage((CWnd*)a, pMsg));
     }
 
     internal static unsafe AFX_MSGMAP* lcw(CHyperLink* a)
     {
-        return lcx();
+        return GetHyperLinkThisMessageMap();
     }
 
     internal static unsafe void lcy(CHyperLink* a)
     {
         *(int*)((nint)a + 128) = 0;
         int b;
-        int c = ldm(a, ofj((ATL.bd*)((nint)a + 144)), 5);
+        int c = ldm(a, CStringGetString((ATL.bd*)((nint)a + 144)), 5);
         // 5 is passed as the show command (SW_SHOW). A result above 32 counts as success and is
         // stored as the visited flag at 132.
         b = c > 32 ? 1 : 0;
@@ -893,7 +893,7 @@ internal partial class Module1
             // Starts a 100 ms timer using the ID at 312. lct kills the same ID.
             SetTimer(*(int*)((nint)a + 32), (uint)(*(int*)((nint)a + 312)), 100, null);
         }
-        ogh((CWnd*)a);
+        CWndDefault((CWnd*)a);
     }
 
     /// <summary>
@@ -1006,17 +1006,17 @@ internal partial class Module1
 
     internal static unsafe CRuntimeClass* ldp()
     {
-        return okq();
+        return ProgressCtrlClass();
     }
 
     internal static unsafe AFX_MSGMAP* ldr(CProgressBar* a)
     {
-        return lds();
+        return GetProgressBarThisMessageMap();
     }
 
     internal static unsafe int ldz(CProgressBar* a, char* strMessage)
     {
-        ofm((ATL.bb*)((nint)a + 124), strMessage);
+        CStringAssign((ATL.bb*)((nint)a + 124), strMessage);
         return (int)(((long)lee(a)));
     }
 
@@ -1057,8 +1057,8 @@ internal partial class Module1
         {
             return 0;
         }
-        // 268435456 is WS_VISIBLE, passed to oko before the position is set.
-        oko((CWnd*)a, 0U, 268435456U, 0U);
+        // 268435456 is WS_VISIBLE, passed to CWndModifyStyle before the position is set.
+        CWndModifyStyle((CWnd*)a, 0U, 268435456U, 0U);
         // 1026 is PBM_SETPOS, which returns the previous position.
         return (int)(SendMessageW(*(int*)((nint)a + 32), 1026, (uint)(nPos), 0));
     }
@@ -1078,7 +1078,7 @@ internal partial class Module1
         {
             return 0;
         }
-        oko((CWnd*)a, 0U, 268435456U, 0U);
+        CWndModifyStyle((CWnd*)a, 0U, 268435456U, 0U);
         // 1028 is PBM_SETSTEP, which returns the previous step.
         return (int)(SendMessageW(*(int*)((nint)a + 32), 1028, (uint)(nStep), 0));
     }
@@ -1098,7 +1098,7 @@ internal partial class Module1
         {
             return 0;
         }
-        oko((CWnd*)a, 0U, 268435456U, 0U);
+        CWndModifyStyle((CWnd*)a, 0U, 268435456U, 0U);
         // 1029 is PBM_STEPIT, which returns the previous position.
         return (SendMessageW(*(int*)((nint)a + 32), 1029, 0U, 0));
     }
@@ -1106,7 +1106,7 @@ internal partial class Module1
     internal static unsafe int lef(CProgressBar* a, CDC* pDC)
     {
         lee(a);
-        return (int)((long)ogh((CWnd*)a));
+        return (int)((long)CWndDefault((CWnd*)a));
     }
 
     /// <summary>
@@ -1172,7 +1172,7 @@ internal partial class Module1
 
     internal static unsafe AFX_MSGMAP* leq(CAddEditAthleteDlg* a)
     {
-        return ler();
+        return GetAddEditAthleteDlgThisMessageMap();
     }
 
     internal static unsafe void leu(jk* a)
@@ -1241,11 +1241,11 @@ internal partial class Module1
         // reading the elements, so both directions must keep this order.
         if ((*(int*)((nint)A_0 + 24) & 1) == 0)
         {
-            ofe(A_0, (uint)(*(int*)((nint)a + 8)));
+            CArchiveWriteCount(A_0, (uint)(*(int*)((nint)a + 8)));
         }
         else
         {
-            uint b = ofd(A_0);
+            uint b = CArchiveReadCount(A_0);
             lgg(a, (int)b, -1);
         }
         lha(A_0, (CStringEx*)(*(int*)((nint)a + 4)), *(int*)((nint)a + 8));
@@ -1278,11 +1278,11 @@ internal partial class Module1
     {
         if ((*(int*)((nint)A_0 + 24) & 1) == 0)
         {
-            ofe(A_0, (uint)(*(int*)((nint)a + 8)));
+            CArchiveWriteCount(A_0, (uint)(*(int*)((nint)a + 8)));
         }
         else
         {
-            uint b = ofd(A_0);
+            uint b = CArchiveReadCount(A_0);
             lhi(a, (int)b, -1);
         }
         lhm(A_0, (CAffiliation*)*(int*)((nint)a + 4), *(int*)((nint)a + 8));
@@ -1306,11 +1306,11 @@ internal partial class Module1
     {
         if ((*(int*)((nint)A_0 + 24) & 1) == 0)
         {
-            ofe(A_0, (uint)(*(int*)((nint)a + 8)));
+            CArchiveWriteCount(A_0, (uint)(*(int*)((nint)a + 8)));
         }
         else
         {
-            uint b = ofd(A_0);
+            uint b = CArchiveReadCount(A_0);
             lhn(a, (int)b, -1);
         }
         lhq(A_0, (CLEvent*)*(int*)((nint)a + 4), *(int*)((nint)a + 8));
@@ -1342,7 +1342,7 @@ internal partial class Module1
             do
             {
                 nCount = nCount - 1;
-                ofm((ATL.bb*)((nint)(a + (nint)pSrc)), (ATL.bb*)(pSrc));
+                CStringAssign((ATL.bb*)((nint)(a + (nint)pSrc)), (ATL.bb*)(pSrc));
                 pSrc = (CStringEx*)((nint)pSrc + 4);
             }
             while (nCount != 0);
@@ -1378,7 +1378,7 @@ internal partial class Module1
                         i = (int)b;
                     }
                     e = (uint)(i);
-                    ofc(ar, (void*)f, e << 2);
+                    CArchiveWrite(ar, (void*)f, e << 2);
                     b = b - e;
                     f = (CStringEx*)((int)(e << 2) + (nint)f);
                 }
@@ -1404,7 +1404,7 @@ internal partial class Module1
                     }
                     uint h = (uint)(n);
                     c = h << 2;
-                    if (ofb(ar, (void*)d, c) != c)
+                    if (CArchiveRead(ar, (void*)d, c) != c)
                     {
                         AfxThrowArchiveException(3, 0);
                         break;

@@ -8,21 +8,21 @@ internal unsafe partial class Module1 {
             a->HeatNum = ath->HeatNum;
             a->Place = ath->Place;
 
-            ofm(&a->Bib, &ath->Bib);
+            CStringAssign(&a->Bib, &ath->Bib);
             a->LaneNum = ath->LaneNum;
 
-            ofm(&a->LastName, &ath->LastName);
-            ofm(&a->FirstName, &ath->FirstName);
+            CStringAssign(&a->LastName, &ath->LastName);
+            CStringAssign(&a->FirstName, &ath->FirstName);
 
             lmo(&a->Affils, &ath->Affils);
-            ofm(&a->Nationality, &ath->Nationality);
+            CStringAssign(&a->Nationality, &ath->Nationality);
             a->Gender = ath->Gender;
 
             jvq(&a->Finish.Wind, &ath->Finish.Wind);
             jvq(&a->Finish.SplitTime, &ath->Finish.SplitTime);
 
             a->Finish.Place = ath->Finish.Place;
-            ofm(&a->IndivEventCode, &ath->IndivEventCode);
+            CStringAssign(&a->IndivEventCode, &ath->IndivEventCode);
             lpm(&a->Events, &ath->Events);
             lpq(&a->HistoricResults, &ath->HistoricResults);
             lpu(&a->Predecessors, &ath->Predecessors);
@@ -45,10 +45,10 @@ internal unsafe partial class Module1 {
             a->TotalPoints = ath->TotalPoints;
             a->GoalPoints = ath->GoalPoints;
             a->Rule39_IAAF_Cat = ath->Rule39_IAAF_Cat;
-            ofm(&a->SexParam, &ath->SexParam);
+            CStringAssign(&a->SexParam, &ath->SexParam);
             lll(&a->RecentItems, &ath->RecentItems);
             lgh(&a->SEPoints, &ath->SEPoints);
-            ofm(&a->ARR_CAU_PEN, &ath->ARR_CAU_PEN);
+            CStringAssign(&a->ARR_CAU_PEN, &ath->ARR_CAU_PEN);
             a->HasSEvtResults = ath->HasSEvtResults;
             int num = ath->Flags;
             // Flags are copied only when the source has some set; a zero source leaves the
@@ -66,9 +66,9 @@ internal unsafe partial class Module1 {
     /// gives 0.
     /// </summary>
     internal static int lob(CAthlete* a) {
-        if (ofw(&a->Bib)) {
-            if (ofw(&a->LastName)) {
-                if (ofw(&a->FirstName)) {
+        if (CStringIsEmpty(&a->Bib)) {
+            if (CStringIsEmpty(&a->LastName)) {
+                if (CStringIsEmpty(&a->FirstName)) {
                     if (lmp(&a->Affils)) {
                         return 1;
                     }
@@ -83,8 +83,8 @@ internal unsafe partial class Module1 {
         // Records with SEvt results match on nationality and last name alone; the bib, first name,
         // affiliation and sex checks below apply only to the others.
         if (a->HasSEvtResults != 0) {
-            if (oin(&a->Nationality, ofj(&evt->Nationality)) == 0) {
-                if (oin(&a->LastName, ofj(&evt->LastName)) == 0) {
+            if (CStringCompare(&a->Nationality, CStringGetString(&evt->Nationality)) == 0) {
+                if (CStringCompare(&a->LastName, CStringGetString(&evt->LastName)) == 0) {
                     return 1;
                 }
             }
@@ -92,8 +92,8 @@ internal unsafe partial class Module1 {
             return 0;
         }
 
-        if (!(oin(&a->Bib, ofj(&evt->Bib)) == 0 && oin(&a->LastName, ofj(&evt->LastName)) == 0 &&
-                oin(&a->FirstName, ofj(&evt->FirstName)) == 0)) {
+        if (!(CStringCompare(&a->Bib, CStringGetString(&evt->Bib)) == 0 && CStringCompare(&a->LastName, CStringGetString(&evt->LastName)) == 0 &&
+                CStringCompare(&a->FirstName, CStringGetString(&evt->FirstName)) == 0)) {
             return 0;
         }
 
@@ -101,7 +101,7 @@ internal unsafe partial class Module1 {
             return 0;
         }
 
-        if (oin(&a->SexParam, ofj(&evt->SexParam)) != 0) {
+        if (CStringCompare(&a->SexParam, CStringGetString(&evt->SexParam)) != 0) {
             return 0;
         }
 
@@ -130,7 +130,7 @@ internal unsafe partial class Module1 {
         a->CompCode = mrk->CompCode;
         a->Auxiliary = mrk->Auxiliary;
         a->Measurement = mrk->Measurement;
-        ofm(&a->PreferredToStringMetric, &mrk->PreferredToStringMetric);
+        CStringAssign(&a->PreferredToStringMetric, &mrk->PreferredToStringMetric);
         return a;
     }
 
@@ -199,15 +199,15 @@ internal unsafe partial class Module1 {
     }
 
     internal static CSplit* lpi(CSplit* a, CSplit* mrk) {
-        ofm(&a->SplitMark, &mrk->SplitMark);
-        ofm(&a->Pace, &mrk->Pace);
+        CStringAssign(&a->SplitMark, &mrk->SplitMark);
+        CStringAssign(&a->Pace, &mrk->Pace);
         return a;
     }
 
     internal static int CompareAthleteNames(CAthlete* ath1, CAthlete* ath2, int other, void* pData) {
-        int num = StringCompareNoCase(&ath1->LastName, ofj(&ath2->LastName), -1);
+        int num = StringCompareNoCase(&ath1->LastName, CStringGetString(&ath2->LastName), -1);
         if (num == 0) {
-            num = StringCompareNoCase(&ath1->FirstName, ofj(&ath2->FirstName), -1);
+            num = StringCompareNoCase(&ath1->FirstName, CStringGetString(&ath2->FirstName), -1);
         }
 
         return num;
@@ -268,7 +268,7 @@ internal unsafe partial class Module1 {
     }
 
     internal static int CompareAthleteAffiliations(CAthlete* ath1, CAthlete* ath2, int other, void* pData) {
-        int num = StringCompareNoCase(&ath1->Affils.AffiliationCode, ofj(&ath2->Affils.AffiliationCode), -1);
+        int num = StringCompareNoCase(&ath1->Affils.AffiliationCode, CStringGetString(&ath2->Affils.AffiliationCode), -1);
         if (num == 0) {
             num = CompareAthleteNames(ath1, ath2, other, pData);
         }
@@ -345,9 +345,9 @@ internal unsafe partial class Module1 {
         // first, otherwise it is read back and the array is resized to it before the raw elements
         // are read into its buffer.
         if ((A_0->m_nMode & 1) == 0) {
-            ofe(A_0, (uint)a->m_nSize);
+            CArchiveWriteCount(A_0, (uint)a->m_nSize);
         } else {
-            uint num = ofd(A_0);
+            uint num = CArchiveReadCount(A_0);
             lpl(a, (int)num, -1);
         }
 
@@ -363,9 +363,9 @@ internal unsafe partial class Module1 {
 
     internal static void lps(ge* a, CArchive* A_0) {
         if ((A_0->m_nMode & 1) == 0) {
-            ofe(A_0, (uint)a->m_nSize);
+            CArchiveWriteCount(A_0, (uint)a->m_nSize);
         } else {
-            uint num = ofd(A_0);
+            uint num = CArchiveReadCount(A_0);
             lhb(a, (int)num, -1);
         }
 
@@ -381,9 +381,9 @@ internal unsafe partial class Module1 {
 
     internal static void lpw(gf* a, CArchive* A_0) {
         if ((A_0->m_nMode & 1) == 0) {
-            ofe(A_0, (uint)a->m_nSize);
+            CArchiveWriteCount(A_0, (uint)a->m_nSize);
         } else {
-            uint num = ofd(A_0);
+            uint num = CArchiveReadCount(A_0);
             lqm(a, (int)num, -1);
         }
 
@@ -392,9 +392,9 @@ internal unsafe partial class Module1 {
 
     internal static void lpz(gg* a, CArchive* A_0) {
         if ((A_0->m_nMode & 1) == 0) {
-            ofe(A_0, (uint)a->m_nSize);
+            CArchiveWriteCount(A_0, (uint)a->m_nSize);
         } else {
-            uint num = ofd(A_0);
+            uint num = CArchiveReadCount(A_0);
             llr(a, (int)num, -1);
         }
 
@@ -432,7 +432,7 @@ internal unsafe partial class Module1 {
             // a positive int; 178956970 * 12 = 2147483640.
             for (CAthleteEvents* pPrev = pElements; num > 0; num -= (((uint)num < 178956970u) ? ((uint)num) : 178956970u)) {
                 uint nMax = (uint)((((uint)num < 178956970u) ? ((uint)num) : 178956970u) * 12);
-                ofc(ar, pPrev, nMax);
+                CArchiveWrite(ar, pPrev, nMax);
                 pPrev = (CAthleteEvents*)(void*)(unchecked((int)nMax) + (byte*)pPrev);
             }
         } else {
@@ -444,7 +444,7 @@ internal unsafe partial class Module1 {
                 // A short read means the archive ended before the stored element count was
                 // satisfied, so it is raised as an archive exception instead of leaving part of
                 // the array unfilled.
-                if (ofb(ar, ptr, num4) != num4) {
+                if (CArchiveRead(ar, ptr, num4) != num4) {
                     AfxThrowArchiveException(3, 0);
                 }
 
@@ -465,7 +465,7 @@ internal unsafe partial class Module1 {
             lgg(a, nIndex + 1, -1);
         }
 
-        ofm(a->m_pData + nIndex, newElement);
+        CStringAssign(a->m_pData + nIndex, newElement);
     }
 
     /// <summary>
@@ -510,7 +510,7 @@ internal unsafe partial class Module1 {
             // cast of the byte count non-negative when advancing the pointer.
             for (CMark* pPrev = pElements; num > 0; num -= (((uint)num < 67108863u) ? ((uint)num) : 67108863u)) {
                 uint nMax = (uint)((((uint)num < 67108863u) ? ((uint)num) : 67108863u) * 32);
-                ofc(ar, pPrev, nMax);
+                CArchiveWrite(ar, pPrev, nMax);
                 pPrev = (CMark*)(void*)(unchecked((int)nMax) + (byte*)pPrev);
             }
         } else {
@@ -519,7 +519,7 @@ internal unsafe partial class Module1 {
             while (num2 > 0) {
                 uint num3 = (((uint)num2 < 67108863u) ? ((uint)num2) : 67108863u);
                 uint num4 = (num3 * 32);
-                if (ofb(ar, ptr, num4) != num4) {
+                if (CArchiveRead(ar, ptr, num4) != num4) {
                     AfxThrowArchiveException(3, 0);
                 }
 
@@ -555,7 +555,7 @@ internal unsafe partial class Module1 {
             // byte count below 2^31.
             for (CSplit* pPrev = pElements; num > 0; num -= (((uint)num < 178956970u) ? ((uint)num) : 178956970u)) {
                 uint nMax = (uint)((((uint)num < 178956970u) ? ((uint)num) : 178956970u) * 12);
-                ofc(ar, pPrev, nMax);
+                CArchiveWrite(ar, pPrev, nMax);
                 pPrev = (CSplit*)(void*)(unchecked((int)nMax) + (byte*)pPrev);
             }
         } else {
@@ -564,7 +564,7 @@ internal unsafe partial class Module1 {
             while (num2 > 0) {
                 uint num3 = (((uint)num2 < 178956970u) ? ((uint)num2) : 178956970u);
                 uint num4 = (num3 * 12);
-                if (ofb(ar, ptr, num4) != num4) {
+                if (CArchiveRead(ar, ptr, num4) != num4) {
                     AfxThrowArchiveException(3, 0);
                 }
 
@@ -585,7 +585,7 @@ internal unsafe partial class Module1 {
             // 76695844 * 28 = 2147483632.
             for (CRelayAthlete* pPrev = pElements; num > 0; num -= (((uint)num < 76695844u) ? ((uint)num) : 76695844u)) {
                 uint nMax = (uint)((((uint)num < 76695844u) ? ((uint)num) : 76695844u) * 28);
-                ofc(ar, pPrev, nMax);
+                CArchiveWrite(ar, pPrev, nMax);
                 pPrev = (CRelayAthlete*)(void*)(unchecked((int)nMax) + (byte*)pPrev);
             }
         } else {
@@ -594,7 +594,7 @@ internal unsafe partial class Module1 {
             while (num2 > 0) {
                 uint num3 = (((uint)num2 < 76695844u) ? ((uint)num2) : 76695844u);
                 uint num4 = (num3 * 28);
-                if (ofb(ar, ptr, num4) != num4) {
+                if (CArchiveRead(ar, ptr, num4) != num4) {
                     AfxThrowArchiveException(3, 0);
                 }
 
@@ -614,14 +614,14 @@ internal unsafe partial class Module1 {
     }
 
     internal static CRuntimeClass* lqr() {
-        return olt();
+        return DialogClass();
     }
 
     internal static void lqw(CAthleteMoreInfoDlg* a, CDataExchange* pDX) {
     }
 
     internal static AFX_MSGMAP* lqx(CAthleteMoreInfoDlg* dlg) {
-        return lqy();
+        return GetAthleteMoreInfoDlgThisMessageMap();
     }
 
     internal static void lra(CAthleteMoreInfoDlg* dlg) {
@@ -693,28 +693,28 @@ internal unsafe partial class Module1 {
     }
 
     internal static AFX_MSGMAP* lrv(CAthleteNumberingDlg* dlg) {
-        return lrw();
+        return GetAthleteNumberingDlgThisMessageMap();
     }
 
     internal static int lrz(CFormView* a, tagVARIANT varChild, IDispatch** ppdispChild) {
-        return olx((CWnd*)a, varChild, ppdispChild);
+        return CWndGetAccChild((CWnd*)a, varChild, ppdispChild);
     }
 
     internal static int lsa(CFormView* a, int* pcountChildren) {
-        *pcountChildren = olw((CWnd*)a);
+        *pcountChildren = CWndGetAccChildCount((CWnd*)a);
         return 0;
     }
 
     internal static int lsb(CFormView* a, tagVARIANT varChild, char** pszName) {
-        return oly((CWnd*)a, varChild, pszName);
+        return CWndGetAccName((CWnd*)a, varChild, pszName);
     }
 
     internal static int lsc(CFormView* a, int* pxLeft, int* pyTop, int* pcxWidth, int* pcyHeight, tagVARIANT varChild) {
-        return olz((CWnd*)a, varChild, pxLeft, pyTop, pcxWidth, pcyHeight);
+        return CWndAccLocation((CWnd*)a, varChild, pxLeft, pyTop, pcxWidth, pcyHeight);
     }
 
     internal static int lsd(CFormView* a, int xLeft, int yTop, tagVARIANT* pvarChild) {
-        return oma((CWnd*)a, xLeft, yTop, pvarChild);
+        return CWndAccHitTest((CWnd*)a, xLeft, yTop, pvarChild);
     }
 
     internal static CObject* lse() {
@@ -737,11 +737,11 @@ internal unsafe partial class Module1 {
     }
 
     internal static CRuntimeClass* lsf() {
-        return omg();
+        return FormViewClass();
     }
 
     internal static AFX_MSGMAP* lsi(CAthleteView* view) {
-        return lsj();
+        return GetAthleteViewThisMessageMap();
     }
 
     internal static void lsn(CAthleteView* a, CDataExchange* pDX) {
@@ -752,7 +752,7 @@ internal unsafe partial class Module1 {
     }
 
     internal static int lsp(CAthleteView* a, CPrintInfo* pInfo) {
-        return ome((CView*)a, pInfo);
+        return CViewDoPreparePrinting((CView*)a, pInfo);
     }
 
     internal static void lsq(CAthleteView* view, CDC* pDC, CPrintInfo* pInfo) {
@@ -772,7 +772,7 @@ internal unsafe partial class Module1 {
             CDorteNiaDoc* dorteNiaDoc = a->m_dorteNiaDoc;
             CGridCtrl* ptr = (CGridCtrl*)&a->m_Grid;
             // One extra row is added to the count returned from the document, for the header row.
-            kwq(ptr, myx(dorteNiaDoc, (ushort)GetAthleteGenderFilter((CAthleteViewFrm*)olv((CWnd*)a)), (ushort)GetAthleteTypeFilter((CAthleteViewFrm*)olv((CWnd*)a))) + 1);
+            kwq(ptr, myx(dorteNiaDoc, (ushort)GetAthleteGenderFilter((CAthleteViewFrm*)CWndGetParentFrame((CWnd*)a)), (ushort)GetAthleteTypeFilter((CAthleteViewFrm*)CWndGetParentFrame((CWnd*)a))) + 1);
             lsx(a);
             kvp(ptr, -1, -1, -1, -1, 0, 1);
             break;
@@ -789,13 +789,13 @@ internal unsafe partial class Module1 {
     }
 
     internal static void lud(CFinishlynxDatabaseNotificationDlg* dlg) {
-        ojo((CDialog*)dlg);
+        CDialogDestroy((CDialog*)dlg);
     }
 
     internal static void lue(CAthleteView* view, uint nID, int lParam) {
         // Command 61536 skips the call that other command IDs trigger.
         if (nID != 61536) {
-            ogh((CWnd*)view);
+            CWndDefault((CWnd*)view);
         }
     }
 
@@ -850,9 +850,9 @@ internal unsafe partial class Module1 {
 
     internal static void lya(gk* a, CArchive* A_0) {
         if ((A_0->m_nMode & 1) == 0) {
-            ofe(A_0, (uint)a->m_nSize);
+            CArchiveWriteCount(A_0, (uint)a->m_nSize);
         } else {
-            uint num = ofd(A_0);
+            uint num = CArchiveReadCount(A_0);
             lyc(a, (int)num, -1);
         }
 

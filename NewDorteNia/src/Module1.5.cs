@@ -26,7 +26,7 @@ internal partial class Module1
 					// byte count within 32 bits: 14128181 * 152 = 2147483512, just under 2^31.
 					uint chunk = (remaining >= 14128181U) ? 14128181U : remaining;
 					uint byteCount = chunk * 152U;
-					ofc(ar, (void*)current, byteCount);
+					CArchiveWrite(ar, (void*)current, byteCount);
 					remaining = remaining - chunk;
 					current = (CLRound*)((nint)current + (int)byteCount);
 				}
@@ -45,7 +45,7 @@ internal partial class Module1
 					uint byteCount = chunk * 152U;
 					// A short read means the file ended early; it is raised as an archive
 					// exception instead of leaving part of the array unfilled.
-					if (ofb(ar, (void*)current, byteCount) != byteCount)
+					if (CArchiveRead(ar, (void*)current, byteCount) != byteCount)
 					{
 						AfxThrowArchiveException(3, 0);
 						break;
@@ -95,17 +95,17 @@ internal partial class Module1
 
 	internal static unsafe CRuntimeClass* GetAthleteViewFrmBaseClass()
 	{
-		return omu();
+		return MDIChildWndClass();
 	}
 
 	internal static unsafe void ForwardToFrame(CMDIChildWnd* frame)
 	{
-		onb((CFrameWnd*)frame);
+		CFrameWndDestroy((CFrameWnd*)frame);
 	}
 
 	internal static unsafe AFX_MSGMAP* GetAthleteViewFrmMessageMap(CAthleteViewFrm* frame)
 	{
-		return lyr();
+		return GetAthleteViewFrmThisMessageMap();
 	}
 
 	internal static unsafe uint GetAthleteGenderFilter(CAthleteViewFrm* frame)
@@ -173,7 +173,7 @@ internal partial class Module1
 	internal static unsafe int AthleteViewFrmPreCreateWindow(CAthleteViewFrm* frame, tagCREATESTRUCTW* cs)
 	{
 		*(int*)((nint)cs + 32) = *(int*)((nint)cs + 32) & -32769;
-		return omw((CMDIChildWnd*)frame, cs);
+		return CMDIChildWndPreCreateWindow((CMDIChildWnd*)frame, cs);
 	}
 
 	internal static unsafe void BreakTiesDlgDoDataExchange(CBreakTiesDlg* dlg, CDataExchange* pDX)
@@ -183,7 +183,7 @@ internal partial class Module1
 
 	internal static unsafe AFX_MSGMAP* GetBreakTiesDlgMessageMap(CBreakTiesDlg* dlg)
 	{
-		return lzn();
+		return GetBreakTiesDlgThisMessageMap();
 	}
 
 	internal static unsafe int FolderDialogSetInitialPath(CFolderDialog* dlg, char* lpszPath)
@@ -205,12 +205,12 @@ internal partial class Module1
 
 	internal static unsafe AFX_MSGMAP* GetCompetitionDlgMessageMap(CCompetitionDlg* dlg)
 	{
-		return lzx();
+		return GetCompetitionDlgThisMessageMap();
 	}
 
 	internal static unsafe CRuntimeClass* GetCompetitionDlgBaseClass()
 	{
-		return olt();
+		return DialogClass();
 	}
 
 	internal static unsafe void CreateLoadCompetitionDlgDoDataExchange(CCreateLoadCompetitionDlg* dlg, CDataExchange* pDX)
@@ -221,31 +221,31 @@ internal partial class Module1
 
 	internal static unsafe AFX_MSGMAP* GetCreateLoadCompetitionDlgMessageMap(CCreateLoadCompetitionDlg* dlg)
 	{
-		return mai();
+		return GetCreateLoadCompetitionDlgThisMessageMap();
 	}
 
 	internal static unsafe void CreateLoadCompetitionDlgOnInitDialog(CCreateLoadCompetitionDlg* dlg)
 	{
-		olb((CWnd*)dlg, 1);
+		CWndUpdateData((CWnd*)dlg, 1);
 		// The radio choice is copied to a second field before the dialog ends, so the choice made
 		// at init can be read later.
 		int num = *(int*)((nint)dlg + 276);
 		*(int*)((nint)dlg + 268) = num;
 		if (num == 1)
 		{
-			ohr((CWnd*)((nint)dlg + 148), (ATL.bb*)((nint)dlg + 272));
+			CWndGetWindowText((CWnd*)((nint)dlg + 148), (ATL.bb*)((nint)dlg + 272));
 		}
-		olh((CDialog*)dlg);
+		CDialogOnOK((CDialog*)dlg);
 	}
 
 	internal static unsafe void CreateLoadCompetitionDlgSelectFirst(CCreateLoadCompetitionDlg* dlg)
 	{
-		ola(okz((CWnd*)dlg, 1482), 0);
+		CWndEnableWindow(CWndGetDlgItem((CWnd*)dlg, 1482), 0);
 	}
 
 	internal static unsafe void CreateLoadCompetitionDlgSelectSecond(CCreateLoadCompetitionDlg* dlg)
 	{
-		ola(okz((CWnd*)dlg, 1482), 1);
+		CWndEnableWindow(CWndGetDlgItem((CWnd*)dlg, 1482), 1);
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
@@ -287,7 +287,7 @@ internal partial class Module1
 
 	internal static unsafe CRuntimeClass* GetRuntimeBaseClass()
 	{
-		return ohg();
+		return ObjectClass();
 	}
 
 	internal static unsafe void DestructArray(jr* array)
@@ -366,12 +366,12 @@ internal partial class Module1
 
 	internal static unsafe CRuntimeClass* GetEventViewBaseClass()
 	{
-		return omg();
+		return FormViewClass();
 	}
 
 	internal static unsafe AFX_MSGMAP* GetEventViewMessageMap(CEventView* view)
 	{
-		return mbt();
+		return GetEventViewThisMessageMap();
 	}
 
 	internal static unsafe void EventViewDoDataExchange(CEventView* view, CDataExchange* pDX)
@@ -385,7 +385,7 @@ internal partial class Module1
 
 	internal static unsafe int EventViewOnPreparePrinting(CEventView* view, CPrintInfo* pInfo)
 	{
-		return ome((CView*)view, pInfo);
+		return CViewDoPreparePrinting((CView*)view, pInfo);
 	}
 
 	internal static unsafe void EventViewOnBeginPrinting(CEventView* view, CDC* pDC, CPrintInfo* pInfo)
@@ -420,12 +420,12 @@ internal partial class Module1
 
 	internal static unsafe uint EventViewOnDragOver(CEventView* view, COleDataObject* pDataObject, uint dwKeyState, CPoint point)
 	{
-		return onj((CView*)view, pDataObject, dwKeyState, point);
+		return CViewOnDragEnter((CView*)view, pDataObject, dwKeyState, point);
 	}
 
 	internal static unsafe int EventViewOnDrop(CEventView* view, COleDataObject* pDataObject, uint dropEffect, CPoint point)
 	{
-		return onk((CView*)view, pDataObject, dropEffect, point);
+		return CViewOnDrop((CView*)view, pDataObject, dropEffect, point);
 	}
 
 	internal static unsafe void EventViewUndo(CEventView* view)
@@ -504,11 +504,11 @@ internal partial class Module1
 		// before the block read fills it.
 		if ((*(int*)((nint)ar + 24) & 1) == 0)
 		{
-			ofe(ar, (uint)(*(int*)((nint)array + 8)));
+			CArchiveWriteCount(ar, (uint)(*(int*)((nint)array + 8)));
 		}
 		else
 		{
-			uint count = ofd(ar);
+			uint count = CArchiveReadCount(ar);
 			mgu(array, (int)count, -1);
 		}
 		SerializeShortElements(ar, (short*)*(int*)((nint)array + 4), *(int*)((nint)array + 8));
@@ -518,11 +518,11 @@ internal partial class Module1
 	{
 		if ((*(int*)((nint)ar + 24) & 1) == 0)
 		{
-			ofe(ar, (uint)(*(int*)((nint)array + 8)));
+			CArchiveWriteCount(ar, (uint)(*(int*)((nint)array + 8)));
 		}
 		else
 		{
-			uint count = ofd(ar);
+			uint count = CArchiveReadCount(ar);
 			mgw(array, (int)count, -1);
 		}
 		jtd(ar, (uint*)*(int*)((nint)array + 4), *(int*)((nint)array + 8));
@@ -544,7 +544,7 @@ internal partial class Module1
 				{
 					// 2-byte elements: chunks of 1073741823 keep the byte count below 2^31.
 					uint chunk = (remaining >= 1073741823U) ? 1073741823U : remaining;
-					ofc(ar, (void*)current, chunk * 2U);
+					CArchiveWrite(ar, (void*)current, chunk * 2U);
 					remaining = remaining - chunk;
 					current = (short*)((nint)current + (int)(chunk * 2U));
 				}
@@ -561,7 +561,7 @@ internal partial class Module1
 				{
 					uint chunk = (remaining >= 1073741823U) ? 1073741823U : remaining;
 					uint byteCount = chunk * 2U;
-					if (ofb(ar, (void*)current, byteCount) != byteCount)
+					if (CArchiveRead(ar, (void*)current, byteCount) != byteCount)
 					{
 						AfxThrowArchiveException(3, 0);
 						break;
@@ -604,12 +604,12 @@ internal partial class Module1
 
 	internal static unsafe CRuntimeClass* GetEventViewFrmBaseClass()
 	{
-		return omu();
+		return MDIChildWndClass();
 	}
 
 	internal static unsafe AFX_MSGMAP* GetEventViewFrmMessageMap(CEventViewFrm* frame)
 	{
-		return mhi();
+		return GetEventViewFrmThisMessageMap();
 	}
 
 	internal static unsafe void EventViewFrmAssertValid(CEventViewFrm* frame)
@@ -619,7 +619,7 @@ internal partial class Module1
 	internal static unsafe int EventViewFrmPreCreateWindow(CEventViewFrm* frame, tagCREATESTRUCTW* cs)
 	{
 		*(int*)((nint)cs + 32) = *(int*)((nint)cs + 32) & -32769;
-		return omw((CMDIChildWnd*)frame, cs);
+		return CMDIChildWndPreCreateWindow((CMDIChildWnd*)frame, cs);
 	}
 
 	internal static unsafe void FieldSeriesDlgDoDataExchange(CFieldSeriesDlg* dlg, CDataExchange* pDX)
@@ -629,7 +629,7 @@ internal partial class Module1
 
 	internal static unsafe AFX_MSGMAP* GetFieldSeriesDlgMessageMap(CFieldSeriesDlg* dlg)
 	{
-		return mhu();
+		return GetFieldSeriesDlgThisMessageMap();
 	}
 
 	internal static unsafe void NotificationDlgDoDataExchange(CTelretraDatabaseNotificationDlg* dlg, CDataExchange* pDX)
@@ -638,17 +638,17 @@ internal partial class Module1
 
 	internal static unsafe AFX_MSGMAP* GetNotificationDlgMessageMap(CTelretraDatabaseNotificationDlg* dlg)
 	{
-		return mic();
+		return GetTelretraDatabaseNotificationDlgThisMessageMap();
 	}
 
 	internal static unsafe CRuntimeClass* GetNotificationDlgBaseClass()
 	{
-		return olt();
+		return DialogClass();
 	}
 
 	internal static unsafe AFX_MSGMAP* GetFolderDialogMessageMap(CFolderDialog* dlg)
 	{
-		return mik();
+		return GetFolderDialogThisMessageMap();
 	}
 
 	internal static unsafe void FolderDialogOnInitialized(CFolderDialog* dlg)
@@ -729,8 +729,8 @@ internal partial class Module1
 			CopyDoubleArray((gh*)((nint)heat + 40), (gh*)((nint)ht + 40));
 			*(int*)((nint)heat + 8) = *(int*)((nint)ht + 8);
 			*(int*)((nint)heat + 12) = *(int*)((nint)ht + 12);
-			ofm((ATL.bb*)((nint)heat + 16), (ATL.bb*)((nint)ht + 16));
-			ofm((ATL.bb*)((nint)heat + 20), (ATL.bb*)((nint)ht + 20));
+			CStringAssign((ATL.bb*)((nint)heat + 16), (ATL.bb*)((nint)ht + 16));
+			CStringAssign((ATL.bb*)((nint)heat + 20), (ATL.bb*)((nint)ht + 20));
 			*(byte*)((nint)heat + 24) = *(byte*)((nint)ht + 24);
 			uint markFieldSize = (uint)(*(int*)((nint)ht + 28));
 			// A zero size in the source keeps the target's current value instead of clearing it.
@@ -874,11 +874,11 @@ internal partial class Module1
 	{
 		if ((*(int*)((nint)ar + 24) & 1) == 0)
 		{
-			ofe(ar, (uint)(*(int*)((nint)array + 8)));
+			CArchiveWriteCount(ar, (uint)(*(int*)((nint)array + 8)));
 		}
 		else
 		{
-			uint count = ofd(ar);
+			uint count = CArchiveReadCount(ar);
 			mka(array, (int)count, -1);
 		}
 		SerializeDoubleElements(ar, (double*)*(int*)((nint)array + 4), *(int*)((nint)array + 8));
@@ -915,7 +915,7 @@ internal partial class Module1
 				{
 					// 8-byte elements: chunks of 268435455 keep the byte count below 2^31.
 					uint chunk = (remaining >= 268435455U) ? 268435455U : remaining;
-					ofc(ar, (void*)current, chunk * 8U);
+					CArchiveWrite(ar, (void*)current, chunk * 8U);
 					remaining = remaining - chunk;
 					current = (double*)((nint)current + (int)(chunk * 8U));
 				}
@@ -932,7 +932,7 @@ internal partial class Module1
 				{
 					uint chunk = (remaining >= 268435455U) ? 268435455U : remaining;
 					uint byteCount = chunk * 8U;
-					if (ofb(ar, (void*)current, byteCount) != byteCount)
+					if (CArchiveRead(ar, (void*)current, byteCount) != byteCount)
 					{
 						AfxThrowArchiveException(3, 0);
 						break;
@@ -975,12 +975,12 @@ internal partial class Module1
 
 	internal static unsafe CRuntimeClass* GetHeatViewBaseClass()
 	{
-		return omg();
+		return FormViewClass();
 	}
 
 	internal static unsafe AFX_MSGMAP* GetHeatViewMessageMap(CHeatView* view)
 	{
-		return mkk();
+		return GetHeatViewThisMessageMap();
 	}
 
 	internal static unsafe void HeatViewDoDataExchange(CHeatView* view, CDataExchange* pDX)
@@ -990,7 +990,7 @@ internal partial class Module1
 
 	internal static unsafe int HeatViewOnCreate(CHeatView* view, tagCREATESTRUCTW* cs)
 	{
-		return onu((CView*)view, cs);
+		return CViewOnCreate((CView*)view, cs);
 	}
 
 	internal static unsafe void HeatViewOnDraw(CHeatView* view, CDC* pDC)
@@ -999,7 +999,7 @@ internal partial class Module1
 
 	internal static unsafe int HeatViewOnPreparePrinting(CHeatView* view, CPrintInfo* pInfo)
 	{
-		return ome((CView*)view, pInfo);
+		return CViewDoPreparePrinting((CView*)view, pInfo);
 	}
 
 	internal static unsafe void HeatViewOnBeginPrinting(CHeatView* view, CDC* pDC, CPrintInfo* pInfo)
@@ -1012,19 +1012,19 @@ internal partial class Module1
 
 	internal static unsafe uint HeatViewOnDragOver(CHeatView* view, COleDataObject* pDataObject, uint dwKeyState, CPoint point)
 	{
-		return ont((CView*)view, pDataObject, dwKeyState, point);
+		return CViewOnDragOver((CView*)view, pDataObject, dwKeyState, point);
 	}
 
 	internal static unsafe int HeatViewOnDrop(CHeatView* view, COleDataObject* pDataObject, uint dropEffect, CPoint point)
 	{
-		return onk((CView*)view, pDataObject, dropEffect, point);
+		return CViewOnDrop((CView*)view, pDataObject, dropEffect, point);
 	}
 
 	internal static unsafe void HeatViewSortByMark(CHeatView* view)
 	{
-		CFrameWnd* frame = olv((CWnd*)view);
+		CFrameWnd* frame = CWndGetParentFrame((CWnd*)view);
 		// Each sort is bracketed by the wait cursor calls, which must stay paired.
-		ojw((CCmdTarget*)view);
+		CCmdTargetBeginWaitCursor((CCmdTarget*)view);
 		// Toolbar selection 1 picks the first sort code, anything above 1 the second; 0 or no
 		// selection leaves the order as is. Place sorting only acts on selection 1.
 		int num = SendMessageW(*(int*)((nint)GetHeatToolBarCombo(mri((CHeatViewFrm*)frame)) + 32), 327U, 0U, 0);
@@ -1036,13 +1036,13 @@ internal partial class Module1
 		{
 			mlo(view, 5);
 		}
-		ojx((CCmdTarget*)view);
+		CCmdTargetEndWaitCursor((CCmdTarget*)view);
 	}
 
 	internal static unsafe void HeatViewSortByName(CHeatView* view)
 	{
-		CFrameWnd* frame = olv((CWnd*)view);
-		ojw((CCmdTarget*)view);
+		CFrameWnd* frame = CWndGetParentFrame((CWnd*)view);
+		CCmdTargetBeginWaitCursor((CCmdTarget*)view);
 		int num = SendMessageW(*(int*)((nint)GetHeatToolBarCombo(mri((CHeatViewFrm*)frame)) + 32), 327U, 0U, 0);
 		if (num == 1)
 		{
@@ -1052,24 +1052,24 @@ internal partial class Module1
 		{
 			mlo(view, 3);
 		}
-		ojx((CCmdTarget*)view);
+		CCmdTargetEndWaitCursor((CCmdTarget*)view);
 	}
 
 	internal static unsafe void HeatViewSortByPlace(CHeatView* view)
 	{
-		CFrameWnd* frame = olv((CWnd*)view);
-		ojw((CCmdTarget*)view);
+		CFrameWnd* frame = CWndGetParentFrame((CWnd*)view);
+		CCmdTargetBeginWaitCursor((CCmdTarget*)view);
 		if (SendMessageW(*(int*)((nint)GetHeatToolBarCombo(mri((CHeatViewFrm*)frame)) + 32), 327U, 0U, 0) == 1)
 		{
 			mlo(view, 1);
 		}
-		ojx((CCmdTarget*)view);
+		CCmdTargetEndWaitCursor((CCmdTarget*)view);
 	}
 
 	internal static unsafe void HeatViewSortByLane(CHeatView* view)
 	{
-		CFrameWnd* frame = olv((CWnd*)view);
-		ojw((CCmdTarget*)view);
+		CFrameWnd* frame = CWndGetParentFrame((CWnd*)view);
+		CCmdTargetBeginWaitCursor((CCmdTarget*)view);
 		int num = SendMessageW(*(int*)((nint)GetHeatToolBarCombo(mri((CHeatViewFrm*)frame)) + 32), 327U, 0U, 0);
 		if (num == 1)
 		{
@@ -1079,13 +1079,13 @@ internal partial class Module1
 		{
 			mlo(view, 2);
 		}
-		ojx((CCmdTarget*)view);
+		CCmdTargetEndWaitCursor((CCmdTarget*)view);
 	}
 
 	internal static unsafe void HeatViewSortByBib(CHeatView* view)
 	{
-		CFrameWnd* frame = olv((CWnd*)view);
-		ojw((CCmdTarget*)view);
+		CFrameWnd* frame = CWndGetParentFrame((CWnd*)view);
+		CCmdTargetBeginWaitCursor((CCmdTarget*)view);
 		int num = SendMessageW(*(int*)((nint)GetHeatToolBarCombo(mri((CHeatViewFrm*)frame)) + 32), 327U, 0U, 0);
 		if (num == 1)
 		{
@@ -1095,13 +1095,13 @@ internal partial class Module1
 		{
 			mlo(view, 1);
 		}
-		ojx((CCmdTarget*)view);
+		CCmdTargetEndWaitCursor((CCmdTarget*)view);
 	}
 
 	internal static unsafe void HeatViewSortByTeam(CHeatView* view)
 	{
-		CFrameWnd* frame = olv((CWnd*)view);
-		ojw((CCmdTarget*)view);
+		CFrameWnd* frame = CWndGetParentFrame((CWnd*)view);
+		CCmdTargetBeginWaitCursor((CCmdTarget*)view);
 		int num = SendMessageW(*(int*)((nint)GetHeatToolBarCombo(mri((CHeatViewFrm*)frame)) + 32), 327U, 0U, 0);
 		if (num == 1)
 		{
@@ -1111,13 +1111,13 @@ internal partial class Module1
 		{
 			mlo(view, 4);
 		}
-		ojx((CCmdTarget*)view);
+		CCmdTargetEndWaitCursor((CCmdTarget*)view);
 	}
 
 	internal static unsafe void HeatViewSortByTime(CHeatView* view)
 	{
-		CFrameWnd* frame = olv((CWnd*)view);
-		ojw((CCmdTarget*)view);
+		CFrameWnd* frame = CWndGetParentFrame((CWnd*)view);
+		CCmdTargetBeginWaitCursor((CCmdTarget*)view);
 		int num = SendMessageW(*(int*)((nint)GetHeatToolBarCombo(mri((CHeatViewFrm*)frame)) + 32), 327U, 0U, 0);
 		if (num == 1)
 		{
@@ -1127,13 +1127,13 @@ internal partial class Module1
 		{
 			mlo(view, 7);
 		}
-		ojx((CCmdTarget*)view);
+		CCmdTargetEndWaitCursor((CCmdTarget*)view);
 	}
 
 	internal static unsafe void HeatViewSortDefault(CHeatView* view)
 	{
-		CFrameWnd* frame = olv((CWnd*)view);
-		ojw((CCmdTarget*)view);
+		CFrameWnd* frame = CWndGetParentFrame((CWnd*)view);
+		CCmdTargetBeginWaitCursor((CCmdTarget*)view);
 		int num = SendMessageW(*(int*)((nint)GetHeatToolBarCombo(mri((CHeatViewFrm*)frame)) + 32), 327U, 0U, 0);
 		if (num == 1)
 		{
@@ -1143,13 +1143,13 @@ internal partial class Module1
 		{
 			mlo(view, 0);
 		}
-		ojx((CCmdTarget*)view);
+		CCmdTargetEndWaitCursor((CCmdTarget*)view);
 	}
 
 	internal static unsafe void HeatViewSortByWind(CHeatView* view)
 	{
-		CFrameWnd* frame = olv((CWnd*)view);
-		ojw((CCmdTarget*)view);
+		CFrameWnd* frame = CWndGetParentFrame((CWnd*)view);
+		CCmdTargetBeginWaitCursor((CCmdTarget*)view);
 		int num = SendMessageW(*(int*)((nint)GetHeatToolBarCombo(mri((CHeatViewFrm*)frame)) + 32), 327U, 0U, 0);
 		if (num == 1)
 		{
@@ -1159,13 +1159,13 @@ internal partial class Module1
 		{
 			mlo(view, 10);
 		}
-		ojx((CCmdTarget*)view);
+		CCmdTargetEndWaitCursor((CCmdTarget*)view);
 	}
 
 	internal static unsafe void HeatViewSortByPoints(CHeatView* view)
 	{
-		CFrameWnd* frame = olv((CWnd*)view);
-		ojw((CCmdTarget*)view);
+		CFrameWnd* frame = CWndGetParentFrame((CWnd*)view);
+		CCmdTargetBeginWaitCursor((CCmdTarget*)view);
 		int num = SendMessageW(*(int*)((nint)GetHeatToolBarCombo(mri((CHeatViewFrm*)frame)) + 32), 327U, 0U, 0);
 		if (num == 1)
 		{
@@ -1175,7 +1175,7 @@ internal partial class Module1
 		{
 			mlo(view, 9);
 		}
-		ojx((CCmdTarget*)view);
+		CCmdTargetEndWaitCursor((CCmdTarget*)view);
 	}
 
 	internal static unsafe void HeatViewUndo(CHeatView* view)
@@ -1274,11 +1274,11 @@ internal partial class Module1
 
 	internal static unsafe CRuntimeClass* GetHeatViewFrmBaseClass()
 	{
-		return omu();
+		return MDIChildWndClass();
 	}
 
 	internal static unsafe AFX_MSGMAP* GetHeatViewFrmMessageMap(CHeatViewFrm* frame)
 	{
-		return mrh();
+		return GetHeatViewFrmThisMessageMap();
 	}
 }

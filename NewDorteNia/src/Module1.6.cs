@@ -32,12 +32,12 @@ internal partial class Module1
 	internal static unsafe int mrn(CHeatViewFrm* a, tagCREATESTRUCTW* cs)
 	{
 		*(int*)((nint)cs + 32) &= -32769;
-		return omw((CMDIChildWnd*)a, cs);
+		return CMDIChildWndPreCreateWindow((CMDIChildWnd*)a, cs);
 	}
 
 	internal static unsafe CRuntimeClass* mrr()
 	{
-		return olt();
+		return DialogClass();
 	}
 
 	internal static unsafe void mrw(CImportResultsDlg* a, CDataExchange* pDX)
@@ -47,7 +47,7 @@ internal partial class Module1
 
 	internal static unsafe AFX_MSGMAP* mrx(CImportResultsDlg* a)
 	{
-		return mry();
+		return GetImportResultsDlgThisMessageMap();
 	}
 
 	internal static unsafe void msd(CLaneOrder* a)
@@ -159,12 +159,12 @@ internal partial class Module1
 
 	internal static unsafe AFX_MSGMAP* mtx(CDorteNiaApp* a)
 	{
-		return mty();
+		return GetDorteNiaAppThisMessageMap();
 	}
 
 	internal static unsafe void muu(CXceedZip* a)
 	{
-		ofv((COleDispatchDriver*)a);
+		COleDispatchDriverDestroy((COleDispatchDriver*)a);
 	}
 
 	internal static unsafe void mwc(CAboutDlg* a, CDataExchange* pDX)
@@ -178,7 +178,7 @@ internal partial class Module1
 
 	internal static unsafe AFX_MSGMAP* mwd(CAboutDlg* a)
 	{
-		return mwe();
+		return GetAboutDlgThisMessageMap();
 	}
 
 	internal static unsafe int mwy(ATL.IDocument* a)
@@ -262,12 +262,12 @@ internal partial class Module1
 
 	internal static unsafe CRuntimeClass* mye()
 	{
-		return oot();
+		return DocumentClass();
 	}
 
 	internal static unsafe AFX_MSGMAP* myh(CDorteNiaDoc* a)
 	{
-		return myi();
+		return GetDorteNiaDocThisMessageMap();
 	}
 
 	internal static unsafe void myl(fz* a)
@@ -330,7 +330,7 @@ internal partial class Module1
 
 	internal unsafe static int CompareStrings(CStringEx* s1, CStringEx* s2, int other, void* pData)
 	{
-		return StringCompareNoCase(s1, ofj((ATL.bd*)s2), -1);
+		return StringCompareNoCase(s1, CStringGetString((ATL.bd*)s2), -1);
 	}
 
 	internal unsafe static int nba(gd* a, gd* src)
@@ -370,11 +370,11 @@ internal partial class Module1
 		// and the array is resized to it before its elements are read in.
 		if ((*(int*)((nint)A_0 + 24) & 1) == 0)
 		{
-			ofe(A_0, *(uint*)((nint)a + 8));
+			CArchiveWriteCount(A_0, *(uint*)((nint)a + 8));
 		}
 		else
 		{
-			uint num = ofd(A_0);
+			uint num = CArchiveReadCount(A_0);
 			nbj(a, (int)num, -1);
 		}
 		nbl(A_0, (CPlacePoints*)*(int*)((nint)a + 4), *(int*)((nint)a + 8));
@@ -441,7 +441,7 @@ internal partial class Module1
 				// overflow.
 				uint chunk = (remaining >= 178956970u) ? 178956970u : remaining;
 				uint size = chunk * 12u;
-				ofc(ar, (void*)current, size);
+				CArchiveWrite(ar, (void*)current, size);
 				remaining -= chunk;
 				current = (CPlacePoints*)((nint)current + (int)size);
 			}
@@ -454,7 +454,7 @@ internal partial class Module1
 				uint size = chunk * 12u;
 				// A short read means the archive ended early. This throws an archive exception
 				// rather than leaving part of the array filled.
-				if (ofb(ar, (void*)current, size) != size)
+				if (CArchiveRead(ar, (void*)current, size) != size)
 				{
 					AfxThrowArchiveException(3, 0);
 					break;
@@ -469,12 +469,12 @@ internal partial class Module1
 	internal unsafe static bool CheckStringForAlphas(ATL.bb* s)
 	{
 		int num = 0;
-		if (0 < ofl((ATL.bd*)s))
+		if (0 < CStringGetLength((ATL.bd*)s))
 		{
-			while (iswalpha((ushort)ogx((ATL.bd*)s, num)) == 0)
+			while (iswalpha((ushort)CStringGetAt((ATL.bd*)s, num)) == 0)
 			{
 				num++;
-				if (num >= ofl((ATL.bd*)s))
+				if (num >= CStringGetLength((ATL.bd*)s))
 				{
 					return false;
 				}
@@ -488,12 +488,12 @@ internal partial class Module1
 	internal unsafe static bool CheckStringForAlphanumerics(ATL.bb* s)
 	{
 		int num = 0;
-		if (0 < ofl((ATL.bd*)s))
+		if (0 < CStringGetLength((ATL.bd*)s))
 		{
-			while (iswalnum((ushort)ogx((ATL.bd*)s, num)) != 0)
+			while (iswalnum((ushort)CStringGetAt((ATL.bd*)s, num)) != 0)
 			{
 				num++;
-				if (num >= ofl((ATL.bd*)s))
+				if (num >= CStringGetLength((ATL.bd*)s))
 				{
 					return true;
 				}
@@ -976,24 +976,24 @@ internal partial class Module1
 
 	internal static unsafe CRuntimeClass* nbn()
 	{
-		return opa();
+		return MDIFrameWndClass();
 	}
 
 	internal static unsafe AFX_MSGMAP* nbp(CMainFrame* a)
 	{
-		return nbq();
+		return GetMainFrameThisMessageMap();
 	}
 
 	internal static unsafe void nbt(CMDIFrameWnd* a)
 	{
-		onb((CFrameWnd*)a);
+		CFrameWndDestroy((CFrameWnd*)a);
 	}
 
 	internal static unsafe int nby(CMainFrame* a, tagCREATESTRUCTW* cs)
 	{
 		*(int*)((nint)cs + 32) &= -32769;
 		int result;
-		if (opd((CMDIFrameWnd*)a, cs) != 0)
+		if (CMDIFrameWndPreCreateWindow((CMDIFrameWnd*)a, cs) != 0)
 		{
 			result = 1;
 		}
@@ -1017,7 +1017,7 @@ internal partial class Module1
 	internal static unsafe void ncf(CMainFrame* a, CMDIChildWnd* pWnd, int x, int y, int cx, int cy)
 	{
 		// Flag 20 is passed to the window-position call together with the given position and size.
-		okf((CWnd*)pWnd, null, x, y, cx, cy, 20u);
+		CWndSetWindowPos((CWnd*)pWnd, null, x, y, cx, cy, 20u);
 	}
 
 	internal static unsafe void nde(CMainFrame* a)
@@ -1078,7 +1078,7 @@ internal partial class Module1
 
 	internal static unsafe CRuntimeClass* ndw()
 	{
-		return olt();
+		return DialogClass();
 	}
 
 	internal static unsafe void neb(CMultiEventSelectionDlg* a, CDataExchange* pDX)
@@ -1088,12 +1088,12 @@ internal partial class Module1
 
 	internal static unsafe AFX_MSGMAP* nec(CMultiEventSelectionDlg* a)
 	{
-		return ned();
+		return GetMultiEventSelectionDlgThisMessageMap();
 	}
 
 	internal static unsafe void nef(CMultiEventSelectionDlg* a)
 	{
-		olb((CWnd*)a, 1);
+		CWndUpdateData((CWnd*)a, 1);
 		// The field at offset 268 selects which of two selection-to-event tables applies. The two
 		// lists differ in length and order, so index 6 maps to 4113 in one table and 4115 in the
 		// other. If the selection matches no entry, the field at offset 264 keeps its previous
@@ -1257,7 +1257,7 @@ internal partial class Module1
 		}
 		// This base call runs only after the event type has been stored, so the stored value is in
 		// place when the dialog closes.
-		olh((CDialog*)a);
+		CDialogOnOK((CDialog*)a);
 	}
 
 	internal static unsafe CObject* neg()
@@ -1292,7 +1292,7 @@ internal partial class Module1
 
 	internal static unsafe CRuntimeClass* neh()
 	{
-		return opn();
+		return PropertyPageClass();
 	}
 
 	internal static unsafe void nem(COptionsAthletePage* a, CDataExchange* pDX)
@@ -1303,7 +1303,7 @@ internal partial class Module1
 
 	internal static unsafe AFX_MSGMAP* nen(COptionsAthletePage* a)
 	{
-		return neo();
+		return GetOptionsAthletePageThisMessageMap();
 	}
 
 	internal static unsafe CObject* ner()
@@ -1336,7 +1336,7 @@ internal partial class Module1
 
 	internal static unsafe CRuntimeClass* nes()
 	{
-		return opn();
+		return PropertyPageClass();
 	}
 
 	internal static unsafe void ney(COptionsDatabasePage* a, CDataExchange* pDX)
@@ -1347,7 +1347,7 @@ internal partial class Module1
 
 	internal static unsafe AFX_MSGMAP* nez(COptionsDatabasePage* a)
 	{
-		return nfa();
+		return GetOptionsDatabasePageThisMessageMap();
 	}
 
 	internal static unsafe CObject* nfh()
@@ -1380,7 +1380,7 @@ internal partial class Module1
 
 	internal static unsafe CRuntimeClass* nfi()
 	{
-		return opn();
+		return PropertyPageClass();
 	}
 
 	internal static unsafe void nfn(COptionsGeneralPage* a, CDataExchange* pDX)
@@ -1396,15 +1396,15 @@ internal partial class Module1
 
 	internal static unsafe AFX_MSGMAP* nfo(COptionsGeneralPage* a)
 	{
-		return nfp();
+		return GetOptionsGeneralPageThisMessageMap();
 	}
 
 	internal static unsafe void nft(COptionsGeneralPage* a)
 	{
-		opr((CPropertyPage*)a, 1);
+		CPropertyPageSetModified((CPropertyPage*)a, 1);
 		// The parent window is downcast to the options sheet. If the parent is some other kind of
 		// window, the cast gives null and the sheet is not notified.
-		CPropertySheet* ptr = (CPropertySheet*)ohn(GetParent(*(int*)((nint)a + 32)));
+		CPropertySheet* ptr = (CPropertySheet*)CWndFromHandle(GetParent(*(int*)((nint)a + 32)));
 		COptionsSheet* sheet = (COptionsSheet*)AfxDynamicDownCast(njm(), (CObject*)ptr);
 		if (sheet != null)
 		{
@@ -1442,6 +1442,6 @@ internal partial class Module1
 
 	internal static unsafe CRuntimeClass* nfw()
 	{
-		return opn();
+		return PropertyPageClass();
 	}
 }

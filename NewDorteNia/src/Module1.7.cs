@@ -11,7 +11,7 @@ internal partial class Module1
 
     internal static unsafe AFX_MSGMAP* ngc(COptionsPrintingPage* page)
     {
-        return ngd();
+        return GetOptionsPrintingPageThisMessageMap();
     }
 
     internal static unsafe CObject* ngg()
@@ -47,7 +47,7 @@ internal partial class Module1
 
     internal static unsafe CRuntimeClass* ngh()
     {
-        return opn();
+        return PropertyPageClass();
     }
 
     internal static unsafe void ngm(COptionsResultsPage* page, CDataExchange* pDX)
@@ -58,12 +58,12 @@ internal partial class Module1
 
     internal static unsafe AFX_MSGMAP* ngn(COptionsResultsPage* page)
     {
-        return ngo();
+        return GetOptionsResultsPageThisMessageMap();
     }
 
     internal static unsafe CRuntimeClass* ngs()
     {
-        return opn();
+        return PropertyPageClass();
     }
 
     internal static unsafe void ngx(COptionsScoreboardPage* page, CDataExchange* pDX)
@@ -101,7 +101,7 @@ internal partial class Module1
 
     internal static unsafe AFX_MSGMAP* ngy(COptionsScoreboardPage* page)
     {
-        return ngz();
+        return GetOptionsScoreboardPageThisMessageMap();
     }
 
     [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
@@ -132,7 +132,7 @@ internal partial class Module1
 
     internal static unsafe void nhi(COptionsScoreboardPage* page)
     {
-        ola((CWnd*)((nint)page + 1748), 1);
+        CWndEnableWindow((CWnd*)((nint)page + 1748), 1);
         nhj(page);
     }
 
@@ -141,8 +141,8 @@ internal partial class Module1
         bool enable;
         int state;
         // 0xF0 is BM_GETCHECK, so this is nonzero only when the button at +1748 is checked. The
-        // button must also pass olj. The three edit fields are enabled only when both are true.
-        if (SendMessageW(*(int*)((nint)page + 1780), 0xF0u, 0u, 0) != 0 && olj((CWnd*)((nint)page + 1748)) != 0)
+        // button must also pass CWndIsWindowEnabled. The three edit fields are enabled only when both are true.
+        if (SendMessageW(*(int*)((nint)page + 1780), 0xF0u, 0u, 0) != 0 && CWndIsWindowEnabled((CWnd*)((nint)page + 1748)) != 0)
         {
             state = 1;
         }
@@ -151,9 +151,9 @@ internal partial class Module1
             state = 0;
         }
         enable = (byte)state != 0;
-        ola(okz((CWnd*)page, 1342), enable ? 1 : 0);
-        ola(okz((CWnd*)page, 1343), enable ? 1 : 0);
-        ola(okz((CWnd*)page, 1344), enable ? 1 : 0);
+        CWndEnableWindow(CWndGetDlgItem((CWnd*)page, 1342), enable ? 1 : 0);
+        CWndEnableWindow(CWndGetDlgItem((CWnd*)page, 1343), enable ? 1 : 0);
+        CWndEnableWindow(CWndGetDlgItem((CWnd*)page, 1344), enable ? 1 : 0);
     }
 
     internal static unsafe void nhk(COptionsScoreboardPage* page)
@@ -175,7 +175,7 @@ internal partial class Module1
     internal static unsafe void nhm(COptionsScoreboardPage* page)
     {
         nhn(page);
-        opp((CPropertyPage*)page);
+        CPropertyPageOnOK((CPropertyPage*)page);
     }
 
     [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
@@ -275,7 +275,7 @@ internal partial class Module1
                 break;
         }
         // Pushes the member values back to the controls with the save flag off (load direction).
-        olb((CWnd*)page, 0);
+        CWndUpdateData((CWnd*)page, 0);
     }
 
     internal static unsafe void nhv(COptionsScoreboardPage* page, int setting)
@@ -302,7 +302,7 @@ internal partial class Module1
                 SendMessageW(*(int*)((nint)page + 2264), 334u, 0xFFFFFFFFu, 0);
                 break;
         }
-        olb((CWnd*)page, 0);
+        CWndUpdateData((CWnd*)page, 0);
     }
 
     internal static unsafe void nhx(COptionsScoreboardPage* page, int setting)
@@ -330,7 +330,7 @@ internal partial class Module1
                 SendMessageW(*(int*)((nint)page + 2380), 334u, 0xFFFFFFFFu, 0);
                 break;
         }
-        olb((CWnd*)page, 0);
+        CWndUpdateData((CWnd*)page, 0);
     }
 
     internal static unsafe void nhz(COptionsScoreboardPage* page, int setting)
@@ -351,14 +351,14 @@ internal partial class Module1
                 SendMessageW(*(int*)((nint)page + 2496), 334u, 0xFFFFFFFFu, 0);
                 break;
         }
-        olb((CWnd*)page, 0);
+        CWndUpdateData((CWnd*)page, 0);
     }
 
     [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
     internal static unsafe bool nic(COptionsScoreboardPage* page, ushort* value)
     {
         // Pulls the control values into the members before reading the field.
-        olb((CWnd*)page, 1);
+        CWndUpdateData((CWnd*)page, 1);
         *(short*)value = (short)(*(int*)((nint)page + 2584));
         return true;
     }
@@ -367,7 +367,7 @@ internal partial class Module1
     {
         *(int*)((nint)page + 2584) = value;
         // Load direction, so the new value shows in the control.
-        olb((CWnd*)page, 0);
+        CWndUpdateData((CWnd*)page, 0);
     }
 
     internal static unsafe void nih(COptionsScoreboardPage* page)
@@ -401,7 +401,7 @@ internal partial class Module1
 
     internal static unsafe CRuntimeClass* nik()
     {
-        return opn();
+        return PropertyPageClass();
     }
 
     internal static unsafe void nip(COptionsScoringPage* page, CDataExchange* pDX)
@@ -416,7 +416,7 @@ internal partial class Module1
 
     internal static unsafe AFX_MSGMAP* niq(COptionsScoringPage* page)
     {
-        return nir();
+        return GetOptionsScoringPageThisMessageMap();
     }
 
     internal static unsafe CObject* niw()
@@ -445,7 +445,7 @@ internal partial class Module1
 
     internal static unsafe CRuntimeClass* nix()
     {
-        return opn();
+        return PropertyPageClass();
     }
 
     /// <summary>
@@ -457,42 +457,42 @@ internal partial class Module1
 
     internal static unsafe AFX_MSGMAP* njd(COptionsSeedingPage* page)
     {
-        return nje();
+        return GetOptionsSeedingPageThisMessageMap();
     }
 
     internal static unsafe CRuntimeClass* njl()
     {
-        return opv();
+        return PropertySheetClass();
     }
 
     internal static unsafe AFX_MSGMAP* njr(COptionsSheet* sheet)
     {
-        return njs();
+        return GetOptionsSheetThisMessageMap();
     }
 
     internal static unsafe void nju(COptionsSheet* sheet)
     {
         // Pages are added in this call order, which sets their tab order. This order is not the
         // order of their offsets in the sheet: the page at +2888 comes before the one at +2592.
-        opx((CPropertySheet*)sheet, (CPropertyPage*)((nint)sheet + 204));
-        opx((CPropertySheet*)sheet, (CPropertyPage*)((nint)sheet + 628));
-        opx((CPropertySheet*)sheet, (CPropertyPage*)((nint)sheet + 1924));
-        opx((CPropertySheet*)sheet, (CPropertyPage*)((nint)sheet + 2104));
-        opx((CPropertySheet*)sheet, (CPropertyPage*)((nint)sheet + 2300));
-        opx((CPropertySheet*)sheet, (CPropertyPage*)((nint)sheet + 2888));
-        opx((CPropertySheet*)sheet, (CPropertyPage*)((nint)sheet + 2592));
-        opx((CPropertySheet*)sheet, (CPropertyPage*)((nint)sheet + 4204));
+        CPropertySheetAddPage((CPropertySheet*)sheet, (CPropertyPage*)((nint)sheet + 204));
+        CPropertySheetAddPage((CPropertySheet*)sheet, (CPropertyPage*)((nint)sheet + 628));
+        CPropertySheetAddPage((CPropertySheet*)sheet, (CPropertyPage*)((nint)sheet + 1924));
+        CPropertySheetAddPage((CPropertySheet*)sheet, (CPropertyPage*)((nint)sheet + 2104));
+        CPropertySheetAddPage((CPropertySheet*)sheet, (CPropertyPage*)((nint)sheet + 2300));
+        CPropertySheetAddPage((CPropertySheet*)sheet, (CPropertyPage*)((nint)sheet + 2888));
+        CPropertySheetAddPage((CPropertySheet*)sheet, (CPropertyPage*)((nint)sheet + 2592));
+        CPropertySheetAddPage((CPropertySheet*)sheet, (CPropertyPage*)((nint)sheet + 4204));
     }
 
     internal static unsafe void njv(COptionsSheet* sheet, uint ID)
     {
         // Disables the sheet's child control with this ID. njw below enables it.
-        ola(okz((CWnd*)sheet, (int)ID), 0);
+        CWndEnableWindow(CWndGetDlgItem((CWnd*)sheet, (int)ID), 0);
     }
 
     internal static unsafe void njw(COptionsSheet* sheet, uint ID)
     {
-        ola(okz((CWnd*)sheet, (int)ID), 1);
+        CWndEnableWindow(CWndGetDlgItem((CWnd*)sheet, (int)ID), 1);
     }
 
     internal static unsafe CPlacePoints* nka(CPlacePoints* points, CPlacePoints* affil)
@@ -533,7 +533,7 @@ internal partial class Module1
 
     internal static unsafe AFX_MSGMAP* nki(CPrintEntriesDlg* dlg)
     {
-        return nkj();
+        return GetPrintEntriesDlgThisMessageMap();
     }
 
     internal static unsafe void nkn(CPrintEntriesDlg* dlg, [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool enable)
@@ -585,14 +585,14 @@ internal partial class Module1
     {
         // This mode disables the grid and its related controls and enables the 1467..1469 group.
         // The grid is grayed to match.
-        ola(okz((CWnd*)dlg, 1289), 0);
-        ola(okz((CWnd*)dlg, 1290), 0);
-        ola(okz((CWnd*)dlg, 1279), 0);
-        ola(okz((CWnd*)dlg, 1388), 0);
-        ola(okz((CWnd*)dlg, 1387), 0);
-        ola(okz((CWnd*)dlg, 1467), 1);
-        ola(okz((CWnd*)dlg, 1468), 1);
-        ola(okz((CWnd*)dlg, 1469), 1);
+        CWndEnableWindow(CWndGetDlgItem((CWnd*)dlg, 1289), 0);
+        CWndEnableWindow(CWndGetDlgItem((CWnd*)dlg, 1290), 0);
+        CWndEnableWindow(CWndGetDlgItem((CWnd*)dlg, 1279), 0);
+        CWndEnableWindow(CWndGetDlgItem((CWnd*)dlg, 1388), 0);
+        CWndEnableWindow(CWndGetDlgItem((CWnd*)dlg, 1387), 0);
+        CWndEnableWindow(CWndGetDlgItem((CWnd*)dlg, 1467), 1);
+        CWndEnableWindow(CWndGetDlgItem((CWnd*)dlg, 1468), 1);
+        CWndEnableWindow(CWndGetDlgItem((CWnd*)dlg, 1469), 1);
         nkn(dlg, false);
         // A range of -1 in every coordinate clears the grid selection.
         kvp((CGridCtrl*)((nint)dlg + 168), -1, -1, -1, -1, 0, 1);
@@ -605,14 +605,14 @@ internal partial class Module1
     {
         // This is the reverse of nko: the grid controls are enabled and the 1467..1469 group is
         // disabled.
-        ola(okz((CWnd*)dlg, 1289), 1);
-        ola(okz((CWnd*)dlg, 1290), 1);
-        ola(okz((CWnd*)dlg, 1279), 1);
-        ola(okz((CWnd*)dlg, 1388), 1);
-        ola(okz((CWnd*)dlg, 1387), 1);
-        ola(okz((CWnd*)dlg, 1467), 0);
-        ola(okz((CWnd*)dlg, 1468), 0);
-        ola(okz((CWnd*)dlg, 1469), 0);
+        CWndEnableWindow(CWndGetDlgItem((CWnd*)dlg, 1289), 1);
+        CWndEnableWindow(CWndGetDlgItem((CWnd*)dlg, 1290), 1);
+        CWndEnableWindow(CWndGetDlgItem((CWnd*)dlg, 1279), 1);
+        CWndEnableWindow(CWndGetDlgItem((CWnd*)dlg, 1388), 1);
+        CWndEnableWindow(CWndGetDlgItem((CWnd*)dlg, 1387), 1);
+        CWndEnableWindow(CWndGetDlgItem((CWnd*)dlg, 1467), 0);
+        CWndEnableWindow(CWndGetDlgItem((CWnd*)dlg, 1468), 0);
+        CWndEnableWindow(CWndGetDlgItem((CWnd*)dlg, 1469), 0);
         nkn(dlg, true);
         kvp((CGridCtrl*)((nint)dlg + 168), -1, -1, -1, -1, 0, 1);
         RedrawWindow(*(int*)((nint)dlg + 200), 0, 0, 0x105u);
@@ -620,14 +620,14 @@ internal partial class Module1
 
     internal static unsafe void nkq(CPrintEntriesDlg* dlg)
     {
-        ola(okz((CWnd*)dlg, 1289), 0);
-        ola(okz((CWnd*)dlg, 1290), 0);
-        ola(okz((CWnd*)dlg, 1279), 0);
-        ola(okz((CWnd*)dlg, 1388), 0);
-        ola(okz((CWnd*)dlg, 1387), 0);
-        ola(okz((CWnd*)dlg, 1467), 1);
-        ola(okz((CWnd*)dlg, 1468), 1);
-        ola(okz((CWnd*)dlg, 1469), 1);
+        CWndEnableWindow(CWndGetDlgItem((CWnd*)dlg, 1289), 0);
+        CWndEnableWindow(CWndGetDlgItem((CWnd*)dlg, 1290), 0);
+        CWndEnableWindow(CWndGetDlgItem((CWnd*)dlg, 1279), 0);
+        CWndEnableWindow(CWndGetDlgItem((CWnd*)dlg, 1388), 0);
+        CWndEnableWindow(CWndGetDlgItem((CWnd*)dlg, 1387), 0);
+        CWndEnableWindow(CWndGetDlgItem((CWnd*)dlg, 1467), 1);
+        CWndEnableWindow(CWndGetDlgItem((CWnd*)dlg, 1468), 1);
+        CWndEnableWindow(CWndGetDlgItem((CWnd*)dlg, 1469), 1);
         nkn(dlg, false);
         kvp((CGridCtrl*)((nint)dlg + 168), -1, -1, -1, -1, 0, 1);
         RedrawWindow(*(int*)((nint)dlg + 200), 0, 0, 0x105u);
@@ -637,7 +637,7 @@ internal partial class Module1
     {
         // Reads the controls into the members first, so nkm and the check below see the new radio
         // choices.
-        olb((CWnd*)dlg, 1);
+        CWndUpdateData((CWnd*)dlg, 1);
         nkm(dlg, *(int*)((nint)dlg + 148));
         // Grid cells are shown as editable (white) only when the second radio group is on its
         // third option (value 2).
@@ -653,7 +653,7 @@ internal partial class Module1
 
     internal static unsafe void nku(CPrintEntriesDlg* dlg)
     {
-        olb((CWnd*)dlg, 1);
+        CWndUpdateData((CWnd*)dlg, 1);
         nkm(dlg, *(int*)((nint)dlg + 148));
         if (*(int*)((nint)dlg + 152) == 2)
         {
@@ -667,7 +667,7 @@ internal partial class Module1
 
     internal static unsafe void nkv(CPrintEntriesDlg* dlg)
     {
-        olb((CWnd*)dlg, 1);
+        CWndUpdateData((CWnd*)dlg, 1);
         nkm(dlg, *(int*)((nint)dlg + 148));
         if (*(int*)((nint)dlg + 152) == 2)
         {
@@ -681,7 +681,7 @@ internal partial class Module1
 
     internal static unsafe void nkw(CPrintEntriesDlg* dlg)
     {
-        olb((CWnd*)dlg, 1);
+        CWndUpdateData((CWnd*)dlg, 1);
         nkm(dlg, *(int*)((nint)dlg + 148));
         if (*(int*)((nint)dlg + 152) == 2)
         {
@@ -717,49 +717,49 @@ internal partial class Module1
 
     internal static unsafe AFX_MSGMAP* nle(CPrintEventsDlg* dlg)
     {
-        return nlf();
+        return GetPrintEventsDlgThisMessageMap();
     }
 
     internal static unsafe void nll(CPrintEventsDlg* dlg)
     {
         // Saves the control values first so nli gets the current radio selections.
-        olb((CWnd*)dlg, 1);
+        CWndUpdateData((CWnd*)dlg, 1);
         nli(dlg, *(int*)((nint)dlg + 148), *(int*)((nint)dlg + 152));
     }
 
     internal static unsafe void nlm(CPrintEventsDlg* dlg)
     {
-        olb((CWnd*)dlg, 1);
+        CWndUpdateData((CWnd*)dlg, 1);
         nli(dlg, *(int*)((nint)dlg + 148), *(int*)((nint)dlg + 152));
     }
 
     internal static unsafe void nln(CPrintEventsDlg* dlg)
     {
-        olb((CWnd*)dlg, 1);
+        CWndUpdateData((CWnd*)dlg, 1);
         nli(dlg, *(int*)((nint)dlg + 148), *(int*)((nint)dlg + 152));
     }
 
     internal static unsafe void nlo(CPrintEventsDlg* dlg)
     {
-        olb((CWnd*)dlg, 1);
+        CWndUpdateData((CWnd*)dlg, 1);
         nli(dlg, *(int*)((nint)dlg + 148), *(int*)((nint)dlg + 152));
     }
 
     internal static unsafe void nlp(CPrintEventsDlg* dlg)
     {
-        olb((CWnd*)dlg, 1);
+        CWndUpdateData((CWnd*)dlg, 1);
         nli(dlg, *(int*)((nint)dlg + 148), *(int*)((nint)dlg + 152));
     }
 
     internal static unsafe void nlq(CPrintEventsDlg* dlg)
     {
-        olb((CWnd*)dlg, 1);
+        CWndUpdateData((CWnd*)dlg, 1);
         nli(dlg, *(int*)((nint)dlg + 148), *(int*)((nint)dlg + 152));
     }
 
     internal static unsafe void nlr(CPrintEventsDlg* dlg)
     {
-        olb((CWnd*)dlg, 1);
+        CWndUpdateData((CWnd*)dlg, 1);
         nli(dlg, *(int*)((nint)dlg + 148), *(int*)((nint)dlg + 152));
     }
 
@@ -784,49 +784,49 @@ internal partial class Module1
 
     internal static unsafe AFX_MSGMAP* nly(CPrintFieldScoreSheetsDlg* dlg)
     {
-        return nlz();
+        return GetPrintFieldScoreSheetsDlgThisMessageMap();
     }
 
     internal static unsafe void nmf(CPrintFieldScoreSheetsDlg* dlg)
     {
         // Saves the control values first so nmc sees the current radio selections.
-        olb((CWnd*)dlg, 1);
+        CWndUpdateData((CWnd*)dlg, 1);
         nmc(dlg, *(int*)((nint)dlg + 148), *(int*)((nint)dlg + 152));
     }
 
     internal static unsafe void nmg(CPrintFieldScoreSheetsDlg* dlg)
     {
-        olb((CWnd*)dlg, 1);
+        CWndUpdateData((CWnd*)dlg, 1);
         nmc(dlg, *(int*)((nint)dlg + 148), *(int*)((nint)dlg + 152));
     }
 
     internal static unsafe void nmh(CPrintFieldScoreSheetsDlg* dlg)
     {
-        olb((CWnd*)dlg, 1);
+        CWndUpdateData((CWnd*)dlg, 1);
         nmc(dlg, *(int*)((nint)dlg + 148), *(int*)((nint)dlg + 152));
     }
 
     internal static unsafe void nmi(CPrintFieldScoreSheetsDlg* dlg)
     {
-        olb((CWnd*)dlg, 1);
+        CWndUpdateData((CWnd*)dlg, 1);
         nmc(dlg, *(int*)((nint)dlg + 148), *(int*)((nint)dlg + 152));
     }
 
     internal static unsafe void nmj(CPrintFieldScoreSheetsDlg* dlg)
     {
-        olb((CWnd*)dlg, 1);
+        CWndUpdateData((CWnd*)dlg, 1);
         nmc(dlg, *(int*)((nint)dlg + 148), *(int*)((nint)dlg + 152));
     }
 
     internal static unsafe void nmk(CPrintFieldScoreSheetsDlg* dlg)
     {
-        olb((CWnd*)dlg, 1);
+        CWndUpdateData((CWnd*)dlg, 1);
         nmc(dlg, *(int*)((nint)dlg + 148), *(int*)((nint)dlg + 152));
     }
 
     internal static unsafe void nml(CPrintFieldScoreSheetsDlg* dlg)
     {
-        olb((CWnd*)dlg, 1);
+        CWndUpdateData((CWnd*)dlg, 1);
         nmc(dlg, *(int*)((nint)dlg + 148), *(int*)((nint)dlg + 152));
     }
 
@@ -851,49 +851,49 @@ internal partial class Module1
 
     internal static unsafe AFX_MSGMAP* nms(CPrintFinishLineSheetsDlg* dlg)
     {
-        return nmt();
+        return GetPrintFinishLineSheetsDlgThisMessageMap();
     }
 
     internal static unsafe void nmz(CPrintFinishLineSheetsDlg* dlg)
     {
         // Saves the control values first so nmw gets the current radio selections.
-        olb((CWnd*)dlg, 1);
+        CWndUpdateData((CWnd*)dlg, 1);
         nmw(dlg, *(int*)((nint)dlg + 148), *(int*)((nint)dlg + 152));
     }
 
     internal static unsafe void nna(CPrintFinishLineSheetsDlg* dlg)
     {
-        olb((CWnd*)dlg, 1);
+        CWndUpdateData((CWnd*)dlg, 1);
         nmw(dlg, *(int*)((nint)dlg + 148), *(int*)((nint)dlg + 152));
     }
 
     internal static unsafe void nnb(CPrintFinishLineSheetsDlg* dlg)
     {
-        olb((CWnd*)dlg, 1);
+        CWndUpdateData((CWnd*)dlg, 1);
         nmw(dlg, *(int*)((nint)dlg + 148), *(int*)((nint)dlg + 152));
     }
 
     internal static unsafe void nnc(CPrintFinishLineSheetsDlg* dlg)
     {
-        olb((CWnd*)dlg, 1);
+        CWndUpdateData((CWnd*)dlg, 1);
         nmw(dlg, *(int*)((nint)dlg + 148), *(int*)((nint)dlg + 152));
     }
 
     internal static unsafe void nnd(CPrintFinishLineSheetsDlg* dlg)
     {
-        olb((CWnd*)dlg, 1);
+        CWndUpdateData((CWnd*)dlg, 1);
         nmw(dlg, *(int*)((nint)dlg + 148), *(int*)((nint)dlg + 152));
     }
 
     internal static unsafe void nne(CPrintFinishLineSheetsDlg* dlg)
     {
-        olb((CWnd*)dlg, 1);
+        CWndUpdateData((CWnd*)dlg, 1);
         nmw(dlg, *(int*)((nint)dlg + 148), *(int*)((nint)dlg + 152));
     }
 
     internal static unsafe void nnf(CPrintFinishLineSheetsDlg* dlg)
     {
-        olb((CWnd*)dlg, 1);
+        CWndUpdateData((CWnd*)dlg, 1);
         nmw(dlg, *(int*)((nint)dlg + 148), *(int*)((nint)dlg + 152));
     }
 
@@ -920,49 +920,49 @@ internal partial class Module1
 
     internal static unsafe AFX_MSGMAP* nnp(CPrintMeetProgramDlg* dlg)
     {
-        return nnq();
+        return GetPrintMeetProgramDlgThisMessageMap();
     }
 
     internal static unsafe void nnw(CPrintMeetProgramDlg* dlg)
     {
         // Saves the control values first so nnt gets the current radio selections.
-        olb((CWnd*)dlg, 1);
+        CWndUpdateData((CWnd*)dlg, 1);
         nnt(dlg, *(int*)((nint)dlg + 148), *(int*)((nint)dlg + 152));
     }
 
     internal static unsafe void nnx(CPrintMeetProgramDlg* dlg)
     {
-        olb((CWnd*)dlg, 1);
+        CWndUpdateData((CWnd*)dlg, 1);
         nnt(dlg, *(int*)((nint)dlg + 148), *(int*)((nint)dlg + 152));
     }
 
     internal static unsafe void nny(CPrintMeetProgramDlg* dlg)
     {
-        olb((CWnd*)dlg, 1);
+        CWndUpdateData((CWnd*)dlg, 1);
         nnt(dlg, *(int*)((nint)dlg + 148), *(int*)((nint)dlg + 152));
     }
 
     internal static unsafe void nnz(CPrintMeetProgramDlg* dlg)
     {
-        olb((CWnd*)dlg, 1);
+        CWndUpdateData((CWnd*)dlg, 1);
         nnt(dlg, *(int*)((nint)dlg + 148), *(int*)((nint)dlg + 152));
     }
 
     internal static unsafe void noa(CPrintMeetProgramDlg* dlg)
     {
-        olb((CWnd*)dlg, 1);
+        CWndUpdateData((CWnd*)dlg, 1);
         nnt(dlg, *(int*)((nint)dlg + 148), *(int*)((nint)dlg + 152));
     }
 
     internal static unsafe void nob(CPrintMeetProgramDlg* dlg)
     {
-        olb((CWnd*)dlg, 1);
+        CWndUpdateData((CWnd*)dlg, 1);
         nnt(dlg, *(int*)((nint)dlg + 148), *(int*)((nint)dlg + 152));
     }
 
     internal static unsafe void noc(CPrintMeetProgramDlg* dlg)
     {
-        olb((CWnd*)dlg, 1);
+        CWndUpdateData((CWnd*)dlg, 1);
         nnt(dlg, *(int*)((nint)dlg + 148), *(int*)((nint)dlg + 152));
     }
 
@@ -980,7 +980,7 @@ internal partial class Module1
 
     internal static unsafe CRuntimeClass* noh()
     {
-        return olt();
+        return DialogClass();
     }
 
     internal static unsafe void nom(CPrintMultiResultsDlg* dlg, CDataExchange* pDX)
@@ -990,6 +990,6 @@ internal partial class Module1
 
     internal static unsafe AFX_MSGMAP* non(CPrintMultiResultsDlg* dlg)
     {
-        return noo();
+        return GetPrintMultiResultsDlgThisMessageMap();
     }
 }

@@ -21,7 +21,7 @@ internal static unsafe void now(CPrintMultiResultsDlg* dlg)
 
 internal static unsafe void npa(CWnd* wnd, CWnd* pClipAppWnd, void* hRect)
 {
-  ogh(wnd);
+  CWndDefault(wnd);
 }
 
 /// <summary>
@@ -63,12 +63,12 @@ internal static unsafe CWinFormsEventsHelper npe(be* handle)
 
 internal static unsafe CRuntimeClass* npf()
 {
-  return olt();
+  return DialogClass();
 }
 
 internal static unsafe void npj(qp* control)
 {
-  ogi((CWnd*) control);
+  CWndDestroy((CWnd*) control);
 }
 
 internal static unsafe void npl(CPrintPreviewDlg* dlg, CDataExchange* pDX)
@@ -78,7 +78,7 @@ internal static unsafe void npl(CPrintPreviewDlg* dlg, CDataExchange* pDX)
 
 internal static unsafe AFX_MSGMAP* npm(CPrintPreviewDlg* dlg)
 {
-  return npn();
+  return GetPrintPreviewDlgThisMessageMap();
 }
 
 /// <summary>
@@ -87,16 +87,16 @@ internal static unsafe AFX_MSGMAP* npm(CPrintPreviewDlg* dlg)
 /// </summary>
 internal static unsafe void npp(CPrintPreviewDlg* dlg, uint nType, int cx, int cy)
 {
-  ogh((CWnd*) dlg);
+  CWndDefault((CWnd*) dlg);
   if (*(int*) ((nint) dlg + 180L) != 0)
-    oiu((CWnd*) ((nint) dlg + 148L), 0, 0, cx, cy, 1);
+    CWndMoveWindow((CWnd*) ((nint) dlg + 148L), 0, 0, cx, cy, 1);
 }
 
 internal static unsafe void npr(CDataExchange* pDX, int nIDC, qp* control)
 {
   // Throws when the control is neither subclassed, already attached to a window, nor creatable for
   // the dialog item.
-  if (*(int*) ((nint) control + 32L) == 0 && oqc((CWnd*) control) == null && (npt(control, 0U, nIDC, *(int*) ((nint) pDX + 4L)) == 0))
+  if (*(int*) ((nint) control + 32L) == 0 && CWndGetControlUnknown((CWnd*) control) == null && (CWinFormsControlCreateManagedControl(control, 0U, nIDC, *(int*) ((nint) pDX + 4L)) == 0))
     AfxThrowNotSupportedException();
 }
 
@@ -130,48 +130,48 @@ internal static unsafe void npy(CPrintResultsDlg* dlg, CDataExchange* pDX)
 
 internal static unsafe AFX_MSGMAP* npz(CPrintResultsDlg* dlg)
 {
-  return nqa();
+  return GetPrintResultsDlgThisMessageMap();
 }
 
 internal static unsafe void nqg(CPrintResultsDlg* dlg)
 {
-  olb((CWnd*) dlg, 1);
+  CWndUpdateData((CWnd*) dlg, 1);
   nqd(dlg, *(int*) ((nint) dlg + 148L), *(int*) ((nint) dlg + 152L));
 }
 
 internal static unsafe void nqh(CPrintResultsDlg* dlg)
 {
-  olb((CWnd*) dlg, 1);
+  CWndUpdateData((CWnd*) dlg, 1);
   nqd(dlg, *(int*) ((nint) dlg + 148L), *(int*) ((nint) dlg + 152L));
 }
 
 internal static unsafe void nqi(CPrintResultsDlg* dlg)
 {
-  olb((CWnd*) dlg, 1);
+  CWndUpdateData((CWnd*) dlg, 1);
   nqd(dlg, *(int*) ((nint) dlg + 148L), *(int*) ((nint) dlg + 152L));
 }
 
 internal static unsafe void nqj(CPrintResultsDlg* dlg)
 {
-  olb((CWnd*) dlg, 1);
+  CWndUpdateData((CWnd*) dlg, 1);
   nqd(dlg, *(int*) ((nint) dlg + 148L), *(int*) ((nint) dlg + 152L));
 }
 
 internal static unsafe void nqk(CPrintResultsDlg* dlg)
 {
-  olb((CWnd*) dlg, 1);
+  CWndUpdateData((CWnd*) dlg, 1);
   nqd(dlg, *(int*) ((nint) dlg + 148L), *(int*) ((nint) dlg + 152L));
 }
 
 internal static unsafe void nql(CPrintResultsDlg* dlg)
 {
-  olb((CWnd*) dlg, 1);
+  CWndUpdateData((CWnd*) dlg, 1);
   nqd(dlg, *(int*) ((nint) dlg + 148L), *(int*) ((nint) dlg + 152L));
 }
 
 internal static unsafe void nqm(CPrintResultsDlg* dlg)
 {
-  olb((CWnd*) dlg, 1);
+  CWndUpdateData((CWnd*) dlg, 1);
   nqd(dlg, *(int*) ((nint) dlg + 148L), *(int*) ((nint) dlg + 152L));
 }
 
@@ -181,53 +181,53 @@ internal static unsafe void nqm(CPrintResultsDlg* dlg)
 /// </summary>
 internal static unsafe void nqn(CPrintResultsDlg* dlg)
 {
-  ola(okz((CWnd*) dlg, 1192), 1);
-  ola(okz((CWnd*) dlg, 1193), 1);
-  ola(okz((CWnd*) dlg, 1195), 1);
-  ola(okz((CWnd*) dlg, 1197), 1);
-  ola(okz((CWnd*) dlg, 1200), 1);
-  ola(okz((CWnd*) dlg, 1201), 1);
-  ola(okz((CWnd*) dlg, 1124), 1);
-  ola(okz((CWnd*) dlg, 1125), 1);
-  ola(okz((CWnd*) dlg, 1126), 1);
+  CWndEnableWindow(CWndGetDlgItem((CWnd*) dlg, 1192), 1);
+  CWndEnableWindow(CWndGetDlgItem((CWnd*) dlg, 1193), 1);
+  CWndEnableWindow(CWndGetDlgItem((CWnd*) dlg, 1195), 1);
+  CWndEnableWindow(CWndGetDlgItem((CWnd*) dlg, 1197), 1);
+  CWndEnableWindow(CWndGetDlgItem((CWnd*) dlg, 1200), 1);
+  CWndEnableWindow(CWndGetDlgItem((CWnd*) dlg, 1201), 1);
+  CWndEnableWindow(CWndGetDlgItem((CWnd*) dlg, 1124), 1);
+  CWndEnableWindow(CWndGetDlgItem((CWnd*) dlg, 1125), 1);
+  CWndEnableWindow(CWndGetDlgItem((CWnd*) dlg, 1126), 1);
 }
 
 internal static unsafe void nqo(CPrintResultsDlg* dlg)
 {
-  ola(okz((CWnd*) dlg, 1192), 0);
-  ola(okz((CWnd*) dlg, 1193), 0);
-  ola(okz((CWnd*) dlg, 1195), 0);
-  ola(okz((CWnd*) dlg, 1197), 0);
-  ola(okz((CWnd*) dlg, 1200), 0);
-  ola(okz((CWnd*) dlg, 1201), 0);
-  ola(okz((CWnd*) dlg, 1124), 0);
-  ola(okz((CWnd*) dlg, 1125), 0);
-  ola(okz((CWnd*) dlg, 1126), 0);
+  CWndEnableWindow(CWndGetDlgItem((CWnd*) dlg, 1192), 0);
+  CWndEnableWindow(CWndGetDlgItem((CWnd*) dlg, 1193), 0);
+  CWndEnableWindow(CWndGetDlgItem((CWnd*) dlg, 1195), 0);
+  CWndEnableWindow(CWndGetDlgItem((CWnd*) dlg, 1197), 0);
+  CWndEnableWindow(CWndGetDlgItem((CWnd*) dlg, 1200), 0);
+  CWndEnableWindow(CWndGetDlgItem((CWnd*) dlg, 1201), 0);
+  CWndEnableWindow(CWndGetDlgItem((CWnd*) dlg, 1124), 0);
+  CWndEnableWindow(CWndGetDlgItem((CWnd*) dlg, 1125), 0);
+  CWndEnableWindow(CWndGetDlgItem((CWnd*) dlg, 1126), 0);
 }
 
 internal static unsafe void nqp(CPrintResultsDlg* dlg)
 {
-  ola(okz((CWnd*) dlg, 1192), 0);
-  ola(okz((CWnd*) dlg, 1193), 0);
-  ola(okz((CWnd*) dlg, 1195), 0);
-  ola(okz((CWnd*) dlg, 1197), 0);
-  ola(okz((CWnd*) dlg, 1200), 0);
-  ola(okz((CWnd*) dlg, 1201), 0);
-  ola(okz((CWnd*) dlg, 1124), 0);
-  ola(okz((CWnd*) dlg, 1125), 0);
-  ola(okz((CWnd*) dlg, 1126), 0);
+  CWndEnableWindow(CWndGetDlgItem((CWnd*) dlg, 1192), 0);
+  CWndEnableWindow(CWndGetDlgItem((CWnd*) dlg, 1193), 0);
+  CWndEnableWindow(CWndGetDlgItem((CWnd*) dlg, 1195), 0);
+  CWndEnableWindow(CWndGetDlgItem((CWnd*) dlg, 1197), 0);
+  CWndEnableWindow(CWndGetDlgItem((CWnd*) dlg, 1200), 0);
+  CWndEnableWindow(CWndGetDlgItem((CWnd*) dlg, 1201), 0);
+  CWndEnableWindow(CWndGetDlgItem((CWnd*) dlg, 1124), 0);
+  CWndEnableWindow(CWndGetDlgItem((CWnd*) dlg, 1125), 0);
+  CWndEnableWindow(CWndGetDlgItem((CWnd*) dlg, 1126), 0);
 }
 
 internal static unsafe void nqq(CPrintResultsDlg* dlg)
 {
-  ola(okz((CWnd*) dlg, 1192), 0);
-  ola(okz((CWnd*) dlg, 1193), 0);
+  CWndEnableWindow(CWndGetDlgItem((CWnd*) dlg, 1192), 0);
+  CWndEnableWindow(CWndGetDlgItem((CWnd*) dlg, 1193), 0);
 }
 
 internal static unsafe void nqr(CPrintResultsDlg* dlg)
 {
-  ola(okz((CWnd*) dlg, 1192), 1);
-  ola(okz((CWnd*) dlg, 1193), 1);
+  CWndEnableWindow(CWndGetDlgItem((CWnd*) dlg, 1192), 1);
+  CWndEnableWindow(CWndGetDlgItem((CWnd*) dlg, 1193), 1);
 }
 
 internal static unsafe void nqs(CPrintResultsDlg* dlg)
@@ -242,7 +242,7 @@ internal static unsafe void nqt(CPrintResultsDlg* dlg)
 
 internal static unsafe CRuntimeClass* nqy()
 {
-  return olt();
+  return DialogClass();
 }
 
 internal static unsafe void nrd(CPrintStandingsDlg* dlg, CDataExchange* pDX)
@@ -254,12 +254,12 @@ internal static unsafe void nrd(CPrintStandingsDlg* dlg, CDataExchange* pDX)
 
 internal static unsafe AFX_MSGMAP* nre(CPrintStandingsDlg* dlg)
 {
-  return nrf();
+  return GetPrintStandingsDlgThisMessageMap();
 }
 
 internal static unsafe CRuntimeClass* nrl()
 {
-  return olt();
+  return DialogClass();
 }
 
 internal static unsafe void nrq(CPurgeMeetDlg* dlg, CDataExchange* pDX)
@@ -268,7 +268,7 @@ internal static unsafe void nrq(CPurgeMeetDlg* dlg, CDataExchange* pDX)
 
 internal static unsafe AFX_MSGMAP* nrr(CPurgeMeetDlg* dlg)
 {
-  return nrs();
+  return GetPurgeMeetDlgThisMessageMap();
 }
 
 /// <summary>
@@ -304,18 +304,18 @@ internal static unsafe void nrx(CPurgeMeetDlg* dlg)
 
 internal static unsafe void nse(CRelayAthlete* athlete)
 {
-  ofk((bd*) ((nint) athlete + 4L));
+  CStringEmpty((bd*) ((nint) athlete + 4L));
   *(short*) ((nint) athlete + 8L) = (short) 0;
-  ofk((bd*) ((nint) athlete + 12L));
-  ofk((bd*) ((nint) athlete + 16L));
+  CStringEmpty((bd*) ((nint) athlete + 12L));
+  CStringEmpty((bd*) ((nint) athlete + 16L));
   *(short*) ((nint) athlete + 20L) = (short) 0;
 }
 
 [return: MarshalAs(UnmanagedType.U1)]
 internal static unsafe bool nsf(CRelayAthlete* athlete)
 {
-  // Reports true only when all three string fields pass ofw.
-  return ofw((bd*) ((nint) athlete + 4L)) && ofw((bd*) ((nint) athlete + 12L)) && ofw((bd*) ((nint) athlete + 16L));
+  // Reports true only when all three string fields pass CStringIsEmpty.
+  return CStringIsEmpty((bd*) ((nint) athlete + 4L)) && CStringIsEmpty((bd*) ((nint) athlete + 12L)) && CStringIsEmpty((bd*) ((nint) athlete + 16L));
 }
 
 /// <summary>
@@ -328,14 +328,14 @@ internal static unsafe CRelayAthlete* nsg(CRelayAthlete* athlete, CRelayAthlete*
   {
     bb* ptr = (bb*) ((nint) ath + 4L);
     bb* owner = (bb*) ((nint) athlete + 4L);
-    ofm(owner, ptr);
+    CStringAssign(owner, ptr);
     *(ushort*) ((nint) athlete + 8L) = *(ushort*) ((nint) ath + 8L);
     bb* ptr2 = (bb*) ((nint) ath + 12L);
     owner = (bb*) ((nint) athlete + 12L);
-    ofm(owner, ptr2);
+    CStringAssign(owner, ptr2);
     bb* ptr3 = (bb*) ((nint) ath + 16L);
     owner = (bb*) ((nint) athlete + 16L);
-    ofm(owner, ptr3);
+    CStringAssign(owner, ptr3);
     *(ushort*) ((nint) athlete + 20L) = *(ushort*) ((nint) ath + 20L);
     uint i = (uint) (*(int*) ((nint) ath + 24L));
     if (i != 0U)
@@ -346,7 +346,7 @@ internal static unsafe CRelayAthlete* nsg(CRelayAthlete* athlete, CRelayAthlete*
 
 internal static unsafe CRuntimeClass* nsh()
 {
-  return olt();
+  return DialogClass();
 }
 
 internal static unsafe void nsm(CRenumberingMessageBox* box, CDataExchange* pDX)
@@ -357,22 +357,22 @@ internal static unsafe void nsm(CRenumberingMessageBox* box, CDataExchange* pDX)
 
 internal static unsafe AFX_MSGMAP* nsn(CRenumberingMessageBox* box)
 {
-  return nso();
+  return GetRenumberingMessageBoxThisMessageMap();
 }
 
 internal static unsafe void nsq(CRenumberingMessageBox* box)
 {
-  olh((CDialog*) box);
+  CDialogOnOK((CDialog*) box);
 }
 
 internal static unsafe void nsr(CRenumberingMessageBox* box)
 {
-  olu((CDialog*) box);
+  CDialogOnCancel((CDialog*) box);
 }
 
 internal static unsafe CRuntimeClass* nss()
 {
-  return ohg();
+  return ObjectClass();
 }
 
 internal static unsafe void nsw(qr* list)
@@ -417,9 +417,9 @@ internal static unsafe int CompareRoundDateTime(CLRound* rnd1, CLRound* rnd2, in
 internal static unsafe void nua(gj* list, CArchive* ar)
 {
   if ((*(int*) ((nint) ar + 24L) & 1) == 0)
-    ofe(ar, (uint) (*(int*) ((nint) list + 8L)));
+    CArchiveWriteCount(ar, (uint) (*(int*) ((nint) list + 8L)));
   else
-    nuc(list, (int) ofd(ar), -1);
+    nuc(list, (int) CArchiveReadCount(ar), -1);
   nud(ar, (CLHeat*) (*(int*) ((nint) list + 4L)), *(int*) ((nint) list + 8L));
 }
 
@@ -445,7 +445,7 @@ internal static unsafe void nud(CArchive* ar, CLHeat* pElements, int nCount)
       else
         chunk = remaining;
       uint size = chunk * 88U;
-      ofc(ar, ptr, size);
+      CArchiveWrite(ar, ptr, size);
       remaining -= chunk;
       ptr = (CLHeat*) ((nint) ptr + (int) size);
     }
@@ -464,7 +464,7 @@ internal static unsafe void nud(CArchive* ar, CLHeat* pElements, int nCount)
       uint size = length * 88U;
       // A short read means the archive ended early, so it raises an archive exception instead of
       // leaving part of the buffer filled.
-      if (ofb(ar, ptr2, size) != size)
+      if (CArchiveRead(ar, ptr2, size) != size)
       {
         AfxThrowArchiveException(3, 0);
         return;
@@ -632,15 +632,15 @@ internal static unsafe void nvt(CScoreboard* board, CStringEx* text)
   if (*(int*) ((nint) izk + 32L) != 0)
   {
     int index = 0;
-    if (0 < (int) ofl((bd*) (void*) text))
+    if (0 < (int) CStringGetLength((bd*) (void*) text))
     {
       CScoreboard* thisPtr = (CScoreboard*) ((nint) board + 132L);
       do
       {
-        ofn((bb*) (void*) thisPtr, StringGetAt(text, index));
+        CStringAppend((bb*) (void*) thisPtr, StringGetAt(text, index));
         ++index;
       }
-      while (index < ofl((bd*) (void*) text));
+      while (index < CStringGetLength((bd*) (void*) text));
     }
   }
   else
@@ -806,17 +806,17 @@ internal static unsafe void nwp(CScoreboard* board, CStringEx* text, LTime* time
     return;
   mte(time, text, precision, 0, 0);
   char separator = egt;
-  int position = (int) ofq((bb*) (void*) text, separator, 0);
+  int position = (int) CStringFind((bb*) (void*) text, separator, 0);
   if (position == -1)
   {
-    ofn((bb*) (void*) text, separator);
-    position = (int) ofq((bb*) (void*) text, separator, 0);
+    CStringAppend((bb*) (void*) text, separator);
+    position = (int) CStringFind((bb*) (void*) text, separator, 0);
   }
   if (position < 0)
     return;
   // The space count is position + 4 - length. For example, separator at 2 in a 4-character text
   // gives 2.
-  StringInsert(text, ' ', (int) ofl((bd*) (void*) text), position - (int) ofl((bd*) (void*) text) + 4);
+  StringInsert(text, ' ', (int) CStringGetLength((bd*) (void*) text), position - (int) CStringGetLength((bd*) (void*) text) + 4);
 }
 
 internal static unsafe void nww(CScoreboard* board, int offset, int num)
@@ -998,6 +998,6 @@ internal static unsafe int nxg(CScoreboard* board, CStringEx* text, int n, int s
 
 internal static unsafe CRuntimeClass* nxi()
 {
-  return olt();
+  return DialogClass();
 }
 }

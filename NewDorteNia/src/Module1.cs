@@ -55,7 +55,7 @@ internal partial class Module1 {
 					bytes = chunk * 4;
 					// A short read means the archive ended early. It raises an archive exception
 					// rather than leaving part of the array unfilled.
-					if (ofb(ar, cursor, bytes) != bytes) {
+					if (CArchiveRead(ar, cursor, bytes) != bytes) {
 						AfxThrowArchiveException(3, 0);
 						break;
 					}
@@ -74,7 +74,7 @@ internal partial class Module1 {
 						chunk = 536870911;
 					}
 					bytes = chunk * 4;
-					ofc(ar, cursor, bytes);
+					CArchiveWrite(ar, cursor, bytes);
 					remaining = remaining - chunk;
 					cursor = (uint*)((byte*)cursor + bytes);
 				} while (remaining > 0);
@@ -103,7 +103,7 @@ internal partial class Module1 {
 						chunk = 536870911;
 					}
 					bytes = chunk * 4;
-					if (ofb(ar, cursor, bytes) != bytes) {
+					if (CArchiveRead(ar, cursor, bytes) != bytes) {
 						AfxThrowArchiveException(3, 0);
 						break;
 					}
@@ -122,7 +122,7 @@ internal partial class Module1 {
 						chunk = 536870911;
 					}
 					bytes = chunk * 4;
-					ofc(ar, cursor, bytes);
+					CArchiveWrite(ar, cursor, bytes);
 					remaining = remaining - chunk;
 					cursor = (int*)((byte*)cursor + bytes);
 				} while (remaining > 0);
@@ -155,10 +155,10 @@ internal partial class Module1 {
 	/// </summary>
 	internal static unsafe void jtr(fn* self, CArchive* ar) {
 		if ((*(int*)((byte*)ar + 24) & 1) != 0) {
-			uint count = ofd(ar);
+			uint count = CArchiveReadCount(ar);
 			jtt(self, (int)count, -1);
 		} else {
-			ofe(ar, (uint)(*(int*)((byte*)self + 8)));
+			CArchiveWriteCount(ar, (uint)(*(int*)((byte*)self + 8)));
 		}
 		jte(ar, (int*)*(int*)((byte*)self + 4), *(int*)((byte*)self + 8));
 	}
@@ -168,16 +168,16 @@ internal partial class Module1 {
 			AfxThrowInvalidArgException();
 			return;
 		}
-		ofm((bb*)((byte*)self + 12), lpszNewName);
+		CStringAssign((bb*)((byte*)self + 12), lpszNewName);
 	}
 
 	internal static unsafe CStringEx* jtw(CStringEx* self) {
-		oez((bb*)self);
+		CStringInit((bb*)self);
 		return self;
 	}
 
 	internal static unsafe CStringEx* jtw(CStringEx* self, bb* stringSrc) {
-		oez((bb*)self, stringSrc);
+		CStringInit((bb*)self, stringSrc);
 		return self;
 	}
 
@@ -186,7 +186,7 @@ internal partial class Module1 {
 	}
 
 	internal static unsafe void jty(CStringEx* self) {
-		ofa((bb*)self);
+		CStringDestroy((bb*)self);
 	}
 
 	internal static unsafe int juc(CFileEx* self) {
@@ -276,26 +276,26 @@ internal partial class Module1 {
 		int total;
 		index = 0;
 		total = 0;
-		if (ofl((bd*)src) > 0) {
+		if (CStringGetLength((bd*)src) > 0) {
 			do {
 				ch = StringGetAt(src, index);
 				total = jul(self, (char)ch) + total;
 				index = index + 1;
-			} while (index < ofl((bd*)src));
+			} while (index < CStringGetLength((bd*)src));
 		}
 		return total;
 	}
 
 	/// <summary>
 	/// Start of the file name: one past the last backslash in the path at offset 24. With no
-	/// backslash, ofr's result plus one gives 0 when ofr returns -1.
+	/// backslash, CStringReverseFind's result plus one gives 0 when CStringReverseFind returns -1.
 	/// </summary>
 	internal static unsafe int jus(CFileEx* self) {
-		return ofr((bb*)((byte*)self + 24), '\\') + 1;
+		return CStringReverseFind((bb*)((byte*)self + 24), '\\') + 1;
 	}
 
 	internal static unsafe CStringEx* juu(CStringEx* self, CStringEx* other) {
-		ofm((bb*)self, (bb*)other);
+		CStringAssign((bb*)self, (bb*)other);
 		return self;
 	}
 
@@ -322,11 +322,11 @@ internal partial class Module1 {
 	internal static unsafe int juy(CFileEx* self) {
 		int position;
 		bb* path = (bb*)((byte*)self + 24);
-		position = ofr(path, '.');
+		position = CStringReverseFind(path, '.');
 		if (position >= 0) {
 			position = position + 1;
 		}
-		if (position < ofl((bd*)path) - 3) {
+		if (position < CStringGetLength((bd*)path) - 3) {
 			position = -1;
 		}
 		if (position < jus(self)) {
@@ -352,7 +352,7 @@ internal partial class Module1 {
 			mode = mode | 4096;
 		}
 
-		return ofu((CStdioFile*)self, ofj((bd*)((byte*)self + 24)), (uint)mode, pError) != 0;
+		return CStdioFileOpen((CStdioFile*)self, CStringGetString((bd*)((byte*)self + 24)), (uint)mode, pError) != 0;
 	}
 
 	internal static unsafe int jvc(CFileEx* self) {
@@ -378,8 +378,8 @@ internal partial class Module1 {
 	/// The old path is released before the other file's path is assigned.
 	/// </summary>
 	internal static unsafe void jvf(CFileEx* self, CFileEx* f) {
-		ofk((bd*)((byte*)self + 24));
-		ofn((bb*)((byte*)self + 24), (bd*)((byte*)f + 24));
+		CStringEmpty((bd*)((byte*)self + 24));
+		CStringAppend((bb*)((byte*)self + 24), (bd*)((byte*)f + 24));
 	}
 
 	internal static unsafe void SetFlag(int* flags, int flag, bool set) {
@@ -488,7 +488,7 @@ internal partial class Module1 {
 	}
 
 	internal static unsafe CStringEx* jtw(CStringEx* self, char* lpsz) {
-		oez((bb*)self, lpsz);
+		CStringInit((bb*)self, lpsz);
 		return self;
 	}
 
@@ -584,10 +584,10 @@ internal partial class Module1 {
 	/// </summary>
 	internal static unsafe void jxh(go* self, CArchive* ar) {
 		if ((*(int*)((byte*)ar + 24) & 1) != 0) {
-			uint count = ofd(ar);
+			uint count = CArchiveReadCount(ar);
 			jxj(self, (int)count, -1);
 		} else {
-			ofe(ar, (uint)(*(int*)((byte*)self + 8)));
+			CArchiveWriteCount(ar, (uint)(*(int*)((byte*)self + 8)));
 		}
 		jxk(ar, (CMarkup.ElemPos*)*(int*)((byte*)self + 4), *(int*)((byte*)self + 8));
 	}
@@ -615,7 +615,7 @@ internal partial class Module1 {
 					bytes = chunk * 32;
 					// A short read raises an archive exception and stops before the cursor moves
 					// past unread data.
-					if (ofb(ar, cursor, bytes) != bytes) {
+					if (CArchiveRead(ar, cursor, bytes) != bytes) {
 						AfxThrowArchiveException(3, 0);
 						return;
 					}
@@ -634,7 +634,7 @@ internal partial class Module1 {
 						chunk = 67108863;
 					}
 					bytes = chunk * 32;
-					ofc(ar, cursor, bytes);
+					CArchiveWrite(ar, cursor, bytes);
 					remaining = remaining - chunk;
 					cursor = (CMarkup.ElemPos*)((byte*)cursor + bytes);
 				} while (remaining > 0);
@@ -828,9 +828,9 @@ internal partial class Module1 {
 	/// </summary>
 	internal static unsafe bool jzg(KRValue* self, CStringEx* text) {
 		bd* name = (bd*)((byte*)self + 20);
-		char next = StringGetAt(text, ofl(name));
+		char next = StringGetAt(text, CStringGetLength(name));
 		bool identifierChar = iswalnum(next) != 0 || next == '_';
-		return !identifierChar && next != '\\' && StringCompareNoCase(text, ofj(name), ofl(name)) == 0;
+		return !identifierChar && next != '\\' && StringCompareNoCase(text, CStringGetString(name), CStringGetLength(name)) == 0;
 	}
 
 	internal static unsafe bool jzv(KRGroup* self, CStringEx* name) {
@@ -870,7 +870,7 @@ internal partial class Module1 {
 	/// </summary>
 	internal static unsafe bool kaa(KRGroup* self, CStringEx* text) {
 		bd* name = (bd*)((byte*)self + 20);
-		return StringGetAt(text, ofl(name)) == '\\' && StringCompareNoCase(text, ofj(name), ofl(name)) == 0;
+		return StringGetAt(text, CStringGetLength(name)) == '\\' && StringCompareNoCase(text, CStringGetString(name), CStringGetLength(name)) == 0;
 	}
 
 	internal static unsafe void kag(KRegistry* self, CFileEx* file) {
@@ -915,13 +915,13 @@ internal partial class Module1 {
 	}
 
 	internal static unsafe void kbr(KRString* self, CStringEx* value) {
-		ofn((bb*)value, (bd*)((byte*)self + 32));
+		CStringAppend((bb*)value, (bd*)((byte*)self + 32));
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
 	internal static unsafe bool jyi(KRString* self, CStringEx* value, void* context) {
-		ofk((bd*)((byte*)self + 32));
-		ofn((bb*)((byte*)self + 32), (bd*)value);
+		CStringEmpty((bd*)((byte*)self + 32));
+		CStringAppend((bb*)((byte*)self + 32), (bd*)value);
 		return true;
 	}
 
@@ -937,23 +937,23 @@ internal partial class Module1 {
 	internal static unsafe bool kch(CStringEx* text, int dataBits) {
 		switch (dataBits) {
 			case 0: {
-				ofn((bb*)text, '8');
+				CStringAppend((bb*)text, '8');
 				break;
 			}
 			case 1: {
-				ofn((bb*)text, '7');
+				CStringAppend((bb*)text, '7');
 				break;
 			}
 			case 2: {
-				ofn((bb*)text, '6');
+				CStringAppend((bb*)text, '6');
 				break;
 			}
 			case 3: {
-				ofn((bb*)text, '5');
+				CStringAppend((bb*)text, '5');
 				break;
 			}
 			case 4: {
-				ofn((bb*)text, '4');
+				CStringAppend((bb*)text, '4');
 				break;
 			}
 		}
@@ -966,23 +966,23 @@ internal partial class Module1 {
 	internal static unsafe bool kcj(CStringEx* text, int parity) {
 		switch (parity) {
 			case 0: {
-				ofn((bb*)text, 'N');
+				CStringAppend((bb*)text, 'N');
 				break;
 			}
 			case 1: {
-				ofn((bb*)text, 'O');
+				CStringAppend((bb*)text, 'O');
 				break;
 			}
 			case 2: {
-				ofn((bb*)text, 'E');
+				CStringAppend((bb*)text, 'E');
 				break;
 			}
 			case 3: {
-				ofn((bb*)text, 'M');
+				CStringAppend((bb*)text, 'M');
 				break;
 			}
 			case 4: {
-				ofn((bb*)text, 'S');
+				CStringAppend((bb*)text, 'S');
 				break;
 			}
 		}
@@ -995,16 +995,16 @@ internal partial class Module1 {
 	/// </summary>
 	internal static unsafe bool kcn(CStringEx* text, int port, int baud, int dataBits, int parity, int stopBits, int repeatPeriod) {
 		kcd(text, port);
-		ofn((bb*)text, ',');
+		CStringAppend((bb*)text, ',');
 		kcf(text, baud);
-		ofn((bb*)text, ',');
+		CStringAppend((bb*)text, ',');
 		kch(text, dataBits);
-		ofn((bb*)text, ',');
+		CStringAppend((bb*)text, ',');
 		kcj(text, parity);
-		ofn((bb*)text, ',');
+		CStringAppend((bb*)text, ',');
 		kcl(text, stopBits);
 		if (repeatPeriod != 0) {
-			ofn((bb*)text, ',');
+			CStringAppend((bb*)text, ',');
 			kcf(text, repeatPeriod);
 		}
 		return true;
@@ -1076,7 +1076,7 @@ internal partial class Module1 {
 		}
 		ags = false;
 		agt = 0;
-		ofh((void*)agg);
+		free((void*)agg);
 		agg = 0;
 	}
 
@@ -1100,9 +1100,9 @@ internal partial class Module1 {
 	/// </summary>
 	internal static unsafe bool keh(CStringEx* text, int index, uint address, ushort port) {
 		kgr(text, index);
-		ofn((bb*)text, ',');
+		CStringAppend((bb*)text, ',');
 		kdy(text, address);
-		ofn((bb*)text, ',');
+		CStringAppend((bb*)text, ',');
 		kea(text, port);
 		return true;
 	}

@@ -12,12 +12,12 @@ internal unsafe partial class Module1 {
 	internal static CMainFrame* Start() {
 		// The code gives no size for the main frame; MFC's frame members (to +204) fit in 256 bytes.
 		var main = (CMainFrame*)@new(256);
-		*(int*)main = Vtable(RuntimeClass("CMainFrame", opa()));
+		*(int*)main = Vtable(RuntimeClass("CMainFrame", MDIFrameWndClass()));
 		var cs = (tagCREATESTRUCTW*)@new(48);
 		*(int*)((nint)cs + 32) = 0x10CF8000; // WS_VISIBLE | WS_OVERLAPPEDWINDOW | FWS_ADDTOTITLE
 		nby(main, cs);
 		CWndAttach((CWnd*)main, CreateWindowExW(0, "MDIFrame", "NewDorteNia", (uint)*(int*)((nint)cs + 32), 0, 0));
-		oiu((CWnd*)main, 0, 0, 1024, 768, 0);
+		CWndMoveWindow((CWnd*)main, 0, 0, 1024, 768, 0);
 		var doc = (CDocument*)myd();
 		// The one scoreboards record (its mutex at +188) and the scoreboard text setting.
 		gScoreboards = (CScoreboards*)@new(220);
@@ -52,7 +52,7 @@ internal unsafe partial class Module1 {
 		DocumentAddView(doc, (CView*)view);
 		CWndAttach((CWnd*)view, CreateWindowExW(0, "View", "", 0x50000000, h, 0xE900));
 		CreateWindowExW(0, "MFCGridCtrl", "", 0x50000000, H((CWnd*)view), gridId);
-		olb((CWnd*)view, 0);
+		CWndUpdateData((CWnd*)view, 0);
 		return h;
 	}
 
@@ -63,9 +63,9 @@ internal unsafe partial class Module1 {
 		var text = (ATL.bb*)@new(4);
 		foreach (string item in items) {
 			SetStr(text, item);
-			SendMessageW(h, 0x143, 0, (int)ofj((ATL.bd*)text));
+			SendMessageW(h, 0x143, 0, (int)CStringGetString((ATL.bd*)text));
 		}
-		ofa(text);
+		CStringDestroy(text);
 		delete(text);
 		SendMessageW(h, 334, 0, 0);
 		return h;

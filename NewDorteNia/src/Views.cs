@@ -6,7 +6,7 @@ using System.Collections.Generic;
 // the athletes as they were before the last paste +316, and +336 set while those can be restored.
 internal unsafe partial class Module1 {
 	internal static CAthleteView* lsk(CAthleteView* view) {
-		*(int*)view = Vtable(RuntimeClass("CAthleteView", omg()), (delegate*<CAthleteView*, CDataExchange*, void>)&lsn,
+		*(int*)view = Vtable(RuntimeClass("CAthleteView", FormViewClass()), (delegate*<CAthleteView*, CDataExchange*, void>)&lsn,
 			(delegate*<CAthleteView*, CView*, int, CObject*, void>)&lst);
 		GridConstruct(&view->m_Grid);
 		return view;
@@ -25,7 +25,7 @@ internal unsafe partial class Module1 {
 	/// </summary>
 	internal static void lsx(CAthleteView* view) {
 		CGridCtrl* grid = &view->m_Grid;
-		var frame = (CAthleteViewFrm*)olv((CWnd*)view);
+		var frame = (CAthleteViewFrm*)CWndGetParentFrame((CWnd*)view);
 		int gender = (int)GetAthleteGenderFilter(frame), type = (int)GetAthleteTypeFilter(frame), row = 1;
 		GridSetColumnCount(grid, 4);
 		GridSetFixedCounts(grid, 1, 0);
@@ -42,12 +42,12 @@ internal unsafe partial class Module1 {
 	}
 
 	internal static CAthleteViewFrm* lyj(CAthleteViewFrm* frame) {
-		*(int*)frame = Vtable(RuntimeClass("CAthleteViewFrm", omu()));
+		*(int*)frame = Vtable(RuntimeClass("CAthleteViewFrm", MDIChildWndClass()));
 		return frame;
 	}
 
 	internal static CEventView* mbu(CEventView* view) {
-		*(int*)view = Vtable(RuntimeClass("CEventView", omg()), (delegate*<CEventView*, CDataExchange*, void>)&EventViewDoDataExchange,
+		*(int*)view = Vtable(RuntimeClass("CEventView", FormViewClass()), (delegate*<CEventView*, CDataExchange*, void>)&EventViewDoDataExchange,
 			(delegate*<CEventView*, CView*, int, CObject*, void>)&EventViewOnUpdate);
 		GridConstruct((CGridCtrl*)((nint)view + 192));
 		return view;
@@ -73,12 +73,12 @@ internal unsafe partial class Module1 {
 	}
 
 	internal static CEventViewFrm* mhb(CEventViewFrm* frame) {
-		*(int*)frame = Vtable(RuntimeClass("CEventViewFrm", omu()));
+		*(int*)frame = Vtable(RuntimeClass("CEventViewFrm", MDIChildWndClass()));
 		return frame;
 	}
 
 	internal static CHeatView* mkl(CHeatView* view) {
-		*(int*)view = Vtable(RuntimeClass("CHeatView", omg()), (delegate*<CHeatView*, CDataExchange*, void>)&HeatViewDoDataExchange);
+		*(int*)view = Vtable(RuntimeClass("CHeatView", FormViewClass()), (delegate*<CHeatView*, CDataExchange*, void>)&HeatViewDoDataExchange);
 		GridConstruct((CGridCtrl*)((nint)view + 192));
 		return view;
 	}
@@ -97,12 +97,12 @@ internal unsafe partial class Module1 {
 	}
 
 	internal static CHeatViewFrm* mrd(CHeatViewFrm* frame) {
-		*(int*)frame = Vtable(RuntimeClass("CHeatViewFrm", omu()));
+		*(int*)frame = Vtable(RuntimeClass("CHeatViewFrm", MDIChildWndClass()));
 		return frame;
 	}
 
 	internal static CDorteNiaDoc* myj(CDorteNiaDoc* doc) {
-		*(int*)doc = Vtable(RuntimeClass("CDorteNiaDoc", oot()));
+		*(int*)doc = Vtable(RuntimeClass("CDorteNiaDoc", DocumentClass()));
 		return doc;
 	}
 
@@ -197,7 +197,7 @@ internal unsafe partial class Module1 {
 	static void ArrangeFrames(CMainFrame* frame, bool sideBySide) {
 		var children = new List<int>();
 		for (int id = 0xFF00; id <= 0xFFFF; id++) {
-			var child = okz((CWnd*)frame, id);
+			var child = CWndGetDlgItem((CWnd*)frame, id);
 			if (child != null) children.Add((int)child);
 		}
 		int n = children.Count;

@@ -27,19 +27,19 @@ internal unsafe partial class Module1 {
 		}
 	}
 
-	internal static CRuntimeClass* ohg() => RuntimeClass("CObject", null);
-	static CRuntimeClass* CmdTargetClass() => RuntimeClass("CCmdTarget", ohg());
+	internal static CRuntimeClass* ObjectClass() => RuntimeClass("CObject", null);
+	static CRuntimeClass* CmdTargetClass() => RuntimeClass("CCmdTarget", ObjectClass());
 	static CRuntimeClass* WndClass() => RuntimeClass("CWnd", CmdTargetClass());
 	internal static CRuntimeClass* FrameWndClass() => RuntimeClass("CFrameWnd", WndClass());
-	internal static CRuntimeClass* olt() => RuntimeClass("CDialog", WndClass());
-	internal static CRuntimeClass* ogl() => RuntimeClass("CWinThread", CmdTargetClass());
-	internal static CRuntimeClass* okq() => RuntimeClass("CProgressCtrl", WndClass());
-	internal static CRuntimeClass* omg() => RuntimeClass("CFormView", RuntimeClass("CView", WndClass()));
-	internal static CRuntimeClass* omu() => RuntimeClass("CMDIChildWnd", FrameWndClass());
-	internal static CRuntimeClass* opa() => RuntimeClass("CMDIFrameWnd", FrameWndClass());
-	internal static CRuntimeClass* oot() => RuntimeClass("CDocument", CmdTargetClass());
-	internal static CRuntimeClass* opn() => RuntimeClass("CPropertyPage", olt());
-	internal static CRuntimeClass* opv() => RuntimeClass("CPropertySheet", WndClass());
+	internal static CRuntimeClass* DialogClass() => RuntimeClass("CDialog", WndClass());
+	internal static CRuntimeClass* WinThreadClass() => RuntimeClass("CWinThread", CmdTargetClass());
+	internal static CRuntimeClass* ProgressCtrlClass() => RuntimeClass("CProgressCtrl", WndClass());
+	internal static CRuntimeClass* FormViewClass() => RuntimeClass("CFormView", RuntimeClass("CView", WndClass()));
+	internal static CRuntimeClass* MDIChildWndClass() => RuntimeClass("CMDIChildWnd", FrameWndClass());
+	internal static CRuntimeClass* MDIFrameWndClass() => RuntimeClass("CMDIFrameWnd", FrameWndClass());
+	internal static CRuntimeClass* DocumentClass() => RuntimeClass("CDocument", CmdTargetClass());
+	internal static CRuntimeClass* PropertyPageClass() => RuntimeClass("CPropertyPage", DialogClass());
+	internal static CRuntimeClass* PropertySheetClass() => RuntimeClass("CPropertySheet", WndClass());
 
 	internal static bool IsKindOf(CObject* obj, CRuntimeClass* cls) {
 		if (obj == null || *(int*)obj == 0) return false;
@@ -141,7 +141,7 @@ internal unsafe partial class Module1 {
 		}
 	}
 	internal static void DDV_MaxChars(CDataExchange* dx, bb* value, int count) {
-		if (Saving(dx) && ofl((bd*)value) > count) DxFail(dx, "Enter no more than " + count + " characters.");
+		if (Saving(dx) && CStringGetLength((bd*)value) > count) DxFail(dx, "Enter no more than " + count + " characters.");
 	}
 	internal static void DDV_MaxChars(CDataExchange* dx, CString* value, int count) => DDV_MaxChars(dx, (bb*)value, count);
 	internal static void DDV_MinMaxInt(CDataExchange* dx, int value, int min, int max) {
@@ -154,16 +154,16 @@ internal unsafe partial class Module1 {
 
 	// CObArray::InsertAt and CUIntArray::SetSize over the CArray layout (data +4, size +8,
 	// capacity +12, grow step +16).
-	internal static void ojf(CObArray* array, int index, CObject* element, int count) {
+	internal static void CObArrayInsertAt(CObArray* array, int index, CObject* element, int count) {
 		int size = *(int*)((byte*)array + 8);
 		if (index < 0 || count < 0) AfxThrowInvalidArgException();
 		int newSize = (index >= size ? index : size) + count;
-		ojj((CUIntArray*)array, newSize, -1);
+		CUIntArraySetSize((CUIntArray*)array, newSize, -1);
 		int* data = (int*)*(int*)((byte*)array + 4);
 		if (index < size) memmove(data + index + count, data + index, (uint)(4 * (size - index)));
 		for (int i = 0; i < count; i++) data[index + i] = (int)element;
 	}
-	internal static void ojj(CUIntArray* array, int newSize, int growBy) {
+	internal static void CUIntArraySetSize(CUIntArray* array, int newSize, int growBy) {
 		if (newSize < 0) AfxThrowInvalidArgException();
 		if (growBy >= 0) *(int*)((byte*)array + 16) = growBy;
 		int capacity = *(int*)((byte*)array + 12), size = *(int*)((byte*)array + 8);
@@ -182,6 +182,6 @@ internal unsafe partial class Module1 {
 		*(int*)((byte*)array + 8) = newSize;
 	}
 
-	internal static void ofv(COleDispatchDriver* driver) => *(int*)driver = 0;
-	internal static void oio(std._Container_base0* container) { }
+	internal static void COleDispatchDriverDestroy(COleDispatchDriver* driver) => *(int*)driver = 0;
+	internal static void ContainerOrphanAll(std._Container_base0* container) { }
 }

@@ -6,7 +6,7 @@ using Microsoft.VisualC.MFC;
 
 internal unsafe partial class Module1 {
 	// CreateManagedControl: the control takes the place, size and id of the placeholder item.
-	internal static int npt(qp* control, uint style, int placeholderId, int parentWnd) {
+	internal static int CWinFormsControlCreateManagedControl(qp* control, uint style, int placeholderId, int parentWnd) {
 		int parent = H((CWnd*)parentWnd), placeholder = DlgItem(parent, placeholderId);
 		var helper = new CWinFormsEventsHelper { m_pControl = new CrystalReportsPreview.CrystalControl() };
 		var site = (CWinFormsControlSite*)@new(244);

@@ -10,7 +10,7 @@ internal unsafe partial class Module1 {
 	static FileStream FileOf(CFile* f) => files[*(int*)((byte*)f + 4)];
 
 	// Mode bits: 0-1 access (read, write, read/write), 0x1000 create, 0x2000 no truncate.
-	internal static int ofu(CStdioFile* self, char* name, uint mode, CFileException* error) {
+	internal static int CStdioFileOpen(CStdioFile* self, char* name, uint mode, CFileException* error) {
 		string path = new string(name).Replace('\\', Path.DirectorySeparatorChar);
 		FileMode open = (mode & 0x1000) == 0 ? FileMode.Open : (mode & 0x2000) != 0 ? FileMode.OpenOrCreate : FileMode.Create;
 		FileAccess access = (mode & 3) == 0 ? FileAccess.Read : (mode & 3) == 1 ? FileAccess.Write : FileAccess.ReadWrite;
@@ -40,11 +40,11 @@ internal unsafe partial class Module1 {
 
 	static CFile* ArchiveFile(CArchive* ar) => (CFile*)*(int*)((byte*)ar + 28);
 
-	internal static uint ofb(CArchive* ar, void* buffer, uint count) => CFileRead(ArchiveFile(ar), buffer, count);
-	internal static void ofc(CArchive* ar, void* buffer, uint count) => CFileWrite(ArchiveFile(ar), buffer, count);
+	internal static uint CArchiveRead(CArchive* ar, void* buffer, uint count) => CFileRead(ArchiveFile(ar), buffer, count);
+	internal static void CArchiveWrite(CArchive* ar, void* buffer, uint count) => CFileWrite(ArchiveFile(ar), buffer, count);
 
 	// A count below 0xFFFF takes one word; a larger one is 0xFFFF followed by a double word.
-	internal static uint ofd(CArchive* ar) {
+	internal static uint CArchiveReadCount(CArchive* ar) {
 		var r = new BinaryReader(FileOf(ArchiveFile(ar)));
 		try {
 			uint count = r.ReadUInt16();
@@ -55,7 +55,7 @@ internal unsafe partial class Module1 {
 		}
 	}
 
-	internal static void ofe(CArchive* ar, uint count) {
+	internal static void CArchiveWriteCount(CArchive* ar, uint count) {
 		var w = new BinaryWriter(FileOf(ArchiveFile(ar)));
 		w.Write(count < 0xFFFF ? (ushort)count : (ushort)0xFFFF);
 		if (count >= 0xFFFF) w.Write(count);

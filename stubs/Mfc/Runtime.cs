@@ -55,8 +55,8 @@ internal unsafe partial class Module1 {
 		}
 	}
 
-	internal static void* ofi(uint size) => @new(size);
-	internal static void ofh(void* p) => delete(p);
+	internal static void* malloc(uint size) => @new(size);
+	internal static void free(void* p) => delete(p);
 
 	// A destructor run on an unwind frees the block that the failed constructor received.
 	internal static void ___CxxCallUnwindDelDtor(delegate*<void*, void> dtor, void* p) => dtor(p);

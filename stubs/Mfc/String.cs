@@ -27,39 +27,39 @@ internal unsafe partial class Module1 {
 		*(int*)(h - 8) = v.Length;
 	}
 
-	internal static bb* oez(bb* s) { *(int*)s = 0; return s; }
-	internal static bb* oez(bb* s, bb* src) { *(int*)s = 0; SetStr(s, Str(src)); return s; }
-	internal static bb* oez(bb* s, char* src) { *(int*)s = 0; SetStr(s, new string(src)); return s; }
+	internal static bb* CStringInit(bb* s) { *(int*)s = 0; return s; }
+	internal static bb* CStringInit(bb* s, bb* src) { *(int*)s = 0; SetStr(s, Str(src)); return s; }
+	internal static bb* CStringInit(bb* s, char* src) { *(int*)s = 0; SetStr(s, new string(src)); return s; }
 
-	internal static void ofa(bb* s) {
+	internal static void CStringDestroy(bb* s) {
 		if (*(int*)s != 0) delete((void*)(*(int*)s - 8));
 		*(int*)s = 0;
 	}
 
-	internal static char* ofj(bd* s) {
+	internal static char* CStringGetString(bd* s) {
 		if (*(int*)s != 0) return (char*)*(int*)s;
 		if (nilString == null) nilString = (char*)@new(2);
 		return nilString;
 	}
-	internal static char* ofj(CStringEx* s) => ofj((bd*)s);
+	internal static char* CStringGetString(CStringEx* s) => CStringGetString((bd*)s);
 
-	internal static void ofk(bd* s) => SetStr(s, "");
-	internal static int ofl(bd* s) => *(int*)s == 0 ? 0 : *(int*)(*(int*)s - 8);
-	internal static bool ofw(bd* s) => ofl(s) == 0;
-	internal static bool ofw(CStringEx* s) => ofl((bd*)s) == 0;
+	internal static void CStringEmpty(bd* s) => SetStr(s, "");
+	internal static int CStringGetLength(bd* s) => *(int*)s == 0 ? 0 : *(int*)(*(int*)s - 8);
+	internal static bool CStringIsEmpty(bd* s) => CStringGetLength(s) == 0;
+	internal static bool CStringIsEmpty(CStringEx* s) => CStringGetLength((bd*)s) == 0;
 
-	internal static bb* ofm(bb* s, bb* src) { SetStr(s, Str(src)); return s; }
-	internal static bb* ofm(bb* s, char* src) { SetStr(s, src == null ? "" : new string(src)); return s; }
-	internal static CStringEx* ofm(CStringEx* s, CStringEx* src) { SetStr(s, Str(src)); return s; }
+	internal static bb* CStringAssign(bb* s, bb* src) { SetStr(s, Str(src)); return s; }
+	internal static bb* CStringAssign(bb* s, char* src) { SetStr(s, src == null ? "" : new string(src)); return s; }
+	internal static CStringEx* CStringAssign(CStringEx* s, CStringEx* src) { SetStr(s, Str(src)); return s; }
 
-	internal static bb* ofn(bb* s, char c) { SetStr(s, Str(s) + c); return s; }
-	internal static bb* ofn(bb* s, bd* src) { SetStr(s, Str(s) + Str(src)); return s; }
+	internal static bb* CStringAppend(bb* s, char c) { SetStr(s, Str(s) + c); return s; }
+	internal static bb* CStringAppend(bb* s, bd* src) { SetStr(s, Str(s) + Str(src)); return s; }
 
-	internal static int ofq(bb* s, char c, int start) => start < 0 || start > ofl((bd*)s) ? -1 : Str(s).IndexOf(c, start);
-	internal static int ofr(bb* s, char c) => Str(s).LastIndexOf(c);
+	internal static int CStringFind(bb* s, char c, int start) => start < 0 || start > CStringGetLength((bd*)s) ? -1 : Str(s).IndexOf(c, start);
+	internal static int CStringReverseFind(bb* s, char c) => Str(s).LastIndexOf(c);
 
 	// Format with one string argument: each %s (or %ls) takes it, %% gives '%'.
-	internal static void ofz(bb* s, char* format, ushort* arg) {
+	internal static void CStringFormat(bb* s, char* format, ushort* arg) {
 		string f = new string(format), a = new string((char*)arg), r = "";
 		for (int i = 0; i < f.Length; i++) {
 			if (f[i] != '%' || i + 1 == f.Length) { r += f[i]; continue; }
@@ -69,29 +69,29 @@ internal unsafe partial class Module1 {
 		SetStr(s, r);
 	}
 
-	internal static char ogx(bd* s, int i) {
-		if (i < 0 || i >= ofl(s)) AfxThrowInvalidArgException();
+	internal static char CStringGetAt(bd* s, int i) {
+		if (i < 0 || i >= CStringGetLength(s)) AfxThrowInvalidArgException();
 		return ((char*)*(int*)s)[i];
 	}
-	internal static void ogy(bd* s, int i, char c) {
-		if (i < 0 || i >= ofl(s)) AfxThrowInvalidArgException();
+	internal static void CStringSetAt(bd* s, int i, char c) {
+		if (i < 0 || i >= CStringGetLength(s)) AfxThrowInvalidArgException();
 		((char*)*(int*)s)[i] = c;
 	}
 
-	internal static int ogz(bb* s, int index, int count) {
+	internal static int CStringDelete(bb* s, int index, int count) {
 		string v = Str(s);
 		if (index < 0) index = 0;
 		if (index < v.Length && count > 0) SetStr(s, v.Remove(index, System.Math.Min(count, v.Length - index)));
-		return ofl((bd*)s);
+		return CStringGetLength((bd*)s);
 	}
-	internal static int oha(bb* s, int index, char c) => oha(s, index, c.ToString());
-	internal static int oha(bb* s, int index, char* text) => oha(s, index, new string(text));
-	static int oha(bb* s, int index, string text) {
+	internal static int CStringInsert(bb* s, int index, char c) => CStringInsert(s, index, c.ToString());
+	internal static int CStringInsert(bb* s, int index, char* text) => CStringInsert(s, index, new string(text));
+	static int CStringInsert(bb* s, int index, string text) {
 		string v = Str(s);
 		SetStr(s, v.Insert(index < 0 ? 0 : index > v.Length ? v.Length : index, text));
-		return ofl((bd*)s);
+		return CStringGetLength((bd*)s);
 	}
 
-	internal static int oin(bb* s, char* other) => System.Math.Sign(string.CompareOrdinal(Str(s), new string(other)));
-	internal static int oin(CStringEx* s, char* other) => oin((bb*)s, other);
+	internal static int CStringCompare(bb* s, char* other) => System.Math.Sign(string.CompareOrdinal(Str(s), new string(other)));
+	internal static int CStringCompare(CStringEx* s, char* other) => CStringCompare((bb*)s, other);
 }

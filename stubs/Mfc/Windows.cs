@@ -137,26 +137,26 @@ internal unsafe partial class Module1 {
 		return 1;
 	}
 	internal static uint RealizePalette(int dc) => 0;
-	internal static CDC* ogo(int dc) {
+	internal static CDC* CDCFromHandle(int dc) {
 		var p = (CDC*)@new(8);
 		*(int*)((byte*)p + 4) = dc;
 		return p;
 	}
-	internal static CPalette* ogs(CDC* dc, CPalette* palette, int forceBackground) {
+	internal static CPalette* CDCSelectPalette(CDC* dc, CPalette* palette, int forceBackground) {
 		int h = *(int*)((byte*)dc + 4);
 		dcPalettes.TryGetValue(h, out int old);
 		dcPalettes[h] = (int)palette;
 		return (CPalette*)old;
 	}
-	internal static int ogk(CGdiObject* obj) {
+	internal static int CGdiObjectDeleteObject(CGdiObject* obj) {
 		int had = *(int*)((byte*)obj + 4);
 		*(int*)((byte*)obj + 4) = 0;
 		return had != 0 ? 1 : 0;
 	}
 
 	// CWnd members.
-	internal static int ogh(CWnd* wnd) => 0;
-	internal static CWnd* ohn(int h) {
+	internal static int CWndDefault(CWnd* wnd) => 0;
+	internal static CWnd* CWndFromHandle(int h) {
 		var w = W(h);
 		if (w == null) return null;
 		if (w.Object == 0) {
@@ -165,13 +165,13 @@ internal unsafe partial class Module1 {
 		}
 		return (CWnd*)w.Object;
 	}
-	internal static void ohr(CWnd* wnd, ATL.bb* text) => SetStr(text, W(H(wnd))?.Text ?? "");
-	internal static CWnd* ohs(CWnd* wnd) {
+	internal static void CWndGetWindowText(CWnd* wnd, ATL.bb* text) => SetStr(text, W(H(wnd))?.Text ?? "");
+	internal static CWnd* CWndSetFocus(CWnd* wnd) {
 		int old = focusWnd;
 		focusWnd = H(wnd);
-		return ohn(old);
+		return CWndFromHandle(old);
 	}
-	internal static int oht(CWnd* wnd, tagMSG* msg) => 0;
+	internal static int CWndPreTranslateMessage(CWnd* wnd, tagMSG* msg) => 0;
 	internal static int DestroyWindow(int h) {
 		var w = W(h);
 		if (w == null) return 0;
@@ -179,16 +179,16 @@ internal unsafe partial class Module1 {
 		if (w.Object != 0) *(int*)(w.Object + 32) = 0;
 		return 1;
 	}
-	internal static int oit(CWnd* wnd) => DestroyWindow(H(wnd));
-	internal static void ogi(CWnd* wnd) => DestroyWindow(H(wnd));
-	internal static void oiu(CWnd* wnd, int x, int y, int cx, int cy, int repaint) {
+	internal static int CWndDestroyWindow(CWnd* wnd) => DestroyWindow(H(wnd));
+	internal static void CWndDestroy(CWnd* wnd) => DestroyWindow(H(wnd));
+	internal static void CWndMoveWindow(CWnd* wnd, int x, int y, int cx, int cy, int repaint) {
 		var w = W(H(wnd));
 		if (w == null) return;
 		w.X = x; w.Y = y; w.Cx = cx; w.Cy = cy;
 		if (repaint != 0) w.Invalidated++;
 	}
 	// SWP_NOSIZE 1 and SWP_NOMOVE 2 keep the size or the position.
-	internal static int okf(CWnd* wnd, CWnd* insertAfter, int x, int y, int cx, int cy, uint flags) {
+	internal static int CWndSetWindowPos(CWnd* wnd, CWnd* insertAfter, int x, int y, int cx, int cy, uint flags) {
 		var w = W(H(wnd));
 		if (w == null) return 0;
 		if ((flags & 2) == 0) { w.X = x; w.Y = y; }
@@ -196,7 +196,7 @@ internal unsafe partial class Module1 {
 		return 1;
 	}
 	// Centers the window over its parent, or over a 1024 x 768 screen.
-	internal static void ogg(CWnd* wnd, CWnd* alternate) {
+	internal static void CWndCenterWindow(CWnd* wnd, CWnd* alternate) {
 		var w = W(H(wnd));
 		if (w == null) return;
 		var p = W(alternate != null ? H(alternate) : w.Parent);
@@ -205,14 +205,14 @@ internal unsafe partial class Module1 {
 		w.Y = (p?.Y ?? 0) + (ph - w.Cy) / 2;
 	}
 	// SW_HIDE is 0; any other command shows the window. Returns whether it was visible.
-	internal static int okg(CWnd* wnd, void* showCommand) {
+	internal static int CWndShowWindow(CWnd* wnd, void* showCommand) {
 		var w = W(H(wnd));
 		if (w == null) return 0;
 		bool was = w.Visible;
 		w.Style = showCommand == null ? w.Style & ~0x10000000 : w.Style | 0x10000000;
 		return was ? 1 : 0;
 	}
-	internal static int oko(CWnd* wnd, uint remove, uint add, uint flags) {
+	internal static int CWndModifyStyle(CWnd* wnd, uint remove, uint add, uint flags) {
 		var w = W(H(wnd));
 		if (w == null) return 0;
 		int old = w.Style;
@@ -223,12 +223,12 @@ internal unsafe partial class Module1 {
 		for (int h = 1; h < windows.Count; h++) if (W(h) != null && windows[h].Parent == dialog && windows[h].Id == id) return h;
 		return 0;
 	}
-	internal static CWnd* okz(CWnd* wnd, int id) => ohn(DlgItem(H(wnd), id));
-	internal static int ola(CWnd* wnd, int enable) => EnableWindow(H(wnd), enable);
-	internal static int olj(CWnd* wnd) => W(H(wnd))?.Enabled == true ? 1 : 0;
-	internal static int oll(CWnd* wnd, int id) => W(DlgItem(H(wnd), id))?.Check ?? 0;
-	internal static int olm(CWnd* wnd, uint wParam, int lParam) => 0;
-	internal static CFrameWnd* olv(CWnd* wnd) {
+	internal static CWnd* CWndGetDlgItem(CWnd* wnd, int id) => CWndFromHandle(DlgItem(H(wnd), id));
+	internal static int CWndEnableWindow(CWnd* wnd, int enable) => EnableWindow(H(wnd), enable);
+	internal static int CWndIsWindowEnabled(CWnd* wnd) => W(H(wnd))?.Enabled == true ? 1 : 0;
+	internal static int CWndIsDlgButtonChecked(CWnd* wnd, int id) => W(DlgItem(H(wnd), id))?.Check ?? 0;
+	internal static int CWndOnCommand(CWnd* wnd, uint wParam, int lParam) => 0;
+	internal static CFrameWnd* CWndGetParentFrame(CWnd* wnd) {
 		for (int h = W(H(wnd))?.Parent ?? 0; W(h) != null; h = windows[h].Parent) {
 			var o = (CObject*)windows[h].Object;
 			if (o != null && IsKindOf(o, FrameWndClass())) return (CFrameWnd*)o;
@@ -237,37 +237,37 @@ internal unsafe partial class Module1 {
 	}
 
 	// Accessibility: the window's children are its accessible children, named by their text.
-	internal static int olw(CWnd* wnd) {
+	internal static int CWndGetAccChildCount(CWnd* wnd) {
 		int n = 0;
 		for (int h = 1; h < windows.Count; h++) if (W(h)?.Parent == H(wnd)) n++;
 		return n;
 	}
-	internal static int olx(CWnd* wnd, tagVARIANT child, IDispatch** dispatch) { *dispatch = null; return 1; }
-	internal static int oly(CWnd* wnd, tagVARIANT child, char** name) {
+	internal static int CWndGetAccChild(CWnd* wnd, tagVARIANT child, IDispatch** dispatch) { *dispatch = null; return 1; }
+	internal static int CWndGetAccName(CWnd* wnd, tagVARIANT child, char** name) {
 		var text = (ATL.bb*)@new(4);
 		SetStr(text, W(H(wnd))?.Text ?? "");
-		*name = ofj((ATL.bd*)text);
+		*name = CStringGetString((ATL.bd*)text);
 		return 0;
 	}
-	internal static int olz(CWnd* wnd, tagVARIANT child, int* left, int* top, int* width, int* height) {
+	internal static int CWndAccLocation(CWnd* wnd, tagVARIANT child, int* left, int* top, int* width, int* height) {
 		var w = W(H(wnd));
 		*left = w?.X ?? 0; *top = w?.Y ?? 0; *width = w?.Cx ?? 0; *height = w?.Cy ?? 0;
 		return w != null ? 0 : 1;
 	}
 	// The hit is the window itself (VT_I4, CHILDID_SELF) when the point lies inside it.
-	internal static int oma(CWnd* wnd, int x, int y, tagVARIANT* hit) {
+	internal static int CWndAccHitTest(CWnd* wnd, int x, int y, tagVARIANT* hit) {
 		var w = W(H(wnd));
 		bool inside = w != null && x >= w.X && x < w.X + w.Cx && y >= w.Y && y < w.Y + w.Cy;
 		*(short*)hit = (short)(inside ? 3 : 0);
 		*(int*)((byte*)hit + 8) = 0;
 		return inside ? 0 : 1;
 	}
-	internal static void* oqc(CWnd* wnd) => null;
-	internal static void ojw(CCmdTarget* target) => waitCursor++;
-	internal static void ojx(CCmdTarget* target) => waitCursor--;
+	internal static void* CWndGetControlUnknown(CWnd* wnd) => null;
+	internal static void CCmdTargetBeginWaitCursor(CCmdTarget* target) => waitCursor++;
+	internal static void CCmdTargetEndWaitCursor(CCmdTarget* target) => waitCursor--;
 
 	// UpdateData runs the window's DoDataExchange (vtable slot 1); a failed validation gives 0.
-	internal static int olb(CWnd* wnd, int save) {
+	internal static int CWndUpdateData(CWnd* wnd, int save) {
 		var dx = (CDataExchange*)@new(8);
 		*(int*)dx = save;
 		*(int*)((byte*)dx + 4) = (int)wnd;
@@ -288,20 +288,20 @@ internal unsafe partial class Module1 {
 		if (w != null) w.DialogResult = result;
 		DestroyWindow(H((CWnd*)dlg));
 	}
-	internal static void olh(CDialog* dlg) { if (olb((CWnd*)dlg, 1) != 0) EndDialog(dlg, 1); }
-	internal static void olu(CDialog* dlg) => EndDialog(dlg, 2);
-	internal static int olo(CDialog* dlg, tagMSG* msg) => 0;
-	internal static void ojo(CDialog* dlg) => DestroyWindow(H((CWnd*)dlg));
+	internal static void CDialogOnOK(CDialog* dlg) { if (CWndUpdateData((CWnd*)dlg, 1) != 0) EndDialog(dlg, 1); }
+	internal static void CDialogOnCancel(CDialog* dlg) => EndDialog(dlg, 2);
+	internal static int CDialogPreTranslateMessage(CDialog* dlg, tagMSG* msg) => 0;
+	internal static void CDialogDestroy(CDialog* dlg) => DestroyWindow(H((CWnd*)dlg));
 
 	// Views, frames and the document.
-	internal static int ome(CView* view, CPrintInfo* info) => 0;
-	internal static int omw(CMDIChildWnd* frame, tagCREATESTRUCTW* cs) => 1;
-	internal static int opd(CMDIFrameWnd* frame, tagCREATESTRUCTW* cs) => 1;
-	internal static void onb(CFrameWnd* frame) => DestroyWindow(H((CWnd*)frame));
-	internal static uint onj(CView* view, COleDataObject* data, uint keyState, CPoint point) => 0;
-	internal static uint ont(CView* view, COleDataObject* data, uint keyState, CPoint point) => 0;
-	internal static int onk(CView* view, COleDataObject* data, uint dropEffect, CPoint point) => 0;
-	internal static int onu(CView* view, tagCREATESTRUCTW* cs) => 0;
+	internal static int CViewDoPreparePrinting(CView* view, CPrintInfo* info) => 0;
+	internal static int CMDIChildWndPreCreateWindow(CMDIChildWnd* frame, tagCREATESTRUCTW* cs) => 1;
+	internal static int CMDIFrameWndPreCreateWindow(CMDIFrameWnd* frame, tagCREATESTRUCTW* cs) => 1;
+	internal static void CFrameWndDestroy(CFrameWnd* frame) => DestroyWindow(H((CWnd*)frame));
+	internal static uint CViewOnDragEnter(CView* view, COleDataObject* data, uint keyState, CPoint point) => 0;
+	internal static uint CViewOnDragOver(CView* view, COleDataObject* data, uint keyState, CPoint point) => 0;
+	internal static int CViewOnDrop(CView* view, COleDataObject* data, uint dropEffect, CPoint point) => 0;
+	internal static int CViewOnCreate(CView* view, tagCREATESTRUCTW* cs) => 0;
 
 	static readonly Dictionary<int, List<int>> docViews = new Dictionary<int, List<int>>();
 	// CDocument::AddView: the view's document pointer is at +116.
@@ -322,14 +322,14 @@ internal unsafe partial class Module1 {
 	// Property sheets keep their pages; a page keeps its modified flag.
 	internal static readonly Dictionary<int, List<int>> sheetPages = new Dictionary<int, List<int>>();
 	internal static readonly HashSet<int> modifiedPages = new HashSet<int>();
-	internal static void opx(CPropertySheet* sheet, CPropertyPage* page) {
+	internal static void CPropertySheetAddPage(CPropertySheet* sheet, CPropertyPage* page) {
 		if (!sheetPages.TryGetValue((int)sheet, out var pages)) sheetPages[(int)sheet] = pages = new List<int>();
 		pages.Add((int)page);
 	}
-	internal static void opr(CPropertyPage* page, int modified) {
+	internal static void CPropertyPageSetModified(CPropertyPage* page, int modified) {
 		if (modified != 0) modifiedPages.Add((int)page); else modifiedPages.Remove((int)page);
 	}
-	internal static void opp(CPropertyPage* page) => opr(page, 0);
+	internal static void CPropertyPageOnOK(CPropertyPage* page) => CPropertyPageSetModified(page, 0);
 
 	// The module state keeps the running application at +4.
 	static void* moduleState;

@@ -135,7 +135,7 @@ using System.Windows.Forms;
                         chunk = remaining;
                     }
                     uint size = chunk * 0x38;
-                    ofc(ar, current, size);
+                    CArchiveWrite(ar, current, size);
                     remaining -= chunk;
                     // Advancing by the chunk's byte size keeps current on an element boundary,
                     // because size is always a whole multiple of 56.
@@ -158,7 +158,7 @@ using System.Windows.Forms;
                     uint size = chunk * 0x38;
                     // A short read means the file ended early; archive exception 3 is raised
                     // instead of leaving partly filled elements.
-                    if (ofb(ar, current, size) != size)
+                    if (CArchiveRead(ar, current, size) != size)
                     {
                         AfxThrowArchiveException(3, null);
                         return;
@@ -225,7 +225,7 @@ using System.Windows.Forms;
                         chunk = remaining;
                     }
                     uint size = chunk * 0x5c;
-                    ofc(ar, current, size);
+                    CArchiveWrite(ar, current, size);
                     remaining -= chunk;
                     current = (CLEvent*)((int)size + (int)current);
                 }
@@ -244,7 +244,7 @@ using System.Windows.Forms;
                         chunk = remaining;
                     }
                     uint size = chunk * 0x5c;
-                    if (ofb(ar, current, size) != size)
+                    if (CArchiveRead(ar, current, size) != size)
                     {
                         AfxThrowArchiveException(3, null);
                         return;
@@ -423,7 +423,7 @@ using System.Windows.Forms;
 
         internal static AFX_MSGMAP* lis(CAddEditEventDlg* self)
         {
-            return lit();
+            return GetAddEditEventDlgThisMessageMap();
         }
 
         /// <summary>
@@ -436,9 +436,9 @@ using System.Windows.Forms;
             {
                 case 0x415:
                 case 0x416:
-                    ola(okz((CWnd*)self, 0x489), 1);
-                    ola(okz((CWnd*)self, 0x3ee), 1);
-                    ola(okz((CWnd*)self, 0x430), 1);
+                    CWndEnableWindow(CWndGetDlgItem((CWnd*)self, 0x489), 1);
+                    CWndEnableWindow(CWndGetDlgItem((CWnd*)self, 0x3ee), 1);
+                    CWndEnableWindow(CWndGetDlgItem((CWnd*)self, 0x430), 1);
                     break;
 
                 case 0x417:
@@ -450,17 +450,17 @@ using System.Windows.Forms;
                 case 0x41d:
                 case 0x41e:
                 case 0x41f:
-                    ola(okz((CWnd*)self, 0x489), 0);
-                    ola(okz((CWnd*)self, 0x3ee), 0);
-                    ola(okz((CWnd*)self, 0x430), 0);
+                    CWndEnableWindow(CWndGetDlgItem((CWnd*)self, 0x489), 0);
+                    CWndEnableWindow(CWndGetDlgItem((CWnd*)self, 0x3ee), 0);
+                    CWndEnableWindow(CWndGetDlgItem((CWnd*)self, 0x430), 0);
                     break;
             }
-            return olm((CWnd*)self, wParam, lParam);
+            return CWndOnCommand((CWnd*)self, wParam, lParam);
         }
 
         internal static void lja(CAddEditEventDlg* self)
         {
-            ola(okz((CWnd*)self, 3), 1);
+            CWndEnableWindow(CWndGetDlgItem((CWnd*)self, 3), 1);
         }
 
         internal static void ljb(CAddEditEventDlg* self)
@@ -469,11 +469,11 @@ using System.Windows.Forms;
             // index 15.
             if (SendMessageW(*((HWND__**)((int)self + 0x284)), 0x147u, 0, 0) == 15)
             {
-                ola(okz((CWnd*)self, 0x430), 1);
+                CWndEnableWindow(CWndGetDlgItem((CWnd*)self, 0x430), 1);
             }
             else
             {
-                ola(okz((CWnd*)self, 0x430), 0);
+                CWndEnableWindow(CWndGetDlgItem((CWnd*)self, 0x430), 0);
             }
         }
 
@@ -493,13 +493,13 @@ using System.Windows.Forms;
         /// </summary>
         internal static void ljh(CAddEditEventDlg* self)
         {
-            if (oll((CWnd*)self, 0x4dc) != 0)
+            if (CWndIsDlgButtonChecked((CWnd*)self, 0x4dc) != 0)
             {
-                ola(okz((CWnd*)self, 0x483), 1);
+                CWndEnableWindow(CWndGetDlgItem((CWnd*)self, 0x483), 1);
             }
             else
             {
-                ola(okz((CWnd*)self, 0x483), 0);
+                CWndEnableWindow(CWndGetDlgItem((CWnd*)self, 0x483), 0);
             }
         }
 
@@ -538,11 +538,11 @@ using System.Windows.Forms;
         {
             if ((*((int*)((int)ar + 0x18)) & 1) == 0)
             {
-                ofe(ar, (uint)(*((int*)((int)self + 8))));
+                CArchiveWriteCount(ar, (uint)(*((int*)((int)self + 8))));
             }
             else
             {
-                uint count = ofd(ar);
+                uint count = CArchiveReadCount(ar);
                 ljr(self, (int)count, -1);
             }
             lkc(ar, (CSeedInfo*)*((int*)((int)self + 4)), *((int*)((int)self + 8)));
@@ -552,11 +552,11 @@ using System.Windows.Forms;
         {
             if ((*((int*)((int)ar + 0x18)) & 1) == 0)
             {
-                ofe(ar, (uint)(*((int*)((int)self + 8))));
+                CArchiveWriteCount(ar, (uint)(*((int*)((int)self + 8))));
             }
             else
             {
-                uint count = ofd(ar);
+                uint count = CArchiveReadCount(ar);
                 lkd(self, (int)count, -1);
             }
             lkf(ar, (CMultiEvent*)*((int*)((int)self + 4)), *((int*)((int)self + 8)));
@@ -604,7 +604,7 @@ using System.Windows.Forms;
                         chunk = remaining;
                     }
                     uint size = chunk * 0x1c;
-                    ofc(ar, current, size);
+                    CArchiveWrite(ar, current, size);
                     remaining -= chunk;
                     current = (CSeedInfo*)((int)size + (int)current);
                 }
@@ -623,7 +623,7 @@ using System.Windows.Forms;
                         chunk = remaining;
                     }
                     uint size = chunk * 0x1c;
-                    if (ofb(ar, current, size) != size)
+                    if (CArchiveRead(ar, current, size) != size)
                     {
                         AfxThrowArchiveException(3, null);
                         return;
@@ -670,7 +670,7 @@ using System.Windows.Forms;
                     {
                         chunk = remaining;
                     }
-                    ofc(ar, current, chunk * 4);
+                    CArchiveWrite(ar, current, chunk * 4);
                     remaining -= chunk;
                     current = (CMultiEvent*)((int)(chunk * 4) + (int)current);
                 }
@@ -689,7 +689,7 @@ using System.Windows.Forms;
                         chunk = remaining;
                     }
                     uint size = chunk * 4;
-                    if (ofb(ar, current, size) != size)
+                    if (CArchiveRead(ar, current, size) != size)
                     {
                         AfxThrowArchiveException(3, null);
                         return;
@@ -723,7 +723,7 @@ using System.Windows.Forms;
 
         internal static AFX_MSGMAP* lkp(CAddEditRelayDlg* self)
         {
-            return lkq();
+            return GetAddEditRelayDlgThisMessageMap();
         }
 
         /// <summary>
@@ -768,11 +768,11 @@ using System.Windows.Forms;
         {
             if ((*((int*)((int)ar + 0x18)) & 1) == 0)
             {
-                ofe(ar, (uint)(*((int*)((int)self + 8))));
+                CArchiveWriteCount(ar, (uint)(*((int*)((int)self + 8))));
             }
             else
             {
-                uint count = ofd(ar);
+                uint count = CArchiveReadCount(ar);
                 lhd(self, (int)count, -1);
             }
             llu(ar, (CAthlete*)*((int*)((int)self + 4)), *((int*)((int)self + 8)));
@@ -839,7 +839,7 @@ using System.Windows.Forms;
                         chunk = remaining;
                     }
                     uint size = chunk * 0x178;
-                    ofc(ar, current, size);
+                    CArchiveWrite(ar, current, size);
                     remaining -= chunk;
                     current = (CAthlete*)((int)size + (int)current);
                 }
@@ -858,7 +858,7 @@ using System.Windows.Forms;
                         chunk = remaining;
                     }
                     uint size = chunk * 0x178;
-                    if (ofb(ar, current, size) != size)
+                    if (CArchiveRead(ar, current, size) != size)
                     {
                         AfxThrowArchiveException(3, null);
                         return;
@@ -877,7 +877,7 @@ using System.Windows.Forms;
 
         internal static AFX_MSGMAP* lma(CAdvancementSelectionDlg* self)
         {
-            return lmb();
+            return GetAdvancementSelectionDlgThisMessageMap();
         }
 
         /// <summary>
@@ -886,7 +886,7 @@ using System.Windows.Forms;
         /// </summary>
         internal static void lmh(CAdvancementSelectionDlg* self)
         {
-            ola(okz((CWnd*)self, 0x3fe), 1);
+            CWndEnableWindow(CWndGetDlgItem((CWnd*)self, 0x3fe), 1);
             jtt((fn*)((int)self + 304), 0, -1);
             jtt((fn*)((int)self + 324), 0, -1);
             SendMessageW(*((HWND__**)((int)self + 180)), 0x184, 0, 0);
@@ -897,9 +897,9 @@ using System.Windows.Forms;
         /// </summary>
         internal static void lml(CAffiliation* self)
         {
-            ofk((ATL.bd*)((int)self + 4));
-            ofk((ATL.bd*)((int)self + 8));
-            ofk((ATL.bd*)((int)self + 12));
+            CStringEmpty((ATL.bd*)((int)self + 4));
+            CStringEmpty((ATL.bd*)((int)self + 8));
+            CStringEmpty((ATL.bd*)((int)self + 12));
             lmm(self);
         }
 
@@ -927,7 +927,7 @@ using System.Windows.Forms;
         internal static int lmn(CAffiliation* self, CAffiliation* affil)
         {
             int  result;
-            if (oin((ATL.bb*)((int)self + 4), ofj((ATL.bd*)((int)affil + 4))) != 0)
+            if (CStringCompare((ATL.bb*)((int)self + 4), CStringGetString((ATL.bd*)((int)affil + 4))) != 0)
             {
                 result = 0;
             }
@@ -946,9 +946,9 @@ using System.Windows.Forms;
         {
             if (self != affil)
             {
-                ofm((ATL.bb*)((int)self + 4), (ATL.bb*)((int)affil + 4));
-                ofm((ATL.bb*)((int)self + 8), (ATL.bb*)((int)affil + 8));
-                ofm((ATL.bb*)((int)self + 12), (ATL.bb*)((int)affil + 12));
+                CStringAssign((ATL.bb*)((int)self + 4), (ATL.bb*)((int)affil + 4));
+                CStringAssign((ATL.bb*)((int)self + 8), (ATL.bb*)((int)affil + 8));
+                CStringAssign((ATL.bb*)((int)self + 12), (ATL.bb*)((int)affil + 12));
                 *((double*)((int)self + 0x10)) = *((double*)((int)affil + 0x10));
                 *((double*)((int)self + 0x18)) = *((double*)((int)affil + 0x18));
                 *((double*)((int)self + 0x20)) = *((double*)((int)affil + 0x20));
@@ -963,14 +963,14 @@ using System.Windows.Forms;
         }
 
         /// <summary>
-        /// True only when both the first and second strings report true from ofw.
+        /// True only when both the first and second strings report true from CStringIsEmpty.
         /// </summary>
         internal static bool lmp(CAffiliation* self)
         {
             bool  result;
-            if (ofw((ATL.bd*)((int)self + 4)))
+            if (CStringIsEmpty((ATL.bd*)((int)self + 4)))
             {
-                if (ofw((ATL.bd*)((int)self + 8)))
+                if (CStringIsEmpty((ATL.bd*)((int)self + 8)))
                 {
                     result = true;
                 }
@@ -992,21 +992,21 @@ using System.Windows.Forms;
         }
 
         /// <summary>
-        /// Rebuilds the string at offset 12 from the first string, or from the second when ofw
+        /// Rebuilds the string at offset 12 from the first string, or from the second when CStringIsEmpty
         /// reports true for the first. Whatever it held before is discarded.
         /// </summary>
         internal static CStringEx* lms(CAffiliation* self)
         {
             CAffiliation*  pvarg2 = (CAffiliation*)((int)self + 12);
-            ofk((ATL.bd*)(pvarg2));
+            CStringEmpty((ATL.bd*)(pvarg2));
             CAffiliation* pSrc = (CAffiliation*)((int)self + 4);
-            if (false == ofw((ATL.bd*)pSrc))
+            if (false == CStringIsEmpty((ATL.bd*)pSrc))
             {
-                ofm((ATL.bb*)(pvarg2), (ATL.bb*)(pSrc));
+                CStringAssign((ATL.bb*)(pvarg2), (ATL.bb*)(pSrc));
             }
             else
             {
-                ofm((ATL.bb*)(pvarg2), (ATL.bb*)((int)self + 8));
+                CStringAssign((ATL.bb*)(pvarg2), (ATL.bb*)((int)self + 8));
             }
             return (CStringEx*)pvarg2;
         }
@@ -1139,26 +1139,26 @@ using System.Windows.Forms;
 
         internal static AFX_MSGMAP* lnb(CAffiliationSetupDlg* self)
         {
-            return lnc();
+            return GetAffiliationSetupDlgThisMessageMap();
         }
 
         internal static void lnh(CAffiliationSetupDlg* self)
         {
-            ola(okz((CWnd*)self, 0x4d0), 1);
+            CWndEnableWindow(CWndGetDlgItem((CWnd*)self, 0x4d0), 1);
             // LVM_GETSELECTEDCOUNT: the 0x4d8 button is enabled only when some list item is
             // selected. It is never disabled here.
             if (SendMessageW(*((HWND__**)((int)self + 180)), 0x1032, 0, 0) != 0)
             {
-                ola(okz((CWnd*)self, 0x4d8), 1);
+                CWndEnableWindow(CWndGetDlgItem((CWnd*)self, 0x4d8), 1);
             }
         }
 
         internal static void lni(CAffiliationSetupDlg* self)
         {
-            ola(okz((CWnd*)self, 0x4d0), 1);
+            CWndEnableWindow(CWndGetDlgItem((CWnd*)self, 0x4d0), 1);
             if (SendMessageW(*((HWND__**)((int)self + 180)), 0x1032, 0, 0) != 0)
             {
-                ola(okz((CWnd*)self, 0x4d8), 1);
+                CWndEnableWindow(CWndGetDlgItem((CWnd*)self, 0x4d8), 1);
             }
         }
 
@@ -1172,7 +1172,7 @@ using System.Windows.Forms;
             {
                 return 1;
             }
-            return olo((CDialog*)self, pMsg);
+            return CDialogPreTranslateMessage((CDialog*)self, pMsg);
         }
 
         internal static void lnp(fy* self)
