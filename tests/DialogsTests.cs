@@ -20,8 +20,8 @@ public unsafe class DialogsTests {
 		for (int i = 0; i < s.Length; i++) p[i] = s[i];
 		return p;
 	}
-	static ATL.bb* Text(string s) {
-		var p = (ATL.bb*)@new(4);
+	static ATL.CStringT* Text(string s) {
+		var p = (ATL.CStringT*)@new(4);
 		SetStr(p, s);
 		return p;
 	}
@@ -392,7 +392,7 @@ public unsafe class DialogsTests {
 	public void PrintPreviewHostsTheReportControl() {
 		var d = Dlg("CPrintPreviewDlg", "npl", 1466);
 		Ok(d, 0);
-		var control = (qp*)(d + 148);
+		var control = (CWinFormsControl*)(d + 148);
 		npp((CPrintPreviewDlg*)d, 0, 640, 480);
 		Assert.Equal(new[] { 0, 0, 640, 480 }, new[] { C(d, 1466).X, C(d, 1466).Y, C(d, 1466).Cx, C(d, 1466).Cy });
 		var site = (CWinFormsControlSite*)*(int*)((byte*)control + 108);

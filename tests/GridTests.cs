@@ -17,7 +17,7 @@ public unsafe class GridTests
 	}
 	static ref int At(void* p, int offset) => ref *(int*)((nint)p + offset);
 	static Wnd Window(void* p) => Module1.W(At(p, 32));
-	static int[] Order(CGridCtrl* g) => Enumerable.Range(0, (int)Module1.laa((std.fx*)((nint)g + 1064))).Select(i => ((int*)At(g, 1064))[i]).ToArray();
+	static int[] Order(CGridCtrl* g) => Enumerable.Range(0, (int)Module1.laa((std.vector*)((nint)g + 1064))).Select(i => ((int*)At(g, 1064))[i]).ToArray();
 	static string Column(CGridCtrl* g, int c) => string.Join(" ", Enumerable.Range(0, At(g, 268)).Select(r => Module1.GridGetItemText(g, r, c)));
 	static CCellID* Cell(int row, int col)
 	{
@@ -190,7 +190,7 @@ public unsafe class GridTests
 	[Fact]
 	public void RowOrderVector()
 	{
-		var v = (std.fx*)Module1.@new(12);
+		var v = (std.vector*)Module1.@new(12);
 		var x = (int*)Module1.@new(4);
 		for (*x = 10; *x < 14; (*x)++) Module1.kzw(v, x);
 		Assert.Equal(At(v, 8), At(v, 4));

@@ -178,7 +178,7 @@ public unsafe class LinksTests {
 		*(int*)((byte*)setting + 32) = 0;
 		*(int*)((byte*)board + 124) = (int)Module1.kgs((KStream*)New(52));
 		Module1.nvt(board, S("X"));
-		Assert.Equal(9, Module1.CStringGetLength((ATL.bd*)((byte*)board + 132)));
+		Assert.Equal(9, Module1.CStringGetLength((ATL.CSimpleStringT*)((byte*)board + 132)));
 		// A new connection setting releases the board's stream.
 		var port = New(44);
 		Assert.True(Module1.nvr((KRString*)port, S("1,9600,8,N,1"), board));

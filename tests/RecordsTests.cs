@@ -369,8 +369,8 @@ public unsafe class RecordsTests : IDisposable {
 		StringAppendAnsi(dst, ansi);
 		Assert.Equal("ol\u00e9t\u00e9", S(dst));
 
-		Assert.Equal((true, false, true, false), (CheckStringForAlphas((ATL.bb*)Text("12a")), CheckStringForAlphas((ATL.bb*)Text("12")),
-			CheckStringForAlphanumerics((ATL.bb*)Text("a1")), CheckStringForAlphanumerics((ATL.bb*)Text("a-1"))));
+		Assert.Equal((true, false, true, false), (CheckStringForAlphas((ATL.CStringT*)Text("12a")), CheckStringForAlphas((ATL.CStringT*)Text("12")),
+			CheckStringForAlphanumerics((ATL.CStringT*)Text("a1")), CheckStringForAlphanumerics((ATL.CStringT*)Text("a-1"))));
 		Assert.Equal((true, true, true, false), (mtf(':'), mtf('.'), mtf(','), mtf('-')));
 		uint* w = (uint*)N(4);
 		*w = 0x11223344;
@@ -460,7 +460,7 @@ public unsafe class RecordsTests : IDisposable {
 		kam((KRBool*)back[1]);
 		kav((KRInt*)back[2]);
 		kbe((KRFloat*)back[3]);
-		CStringEmpty((ATL.bd*)text);
+		CStringEmpty((ATL.CSimpleStringT*)text);
 		kao((KRBool*)back[1], text);
 		Assert.Equal((0, 0, 0.0, "0"), (*(int*)(back[1] + 32), *(int*)(back[2] + 32), *(double*)(back[3] + 32), S(text)));
 

@@ -48,19 +48,19 @@ internal unsafe partial class Module1 {
 		*(int*)(p + 8) = size - count;
 	}
 
-	static void DestroyString(byte* s) => CStringDestroy((ATL.bb*)s);
-	static void DestroyMark(byte* m) => CStringDestroy((ATL.bb*)(m + 24));
-	static void DestroySplit(byte* s) { CStringDestroy((ATL.bb*)(s + 4)); CStringDestroy((ATL.bb*)(s + 8)); }
-	static void DestroyAffiliation(byte* a) { CStringDestroy((ATL.bb*)(a + 4)); CStringDestroy((ATL.bb*)(a + 8)); CStringDestroy((ATL.bb*)(a + 12)); }
-	static void DestroyRelayAthlete(byte* r) { CStringDestroy((ATL.bb*)(r + 4)); CStringDestroy((ATL.bb*)(r + 12)); CStringDestroy((ATL.bb*)(r + 16)); }
-	static void DestroyRound(byte* r) => CStringDestroy((ATL.bb*)(r + 4));
+	static void DestroyString(byte* s) => CStringDestroy((ATL.CStringT*)s);
+	static void DestroyMark(byte* m) => CStringDestroy((ATL.CStringT*)(m + 24));
+	static void DestroySplit(byte* s) { CStringDestroy((ATL.CStringT*)(s + 4)); CStringDestroy((ATL.CStringT*)(s + 8)); }
+	static void DestroyAffiliation(byte* a) { CStringDestroy((ATL.CStringT*)(a + 4)); CStringDestroy((ATL.CStringT*)(a + 8)); CStringDestroy((ATL.CStringT*)(a + 12)); }
+	static void DestroyRelayAthlete(byte* r) { CStringDestroy((ATL.CStringT*)(r + 4)); CStringDestroy((ATL.CStringT*)(r + 12)); CStringDestroy((ATL.CStringT*)(r + 16)); }
+	static void DestroyRound(byte* r) => CStringDestroy((ATL.CStringT*)(r + 4));
 	static void DestroyEvent(byte* e) { lxz((gk*)(e + 48)); lgo((gl*)(e + 72)); }
-	static void DestroyHeat(byte* h) { CStringDestroy((ATL.bb*)(h + 16)); CStringDestroy((ATL.bb*)(h + 20)); mjw((gh*)(h + 40)); llo((gi*)(h + 64)); }
+	static void DestroyHeat(byte* h) { CStringDestroy((ATL.CStringT*)(h + 16)); CStringDestroy((ATL.CStringT*)(h + 20)); mjw((gh*)(h + 40)); llo((gi*)(h + 64)); }
 	static void DestroyAthlete(byte* p) {
 		var a = (CAthlete*)p;
 		foreach (var s in new[] { &a->Bib, &a->LastName, &a->FirstName, &a->Nationality, &a->IndivEventCode, &a->SexParam,
 				&a->ARR_CAU_PEN, &a->PreferredMark.PreferredToStringMetric, &a->TrialHJMark.PreferredToStringMetric })
-			CStringDestroy((ATL.bb*)s);
+			CStringDestroy((ATL.CStringT*)s);
 		DestroyAffiliation((byte*)&a->Affils);
 		lpn(&a->Events);
 		lpv(&a->Predecessors);

@@ -5,10 +5,10 @@ internal unsafe partial class Module1 {
 	internal static CSplashThread* kkc(CSplashThread* thread) {
 		*(int*)thread = Vtable(RuntimeClass("CSplashThread", WinThreadClass(), 368));
 		*(int*)((nint)thread + 68) = Vtable(RuntimeClass("CSplashWnd", WndClass()));
-		CStringInit((ATL.bb*)((nint)thread + 200));
-		CStringInit((ATL.bb*)((nint)thread + 204));
-		CStringInit((ATL.bb*)((nint)thread + 208));
-		CStringInit((ATL.bb*)((nint)thread + 364));
+		CStringInit((ATL.CStringT*)((nint)thread + 200));
+		CStringInit((ATL.CStringT*)((nint)thread + 204));
+		CStringInit((ATL.CStringT*)((nint)thread + 208));
+		CStringInit((ATL.CStringT*)((nint)thread + 364));
 		return thread;
 	}
 
@@ -17,7 +17,7 @@ internal unsafe partial class Module1 {
 	/// file set at +296 (flag +288); without one there is no bitmap and no window.
 	/// </summary>
 	internal static int kkt(CSplashWnd* wnd) {
-		int bitmap = *(int*)((nint)wnd + 288) != 0 ? LoadImageW(0, CStringGetString((ATL.bd*)((nint)wnd + 296)), 0, 0, 0, 0x10) : 0;
+		int bitmap = *(int*)((nint)wnd + 288) != 0 ? LoadImageW(0, CStringGetString((ATL.CSimpleStringT*)((nint)wnd + 296)), 0, 0, 0, 0x10) : 0;
 		if (bitmap == 0) return 0;
 		*(int*)((nint)wnd + 152) = bitmap;
 		int* size = (int*)@new(24);
@@ -32,10 +32,10 @@ internal unsafe partial class Module1 {
 	internal static void ldi(CHyperLink* a) {
 		int h = *(int*)((nint)a + 32);
 		if (IsWindow(h) == 0 || *(int*)((nint)a + 140) == 0) return;
-		var text = (ATL.bb*)@new(4);
+		var text = (ATL.CStringT*)@new(4);
 		CWndGetWindowText((CWnd*)a, text);
 		int dc = GetDC(h);
-		CSize extent = GetTextExtent(dc, (ATL.bd*)text);
+		CSize extent = GetTextExtent(dc, (ATL.CSimpleStringT*)text);
 		ReleaseDC(h, dc);
 		CStringDestroy(text);
 		delete(text);
@@ -44,14 +44,14 @@ internal unsafe partial class Module1 {
 
 	// Tells the user why the shell could not open the link.
 	internal static void ldl(CHyperLink* a, int error) {
-		var text = (ATL.bb*)@new(4);
+		var text = (ATL.CStringT*)@new(4);
 		switch (error) {
 			case 0: SetStr(text, "The operating system is out of memory or resources."); break;
 			case 2: case 3: SetStr(text, "The link's file or path was not found."); break;
 			case 31: SetStr(text, "No application is associated with this link."); break;
 			default: SetStr(text, "The link could not be opened (error " + error + ")."); break;
 		}
-		MessageBoxW((HWND__*)*(int*)((nint)a + 32), CStringGetString((ATL.bd*)text), null, 0x30);
+		MessageBoxW((HWND__*)*(int*)((nint)a + 32), CStringGetString((ATL.CSimpleStringT*)text), null, 0x30);
 		CStringDestroy(text);
 		delete(text);
 	}
@@ -61,7 +61,7 @@ internal unsafe partial class Module1 {
 	// CProgressBar: message +124, size in percent of the pane +128, last placed rectangle +132.
 	internal static CProgressBar* ldt(CProgressBar* a) {
 		*(int*)a = Vtable(RuntimeClass("CProgressBar", ProgressCtrlClass(), 148));
-		CStringInit((ATL.bb*)((nint)a + 124));
+		CStringInit((ATL.CStringT*)((nint)a + 124));
 		*(int*)((nint)a + 128) = 100;
 		return a;
 	}
@@ -73,7 +73,7 @@ internal unsafe partial class Module1 {
 	internal static int lee(CProgressBar* a) {
 		int h = a == null ? 0 : *(int*)((nint)a + 32), bar = GetParent(h);
 		if (IsWindow(h) == 0 || IsWindow(bar) == 0) return 0;
-		var message = (ATL.bd*)((nint)a + 124);
+		var message = (ATL.CSimpleStringT*)((nint)a + 124);
 		int length = CStringGetLength(message);
 		if (IsWindowVisible(h) != 0) SetWindowTextW(bar, CStringGetString(message));
 		int dc = GetDC(bar);
@@ -159,7 +159,7 @@ internal unsafe partial class Module1 {
 			nhx(page, "NOEMS".IndexOf(f[3]));
 			nhz(page, System.Array.IndexOf(new[] { "1", "1.5", "2" }, f[4]));
 		} else if (port < 0 && f.Length == 3 && ushort.TryParse(f[2], out ushort number)) {
-			SetStr((ATL.bb*)((nint)page + 2580), f[1]);
+			SetStr((ATL.CStringT*)((nint)page + 2580), f[1]);
 			nid(page, number);
 		}
 		CPropertyPageSetModified((CPropertyPage*)page, a);

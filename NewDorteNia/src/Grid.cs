@@ -51,7 +51,7 @@ internal unsafe partial class Module1 {
 		int row = ((int*)*(int*)((nint)a + 328))[nRow];
 		for (int col = fromCol; col < *(int*)((nint)a + 276); col++) {
 			int c = ((int*)*(int*)(row + 4))[col];
-			CStringDestroy((ATL.bb*)(c + 8));
+			CStringDestroy((ATL.CStringT*)(c + 8));
 			delete((void*)c);
 		}
 		return row;
@@ -209,7 +209,7 @@ internal unsafe partial class Module1 {
 		for (int row = nRows; cells && row < old; row++) GridFreeRow(a, row);
 		if (cells && nRows < old) CUIntArraySetSize((CUIntArray*)((nint)a + 324), nRows, -1);
 		CUIntArraySetSize((CUIntArray*)((nint)a + 284), nRows, -1);
-		kzv((std.fx*)((nint)a + 1064), (uint)nRows);
+		kzv((std.vector*)((nint)a + 1064), (uint)nRows);
 		for (int row = old; row < nRows; row++) {
 			((int*)*(int*)((nint)a + 288))[row] = GridRowHeight;
 			((int*)*(int*)((nint)a + 1064))[row] = row;
@@ -272,7 +272,7 @@ internal unsafe partial class Module1 {
 
 	// A cell's extent: its text with a margin of 4 pixels across and 2 down on each side.
 	static CSize GridCellExtent(CGridCellBase* c, int dc) {
-		var size = GetTextExtent(dc, (ATL.bd*)((nint)c + 8));
+		var size = GetTextExtent(dc, (ATL.CSimpleStringT*)((nint)c + 8));
 		size.cx += 8;
 		size.cy += 4;
 		return size;
@@ -319,7 +319,7 @@ internal unsafe partial class Module1 {
 		*(int*)((nint)a + 196) == 0 || !GridValid(a, nRow, nCol) ? 0 : InvalidateRect(*(int*)((nint)a + 32), 0, 1);
 
 	/// <summary>resize: new elements are 0.</summary>
-	internal static void kzv(std.fx* a, uint newSize) {
+	internal static void kzv(std.vector* a, uint newSize) {
 		uint size = laa(a);
 		if (newSize > (uint)(*(int*)((nint)a + 8) - *(int*)a) >> 2) lab(a, newSize - size);
 		for (uint i = size; i < newSize; i++) ((int*)*(int*)a)[i] = 0;
@@ -330,7 +330,7 @@ internal unsafe partial class Module1 {
 	/// Makes room for count more elements: a new buffer of half as much again, or of just enough
 	/// when that is short, takes the elements over.
 	/// </summary>
-	internal static void lab(std.fx* a, uint count) {
+	internal static void lab(std.vector* a, uint count) {
 		uint size = laa(a), capacity = (uint)(*(int*)((nint)a + 8) - *(int*)a) >> 2;
 		if (capacity - size >= count) return;
 		uint n = Math.Max(capacity + capacity / 2, size + count);
@@ -355,10 +355,10 @@ internal unsafe partial class Module1 {
 		*(int*)((nint)info + 12) = *(int*)((nint)a + 116);
 		*(int*)((nint)info + 16) = *(int*)((nint)a + 120);
 		*(int*)((nint)info + 44) = *(int*)((nint)a + 128);
-		CWndGetWindowText((CWnd*)a, (ATL.bb*)((nint)info + 144));
+		CWndGetWindowText((CWnd*)a, (ATL.CStringT*)((nint)info + 144));
 		SendMessageW(GetParent(h), 78, (uint)GetDlgCtrlID(h), (int)info);
 		if (IsWindow(h) != 0) SendMessageW(h, 16, 0, 0);
-		CStringDestroy((ATL.bb*)((nint)info + 144));
+		CStringDestroy((ATL.CStringT*)((nint)info + 144));
 		delete(info);
 	}
 }

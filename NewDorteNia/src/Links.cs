@@ -178,7 +178,7 @@ internal unsafe partial class Module1 {
 		} else if (parent != 0) {
 			at = ((int*)ElemPosArrayGetAt(elements, parent))[insert ? 1 : 2];
 		} else {
-			at = insert ? 0 : CStringGetLength((bd*)(m + 4));
+			at = insert ? 0 : CStringGetLength((CSimpleStringT*)(m + 4));
 		}
 		string tag = new string(name), open = "<" + tag + ">";
 		string text = open + new string(data).Replace("&", "&amp;").Replace("<", "&lt;").Replace(">", "&gt;") + "</" + tag + ">";
@@ -246,9 +246,9 @@ internal unsafe partial class Module1 {
 	internal static void nwv(CScoreboard* board, int attr) {
 		if (attr != 0) {
 			CStringEx* text = (CStringEx*)@new(4);
-			CStringAppend((bb*)text, (char)attr);
+			CStringAppend((CStringT*)text, (char)attr);
 			nvt(board, text);
-			CStringDestroy((bb*)text);
+			CStringDestroy((CStringT*)text);
 			delete(text);
 		}
 	}
@@ -261,10 +261,10 @@ internal unsafe partial class Module1 {
 		kgr(text, offset);
 		nvt(board, text);
 		nwv(board, attr);
-		CStringEmpty((bd*)text);
+		CStringEmpty((CSimpleStringT*)text);
 		kgr(text, num);
 		nvt(board, text);
-		CStringDestroy((bb*)text);
+		CStringDestroy((CStringT*)text);
 		delete(text);
 	}
 }

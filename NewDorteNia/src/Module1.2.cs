@@ -63,9 +63,9 @@ internal partial class Module1
 	internal static unsafe bool FormatSocketAddress(CStringEx* text, int kind, uint address, ushort port)
 	{
 		kgr(text, kind);
-		CStringAppend((ATL.bb*)text, ',');
+		CStringAppend((ATL.CStringT*)text, ',');
 		kdy(text, address);
-		CStringAppend((ATL.bb*)text, ',');
+		CStringAppend((ATL.CStringT*)text, ',');
 		kea(text, port);
 		return true;
 	}
@@ -382,7 +382,7 @@ internal partial class Module1
 	{
 		int total = 0;
 		// The length is read again on each pass and the per-character byte counts are summed.
-		for (int i = 0; i < CStringGetLength((ATL.bd*)src); i++)
+		for (int i = 0; i < CStringGetLength((ATL.CSimpleStringT*)src); i++)
 		{
 			int written = khw(stream, (char)StringGetAt(src, i));
 			total += written;
@@ -557,11 +557,11 @@ internal partial class Module1
 	{
 		if (szName != null)
 		{
-			CStringFormat((ATL.bb*)((nint)markup + 8), szError, (ushort*)szName);
+			CStringFormat((ATL.CStringT*)((nint)markup + 8), szError, (ushort*)szName);
 		}
 		else
 		{
-			CStringAssign((ATL.bb*)((nint)markup + 8), szError);
+			CStringAssign((ATL.CStringT*)((nint)markup + 8), szError);
 		}
 		MarkupReleaseElement(markup);
 		return -1;
@@ -679,24 +679,24 @@ internal partial class Module1
 		}
 	}
 
-	internal static unsafe void SplashThreadSetBitmapFile(CSplashThread* thread, ATL.bb* sFilename)
+	internal static unsafe void SplashThreadSetBitmapFile(CSplashThread* thread, ATL.CStringT* sFilename)
 	{
 		SplashWndSetBitmapFile((CSplashWnd*)((nint)thread + 68), sFilename);
 	}
 
-	internal static unsafe void SplashThreadSetVersion(CSplashThread* thread, ATL.bb* version)
+	internal static unsafe void SplashThreadSetVersion(CSplashThread* thread, ATL.CStringT* version)
 	{
-		CStringAssign((ATL.bb*)((nint)thread + 200), version);
+		CStringAssign((ATL.CStringT*)((nint)thread + 200), version);
 	}
 
-	internal static unsafe void SplashThreadSetRelease(CSplashThread* thread, ATL.bb* release)
+	internal static unsafe void SplashThreadSetRelease(CSplashThread* thread, ATL.CStringT* release)
 	{
-		CStringAssign((ATL.bb*)((nint)thread + 204), release);
+		CStringAssign((ATL.CStringT*)((nint)thread + 204), release);
 	}
 
-	internal static unsafe void SplashThreadSetCopyright(CSplashThread* thread, ATL.bb* copyright)
+	internal static unsafe void SplashThreadSetCopyright(CSplashThread* thread, ATL.CStringT* copyright)
 	{
-		CStringAssign((ATL.bb*)((nint)thread + 208), copyright);
+		CStringAssign((ATL.CStringT*)((nint)thread + 208), copyright);
 	}
 
 	internal static unsafe AFX_MSGMAP* SplashWndGetMessageMap(CSplashWnd* window)
@@ -753,47 +753,47 @@ internal partial class Module1
 		return SplashWndRealizePalette(window, 0);
 	}
 
-	internal static unsafe void SplashWndSetBitmapFile(CSplashWnd* window, ATL.bb* sFilename)
+	internal static unsafe void SplashWndSetBitmapFile(CSplashWnd* window, ATL.CStringT* sFilename)
 	{
 		*(int*)((nint)window + 288) = 1;
-		CStringAssign((ATL.bb*)((nint)window + 296), sFilename);
+		CStringAssign((ATL.CStringT*)((nint)window + 296), sFilename);
 	}
 
 	[return: MarshalAs(UnmanagedType.U2)]
 	internal static unsafe char StringGetAt(CStringEx* text, int index)
 	{
 		// Out-of-range indexes give '\0' instead of failing.
-		return (char)((index >= 0 && index < CStringGetLength((ATL.bd*)text) && CStringGetLength((ATL.bd*)text) > 0) ? CStringGetAt((ATL.bd*)text, index) : 0);
+		return (char)((index >= 0 && index < CStringGetLength((ATL.CSimpleStringT*)text) && CStringGetLength((ATL.CSimpleStringT*)text) > 0) ? CStringGetAt((ATL.CSimpleStringT*)text, index) : 0);
 	}
 
 	internal static unsafe int StringTruncate(CStringEx* text, int length)
 	{
 		// Characters are removed one at a time from the cut point; a length that is negative or
 		// not shorter leaves the text as it is.
-		if (length >= 0 && length < CStringGetLength((ATL.bd*)text))
+		if (length >= 0 && length < CStringGetLength((ATL.CSimpleStringT*)text))
 		{
-			int excess = CStringGetLength((ATL.bd*)text) - length;
+			int excess = CStringGetLength((ATL.CSimpleStringT*)text) - length;
 			if (0 < excess)
 			{
 				int remaining = excess;
 				do
 				{
-					CStringDelete((ATL.bb*)text, length, 1);
+					CStringDelete((ATL.CStringT*)text, length, 1);
 					remaining--;
 				}
 				while ((uint)remaining > 0u);
 			}
 		}
-		return CStringGetLength((ATL.bd*)text);
+		return CStringGetLength((ATL.CSimpleStringT*)text);
 	}
 
 	internal static unsafe CStringEx* StringReverse(CStringEx* text, int start, int n)
 	{
-		if (start >= 0 && start < CStringGetLength((ATL.bd*)text))
+		if (start >= 0 && start < CStringGetLength((ATL.CSimpleStringT*)text))
 		{
 			// The count is clamped to the end of the text; e.g. length 5, start 3, n 10 gives 2
 			// characters and one swap.
-			int count = ((n < CStringGetLength((ATL.bd*)text) - start) ? n : (CStringGetLength((ATL.bd*)text) - start));
+			int count = ((n < CStringGetLength((ATL.CSimpleStringT*)text) - start) ? n : (CStringGetLength((ATL.CSimpleStringT*)text) - start));
 			int half = count / 2;
 			if (0 < half)
 			{
@@ -803,8 +803,8 @@ internal partial class Module1
 				do
 				{
 					char c = StringGetAt(text, front);
-					CStringSetAt((ATL.bd*)text, front, StringGetAt(text, back));
-					CStringSetAt((ATL.bd*)text, back, c);
+					CStringSetAt((ATL.CSimpleStringT*)text, front, StringGetAt(text, back));
+					CStringSetAt((ATL.CSimpleStringT*)text, back, c);
 					front++;
 					back--;
 					swaps--;
@@ -817,9 +817,9 @@ internal partial class Module1
 
 	internal static unsafe void StringCopyRange(CStringEx* text, CStringEx* dst, int start, int n)
 	{
-		if (start >= 0 && start < CStringGetLength((ATL.bd*)text))
+		if (start >= 0 && start < CStringGetLength((ATL.CSimpleStringT*)text))
 		{
-			int count = ((n < CStringGetLength((ATL.bd*)text) - start) ? n : (CStringGetLength((ATL.bd*)text) - start));
+			int count = ((n < CStringGetLength((ATL.CSimpleStringT*)text) - start) ? n : (CStringGetLength((ATL.CSimpleStringT*)text) - start));
 			n = count;
 			if (count > 0)
 			{
@@ -827,7 +827,7 @@ internal partial class Module1
 				{
 					n--;
 					char c = StringGetAt(text, start);
-					CStringAppend((ATL.bb*)dst, c);
+					CStringAppend((ATL.CStringT*)dst, c);
 					start++;
 				}
 				while (n > 0);
@@ -837,20 +837,20 @@ internal partial class Module1
 
 	internal static unsafe void StringInsert(CStringEx* text, CStringEx* src, int start)
 	{
-		if (start >= CStringGetLength((ATL.bd*)text))
+		if (start >= CStringGetLength((ATL.CSimpleStringT*)text))
 		{
-			CStringAppend((ATL.bb*)text, (ATL.bd*)src);
+			CStringAppend((ATL.CStringT*)text, (ATL.CSimpleStringT*)src);
 		}
 		else if (start >= 0)
 		{
-			CStringInsert((ATL.bb*)text, start, CStringGetString((ATL.bd*)src));
+			CStringInsert((ATL.CStringT*)text, start, CStringGetString((ATL.CSimpleStringT*)src));
 		}
 	}
 
 	internal static unsafe void StringInsert(CStringEx* text, [MarshalAs(UnmanagedType.U2)] char c, int start, int n)
 	{
 		// A start past the end appends; a negative start inserts nothing.
-		int position = ((start < CStringGetLength((ATL.bd*)text)) ? start : CStringGetLength((ATL.bd*)text));
+		int position = ((start < CStringGetLength((ATL.CSimpleStringT*)text)) ? start : CStringGetLength((ATL.CSimpleStringT*)text));
 		if (position >= 0)
 		{
 			if (0 < n)
@@ -858,7 +858,7 @@ internal partial class Module1
 				int offset = 0;
 				do
 				{
-					CStringInsert((ATL.bb*)text, position + offset, c);
+					CStringInsert((ATL.CStringT*)text, position + offset, c);
 					offset++;
 				}
 				while (offset < n);
@@ -868,13 +868,13 @@ internal partial class Module1
 
 	internal static unsafe int StringCompare(CStringEx* text, CStringEx* other, int n)
 	{
-		int otherLength = CStringGetLength((ATL.bd*)other);
-		int longest = ((CStringGetLength((ATL.bd*)text) > otherLength) ? CStringGetLength((ATL.bd*)text) : otherLength);
+		int otherLength = CStringGetLength((ATL.CSimpleStringT*)other);
+		int longest = ((CStringGetLength((ATL.CSimpleStringT*)text) > otherLength) ? CStringGetLength((ATL.CSimpleStringT*)text) : otherLength);
 		int limit = ((n < longest) ? n : longest);
 		// A negative n compares the whole strings, shorter first; otherwise only the first n
 		// characters count, so "abc" and "abd" with n 2 are equal.
-		int textLimit = ((limit < 0) ? CStringGetLength((ATL.bd*)text) : ((limit < CStringGetLength((ATL.bd*)text)) ? limit : CStringGetLength((ATL.bd*)text)));
-		otherLength = CStringGetLength((ATL.bd*)other);
+		int textLimit = ((limit < 0) ? CStringGetLength((ATL.CSimpleStringT*)text) : ((limit < CStringGetLength((ATL.CSimpleStringT*)text)) ? limit : CStringGetLength((ATL.CSimpleStringT*)text)));
+		otherLength = CStringGetLength((ATL.CSimpleStringT*)other);
 		int count = ((textLimit < otherLength) ? textLimit : otherLength);
 		for (int i = 0; i < count; i++)
 		{
@@ -887,17 +887,17 @@ internal partial class Module1
 		}
 		if (limit < 0)
 		{
-			if (CStringGetLength((ATL.bd*)text) == CStringGetLength((ATL.bd*)other))
+			if (CStringGetLength((ATL.CSimpleStringT*)text) == CStringGetLength((ATL.CSimpleStringT*)other))
 			{
 				return 0;
 			}
-			return (CStringGetLength((ATL.bd*)text) <= CStringGetLength((ATL.bd*)other)) ? (-1) : 1;
+			return (CStringGetLength((ATL.CSimpleStringT*)text) <= CStringGetLength((ATL.CSimpleStringT*)other)) ? (-1) : 1;
 		}
 		if (limit == count)
 		{
 			return 0;
 		}
-		return (CStringGetLength((ATL.bd*)text) <= CStringGetLength((ATL.bd*)other)) ? (-1) : 1;
+		return (CStringGetLength((ATL.CSimpleStringT*)text) <= CStringGetLength((ATL.CSimpleStringT*)other)) ? (-1) : 1;
 	}
 
 	internal static unsafe int StringCompareNoCase(CStringEx* text, char* lpsz, int n)
@@ -907,7 +907,7 @@ internal partial class Module1
 		{
 			otherLength++;
 		}
-		int textLength = CStringGetLength((ATL.bd*)text);
+		int textLength = CStringGetLength((ATL.CSimpleStringT*)text);
 		int longest = ((textLength > otherLength) ? textLength : otherLength);
 		int limit = ((n < longest) ? n : longest);
 		int textLimit = ((limit < 0) ? textLength : ((limit < textLength) ? limit : textLength));
@@ -945,7 +945,7 @@ internal partial class Module1
 		// the buffer needs dstSize+1 bytes. Characters keep only their low byte.
 		if (dst == null)
 		{
-			dstSize = CStringGetLength((ATL.bd*)text);
+			dstSize = CStringGetLength((ATL.CSimpleStringT*)text);
 			dst = (sbyte*)malloc((uint)(dstSize + 1));
 			if (dst == null)
 			{
@@ -953,13 +953,13 @@ internal partial class Module1
 			}
 		}
 		int index = 0;
-		if (0 < CStringGetLength((ATL.bd*)text))
+		if (0 < CStringGetLength((ATL.CSimpleStringT*)text))
 		{
 			while (index < dstSize)
 			{
 				dst[index] = (sbyte)StringGetAt(text, index);
 				index++;
-				if (index >= CStringGetLength((ATL.bd*)text))
+				if (index >= CStringGetLength((ATL.CSimpleStringT*)text))
 				{
 					break;
 				}
@@ -977,7 +977,7 @@ internal partial class Module1
 			do
 			{
 				// Bytes are widened without sign, so 0x80 to 0xFF become U+0080 to U+00FF.
-				CStringAppend((ATL.bb*)text, (char)(byte)b);
+				CStringAppend((ATL.CStringT*)text, (char)(byte)b);
 				src = (sbyte*)((nint)src + 1);
 				b = *src;
 			}

@@ -21,7 +21,7 @@ internal partial class Module1
             if (d != b)
             {
                 kwq(a, b);
-                kzv((std.@fx*)((nint)a + 1064), (uint)b);
+                kzv((std.vector*)((nint)a + 1064), (uint)b);
                 CUIntArraySetSize((CUIntArray*)((nint)a + 284), b, -1);
                 *(int*)((nint)a + 704) = -1;
                 *(int*)((nint)a + 700) = -1;
@@ -412,7 +412,7 @@ internal partial class Module1
         CObArrayInsertAt((CObArray*)a, nIndex, (CObject*)newElement, nCount);
     }
 
-    internal static unsafe void kzu(std.@fx* a)
+    internal static unsafe void kzu(std.vector* a)
     {
         lac(a);
     }
@@ -421,7 +421,7 @@ internal partial class Module1
     /// Appends *_Val. If _Val points into this vector's own storage, its index is taken before any
     /// growth, because lab can move the buffer and leave _Val pointing at freed memory.
     /// </summary>
-    internal static unsafe void kzw(std.@fx* a, int* _Val)
+    internal static unsafe void kzw(std.vector* a, int* _Val)
     {
         int* b;
         uint c = (uint)(*(int*)((nint)a + 4));
@@ -462,7 +462,7 @@ internal partial class Module1
     /// <summary>
     /// Sets end back to begin and keeps the buffer.
     /// </summary>
-    internal static unsafe void kzy(std.@fx* a)
+    internal static unsafe void kzy(std.vector* a)
     {
         ContainerOrphanAll((std._Container_base0*)a);
         *(int*)((nint)a + 4) = *(int*)a;
@@ -473,7 +473,7 @@ internal partial class Module1
         CObArrayInsertAt((CObArray*)a, nIndex, (CObject*)newElement, nCount);
     }
 
-    internal static unsafe uint laa(std.@fx* a)
+    internal static unsafe uint laa(std.vector* a)
     {
         return (uint)((*(int*)((nint)a + 4)) - (*(int*)a)) >> 2;
     }
@@ -482,7 +482,7 @@ internal partial class Module1
     /// Does nothing when begin is null. Otherwise it frees the buffer and zeroes begin, end and
     /// capacity.
     /// </summary>
-    internal static unsafe void lac(std.@fx* a)
+    internal static unsafe void lac(std.vector* a)
     {
         if (((*(int*)a) != 0))
         {
@@ -613,7 +613,7 @@ internal partial class Module1
         return _Dest;
     }
 
-    internal static unsafe int* lay(int* _First, int* _Last, int* _Dest, std.@hy* __unnamed003, int* __unnamed004, std._Scalar_ptr_iterator_tag __unnamed005)
+    internal static unsafe int* lay(int* _First, int* _Last, int* _Dest, std.allocator* __unnamed003, int* __unnamed004, std._Scalar_ptr_iterator_tag __unnamed005)
     {
         uint a = (uint)(int)((((nint)_Last - (nint)_First) >> 2) * 4);
         return (int*)((nint)memmove((void*)_Dest, (void*)_First, (uint)a) + (int)a);
@@ -849,7 +849,7 @@ internal partial class Module1
     {
         *(int*)((nint)a + 128) = 0;
         int b;
-        int c = ldm(a, CStringGetString((ATL.bd*)((nint)a + 144)), 5);
+        int c = ldm(a, CStringGetString((ATL.CSimpleStringT*)((nint)a + 144)), 5);
         // 5 is passed as the show command (SW_SHOW). A result above 32 counts as success and is
         // stored as the visited flag at 132.
         b = c > 32 ? 1 : 0;
@@ -1016,7 +1016,7 @@ internal partial class Module1
 
     internal static unsafe int ldz(CProgressBar* a, char* strMessage)
     {
-        CStringAssign((ATL.bb*)((nint)a + 124), strMessage);
+        CStringAssign((ATL.CStringT*)((nint)a + 124), strMessage);
         return (int)(((long)lee(a)));
     }
 
@@ -1163,10 +1163,10 @@ internal partial class Module1
         DDX_Control(pDX, 1274, (CWnd*)((nint)a + 528));
         DDX_Control(pDX, 1084, (CWnd*)((nint)a + 644));
         DDX_Control(pDX, 1273, (CWnd*)((nint)a + 1748));
-        DDX_Text(pDX, 1259, (ATL.bb*)((nint)a + 1864));
-        DDX_Text(pDX, 1257, (ATL.bb*)((nint)a + 1868));
-        DDX_Text(pDX, 1262, (ATL.bb*)((nint)a + 1872));
-        DDX_Text(pDX, 1270, (ATL.bb*)((nint)a + 1876));
+        DDX_Text(pDX, 1259, (ATL.CStringT*)((nint)a + 1864));
+        DDX_Text(pDX, 1257, (ATL.CStringT*)((nint)a + 1868));
+        DDX_Text(pDX, 1262, (ATL.CStringT*)((nint)a + 1872));
+        DDX_Text(pDX, 1270, (ATL.CStringT*)((nint)a + 1876));
         DDX_Control(pDX, 1275, (CWnd*)((nint)a + 1880));
     }
 
@@ -1342,7 +1342,7 @@ internal partial class Module1
             do
             {
                 nCount = nCount - 1;
-                CStringAssign((ATL.bb*)((nint)(a + (nint)pSrc)), (ATL.bb*)(pSrc));
+                CStringAssign((ATL.CStringT*)((nint)(a + (nint)pSrc)), (ATL.CStringT*)(pSrc));
                 pSrc = (CStringEx*)((nint)pSrc + 4);
             }
             while (nCount != 0);

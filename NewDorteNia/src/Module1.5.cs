@@ -197,10 +197,10 @@ internal partial class Module1
 	internal static unsafe void CompetitionDlgDoDataExchange(CCompetitionDlg* dlg, CDataExchange* pDX)
 	{
 		DDX_Control(pDX, 1029, (CWnd*)((nint)dlg + 148));
-		DDX_Text(pDX, 1006, (ATL.bb*)((nint)dlg + 264));
-		DDX_Text(pDX, 1005, (ATL.bb*)((nint)dlg + 268));
+		DDX_Text(pDX, 1006, (ATL.CStringT*)((nint)dlg + 264));
+		DDX_Text(pDX, 1005, (ATL.CStringT*)((nint)dlg + 268));
 		DDX_Check(pDX, 1250, (int*)((nint)dlg + 272));
-		DDX_Text(pDX, 1286, (ATL.bb*)((nint)dlg + 276));
+		DDX_Text(pDX, 1286, (ATL.CStringT*)((nint)dlg + 276));
 	}
 
 	internal static unsafe AFX_MSGMAP* GetCompetitionDlgMessageMap(CCompetitionDlg* dlg)
@@ -233,7 +233,7 @@ internal partial class Module1
 		*(int*)((nint)dlg + 268) = num;
 		if (num == 1)
 		{
-			CWndGetWindowText((CWnd*)((nint)dlg + 148), (ATL.bb*)((nint)dlg + 272));
+			CWndGetWindowText((CWnd*)((nint)dlg + 148), (ATL.CStringT*)((nint)dlg + 272));
 		}
 		CDialogOnOK((CDialog*)dlg);
 	}
@@ -729,8 +729,8 @@ internal partial class Module1
 			CopyDoubleArray((gh*)((nint)heat + 40), (gh*)((nint)ht + 40));
 			*(int*)((nint)heat + 8) = *(int*)((nint)ht + 8);
 			*(int*)((nint)heat + 12) = *(int*)((nint)ht + 12);
-			CStringAssign((ATL.bb*)((nint)heat + 16), (ATL.bb*)((nint)ht + 16));
-			CStringAssign((ATL.bb*)((nint)heat + 20), (ATL.bb*)((nint)ht + 20));
+			CStringAssign((ATL.CStringT*)((nint)heat + 16), (ATL.CStringT*)((nint)ht + 16));
+			CStringAssign((ATL.CStringT*)((nint)heat + 20), (ATL.CStringT*)((nint)ht + 20));
 			*(byte*)((nint)heat + 24) = *(byte*)((nint)ht + 24);
 			uint markFieldSize = (uint)(*(int*)((nint)ht + 28));
 			// A zero size in the source keeps the target's current value instead of clearing it.

@@ -169,11 +169,11 @@ internal partial class Module1
 
 	internal static unsafe void mwc(CAboutDlg* a, CDataExchange* pDX)
 	{
-		DDX_Text(pDX, 525, (ATL.bb*)((nint)a + 148));
-		DDX_Text(pDX, 526, (ATL.bb*)((nint)a + 152));
-		DDX_Text(pDX, 528, (ATL.bb*)((nint)a + 156));
-		DDX_Text(pDX, 527, (ATL.bb*)((nint)a + 160));
-		DDX_Text(pDX, 1229, (ATL.bb*)((nint)a + 164));
+		DDX_Text(pDX, 525, (ATL.CStringT*)((nint)a + 148));
+		DDX_Text(pDX, 526, (ATL.CStringT*)((nint)a + 152));
+		DDX_Text(pDX, 528, (ATL.CStringT*)((nint)a + 156));
+		DDX_Text(pDX, 527, (ATL.CStringT*)((nint)a + 160));
+		DDX_Text(pDX, 1229, (ATL.CStringT*)((nint)a + 164));
 	}
 
 	internal static unsafe AFX_MSGMAP* mwd(CAboutDlg* a)
@@ -330,7 +330,7 @@ internal partial class Module1
 
 	internal unsafe static int CompareStrings(CStringEx* s1, CStringEx* s2, int other, void* pData)
 	{
-		return StringCompareNoCase(s1, CStringGetString((ATL.bd*)s2), -1);
+		return StringCompareNoCase(s1, CStringGetString((ATL.CSimpleStringT*)s2), -1);
 	}
 
 	internal unsafe static int nba(gd* a, gd* src)
@@ -466,15 +466,15 @@ internal partial class Module1
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal unsafe static bool CheckStringForAlphas(ATL.bb* s)
+	internal unsafe static bool CheckStringForAlphas(ATL.CStringT* s)
 	{
 		int num = 0;
-		if (0 < CStringGetLength((ATL.bd*)s))
+		if (0 < CStringGetLength((ATL.CSimpleStringT*)s))
 		{
-			while (iswalpha((ushort)CStringGetAt((ATL.bd*)s, num)) == 0)
+			while (iswalpha((ushort)CStringGetAt((ATL.CSimpleStringT*)s, num)) == 0)
 			{
 				num++;
-				if (num >= CStringGetLength((ATL.bd*)s))
+				if (num >= CStringGetLength((ATL.CSimpleStringT*)s))
 				{
 					return false;
 				}
@@ -485,15 +485,15 @@ internal partial class Module1
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal unsafe static bool CheckStringForAlphanumerics(ATL.bb* s)
+	internal unsafe static bool CheckStringForAlphanumerics(ATL.CStringT* s)
 	{
 		int num = 0;
-		if (0 < CStringGetLength((ATL.bd*)s))
+		if (0 < CStringGetLength((ATL.CSimpleStringT*)s))
 		{
-			while (iswalnum((ushort)CStringGetAt((ATL.bd*)s, num)) != 0)
+			while (iswalnum((ushort)CStringGetAt((ATL.CSimpleStringT*)s, num)) != 0)
 			{
 				num++;
-				if (num >= CStringGetLength((ATL.bd*)s))
+				if (num >= CStringGetLength((ATL.CSimpleStringT*)s))
 				{
 					return true;
 				}
@@ -1387,9 +1387,9 @@ internal partial class Module1
 	{
 		DDX_Control(pDX, 1029, (CWnd*)((nint)a + 168));
 		DDX_Control(pDX, 1002, (CWnd*)((nint)a + 284));
-		DDX_Text(pDX, 1093, (ATL.bb*)((nint)a + 400));
-		DDX_Text(pDX, 1035, (ATL.bb*)((nint)a + 404));
-		DDX_Text(pDX, 1092, (ATL.bb*)((nint)a + 408));
+		DDX_Text(pDX, 1093, (ATL.CStringT*)((nint)a + 400));
+		DDX_Text(pDX, 1035, (ATL.CStringT*)((nint)a + 404));
+		DDX_Text(pDX, 1092, (ATL.CStringT*)((nint)a + 408));
 		DDX_Check(pDX, 1185, (int*)((nint)a + 412));
 		DDX_Check(pDX, 1186, (int*)((nint)a + 416));
 	}

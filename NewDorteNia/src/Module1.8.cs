@@ -31,9 +31,9 @@ internal static unsafe void npa(CWnd* wnd, CWnd* pClipAppWnd, void* hRect)
 internal static unsafe Control npb(CWinFormsControlSite* site)
 {
   CWinFormsControlSite* helper = (CWinFormsControlSite*) ((nint) site + 240L);
-  if (npd((be*) helper) == null || npe((be*) helper).m_pControl == null)
+  if (npd((gcroot*) helper) == null || npe((gcroot*) helper).m_pControl == null)
     AfxThrowInvalidArgException();
-  return npe((be*) helper).m_pControl;
+  return npe((gcroot*) helper).m_pControl;
 }
 
 /// <summary>
@@ -48,14 +48,14 @@ internal static unsafe void npc(CControlCreationInfoEx* info)
 }
 
 [SecuritySafeCritical]
-internal static unsafe CWinFormsEventsHelper npd(be* handle)
+internal static unsafe CWinFormsEventsHelper npd(gcroot* handle)
 {
   GCHandle gcHandle = (GCHandle) new IntPtr(*(int*) handle);
   return (CWinFormsEventsHelper) gcHandle.Target;
 }
 
 [SecuritySafeCritical]
-internal static unsafe CWinFormsEventsHelper npe(be* handle)
+internal static unsafe CWinFormsEventsHelper npe(gcroot* handle)
 {
   GCHandle gcHandle = (GCHandle) new IntPtr(*(int*) handle);
   return (CWinFormsEventsHelper) gcHandle.Target;
@@ -66,14 +66,14 @@ internal static unsafe CRuntimeClass* npf()
   return DialogClass();
 }
 
-internal static unsafe void npj(qp* control)
+internal static unsafe void npj(CWinFormsControl* control)
 {
   CWndDestroy((CWnd*) control);
 }
 
 internal static unsafe void npl(CPrintPreviewDlg* dlg, CDataExchange* pDX)
 {
-  npr(pDX, 1466, (qp*) ((nint) dlg + 148L));
+  npr(pDX, 1466, (CWinFormsControl*) ((nint) dlg + 148L));
 }
 
 internal static unsafe AFX_MSGMAP* npm(CPrintPreviewDlg* dlg)
@@ -92,7 +92,7 @@ internal static unsafe void npp(CPrintPreviewDlg* dlg, uint nType, int cx, int c
     CWndMoveWindow((CWnd*) ((nint) dlg + 148L), 0, 0, cx, cy, 1);
 }
 
-internal static unsafe void npr(CDataExchange* pDX, int nIDC, qp* control)
+internal static unsafe void npr(CDataExchange* pDX, int nIDC, CWinFormsControl* control)
 {
   // Throws when the control is neither subclassed, already attached to a window, nor creatable for
   // the dialog item.
@@ -100,7 +100,7 @@ internal static unsafe void npr(CDataExchange* pDX, int nIDC, qp* control)
     AfxThrowNotSupportedException();
 }
 
-internal static unsafe HWND__* npu(qp* control)
+internal static unsafe HWND__* npu(CWinFormsControl* control)
 {
   CWinFormsControlSite* ptr = (CWinFormsControlSite*) (*(int*) ((nint) control + 108L));
   Control ctrl = null;
@@ -304,10 +304,10 @@ internal static unsafe void nrx(CPurgeMeetDlg* dlg)
 
 internal static unsafe void nse(CRelayAthlete* athlete)
 {
-  CStringEmpty((bd*) ((nint) athlete + 4L));
+  CStringEmpty((CSimpleStringT*) ((nint) athlete + 4L));
   *(short*) ((nint) athlete + 8L) = (short) 0;
-  CStringEmpty((bd*) ((nint) athlete + 12L));
-  CStringEmpty((bd*) ((nint) athlete + 16L));
+  CStringEmpty((CSimpleStringT*) ((nint) athlete + 12L));
+  CStringEmpty((CSimpleStringT*) ((nint) athlete + 16L));
   *(short*) ((nint) athlete + 20L) = (short) 0;
 }
 
@@ -315,7 +315,7 @@ internal static unsafe void nse(CRelayAthlete* athlete)
 internal static unsafe bool nsf(CRelayAthlete* athlete)
 {
   // Reports true only when all three string fields pass CStringIsEmpty.
-  return CStringIsEmpty((bd*) ((nint) athlete + 4L)) && CStringIsEmpty((bd*) ((nint) athlete + 12L)) && CStringIsEmpty((bd*) ((nint) athlete + 16L));
+  return CStringIsEmpty((CSimpleStringT*) ((nint) athlete + 4L)) && CStringIsEmpty((CSimpleStringT*) ((nint) athlete + 12L)) && CStringIsEmpty((CSimpleStringT*) ((nint) athlete + 16L));
 }
 
 /// <summary>
@@ -326,15 +326,15 @@ internal static unsafe CRelayAthlete* nsg(CRelayAthlete* athlete, CRelayAthlete*
 {
   if (athlete != ath)
   {
-    bb* ptr = (bb*) ((nint) ath + 4L);
-    bb* owner = (bb*) ((nint) athlete + 4L);
+    CStringT* ptr = (CStringT*) ((nint) ath + 4L);
+    CStringT* owner = (CStringT*) ((nint) athlete + 4L);
     CStringAssign(owner, ptr);
     *(ushort*) ((nint) athlete + 8L) = *(ushort*) ((nint) ath + 8L);
-    bb* ptr2 = (bb*) ((nint) ath + 12L);
-    owner = (bb*) ((nint) athlete + 12L);
+    CStringT* ptr2 = (CStringT*) ((nint) ath + 12L);
+    owner = (CStringT*) ((nint) athlete + 12L);
     CStringAssign(owner, ptr2);
-    bb* ptr3 = (bb*) ((nint) ath + 16L);
-    owner = (bb*) ((nint) athlete + 16L);
+    CStringT* ptr3 = (CStringT*) ((nint) ath + 16L);
+    owner = (CStringT*) ((nint) athlete + 16L);
     CStringAssign(owner, ptr3);
     *(ushort*) ((nint) athlete + 20L) = *(ushort*) ((nint) ath + 20L);
     uint i = (uint) (*(int*) ((nint) ath + 24L));
@@ -351,7 +351,7 @@ internal static unsafe CRuntimeClass* nsh()
 
 internal static unsafe void nsm(CRenumberingMessageBox* box, CDataExchange* pDX)
 {
-  DDX_Text(pDX, 1463, (bb*) ((nint) box + 152L));
+  DDX_Text(pDX, 1463, (CStringT*) ((nint) box + 152L));
   DDX_Control(pDX, 1462, (CWnd*) ((nint) box + 160L));
 }
 
@@ -632,15 +632,15 @@ internal static unsafe void nvt(CScoreboard* board, CStringEx* text)
   if (*(int*) ((nint) izk + 32L) != 0)
   {
     int index = 0;
-    if (0 < (int) CStringGetLength((bd*) (void*) text))
+    if (0 < (int) CStringGetLength((CSimpleStringT*) (void*) text))
     {
       CScoreboard* thisPtr = (CScoreboard*) ((nint) board + 132L);
       do
       {
-        CStringAppend((bb*) (void*) thisPtr, StringGetAt(text, index));
+        CStringAppend((CStringT*) (void*) thisPtr, StringGetAt(text, index));
         ++index;
       }
-      while (index < CStringGetLength((bd*) (void*) text));
+      while (index < CStringGetLength((CSimpleStringT*) (void*) text));
     }
   }
   else
@@ -806,17 +806,17 @@ internal static unsafe void nwp(CScoreboard* board, CStringEx* text, LTime* time
     return;
   mte(time, text, precision, 0, 0);
   char separator = egt;
-  int position = (int) CStringFind((bb*) (void*) text, separator, 0);
+  int position = (int) CStringFind((CStringT*) (void*) text, separator, 0);
   if (position == -1)
   {
-    CStringAppend((bb*) (void*) text, separator);
-    position = (int) CStringFind((bb*) (void*) text, separator, 0);
+    CStringAppend((CStringT*) (void*) text, separator);
+    position = (int) CStringFind((CStringT*) (void*) text, separator, 0);
   }
   if (position < 0)
     return;
   // The space count is position + 4 - length. For example, separator at 2 in a 4-character text
   // gives 2.
-  StringInsert(text, ' ', (int) CStringGetLength((bd*) (void*) text), position - (int) CStringGetLength((bd*) (void*) text) + 4);
+  StringInsert(text, ' ', (int) CStringGetLength((CSimpleStringT*) (void*) text), position - (int) CStringGetLength((CSimpleStringT*) (void*) text) + 4);
 }
 
 internal static unsafe void nww(CScoreboard* board, int offset, int num)

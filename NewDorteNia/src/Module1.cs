@@ -168,16 +168,16 @@ internal partial class Module1 {
 			AfxThrowInvalidArgException();
 			return;
 		}
-		CStringAssign((bb*)((byte*)self + 12), lpszNewName);
+		CStringAssign((CStringT*)((byte*)self + 12), lpszNewName);
 	}
 
 	internal static unsafe CStringEx* jtw(CStringEx* self) {
-		CStringInit((bb*)self);
+		CStringInit((CStringT*)self);
 		return self;
 	}
 
-	internal static unsafe CStringEx* jtw(CStringEx* self, bb* stringSrc) {
-		CStringInit((bb*)self, stringSrc);
+	internal static unsafe CStringEx* jtw(CStringEx* self, CStringT* stringSrc) {
+		CStringInit((CStringT*)self, stringSrc);
 		return self;
 	}
 
@@ -186,7 +186,7 @@ internal partial class Module1 {
 	}
 
 	internal static unsafe void jty(CStringEx* self) {
-		CStringDestroy((bb*)self);
+		CStringDestroy((CStringT*)self);
 	}
 
 	internal static unsafe int juc(CFileEx* self) {
@@ -276,12 +276,12 @@ internal partial class Module1 {
 		int total;
 		index = 0;
 		total = 0;
-		if (CStringGetLength((bd*)src) > 0) {
+		if (CStringGetLength((CSimpleStringT*)src) > 0) {
 			do {
 				ch = StringGetAt(src, index);
 				total = jul(self, (char)ch) + total;
 				index = index + 1;
-			} while (index < CStringGetLength((bd*)src));
+			} while (index < CStringGetLength((CSimpleStringT*)src));
 		}
 		return total;
 	}
@@ -291,11 +291,11 @@ internal partial class Module1 {
 	/// backslash, CStringReverseFind's result plus one gives 0 when CStringReverseFind returns -1.
 	/// </summary>
 	internal static unsafe int jus(CFileEx* self) {
-		return CStringReverseFind((bb*)((byte*)self + 24), '\\') + 1;
+		return CStringReverseFind((CStringT*)((byte*)self + 24), '\\') + 1;
 	}
 
 	internal static unsafe CStringEx* juu(CStringEx* self, CStringEx* other) {
-		CStringAssign((bb*)self, (bb*)other);
+		CStringAssign((CStringT*)self, (CStringT*)other);
 		return self;
 	}
 
@@ -321,12 +321,12 @@ internal partial class Module1 {
 	/// </summary>
 	internal static unsafe int juy(CFileEx* self) {
 		int position;
-		bb* path = (bb*)((byte*)self + 24);
+		CStringT* path = (CStringT*)((byte*)self + 24);
 		position = CStringReverseFind(path, '.');
 		if (position >= 0) {
 			position = position + 1;
 		}
-		if (position < CStringGetLength((bd*)path) - 3) {
+		if (position < CStringGetLength((CSimpleStringT*)path) - 3) {
 			position = -1;
 		}
 		if (position < jus(self)) {
@@ -352,7 +352,7 @@ internal partial class Module1 {
 			mode = mode | 4096;
 		}
 
-		return CStdioFileOpen((CStdioFile*)self, CStringGetString((bd*)((byte*)self + 24)), (uint)mode, pError) != 0;
+		return CStdioFileOpen((CStdioFile*)self, CStringGetString((CSimpleStringT*)((byte*)self + 24)), (uint)mode, pError) != 0;
 	}
 
 	internal static unsafe int jvc(CFileEx* self) {
@@ -378,8 +378,8 @@ internal partial class Module1 {
 	/// The old path is released before the other file's path is assigned.
 	/// </summary>
 	internal static unsafe void jvf(CFileEx* self, CFileEx* f) {
-		CStringEmpty((bd*)((byte*)self + 24));
-		CStringAppend((bb*)((byte*)self + 24), (bd*)((byte*)f + 24));
+		CStringEmpty((CSimpleStringT*)((byte*)self + 24));
+		CStringAppend((CStringT*)((byte*)self + 24), (CSimpleStringT*)((byte*)f + 24));
 	}
 
 	internal static unsafe void SetFlag(int* flags, int flag, bool set) {
@@ -488,7 +488,7 @@ internal partial class Module1 {
 	}
 
 	internal static unsafe CStringEx* jtw(CStringEx* self, char* lpsz) {
-		CStringInit((bb*)self, lpsz);
+		CStringInit((CStringT*)self, lpsz);
 		return self;
 	}
 
@@ -827,7 +827,7 @@ internal partial class Module1 {
 	/// subgroup. For name "port", "port=3" matches but "ports" and "port\x" do not.
 	/// </summary>
 	internal static unsafe bool jzg(KRValue* self, CStringEx* text) {
-		bd* name = (bd*)((byte*)self + 20);
+		CSimpleStringT* name = (CSimpleStringT*)((byte*)self + 20);
 		char next = StringGetAt(text, CStringGetLength(name));
 		bool identifierChar = iswalnum(next) != 0 || next == '_';
 		return !identifierChar && next != '\\' && StringCompareNoCase(text, CStringGetString(name), CStringGetLength(name)) == 0;
@@ -869,7 +869,7 @@ internal partial class Module1 {
 	/// A group prefix matches only when the name is followed directly by a backslash.
 	/// </summary>
 	internal static unsafe bool kaa(KRGroup* self, CStringEx* text) {
-		bd* name = (bd*)((byte*)self + 20);
+		CSimpleStringT* name = (CSimpleStringT*)((byte*)self + 20);
 		return StringGetAt(text, CStringGetLength(name)) == '\\' && StringCompareNoCase(text, CStringGetString(name), CStringGetLength(name)) == 0;
 	}
 
@@ -915,13 +915,13 @@ internal partial class Module1 {
 	}
 
 	internal static unsafe void kbr(KRString* self, CStringEx* value) {
-		CStringAppend((bb*)value, (bd*)((byte*)self + 32));
+		CStringAppend((CStringT*)value, (CSimpleStringT*)((byte*)self + 32));
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
 	internal static unsafe bool jyi(KRString* self, CStringEx* value, void* context) {
-		CStringEmpty((bd*)((byte*)self + 32));
-		CStringAppend((bb*)((byte*)self + 32), (bd*)value);
+		CStringEmpty((CSimpleStringT*)((byte*)self + 32));
+		CStringAppend((CStringT*)((byte*)self + 32), (CSimpleStringT*)value);
 		return true;
 	}
 
@@ -937,23 +937,23 @@ internal partial class Module1 {
 	internal static unsafe bool kch(CStringEx* text, int dataBits) {
 		switch (dataBits) {
 			case 0: {
-				CStringAppend((bb*)text, '8');
+				CStringAppend((CStringT*)text, '8');
 				break;
 			}
 			case 1: {
-				CStringAppend((bb*)text, '7');
+				CStringAppend((CStringT*)text, '7');
 				break;
 			}
 			case 2: {
-				CStringAppend((bb*)text, '6');
+				CStringAppend((CStringT*)text, '6');
 				break;
 			}
 			case 3: {
-				CStringAppend((bb*)text, '5');
+				CStringAppend((CStringT*)text, '5');
 				break;
 			}
 			case 4: {
-				CStringAppend((bb*)text, '4');
+				CStringAppend((CStringT*)text, '4');
 				break;
 			}
 		}
@@ -966,23 +966,23 @@ internal partial class Module1 {
 	internal static unsafe bool kcj(CStringEx* text, int parity) {
 		switch (parity) {
 			case 0: {
-				CStringAppend((bb*)text, 'N');
+				CStringAppend((CStringT*)text, 'N');
 				break;
 			}
 			case 1: {
-				CStringAppend((bb*)text, 'O');
+				CStringAppend((CStringT*)text, 'O');
 				break;
 			}
 			case 2: {
-				CStringAppend((bb*)text, 'E');
+				CStringAppend((CStringT*)text, 'E');
 				break;
 			}
 			case 3: {
-				CStringAppend((bb*)text, 'M');
+				CStringAppend((CStringT*)text, 'M');
 				break;
 			}
 			case 4: {
-				CStringAppend((bb*)text, 'S');
+				CStringAppend((CStringT*)text, 'S');
 				break;
 			}
 		}
@@ -995,16 +995,16 @@ internal partial class Module1 {
 	/// </summary>
 	internal static unsafe bool kcn(CStringEx* text, int port, int baud, int dataBits, int parity, int stopBits, int repeatPeriod) {
 		kcd(text, port);
-		CStringAppend((bb*)text, ',');
+		CStringAppend((CStringT*)text, ',');
 		kcf(text, baud);
-		CStringAppend((bb*)text, ',');
+		CStringAppend((CStringT*)text, ',');
 		kch(text, dataBits);
-		CStringAppend((bb*)text, ',');
+		CStringAppend((CStringT*)text, ',');
 		kcj(text, parity);
-		CStringAppend((bb*)text, ',');
+		CStringAppend((CStringT*)text, ',');
 		kcl(text, stopBits);
 		if (repeatPeriod != 0) {
-			CStringAppend((bb*)text, ',');
+			CStringAppend((CStringT*)text, ',');
 			kcf(text, repeatPeriod);
 		}
 		return true;
@@ -1100,9 +1100,9 @@ internal partial class Module1 {
 	/// </summary>
 	internal static unsafe bool keh(CStringEx* text, int index, uint address, ushort port) {
 		kgr(text, index);
-		CStringAppend((bb*)text, ',');
+		CStringAppend((CStringT*)text, ',');
 		kdy(text, address);
-		CStringAppend((bb*)text, ',');
+		CStringAppend((CStringT*)text, ',');
 		kea(text, port);
 		return true;
 	}

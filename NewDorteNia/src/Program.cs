@@ -60,10 +60,10 @@ internal unsafe partial class Module1 {
 	static int Combo(int parent, CWnd* combo, params string[] items) {
 		int h = CreateWindowExW(0, "ComboBox", "", 0x50000003, parent, 0);
 		CWndAttach(combo, h);
-		var text = (ATL.bb*)@new(4);
+		var text = (ATL.CStringT*)@new(4);
 		foreach (string item in items) {
 			SetStr(text, item);
-			SendMessageW(h, 0x143, 0, (int)CStringGetString((ATL.bd*)text));
+			SendMessageW(h, 0x143, 0, (int)CStringGetString((ATL.CSimpleStringT*)text));
 		}
 		CStringDestroy(text);
 		delete(text);

@@ -57,7 +57,7 @@ internal unsafe partial class Module1 {
 	}
 
 	internal static void jut(CFileEx* self, CStringEx* path) {
-		CStringAssign((bb*)path, (bb*)((byte*)self + 24));
+		CStringAssign((CStringT*)path, (CStringT*)((byte*)self + 24));
 	}
 
 	/// <summary>
@@ -141,7 +141,7 @@ internal unsafe partial class Module1 {
 	}
 
 	internal static bool jyt(KRNode* self, CStringEx* name) {
-		return StringCompareNoCase(name, CStringGetString((bd*)((byte*)self + 20)), -1) == 0;
+		return StringCompareNoCase(name, CStringGetString((CSimpleStringT*)((byte*)self + 20)), -1) == 0;
 	}
 
 	/// <summary>
@@ -163,29 +163,29 @@ internal unsafe partial class Module1 {
 		for (int i = wide ? 2 : 0; i < data.Count; i += wide ? 2 : 1) {
 			char c = (char)(wide && i + 1 < data.Count ? data[i] | data[i + 1] << 8 : data[i]);
 			if (c != '\r' && c != '\n') {
-				CStringAppend((bb*)line, c);
+				CStringAppend((CStringT*)line, c);
 				continue;
 			}
 			KRLoadLine(self, line);
-			CStringEmpty((bd*)line);
+			CStringEmpty((CSimpleStringT*)line);
 		}
 		KRLoadLine(self, line);
-		CStringDestroy((bb*)line);
+		CStringDestroy((CStringT*)line);
 		delete(line);
 	}
 
 	static void KRLoadLine(KRNode* group, CStringEx* line) {
 		for (byte* child = (byte*)jwx((KList*)((byte*)group + 32), 0); child != null; child = (byte*)*(int*)(child + 8)) {
-			int length = CStringGetLength((bd*)(child + 20));
+			int length = CStringGetLength((CSimpleStringT*)(child + 20));
 			if (KRKind(child) == "KRGroup") {
 				if (kaa((KRGroup*)child, line)) {
-					CStringDelete((bb*)line, 0, length + 1);
+					CStringDelete((CStringT*)line, 0, length + 1);
 					KRLoadLine((KRNode*)child, line);
 					return;
 				}
 			} else if (jzg((KRValue*)child, line)) {
 				if (StringGetAt(line, length) == '=') {
-					CStringDelete((bb*)line, 0, length + 1);
+					CStringDelete((CStringT*)line, 0, length + 1);
 					jzc((KRValue*)child, line);
 				}
 				return;
@@ -211,23 +211,23 @@ internal unsafe partial class Module1 {
 		CStringEx* line = (CStringEx*)@new(4);
 		for (byte* node = (byte*)self; *(int*)(node + 16) != 0; node = (byte*)*(int*)(node + 16)) {
 			if (node != self) {
-				CStringInsert((bb*)line, 0, '\\');
+				CStringInsert((CStringT*)line, 0, '\\');
 			}
 			StringInsert(line, (CStringEx*)(node + 20), 0);
 		}
-		CStringAppend((bb*)line, '=');
+		CStringAppend((CStringT*)line, '=');
 		jzd((KRValue*)self, line);
-		CStringAppend((bb*)line, '\r');
-		CStringAppend((bb*)line, '\n');
+		CStringAppend((CStringT*)line, '\r');
+		CStringAppend((CStringT*)line, '\n');
 		jum(file, line);
-		CStringDestroy((bb*)line);
+		CStringDestroy((CStringT*)line);
 		delete(line);
 	}
 
 	internal static void jzb(KRValue* self) {
 		byte* value = (byte*)self + 32;
 		switch (KRKind(self)) {
-			case "KRString": CStringEmpty((bd*)value); break;
+			case "KRString": CStringEmpty((CSimpleStringT*)value); break;
 			case "KRFloat": *(double*)value = 0; break;
 			default: *(int*)value = 0; break;
 		}
@@ -292,7 +292,7 @@ internal unsafe partial class Module1 {
 
 	internal static KRString* kbl(KRString* self) {
 		KRNodeInit(self, "KRString");
-		CStringInit((bb*)((byte*)self + 32));
+		CStringInit((CStringT*)((byte*)self + 32));
 		return self;
 	}
 
@@ -375,7 +375,7 @@ internal unsafe partial class Module1 {
 
 	internal static CLRound* ntc(CLRound* a, CLRound* rnd) {
 		if (a != rnd) {
-			CStringAssign((bb*)((byte*)a + 4), (bb*)((byte*)rnd + 4));
+			CStringAssign((CStringT*)((byte*)a + 4), (CStringT*)((byte*)rnd + 4));
 			memmove((byte*)a + 8, (byte*)rnd + 8, 12);
 			memmove((byte*)a + 116, (byte*)rnd + 116, 16);
 		}

@@ -16,7 +16,7 @@ internal unsafe partial class Module1 {
 		lock (classes) {
 			if (!classes.TryGetValue(name, out int c)) {
 				c = (int)@new(16);
-				var n = (bb*)@new(4);
+				var n = (CStringT*)@new(4);
 				SetStr(n, name);
 				*(int*)c = *(int*)n;
 				*(int*)(c + 4) = size;
@@ -111,11 +111,11 @@ internal unsafe partial class Module1 {
 		DxControl(dx, id);
 		CWndAttach(control, DlgItem(H((CWnd*)*(int*)((byte*)dx + 4)), id));
 	}
-	internal static void DDX_Text(CDataExchange* dx, int id, bb* value) {
+	internal static void DDX_Text(CDataExchange* dx, int id, CStringT* value) {
 		var w = DxControl(dx, id);
 		if (Saving(dx)) SetStr(value, w.Text); else w.Text = Str(value);
 	}
-	internal static void DDX_Text(CDataExchange* dx, int id, CString* value) => DDX_Text(dx, id, (bb*)value);
+	internal static void DDX_Text(CDataExchange* dx, int id, CString* value) => DDX_Text(dx, id, (CStringT*)value);
 	internal static void DDX_Text(CDataExchange* dx, int id, int* value) {
 		var w = DxControl(dx, id);
 		if (!Saving(dx)) w.Text = (*value).ToString();
@@ -140,10 +140,10 @@ internal unsafe partial class Module1 {
 			index++;
 		}
 	}
-	internal static void DDV_MaxChars(CDataExchange* dx, bb* value, int count) {
-		if (Saving(dx) && CStringGetLength((bd*)value) > count) DxFail(dx, "Enter no more than " + count + " characters.");
+	internal static void DDV_MaxChars(CDataExchange* dx, CStringT* value, int count) {
+		if (Saving(dx) && CStringGetLength((CSimpleStringT*)value) > count) DxFail(dx, "Enter no more than " + count + " characters.");
 	}
-	internal static void DDV_MaxChars(CDataExchange* dx, CString* value, int count) => DDV_MaxChars(dx, (bb*)value, count);
+	internal static void DDV_MaxChars(CDataExchange* dx, CString* value, int count) => DDV_MaxChars(dx, (CStringT*)value, count);
 	internal static void DDV_MinMaxInt(CDataExchange* dx, int value, int min, int max) {
 		if (Saving(dx) && (value < min || value > max)) DxFail(dx, "Enter an integer between " + min + " and " + max + ".");
 	}

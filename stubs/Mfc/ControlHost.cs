@@ -1,4 +1,4 @@
-// Stand-in for MFC's CWinFormsControl host (qp is CWinFormsControl<CrystalControl>): it creates the
+// Stand-in for MFC's CWinFormsControl host (here CWinFormsControl<CrystalControl>): it creates the
 // real WinForms control, which runs under Mono, and keeps it reachable through the events helper's
 // m_pControl. The control's site is at +108; the site holds the helper's GCHandle at +240.
 using System.Runtime.InteropServices;
@@ -6,7 +6,7 @@ using Microsoft.VisualC.MFC;
 
 internal unsafe partial class Module1 {
 	// CreateManagedControl: the control takes the place, size and id of the placeholder item.
-	internal static int CWinFormsControlCreateManagedControl(qp* control, uint style, int placeholderId, int parentWnd) {
+	internal static int CWinFormsControlCreateManagedControl(CWinFormsControl* control, uint style, int placeholderId, int parentWnd) {
 		int parent = H((CWnd*)parentWnd), placeholder = DlgItem(parent, placeholderId);
 		var helper = new CWinFormsEventsHelper { m_pControl = new CrystalReportsPreview.CrystalControl() };
 		var site = (CWinFormsControlSite*)@new(244);

@@ -6,7 +6,7 @@ using System.Runtime.InteropServices;
 [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct CSize { public int cx, cy; }
 
 internal unsafe partial class Module1 {
-	internal static CSize GetTextExtent(int dc, ATL.bd* text) => new CSize { cx = 8 * CStringGetLength(text), cy = 16 };
+	internal static CSize GetTextExtent(int dc, ATL.CSimpleStringT* text) => new CSize { cx = 8 * CStringGetLength(text), cy = 16 };
 	internal static int GetClientRect(int h, out CSize size) {
 		var w = W(h);
 		size = new CSize { cx = w?.Cx ?? 0, cy = w?.Cy ?? 0 };

@@ -1,6 +1,6 @@
-// Stand-in for ATL's CString (ATL.bb, with its base ATL.bd): a 4-byte handle to characters kept
-// in the arena, with the length and capacity in the 8 bytes before them. A zero handle is the empty
-// string, so a zeroed record holds empty strings.
+// Stand-in for ATL's CString (ATL.CStringT, with its base ATL.CSimpleStringT): a 4-byte handle to
+// characters kept in the arena, with the length and capacity in the 8 bytes before them. A zero
+// handle is the empty string, so a zeroed record holds empty strings.
 using ATL;
 
 internal unsafe partial class Module1 {
@@ -27,39 +27,39 @@ internal unsafe partial class Module1 {
 		*(int*)(h - 8) = v.Length;
 	}
 
-	internal static bb* CStringInit(bb* s) { *(int*)s = 0; return s; }
-	internal static bb* CStringInit(bb* s, bb* src) { *(int*)s = 0; SetStr(s, Str(src)); return s; }
-	internal static bb* CStringInit(bb* s, char* src) { *(int*)s = 0; SetStr(s, new string(src)); return s; }
+	internal static CStringT* CStringInit(CStringT* s) { *(int*)s = 0; return s; }
+	internal static CStringT* CStringInit(CStringT* s, CStringT* src) { *(int*)s = 0; SetStr(s, Str(src)); return s; }
+	internal static CStringT* CStringInit(CStringT* s, char* src) { *(int*)s = 0; SetStr(s, new string(src)); return s; }
 
-	internal static void CStringDestroy(bb* s) {
+	internal static void CStringDestroy(CStringT* s) {
 		if (*(int*)s != 0) delete((void*)(*(int*)s - 8));
 		*(int*)s = 0;
 	}
 
-	internal static char* CStringGetString(bd* s) {
+	internal static char* CStringGetString(CSimpleStringT* s) {
 		if (*(int*)s != 0) return (char*)*(int*)s;
 		if (nilString == null) nilString = (char*)@new(2);
 		return nilString;
 	}
-	internal static char* CStringGetString(CStringEx* s) => CStringGetString((bd*)s);
+	internal static char* CStringGetString(CStringEx* s) => CStringGetString((CSimpleStringT*)s);
 
-	internal static void CStringEmpty(bd* s) => SetStr(s, "");
-	internal static int CStringGetLength(bd* s) => *(int*)s == 0 ? 0 : *(int*)(*(int*)s - 8);
-	internal static bool CStringIsEmpty(bd* s) => CStringGetLength(s) == 0;
-	internal static bool CStringIsEmpty(CStringEx* s) => CStringGetLength((bd*)s) == 0;
+	internal static void CStringEmpty(CSimpleStringT* s) => SetStr(s, "");
+	internal static int CStringGetLength(CSimpleStringT* s) => *(int*)s == 0 ? 0 : *(int*)(*(int*)s - 8);
+	internal static bool CStringIsEmpty(CSimpleStringT* s) => CStringGetLength(s) == 0;
+	internal static bool CStringIsEmpty(CStringEx* s) => CStringGetLength((CSimpleStringT*)s) == 0;
 
-	internal static bb* CStringAssign(bb* s, bb* src) { SetStr(s, Str(src)); return s; }
-	internal static bb* CStringAssign(bb* s, char* src) { SetStr(s, src == null ? "" : new string(src)); return s; }
+	internal static CStringT* CStringAssign(CStringT* s, CStringT* src) { SetStr(s, Str(src)); return s; }
+	internal static CStringT* CStringAssign(CStringT* s, char* src) { SetStr(s, src == null ? "" : new string(src)); return s; }
 	internal static CStringEx* CStringAssign(CStringEx* s, CStringEx* src) { SetStr(s, Str(src)); return s; }
 
-	internal static bb* CStringAppend(bb* s, char c) { SetStr(s, Str(s) + c); return s; }
-	internal static bb* CStringAppend(bb* s, bd* src) { SetStr(s, Str(s) + Str(src)); return s; }
+	internal static CStringT* CStringAppend(CStringT* s, char c) { SetStr(s, Str(s) + c); return s; }
+	internal static CStringT* CStringAppend(CStringT* s, CSimpleStringT* src) { SetStr(s, Str(s) + Str(src)); return s; }
 
-	internal static int CStringFind(bb* s, char c, int start) => start < 0 || start > CStringGetLength((bd*)s) ? -1 : Str(s).IndexOf(c, start);
-	internal static int CStringReverseFind(bb* s, char c) => Str(s).LastIndexOf(c);
+	internal static int CStringFind(CStringT* s, char c, int start) => start < 0 || start > CStringGetLength((CSimpleStringT*)s) ? -1 : Str(s).IndexOf(c, start);
+	internal static int CStringReverseFind(CStringT* s, char c) => Str(s).LastIndexOf(c);
 
 	// Format with one string argument: each %s (or %ls) takes it, %% gives '%'.
-	internal static void CStringFormat(bb* s, char* format, ushort* arg) {
+	internal static void CStringFormat(CStringT* s, char* format, ushort* arg) {
 		string f = new string(format), a = new string((char*)arg), r = "";
 		for (int i = 0; i < f.Length; i++) {
 			if (f[i] != '%' || i + 1 == f.Length) { r += f[i]; continue; }
@@ -69,29 +69,29 @@ internal unsafe partial class Module1 {
 		SetStr(s, r);
 	}
 
-	internal static char CStringGetAt(bd* s, int i) {
+	internal static char CStringGetAt(CSimpleStringT* s, int i) {
 		if (i < 0 || i >= CStringGetLength(s)) AfxThrowInvalidArgException();
 		return ((char*)*(int*)s)[i];
 	}
-	internal static void CStringSetAt(bd* s, int i, char c) {
+	internal static void CStringSetAt(CSimpleStringT* s, int i, char c) {
 		if (i < 0 || i >= CStringGetLength(s)) AfxThrowInvalidArgException();
 		((char*)*(int*)s)[i] = c;
 	}
 
-	internal static int CStringDelete(bb* s, int index, int count) {
+	internal static int CStringDelete(CStringT* s, int index, int count) {
 		string v = Str(s);
 		if (index < 0) index = 0;
 		if (index < v.Length && count > 0) SetStr(s, v.Remove(index, System.Math.Min(count, v.Length - index)));
-		return CStringGetLength((bd*)s);
+		return CStringGetLength((CSimpleStringT*)s);
 	}
-	internal static int CStringInsert(bb* s, int index, char c) => CStringInsert(s, index, c.ToString());
-	internal static int CStringInsert(bb* s, int index, char* text) => CStringInsert(s, index, new string(text));
-	static int CStringInsert(bb* s, int index, string text) {
+	internal static int CStringInsert(CStringT* s, int index, char c) => CStringInsert(s, index, c.ToString());
+	internal static int CStringInsert(CStringT* s, int index, char* text) => CStringInsert(s, index, new string(text));
+	static int CStringInsert(CStringT* s, int index, string text) {
 		string v = Str(s);
 		SetStr(s, v.Insert(index < 0 ? 0 : index > v.Length ? v.Length : index, text));
-		return CStringGetLength((bd*)s);
+		return CStringGetLength((CSimpleStringT*)s);
 	}
 
-	internal static int CStringCompare(bb* s, char* other) => System.Math.Sign(string.CompareOrdinal(Str(s), new string(other)));
-	internal static int CStringCompare(CStringEx* s, char* other) => CStringCompare((bb*)s, other);
+	internal static int CStringCompare(CStringT* s, char* other) => System.Math.Sign(string.CompareOrdinal(Str(s), new string(other)));
+	internal static int CStringCompare(CStringEx* s, char* other) => CStringCompare((CStringT*)s, other);
 }

@@ -23,22 +23,22 @@ internal struct CFileException { } internal struct CDumpContext { } internal str
 internal struct COleDispatchDriver { } internal struct CPropertyPage { } internal struct CPropertySheet { }
 internal struct CComboBox { } internal struct CListCtrl { } internal struct tagNMHDR { } internal struct HWND__ { }
 internal struct IDispatch { } internal struct IUnknown { } internal struct __POSITION { } internal struct _SECURITY_ATTRIBUTES { }
-// The print preview's control host: qp is CWinFormsControl<CrystalControl>, be the gcroot of its
-// events helper, CWinFormsControlSite the site that holds it.
-internal struct qp { } internal struct be { } internal struct CWinFormsControlSite { } internal struct CControlCreationInfoEx { }
+// The print preview's control host: CWinFormsControl<CrystalControl>, the gcroot of its events
+// helper, and CWinFormsControlSite, the site that holds it.
+internal struct CWinFormsControl { } internal struct gcroot { } internal struct CWinFormsControlSite { } internal struct CControlCreationInfoEx { }
 
 namespace ATL {
-	// bb is CStringT, bd its base CSimpleStringT: a 4-byte handle to characters in the arena.
-	[StructLayout(LayoutKind.Sequential, Size = 4)] internal struct bb { }
-	[StructLayout(LayoutKind.Sequential, Size = 4)] internal struct bd { }
+	// CStringT and its base CSimpleStringT: a 4-byte handle to characters in the arena.
+	[StructLayout(LayoutKind.Sequential, Size = 4)] internal struct CStringT { }
+	[StructLayout(LayoutKind.Sequential, Size = 4)] internal struct CSimpleStringT { }
 	[StructLayout(LayoutKind.Sequential, Size = 16)] internal struct COleDateTime { }
 	[StructLayout(LayoutKind.Sequential, Size = 16)] internal struct COleDateTimeSpan { }
 	internal struct IDocument { }
 }
 
 namespace std {
-	[StructLayout(LayoutKind.Sequential, Size = 12)] internal struct fx { }
-	internal struct hy { } internal struct hz { } internal struct _Container_base0 { } internal struct _Scalar_ptr_iterator_tag { }
+	[StructLayout(LayoutKind.Sequential, Size = 12)] internal struct vector { }
+	internal struct allocator { } internal struct hz { } internal struct _Container_base0 { } internal struct _Scalar_ptr_iterator_tag { }
 }
 
 namespace Microsoft.VisualC.MFC {

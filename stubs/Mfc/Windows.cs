@@ -165,7 +165,7 @@ internal unsafe partial class Module1 {
 		}
 		return (CWnd*)w.Object;
 	}
-	internal static void CWndGetWindowText(CWnd* wnd, ATL.bb* text) => SetStr(text, W(H(wnd))?.Text ?? "");
+	internal static void CWndGetWindowText(CWnd* wnd, ATL.CStringT* text) => SetStr(text, W(H(wnd))?.Text ?? "");
 	internal static CWnd* CWndSetFocus(CWnd* wnd) {
 		int old = focusWnd;
 		focusWnd = H(wnd);
@@ -244,9 +244,9 @@ internal unsafe partial class Module1 {
 	}
 	internal static int CWndGetAccChild(CWnd* wnd, tagVARIANT child, IDispatch** dispatch) { *dispatch = null; return 1; }
 	internal static int CWndGetAccName(CWnd* wnd, tagVARIANT child, char** name) {
-		var text = (ATL.bb*)@new(4);
+		var text = (ATL.CStringT*)@new(4);
 		SetStr(text, W(H(wnd))?.Text ?? "");
-		*name = CStringGetString((ATL.bd*)text);
+		*name = CStringGetString((ATL.CSimpleStringT*)text);
 		return 0;
 	}
 	internal static int CWndAccLocation(CWnd* wnd, tagVARIANT child, int* left, int* top, int* width, int* height) {

@@ -345,9 +345,9 @@ using System.Windows.Forms;
             SetFlag((int*)((int)self + 28), 1, x);
         }
 
-        internal static ATL.bb* lid(CLRound* self)
+        internal static ATL.CStringT* lid(CLRound* self)
         {
-            return ((ATL.bb*)((int)self + 4));
+            return ((ATL.CStringT*)((int)self + 4));
         }
 
         internal static uint lie(CLRound* self)
@@ -407,16 +407,16 @@ using System.Windows.Forms;
             DDX_Control(pDX, 0x3f2, (CWnd*)((int)self + 0x3c0));
             DDX_Control(pDX, 0x3f3, (CWnd*)((int)self + 0x434));
             DDX_Control(pDX, 0x3ec, (CWnd*)((int)self + 0x4a8));
-            DDX_Text(pDX, 0x436, (ATL.bb*)((int)self + 0x8f8));
+            DDX_Text(pDX, 0x436, (ATL.CStringT*)((int)self + 0x8f8));
             DDX_Text(pDX, 0x435, (int*)((int)self + 0x8fc));
             // The value must lie between 1 and 0x7fff; validation fails the exchange otherwise.
             DDV_MinMaxDWord(pDX, (uint)(*((int*)((int)self + 0x8fc))), 1, 0x7fff);
             DDX_Text(pDX, 0x430, (int*)((int)self + 0x900));
             // Allowed range is 0 to 0x7a120.
             DDV_MinMaxLong(pDX, *((int*)((int)self + 0x900)), 0, 0x7a120);
-            DDX_Text(pDX, 0x431, (ATL.bb*)((int)self + 0x904));
-            DDX_Text(pDX, 0x482, (ATL.bb*)((int)self + 0x908));
-            DDX_Text(pDX, 0x483, (ATL.bb*)((int)self + 0x90c));
+            DDX_Text(pDX, 0x431, (ATL.CStringT*)((int)self + 0x904));
+            DDX_Text(pDX, 0x482, (ATL.CStringT*)((int)self + 0x908));
+            DDX_Text(pDX, 0x483, (ATL.CStringT*)((int)self + 0x90c));
             DDX_Check(pDX, 0x4dc, (int*)((int)self + 0x910));
             DDX_Check(pDX, 0x4dd, (int*)((int)self + 0x914));
         }
@@ -716,9 +716,9 @@ using System.Windows.Forms;
             DDX_Control(pDX, 0x52e, (CWnd*)((int)self + 0x284));
             DDX_Control(pDX, 0x52a, (CWnd*)((int)self + 0x6d4));
             DDX_Control(pDX, 0x524, (CWnd*)((int)self + 0xb24));
-            DDX_Text(pDX, 0x522, (ATL.bb*)((int)self + 0xb98));
-            DDX_Text(pDX, 0x525, (ATL.bb*)((int)self + 0xb9c));
-            DDX_Text(pDX, 0x527, (ATL.bb*)((int)self + 0xba0));
+            DDX_Text(pDX, 0x522, (ATL.CStringT*)((int)self + 0xb98));
+            DDX_Text(pDX, 0x525, (ATL.CStringT*)((int)self + 0xb9c));
+            DDX_Text(pDX, 0x527, (ATL.CStringT*)((int)self + 0xba0));
         }
 
         internal static AFX_MSGMAP* lkp(CAddEditRelayDlg* self)
@@ -872,7 +872,7 @@ using System.Windows.Forms;
         internal static void llz(CAdvancementSelectionDlg* self, CDataExchange* pDX)
         {
             DDX_Control(pDX, 0x4c2, (CWnd*)((int)self + 0x94));
-            DDX_Text(pDX, 0x409, (ATL.bb*)((int)self + 0x108));
+            DDX_Text(pDX, 0x409, (ATL.CStringT*)((int)self + 0x108));
         }
 
         internal static AFX_MSGMAP* lma(CAdvancementSelectionDlg* self)
@@ -897,9 +897,9 @@ using System.Windows.Forms;
         /// </summary>
         internal static void lml(CAffiliation* self)
         {
-            CStringEmpty((ATL.bd*)((int)self + 4));
-            CStringEmpty((ATL.bd*)((int)self + 8));
-            CStringEmpty((ATL.bd*)((int)self + 12));
+            CStringEmpty((ATL.CSimpleStringT*)((int)self + 4));
+            CStringEmpty((ATL.CSimpleStringT*)((int)self + 8));
+            CStringEmpty((ATL.CSimpleStringT*)((int)self + 12));
             lmm(self);
         }
 
@@ -927,7 +927,7 @@ using System.Windows.Forms;
         internal static int lmn(CAffiliation* self, CAffiliation* affil)
         {
             int  result;
-            if (CStringCompare((ATL.bb*)((int)self + 4), CStringGetString((ATL.bd*)((int)affil + 4))) != 0)
+            if (CStringCompare((ATL.CStringT*)((int)self + 4), CStringGetString((ATL.CSimpleStringT*)((int)affil + 4))) != 0)
             {
                 result = 0;
             }
@@ -946,9 +946,9 @@ using System.Windows.Forms;
         {
             if (self != affil)
             {
-                CStringAssign((ATL.bb*)((int)self + 4), (ATL.bb*)((int)affil + 4));
-                CStringAssign((ATL.bb*)((int)self + 8), (ATL.bb*)((int)affil + 8));
-                CStringAssign((ATL.bb*)((int)self + 12), (ATL.bb*)((int)affil + 12));
+                CStringAssign((ATL.CStringT*)((int)self + 4), (ATL.CStringT*)((int)affil + 4));
+                CStringAssign((ATL.CStringT*)((int)self + 8), (ATL.CStringT*)((int)affil + 8));
+                CStringAssign((ATL.CStringT*)((int)self + 12), (ATL.CStringT*)((int)affil + 12));
                 *((double*)((int)self + 0x10)) = *((double*)((int)affil + 0x10));
                 *((double*)((int)self + 0x18)) = *((double*)((int)affil + 0x18));
                 *((double*)((int)self + 0x20)) = *((double*)((int)affil + 0x20));
@@ -968,9 +968,9 @@ using System.Windows.Forms;
         internal static bool lmp(CAffiliation* self)
         {
             bool  result;
-            if (CStringIsEmpty((ATL.bd*)((int)self + 4)))
+            if (CStringIsEmpty((ATL.CSimpleStringT*)((int)self + 4)))
             {
-                if (CStringIsEmpty((ATL.bd*)((int)self + 8)))
+                if (CStringIsEmpty((ATL.CSimpleStringT*)((int)self + 8)))
                 {
                     result = true;
                 }
@@ -998,15 +998,15 @@ using System.Windows.Forms;
         internal static CStringEx* lms(CAffiliation* self)
         {
             CAffiliation*  pvarg2 = (CAffiliation*)((int)self + 12);
-            CStringEmpty((ATL.bd*)(pvarg2));
+            CStringEmpty((ATL.CSimpleStringT*)(pvarg2));
             CAffiliation* pSrc = (CAffiliation*)((int)self + 4);
-            if (false == CStringIsEmpty((ATL.bd*)pSrc))
+            if (false == CStringIsEmpty((ATL.CSimpleStringT*)pSrc))
             {
-                CStringAssign((ATL.bb*)(pvarg2), (ATL.bb*)(pSrc));
+                CStringAssign((ATL.CStringT*)(pvarg2), (ATL.CStringT*)(pSrc));
             }
             else
             {
-                CStringAssign((ATL.bb*)(pvarg2), (ATL.bb*)((int)self + 8));
+                CStringAssign((ATL.CStringT*)(pvarg2), (ATL.CStringT*)((int)self + 8));
             }
             return (CStringEx*)pvarg2;
         }
@@ -1131,10 +1131,10 @@ using System.Windows.Forms;
         internal static void lna(CAffiliationSetupDlg* self, CDataExchange* pDX)
         {
             DDX_Control(pDX, 0x4d7, (CWnd*)((int)self + 0x94));
-            DDX_Text(pDX, 0x4d5, (ATL.bb*)((int)self + 0x108));
+            DDX_Text(pDX, 0x4d5, (ATL.CStringT*)((int)self + 0x108));
             // The first text field is limited to 4 characters.
-            DDV_MaxChars(pDX, (ATL.bb*)((int)self + 0x108), 4);
-            DDX_Text(pDX, 0x4d3, (ATL.bb*)((int)self + 0x10c));
+            DDV_MaxChars(pDX, (ATL.CStringT*)((int)self + 0x108), 4);
+            DDX_Text(pDX, 0x4d3, (ATL.CStringT*)((int)self + 0x10c));
         }
 
         internal static AFX_MSGMAP* lnb(CAffiliationSetupDlg* self)
