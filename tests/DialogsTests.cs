@@ -40,12 +40,12 @@ public unsafe class DialogsTests {
 	}
 
 	[Theory]
-	[InlineData("CAboutDlg", "mwc", 148, 525, 526, 528, 527, 1229)]
+	[InlineData("CAboutDlg", "AboutDlgDoDataExchange", 148, 525, 526, 528, 527, 1229)]
 	[InlineData("CCompetitionDlg", "CompetitionDlgDoDataExchange", 264, 1006, 1029, 1005, 1250, 1286)]
-	[InlineData("CAddEditAthleteDlg", "lep", 1864, 1259, 1274, 1084, 1273, 1257, 1262, 1270, 1275)]
-	[InlineData("CAddEditRelayDlg", "lko", 0xb98, 0x522, 0x529, 0x52e, 0x52a, 0x524, 0x525, 0x527)]
-	[InlineData("CAdvancementSelectionDlg", "llz", 0x108, 0x409, 0x4c2)]
-	[InlineData("CRenumberingMessageBox", "nsm", 152, 1463, 1462)]
+	[InlineData("CAddEditAthleteDlg", "AddEditAthleteDlgDoDataExchange", 1864, 1259, 1274, 1084, 1273, 1257, 1262, 1270, 1275)]
+	[InlineData("CAddEditRelayDlg", "AddEditRelayDlgDoDataExchange", 0xb98, 0x522, 0x529, 0x52e, 0x52a, 0x524, 0x525, 0x527)]
+	[InlineData("CAdvancementSelectionDlg", "AdvancementSelectionDlgDoDataExchange", 0x108, 0x409, 0x4c2)]
+	[InlineData("CRenumberingMessageBox", "RenumberingMessageBoxDoDataExchange", 152, 1463, 1462)]
 	public void TextsGoBothWays(string cls, string ddx, int offset, params int[] ids) {
 		var d = Dlg(cls, ddx, ids);
 		SetStr(d + offset, "Meet 1");
@@ -58,7 +58,7 @@ public unsafe class DialogsTests {
 
 	[Fact]
 	public void NumberingRadiosAndStarter() {
-		var d = Dlg("CAthleteNumberingDlg", "lru", -1302, 1303, -1136, 1137, 1138, -1299);
+		var d = Dlg("CAthleteNumberingDlg", "AthleteNumberingDlgDoDataExchange", -1302, 1303, -1136, 1137, 1138, -1299);
 		*(int*)(d + 148) = 1;
 		*(int*)(d + 152) = 2;
 		*(int*)(d + 156) = 100;
@@ -118,7 +118,7 @@ public unsafe class DialogsTests {
 		Assert.Equal(16, lastBeep);
 	}
 
-	static byte* EventDlg() => Dlg("CAddEditEventDlg", "lir", 0x3f0, 0x3f1, 0x3ed, 0x3eb, 0x3ee, 0x3ea, 0x3ef, 0x3f2, 0x3f3, 0x3ec,
+	static byte* EventDlg() => Dlg("CAddEditEventDlg", "AddEditEventDlgDoDataExchange", 0x3f0, 0x3f1, 0x3ed, 0x3eb, 0x3ee, 0x3ea, 0x3ef, 0x3f2, 0x3f3, 0x3ec,
 		0x436, 0x435, 0x430, 0x431, 0x482, 0x483, 0x4dc, 0x4dd, 0x489, 3);
 
 	[Theory]
@@ -138,9 +138,9 @@ public unsafe class DialogsTests {
 		var d = EventDlg();
 		Ok(d, 0);
 		var ids = new[] { 0x489, 0x3ee, 0x430 };
-		liy((CAddEditEventDlg*)d, 0x41c, 0);
+		AddEditEventDlgOnCommand((CAddEditEventDlg*)d, 0x41c, 0);
 		Assert.All(ids, id => Assert.False(C(d, id).Enabled));
-		liy((CAddEditEventDlg*)d, 0x416, 0);
+		AddEditEventDlgOnCommand((CAddEditEventDlg*)d, 0x416, 0);
 		Assert.All(ids, id => Assert.True(C(d, id).Enabled));
 		C(d, 0x3ee).Sel = 3;
 		ljb((CAddEditEventDlg*)d);
@@ -163,32 +163,32 @@ public unsafe class DialogsTests {
 
 	[Fact]
 	public void AthleteAndRelayKeepTheirComboChoice() {
-		var athlete = Dlg("CAddEditAthleteDlg", "lep", 1274, 1084, 1273, 1259, 1257, 1262, 1270, 1275);
-		var relay = Dlg("CAddEditRelayDlg", "lko", 0x529, 0x52e, 0x52a, 0x524, 0x522, 0x525, 0x527);
+		var athlete = Dlg("CAddEditAthleteDlg", "AddEditAthleteDlgDoDataExchange", 1274, 1084, 1273, 1259, 1257, 1262, 1270, 1275);
+		var relay = Dlg("CAddEditRelayDlg", "AddEditRelayDlgDoDataExchange", 0x529, 0x52e, 0x52a, 0x524, 0x522, 0x525, 0x527);
 		Ok(athlete, 0);
 		Ok(relay, 0);
 		C(athlete, 1274).Sel = 4;
 		C(relay, 0x529).Sel = 1;
-		lfq((CAddEditAthleteDlg*)athlete);
-		lle((CAddEditRelayDlg*)relay);
+		AddEditAthleteDlgOnComboSelChange((CAddEditAthleteDlg*)athlete);
+		AddEditRelayDlgOnComboSelChange((CAddEditRelayDlg*)relay);
 		Assert.Equal(4, *(int*)(athlete + 1996));
 		Assert.Equal(1, *(int*)(relay + 0xba4));
 	}
 
 	[Fact]
 	public void AdvancementAndAffiliationLists() {
-		var adv = Dlg("CAdvancementSelectionDlg", "llz", 0x4c2, 0x409, 0x3fe);
+		var adv = Dlg("CAdvancementSelectionDlg", "AdvancementSelectionDlgDoDataExchange", 0x4c2, 0x409, 0x3fe);
 		Ok(adv, 0);
-		jtt((fn*)(adv + 304), 3, -1);
-		jtt((fn*)(adv + 324), 2, -1);
+		IntArraySetSize((fn*)(adv + 304), 3, -1);
+		IntArraySetSize((fn*)(adv + 324), 2, -1);
 		C(adv, 0x4c2).Items.Add("Heat 1");
 		C(adv, 0x3fe).Enabled = false;
-		lmh((CAdvancementSelectionDlg*)adv);
+		AdvancementSelectionDlgOnClear((CAdvancementSelectionDlg*)adv);
 		Assert.Equal(0, *(int*)(adv + 312) + *(int*)(adv + 332));
 		Assert.Empty(C(adv, 0x4c2).Items);
 		Assert.True(C(adv, 0x3fe).Enabled);
 
-		var aff = Dlg("CAffiliationSetupDlg", "lna", 0x4d7, 0x4d5, 0x4d3, 0x4d0, 0x4d8);
+		var aff = Dlg("CAffiliationSetupDlg", "AffiliationSetupDlgDoDataExchange", 0x4d7, 0x4d5, 0x4d3, 0x4d0, 0x4d8);
 		C(aff, 0x4d5).Text = "OSLOS";
 		Assert.Equal(0, Ok(aff, 1));
 		C(aff, 0x4d5).Text = "OSLO";
@@ -204,9 +204,9 @@ public unsafe class DialogsTests {
 		var msg = (tagMSG*)@new(28);
 		*(int*)((byte*)msg + 4) = 0x100;
 		*(int*)((byte*)msg + 8) = 0x1b;
-		Assert.Equal(1, lnl((CAffiliationSetupDlg*)aff, msg));
+		Assert.Equal(1, AffiliationSetupDlgPreTranslateMessage((CAffiliationSetupDlg*)aff, msg));
 		*(int*)((byte*)msg + 8) = 0x0d;
-		Assert.Equal(0, lnl((CAffiliationSetupDlg*)aff, msg));
+		Assert.Equal(0, AffiliationSetupDlgPreTranslateMessage((CAffiliationSetupDlg*)aff, msg));
 	}
 
 	[Theory]
@@ -215,12 +215,12 @@ public unsafe class DialogsTests {
 	[InlineData(1, 16, 32775)]
 	[InlineData(0, -1, 7)]
 	public void MultiEventCodes(int table, int selection, int code) {
-		var d = Dlg("CMultiEventSelectionDlg", "neb", 1451);
+		var d = Dlg("CMultiEventSelectionDlg", "MultiEventSelectionDlgDoDataExchange", 1451);
 		int h = Hw(d);
 		*(int*)(d + 264) = 7;
 		*(int*)(d + 268) = table;
 		C(d, 1451).Sel = selection;
-		nef((CMultiEventSelectionDlg*)d);
+		MultiEventSelectionDlgOnOK((CMultiEventSelectionDlg*)d);
 		Assert.Equal(code, *(int*)(d + 264));
 		Assert.Equal(1, windows[h].DialogResult);
 	}
@@ -229,16 +229,16 @@ public unsafe class DialogsTests {
 	// constructor of its own, so it gets its class here.
 	static byte* Sheet() {
 		var s = (byte*)@new(6792);
-		*(int*)s = Vtable(njm());
+		*(int*)s = Vtable(OptionsSheetGetThisClass());
 		Window(s, 0, 1);
-		nfk((COptionsGeneralPage*)(s + 204));
-		neu((COptionsDatabasePage*)(s + 628));
-		nej((COptionsAthletePage*)(s + 1924));
-		niz((COptionsSeedingPage*)(s + 2104));
-		ngj((COptionsResultsPage*)(s + 2300));
-		nfy((COptionsPrintingPage*)(s + 2592));
-		nim((COptionsScoringPage*)(s + 2888));
-		*(int*)(s + 4204) = Vtable(RuntimeClass("COptionsScoreboardPage", PropertyPageClass()), Fn("ngx"));
+		OptionsGeneralPageInit((COptionsGeneralPage*)(s + 204));
+		OptionsDatabasePageInit((COptionsDatabasePage*)(s + 628));
+		OptionsAthletePageInit((COptionsAthletePage*)(s + 1924));
+		OptionsSeedingPageInit((COptionsSeedingPage*)(s + 2104));
+		OptionsResultsPageInit((COptionsResultsPage*)(s + 2300));
+		OptionsPrintingPageInit((COptionsPrintingPage*)(s + 2592));
+		OptionsScoringPageInit((COptionsScoringPage*)(s + 2888));
+		*(int*)(s + 4204) = Vtable(RuntimeClass("COptionsScoreboardPage", PropertyPageClass()), Fn("OptionsScoreboardPageDoDataExchange"));
 		return s;
 	}
 	static readonly int[] Board = { 1083, 1333, 1346, 1345, 1347, 1341, 1354, 1342, 1343, 1344, 1336, 1337, 1339, 1338, 1340, 1349, 1348, -1334, 1335, -1350, 1351, -1 };
@@ -255,12 +255,12 @@ public unsafe class DialogsTests {
 	[Fact]
 	public void OptionsSheetPagesInOrder() {
 		var s = Sheet();
-		nju((COptionsSheet*)s);
+		OptionsSheetAddPages((COptionsSheet*)s);
 		var pages = SheetPages((CPropertySheet*)s);
 		Assert.Equal(new[] { 204, 628, 1924, 2104, 2300, 2888, 2592, 4204 }, pages.Select(p => p - (int)s));
 		Assert.All(pages, p => Assert.True(IsKindOf((CObject*)p, PropertyPageClass())));
 		var general = Window(s + 204, Hw(s), 1029, 1002, 1093, 1035, 1092, 1185, 1186);
-		nft((COptionsGeneralPage*)general);
+		OptionsGeneralPageOnChange((COptionsGeneralPage*)general);
 		Assert.True(IsPageModified((CPropertyPage*)general));
 		Assert.False(C(s, 1).Enabled);
 	}
@@ -282,32 +282,32 @@ public unsafe class DialogsTests {
 	public void ScoreboardPageCombos() {
 		var p = ScoreboardPage();
 		var page = (COptionsScoreboardPage*)p;
-		nht(page, 9600);
+		OptionsScoreboardPageSetBaudRate(page, 9600);
 		Assert.Equal(6, C(p, 1337).Sel);
-		nht(page, 9601);
+		OptionsScoreboardPageSetBaudRate(page, 9601);
 		Assert.Equal(-1, C(p, 1337).Sel);
-		nhv(page, 3);
-		nhx(page, 4);
-		nhz(page, 3);
+		OptionsScoreboardPageSetDataBits(page, 3);
+		OptionsScoreboardPageSetParity(page, 4);
+		OptionsScoreboardPageSetStopBits(page, 3);
 		Assert.Equal(new[] { 3, 4, -1 }, new[] { 1339, 1338, 1340 }.Select(id => C(p, id).Sel));
-		nhr(page, -2);
+		OptionsScoreboardPageSetPort(page, -2);
 		Assert.Equal(6, C(p, 1336).Sel);
 		int port;
-		nhq(page, &port);
+		OptionsScoreboardPageGetPort(page, &port);
 		Assert.Equal(-2, port);
 		Assert.True(C(p, 1349).Enabled && C(p, 1348).Enabled && !C(p, 1337).Enabled);
 		C(p, 1336).Sel = 0;
-		nih(page);
+		OptionsScoreboardPageOnPortChanged(page);
 		Assert.False(C(p, 1349).Enabled || C(p, 1337).Enabled);
 
-		nhp(page, (CStringEx*)Text("-1,192.168.1.20,1950"), 1);
+		OptionsScoreboardPageApplyLinkSetting(page, (CStringEx*)Text("-1,192.168.1.20,1950"), 1);
 		Assert.Equal(5, C(p, 1336).Sel);
 		Assert.Equal("192.168.1.20", C(p, 1349).Text);
 		ushort number;
-		nic(page, &number);
+		OptionsScoreboardPageGetNetworkPort(page, &number);
 		Assert.Equal(1950, number);
 		Assert.True(IsPageModified((CPropertyPage*)p));
-		nhm(page);
+		OptionsScoreboardPageOnOK(page);
 		Assert.False(IsPageModified((CPropertyPage*)p));
 	}
 
@@ -319,7 +319,7 @@ public unsafe class DialogsTests {
 		nhg((COptionsScoreboardPage*)p);
 		Assert.All(new[] { 1341, 1342, 1343, 1344 }, id => Assert.True(C(p, id).Enabled));
 		C(p, 1341).Check = 0;
-		nhk((COptionsScoreboardPage*)p);
+		OptionsScoreboardPageOnCheckBoxChanged((COptionsScoreboardPage*)p);
 		Assert.All(new[] { 1342, 1343, 1344 }, id => Assert.False(C(p, id).Enabled));
 	}
 
@@ -331,21 +331,21 @@ public unsafe class DialogsTests {
 		Ok(d, 0);
 		if (grid != 0) {
 			GridSetColumnCount((CGridCtrl*)(d + grid), 3);
-			kwq((CGridCtrl*)(d + grid), 4);
+			GridSetRowCount((CGridCtrl*)(d + grid), 4);
 			GridSetFixedCounts((CGridCtrl*)(d + grid), 1, 1);
 		}
 		return d;
 	}
-	static int Selected(byte* g) => Enumerable.Range(0, 16).Count(i => kyr((CGridCtrl*)g, i / 4, i % 4) != 0);
+	static int Selected(byte* g) => Enumerable.Range(0, 16).Count(i => GridIsCellSelected((CGridCtrl*)g, i / 4, i % 4) != 0);
 
 	[Theory]
-	[InlineData("CPrintEntriesDlg", "nkh", 168, "nkx", "nky", 1144, 1140, 1468, 1387, 1388, 1279)]
-	[InlineData("CPrintEventsDlg", "nld", 168, "nls", "nlt", 1132, 1136, 1414, 1424, 1425, 1130)]
-	[InlineData("CPrintFieldScoreSheetsDlg", "nlx", 164, "nmm", "nmn", 1164, 1168, 1173, 1479, 1162)]
-	[InlineData("CPrintFinishLineSheetsDlg", "nmr", 164, "nng", "nnh", 1122, 1126, 1134, 1135, 1120)]
-	[InlineData("CPrintMeetProgramDlg", "nno", 172, "nod", "noe", 1395, 1406, 1417, 1409, 1410, 1411, 1390)]
-	[InlineData("CPrintMultiResultsDlg", "nom", 148, "nov", "now", 1452)]
-	[InlineData("CPrintResultsDlg", "npy", 168, "nqs", "nqt", 1111, 1115, 1121, 1125, 1128, 1109, 1192, 1193, 1194, 1195, 1197, 1198, 1199, 1200, 1201)]
+	[InlineData("CPrintEntriesDlg", "PrintEntriesDlgDoDataExchange", 168, "PrintEntriesDlgOnSelectAll", "PrintEntriesDlgOnSelectNone", 1144, 1140, 1468, 1387, 1388, 1279)]
+	[InlineData("CPrintEventsDlg", "PrintEventsDlgDoDataExchange", 168, "PrintEventsDlgOnSelectAll", "PrintEventsDlgOnSelectNone", 1132, 1136, 1414, 1424, 1425, 1130)]
+	[InlineData("CPrintFieldScoreSheetsDlg", "PrintFieldScoreSheetsDlgDoDataExchange", 164, "PrintFieldScoreSheetsDlgOnSelectAll", "PrintFieldScoreSheetsDlgOnSelectNone", 1164, 1168, 1173, 1479, 1162)]
+	[InlineData("CPrintFinishLineSheetsDlg", "PrintFinishLineSheetsDlgDoDataExchange", 164, "PrintFinishLineSheetsDlgOnSelectAll", "PrintFinishLineSheetsDlgOnSelectNone", 1122, 1126, 1134, 1135, 1120)]
+	[InlineData("CPrintMeetProgramDlg", "PrintMeetProgramDlgDoDataExchange", 172, "PrintMeetProgramDlgOnSelectAll", "PrintMeetProgramDlgOnSelectNone", 1395, 1406, 1417, 1409, 1410, 1411, 1390)]
+	[InlineData("CPrintMultiResultsDlg", "PrintMultiResultsDlgDoDataExchange", 148, "PrintMultiResultsDlgOnSelectAll", "PrintMultiResultsDlgOnSelectNone", 1452)]
+	[InlineData("CPrintResultsDlg", "PrintResultsDlgDoDataExchange", 168, "PrintResultsDlgOnSelectAll", "PrintResultsDlgOnSelectNone", 1111, 1115, 1121, 1125, 1128, 1109, 1192, 1193, 1194, 1195, 1197, 1198, 1199, 1200, 1201)]
 	public void PrintDialogSelectAllAndNone(string cls, string ddx, int grid, string all, string none, params int[] ids) {
 		var d = GridDlg(cls, ddx, grid, ids);
 		((delegate*<void*, void>)Fn(all))(d);
@@ -356,12 +356,12 @@ public unsafe class DialogsTests {
 
 	[Fact]
 	public void PrintEntriesKinds() {
-		var d = GridDlg("CPrintEntriesDlg", "nkh", 168, 1144, 1140, 1468, 1387, 1388, 1279, 1289, 1290, 1467, 1469);
+		var d = GridDlg("CPrintEntriesDlg", "PrintEntriesDlgDoDataExchange", 168, 1144, 1140, 1468, 1387, 1388, 1279, 1289, 1290, 1467, 1469);
 		foreach (var (kind, second, white) in new[] { (1, 2, true), (0, 0, false), (2, 2, true) }) {
 			*(int*)(d + 148) = kind;
 			*(int*)(d + 152) = second;
 			Ok(d, 0);
-			nkx((CPrintEntriesDlg*)d);
+			PrintEntriesDlgOnSelectAll((CPrintEntriesDlg*)d);
 			((delegate*<void*, void>)Fn(kind == 2 ? "nkw" : "nkt"))(d);
 			Assert.All(new[] { 1289, 1290, 1279, 1387, 1388 }, id => Assert.Equal(kind == 1, C(d, id).Enabled));
 			Assert.All(new[] { 1467, 1468, 1469 }, id => Assert.Equal(kind != 1, C(d, id).Enabled));
@@ -373,8 +373,8 @@ public unsafe class DialogsTests {
 	// The radio handlers read the kind (first group) and the second group, then enable the grid
 	// for the second group's third choice and the options by the kind.
 	[Theory]
-	[InlineData("CPrintEventsDlg", "nld", "nll", 1130, 1424, 1132, 1136, 1414, 1424, 1425, 1130)]
-	[InlineData("CPrintResultsDlg", "npy", "nqg", 1109, 1192, 1111, 1115, 1121, 1125, 1128, 1109, 1192, 1193, 1194, 1195, 1197, 1198, 1199, 1200, 1201)]
+	[InlineData("CPrintEventsDlg", "PrintEventsDlgDoDataExchange", "nll", 1130, 1424, 1132, 1136, 1414, 1424, 1425, 1130)]
+	[InlineData("CPrintResultsDlg", "PrintResultsDlgDoDataExchange", "nqg", 1109, 1192, 1111, 1115, 1121, 1125, 1128, 1109, 1192, 1193, 1194, 1195, 1197, 1198, 1199, 1200, 1201)]
 	public void PrintDialogRadios(string cls, string ddx, string handler, int grid, int option, params int[] ids) {
 		var d = GridDlg(cls, ddx, 0, ids);
 		var run = (delegate*<void*, void>)Fn(handler);
@@ -390,26 +390,26 @@ public unsafe class DialogsTests {
 
 	[Fact]
 	public void PrintPreviewHostsTheReportControl() {
-		var d = Dlg("CPrintPreviewDlg", "npl", 1466);
+		var d = Dlg("CPrintPreviewDlg", "PrintPreviewDlgDoDataExchange", 1466);
 		Ok(d, 0);
 		var control = (CWinFormsControl*)(d + 148);
-		npp((CPrintPreviewDlg*)d, 0, 640, 480);
+		PrintPreviewDlgOnSize((CPrintPreviewDlg*)d, 0, 640, 480);
 		Assert.Equal(new[] { 0, 0, 640, 480 }, new[] { C(d, 1466).X, C(d, 1466).Y, C(d, 1466).Cx, C(d, 1466).Cy });
 		var site = (CWinFormsControlSite*)*(int*)((byte*)control + 108);
-		var shown = npb(site);
+		var shown = WinFormsControlSiteGetControl(site);
 		Assert.IsType<CrystalReportsPreview.CrystalControl>(shown);
-		Assert.Equal(shown.Handle, (IntPtr)npu(control));
+		Assert.Equal(shown.Handle, (IntPtr)WinFormsControlGetControlHandle(control));
 
 		var info = (CControlCreationInfoEx*)@new(8);
 		var handle = GCHandle.Alloc(typeof(CrystalReportsPreview.CrystalControl));
 		*(int*)((byte*)info + 4) = (int)GCHandle.ToIntPtr(handle);
-		npc(info);
+		ControlCreationInfoExFreeHandle(info);
 		Assert.Equal(0, *(int*)((byte*)info + 4));
 
 		*(int*)((byte*)site + 240) = (int)GCHandle.ToIntPtr(GCHandle.Alloc(null));
-		Assert.Equal("CInvalidArgException", Assert.Throws<MfcException>(() => npu(control)).Kind);
+		Assert.Equal("CInvalidArgException", Assert.Throws<MfcException>(() => WinFormsControlGetControlHandle(control)).Kind);
 		*(int*)((byte*)control + 108) = 0;
-		Assert.True(npu(control) == null);
+		Assert.True(WinFormsControlGetControlHandle(control) == null);
 	}
 
 	[Fact]
@@ -453,18 +453,18 @@ public unsafe class DialogsTests {
 		string file = Path.GetTempFileName();
 		SetStr((byte*)link + 144, file);
 		*(int*)((byte*)link + 312) = 7;
-		ldh(link, 1);
+		HyperLinkSetAutoSize(link, 1);
 		Assert.Equal(new[] { 112, 16 }, new[] { w.Cx, w.Cy });
-		lda(link, 0, default);
+		HyperLinkOnMouseMove(link, 0, default);
 		Assert.Equal(7, w.Timer);
-		lcy(link);
+		HyperLinkOnClicked(link);
 		Assert.Equal(1, *(int*)((byte*)link + 132));
 		File.Delete(file);
-		lcy(link);
+		HyperLinkOnClicked(link);
 		Assert.Equal(0, *(int*)((byte*)link + 132));
 		Assert.Equal(48, lastBeep);
 		Assert.Equal("The link's file or path was not found.", new string((char*)w.Log.Last()[1]));
-		lct(link);
+		HyperLinkDestroyWindow(link);
 		Assert.Equal(0, w.Timer);
 		Assert.False(w.Alive);
 	}
@@ -476,48 +476,48 @@ public unsafe class DialogsTests {
 		W(Hw(bar)).Text = "Ready";
 		W(Hw(bar)).Cx = 400;
 		W(Hw(bar)).Cy = 20;
-		var p = (CProgressBar*)ldo();
-		Assert.Equal(0, lea(p, 0, 50, 5) + leb(p, 1) + led(p) + lee(p));
+		var p = (CProgressBar*)CreateProgressBar();
+		Assert.Equal(0, ProgressBarSetRange(p, 0, 50, 5) + ProgressBarSetPos(p, 1) + ProgressBarStepIt(p) + ProgressBarResize(p));
 		CWndAttach((CWnd*)p, CreateWindowExW(0, "msctls_progress32", "", 0x40000000, Hw(bar), 0));
 		var w = W(Hw(p));
-		Assert.Equal(1, ldz(p, Chars("Saving")));
+		Assert.Equal(1, ProgressBarSetText(p, Chars("Saving")));
 		Assert.Equal("Ready", W(Hw(bar)).Text);
-		Assert.Equal(1, lea(p, 0, 50, 5));
-		Assert.Equal(0, leb(p, 10));
-		Assert.Equal(10, led(p));
+		Assert.Equal(1, ProgressBarSetRange(p, 0, 50, 5));
+		Assert.Equal(0, ProgressBarSetPos(p, 10));
+		Assert.Equal(10, ProgressBarStepIt(p));
 		Assert.Equal(15, w.Pos);
-		lea(p, 10, 110, 5);
-		leb(p, 500);
+		ProgressBarSetRange(p, 10, 110, 5);
+		ProgressBarSetPos(p, 500);
 		Assert.Equal(110, w.Pos);
-		leb(p, 0);
+		ProgressBarSetPos(p, 0);
 		Assert.Equal(10, w.Pos);
-		Assert.Equal(1, ldz(p, Chars("Saving")));
+		Assert.Equal(1, ProgressBarSetText(p, Chars("Saving")));
 		Assert.Equal("Saving", W(Hw(bar)).Text);
 		Assert.Equal(new[] { 64, 2, 336, 16 }, new[] { w.X, w.Y, w.Cx, w.Cy });
 	}
 
 	[Fact]
 	public void GridRowsPickedByClick() {
-		var relay = GridDlg("CAddEditRelayDlg", "lko", 0x284, 0x529, 0x52e, 0x52a, 0x524, 0x522, 0x525, 0x527);
+		var relay = GridDlg("CAddEditRelayDlg", "AddEditRelayDlgDoDataExchange", 0x284, 0x529, 0x52e, 0x52a, 0x524, 0x522, 0x525, 0x527);
 		var click = (tagNMHDR*)@new(20);
 		*(int*)((byte*)click + 12) = 2;
 		*(int*)((byte*)click + 16) = 1;
-		lkz((CAddEditRelayDlg*)relay, click, null);
+		AddEditRelayDlgOnGridClick((CAddEditRelayDlg*)relay, click, null);
 		Assert.Equal(2, Selected(relay + 0x284));
-		Assert.Equal(1, kyr((CGridCtrl*)(relay + 0x284), 2, 2));
+		Assert.Equal(1, GridIsCellSelected((CGridCtrl*)(relay + 0x284), 2, 2));
 		*(int*)((byte*)click + 12) = 0;
-		lkz((CAddEditRelayDlg*)relay, click, null);
+		AddEditRelayDlgOnGridClick((CAddEditRelayDlg*)relay, click, null);
 		Assert.Equal(2, Selected(relay + 0x284));
 
 		var p = ScoreboardPage();
 		var grid = (CGridCtrl*)(p + 168);
 		GridSetColumnCount(grid, 3);
-		kwq(grid, 4);
+		GridSetRowCount(grid, 4);
 		GridSetFixedCounts(grid, 1, 0);
 		C(p, 1349).Text = "10.0.0.9";
 		C(p, 1336).Sel = 0;
-		Assert.True(nhc((COptionsScoreboardPage*)p, 3));
-		Assert.Equal(new[] { 1, 1, 1 }, new[] { 0, 1, 2 }.Select(col => kyr(grid, 3, col)));
+		Assert.True(OptionsScoreboardPageSelectRow((COptionsScoreboardPage*)p, 3));
+		Assert.Equal(new[] { 1, 1, 1 }, new[] { 0, 1, 2 }.Select(col => GridIsCellSelected(grid, 3, col)));
 		Assert.Equal("10.0.0.9", Str(p + 2580));
 		Assert.False(C(p, 1349).Enabled);
 	}

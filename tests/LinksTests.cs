@@ -10,7 +10,7 @@ public unsafe class LinksTests {
 
 	[Fact]
 	public void StreamModesFormatsTimeoutsAndCopy() {
-		var s = Module1.kgs((KStream*)New(52));
+		var s = Module1.StreamInit((KStream*)New(52));
 		Module1.StreamSetReadFormat(s, 1);
 		Module1.StreamSetReadMode(s, 2);
 		Assert.Equal(13, H(s, 4));
@@ -33,7 +33,7 @@ public unsafe class LinksTests {
 	[InlineData(4, 110, 9, 9, 9, 0, "4,110,,,")]
 	public void SerialSettingsText(int port, int baud, int dataBits, int parity, int stopBits, int repeat, string expected) {
 		var text = S();
-		Module1.kcn(text, port, baud, dataBits, parity, stopBits, repeat);
+		Module1.SerialPortFormatSettings(text, port, baud, dataBits, parity, stopBits, repeat);
 		Assert.Equal(expected, Module1.Str(text));
 	}
 
@@ -41,26 +41,26 @@ public unsafe class LinksTests {
 	public void SerialSettingsParseBackAndClone() {
 		var text = S("1,9600,8,N,1");
 		int value = -5;
-		Assert.True(Module1.kcc(text, &value, 1));
+		Assert.True(Module1.SerialPortParseField(text, &value, 1));
 		Assert.Equal(9600, value);
 		value = -5;
-		Assert.False(Module1.kcc(text, &value, 3));
-		Assert.False(Module1.kcc(text, &value, 5));
+		Assert.False(Module1.SerialPortParseField(text, &value, 3));
+		Assert.False(Module1.SerialPortParseField(text, &value, 5));
 		Assert.Equal(-5, value);
 
 		var port = (KSerialPort*)New(152);
-		Module1.kco(port, 4, 9600, 7);
+		Module1.SerialPortInit(port, 4, 9600, 7);
 		Module1.StreamSetReadMode((KStream*)port, 2);
-		var clone = Module1.kcs(port, null);
+		var clone = Module1.SerialPortClone(port, null);
 		Assert.Equal(new[] { 4, 9600, 7, 13 }, new[] { I(clone, 76), I(clone, 84), I(clone, 128), H(clone, 4) });
 		*(int*)((byte*)port + 56) = 1 << 30; // a handle that no one holds
-		Module1.kdn(port);
+		Module1.SerialPortClose(port);
 		Assert.Equal(-1, I(port, 56));
 	}
 
 	static KUDPSocket* OpenUdp() {
 		var u = (KUDPSocket*)New(88);
-		Module1.kei(u, 3, 9);
+		Module1.UdpSocketInit(u, 3, 9);
 		*(int*)((byte*)u + 56) = 5;
 		*(uint*)((byte*)u + 64) = 0x7F000001;
 		*(ushort*)((byte*)u + 68) = 4000;
@@ -89,7 +89,7 @@ public unsafe class LinksTests {
 	[Fact]
 	public void TcpCloneValidateResetCloseAndOption() {
 		var t = (KTCPSocket*)New(96);
-		Module1.kex(t, 2);
+		Module1.TcpSocketInit(t, 2);
 		Module1.TcpSocketSetOption(t, true);
 		Module1.TcpSocketSetOption(t, true);
 		Assert.Equal(1, *((byte*)t + 72));
@@ -125,22 +125,22 @@ public unsafe class LinksTests {
 		var b = Module1.gScoreboards;
 		for (int i = 152; i <= 184; i += 4) *(int*)((byte*)b + i) = 9;
 		try {
-			Module1.nde(null);
-			Module1.lxd(null);
+			Module1.MainFrameToggleOvertimes(null);
+			Module1.AthleteViewToggleNextEvent(null);
 			Assert.Equal(new byte[] { 1, 1 }, new[] { b->GoSoonShown, b->StandardShown });
 			Module1.EventViewToggleOvertimes(null);
 			Assert.Equal(0, b->GoSoonShown);
-			Module1.ndi(null);
+			Module1.MainFrameScoreboardRefresh(null);
 			Assert.Equal(1, *((byte*)b + 216));
-			Module1.ndo(null);
+			Module1.MainFrameScoreboardClear(null);
 			Assert.Equal(new[] { 0, 0, 0, 0, 0, 0, 0, 0 }, new[] { I(b, 152), I(b, 160), I(b, 164), I(b, 168), I(b, 172), I(b, 176), I(b, 180), I(b, 184) });
 			// The mutex was released each time: another thread can take it.
 			var mutex = (System.IntPtr)((byte*)b + 188);
-			Assert.True(System.Threading.Tasks.Task.Run(() => Module1.jxn((KMutex*)mutex, 0, 0)).Result);
+			Assert.True(System.Threading.Tasks.Task.Run(() => Module1.MutexLock((KMutex*)mutex, 0, 0)).Result);
 		} finally {
 			Module1.gScoreboards = null;
 		}
-		Module1.nde(null); // no scoreboards: nothing happens
+		Module1.MainFrameToggleOvertimes(null); // no scoreboards: nothing happens
 	}
 
 	[Fact]
@@ -149,44 +149,44 @@ public unsafe class LinksTests {
 		byte* m1 = New(12), m2 = New(12);
 		*(int*)((byte*)b + 208) = (int)m1;
 		*(int*)(m1 + 8) = (int)m2;
-		Assert.True(Module1.nvb(b, null) == m1 && Module1.nvb(b, (MessageText*)m1) == m2 && Module1.nvb(b, (MessageText*)m2) == null);
+		Assert.True(Module1.ScoreboardsGetNextMessage(b, null) == m1 && Module1.ScoreboardsGetNextMessage(b, (MessageText*)m1) == m2 && Module1.ScoreboardsGetNextMessage(b, (MessageText*)m2) == null);
 
 		byte* g1 = New(56), g2 = New(56), s1 = New(44);
 		*(int*)(g1 + 8) = (int)g2;
-		Module1.iyf = (int)g1;
-		Module1.izp = (int)s1;
-		Assert.Equal(2, Module1.nun());
-		Assert.True(Module1.nup(1) == g2 && Module1.nup(2) == null && Module1.nup(-1) == null);
-		Assert.True(Module1.nur(0) == s1 && Module1.nur(1) == null);
-		Module1.nuk();
-		Assert.Equal(0, Module1.nun());
-		Assert.True(Module1.nur(0) == null);
+		Module1.gFirstScoreboardGroup = (int)g1;
+		Module1.gFirstScoreboardString = (int)s1;
+		Assert.Equal(2, Module1.CountScoreboardSettingsGroups());
+		Assert.True(Module1.GetScoreboardSettingsGroupAt(1) == g2 && Module1.GetScoreboardSettingsGroupAt(2) == null && Module1.GetScoreboardSettingsGroupAt(-1) == null);
+		Assert.True(Module1.GetScoreboardSettingsStringAt(0) == s1 && Module1.GetScoreboardSettingsStringAt(1) == null);
+		Module1.ClearScoreboardSettingsLists();
+		Assert.Equal(0, Module1.CountScoreboardSettingsGroups());
+		Assert.True(Module1.GetScoreboardSettingsStringAt(0) == null);
 	}
 
 	[Fact]
 	public void ScoreboardTextGoesToTheBufferOrTheStream() {
 		Module1.Start();
 		var board = (CScoreboard*)New(348);
-		var setting = Module1.izk;
+		var setting = Module1.gBufferScoreboardOutput;
 		*(int*)((byte*)setting + 32) = 1;
 		*(int*)((byte*)board + 96) = '<';
 		*(int*)((byte*)board + 100) = '>';
 		*(int*)((byte*)board + 104) = ',';
-		Module1.nvt(board, S("Hi "));
-		Module1.nww(board, 12, 5);
+		Module1.ScoreboardWriteText(board, S("Hi "));
+		Module1.ScoreboardWriteOffsetAndCount(board, 12, 5);
 		Assert.Equal("Hi <12,5>", Module1.Str((byte*)board + 132));
 		*(int*)((byte*)setting + 32) = 0;
-		*(int*)((byte*)board + 124) = (int)Module1.kgs((KStream*)New(52));
-		Module1.nvt(board, S("X"));
+		*(int*)((byte*)board + 124) = (int)Module1.StreamInit((KStream*)New(52));
+		Module1.ScoreboardWriteText(board, S("X"));
 		Assert.Equal(9, Module1.CStringGetLength((ATL.CSimpleStringT*)((byte*)board + 132)));
 		// A new connection setting releases the board's stream.
 		var port = New(44);
-		Assert.True(Module1.nvr((KRString*)port, S("1,9600,8,N,1"), board));
+		Assert.True(Module1.ScoreboardOnConnectionChange((KRString*)port, S("1,9600,8,N,1"), board));
 		Assert.Equal("1,9600,8,N,1", Module1.Str(port + 32));
 		Assert.Equal(0, I(board, 124));
 		*(int*)((byte*)board + 144) = 1234;
 		var item = (CScoreboard.SSI*)New(40);
-		Module1.nwn(board, item);
+		Module1.ScoreboardSetItemEvent(board, item);
 		Assert.Equal(1234, I(item, 20));
 	}
 
@@ -199,14 +199,14 @@ public unsafe class LinksTests {
 	[InlineData(4, 9, -1, unchecked((int)0xEDB88320), 0x340BC6D9)]
 	public void ScoreboardChecksums(int kind, int n, int seed, int poly, int expected) {
 		var text = S("123456789");
-		int result = kind == 0 ? Module1.nxc(null, text, n) : kind == 1 ? Module1.nxd(null, text, n, seed)
-			: kind == 2 ? Module1.nxe(null, text, n, seed) : kind == 3 ? Module1.nxf(null, text, n, seed, poly) : Module1.nxg(null, text, n, seed, poly);
+		int result = kind == 0 ? Module1.ScoreboardCrc16(null, text, n) : kind == 1 ? Module1.ScoreboardXorChecksum(null, text, n, seed)
+			: kind == 2 ? Module1.ScoreboardSumChecksum(null, text, n, seed) : kind == 3 ? Module1.ScoreboardReflectedCrc16(null, text, n, seed, poly) : Module1.ScoreboardReflectedCrc32(null, text, n, seed, poly);
 		Assert.Equal(expected, result);
 	}
 
 	static CMarkup* NewMarkup() {
 		byte* m = New(52);
-		Module1.jxj((go*)(m + 12), 2, -1);
+		Module1.ElemPosArraySetSize((go*)(m + 12), 2, -1);
 		*(int*)(m + 44) = 1; // index 0 is no element
 		return (CMarkup*)m;
 	}
@@ -220,11 +220,11 @@ public unsafe class LinksTests {
 	[Fact]
 	public void MarkupAddElementsAndChildren() {
 		var m = NewMarkup();
-		Assert.False(Module1.nke(m, C("Event"), C(""))); // no current element to hold a child
-		Assert.True(Module1.nkd(m, C("Meet"), C("")));
-		Assert.True(Module1.nke(m, C("Event"), C("100m")));
-		Assert.True(Module1.nke(m, C("Event"), C("200m")));
-		Assert.True(Module1.nkd(m, C("Club"), C("Track & Field <Oslo>")));
+		Assert.False(Module1.MarkupAddChildElement(m, C("Event"), C(""))); // no current element to hold a child
+		Assert.True(Module1.MarkupAddElement(m, C("Meet"), C("")));
+		Assert.True(Module1.MarkupAddChildElement(m, C("Event"), C("100m")));
+		Assert.True(Module1.MarkupAddChildElement(m, C("Event"), C("200m")));
+		Assert.True(Module1.MarkupAddElement(m, C("Club"), C("Track & Field <Oslo>")));
 		Assert.StartsWith("<Meet><Event>100m</Event><Event>200m</Event></Meet><Club>", Module1.Str((byte*)m + 4));
 		Assert.Equal("<Meet><Event>100m</Event><Event>200m</Event></Meet>|<Event>100m</Event><Event>200m</Event>", Element(m, 1));
 		Assert.Equal("<Event>200m</Event>|200m", Element(m, 3));
@@ -272,7 +272,7 @@ public unsafe class LinksMenuAndScoreboardTests {
 		var s2 = (KStream*)New(52);
 		Module1.StreamMenuAdd(menu, s1);
 		Module1.StreamMenuAdd(menu, s2);
-		Xunit.Assert.Equal(new[] { 2, (int)s2, (int)s1 }, new[] { I(menu, 4), I((void*)I(menu, 8), 16), I(Module1.jwx((KList*)menu, 1), 16) });
+		Xunit.Assert.Equal(new[] { 2, (int)s2, (int)s1 }, new[] { I(menu, 4), I((void*)I(menu, 8), 16), I(Module1.ListGetAt((KList*)menu, 1), 16) });
 		Module1.StreamMenuDestroy(menu);
 		Xunit.Assert.Equal(0, I(menu, 4));
 	}
@@ -281,34 +281,34 @@ public unsafe class LinksMenuAndScoreboardTests {
 	public void ScoreboardStateSectionsItemsAndTimePadding() {
 		byte* state = New(64);
 		for (int i = 0; i < 64; i += 4) *(int*)(state + i) = -1;
-		Module1.nus((CScoreboards.State*)state);
+		Module1.ScoreboardsStateInit((CScoreboards.State*)state);
 		for (int i = 0; i < 64; i += 4) Xunit.Assert.Equal(i % 20 == 0 && i > 0 ? -256 : 0, I(state, i));
 
 		var board = (CScoreboard*)New(348);
-		var section = Module1.nvz((CScoreboard.LSSSection*)New(20));
+		var section = Module1.ScoreboardLssSectionInit((CScoreboard.LSSSection*)New(20));
 		*(int*)((byte*)board + 28) = *(int*)((byte*)board + 48) = (int)section;
-		*(int*)((byte*)board + 116) = (int)Module1.nvz((CScoreboard.LSSSection*)New(20));
+		*(int*)((byte*)board + 116) = (int)Module1.ScoreboardLssSectionInit((CScoreboard.LSSSection*)New(20));
 		*(int*)((byte*)board + 344) = 7;
-		Module1.nvu((KRString*)New(44), (CStringEx*)New(4), board);
+		Module1.ScoreboardOnLayoutChange((KRString*)New(44), (CStringEx*)New(4), board);
 		for (int i = 28; i <= 116; i += 4) Xunit.Assert.Equal(0, I(board, i));
 		Xunit.Assert.Equal(0, I(board, 344));
 
 		byte* item = New(40), page = New(20);
 		for (int i = 0; i < 40; i += 4) *(int*)(item + i) = -1;
 		*(int*)(page + 8) = 0x1234;
-		Module1.nwl((CScoreboard.SSI*)item, (CScoreboard.LSSSection*)page, 5, (MessageText*)0x99);
+		Module1.ScoreboardSsiInit((CScoreboard.SSI*)item, (CScoreboard.LSSSection*)page, 5, (MessageText*)0x99);
 		Xunit.Assert.Equal(new[] { 0x1234, 5, 0, 0, 0, 0, 0, 0, 0x99 }, new[] { I(item, 0), I(item, 4), I(item, 8), I(item, 12), I(item, 20), I(item, 24), I(item, 28), I(item, 32), I(item, 36) });
 
-		var time = Module1.msz((LTime*)New(16));
+		var time = Module1.TimeInit((LTime*)New(16));
 		var precision = (int48*)New(8);
-		Module1.jvm((int48*)time, 62000);
-		Module1.jvm(precision, 1000);
+		Module1.Int48Assign((int48*)time, 62000);
+		Module1.Int48Assign(precision, 1000);
 		var text = (CStringEx*)New(4);
-		Module1.nwp(board, text, time, precision);
+		Module1.ScoreboardFormatTime(board, text, time, precision);
 		Xunit.Assert.Equal("1:02.   ", Module1.Str(text));
-		Module1.msz(time);
+		Module1.TimeInit(time);
 		Module1.SetStr(text, "keep");
-		Module1.nwp(board, text, time, precision);
+		Module1.ScoreboardFormatTime(board, text, time, precision);
 		Xunit.Assert.Equal("keep", Module1.Str(text));
 	}
 }

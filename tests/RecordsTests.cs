@@ -20,7 +20,7 @@ public unsafe class RecordsTests : IDisposable {
 		return ar;
 	}
 	static void Throws(Action a, string kind = "CInvalidArgException") => Assert.Equal(kind, Assert.Throws<MfcException>(a).Kind);
-	static LTime* Time(int ms) { var t = (LTime*)N(16); jvm(&t->Wind, ms); return t; }
+	static LTime* Time(int ms) { var t = (LTime*)N(16); Int48Assign(&t->Wind, ms); return t; }
 	static CAthlete* Ath(string bib, string last, string first) {
 		var a = (CAthlete*)N(376);
 		SetStr(&a->Bib, bib);
@@ -28,11 +28,11 @@ public unsafe class RecordsTests : IDisposable {
 		SetStr(&a->FirstName, first);
 		return a;
 	}
-	// A CFileEx (path +24, modes +36/+40) opened through jvb on a file of the test folder.
+	// A CFileEx (path +24, modes +36/+40) opened through FileOpen on a file of the test folder.
 	CFileEx* Open(string name, bool write) {
 		var f = (CFileEx*)N(44);
 		SetStr((byte*)f + 24, Path.Combine(dir, name).Replace('/', '\\'));
-		Assert.True(jvb(f, write ? 1 : 0, write, null));
+		Assert.True(FileOpen(f, write ? 1 : 0, write, null));
 		return f;
 	}
 
@@ -40,39 +40,39 @@ public unsafe class RecordsTests : IDisposable {
 	public void AthleteRecordsCopyCompareAndConvert() {
 		var a = Ath("12", "Berg", "Ida");
 		a->Finish.Place = 3;
-		lpl(&a->Events, 1, -1);
+		AthleteEventsArraySetSize(&a->Events, 1, -1);
 		a->Events.m_pData[0].EventType = 4;
 		var split = N(12);
 		SetStr(split + 4, "10.2");
 		SetSplitAtGrow(&a->Predecessors, 1, (CSplit*)split);
-		lhb(&a->HistoricResults, 1, -1);
+		MarkArraySetSize(&a->HistoricResults, 1, -1);
 		a->HistoricResults.m_pData[0].Measurement = 1.9;
-		llr(&a->RecentItems, 1, -1);
+		RelayAthleteArraySetSize(&a->RecentItems, 1, -1);
 		SetStr((byte*)a->RecentItems.m_pData + 16, "Kari");
-		lqi(&a->SEPoints, 0, Text("850"));
+		SetStringAtGrow(&a->SEPoints, 0, Text("850"));
 		var b = (CAthlete*)N(376);
 		b->Flags = 9;
-		Assert.Equal(1, lob(b));
-		loa(b, a);
-		Assert.Equal(("12", "Berg", 3, 9, 0), (S(&b->Bib), S(&b->LastName), b->Finish.Place, b->Flags, lob(b)));
+		Assert.Equal(1, IsAthleteEmpty(b));
+		CopyAthlete(b, a);
+		Assert.Equal(("12", "Berg", 3, 9, 0), (S(&b->Bib), S(&b->LastName), b->Finish.Place, b->Flags, IsAthleteEmpty(b)));
 		Assert.Equal((4, 2, "10.2", 1.9, "Kari", "850"), (b->Events.m_pData[0].EventType, b->Predecessors.m_nSize, S(&b->Predecessors.m_pData[1].SplitMark),
 			b->HistoricResults.m_pData[0].Measurement, S((byte*)b->RecentItems.m_pData + 16), S(b->SEPoints.m_pData)));
-		Assert.Equal(1, lof(b, a));
+		Assert.Equal(1, AthletesEqual(b, a));
 		SetStr(&b->FirstName, "Eva");
-		Assert.Equal(0, lof(b, a));
+		Assert.Equal(0, AthletesEqual(b, a));
 		b->HasSEvtResults = 1;
-		Assert.Equal(1, lof(b, a));
+		Assert.Equal(1, AthletesEqual(b, a));
 
 		var m = (CMark*)N(32);
 		*m = new CMark { InCompType = -1, CompCode = 2, Auxiliary = -3, Measurement = 2.0 };
-		SetStr(lpa(m), "2.00");
-		Assert.Equal(2, lpb(m));
-		lpd(m, 8193, 1);
+		SetStr(GetMarkPreferredString(m), "2.00");
+		Assert.Equal(2, CountSpecialMarkCodes(m));
+		ConvertMarkMeasurement(m, 8193, 1);
 		Assert.Equal(78.82, m->Measurement, 2);
-		lpd(m, 8193, 0);
+		ConvertMarkMeasurement(m, 8193, 0);
 		Assert.Equal(2.002, m->Measurement, 3);
-		var copy = loz((CMark*)N(32), m);
-		Assert.Equal((-3, "2.00"), (copy->Auxiliary, S(lpa(copy))));
+		var copy = CopyMark((CMark*)N(32), m);
+		Assert.Equal((-3, "2.00"), (copy->Auxiliary, S(GetMarkPreferredString(copy))));
 	}
 
 	[Fact]
@@ -80,26 +80,26 @@ public unsafe class RecordsTests : IDisposable {
 		byte* r = N(28), r2 = N(28);
 		SetStr(r + 4, "7");
 		*(int*)(r + 24) = 4;
-		nsg((CRelayAthlete*)r2, (CRelayAthlete*)r);
+		CopyRelayAthlete((CRelayAthlete*)r2, (CRelayAthlete*)r);
 		*(int*)(r + 24) = 0;
-		nsg((CRelayAthlete*)r2, (CRelayAthlete*)r);
-		Assert.Equal(("7", 4, false), (S(r2 + 4), *(int*)(r2 + 24), nsf((CRelayAthlete*)r2)));
-		nse((CRelayAthlete*)r2);
-		Assert.True(nsf((CRelayAthlete*)r2));
+		CopyRelayAthlete((CRelayAthlete*)r2, (CRelayAthlete*)r);
+		Assert.Equal(("7", 4, false), (S(r2 + 4), *(int*)(r2 + 24), IsRelayAthleteEmpty((CRelayAthlete*)r2)));
+		ClearRelayAthlete((CRelayAthlete*)r2);
+		Assert.True(IsRelayAthleteEmpty((CRelayAthlete*)r2));
 
 		var af = (CAffiliation*)N(56);
 		SetStr((byte*)af + 8, "Oslo IL");
-		Assert.Equal("Oslo IL", S(lms(af)));
+		Assert.Equal("Oslo IL", S(GetAffiliationLabel(af)));
 		SetStr((byte*)af + 4, "OIL");
-		Assert.Equal(("OIL", false), (S(lms(af)), lmp(af)));
-		lml(af);
-		Assert.True(lmp(af));
+		Assert.Equal(("OIL", false), (S(GetAffiliationLabel(af)), IsAffiliationEmpty(af)));
+		ResetAffiliation(af);
+		Assert.True(IsAffiliationEmpty(af));
 
 		byte* p = N(12), p2 = N(12), s = N(28), s2 = N(28);
 		*(short*)(p + 6) = 5;
 		*(int*)(s + 20) = 8;
-		Assert.Equal(5, *(short*)((byte*)nka((CPlacePoints*)p2, (CPlacePoints*)p) + 6));
-		Assert.Equal(8, lil(nzx((CSeedInfo*)s2, (CSeedInfo*)s)));
+		Assert.Equal(5, *(short*)((byte*)PlacePointsAssign((CPlacePoints*)p2, (CPlacePoints*)p) + 6));
+		Assert.Equal(8, lil(CopySeedInfo((CSeedInfo*)s2, (CSeedInfo*)s)));
 	}
 
 	[Fact]
@@ -109,92 +109,92 @@ public unsafe class RecordsTests : IDisposable {
 		e[22] = 1;
 		SetStr(round + 4, "Final");
 		*(double*)(round + 116) = 45000.5;
-		nbh((gk*)(e + 48), 1, (CLRound*)round);
+		SetRoundAtGrow((gk*)(e + 48), 1, (CLRound*)round);
 		SetStr(af + 4, "OIL");
-		lhk((gl*)(e + 72), 0, (CAffiliation*)af);
-		mbb((CLEvent*)e2, (CLEvent*)e);
-		SetStr((byte*)lhh((gk*)(e + 48), 1) + 4, "Heats");
-		Assert.Equal(("Final", 45000.5, 1, 2), (S((byte*)lgl((gk*)(e2 + 48), 1) + 4), *(double*)((byte*)lgl((gk*)(e2 + 48), 1) + 116),
+		SetAffiliationAtGrow((gl*)(e + 72), 0, (CAffiliation*)af);
+		CopyEvent((CLEvent*)e2, (CLEvent*)e);
+		SetStr((byte*)RoundArrayElementAt((gk*)(e + 48), 1) + 4, "Heats");
+		Assert.Equal(("Final", 45000.5, 1, 2), (S((byte*)RoundArrayGetAt((gk*)(e2 + 48), 1) + 4), *(double*)((byte*)RoundArrayGetAt((gk*)(e2 + 48), 1) + 116),
 			EventsEqual((CLEvent*)e, (CLEvent*)e2), GetEventInfo((CLEvent*)e2)));
 		RemoveEventItem((CLEvent*)e2, 0);
 		ResetEvent((CLEvent*)e2);
 		UpdateEventTick((CLEvent*)e2);
-		Assert.Equal((1, "Final", 0, 0, 1), (GetEventInfo((CLEvent*)e2), S((byte*)lgl((gk*)(e2 + 48), 0) + 4), (int)e2[22], *(int*)(e2 + 80), *(int*)(e + 80)));
+		Assert.Equal((1, "Final", 0, 0, 1), (GetEventInfo((CLEvent*)e2), S((byte*)RoundArrayGetAt((gk*)(e2 + 48), 0) + 4), (int)e2[22], *(int*)(e2 + 80), *(int*)(e + 80)));
 		Assert.InRange(*(int*)(e2 + 40) - Environment.TickCount, -1000, 0);
 
 		var heat = (CLHeat*)N(88);
-		for (int i = 0; i < 3; i++) Assert.Equal(i, mja(heat));
+		for (int i = 0; i < 3; i++) Assert.Equal(i, HeatAddAthlete(heat));
 		var athletes = (gi*)((byte*)heat + 64);
-		leg(lhe(athletes, 0), Time(10500));
-		lhe(athletes, 1)->PreferredMark.Measurement = 6.5;
-		SetStr(&lhe(athletes, 1)->Bib, "9");
+		SetAthleteFinish(AthleteArrayGetAt(athletes, 0), Time(10500));
+		AthleteArrayGetAt(athletes, 1)->PreferredMark.Measurement = 6.5;
+		SetStr(&AthleteArrayGetAt(athletes, 1)->Bib, "9");
 		Assert.Equal((1, 1), (CountHeatAthletes(heat, 0), CountHeatAthletes(heat, 0x2000)));
 		var heat2 = (CLHeat*)N(88);
 		CopyHeat(heat2, heat);
-		Assert.Equal((3, 10500, "9"), (*(int*)((byte*)heat2 + 72), mtb(&lhe((gi*)((byte*)heat2 + 64), 0)->Finish), S(&lhe((gi*)((byte*)heat2 + 64), 1)->Bib)));
+		Assert.Equal((3, 10500, "9"), (*(int*)((byte*)heat2 + 72), TimeGetMilliseconds(&AthleteArrayGetAt((gi*)((byte*)heat2 + 64), 0)->Finish), S(&AthleteArrayGetAt((gi*)((byte*)heat2 + 64), 1)->Bib)));
 
-		var a = lhe(athletes, 2);
-		lhb(&a->HistoricResults, 3, -1);
+		var a = AthleteArrayGetAt(athletes, 2);
+		MarkArraySetSize(&a->HistoricResults, 3, -1);
 		var best = (ushort*)N(2);
 		*best = 9;
 		Assert.Equal((0, 0), (FindBestHeightIndex(heat, a, best), (int)*best));
-		lqj(&a->HistoricResults, 0)->InCompType = 3;
-		lqj(&a->HistoricResults, 1)->CompCode = 3;
+		MarkArrayGetAt(&a->HistoricResults, 0)->InCompType = 3;
+		MarkArrayGetAt(&a->HistoricResults, 1)->CompCode = 3;
 		Assert.Equal((1, 1), (FindBestHeightIndex(heat, a, best), (int)*best));
-		Assert.Equal((1, 0), (mjg(heat, a, 1, 1, 3), mjg(heat, a, 1, 0, 3)));
+		Assert.Equal((1, 0), (HeatAttemptHasCode(heat, a, 1, 1, 3), HeatAttemptHasCode(heat, a, 1, 0, 3)));
 		SetAthleteResultTime(a, Time(9000));
-		Assert.Equal(9000, mtb(&a->SEvtFinish));
+		Assert.Equal(9000, TimeGetMilliseconds(&a->SEvtFinish));
 	}
 
 	[Fact]
 	public void RecordArraysGetSetAppendCopyRemove() {
 		var ath = (gi*)N(20);
-		Throws(() => lhe(ath, 0));
-		lhf(ath, 2, Ath("5", "Lie", "Ola"));
-		Assert.Equal((3, "5"), (*(int*)((byte*)ath + 8), S(&lhe(ath, 2)->Bib)));
-		Throws(() => lhe(ath, 3));
-		Throws(() => lhf(ath, -1, Ath("", "", "")));
+		Throws(() => AthleteArrayGetAt(ath, 0));
+		SetAthleteAtGrow(ath, 2, Ath("5", "Lie", "Ola"));
+		Assert.Equal((3, "5"), (*(int*)((byte*)ath + 8), S(&AthleteArrayGetAt(ath, 2)->Bib)));
+		Throws(() => AthleteArrayGetAt(ath, 3));
+		Throws(() => SetAthleteAtGrow(ath, -1, Ath("", "", "")));
 		var more = (gi*)N(20);
-		lhf(more, 0, Ath("6", "Moe", "Kai"));
-		Assert.Equal(3, nbc(ath, more));
-		Assert.Equal((4, "6"), (*(int*)((byte*)ath + 8), S(&lhe(ath, 3)->Bib)));
-		Throws(() => nbc(ath, ath));
+		SetAthleteAtGrow(more, 0, Ath("6", "Moe", "Kai"));
+		Assert.Equal(3, AppendAthleteArray(ath, more));
+		Assert.Equal((4, "6"), (*(int*)((byte*)ath + 8), S(&AthleteArrayGetAt(ath, 3)->Bib)));
+		Throws(() => AppendAthleteArray(ath, ath));
 		var copy = (gi*)N(20);
-		lln(copy, ath);
-		Assert.Equal((4, "6"), (*(int*)((byte*)copy + 8), S(&lhe(copy, 3)->Bib)));
+		CopyAthleteArray(copy, ath);
+		Assert.Equal((4, "6"), (*(int*)((byte*)copy + 8), S(&AthleteArrayGetAt(copy, 3)->Bib)));
 		gp* seeds = (gp*)N(20), seeds2 = (gp*)N(20);
-		ljr(seeds, 1, -1);
-		*(int*)((byte*)ljo((kf*)seeds, 0) + 8) = 42;
-		ljs(seeds2, seeds);
-		Assert.Equal(42, lii(ljo((kf*)seeds2, 0)));
+		SeedInfoArraySetSize(seeds, 1, -1);
+		*(int*)((byte*)SeedInfoArrayElementAt((kf*)seeds, 0) + 8) = 42;
+		CopySeedInfoArray(seeds2, seeds);
+		Assert.Equal(42, lii(SeedInfoArrayElementAt((kf*)seeds2, 0)));
 
 		gd* s = (gd*)N(20), s2 = (gd*)N(20);
-		lqi(s, 1, Text("b"));
-		lgh(s2, s);
-		SetStr(lgy(s, 1), "z");
-		Assert.Equal((2, "b", 2), (nba(s2, s), S(lgy(s2, 1)), s->m_nSize));
-		Throws(() => nba(s, s));
+		SetStringAtGrow(s, 1, Text("b"));
+		CopyStringArray(s2, s);
+		SetStr(StringArrayGetAt(s, 1), "z");
+		Assert.Equal((2, "b", 2), (AppendStringArray(s2, s), S(StringArrayGetAt(s2, 1)), s->m_nSize));
+		Throws(() => AppendStringArray(s, s));
 
 		var doc = (CDorteNiaDoc*)N(444);
 		var events = (gm*)((byte*)doc + 256);
-		for (int i = 0; i < 3; i++) nbi(events, i, (CLEvent*)N(92));
-		for (int i = 0; i < 3; i++) *(int*)((byte*)lho(events, i) + 4) = i + 1;
-		myw(doc, 1);
-		Assert.Equal((2, 3), (myv(doc), lel(lho(events, 1))));
+		for (int i = 0; i < 3; i++) SetEventAtGrow(events, i, (CLEvent*)N(92));
+		for (int i = 0; i < 3; i++) *(int*)((byte*)EventArrayGetAt(events, i) + 4) = i + 1;
+		DorteNiaDocRemoveEvent(doc, 1);
+		Assert.Equal((2, 3), (DorteNiaDocGetEventCount(doc), GetEventNumber(EventArrayGetAt(events, 1))));
 	}
 
 	delegate void Resize(byte* a, int n);
 	delegate void Serial(byte* a, CArchive* ar);
 	static readonly (int size, Resize resize, Serial serialize)[] Arrays = {
-		(4, (a, n) => jtt((fn*)a, n, -1), (a, ar) => jtr((fn*)a, ar)), (32, (a, n) => jxj((go*)a, n, -1), (a, ar) => jxh((go*)a, ar)),
-		(4, (a, n) => lgg((gd*)a, n, -1), (a, ar) => lgj((gd*)a, ar)), (56, (a, n) => lhi((gl*)a, n, -1), (a, ar) => lgp((gl*)a, ar)),
-		(92, (a, n) => lhn((gm*)a, n, -1), (a, ar) => lgu((gm*)a, ar)), (28, (a, n) => ljr((gp*)a, n, -1), (a, ar) => lju((gp*)a, ar)),
-		(4, (a, n) => lkd((gr*)a, n, -1), (a, ar) => ljy((gr*)a, ar)), (376, (a, n) => lhd((gi*)a, n, -1), (a, ar) => llp((gi*)a, ar)),
-		(12, (a, n) => lpl((gc*)a, n, -1), (a, ar) => lpo((gc*)a, ar)), (32, (a, n) => lhb((ge*)a, n, -1), (a, ar) => lps((ge*)a, ar)),
-		(12, (a, n) => lqm((gf*)a, n, -1), (a, ar) => lpw((gf*)a, ar)), (28, (a, n) => llr((gg*)a, n, -1), (a, ar) => lpz((gg*)a, ar)),
-		(152, (a, n) => lyc((gk*)a, n, -1), (a, ar) => lya((gk*)a, ar)), (12, (a, n) => nbj((gn*)a, n, -1), (a, ar) => nbf((gn*)a, ar)),
-		(88, (a, n) => nuc((gj*)a, n, -1), (a, ar) => nua((gj*)a, ar)), (2, (a, n) => mgu((gb*)a, n, -1), (a, ar) => SerializeShortArray((gb*)a, ar)),
-		(4, (a, n) => mgw((gq*)a, n, -1), (a, ar) => SerializeWordArray((gq*)a, ar)), (8, (a, n) => mka((gh*)a, n, -1), (a, ar) => SerializeDoubleArray((gh*)a, ar)),
+		(4, (a, n) => IntArraySetSize((fn*)a, n, -1), (a, ar) => SerializeIntArray((fn*)a, ar)), (32, (a, n) => ElemPosArraySetSize((go*)a, n, -1), (a, ar) => SerializeElemPosArray((go*)a, ar)),
+		(4, (a, n) => StringArraySetSize((gd*)a, n, -1), (a, ar) => SerializeStringArray((gd*)a, ar)), (56, (a, n) => AffiliationArraySetSize((gl*)a, n, -1), (a, ar) => SerializeAffiliationArray((gl*)a, ar)),
+		(92, (a, n) => EventArraySetSize((gm*)a, n, -1), (a, ar) => SerializeEventArray((gm*)a, ar)), (28, (a, n) => SeedInfoArraySetSize((gp*)a, n, -1), (a, ar) => SerializeSeedInfoArray((gp*)a, ar)),
+		(4, (a, n) => MultiEventArraySetSize((gr*)a, n, -1), (a, ar) => SerializeMultiEventArray((gr*)a, ar)), (376, (a, n) => AthleteArraySetSize((gi*)a, n, -1), (a, ar) => SerializeAthleteArray((gi*)a, ar)),
+		(12, (a, n) => AthleteEventsArraySetSize((gc*)a, n, -1), (a, ar) => SerializeAthleteEventsArray((gc*)a, ar)), (32, (a, n) => MarkArraySetSize((ge*)a, n, -1), (a, ar) => SerializeMarkArray((ge*)a, ar)),
+		(12, (a, n) => SplitArraySetSize((gf*)a, n, -1), (a, ar) => SerializeSplitArray((gf*)a, ar)), (28, (a, n) => RelayAthleteArraySetSize((gg*)a, n, -1), (a, ar) => SerializeRelayAthleteArray((gg*)a, ar)),
+		(152, (a, n) => RoundArraySetSize((gk*)a, n, -1), (a, ar) => SerializeRoundArray((gk*)a, ar)), (12, (a, n) => PlacePointsArraySetSize((gn*)a, n, -1), (a, ar) => SerializePlacePointsArray((gn*)a, ar)),
+		(88, (a, n) => HeatArraySetSize((gj*)a, n, -1), (a, ar) => SerializeHeatArray((gj*)a, ar)), (2, (a, n) => ShortArraySetSize((gb*)a, n, -1), (a, ar) => SerializeShortArray((gb*)a, ar)),
+		(4, (a, n) => UIntArraySetSize((gq*)a, n, -1), (a, ar) => SerializeWordArray((gq*)a, ar)), (8, (a, n) => DoubleArraySetSize((gh*)a, n, -1), (a, ar) => SerializeDoubleArray((gh*)a, ar)),
 	};
 
 	[Fact]
@@ -275,12 +275,12 @@ public unsafe class RecordsTests : IDisposable {
 	[Fact]
 	public void PerformancesTimesFirstThenMarksWithTieBreaks() {
 		CAthlete* a = Ath("1", "A", ""), b = Ath("2", "B", "");
-		leg(a, Time(10500));
+		SetAthleteFinish(a, Time(10500));
 		b->PreferredMark.Measurement = 7.1;
 		Assert.Equal(-1, CompareAthletePerformances(a, b, -1, null));
-		leg(b, Time(10400));
+		SetAthleteFinish(b, Time(10400));
 		Assert.Equal(1, CompareAthletePerformances(a, b, -1, null));
-		leg(b, Time(10500));
+		SetAthleteFinish(b, Time(10500));
 		a->Place = b->Place = 1;
 		a->HighJumpFinish.Place = 2;
 		b->HighJumpFinish.Place = 1;
@@ -292,8 +292,8 @@ public unsafe class RecordsTests : IDisposable {
 		b->HasHEHeat = 1;
 		Assert.Equal(1, CompareAthletePerformances_BrkTiesWithHEPlaceButNotHeatPlace(a, b, -1, null));
 
-		leg(a, Time(0));
-		leg(b, Time(-1));
+		SetAthleteFinish(a, Time(0));
+		SetAthleteFinish(b, Time(-1));
 		a->PreferredMark.Measurement = 6.8;
 		Assert.Equal((1, -1), (CompareAthletePerformances(a, b, -1, null), CompareAthletePerformances(b, Ath("", "", ""), -1, null)));
 		b->PreferredMark.Measurement = -1;
@@ -310,11 +310,11 @@ public unsafe class RecordsTests : IDisposable {
 
 	[Fact]
 	public void TimesAndDates() {
-		var x = jvm((int48*)N(8), -5);
-		var y = jvm((int48*)N(8), 3);
-		Assert.Equal((1, -5, 0xFFFF), (jvn(x), jvp(x), (int)*(ushort*)((byte*)x + 4)));
-		Assert.Equal((0, 1, 0, 1, 0, 1), (jvw(x, y), jvx(x, y), jvy(x, y), jvz(x, y), jwa(x, y), jwb(x, y)));
-		Assert.Equal(1, jvy(jvm((int48*)N(8), -1), x));
+		var x = Int48Assign((int48*)N(8), -5);
+		var y = Int48Assign((int48*)N(8), 3);
+		Assert.Equal((1, -5, 0xFFFF), (Int48IsNegative(x), Int48ToInt32(x), (int)*(ushort*)((byte*)x + 4)));
+		Assert.Equal((0, 1, 0, 1, 0, 1), (IsEqual(x, y), IsNotEqual(x, y), IsGreater(x, y), IsLess(x, y), IsGreaterOrEqual(x, y), IsLessOrEqual(x, y)));
+		Assert.Equal(1, IsGreater(Int48Assign((int48*)N(8), -1), x));
 		uint48* u = (uint48*)N(8), v = (uint48*)N(8), sum = (uint48*)N(8);
 		Uint48Assign(u, 0xFFFFu);
 		Uint48Assign(v, 1u);
@@ -325,43 +325,43 @@ public unsafe class RecordsTests : IDisposable {
 		var t = Time(62345);
 		t->Place = 4;
 		var text = Text("");
-		mte(t, text, null, 0, 0);
+		TimeFormat(t, text, null, 0, 0);
 		Assert.Equal("1:02.345", S(text));
-		mte(Time(12345), text, jvm((int48*)N(8), 10), 0, 0);
+		TimeFormat(Time(12345), text, Int48Assign((int48*)N(8), 10), 0, 0);
 		Assert.Equal("12.34", S(text));
-		mte(Time(3605000), text, jvm((int48*)N(8), 100), 0, 0);
+		TimeFormat(Time(3605000), text, Int48Assign((int48*)N(8), 100), 0, 0);
 		Assert.Equal("1:00:05.0", S(text));
-		Assert.Equal((62345, 1, 0, 0), (mtb(t), mtc(t), mtc(Time(0)), mtc(Time(-3))));
-		msz(t);
-		Assert.Equal((0, 0, 0), (mtb(t), mtc(t), t->Place));
+		Assert.Equal((62345, 1, 0, 0), (TimeGetMilliseconds(t), TimeIsValid(t), TimeIsValid(Time(0)), TimeIsValid(Time(-3))));
+		TimeInit(t);
+		Assert.Equal((0, 0, 0), (TimeGetMilliseconds(t), TimeIsValid(t), t->Place));
 
 		double* d1 = (double*)N(16), d2 = (double*)N(16);
 		*d1 = 45000.5;
 		*d2 = 45000.5 + 0.4 / 86400;
-		Assert.True(lhy((ATL.COleDateTime*)d1, (ATL.COleDateTime*)d2));
+		Assert.True(IsDateEqual((ATL.COleDateTime*)d1, (ATL.COleDateTime*)d2));
 		*d2 = 45000.5 + 0.6 / 86400;
-		Assert.Equal((false, true, false, true), (lhy((ATL.COleDateTime*)d1, (ATL.COleDateTime*)d2), lhz((ATL.COleDateTime*)d1, (ATL.COleDateTime*)d2),
+		Assert.Equal((false, true, false, true), (IsDateEqual((ATL.COleDateTime*)d1, (ATL.COleDateTime*)d2), IsDateBefore((ATL.COleDateTime*)d1, (ATL.COleDateTime*)d2),
 			IsDateAfter((ATL.COleDateTime*)d1, (ATL.COleDateTime*)d2), IsDateAfter((ATL.COleDateTime*)d2, (ATL.COleDateTime*)d1)));
 		*d1 = -1.25;
 		*d2 = -1.5;
-		Assert.True(lhz((ATL.COleDateTime*)d1, (ATL.COleDateTime*)d2));
+		Assert.True(IsDateBefore((ATL.COleDateTime*)d1, (ATL.COleDateTime*)d2));
 		*(int*)(d2 + 1) = 1;
-		Assert.False(lhz((ATL.COleDateTime*)d1, (ATL.COleDateTime*)d2));
+		Assert.False(IsDateBefore((ATL.COleDateTime*)d1, (ATL.COleDateTime*)d2));
 		*d1 = 4e6;
-		lhr((ATL.COleDateTimeSpan*)d1);
+		COleDateTimeSpanCheckRange((ATL.COleDateTimeSpan*)d1);
 		Assert.Equal(1, *(int*)(d1 + 1));
 	}
 
 	[Fact]
 	public void StringHelpers() {
-		var s = jtw((CStringEx*)N(4), (char*)CStringGetString(Text("Hello")));
-		var dst = jtw((CStringEx*)N(4));
-		Assert.Equal(('e', '\0', '\0'), (jtx(s, 1), StringGetAt(s, 5), StringGetAt(s, -1)));
+		var s = StringInit((CStringEx*)N(4), (char*)CStringGetString(Text("Hello")));
+		var dst = StringInit((CStringEx*)N(4));
+		Assert.Equal(('e', '\0', '\0'), (StringCharAt(s, 1), StringGetAt(s, 5), StringGetAt(s, -1)));
 		StringCopyRange(s, dst, 3, 10);
 		StringInsert(dst, 'x', 1, 2);
 		StringInsert(dst, Text("!"), 99);
 		Assert.Equal("lxxo!", S(dst));
-		Assert.Equal("olleH", S(StringReverse(juu(dst, s), 0, 10)));
+		Assert.Equal("olleH", S(StringReverse(StringAssign(dst, s), 0, 10)));
 		Assert.Equal(2, StringTruncate(dst, 2));
 		Assert.Equal((0, -1, 1, 0, -1), (StringCompare(Text("abc"), Text("abd"), 2), StringCompare(Text("abc"), Text("abd"), -1),
 			StringCompare(Text("abcd"), Text("abc"), -1), StringCompareNoCase(Text("ABC"), (char*)CStringGetString(Text("abc")), -1), StringCompareNoCase(Text("ab"), (char*)CStringGetString(Text("abc")), -1)));
@@ -371,7 +371,7 @@ public unsafe class RecordsTests : IDisposable {
 
 		Assert.Equal((true, false, true, false), (CheckStringForAlphas((ATL.CStringT*)Text("12a")), CheckStringForAlphas((ATL.CStringT*)Text("12")),
 			CheckStringForAlphanumerics((ATL.CStringT*)Text("a1")), CheckStringForAlphanumerics((ATL.CStringT*)Text("a-1"))));
-		Assert.Equal((true, true, true, false), (mtf(':'), mtf('.'), mtf(','), mtf('-')));
+		Assert.Equal((true, true, true, false), (IsTimeSeparator(':'), IsTimeSeparator('.'), IsTimeSeparator(','), IsTimeSeparator('-')));
 		uint* w = (uint*)N(4);
 		*w = 0x11223344;
 		ReverseEndian(w);
@@ -387,37 +387,37 @@ public unsafe class RecordsTests : IDisposable {
 		var f = (CFileEx*)N(44);
 		SetStr((byte*)f + 24, "C:\\meet.v2\\results.txt");
 		CStringEx* name = Text(""), ext = Text(""), folder = Text("");
-		juw(f, name, false);
-		juz(f, ext);
-		jvd(f, folder);
-		Assert.Equal((11, 10, 19, "results", "txt", "C:\\meet.v2"), (jus(f), jvc(f), juy(f), S(name), S(ext), S(folder)));
+		FileGetName(f, name, false);
+		FileGetExtension(f, ext);
+		FileGetFolder(f, folder);
+		Assert.Equal((11, 10, 19, "results", "txt", "C:\\meet.v2"), (FileGetNameStart(f), FileGetLastBackslash(f), FileGetExtensionStart(f), S(name), S(ext), S(folder)));
 		var g = (CFileEx*)N(44);
-		jvf(g, f);
-		jtv((CFile*)g, (char*)CStringGetString(Text("x.txt")));
+		FileCopyPath(g, f);
+		CFileSetFilePath((CFile*)g, (char*)CStringGetString(Text("x.txt")));
 		Assert.Equal(("C:\\meet.v2\\results.txt", "x.txt"), (S((byte*)g + 24), S((byte*)g + 12)));
 		SetStr((byte*)f + 24, "C:\\meet.v2\\page.html");
-		Assert.Equal(-1, juy(f));
+		Assert.Equal(-1, FileGetExtensionStart(f));
 		SetStr((byte*)f + 24, "C:\\ab.c\\d");
-		juz(f, ext);
-		Assert.Equal((-1, ""), (juy(f), S(ext)));
-		Throws(() => jtv((CFile*)g, null));
+		FileGetExtension(f, ext);
+		Assert.Equal((-1, ""), (FileGetExtensionStart(f), S(ext)));
+		Throws(() => CFileSetFilePath((CFile*)g, null));
 
-		jud(f, 2);
-		Assert.Equal((2, 13), (juc(f), (int)*(short*)((byte*)f + 28)));
-		jud(f, 5);
-		Assert.Equal((5, 10), (juc(f), (int)*(short*)((byte*)f + 28)));
+		FileSetReadMode(f, 2);
+		Assert.Equal((2, 13), (FileGetReadMode(f), (int)*(short*)((byte*)f + 28)));
+		FileSetReadMode(f, 5);
+		Assert.Equal((5, 10), (FileGetReadMode(f), (int)*(short*)((byte*)f + 28)));
 
 		f = Open("out.txt", true);
-		juh(f, 3);
-		juj(f, 3);
-		Assert.Equal((2, 1, 4), (juk(f), jui(f), jum(f, Text("a\u00e9"))));
-		juj(f, 0);
-		Assert.Equal((0, 2), (juk(f), jum(f, Text("b\u00e9"))));
+		FileSetReadFormat(f, 3);
+		FileSetWriteFormat(f, 3);
+		Assert.Equal((2, 1, 4), (FileWriteByteOrderMark(f), FileGetWriteFormat(f), FileWriteString(f, Text("a\u00e9"))));
+		FileSetWriteFormat(f, 0);
+		Assert.Equal((0, 2), (FileWriteByteOrderMark(f), FileWriteString(f, Text("b\u00e9"))));
 		CFileClose((CFile*)f);
 		Assert.Equal(new byte[] { 0xFF, 0xFE, 0x61, 0, 0xE9, 0, 0x62, 0xE9 }, File.ReadAllBytes(Path.Combine(dir, "out.txt")));
 		f = (CFileEx*)N(44);
 		SetStr((byte*)f + 24, Path.Combine(dir, "none.txt"));
-		Assert.False(jvb(f, 0, false, null));
+		Assert.False(FileOpen(f, 0, false, null));
 	}
 
 	// A settings node of the given constructor, named and linked under its group as the tree keeps it.
@@ -425,48 +425,48 @@ public unsafe class RecordsTests : IDisposable {
 		byte* node = (byte*)ctor(N(size));
 		SetStr(node + 20, name);
 		*(int*)(node + 16) = (int)group;
-		jwt((KList*)(group + 32), (KListItem*)node);
+		ListAdd((KList*)(group + 32), (KListItem*)node);
 		return node;
 	}
-	static void* Bool(void* p) => kak((KRBool*)p);
-	static void* Int(void* p) => kat((KRInt*)p);
-	static void* Float(void* p) => kbc((KRFloat*)p);
-	static void* String(void* p) => kbl((KRString*)p);
+	static void* Bool(void* p) => RegistryBoolInit((KRBool*)p);
+	static void* Int(void* p) => RegistryIntInit((KRInt*)p);
+	static void* Float(void* p) => RegistryFloatInit((KRFloat*)p);
+	static void* String(void* p) => RegistryStringInit((KRString*)p);
 	static byte*[] Tree() {
-		byte* root = (byte*)jzj((KRGroup*)N(56)), board = (byte*)jzx((KRGroup*)root, null);
+		byte* root = (byte*)RegistryGroupInit((KRGroup*)N(56)), board = (byte*)RegistryGroupNewSubgroup((KRGroup*)root, null);
 		SetStr(board + 20, "Board");
-		jwt((KList*)(root + 32), (KListItem*)board);
+		ListAdd((KList*)(root + 32), (KListItem*)board);
 		return new[] { root, Node(board, 36, &Bool, "On"), Node(board, 52, &Int, "Port"), Node(board, 56, &Float, "Height"), Node(root, 44, &String, "Title") };
 	}
 
 	[Fact]
 	public void SettingsSavedAndLoadedBack() {
 		var t = Tree();
-		Assert.True(kan((KRBool*)t[1], Text("1")) && jzc((KRValue*)t[2], Text(" 3")) && jzc((KRValue*)t[3], Text("2.25")) && kbo((KRString*)t[4], Text("Meet = 1")));
-		Assert.False(jzc((KRValue*)t[2], Text("x3")));
+		Assert.True(RegistryBoolSetText((KRBool*)t[1], Text("1")) && RegistryValueSetFromText((KRValue*)t[2], Text(" 3")) && RegistryValueSetFromText((KRValue*)t[3], Text("2.25")) && RegistryStringSetText((KRString*)t[4], Text("Meet = 1")));
+		Assert.False(RegistryValueSetFromText((KRValue*)t[2], Text("x3")));
 		var f = Open("reg.ini", true);
-		juj(f, 1);
-		kah((KRegistry*)t[0], f);
+		FileSetWriteFormat(f, 1);
+		RegistrySave((KRegistry*)t[0], f);
 		CFileClose((CFile*)f);
 		Assert.Equal("\uFEFFBoard\\On=1\r\nBoard\\Port=3\r\nBoard\\Height=2.25\r\nTitle=Meet = 1\r\n", System.Text.Encoding.Unicode.GetString(File.ReadAllBytes(Path.Combine(dir, "reg.ini"))));
 
 		var back = Tree();
 		f = Open("reg.ini", false);
-		kag((KRegistry*)back[0], f);
+		RegistryLoad((KRegistry*)back[0], f);
 		CFileClose((CFile*)f);
 		var text = Text("");
-		kbp((KRString*)back[4], text);
+		RegistryStringGetText((KRString*)back[4], text);
 		Assert.Equal((1, 3, 2.25, "Meet = 1"), (*(int*)(back[1] + 32), *(int*)(back[2] + 32), *(double*)(back[3] + 32), S(text)));
-		kam((KRBool*)back[1]);
-		kav((KRInt*)back[2]);
-		kbe((KRFloat*)back[3]);
+		RegistryBoolReset((KRBool*)back[1]);
+		RegistryIntReset((KRInt*)back[2]);
+		RegistryFloatReset((KRFloat*)back[3]);
 		CStringEmpty((ATL.CSimpleStringT*)text);
-		kao((KRBool*)back[1], text);
+		RegistryBoolGetText((KRBool*)back[1], text);
 		Assert.Equal((0, 0, 0.0, "0"), (*(int*)(back[1] + 32), *(int*)(back[2] + 32), *(double*)(back[3] + 32), S(text)));
 
 		File.WriteAllText(Path.Combine(dir, "reg.ini"), "board\\port=7\nTitle\\x=1\nBoard\\Ports=9\nboard\\height=\n");
 		f = Open("reg.ini", false);
-		kag((KRegistry*)back[0], f);
+		RegistryLoad((KRegistry*)back[0], f);
 		CFileClose((CFile*)f);
 		Assert.Equal((7, 0.0, "Meet = 1"), (*(int*)(back[2] + 32), *(double*)(back[3] + 32), S(back[4] + 32)));
 	}
@@ -481,39 +481,39 @@ public unsafe class RecordsTests : IDisposable {
 	public void SettingKeysMatchWholeNames(string line, bool value, bool group) {
 		var node = N(56);
 		SetStr(node + 20, "port");
-		Assert.Equal((value, group), (jzg((KRValue*)node, Text(line)), kaa((KRGroup*)node, Text(line))));
-		Assert.True(jzv((KRGroup*)node, Text("PORT")));
+		Assert.Equal((value, group), (RegistryValueMatchesKey((KRValue*)node, Text(line)), RegistryGroupMatchesPrefix((KRGroup*)node, Text(line))));
+		Assert.True(RegistryGroupIsNamed((KRGroup*)node, Text("PORT")));
 	}
 
 	[Fact]
 	public void ListsAndRandom() {
-		var list = jwq((KList*)N(16));
+		var list = ListInit((KList*)N(16));
 		byte* a = N(16), b = N(16), c = N(16);
-		Assert.Equal((0, 1, 0), (jwt(list, (KListItem*)a), jwt(list, (KListItem*)b), jwv(list, (KListItem*)c, 0)));
-		Assert.Equal((3, 2, -1), (*(int*)((byte*)list + 4), jww(list, (KListItem*)b), jww(list, null)));
-		Assert.True(jwx(list, 1) == (KListItem*)a && jwx(list, 3) == null);
-		Assert.True(jwy(list, (KListItem*)a) == (KListItem*)b && jwx(list, 1) == (KListItem*)b);
-		jws(list);
+		Assert.Equal((0, 1, 0), (ListAdd(list, (KListItem*)a), ListAdd(list, (KListItem*)b), ListInsert(list, (KListItem*)c, 0)));
+		Assert.Equal((3, 2, -1), (*(int*)((byte*)list + 4), ListIndexOf(list, (KListItem*)b), ListIndexOf(list, null)));
+		Assert.True(ListGetAt(list, 1) == (KListItem*)a && ListGetAt(list, 3) == null);
+		Assert.True(ListRemove(list, (KListItem*)a) == (KListItem*)b && ListGetAt(list, 1) == (KListItem*)b);
+		ListDestroy(list);
 		Assert.Equal((0, 0), (*(int*)((byte*)list + 4), *(int*)((byte*)list + 8)));
 
-		var sparse = kgc((KSparseArray*)N(20));
+		var sparse = SparseArrayInit((KSparseArray*)N(20));
 		byte* i1 = N(20), i2 = N(20);
 		*(int*)(i2 + 16) = 5;
-		jwt((KList*)sparse, (KListItem*)i1);
-		jwt((KList*)sparse, (KListItem*)i2);
+		ListAdd((KList*)sparse, (KListItem*)i1);
+		ListAdd((KList*)sparse, (KListItem*)i2);
 		*(int*)((byte*)sparse + 16) = (int)i2;
 		Assert.True(SparseArrayRemove(sparse, (KListItem*)i2) == null);
 		Assert.Equal(((int)i1, 5), (*(int*)((byte*)sparse + 16), SparseArrayItemGetValue((KSparseArrayItem*)i2)));
-		kge(sparse);
+		SparseArrayDestroy(sparse);
 		Assert.Equal((0, 0), (*(int*)((byte*)sparse + 4), *(int*)((byte*)sparse + 16)));
 
-		var random = jxv((KRandom*)N(12), 1, 12345, 1103515245);
-		Assert.Equal((short)((1103515245u + 12345u) >> 16 & 32767), jxw(random));
+		var random = RandomInit((KRandom*)N(12), 1, 12345, 1103515245);
+		Assert.Equal((short)((1103515245u + 12345u) >> 16 & 32767), RandomNext(random));
 		var easy = N(28);
 		*(int*)(easy + 20) = 5;
 		*(int*)(easy + 24) = 7;
 		var seen = new System.Collections.Generic.HashSet<int>();
-		for (int i = 0; i < 200; i++) seen.Add(jtk((EasyRandom*)easy));
+		for (int i = 0; i < 200; i++) seen.Add(EasyRandomNext((EasyRandom*)easy));
 		Assert.Equal(new[] { 5, 6, 7 }, System.Linq.Enumerable.OrderBy(seen, n => n));
 	}
 }

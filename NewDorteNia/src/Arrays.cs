@@ -54,57 +54,57 @@ internal unsafe partial class Module1 {
 	static void DestroyAffiliation(byte* a) { CStringDestroy((ATL.CStringT*)(a + 4)); CStringDestroy((ATL.CStringT*)(a + 8)); CStringDestroy((ATL.CStringT*)(a + 12)); }
 	static void DestroyRelayAthlete(byte* r) { CStringDestroy((ATL.CStringT*)(r + 4)); CStringDestroy((ATL.CStringT*)(r + 12)); CStringDestroy((ATL.CStringT*)(r + 16)); }
 	static void DestroyRound(byte* r) => CStringDestroy((ATL.CStringT*)(r + 4));
-	static void DestroyEvent(byte* e) { lxz((gk*)(e + 48)); lgo((gl*)(e + 72)); }
-	static void DestroyHeat(byte* h) { CStringDestroy((ATL.CStringT*)(h + 16)); CStringDestroy((ATL.CStringT*)(h + 20)); mjw((gh*)(h + 40)); llo((gi*)(h + 64)); }
+	static void DestroyEvent(byte* e) { RoundArrayDestroy((gk*)(e + 48)); AffiliationArrayDestroy((gl*)(e + 72)); }
+	static void DestroyHeat(byte* h) { CStringDestroy((ATL.CStringT*)(h + 16)); CStringDestroy((ATL.CStringT*)(h + 20)); DoubleArrayDestroy((gh*)(h + 40)); AthleteArrayDestroy((gi*)(h + 64)); }
 	static void DestroyAthlete(byte* p) {
 		var a = (CAthlete*)p;
 		foreach (var s in new[] { &a->Bib, &a->LastName, &a->FirstName, &a->Nationality, &a->IndivEventCode, &a->SexParam,
 				&a->ARR_CAU_PEN, &a->PreferredMark.PreferredToStringMetric, &a->TrialHJMark.PreferredToStringMetric })
 			CStringDestroy((ATL.CStringT*)s);
 		DestroyAffiliation((byte*)&a->Affils);
-		lpn(&a->Events);
-		lpv(&a->Predecessors);
-		lpr(&a->HistoricResults);
-		lpy(&a->RecentItems);
-		lgi(&a->SEPoints);
+		AthleteEventsArrayDestroy(&a->Events);
+		SplitArrayDestroy(&a->Predecessors);
+		MarkArrayDestroy(&a->HistoricResults);
+		RelayAthleteArrayDestroy(&a->RecentItems);
+		StringArrayDestroy(&a->SEPoints);
 	}
 
-	internal static void jtt(fn* a, int newSize, int growBy) => ArraySetSize(a, newSize, growBy, 4, null);
-	internal static void jxj(go* a, int newSize, int growBy) => ArraySetSize(a, newSize, growBy, 32, null);
-	internal static void lgg(gd* a, int newSize, int growBy) => ArraySetSize(a, newSize, growBy, 4, &DestroyString);
-	internal static void lhb(ge* a, int newSize, int growBy) => ArraySetSize(a, newSize, growBy, 32, &DestroyMark);
-	internal static void lhd(gi* a, int newSize, int growBy) => ArraySetSize(a, newSize, growBy, 376, &DestroyAthlete);
-	internal static void lhi(gl* a, int newSize, int growBy) => ArraySetSize(a, newSize, growBy, 56, &DestroyAffiliation);
-	internal static void lhn(gm* a, int newSize, int growBy) => ArraySetSize(a, newSize, growBy, 92, &DestroyEvent);
-	internal static void ljr(gp* a, int newSize, int growBy) => ArraySetSize(a, newSize, growBy, 28, null);
-	internal static void lkd(gr* a, int newSize, int growBy) => ArraySetSize(a, newSize, growBy, 4, null);
-	internal static void llr(gg* a, int newSize, int growBy) => ArraySetSize(a, newSize, growBy, 28, &DestroyRelayAthlete);
-	internal static void lpl(gc* a, int newSize, int growBy) => ArraySetSize(a, newSize, growBy, 12, null);
-	internal static void lqm(gf* a, int newSize, int growBy) => ArraySetSize(a, newSize, growBy, 12, &DestroySplit);
-	internal static void lyc(gk* a, int newSize, int growBy) => ArraySetSize(a, newSize, growBy, 152, &DestroyRound);
-	internal static void mgu(gb* a, int newSize, int growBy) => ArraySetSize(a, newSize, growBy, 2, null);
-	internal static void mgw(gq* a, int newSize, int growBy) => ArraySetSize(a, newSize, growBy, 4, null);
-	internal static void mka(gh* a, int newSize, int growBy) => ArraySetSize(a, newSize, growBy, 8, null);
-	internal static void nbj(gn* a, int newSize, int growBy) => ArraySetSize(a, newSize, growBy, 12, null);
-	internal static void nuc(gj* a, int newSize, int growBy) => ArraySetSize(a, newSize, growBy, 88, &DestroyHeat);
+	internal static void IntArraySetSize(fn* a, int newSize, int growBy) => ArraySetSize(a, newSize, growBy, 4, null);
+	internal static void ElemPosArraySetSize(go* a, int newSize, int growBy) => ArraySetSize(a, newSize, growBy, 32, null);
+	internal static void StringArraySetSize(gd* a, int newSize, int growBy) => ArraySetSize(a, newSize, growBy, 4, &DestroyString);
+	internal static void MarkArraySetSize(ge* a, int newSize, int growBy) => ArraySetSize(a, newSize, growBy, 32, &DestroyMark);
+	internal static void AthleteArraySetSize(gi* a, int newSize, int growBy) => ArraySetSize(a, newSize, growBy, 376, &DestroyAthlete);
+	internal static void AffiliationArraySetSize(gl* a, int newSize, int growBy) => ArraySetSize(a, newSize, growBy, 56, &DestroyAffiliation);
+	internal static void EventArraySetSize(gm* a, int newSize, int growBy) => ArraySetSize(a, newSize, growBy, 92, &DestroyEvent);
+	internal static void SeedInfoArraySetSize(gp* a, int newSize, int growBy) => ArraySetSize(a, newSize, growBy, 28, null);
+	internal static void MultiEventArraySetSize(gr* a, int newSize, int growBy) => ArraySetSize(a, newSize, growBy, 4, null);
+	internal static void RelayAthleteArraySetSize(gg* a, int newSize, int growBy) => ArraySetSize(a, newSize, growBy, 28, &DestroyRelayAthlete);
+	internal static void AthleteEventsArraySetSize(gc* a, int newSize, int growBy) => ArraySetSize(a, newSize, growBy, 12, null);
+	internal static void SplitArraySetSize(gf* a, int newSize, int growBy) => ArraySetSize(a, newSize, growBy, 12, &DestroySplit);
+	internal static void RoundArraySetSize(gk* a, int newSize, int growBy) => ArraySetSize(a, newSize, growBy, 152, &DestroyRound);
+	internal static void ShortArraySetSize(gb* a, int newSize, int growBy) => ArraySetSize(a, newSize, growBy, 2, null);
+	internal static void UIntArraySetSize(gq* a, int newSize, int growBy) => ArraySetSize(a, newSize, growBy, 4, null);
+	internal static void DoubleArraySetSize(gh* a, int newSize, int growBy) => ArraySetSize(a, newSize, growBy, 8, null);
+	internal static void PlacePointsArraySetSize(gn* a, int newSize, int growBy) => ArraySetSize(a, newSize, growBy, 12, null);
+	internal static void HeatArraySetSize(gj* a, int newSize, int growBy) => ArraySetSize(a, newSize, growBy, 88, &DestroyHeat);
 
-	internal static void mbm(gk* a, int index, int count) => ArrayRemoveAt(a, index, count, 152, &DestroyRound);
-	internal static void mgp(gm* a, int index, int count) => ArrayRemoveAt(a, index, count, 92, &DestroyEvent);
+	internal static void RoundArrayRemoveAt(gk* a, int index, int count) => ArrayRemoveAt(a, index, count, 152, &DestroyRound);
+	internal static void EventArrayRemoveAt(gm* a, int index, int count) => ArrayRemoveAt(a, index, count, 92, &DestroyEvent);
 
-	internal static void jtq(fn* a) => jtt(a, 0, -1);
-	internal static void lgi(gd* a) => lgg(a, 0, -1);
-	internal static void lgo(gl* a) => lhi(a, 0, -1);
-	internal static void lgt(gm* a) => lhn(a, 0, -1);
-	internal static void ljt(gp* a) => ljr(a, 0, -1);
-	internal static void llo(gi* a) => lhd(a, 0, -1);
-	internal static void lpn(gc* a) => lpl(a, 0, -1);
-	internal static void lpr(ge* a) => lhb(a, 0, -1);
-	internal static void lpv(gf* a) => lqm(a, 0, -1);
-	internal static void lpy(gg* a) => llr(a, 0, -1);
-	internal static void lxz(gk* a) => lyc(a, 0, -1);
-	internal static void mgn(gb* a) => mgu(a, 0, -1);
-	internal static void mgq(gq* a) => mgw(a, 0, -1);
-	internal static void mjw(gh* a) => mka(a, 0, -1);
-	internal static void nbe(gn* a) => nbj(a, 0, -1);
-	internal static void ntz(gj* a) => nuc(a, 0, -1);
+	internal static void IntArrayDestroy(fn* a) => IntArraySetSize(a, 0, -1);
+	internal static void StringArrayDestroy(gd* a) => StringArraySetSize(a, 0, -1);
+	internal static void AffiliationArrayDestroy(gl* a) => AffiliationArraySetSize(a, 0, -1);
+	internal static void EventArrayDestroy(gm* a) => EventArraySetSize(a, 0, -1);
+	internal static void SeedInfoArrayDestroy(gp* a) => SeedInfoArraySetSize(a, 0, -1);
+	internal static void AthleteArrayDestroy(gi* a) => AthleteArraySetSize(a, 0, -1);
+	internal static void AthleteEventsArrayDestroy(gc* a) => AthleteEventsArraySetSize(a, 0, -1);
+	internal static void MarkArrayDestroy(ge* a) => MarkArraySetSize(a, 0, -1);
+	internal static void SplitArrayDestroy(gf* a) => SplitArraySetSize(a, 0, -1);
+	internal static void RelayAthleteArrayDestroy(gg* a) => RelayAthleteArraySetSize(a, 0, -1);
+	internal static void RoundArrayDestroy(gk* a) => RoundArraySetSize(a, 0, -1);
+	internal static void ShortArrayDestroy(gb* a) => ShortArraySetSize(a, 0, -1);
+	internal static void UIntArrayDestroy(gq* a) => UIntArraySetSize(a, 0, -1);
+	internal static void DoubleArrayDestroy(gh* a) => DoubleArraySetSize(a, 0, -1);
+	internal static void PlacePointsArrayDestroy(gn* a) => PlacePointsArraySetSize(a, 0, -1);
+	internal static void HeatArrayDestroy(gj* a) => HeatArraySetSize(a, 0, -1);
 }

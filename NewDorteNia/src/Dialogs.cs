@@ -2,7 +2,7 @@
 internal unsafe partial class Module1 {
 	// CSplashThread: its CSplashWnd is embedded at +68, whose version, release and copyright
 	// strings the thread sets at +200, +204 and +208.
-	internal static CSplashThread* kkc(CSplashThread* thread) {
+	internal static CSplashThread* SplashThreadInit(CSplashThread* thread) {
 		*(int*)thread = Vtable(RuntimeClass("CSplashThread", WinThreadClass(), 368));
 		*(int*)((nint)thread + 68) = Vtable(RuntimeClass("CSplashWnd", WndClass()));
 		CStringInit((ATL.CStringT*)((nint)thread + 200));
@@ -16,7 +16,7 @@ internal unsafe partial class Module1 {
 	/// Creates the borderless topmost splash window the size of its bitmap, which is read from the
 	/// file set at +296 (flag +288); without one there is no bitmap and no window.
 	/// </summary>
-	internal static int kkt(CSplashWnd* wnd) {
+	internal static int SplashWndCreate(CSplashWnd* wnd) {
 		int bitmap = *(int*)((nint)wnd + 288) != 0 ? LoadImageW(0, CStringGetString((ATL.CSimpleStringT*)((nint)wnd + 296)), 0, 0, 0, 0x10) : 0;
 		if (bitmap == 0) return 0;
 		*(int*)((nint)wnd + 152) = bitmap;
@@ -29,7 +29,7 @@ internal unsafe partial class Module1 {
 	}
 
 	// Sizes the link to its text (+140 asks for it), keeping its place.
-	internal static void ldi(CHyperLink* a) {
+	internal static void HyperLinkPositionWindow(CHyperLink* a) {
 		int h = *(int*)((nint)a + 32);
 		if (IsWindow(h) == 0 || *(int*)((nint)a + 140) == 0) return;
 		var text = (ATL.CStringT*)@new(4);
@@ -43,7 +43,7 @@ internal unsafe partial class Module1 {
 	}
 
 	// Tells the user why the shell could not open the link.
-	internal static void ldl(CHyperLink* a, int error) {
+	internal static void HyperLinkReportError(CHyperLink* a, int error) {
 		var text = (ATL.CStringT*)@new(4);
 		switch (error) {
 			case 0: SetStr(text, "The operating system is out of memory or resources."); break;
@@ -56,10 +56,10 @@ internal unsafe partial class Module1 {
 		delete(text);
 	}
 
-	internal static int ldm(CHyperLink* a, char* url, int showCmd) => ShellExecuteW(0, null, url, null, null, showCmd);
+	internal static int HyperLinkGotoUrl(CHyperLink* a, char* url, int showCmd) => ShellExecuteW(0, null, url, null, null, showCmd);
 
 	// CProgressBar: message +124, size in percent of the pane +128, last placed rectangle +132.
-	internal static CProgressBar* ldt(CProgressBar* a) {
+	internal static CProgressBar* ProgressBarInit(CProgressBar* a) {
 		*(int*)a = Vtable(RuntimeClass("CProgressBar", ProgressCtrlClass(), 148));
 		CStringInit((ATL.CStringT*)((nint)a + 124));
 		*(int*)((nint)a + 128) = 100;
@@ -70,7 +70,7 @@ internal unsafe partial class Module1 {
 	/// Shows the message in the status bar (the bar's parent) while the bar is visible, and places
 	/// the bar after the message over the given share of the bar's width, 10% in from top and bottom.
 	/// </summary>
-	internal static int lee(CProgressBar* a) {
+	internal static int ProgressBarResize(CProgressBar* a) {
 		int h = a == null ? 0 : *(int*)((nint)a + 32), bar = GetParent(h);
 		if (IsWindow(h) == 0 || IsWindow(bar) == 0) return 0;
 		var message = (ATL.CSimpleStringT*)((nint)a + 124);
@@ -99,49 +99,49 @@ internal unsafe partial class Module1 {
 	}
 
 	// A click in the legs grid (+0x284) selects the clicked row whole; a repaints it at once.
-	internal static void lkv(CAddEditRelayDlg* self, int item, int subItem, int a) {
+	internal static void AddEditRelayDlgSelectGridRow(CAddEditRelayDlg* self, int item, int subItem, int a) {
 		CGridCtrl* grid = (CGridCtrl*)((nint)self + 0x284);
 		if (item >= *(int*)((nint)grid + 272) && item < *(int*)((nint)grid + 268))
-			kvp(grid, item, 0, item, *(int*)((nint)grid + 276) - 1, a, 1);
+			GridSetSelectedRange(grid, item, 0, item, *(int*)((nint)grid + 276) - 1, a, 1);
 	}
 
 	// The options pages: each sets its class and data exchange.
-	internal static COptionsAthletePage* nej(COptionsAthletePage* page) {
-		*(int*)page = Vtable(RuntimeClass("COptionsAthletePage", PropertyPageClass(), 180), (void*)(delegate*<COptionsAthletePage*, CDataExchange*, void>)&nem);
+	internal static COptionsAthletePage* OptionsAthletePageInit(COptionsAthletePage* page) {
+		*(int*)page = Vtable(RuntimeClass("COptionsAthletePage", PropertyPageClass(), 180), (void*)(delegate*<COptionsAthletePage*, CDataExchange*, void>)&OptionsAthletePageDoDataExchange);
 		return page;
 	}
-	internal static COptionsDatabasePage* neu(COptionsDatabasePage* page) {
-		*(int*)page = Vtable(RuntimeClass("COptionsDatabasePage", PropertyPageClass(), 1296), (void*)(delegate*<COptionsDatabasePage*, CDataExchange*, void>)&ney);
+	internal static COptionsDatabasePage* OptionsDatabasePageInit(COptionsDatabasePage* page) {
+		*(int*)page = Vtable(RuntimeClass("COptionsDatabasePage", PropertyPageClass(), 1296), (void*)(delegate*<COptionsDatabasePage*, CDataExchange*, void>)&OptionsDatabasePageDoDataExchange);
 		return page;
 	}
-	internal static COptionsGeneralPage* nfk(COptionsGeneralPage* page) {
-		*(int*)page = Vtable(RuntimeClass("COptionsGeneralPage", PropertyPageClass(), 424), (void*)(delegate*<COptionsGeneralPage*, CDataExchange*, void>)&nfn);
+	internal static COptionsGeneralPage* OptionsGeneralPageInit(COptionsGeneralPage* page) {
+		*(int*)page = Vtable(RuntimeClass("COptionsGeneralPage", PropertyPageClass(), 424), (void*)(delegate*<COptionsGeneralPage*, CDataExchange*, void>)&OptionsGeneralPageDoDataExchange);
 		return page;
 	}
-	internal static COptionsPrintingPage* nfy(COptionsPrintingPage* page) {
-		*(int*)page = Vtable(RuntimeClass("COptionsPrintingPage", PropertyPageClass(), 296), (void*)(delegate*<COptionsPrintingPage*, CDataExchange*, void>)&ngb);
+	internal static COptionsPrintingPage* OptionsPrintingPageInit(COptionsPrintingPage* page) {
+		*(int*)page = Vtable(RuntimeClass("COptionsPrintingPage", PropertyPageClass(), 296), (void*)(delegate*<COptionsPrintingPage*, CDataExchange*, void>)&OptionsPrintingPageDoDataExchange);
 		return page;
 	}
-	internal static COptionsResultsPage* ngj(COptionsResultsPage* page) {
-		*(int*)page = Vtable(RuntimeClass("COptionsResultsPage", PropertyPageClass(), 292), (void*)(delegate*<COptionsResultsPage*, CDataExchange*, void>)&ngm);
+	internal static COptionsResultsPage* OptionsResultsPageInit(COptionsResultsPage* page) {
+		*(int*)page = Vtable(RuntimeClass("COptionsResultsPage", PropertyPageClass(), 292), (void*)(delegate*<COptionsResultsPage*, CDataExchange*, void>)&OptionsResultsPageDoDataExchange);
 		return page;
 	}
-	internal static COptionsScoringPage* nim(COptionsScoringPage* page) {
-		*(int*)page = Vtable(RuntimeClass("COptionsScoringPage", PropertyPageClass(), 1316), (void*)(delegate*<COptionsScoringPage*, CDataExchange*, void>)&nip);
+	internal static COptionsScoringPage* OptionsScoringPageInit(COptionsScoringPage* page) {
+		*(int*)page = Vtable(RuntimeClass("COptionsScoringPage", PropertyPageClass(), 1316), (void*)(delegate*<COptionsScoringPage*, CDataExchange*, void>)&OptionsScoringPageDoDataExchange);
 		return page;
 	}
-	internal static COptionsSeedingPage* niz(COptionsSeedingPage* page) {
-		*(int*)page = Vtable(RuntimeClass("COptionsSeedingPage", PropertyPageClass(), 196), (void*)(delegate*<COptionsSeedingPage*, CDataExchange*, void>)&njc);
+	internal static COptionsSeedingPage* OptionsSeedingPageInit(COptionsSeedingPage* page) {
+		*(int*)page = Vtable(RuntimeClass("COptionsSeedingPage", PropertyPageClass(), 196), (void*)(delegate*<COptionsSeedingPage*, CDataExchange*, void>)&OptionsSeedingPageDoDataExchange);
 		return page;
 	}
 
-	// The scoreboard page edits the scoreboard of the grid's selected row: nhn takes the
-	// controls' values, nho shows them and applies the enabling rules.
-	internal static void nhn(COptionsScoreboardPage* page) => CWndUpdateData((CWnd*)page, 1);
-	internal static void nho(COptionsScoreboardPage* page) {
+	// The scoreboard page edits the scoreboard of the grid's selected row: OptionsScoreboardPageStoreSettings takes the
+	// controls' values, OptionsScoreboardPageShowSettings shows them and applies the enabling rules.
+	internal static void OptionsScoreboardPageStoreSettings(COptionsScoreboardPage* page) => CWndUpdateData((CWnd*)page, 1);
+	internal static void OptionsScoreboardPageShowSettings(COptionsScoreboardPage* page) {
 		CWndUpdateData((CWnd*)page, 0);
-		nig(page);
-		nhj(page);
+		OptionsScoreboardPageEnableLinkFields(page);
+		OptionsScoreboardPageEnableCheckedFields(page);
 	}
 
 	/// <summary>
@@ -149,25 +149,25 @@ internal unsafe partial class Module1 {
 	/// 8..4, parity N O E M S, stop bits 1 1.5 2) or "index,address,port" for a network link
 	/// (index below 0); a is the page's new modified flag.
 	/// </summary>
-	internal static void nhp(COptionsScoreboardPage* page, CStringEx* setting, int a) {
+	internal static void OptionsScoreboardPageApplyLinkSetting(COptionsScoreboardPage* page, CStringEx* setting, int a) {
 		string[] f = Str(setting).Split(',');
 		if (!int.TryParse(f[0], out int port)) return;
-		nhr(page, port);
+		OptionsScoreboardPageSetPort(page, port);
 		if (port >= 0 && f.Length >= 5 && int.TryParse(f[1], out int baud)) {
-			nht(page, baud);
-			nhv(page, "87654".IndexOf(f[2]));
-			nhx(page, "NOEMS".IndexOf(f[3]));
-			nhz(page, System.Array.IndexOf(new[] { "1", "1.5", "2" }, f[4]));
+			OptionsScoreboardPageSetBaudRate(page, baud);
+			OptionsScoreboardPageSetDataBits(page, "87654".IndexOf(f[2]));
+			OptionsScoreboardPageSetParity(page, "NOEMS".IndexOf(f[3]));
+			OptionsScoreboardPageSetStopBits(page, System.Array.IndexOf(new[] { "1", "1.5", "2" }, f[4]));
 		} else if (port < 0 && f.Length == 3 && ushort.TryParse(f[2], out ushort number)) {
 			SetStr((ATL.CStringT*)((nint)page + 2580), f[1]);
-			nid(page, number);
+			OptionsScoreboardPageSetNetworkPort(page, number);
 		}
 		CPropertyPageSetModified((CPropertyPage*)page, a);
 	}
 
 	// The serial settings are for a serial port (selections 1 up to the count at +1280), the
 	// address and port number for the network entries after them; entry 0 uses neither.
-	internal static void nig(COptionsScoreboardPage* page) {
+	internal static void OptionsScoreboardPageEnableLinkFields(COptionsScoreboardPage* page) {
 		int selection = SendMessageW(*(int*)((nint)page + 2032), 327u, 0u, 0), count = *(int*)((nint)page + 1280);
 		int serial = selection > 0 && selection < count ? 1 : 0, network = selection >= count && count > 0 ? 1 : 0;
 		foreach (int id in new[] { 1337, 1339, 1338, 1340 }) CWndEnableWindow(CWndGetDlgItem((CWnd*)page, id), serial);
@@ -175,14 +175,14 @@ internal unsafe partial class Module1 {
 		CWndEnableWindow(CWndGetDlgItem((CWnd*)page, 1348), network);
 	}
 
-	internal static CRuntimeClass* njm() => RuntimeClass("COptionsSheet", PropertySheetClass());
+	internal static CRuntimeClass* OptionsSheetGetThisClass() => RuntimeClass("COptionsSheet", PropertySheetClass());
 
 	// The print dialogs' radio handlers: the entries dialog has one enabling set per kind.
-	internal static void nkm(CPrintEntriesDlg* dlg, int kind) {
+	internal static void PrintEntriesDlgEnableControls(CPrintEntriesDlg* dlg, int kind) {
 		switch (kind) {
-			case 0: nko(dlg); break;
-			case 1: nkp(dlg); break;
-			case 2: nkq(dlg); break;
+			case 0: PrintEntriesDlgApplyFirstKind(dlg); break;
+			case 1: PrintEntriesDlgApplySecondKind(dlg); break;
+			case 2: PrintEntriesDlgApplyThirdKind(dlg); break;
 		}
 	}
 
@@ -192,19 +192,19 @@ internal unsafe partial class Module1 {
 		CWndEnableWindow(CWndGetDlgItem(dlg, grid), second == 2 ? 1 : 0);
 		foreach (int id in options) CWndEnableWindow(CWndGetDlgItem(dlg, id), kind == 0 ? 1 : 0);
 	}
-	internal static void nli(CPrintEventsDlg* dlg, int kind, int a) => PrintChoice((CWnd*)dlg, 1130, a, kind, 1414, 1424, 1425);
-	internal static void nmc(CPrintFieldScoreSheetsDlg* dlg, int kind, int a) => PrintChoice((CWnd*)dlg, 1162, a, kind, 1173, 1479);
-	internal static void nmw(CPrintFinishLineSheetsDlg* dlg, int kind, int a) => PrintChoice((CWnd*)dlg, 1120, a, kind, 1134, 1135);
-	internal static void nnt(CPrintMeetProgramDlg* dlg, int kind, int a) => PrintChoice((CWnd*)dlg, 1390, a, kind, 1417, 1409, 1410, 1411);
+	internal static void PrintEventsDlgEnableControls(CPrintEventsDlg* dlg, int kind, int a) => PrintChoice((CWnd*)dlg, 1130, a, kind, 1414, 1424, 1425);
+	internal static void PrintFieldScoreSheetsDlgEnableControls(CPrintFieldScoreSheetsDlg* dlg, int kind, int a) => PrintChoice((CWnd*)dlg, 1162, a, kind, 1173, 1479);
+	internal static void PrintFinishLineSheetsDlgEnableControls(CPrintFinishLineSheetsDlg* dlg, int kind, int a) => PrintChoice((CWnd*)dlg, 1120, a, kind, 1134, 1135);
+	internal static void PrintMeetProgramDlgEnableControls(CPrintMeetProgramDlg* dlg, int kind, int a) => PrintChoice((CWnd*)dlg, 1390, a, kind, 1417, 1409, 1410, 1411);
 	// The results dialog has an enabling set for each of its five kinds.
-	internal static void nqd(CPrintResultsDlg* dlg, int kind, int a) {
+	internal static void PrintResultsDlgEnableControls(CPrintResultsDlg* dlg, int kind, int a) {
 		PrintChoice((CWnd*)dlg, 1109, a, kind);
 		switch (kind) {
-			case 0: nqn(dlg); break;
-			case 1: nqo(dlg); break;
-			case 2: nqp(dlg); break;
-			case 3: nqq(dlg); break;
-			case 4: nqr(dlg); break;
+			case 0: PrintResultsDlgApplyFirstKind(dlg); break;
+			case 1: PrintResultsDlgApplySecondKind(dlg); break;
+			case 2: PrintResultsDlgApplyThirdKind(dlg); break;
+			case 3: PrintResultsDlgApplyFourthKind(dlg); break;
+			case 4: PrintResultsDlgApplyFifthKind(dlg); break;
 		}
 	}
 }

@@ -67,7 +67,7 @@ internal unsafe partial class Module1 {
 		var c = GridCell(a, nRow, nCol);
 		if (c == null) return 0;
 		SetStr((void*)((nint)c + 8), text);
-		kyn(a, 1, nRow, nCol);
+		GridSetModified(a, 1, nRow, nCol);
 		return 1;
 	}
 
@@ -86,14 +86,14 @@ internal unsafe partial class Module1 {
 		for (int row = 0; *(int*)((nint)a + 156) == 0 && row < *(int*)((nint)a + 268); row++) {
 			var r = (fw*)GridFreeCells(a, row, nCols);
 			if (nCols < old) CUIntArraySetSize((CUIntArray*)r, nCols, -1);
-			for (int col = old; col < nCols; col++) kzz(r, col, GridNewCell(a, row, col), 1);
+			for (int col = old; col < nCols; col++) CellArrayInsertAt(r, col, GridNewCell(a, row, col), 1);
 		}
 		CUIntArraySetSize((CUIntArray*)((nint)a + 304), nCols, -1);
 		for (int col = old; col < nCols; col++) ((int*)*(int*)((nint)a + 308))[col] = GridColumnWidth;
 		*(int*)((nint)a + 276) = nCols;
-		kyn(a, 1, -1, -1);
-		kwi(a);
-		kyo(a);
+		GridSetModified(a, 1, -1, -1);
+		GridResetScrollBars(a);
+		GridRefresh(a);
 		return 1;
 	}
 
@@ -102,26 +102,26 @@ internal unsafe partial class Module1 {
 	/// </summary>
 	internal static int GridSetFixedCounts(CGridCtrl* a, int nFixedRows, int nFixedCols) {
 		if (nFixedRows < 0 || nFixedCols < 0) return 0;
-		kwe(a);
-		if (nFixedRows > *(int*)((nint)a + 268)) kwq(a, nFixedRows);
+		GridResetSelectedRange(a);
+		if (nFixedRows > *(int*)((nint)a + 268)) GridSetRowCount(a, nFixedRows);
 		if (nFixedCols > *(int*)((nint)a + 276)) GridSetColumnCount(a, nFixedCols);
 		*(int*)((nint)a + 272) = nFixedRows;
 		*(int*)((nint)a + 280) = nFixedCols;
 		for (int row = 0; row < *(int*)((nint)a + 268); row++)
 			for (int col = 0; col < *(int*)((nint)a + 276); col++)
-				kxp(a, row, col, (kxq(a, row, col) & ~0x70u) | GridFixedBits(a, row, col));
-		kyo(a);
+				GridSetItemState(a, row, col, (GridGetItemState(a, row, col) & ~0x70u) | GridFixedBits(a, row, col));
+		GridRefresh(a);
 		return 1;
 	}
 
-	internal static int kvm(CGridCtrl* a, CCellID* cell) => GridValid(a, *(int*)cell, *(int*)((nint)cell + 4)) ? 1 : 0;
+	internal static int GridIsValidCell(CGridCtrl* a, CCellID* cell) => GridValid(a, *(int*)cell, *(int*)((nint)cell + 4)) ? 1 : 0;
 
 	/// <summary>
 	/// SetSelectedRange: fixed cells are never selected, so a bound inside them moves to the first
 	/// other row or column. Selecting first unselects every cell outside the range; unselecting
 	/// touches the range only. A range with a -1, reversed or past the grid selects nothing.
 	/// </summary>
-	internal static void kvp(CGridCtrl* a, int minRow, int minCol, int maxRow, int maxCol, int forceRepaint, int selectCells) {
+	internal static void GridSetSelectedRange(CGridCtrl* a, int minRow, int minCol, int maxRow, int maxCol, int forceRepaint, int selectCells) {
 		int fixedRows = *(int*)((nint)a + 272), fixedCols = *(int*)((nint)a + 280);
 		if (minRow >= 0 && minRow < fixedRows) minRow = fixedRows;
 		if (maxRow >= 0 && maxRow < fixedRows) maxRow = fixedRows;
@@ -130,11 +130,11 @@ internal unsafe partial class Module1 {
 		bool range = minRow >= 0 && minCol >= 0 && minRow <= maxRow && minCol <= maxCol && GridValid(a, maxRow, maxCol);
 		for (int row = 0; row < *(int*)((nint)a + 268); row++)
 			for (int col = 0; col < *(int*)((nint)a + 276); col++) {
-				uint state = kxq(a, row, col);
+				uint state = GridGetItemState(a, row, col);
 				bool selected = range && row >= minRow && row <= maxRow && col >= minCol && col <= maxCol
 					? selectCells != 0 : selectCells == 0 && (state & 2) != 0;
 				// Drawing now (forceRepaint) or later is the same to the stand-in: the cell is invalidated.
-				if (selected != ((state & 2) != 0) && kxp(a, row, col, selected ? state | 2 : state & ~2u) != 0) kyt(a, row, col);
+				if (selected != ((state & 2) != 0) && GridSetItemState(a, row, col, selected ? state | 2 : state & ~2u) != 0) GridRedrawCell(a, row, col);
 			}
 	}
 
@@ -143,10 +143,10 @@ internal unsafe partial class Module1 {
 	/// that column is sorted ascending already. Numbers compare as numbers and come before other text,
 	/// which compares without regard to case. Cells, heights and row-order entries move together.
 	/// </summary>
-	internal static void kvu(CGridCtrl* a, CCellID* cell) {
+	internal static void GridSortByColumn(CGridCtrl* a, CCellID* cell) {
 		int col = *(int*)((nint)cell + 4), fixedRows = *(int*)((nint)a + 272), n = *(int*)((nint)a + 268) - fixedRows;
 		int ascending = col == *(int*)((nint)a + 1020) && *(int*)((nint)a + 1024) != 0 ? 0 : 1;
-		kwe(a);
+		GridResetSelectedRange(a);
 		var keys = new string[n];
 		for (int i = 0; i < n; i++) keys[i] = GridGetItemText(a, fixedRows + i, col);
 		var rows = Enumerable.Range(0, n);
@@ -156,8 +156,8 @@ internal unsafe partial class Module1 {
 		GridPermute((int*)*(int*)((nint)a + 288) + fixedRows, order);
 		GridPermute((int*)*(int*)((nint)a + 1064) + fixedRows, order);
 		*(int*)((nint)a + 1024) = ascending;
-		kym(a, col);
-		kyo(a);
+		GridSetSortColumn(a, col);
+		GridRefresh(a);
 	}
 
 	static int GridCompareCells(string x, string y) {
@@ -174,10 +174,10 @@ internal unsafe partial class Module1 {
 	}
 
 	/// <summary>ResetSelectedRange: no cell selected, no current (focus) cell.</summary>
-	internal static void kwe(CGridCtrl* a) {
-		kvp(a, -1, -1, -1, -1, 0, 1);
+	internal static void GridResetSelectedRange(CGridCtrl* a) {
+		GridSetSelectedRange(a, -1, -1, -1, -1, 0, 1);
 		int row = *(int*)((nint)a + 700), col = *(int*)((nint)a + 704);
-		kxp(a, row, col, kxq(a, row, col) & ~1u);
+		GridSetItemState(a, row, col, GridGetItemState(a, row, col) & ~1u);
 		*(int*)((nint)a + 700) = *(int*)((nint)a + 704) = -1;
 	}
 
@@ -185,13 +185,13 @@ internal unsafe partial class Module1 {
 	/// ResetScrollBars: a scroll bar shows (its style bit) while the rows or columns outrun the
 	/// client area; its range is the extent of the part that scrolls, less one.
 	/// </summary>
-	internal static void kwi(CGridCtrl* a) {
+	internal static void GridResetScrollBars(CGridCtrl* a) {
 		if (*(int*)((nint)a + 196) == 0 || GetClientRect(*(int*)((nint)a + 32), out CSize client) == 0 || client.cx == 0 || client.cy == 0) return;
 		int height = 0, width = 0;
-		for (int row = 0; row < *(int*)((nint)a + 268); row++) height += kxx(a, row);
-		for (int col = 0; col < *(int*)((nint)a + 276); col++) width += kxy(a, col);
-		*(int*)((nint)a + 344) = height > client.cy ? height - kyb(a) - 1 : 0;
-		*(int*)((nint)a + 348) = width > client.cx ? width - kyc(a) - 1 : 0;
+		for (int row = 0; row < *(int*)((nint)a + 268); row++) height += GridGetRowHeight(a, row);
+		for (int col = 0; col < *(int*)((nint)a + 276); col++) width += GridGetColumnWidth(a, col);
+		*(int*)((nint)a + 344) = height > client.cy ? height - GridGetFixedRowHeight(a) - 1 : 0;
+		*(int*)((nint)a + 348) = width > client.cx ? width - GridGetFixedColumnWidth(a) - 1 : 0;
 		CWndModifyStyle((CWnd*)a, 0x300000, (height > client.cy ? 0x200000u : 0) | (width > client.cx ? 0x100000u : 0), 0);
 	}
 
@@ -199,7 +199,7 @@ internal unsafe partial class Module1 {
 	/// SetRowCount: fewer rows lose their cells; new rows get cells, the default height and their
 	/// own index in the row order. The fixed rows shrink with the grid.
 	/// </summary>
-	internal static int kwq(CGridCtrl* a, int nRows) {
+	internal static int GridSetRowCount(CGridCtrl* a, int nRows) {
 		int old = *(int*)((nint)a + 268);
 		bool cells = *(int*)((nint)a + 156) == 0;
 		if (nRows < 0) return 0;
@@ -209,19 +209,19 @@ internal unsafe partial class Module1 {
 		for (int row = nRows; cells && row < old; row++) GridFreeRow(a, row);
 		if (cells && nRows < old) CUIntArraySetSize((CUIntArray*)((nint)a + 324), nRows, -1);
 		CUIntArraySetSize((CUIntArray*)((nint)a + 284), nRows, -1);
-		kzv((std.vector*)((nint)a + 1064), (uint)nRows);
+		IntVectorResize((std.vector*)((nint)a + 1064), (uint)nRows);
 		for (int row = old; row < nRows; row++) {
 			((int*)*(int*)((nint)a + 288))[row] = GridRowHeight;
 			((int*)*(int*)((nint)a + 1064))[row] = row;
 			if (!cells) continue;
 			var r = (fw*)@new(20);
-			for (int col = 0; col < *(int*)((nint)a + 276); col++) kzz(r, col, GridNewCell(a, row, col), 1);
-			kzt((fv*)((nint)a + 324), row, r, 1);
+			for (int col = 0; col < *(int*)((nint)a + 276); col++) CellArrayInsertAt(r, col, GridNewCell(a, row, col), 1);
+			RowArrayInsertAt((fv*)((nint)a + 324), row, r, 1);
 		}
 		*(int*)((nint)a + 268) = nRows;
-		kyn(a, 1, -1, -1);
-		kwi(a);
-		kyo(a);
+		GridSetModified(a, 1, -1, -1);
+		GridResetScrollBars(a);
+		GridRefresh(a);
 		return 1;
 	}
 
@@ -229,45 +229,45 @@ internal unsafe partial class Module1 {
 	/// DeleteRow: 0 for a row outside the grid. The row leaves the cells, heights and row order; a
 	/// fixed row lowers the fixed count.
 	/// </summary>
-	internal static int kxc(CGridCtrl* a, int nRow) {
+	internal static int GridDeleteRow(CGridCtrl* a, int nRow) {
 		int n = *(int*)((nint)a + 268);
 		if (nRow < 0 || nRow >= n) return 0;
-		kwe(a);
+		GridResetSelectedRange(a);
 		if (*(int*)((nint)a + 156) == 0) {
 			GridFreeRow(a, nRow);
 			ArrayRemoveAt((void*)((nint)a + 324), nRow, 1, 4, null);
 		}
 		ArrayRemoveAt((void*)((nint)a + 284), nRow, 1, 4, null);
 		int* order = (int*)*(int*)((nint)a + 1064);
-		*(int*)((nint)a + 1068) = (int)lan(order + nRow + 1, order + n, order + nRow);
+		*(int*)((nint)a + 1068) = (int)CopyInts(order + nRow + 1, order + n, order + nRow);
 		*(int*)((nint)a + 268) = n - 1;
 		if (nRow < *(int*)((nint)a + 272)) *(int*)((nint)a + 272) -= 1;
-		kwi(a);
-		kyn(a, 1, -1, -1);
+		GridResetScrollBars(a);
+		GridSetModified(a, 1, -1, -1);
 		return 1;
 	}
 
-	internal static int kxp(CGridCtrl* a, int nRow, int nCol, uint state) {
+	internal static int GridSetItemState(CGridCtrl* a, int nRow, int nCol, uint state) {
 		var c = GridCell(a, nRow, nCol);
 		if (c == null) return 0;
 		GridCellSetState(c, state);
 		return 1;
 	}
 
-	internal static uint kxq(CGridCtrl* a, int nRow, int nCol) {
+	internal static uint GridGetItemState(CGridCtrl* a, int nRow, int nCol) {
 		var c = GridCell(a, nRow, nCol);
 		return c == null ? 0 : GridCellGetState(c);
 	}
 
-	internal static void kxs(CGridCtrl* a, int nRow, int nCol, uint colour) {
+	internal static void GridSetItemBkColour(CGridCtrl* a, int nRow, int nCol, uint colour) {
 		var c = GridCell(a, nRow, nCol);
 		if (c != null) *(uint*)((nint)c + 12) = colour;
 	}
 
-	internal static int kxx(CGridCtrl* a, int nRow) =>
+	internal static int GridGetRowHeight(CGridCtrl* a, int nRow) =>
 		nRow < 0 || nRow >= *(int*)((nint)a + 268) ? -1 : ((int*)*(int*)((nint)a + 288))[nRow];
 
-	internal static int kxy(CGridCtrl* a, int nCol) =>
+	internal static int GridGetColumnWidth(CGridCtrl* a, int nCol) =>
 		nCol < 0 || nCol >= *(int*)((nint)a + 276) ? -1 : ((int*)*(int*)((nint)a + 308))[nCol];
 
 	// A cell's extent: its text with a margin of 4 pixels across and 2 down on each side.
@@ -282,8 +282,8 @@ internal unsafe partial class Module1 {
 	/// AutoSizeColumn: the widest cell of the rows the style picks (1 the fixed rows, 2 the others,
 	/// 0 both) gives the width. A hidden (zero-width) column stays hidden.
 	/// </summary>
-	internal static int kyd(CGridCtrl* a, int nCol, uint autoSizeStyle, int resetScroll) {
-		if (kxy(a, nCol) <= 0) return 0;
+	internal static int GridAutoSizeColumn(CGridCtrl* a, int nCol, uint autoSizeStyle, int resetScroll) {
+		if (GridGetColumnWidth(a, nCol) <= 0) return 0;
 		if (autoSizeStyle == 0) autoSizeStyle = 3;
 		int h = *(int*)((nint)a + 32), dc = GetDC(h), width = 0, fixedRows = *(int*)((nint)a + 272);
 		int last = (autoSizeStyle & 2) != 0 ? *(int*)((nint)a + 268) - 1 : fixedRows - 1;
@@ -293,13 +293,13 @@ internal unsafe partial class Module1 {
 		}
 		ReleaseDC(h, dc);
 		((int*)*(int*)((nint)a + 308))[nCol] = width;
-		if (resetScroll != 0) kwi(a);
+		if (resetScroll != 0) GridResetScrollBars(a);
 		return 1;
 	}
 
 	/// <summary>AutoSizeRow: the tallest cell gives the height. A hidden row stays hidden.</summary>
-	internal static int kye(CGridCtrl* a, int nRow, int resetScroll) {
-		if (kxx(a, nRow) <= 0) return 0;
+	internal static int GridAutoSizeRow(CGridCtrl* a, int nRow, int resetScroll) {
+		if (GridGetRowHeight(a, nRow) <= 0) return 0;
 		int h = *(int*)((nint)a + 32), dc = GetDC(h), height = 0;
 		for (int col = 0; col < *(int*)((nint)a + 276); col++) {
 			var c = GridCell(a, nRow, col);
@@ -307,21 +307,21 @@ internal unsafe partial class Module1 {
 		}
 		ReleaseDC(h, dc);
 		((int*)*(int*)((nint)a + 288))[nRow] = height;
-		if (resetScroll != 0) kwi(a);
+		if (resetScroll != 0) GridResetScrollBars(a);
 		return 1;
 	}
 
 	/// <summary>IsCellSelected: the cell's state bit 2.</summary>
-	internal static int kyr(CGridCtrl* a, int nRow, int nCol) => (kxq(a, nRow, nCol) & 2) != 0 ? 1 : 0;
+	internal static int GridIsCellSelected(CGridCtrl* a, int nRow, int nCol) => (GridGetItemState(a, nRow, nCol) & 2) != 0 ? 1 : 0;
 
 	/// <summary>RedrawCell: 0 when drawing is off or the cell is outside the grid.</summary>
-	internal static int kyt(CGridCtrl* a, int nRow, int nCol) =>
+	internal static int GridRedrawCell(CGridCtrl* a, int nRow, int nCol) =>
 		*(int*)((nint)a + 196) == 0 || !GridValid(a, nRow, nCol) ? 0 : InvalidateRect(*(int*)((nint)a + 32), 0, 1);
 
 	/// <summary>resize: new elements are 0.</summary>
-	internal static void kzv(std.vector* a, uint newSize) {
-		uint size = laa(a);
-		if (newSize > (uint)(*(int*)((nint)a + 8) - *(int*)a) >> 2) lab(a, newSize - size);
+	internal static void IntVectorResize(std.vector* a, uint newSize) {
+		uint size = IntVectorSize(a);
+		if (newSize > (uint)(*(int*)((nint)a + 8) - *(int*)a) >> 2) IntVectorMakeRoom(a, newSize - size);
 		for (uint i = size; i < newSize; i++) ((int*)*(int*)a)[i] = 0;
 		*(int*)((nint)a + 4) = *(int*)a + 4 * (int)newSize;
 	}
@@ -330,12 +330,12 @@ internal unsafe partial class Module1 {
 	/// Makes room for count more elements: a new buffer of half as much again, or of just enough
 	/// when that is short, takes the elements over.
 	/// </summary>
-	internal static void lab(std.vector* a, uint count) {
-		uint size = laa(a), capacity = (uint)(*(int*)((nint)a + 8) - *(int*)a) >> 2;
+	internal static void IntVectorMakeRoom(std.vector* a, uint count) {
+		uint size = IntVectorSize(a), capacity = (uint)(*(int*)((nint)a + 8) - *(int*)a) >> 2;
 		if (capacity - size >= count) return;
 		uint n = Math.Max(capacity + capacity / 2, size + count);
 		int* p = (int*)@new(4 * n);
-		lan((int*)*(int*)a, (int*)*(int*)((nint)a + 4), p);
+		CopyInts((int*)*(int*)a, (int*)*(int*)((nint)a + 4), p);
 		delete((void*)*(int*)a);
 		*(int*)a = (int)p;
 		*(int*)((nint)a + 4) = (int)(p + size);
@@ -346,7 +346,7 @@ internal unsafe partial class Module1 {
 	/// EndEdit: tells the owner (WM_NOTIFY, GVN_ENDLABELEDIT -176) the cell (+116 row, +120 column),
 	/// the text and the last key (+128), then closes the edit.
 	/// </summary>
-	internal static void lcd(CInPlaceEdit* a) {
+	internal static void InPlaceEditEndEdit(CInPlaceEdit* a) {
 		int h = *(int*)((nint)a + 32);
 		var info = @new(148);
 		*(int*)info = h;

@@ -16,7 +16,7 @@ internal partial class Module1
 			bool constructed = false;
 			try
 			{
-				clone = (memory != null) ? kei(memory, *(int*)((nint)socket + 76), *(int*)((nint)socket + 84)) : null;
+				clone = (memory != null) ? UdpSocketInit(memory, *(int*)((nint)socket + 76), *(int*)((nint)socket + 84)) : null;
 				constructed = true;
 			}
 			finally
@@ -48,7 +48,7 @@ internal partial class Module1
 
 	internal static unsafe void UdpSocketReset(KUDPSocket* socket)
 	{
-		kee((KSocket*)((nint)socket + 52));
+		SocketReset((KSocket*)((nint)socket + 52));
 		*(int*)((nint)socket + 64) = 0;
 		*(short*)((nint)socket + 68) = 0;
 		*(int*)((nint)socket + 80) = 0;
@@ -62,11 +62,11 @@ internal partial class Module1
 	[return: MarshalAs(UnmanagedType.U1)]
 	internal static unsafe bool FormatSocketAddress(CStringEx* text, int kind, uint address, ushort port)
 	{
-		kgr(text, kind);
+		AppendNumber(text, kind);
 		CStringAppend((ATL.CStringT*)text, ',');
-		kdy(text, address);
+		SocketAppendAddress(text, address);
 		CStringAppend((ATL.CStringT*)text, ',');
-		kea(text, port);
+		SocketAppendPort(text, port);
 		return true;
 	}
 
@@ -91,7 +91,7 @@ internal partial class Module1
 			bool constructed = false;
 			try
 			{
-				clone = (memory != null) ? kex(memory, *(int*)((nint)socket + 68)) : null;
+				clone = (memory != null) ? TcpSocketInit(memory, *(int*)((nint)socket + 68)) : null;
 				constructed = true;
 			}
 			finally
@@ -119,13 +119,13 @@ internal partial class Module1
 	[return: MarshalAs(UnmanagedType.U1)]
 	internal static unsafe bool TcpSocketValidate(KTCPSocket* socket)
 	{
-		bool result = kfl(socket);
+		bool result = TcpSocketIsReady(socket);
 		return result;
 	}
 
 	internal static unsafe void TcpSocketReset(KTCPSocket* socket)
 	{
-		kee((KSocket*)((nint)socket + 52));
+		SocketReset((KSocket*)((nint)socket + 52));
 		*(int*)((nint)socket + 64) = 0;
 		*(int*)((nint)socket + 76) = 0;
 		*(short*)((nint)socket + 80) = 0;
@@ -150,7 +150,7 @@ internal partial class Module1
 		if (enabled != (*(byte*)((nint)socket + 72) != 0))
 		{
 			*(bool*)((nint)socket + 72) = enabled;
-			kfj(socket);
+			TcpSocketApplyNoDelay(socket);
 		}
 	}
 
@@ -177,24 +177,24 @@ internal partial class Module1
 		{
 			*(int*)((nint)array + 16) = ((!(item == null)) ? (*(int*)((nint)item + 12)) : (*(int*)((nint)array + 12)));
 		}
-		return jwy((KList*)array, item);
+		return ListRemove((KList*)array, item);
 	}
 
 	internal static unsafe void SparseArrayClear(KSparseArray* array)
 	{
 		*(int*)((nint)array + 16) = 0;
-		jxb((KList*)array);
+		ListReset((KList*)array);
 	}
 
 	internal static unsafe KStreamMenu* StreamMenuInit(KStreamMenu* menu)
 	{
-		jwq((KList*)menu);
+		ListInit((KList*)menu);
 		return menu;
 	}
 
 	internal static unsafe void StreamMenuDestroy(KStreamMenu* menu)
 	{
-		jws((KList*)menu);
+		ListDestroy((KList*)menu);
 	}
 
 	internal static unsafe void StreamMenuAdd(KStreamMenu* menu, KStream* stream)
@@ -204,7 +204,7 @@ internal partial class Module1
 		bool constructed = false;
 		try
 		{
-			item = (memory != null) ? kgj(memory) : null;
+			item = (memory != null) ? StreamMenuStreamInit(memory) : null;
 			constructed = true;
 		}
 		finally
@@ -218,7 +218,7 @@ internal partial class Module1
 		if (item != null)
 		{
 			*(int*)((nint)item + 16) = (int)stream;
-			jwv((KList*)menu, (KListItem*)item, 0);
+			ListInsert((KList*)menu, (KListItem*)item, 0);
 		}
 	}
 
@@ -241,7 +241,7 @@ internal partial class Module1
 			bool constructed = false;
 			try
 			{
-				created = (memory != null) ? kgs(memory) : null;
+				created = (memory != null) ? StreamInit(memory) : null;
 				constructed = true;
 			}
 			finally
@@ -384,7 +384,7 @@ internal partial class Module1
 		// The length is read again on each pass and the per-character byte counts are summed.
 		for (int i = 0; i < CStringGetLength((ATL.CSimpleStringT*)src); i++)
 		{
-			int written = khw(stream, (char)StringGetAt(src, i));
+			int written = StreamWriteChar(stream, (char)StringGetAt(src, i));
 			total += written;
 		}
 		return total;
@@ -537,7 +537,7 @@ internal partial class Module1
 		// the new index is handed out.
 		if (size == *(int*)((nint)markup + 20))
 		{
-			jxj((go*)((nint)markup + 12), size / 2 + size, -1);
+			ElemPosArraySetSize((go*)((nint)markup + 12), size / 2 + size, -1);
 		}
 		(*(int*)((nint)markup + 44)) = *(int*)((nint)markup + 44) + 1;
 		return *(int*)((nint)markup + 44) - 1;
@@ -633,14 +633,14 @@ internal partial class Module1
 		CSplashThread* result;
 		try
 		{
-			result = (memory != null) ? kkc(memory) : null;
+			result = (memory != null) ? SplashThreadInit(memory) : null;
 			constructed = true;
 		}
 		finally
 		{
 			if (!constructed)
 			{
-				___CxxCallUnwindDelDtor((delegate*<void*, void>)(&jsv), (void*)memory);
+				___CxxCallUnwindDelDtor((delegate*<void*, void>)(&CObjectOperatorDelete), (void*)memory);
 			}
 		}
 		return (CObject*)result;
@@ -658,7 +658,7 @@ internal partial class Module1
 		// the main window.
 		AttachThreadInput((uint)(*(int*)((nint)thread + 48)), (uint)(*(int*)((nint)app + 48)), 1);
 		CSplashThread* splash = (CSplashThread*)((nint)thread + 68);
-		int result = kkt((CSplashWnd*)splash);
+		int result = SplashWndCreate((CSplashWnd*)splash);
 		*(int*)((nint)thread + 32) = (int)splash;
 		return result;
 	}

@@ -6,13 +6,13 @@ internal partial class Module1
 {
 
     /// <summary>
-    /// When 156 is set and 268 differs from 272, kwq, kzv and CUIntArraySetSize run with 272, 700 and 704 become
-    /// -1, and kyn marks the whole grid modified. Otherwise kxc is called from 268 down to 272
+    /// When 156 is set and 268 differs from 272, GridSetRowCount, IntVectorResize and CUIntArraySetSize run with 272, 700 and 704 become
+    /// -1, and GridSetModified marks the whole grid modified. Otherwise GridDeleteRow is called from 268 down to 272
     /// inclusive, which is nothing when 268 is below 272. Always returns 1.
     /// </summary>
-    internal static unsafe int kxd(CGridCtrl* a)
+    internal static unsafe int GridDeleteNonFixedRows(CGridCtrl* a)
     {
-        kwe(a);
+        GridResetSelectedRange(a);
         int b = *(int*)((nint)a + 272);
         int c;
         int d = *(int*)((nint)a + 268);
@@ -20,13 +20,13 @@ internal partial class Module1
         {
             if (d != b)
             {
-                kwq(a, b);
-                kzv((std.vector*)((nint)a + 1064), (uint)b);
+                GridSetRowCount(a, b);
+                IntVectorResize((std.vector*)((nint)a + 1064), (uint)b);
                 CUIntArraySetSize((CUIntArray*)((nint)a + 284), b, -1);
                 *(int*)((nint)a + 704) = -1;
                 *(int*)((nint)a + 700) = -1;
-                kwi(a);
-                kyn(a, 1, -1, -1);
+                GridResetScrollBars(a);
+                GridSetModified(a, 1, -1, -1);
             }
         }
         else
@@ -36,7 +36,7 @@ internal partial class Module1
             {
                 do
                 {
-                    kxc(a, c);
+                    GridDeleteRow(a, c);
                     c = c - 1;
                 }
                 while (c >= b);
@@ -46,9 +46,9 @@ internal partial class Module1
     }
 
     /// <summary>
-    /// Sums kxx over indices below 272. The result is 0 when 272 is not positive.
+    /// Sums GridGetRowHeight over indices below 272. The result is 0 when 272 is not positive.
     /// </summary>
-    internal static unsafe int kyb(CGridCtrl* a)
+    internal static unsafe int GridGetFixedRowHeight(CGridCtrl* a)
     {
         int b;
         int c = 0;
@@ -57,7 +57,7 @@ internal partial class Module1
         {
             do
             {
-                c = kxx(a, b) + c;
+                c = GridGetRowHeight(a, b) + c;
                 b = b + 1;
             }
             while (b < *(int*)((nint)a + 272));
@@ -65,7 +65,7 @@ internal partial class Module1
         return c;
     }
 
-    internal static unsafe int kyc(CGridCtrl* a)
+    internal static unsafe int GridGetFixedColumnWidth(CGridCtrl* a)
     {
         int b;
         int c = 0;
@@ -74,7 +74,7 @@ internal partial class Module1
         {
             do
             {
-                c = kxy(a, b) + c;
+                c = GridGetColumnWidth(a, b) + c;
                 b = b + 1;
             }
             while (b < *(int*)((nint)a + 280));
@@ -83,9 +83,9 @@ internal partial class Module1
     }
 
     /// <summary>
-    /// Only columns whose kxy is positive are resized, so columns at zero stay at zero.
+    /// Only columns whose GridGetColumnWidth is positive are resized, so columns at zero stay at zero.
     /// </summary>
-    internal static unsafe void kyf(CGridCtrl* a, uint nAutoSizeStyle)
+    internal static unsafe void GridAutoSizeColumns(CGridCtrl* a, uint nAutoSizeStyle)
     {
         int b;
         int c = *(int*)((nint)a + 276);
@@ -94,21 +94,21 @@ internal partial class Module1
         {
             do
             {
-                if (kxy(a, b) > 0)
+                if (GridGetColumnWidth(a, b) > 0)
                 {
-                    kyd(a, b, nAutoSizeStyle, 0);
+                    GridAutoSizeColumn(a, b, nAutoSizeStyle, 0);
                 }
                 b = b + 1;
             }
             while (b < c);
         }
-        kwi(a);
+        GridResetScrollBars(a);
     }
 
     /// <summary>
-    /// Only rows whose kxx is positive are resized.
+    /// Only rows whose GridGetRowHeight is positive are resized.
     /// </summary>
-    internal static unsafe void kyg(CGridCtrl* a)
+    internal static unsafe void GridAutoSizeRows(CGridCtrl* a)
     {
         int b;
         int c = *(int*)((nint)a + 268);
@@ -117,51 +117,51 @@ internal partial class Module1
         {
             do
             {
-                if (kxx(a, b) > 0)
+                if (GridGetRowHeight(a, b) > 0)
                 {
-                    kye(a, b, 0);
+                    GridAutoSizeRow(a, b, 0);
                 }
                 b = b + 1;
             }
             while (b < c);
         }
-        kwi(a);
+        GridResetScrollBars(a);
     }
 
-    internal static unsafe void kyk(CGridCtrl* a, int nWhichLines)
+    internal static unsafe void GridSetGridLines(CGridCtrl* a, int nWhichLines)
     {
         *(int*)((nint)a + 168) = nWhichLines;
-        kyo(a);
+        GridRefresh(a);
     }
 
     /// <summary>
-    /// Clears 1020 and resets 204 to 0 around the mode change, so kzl does nothing until 204 is set
+    /// Clears 1020 and resets 204 to 0 around the mode change, so GridOnFixedColumnClick does nothing until 204 is set
     /// again.
     /// </summary>
-    internal static unsafe void kyl(CGridCtrl* a, int bEnableListMode)
+    internal static unsafe void GridSetListMode(CGridCtrl* a, int bEnableListMode)
     {
-        kwe(a);
-        kym(a, -1);
+        GridResetSelectedRange(a);
+        GridSetSortColumn(a, -1);
         *(int*)((nint)a + 184) = bEnableListMode;
         *(int*)((nint)a + 204) = 0;
-        kyo(a);
+        GridRefresh(a);
     }
 
     /// <summary>
-    /// The old column at 1020 goes to kyt before it is replaced, then the new column does. A
+    /// The old column at 1020 goes to GridRedrawCell before it is replaced, then the new column does. A
     /// negative value means none and is skipped.
     /// </summary>
-    internal static unsafe void kym(CGridCtrl* a, int nCol)
+    internal static unsafe void GridSetSortColumn(CGridCtrl* a, int nCol)
     {
         int b = *(int*)((nint)a + 1020);
         if (b >= 0)
         {
-            kyt(a, 0, b);
+            GridRedrawCell(a, 0, b);
         }
         *(int*)((nint)a + 1020) = nCol;
         if (nCol >= 0)
         {
-            kyt(a, 0, nCol);
+            GridRedrawCell(a, 0, nCol);
         }
     }
 
@@ -170,24 +170,24 @@ internal partial class Module1
     /// the grid flag at 176; clearing it leaves that flag unchanged. Without a full cell, 176 takes
     /// bModified directly.
     /// </summary>
-    internal static unsafe void kyn(CGridCtrl* a, int bModified, int nRow, int nCol)
+    internal static unsafe void GridSetModified(CGridCtrl* a, int bModified, int nRow, int nCol)
     {
         // A negative column, or the column held at 1020, clears 1020.
         if (nCol < 0 || nCol == *(int*)((nint)a + 1020))
         {
-            kym(a, -1);
+            GridSetSortColumn(a, -1);
         }
         if (nRow >= 0 && nCol >= 0)
         {
             if (bModified != 0)
             {
-                kxp(a, nRow, nCol, (uint)(kxq(a, nRow, nCol) | 128));
+                GridSetItemState(a, nRow, nCol, (uint)(GridGetItemState(a, nRow, nCol) | 128));
                 *(int*)((nint)a + 176) = 1;
             }
             else
             {
                 // 4294967167 is ~128, so every state bit except 128 is kept.
-                kxp(a, nRow, nCol, (uint)(kxq(a, nRow, nCol) & 4294967167));
+                GridSetItemState(a, nRow, nCol, (uint)(GridGetItemState(a, nRow, nCol) & 4294967167));
             }
         }
         else
@@ -209,7 +209,7 @@ internal partial class Module1
                     {
                         do
                         {
-                            kxp(a, c, b, (uint)(kxq(a, c, b) & 4294967167));
+                            GridSetItemState(a, c, b, (uint)(GridGetItemState(a, c, b) & 4294967167));
                             b = b + 1;
                         }
                         while (b < *(int*)((nint)a + 276));
@@ -225,7 +225,7 @@ internal partial class Module1
     /// Erases and repaints only when the grid is non-null, a handle exists at 32 and 196 is
     /// nonzero.
     /// </summary>
-    internal static unsafe void kyo(CGridCtrl* a)
+    internal static unsafe void GridRefresh(CGridCtrl* a)
     {
         if (a != null && ((*(int*)((nint)a + 32)) != 0) && *(int*)((nint)a + 196) != 0)
         {
@@ -236,18 +236,18 @@ internal partial class Module1
     /// <summary>
     /// A CCellID holds the row at offset 0 and the column at 4.
     /// </summary>
-    internal static unsafe int kyq(CGridCtrl* a, CCellID* cell)
+    internal static unsafe int GridIsCellEditable(CGridCtrl* a, CCellID* cell)
     {
-        return kyq(a, *(int*)cell, *(int*)((nint)cell + 4));
+        return GridIsCellEditable(a, *(int*)cell, *(int*)((nint)cell + 4));
     }
 
     /// <summary>
     /// Returns 1 only when 172 is nonzero and bit 8 of the cell state is clear.
     /// </summary>
-    internal static unsafe int kyq(CGridCtrl* a, int nRow, int nCol)
+    internal static unsafe int GridIsCellEditable(CGridCtrl* a, int nRow, int nCol)
     {
         int b;
-        if (*(int*)((nint)a + 172) != 0 && ((uint)(kxq(a, nRow, nCol) & 8)) == 0U)
+        if (*(int*)((nint)a + 172) != 0 && ((uint)(GridGetItemState(a, nRow, nCol) & 8)) == 0U)
         {
             b = 1;
         }
@@ -258,17 +258,17 @@ internal partial class Module1
         return b;
     }
 
-    internal static unsafe int kyr(CGridCtrl* a, CCellID* cell)
+    internal static unsafe int GridIsCellSelected(CGridCtrl* a, CCellID* cell)
     {
-        return kyr(a, *(int*)cell, *(int*)((nint)cell + 4));
+        return GridIsCellSelected(a, *(int*)cell, *(int*)((nint)cell + 4));
     }
 
-    internal static unsafe int kyt(CGridCtrl* a, CCellID* cell)
+    internal static unsafe int GridRedrawCell(CGridCtrl* a, CCellID* cell)
     {
-        return kyt(a, *(int*)cell, *(int*)((nint)cell + 4));
+        return GridRedrawCell(a, *(int*)cell, *(int*)((nint)cell + 4));
     }
 
-    internal static unsafe int kyu(CGridCtrl* a, uint nFlags, short zDelta, CPoint pt)
+    internal static unsafe int GridOnMouseWheel(CGridCtrl* a, uint nFlags, short zDelta, CPoint pt)
     {
         int b, c;
         uint d;
@@ -349,7 +349,7 @@ internal partial class Module1
     /// Each value is applied only when it is above -1, so -1 leaves that setting unchanged. Zero is
     /// stored.
     /// </summary>
-    internal static unsafe void kzb(CGridCtrl* a, int nHeaderHeight, int nFooterHeight, int nLeftMargin, int nRightMargin, int nTopMargin, int nBottomMargin, int nGap)
+    internal static unsafe void GridSetPrintMarginInfo(CGridCtrl* a, int nHeaderHeight, int nFooterHeight, int nLeftMargin, int nRightMargin, int nTopMargin, int nBottomMargin, int nGap)
     {
         if (nHeaderHeight > -1)
         {
@@ -381,47 +381,47 @@ internal partial class Module1
         }
     }
 
-    internal static unsafe void kzj(CGridCtrl* a, CDC* pDC, CPrintInfo* pInfo)
+    internal static unsafe void GridOnEndPrinting(CGridCtrl* a, CDC* pDC, CPrintInfo* pInfo)
     {
         CGdiObjectDeleteObject((CGdiObject*)((nint)a + 624));
     }
 
     /// <summary>
-    /// Acts only when kvm accepts the cell and 204 is nonzero. A row below 272 stores 1 at 656 and
-    /// any other row stores 3, before kvu runs.
+    /// Acts only when GridIsValidCell accepts the cell and 204 is nonzero. A row below 272 stores 1 at 656 and
+    /// any other row stores 3, before GridSortByColumn runs.
     /// </summary>
-    internal static unsafe void kzl(CGridCtrl* a, CCellID* cell)
+    internal static unsafe void GridOnFixedColumnClick(CGridCtrl* a, CCellID* cell)
     {
-        if (((kvm(a, cell)) != 0) && *(int*)((nint)a + 204) != 0)
+        if (((GridIsValidCell(a, cell)) != 0) && *(int*)((nint)a + 204) != 0)
         {
             if ((*(int*)cell) < *(int*)((nint)a + 272))
             {
                 *(int*)((nint)a + 656) = 1;
-                kvu(a, cell);
+                GridSortByColumn(a, cell);
             }
             else
             {
                 *(int*)((nint)a + 656) = 3;
-                kvu(a, cell);
+                GridSortByColumn(a, cell);
             }
         }
     }
 
-    internal static unsafe void kzt(fv* a, int nIndex, fw* newElement, int nCount)
+    internal static unsafe void RowArrayInsertAt(fv* a, int nIndex, fw* newElement, int nCount)
     {
         CObArrayInsertAt((CObArray*)a, nIndex, (CObject*)newElement, nCount);
     }
 
-    internal static unsafe void kzu(std.vector* a)
+    internal static unsafe void IntVectorDestroy(std.vector* a)
     {
-        lac(a);
+        IntVectorFreeBuffer(a);
     }
 
     /// <summary>
     /// Appends *_Val. If _Val points into this vector's own storage, its index is taken before any
     /// growth, because lab can move the buffer and leave _Val pointing at freed memory.
     /// </summary>
-    internal static unsafe void kzw(std.vector* a, int* _Val)
+    internal static unsafe void IntVectorPushBack(std.vector* a, int* _Val)
     {
         int* b;
         uint c = (uint)(*(int*)((nint)a + 4));
@@ -431,7 +431,7 @@ internal partial class Module1
             nint i = ((nint)_Val - (*(int*)a)) >> 2;
             if ((int)c == (*(int*)((nint)a + 8)))
             {
-                lab(a, 1U);
+                IntVectorMakeRoom(a, 1U);
             }
             int* f;
             // The source element is located again from the saved index, after any growth.
@@ -448,7 +448,7 @@ internal partial class Module1
         {
             if ((int)c == *(int*)((nint)a + 8))
             {
-                lab(a, 1U);
+                IntVectorMakeRoom(a, 1U);
             }
             d = (int*)(*(int*)((nint)a + 4));
             if ((d != null))
@@ -462,18 +462,18 @@ internal partial class Module1
     /// <summary>
     /// Sets end back to begin and keeps the buffer.
     /// </summary>
-    internal static unsafe void kzy(std.vector* a)
+    internal static unsafe void IntVectorClear(std.vector* a)
     {
         ContainerOrphanAll((std._Container_base0*)a);
         *(int*)((nint)a + 4) = *(int*)a;
     }
 
-    internal static unsafe void kzz(fw* a, int nIndex, CGridCellBase* newElement, int nCount)
+    internal static unsafe void CellArrayInsertAt(fw* a, int nIndex, CGridCellBase* newElement, int nCount)
     {
         CObArrayInsertAt((CObArray*)a, nIndex, (CObject*)newElement, nCount);
     }
 
-    internal static unsafe uint laa(std.vector* a)
+    internal static unsafe uint IntVectorSize(std.vector* a)
     {
         return (uint)((*(int*)((nint)a + 4)) - (*(int*)a)) >> 2;
     }
@@ -482,7 +482,7 @@ internal partial class Module1
     /// Does nothing when begin is null. Otherwise it frees the buffer and zeroes begin, end and
     /// capacity.
     /// </summary>
-    internal static unsafe void lac(std.vector* a)
+    internal static unsafe void IntVectorFreeBuffer(std.vector* a)
     {
         if (((*(int*)a) != 0))
         {
@@ -497,7 +497,7 @@ internal partial class Module1
     /// <summary>
     /// Uses memmove, so the ranges may overlap. Returns one past the last int written.
     /// </summary>
-    internal static unsafe int* lan(int* _First, int* _Last, int* _Dest)
+    internal static unsafe int* CopyInts(int* _First, int* _Last, int* _Dest)
     {
         uint a = (uint)(int)((((nint)_Last - (nint)_First) >> 2) * 4);
         memmove((void*)_Dest, (void*)_First, (uint)a);
@@ -506,20 +506,20 @@ internal partial class Module1
 
     /// <summary>
     /// Links the assoc onto the free list (next pointer at 12, head at 16) and decrements the count
-    /// at 12. When the count reaches zero, lai runs.
+    /// at 12. When the count reaches zero, CellIDMapRemoveAll runs.
     /// </summary>
-    internal static unsafe void laq(ga* a, ga.CAssoc* A_0)
+    internal static unsafe void CellMapFreeAssoc(ga* a, ga.CAssoc* A_0)
     {
         *(int*)((nint)A_0 + 12) = *(int*)((nint)a + 16);
         *(int*)((nint)a + 16) = (int)A_0;
         *(int*)((nint)a + 12) = (*(int*)((nint)a + 12)) + -1;
         if (*(int*)((nint)a + 12) == 0)
         {
-            lai(a);
+            CellIDMapRemoveAll(a);
         }
     }
 
-    internal static unsafe void las(CArchive* ar, CCellID* pElements, int nCount)
+    internal static unsafe void SerializeCellIdElements(CArchive* ar, CCellID* pElements, int nCount)
     {
         if (((nCount != 0) && ((pElements == null))))
         {
@@ -598,7 +598,7 @@ internal partial class Module1
         }
     }
 
-    internal static unsafe int* lax(int* _Dest, uint _Count, int* _Val)
+    internal static unsafe int* FillInts(int* _Dest, uint _Count, int* _Val)
     {
         if ((((uint)(_Count)) > 0U))
         {
@@ -613,7 +613,7 @@ internal partial class Module1
         return _Dest;
     }
 
-    internal static unsafe int* lay(int* _First, int* _Last, int* _Dest, std.allocator* __unnamed003, int* __unnamed004, std._Scalar_ptr_iterator_tag __unnamed005)
+    internal static unsafe int* UninitializedCopyInts(int* _First, int* _Last, int* _Dest, std.allocator* __unnamed003, int* __unnamed004, std._Scalar_ptr_iterator_tag __unnamed005)
     {
         uint a = (uint)(int)((((nint)_Last - (nint)_First) >> 2) * 4);
         return (int*)((nint)memmove((void*)_Dest, (void*)_First, (uint)a) + (int)a);
@@ -624,11 +624,11 @@ internal partial class Module1
     /// elements with _Mid at index 2 that is index 3. An empty half skips the rotation but still
     /// returns this position.
     /// </summary>
-    internal static unsafe int* lbn(int* _First, int* _Mid, int* _Last)
+    internal static unsafe int* RotateInts(int* _First, int* _Mid, int* _Last)
     {
         if ((((nint)_First != (nint)_Mid) && ((nint)_Mid != (nint)_Last)))
         {
-            lbq(_First, _Mid, _Last, null, null);
+            RotateIntCycles(_First, _Mid, _Last, null, null);
         }
         return (int*)((((nint)_Last - (nint)_Mid) >> 2) * 4 + (nint)_First);
     }
@@ -636,7 +636,7 @@ internal partial class Module1
     /// <summary>
     /// Copies backward: the block ends at _Dest, and its start is returned.
     /// </summary>
-    internal static unsafe int* lbp(int* _First, int* _Last, int* _Dest, std._Scalar_ptr_iterator_tag __unnamed003)
+    internal static unsafe int* CopyIntsBackward(int* _First, int* _Last, int* _Dest, std._Scalar_ptr_iterator_tag __unnamed003)
     {
         int* a;
         uint b = (uint)(int)((((nint)_Last - (nint)_First) >> 2) * 4);
@@ -650,7 +650,7 @@ internal partial class Module1
     /// number of cycles is gcd(total, _Mid - _First). For example, 6 elements with _Mid at index 4
     /// give gcd 2, so there are two cycles of three positions each.
     /// </summary>
-    internal static unsafe void lbq(int* _First, int* _Mid, int* _Last, int* __unnamed003, int* __unnamed004)
+    internal static unsafe void RotateIntCycles(int* _First, int* _Mid, int* _Last, int* __unnamed003, int* __unnamed004)
     {
         int a;
         int* b;
@@ -715,7 +715,7 @@ internal partial class Module1
         }
     }
 
-    internal static unsafe AFX_MSGMAP* lbv(CInPlaceEdit* a)
+    internal static unsafe AFX_MSGMAP* GetInPlaceEditMessageMap(CInPlaceEdit* a)
     {
         return GetInPlaceEditThisMessageMap();
     }
@@ -725,7 +725,7 @@ internal partial class Module1
     /// Ctrl is down (GetKeyState(17) negative). The key is saved at 128 first. All other cases get
     /// default handling.
     /// </summary>
-    internal static unsafe void lbx(CInPlaceEdit* a, uint nChar, uint nRepCnt, uint nFlags)
+    internal static unsafe void InPlaceEditOnKeyDown(CInPlaceEdit* a, uint nChar, uint nRepCnt, uint nFlags)
     {
         switch (nChar)
         {
@@ -747,23 +747,23 @@ internal partial class Module1
     }
 
     /// <summary>
-    /// Default processing runs before lcd.
+    /// Default processing runs before InPlaceEditEndEdit.
     /// </summary>
-    internal static unsafe void lby(CInPlaceEdit* a, CWnd* pNewWnd)
+    internal static unsafe void InPlaceEditOnKillFocus(CInPlaceEdit* a, CWnd* pNewWnd)
     {
         CWndDefault((CWnd*)a);
-        lcd(a);
+        InPlaceEditEndEdit(a);
     }
 
     /// <summary>
     /// 4 is DLGC_WANTALLKEYS, so dialog navigation keys reach the edit.
     /// </summary>
-    internal static unsafe uint lca(CInPlaceEdit* a)
+    internal static unsafe uint InPlaceEditOnGetDlgCode(CInPlaceEdit* a)
     {
         return 4U;
     }
 
-    internal static unsafe int lcb(CInPlaceEdit* a, tagMSG* pMsg)
+    internal static unsafe int InPlaceEditPreTranslateMessage(CInPlaceEdit* a, tagMSG* pMsg)
     {
         // 262 is WM_SYSCHAR. Returning 1 swallows it before translation.
         if ((*(int*)((nint)pMsg + 4) == 262))
@@ -773,18 +773,18 @@ internal partial class Module1
         return (int)(((long)CWndPreTranslateMessage((CWnd*)a, pMsg)));
     }
 
-    internal static unsafe AFX_MSGMAP* lch(CTitleTip* a)
+    internal static unsafe AFX_MSGMAP* GetTitleTipMessageMap(CTitleTip* a)
     {
         return GetTitleTipThisMessageMap();
     }
 
-    internal static unsafe int lck(CTitleTip* a)
+    internal static unsafe int TitleTipDestroyWindow(CTitleTip* a)
     {
         *(int*)((nint)a + 160) = 0;
         return (int)(((long)CWndDestroyWindow((CWnd*)a)));
     }
 
-    internal static unsafe void lcm(CTitleTip* a)
+    internal static unsafe void TitleTipHide(CTitleTip* a)
     {
         int d;
         if (a == null)
@@ -826,13 +826,13 @@ internal partial class Module1
         }
     }
 
-    internal static unsafe int lct(CHyperLink* a)
+    internal static unsafe int HyperLinkDestroyWindow(CHyperLink* a)
     {
         KillTimer(*(int*)((nint)a + 32), (uint)(*(int*)((nint)a + 312)));
         return (int)((long)CWndDestroyWindow((CWnd*)a));
     }
 
-    internal static unsafe int lcu(CHyperLink* a, tagMSG* pMsg)
+    internal static unsafe int HyperLinkPreTranslateMessage(CHyperLink* a, tagMSG* pMsg)
     {
         // 1031 is TTM_RELAYEVENT, which relays every message to the tooltip at 200 before normal
         // translation.
@@ -840,35 +840,35 @@ internal partial class Module1
         return (int)((long)CWndPreTranslateMessage((CWnd*)a, pMsg));
     }
 
-    internal static unsafe AFX_MSGMAP* lcw(CHyperLink* a)
+    internal static unsafe AFX_MSGMAP* GetHyperLinkMessageMap(CHyperLink* a)
     {
         return GetHyperLinkThisMessageMap();
     }
 
-    internal static unsafe void lcy(CHyperLink* a)
+    internal static unsafe void HyperLinkOnClicked(CHyperLink* a)
     {
         *(int*)((nint)a + 128) = 0;
         int b;
-        int c = ldm(a, CStringGetString((ATL.CSimpleStringT*)((nint)a + 144)), 5);
+        int c = HyperLinkGotoUrl(a, CStringGetString((ATL.CSimpleStringT*)((nint)a + 144)), 5);
         // 5 is passed as the show command (SW_SHOW). A result above 32 counts as success and is
         // stored as the visited flag at 132.
         b = c > 32 ? 1 : 0;
         *(int*)((nint)a + 132) = b;
         if (b == 0)
         {
-            // On failure it beeps with 48 (MB_ICONEXCLAMATION) and passes the result code to ldl.
+            // On failure it beeps with 48 (MB_ICONEXCLAMATION) and passes the result code to HyperLinkReportError.
             MessageBeep(48U);
-            ldl(a, c);
+            HyperLinkReportError(a, c);
         }
         else
         {
-            ldf(a, 1);
+            HyperLinkSetVisited(a, 1);
         }
     }
 
-    internal static unsafe void lda(CHyperLink* a, uint nFlags, CPoint point)
+    internal static unsafe void HyperLinkOnMouseMove(CHyperLink* a, uint nFlags, CPoint point)
     {
-        // Field 128 makes the hover setup run once per entry rather than on every move. lcy clears
+        // Field 128 makes the hover setup run once per entry rather than on every move. HyperLinkOnClicked clears
         // it on click.
         if (*(int*)((nint)a + 128) == 0)
         {
@@ -890,7 +890,7 @@ internal partial class Module1
                 SendMessageW(*(int*)((nint)a + 32), 48, (uint)b, 1);
             }
             InvalidateRect(*(int*)((nint)a + 32), 0, 1);
-            // Starts a 100 ms timer using the ID at 312. lct kills the same ID.
+            // Starts a 100 ms timer using the ID at 312. HyperLinkDestroyWindow kills the same ID.
             SetTimer(*(int*)((nint)a + 32), (uint)(*(int*)((nint)a + 312)), 100, null);
         }
         CWndDefault((CWnd*)a);
@@ -899,7 +899,7 @@ internal partial class Module1
     /// <summary>
     /// Returns 1 only when a cursor is stored at 164.
     /// </summary>
-    internal static unsafe int ldc(CHyperLink* a, CWnd* pWnd, uint nHitTest, uint message)
+    internal static unsafe int HyperLinkOnSetCursor(CHyperLink* a, CWnd* pWnd, uint nHitTest, uint message)
     {
         uint b = (uint)(*(int*)((nint)a + 164));
         if ((b != 0U))
@@ -910,7 +910,7 @@ internal partial class Module1
         return 0;
     }
 
-    internal static unsafe void ldf(CHyperLink* a, int bVisited)
+    internal static unsafe void HyperLinkSetVisited(CHyperLink* a, int bVisited)
     {
         *(int*)((nint)a + 132) = bVisited;
         if ((IsWindow(*(int*)((nint)a + 32))) != 0)
@@ -923,7 +923,7 @@ internal partial class Module1
     /// 136 is updated even without a window, but the font is swapped only when a window exists. A
     /// value of 1 selects the font at 148; any other value selects the one at 156.
     /// </summary>
-    internal static unsafe void ldg(CHyperLink* a, int nUnderline)
+    internal static unsafe void HyperLinkSetUnderline(CHyperLink* a, int nUnderline)
     {
         if (((*(int*)((nint)a + 136)) != nUnderline))
         {
@@ -964,20 +964,20 @@ internal partial class Module1
         }
     }
 
-    internal static unsafe void ldh(CHyperLink* a, int bAutoSize)
+    internal static unsafe void HyperLinkSetAutoSize(CHyperLink* a, int bAutoSize)
     {
         *(int*)((nint)a + 140) = bAutoSize;
         if (((IsWindow(*(int*)((nint)a + 32))) != 0))
         {
-            ldi(a);
+            HyperLinkPositionWindow(a);
         }
     }
 
     /// <summary>
-    /// If ldt throws, c is still false and the finally block frees the 148 bytes. A null allocation
+    /// If ProgressBarInit throws, c is still false and the finally block frees the 148 bytes. A null allocation
     /// returns null.
     /// </summary>
-    internal static unsafe CObject* ldo()
+    internal static unsafe CObject* CreateProgressBar()
     {
         CProgressBar* a = (CProgressBar*)@new(148U);
         bool c = false;
@@ -986,7 +986,7 @@ internal partial class Module1
         {
             if ((a != null))
             {
-                b = ldt(a);
+                b = ProgressBarInit(a);
             }
             else
             {
@@ -998,29 +998,29 @@ internal partial class Module1
         {
             if (!c)
             {
-                ___CxxCallUnwindDelDtor((delegate*<void*, void>)(&jsv), (void*)a);
+                ___CxxCallUnwindDelDtor((delegate*<void*, void>)(&CObjectOperatorDelete), (void*)a);
             }
         }
         return (CObject*)b;
     }
 
-    internal static unsafe CRuntimeClass* ldp()
+    internal static unsafe CRuntimeClass* GetProgressBarBaseClass()
     {
         return ProgressCtrlClass();
     }
 
-    internal static unsafe AFX_MSGMAP* ldr(CProgressBar* a)
+    internal static unsafe AFX_MSGMAP* GetProgressBarMessageMap(CProgressBar* a)
     {
         return GetProgressBarThisMessageMap();
     }
 
-    internal static unsafe int ldz(CProgressBar* a, char* strMessage)
+    internal static unsafe int ProgressBarSetText(CProgressBar* a, char* strMessage)
     {
         CStringAssign((ATL.CStringT*)((nint)a + 124), strMessage);
-        return (int)(((long)lee(a)));
+        return (int)(((long)ProgressBarResize(a)));
     }
 
-    internal static unsafe int lea(CProgressBar* a, int nLower, int nUpper, int nStep)
+    internal static unsafe int ProgressBarSetRange(CProgressBar* a, int nLower, int nUpper, int nStep)
     {
         int b;
         if (a == null)
@@ -1042,7 +1042,7 @@ internal partial class Module1
         return 1;
     }
 
-    internal static unsafe int leb(CProgressBar* a, int nPos)
+    internal static unsafe int ProgressBarSetPos(CProgressBar* a, int nPos)
     {
         int b;
         if (a == null)
@@ -1063,7 +1063,7 @@ internal partial class Module1
         return (int)(SendMessageW(*(int*)((nint)a + 32), 1026, (uint)(nPos), 0));
     }
 
-    internal static unsafe int lec(CProgressBar* a, int nStep)
+    internal static unsafe int ProgressBarSetStep(CProgressBar* a, int nStep)
     {
         int b;
         if (a == null)
@@ -1083,7 +1083,7 @@ internal partial class Module1
         return (int)(SendMessageW(*(int*)((nint)a + 32), 1028, (uint)(nStep), 0));
     }
 
-    internal static unsafe int led(CProgressBar* a)
+    internal static unsafe int ProgressBarStepIt(CProgressBar* a)
     {
         int b;
         if (a == null)
@@ -1103,9 +1103,9 @@ internal partial class Module1
         return (SendMessageW(*(int*)((nint)a + 32), 1029, 0U, 0));
     }
 
-    internal static unsafe int lef(CProgressBar* a, CDC* pDC)
+    internal static unsafe int ProgressBarOnEraseBkgnd(CProgressBar* a, CDC* pDC)
     {
-        lee(a);
+        ProgressBarResize(a);
         return (int)((long)CWndDefault((CWnd*)a));
     }
 
@@ -1113,52 +1113,52 @@ internal partial class Module1
     /// An LTime is copied as two 6-byte parts plus 4 bytes at 12, 16 bytes in all. The slots at
     /// 144, 160 and 176 are therefore 16 bytes apart.
     /// </summary>
-    internal static unsafe void leg(CAthlete* a, LTime* t)
+    internal static unsafe void SetAthleteFinish(CAthlete* a, LTime* t)
     {
         CAthlete* b = (CAthlete*)((nint)a + 144);
-        jvq((int48*)b, (int48*)t);
-        jvq((int48*)((nint)b + 6), (int48*)((nint)t + 6));
+        Int48Copy((int48*)b, (int48*)t);
+        Int48Copy((int48*)((nint)b + 6), (int48*)((nint)t + 6));
         *(int*)((nint)b + 12) = *(int*)((nint)t + 12);
     }
 
-    internal static unsafe void leh(CAthlete* a, LTime* t)
+    internal static unsafe void SetAthleteHighJumpFinish(CAthlete* a, LTime* t)
     {
         CAthlete* b = (CAthlete*)((nint)a + 160);
-        jvq((int48*)b, (int48*)t);
-        jvq((int48*)((nint)b + 6), (int48*)((nint)t + 6));
+        Int48Copy((int48*)b, (int48*)t);
+        Int48Copy((int48*)((nint)b + 6), (int48*)((nint)t + 6));
         *(int*)((nint)b + 12) = *(int*)((nint)t + 12);
     }
 
-    internal static unsafe void lei(CAthlete* a, LTime* t)
+    internal static unsafe void SetAthleteFinalFinish(CAthlete* a, LTime* t)
     {
         CAthlete* b = (CAthlete*)((nint)a + 176);
-        jvq((int48*)b, (int48*)t);
-        jvq((int48*)((nint)b + 6), (int48*)((nint)t + 6));
+        Int48Copy((int48*)b, (int48*)t);
+        Int48Copy((int48*)((nint)b + 6), (int48*)((nint)t + 6));
         *(int*)((nint)b + 12) = *(int*)((nint)t + 12);
     }
 
     /// <summary>
     /// Returns a so that assignments can be chained.
     /// </summary>
-    internal static unsafe LTime* lej(LTime* a, LTime* A_0)
+    internal static unsafe LTime* CopyTime(LTime* a, LTime* A_0)
     {
-        jvq((int48*)a, (int48*)A_0);
-        jvq((int48*)((nint)a + 6), (int48*)((nint)A_0 + 6));
+        Int48Copy((int48*)a, (int48*)A_0);
+        Int48Copy((int48*)((nint)a + 6), (int48*)((nint)A_0 + 6));
         *(int*)((nint)a + 12) = *(int*)((nint)A_0 + 12);
         return a;
     }
 
-    internal static unsafe int lek(CLRound* a)
+    internal static unsafe int GetRoundNumber(CLRound* a)
     {
         return *(int*)((nint)a + 8);
     }
 
-    internal static unsafe int lel(CLEvent* a)
+    internal static unsafe int GetEventNumber(CLEvent* a)
     {
         return *(int*)((nint)a + 4);
     }
 
-    internal static unsafe void lep(CAddEditAthleteDlg* a, CDataExchange* pDX)
+    internal static unsafe void AddEditAthleteDlgDoDataExchange(CAddEditAthleteDlg* a, CDataExchange* pDX)
     {
         DDX_Control(pDX, 1274, (CWnd*)((nint)a + 528));
         DDX_Control(pDX, 1084, (CWnd*)((nint)a + 644));
@@ -1170,42 +1170,42 @@ internal partial class Module1
         DDX_Control(pDX, 1275, (CWnd*)((nint)a + 1880));
     }
 
-    internal static unsafe AFX_MSGMAP* leq(CAddEditAthleteDlg* a)
+    internal static unsafe AFX_MSGMAP* GetAddEditAthleteDlgMessageMap(CAddEditAthleteDlg* a)
     {
         return GetAddEditAthleteDlgThisMessageMap();
     }
 
     internal static unsafe void leu(jk* a)
     {
-        lgo((gl*)a);
+        AffiliationArrayDestroy((gl*)a);
     }
 
     internal static unsafe void lev(jl* a)
     {
-        lgi((gd*)a);
+        StringArrayDestroy((gd*)a);
     }
 
     internal static unsafe void ley(jm* a)
     {
-        lgo((gl*)a);
+        AffiliationArrayDestroy((gl*)a);
     }
 
     internal static unsafe void lfb(jn* a)
     {
-        lgi((gd*)a);
+        StringArrayDestroy((gd*)a);
     }
 
     internal static unsafe void lff(jo* a)
     {
-        lgt((gm*)a);
+        EventArrayDestroy((gm*)a);
     }
 
     internal static unsafe void lfi(jp* a)
     {
-        lgt((gm*)a);
+        EventArrayDestroy((gm*)a);
     }
 
-    internal static unsafe void lfq(CAddEditAthleteDlg* a)
+    internal static unsafe void AddEditAthleteDlgOnComboSelChange(CAddEditAthleteDlg* a)
     {
         HWND__* b;
         // 560 is the handle inside the control at 528 (528 + 32). 327 is CB_GETCURSEL, which
@@ -1217,7 +1217,7 @@ internal partial class Module1
     /// <summary>
     /// Elements are 92 bytes apart, so index 3 starts 276 bytes in. i_index is used as given.
     /// </summary>
-    internal static unsafe CLEvent* lfy(fz* a, int i_index)
+    internal static unsafe CLEvent* EventArrayElementAt(fz* a, int i_index)
     {
         return (CLEvent*)(i_index * 92 + *(int*)((nint)a + 4));
     }
@@ -1226,16 +1226,16 @@ internal partial class Module1
     /// Self-assignment does nothing. Otherwise the array is resized to the source count and then
     /// copied.
     /// </summary>
-    internal static unsafe void lgh(gd* a, gd* src)
+    internal static unsafe void CopyStringArray(gd* a, gd* src)
     {
         if (((nint)a != (nint)src))
         {
-            lgg(a, *(int*)((nint)src + 8), -1);
-            lgz((CStringEx*)(*(int*)((nint)a + 4)), (CStringEx*)(*(int*)((nint)src + 4)), *(int*)((nint)src + 8));
+            StringArraySetSize(a, *(int*)((nint)src + 8), -1);
+            CopyStringElements((CStringEx*)(*(int*)((nint)a + 4)), (CStringEx*)(*(int*)((nint)src + 4)), *(int*)((nint)src + 8));
         }
     }
 
-    internal static unsafe void lgj(gd* a, CArchive* A_0)
+    internal static unsafe void SerializeStringArray(gd* a, CArchive* A_0)
     {
         // Storing writes the count before the elements. Loading reads the count and resizes before
         // reading the elements, so both directions must keep this order.
@@ -1246,16 +1246,16 @@ internal partial class Module1
         else
         {
             uint b = CArchiveReadCount(A_0);
-            lgg(a, (int)b, -1);
+            StringArraySetSize(a, (int)b, -1);
         }
-        lha(A_0, (CStringEx*)(*(int*)((nint)a + 4)), *(int*)((nint)a + 8));
+        SerializeStringElements(A_0, (CStringEx*)(*(int*)((nint)a + 4)), *(int*)((nint)a + 8));
     }
 
     /// <summary>
     /// Valid indices run from 0 to the count at 8 minus 1; any other index throws. Elements are 152
     /// bytes apart.
     /// </summary>
-    internal static unsafe CLRound* lgl(gk* a, int nIndex)
+    internal static unsafe CLRound* RoundArrayGetAt(gk* a, int nIndex)
     {
         if (((nIndex >= 0) && ((nIndex < *(int*)((nint)a + 8)))))
         {
@@ -1265,16 +1265,16 @@ internal partial class Module1
         return null;
     }
 
-    internal static unsafe void lgn(gl* a, gl* src)
+    internal static unsafe void CopyAffiliationArray(gl* a, gl* src)
     {
         if (((nint)a != (nint)src))
         {
-            lhi(a, *(int*)((nint)src + 8), -1);
-            lhl((CAffiliation*)*(int*)((nint)a + 4), (CAffiliation*)*(int*)((nint)src + 4), *(int*)((nint)src + 8));
+            AffiliationArraySetSize(a, *(int*)((nint)src + 8), -1);
+            CopyAffiliationElements((CAffiliation*)*(int*)((nint)a + 4), (CAffiliation*)*(int*)((nint)src + 4), *(int*)((nint)src + 8));
         }
     }
 
-    internal static unsafe void lgp(gl* a, CArchive* A_0)
+    internal static unsafe void SerializeAffiliationArray(gl* a, CArchive* A_0)
     {
         if ((*(int*)((nint)A_0 + 24) & 1) == 0)
         {
@@ -1283,26 +1283,26 @@ internal partial class Module1
         else
         {
             uint b = CArchiveReadCount(A_0);
-            lhi(a, (int)b, -1);
+            AffiliationArraySetSize(a, (int)b, -1);
         }
-        lhm(A_0, (CAffiliation*)*(int*)((nint)a + 4), *(int*)((nint)a + 8));
+        SerializeAffiliationElements(A_0, (CAffiliation*)*(int*)((nint)a + 4), *(int*)((nint)a + 8));
     }
 
-    internal static unsafe int lgr(gm* a)
+    internal static unsafe int EventArrayGetSize(gm* a)
     {
         return *(int*)((nint)a + 8);
     }
 
-    internal static unsafe void lgs(gm* a, gm* src)
+    internal static unsafe void CopyEventArray(gm* a, gm* src)
     {
         if (((nint)a != (nint)src))
         {
-            lhn(a, *(int*)((nint)src + 8), -1);
-            lhp((CLEvent*)*(int*)((nint)a + 4), (CLEvent*)*(int*)((nint)src + 4), *(int*)((nint)src + 8));
+            EventArraySetSize(a, *(int*)((nint)src + 8), -1);
+            CopyEventElements((CLEvent*)*(int*)((nint)a + 4), (CLEvent*)*(int*)((nint)src + 4), *(int*)((nint)src + 8));
         }
     }
 
-    internal static unsafe void lgu(gm* a, CArchive* A_0)
+    internal static unsafe void SerializeEventArray(gm* a, CArchive* A_0)
     {
         if ((*(int*)((nint)A_0 + 24) & 1) == 0)
         {
@@ -1311,12 +1311,12 @@ internal partial class Module1
         else
         {
             uint b = CArchiveReadCount(A_0);
-            lhn(a, (int)b, -1);
+            EventArraySetSize(a, (int)b, -1);
         }
-        lhq(A_0, (CLEvent*)*(int*)((nint)a + 4), *(int*)((nint)a + 8));
+        SerializeEventElements(A_0, (CLEvent*)*(int*)((nint)a + 4), *(int*)((nint)a + 8));
     }
 
-    internal static unsafe CStringEx* lgy(gd* a, int nIndex)
+    internal static unsafe CStringEx* StringArrayGetAt(gd* a, int nIndex)
     {
         if (((nIndex >= 0) && ((nIndex < *(int*)((nint)a + 8)))))
         {
@@ -1330,7 +1330,7 @@ internal partial class Module1
     /// Null pointers throw only when nCount is nonzero. a is the byte distance from source to
     /// destination, so each destination is derived from its source.
     /// </summary>
-    internal static unsafe void lgz(CStringEx* pDest, CStringEx* pSrc, int nCount)
+    internal static unsafe void CopyStringElements(CStringEx* pDest, CStringEx* pSrc, int nCount)
     {
         if (nCount != 0)
         {
@@ -1349,7 +1349,7 @@ internal partial class Module1
         }
     }
 
-    internal static unsafe void lha(CArchive* ar, CStringEx* pElements, int nCount)
+    internal static unsafe void SerializeStringElements(CArchive* ar, CStringEx* pElements, int nCount)
     {
         if (((nCount != 0) && ((pElements == null))))
         {
@@ -1421,7 +1421,7 @@ internal partial class Module1
     /// A negative index throws. An index at or past the count first grows the array to nIndex + 1.
     /// Elements are 32 bytes apart.
     /// </summary>
-    internal static unsafe void lhc(ge* a, int nIndex, CMark* newElement)
+    internal static unsafe void SetMarkAtGrow(ge* a, int nIndex, CMark* newElement)
     {
         if ((nIndex < 0))
         {
@@ -1429,8 +1429,8 @@ internal partial class Module1
         }
         if ((nIndex >= *(int*)((nint)a + 8)))
         {
-            lhb(a, (int)(nIndex + 1), -1);
+            MarkArraySetSize(a, (int)(nIndex + 1), -1);
         }
-        loz((CMark*)((nIndex << 5) + *(int*)((nint)a + 4)), newElement);
+        CopyMark((CMark*)((nIndex << 5) + *(int*)((nint)a + 4)), newElement);
     }
 }

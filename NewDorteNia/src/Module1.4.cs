@@ -1,7 +1,7 @@
 using ATL;
 
 internal unsafe partial class Module1 {
-    internal static CAthlete* loa(CAthlete* a, CAthlete* ath) {
+    internal static CAthlete* CopyAthlete(CAthlete* a, CAthlete* ath) {
         // Copying a record onto itself is skipped so the string and array copies below never read
         // from what they are overwriting.
         if (a != ath) {
@@ -14,30 +14,30 @@ internal unsafe partial class Module1 {
             CStringAssign(&a->LastName, &ath->LastName);
             CStringAssign(&a->FirstName, &ath->FirstName);
 
-            lmo(&a->Affils, &ath->Affils);
+            CopyAffiliation(&a->Affils, &ath->Affils);
             CStringAssign(&a->Nationality, &ath->Nationality);
             a->Gender = ath->Gender;
 
-            jvq(&a->Finish.Wind, &ath->Finish.Wind);
-            jvq(&a->Finish.SplitTime, &ath->Finish.SplitTime);
+            Int48Copy(&a->Finish.Wind, &ath->Finish.Wind);
+            Int48Copy(&a->Finish.SplitTime, &ath->Finish.SplitTime);
 
             a->Finish.Place = ath->Finish.Place;
             CStringAssign(&a->IndivEventCode, &ath->IndivEventCode);
-            lpm(&a->Events, &ath->Events);
-            lpq(&a->HistoricResults, &ath->HistoricResults);
-            lpu(&a->Predecessors, &ath->Predecessors);
-            loz(&a->PreferredMark, &ath->PreferredMark);
-            jvq(&a->HighJumpFinish.Wind, &ath->HighJumpFinish.Wind);
-            jvq(&a->HighJumpFinish.SplitTime, &ath->HighJumpFinish.SplitTime);
+            CopyAthleteEventsArray(&a->Events, &ath->Events);
+            CopyMarkArray(&a->HistoricResults, &ath->HistoricResults);
+            CopySplitArray(&a->Predecessors, &ath->Predecessors);
+            CopyMark(&a->PreferredMark, &ath->PreferredMark);
+            Int48Copy(&a->HighJumpFinish.Wind, &ath->HighJumpFinish.Wind);
+            Int48Copy(&a->HighJumpFinish.SplitTime, &ath->HighJumpFinish.SplitTime);
 
             a->HighJumpFinish.Place = ath->HighJumpFinish.Place;
-            loz(&a->TrialHJMark, &ath->TrialHJMark);
-            jvq(&a->FinalFinish.Wind, &ath->FinalFinish.Wind);
-            jvq(&a->FinalFinish.SplitTime, &ath->FinalFinish.SplitTime);
+            CopyMark(&a->TrialHJMark, &ath->TrialHJMark);
+            Int48Copy(&a->FinalFinish.Wind, &ath->FinalFinish.Wind);
+            Int48Copy(&a->FinalFinish.SplitTime, &ath->FinalFinish.SplitTime);
 
             a->FinalFinish.Place = ath->FinalFinish.Place;
-            jvq(&a->SEvtFinish.Wind, &ath->SEvtFinish.Wind);
-            jvq(&a->SEvtFinish.SplitTime, &ath->SEvtFinish.SplitTime);
+            Int48Copy(&a->SEvtFinish.Wind, &ath->SEvtFinish.Wind);
+            Int48Copy(&a->SEvtFinish.SplitTime, &ath->SEvtFinish.SplitTime);
 
             a->SEvtFinish.Place = ath->SEvtFinish.Place;
             a->HasSEvtFinish = ath->HasSEvtFinish;
@@ -46,8 +46,8 @@ internal unsafe partial class Module1 {
             a->GoalPoints = ath->GoalPoints;
             a->Rule39_IAAF_Cat = ath->Rule39_IAAF_Cat;
             CStringAssign(&a->SexParam, &ath->SexParam);
-            lll(&a->RecentItems, &ath->RecentItems);
-            lgh(&a->SEPoints, &ath->SEPoints);
+            CopyRelayAthleteArray(&a->RecentItems, &ath->RecentItems);
+            CopyStringArray(&a->SEPoints, &ath->SEPoints);
             CStringAssign(&a->ARR_CAU_PEN, &ath->ARR_CAU_PEN);
             a->HasSEvtResults = ath->HasSEvtResults;
             int num = ath->Flags;
@@ -65,11 +65,11 @@ internal unsafe partial class Module1 {
     /// Returns 1 only when Bib, both names and the affiliations all pass their checks; any failure
     /// gives 0.
     /// </summary>
-    internal static int lob(CAthlete* a) {
+    internal static int IsAthleteEmpty(CAthlete* a) {
         if (CStringIsEmpty(&a->Bib)) {
             if (CStringIsEmpty(&a->LastName)) {
                 if (CStringIsEmpty(&a->FirstName)) {
-                    if (lmp(&a->Affils)) {
+                    if (IsAffiliationEmpty(&a->Affils)) {
                         return 1;
                     }
                 }
@@ -79,7 +79,7 @@ internal unsafe partial class Module1 {
         return 0;
     }
 
-    internal static int lof(CAthlete* a, CAthlete* evt) {
+    internal static int AthletesEqual(CAthlete* a, CAthlete* evt) {
         // Records with SEvt results match on nationality and last name alone; the bib, first name,
         // affiliation and sex checks below apply only to the others.
         if (a->HasSEvtResults != 0) {
@@ -97,7 +97,7 @@ internal unsafe partial class Module1 {
             return 0;
         }
 
-        if (lmn(&a->Affils, &evt->Affils) == 0) {
+        if (AffiliationsEqual(&a->Affils, &evt->Affils) == 0) {
             return 0;
         }
 
@@ -109,14 +109,14 @@ internal unsafe partial class Module1 {
     }
 
     internal static void loh(kq* array) {
-        lpr((ge*)array);
+        MarkArrayDestroy((ge*)array);
     }
 
     internal static void lok(kr* array) {
-        lpr((ge*)array);
+        MarkArrayDestroy((ge*)array);
     }
 
-    internal static CAthleteEvents* lov(CAthleteEvents* a, CAthleteEvents* evts) {
+    internal static CAthleteEvents* CopyAthleteEvents(CAthleteEvents* a, CAthleteEvents* evts) {
         if (a != evts) {
             a->AthNum = evts->AthNum;
             a->EventType = evts->EventType;
@@ -125,7 +125,7 @@ internal unsafe partial class Module1 {
         return a;
     }
 
-    internal static CMark* loz(CMark* a, CMark* mrk) {
+    internal static CMark* CopyMark(CMark* a, CMark* mrk) {
         a->InCompType = mrk->InCompType;
         a->CompCode = mrk->CompCode;
         a->Auxiliary = mrk->Auxiliary;
@@ -134,11 +134,11 @@ internal unsafe partial class Module1 {
         return a;
     }
 
-    internal static CStringEx* lpa(CMark* mark) {
+    internal static CStringEx* GetMarkPreferredString(CMark* mark) {
         return &mark->PreferredToStringMetric;
     }
 
-    internal static int lpb(CMark* a) {
+    internal static int CountSpecialMarkCodes(CMark* a) {
         int count = 0;
         int inCompType = a->InCompType;
         // Counts how many of the three mark codes hold one of the values -1, -2 or -3; the result
@@ -162,7 +162,7 @@ internal unsafe partial class Module1 {
 
     //2.54cm/inch
     //100.0cm/meter
-    internal static void lpd(CMark* a, int eventType, int resultingMeasurementSystem) {
+    internal static void ConvertMarkMeasurement(CMark* a, int eventType, int resultingMeasurementSystem) {
         // Only positive measurements are converted; zero and negative values (no mark or a special
         // result) are left as they are.
         double num = a->Measurement;
@@ -198,7 +198,7 @@ internal unsafe partial class Module1 {
         }
     }
 
-    internal static CSplit* lpi(CSplit* a, CSplit* mrk) {
+    internal static CSplit* CopySplit(CSplit* a, CSplit* mrk) {
         CStringAssign(&a->SplitMark, &mrk->SplitMark);
         CStringAssign(&a->Pace, &mrk->Pace);
         return a;
@@ -333,14 +333,14 @@ internal unsafe partial class Module1 {
         return 0;
     }
 
-    internal static void lpm(gc* a, gc* src) {
+    internal static void CopyAthleteEventsArray(gc* a, gc* src) {
         if (a != src) {
-            lpl(a, src->m_nSize, -1);
-            lqg(a->m_pData, src->m_pData, src->m_nSize);
+            AthleteEventsArraySetSize(a, src->m_nSize, -1);
+            CopyAthleteEventsElements(a->m_pData, src->m_pData, src->m_nSize);
         }
     }
 
-    internal static void lpo(gc* a, CArchive* A_0) {
+    internal static void SerializeAthleteEventsArray(gc* a, CArchive* A_0) {
         // Bit 1 of m_nMode marks a loading archive; when it is clear the element count is written
         // first, otherwise it is read back and the array is resized to it before the raw elements
         // are read into its buffer.
@@ -348,63 +348,63 @@ internal unsafe partial class Module1 {
             CArchiveWriteCount(A_0, (uint)a->m_nSize);
         } else {
             uint num = CArchiveReadCount(A_0);
-            lpl(a, (int)num, -1);
+            AthleteEventsArraySetSize(a, (int)num, -1);
         }
 
-        lqh(A_0, a->m_pData, a->m_nSize);
+        SerializeAthleteEventsElements(A_0, a->m_pData, a->m_nSize);
     }
 
-    internal static void lpq(ge* a, ge* src) {
+    internal static void CopyMarkArray(ge* a, ge* src) {
         if (a != src) {
-            lhb(a, src->m_nSize, -1);
-            lqk(a->m_pData, src->m_pData, src->m_nSize);
+            MarkArraySetSize(a, src->m_nSize, -1);
+            CopyMarkElements(a->m_pData, src->m_pData, src->m_nSize);
         }
     }
 
-    internal static void lps(ge* a, CArchive* A_0) {
+    internal static void SerializeMarkArray(ge* a, CArchive* A_0) {
         if ((A_0->m_nMode & 1) == 0) {
             CArchiveWriteCount(A_0, (uint)a->m_nSize);
         } else {
             uint num = CArchiveReadCount(A_0);
-            lhb(a, (int)num, -1);
+            MarkArraySetSize(a, (int)num, -1);
         }
 
-        lql(A_0, a->m_pData, a->m_nSize);
+        SerializeMarkElements(A_0, a->m_pData, a->m_nSize);
     }
 
-    internal static void lpu(gf* a, gf* src) {
+    internal static void CopySplitArray(gf* a, gf* src) {
         if (a != src) {
-            lqm(a, src->m_nSize, -1);
-            lqn(a->m_pData, src->m_pData, src->m_nSize);
+            SplitArraySetSize(a, src->m_nSize, -1);
+            CopySplitElements(a->m_pData, src->m_pData, src->m_nSize);
         }
     }
 
-    internal static void lpw(gf* a, CArchive* A_0) {
+    internal static void SerializeSplitArray(gf* a, CArchive* A_0) {
         if ((A_0->m_nMode & 1) == 0) {
             CArchiveWriteCount(A_0, (uint)a->m_nSize);
         } else {
             uint num = CArchiveReadCount(A_0);
-            lqm(a, (int)num, -1);
+            SplitArraySetSize(a, (int)num, -1);
         }
 
-        lqo(A_0, a->m_pData, a->m_nSize);
+        SerializeSplitElements(A_0, a->m_pData, a->m_nSize);
     }
 
-    internal static void lpz(gg* a, CArchive* A_0) {
+    internal static void SerializeRelayAthleteArray(gg* a, CArchive* A_0) {
         if ((A_0->m_nMode & 1) == 0) {
             CArchiveWriteCount(A_0, (uint)a->m_nSize);
         } else {
             uint num = CArchiveReadCount(A_0);
-            llr(a, (int)num, -1);
+            RelayAthleteArraySetSize(a, (int)num, -1);
         }
 
-        lqp(A_0, a->m_pData, a->m_nSize);
+        SerializeRelayAthleteElements(A_0, a->m_pData, a->m_nSize);
     }
 
-    internal static void lqf(CAthleteEvents* events) {
+    internal static void AthleteEventsDestroy(CAthleteEvents* events) {
     }
 
-    internal static void lqg(CAthleteEvents* pDest, CAthleteEvents* pSrc, int nCount) {
+    internal static void CopyAthleteEventsElements(CAthleteEvents* pDest, CAthleteEvents* pSrc, int nCount) {
         if (nCount != 0) {
             if (pDest == null || pSrc == null) {
                 AfxThrowInvalidArgException();
@@ -415,13 +415,13 @@ internal unsafe partial class Module1 {
             long num = (byte*)pDest - (byte*)pSrc;
             do {
                 nCount--;
-                lov((CAthleteEvents*)(num + (byte*)pSrc), pSrc);
+                CopyAthleteEvents((CAthleteEvents*)(num + (byte*)pSrc), pSrc);
                 pSrc = &pSrc[1];
             } while (nCount != 0);
         }
     }
 
-    internal static void lqh(CArchive* ar, CAthleteEvents* pElements, int nCount) {
+    internal static void SerializeAthleteEventsElements(CArchive* ar, CAthleteEvents* pElements, int nCount) {
         if (nCount != 0 && pElements == null) {
             AfxThrowInvalidArgException();
         }
@@ -454,7 +454,7 @@ internal unsafe partial class Module1 {
         }
     }
 
-    internal static void lqi(gd* a, int nIndex, CStringEx* newElement) {
+    internal static void SetStringAtGrow(gd* a, int nIndex, CStringEx* newElement) {
         if (nIndex < 0) {
             AfxThrowInvalidArgException();
         }
@@ -462,7 +462,7 @@ internal unsafe partial class Module1 {
         // Writing past the end grows the array to nIndex + 1, so any index from 0 upward is
         // accepted; only negatives throw.
         if (nIndex >= a->m_nSize) {
-            lgg(a, nIndex + 1, -1);
+            StringArraySetSize(a, nIndex + 1, -1);
         }
 
         CStringAssign(a->m_pData + nIndex, newElement);
@@ -472,7 +472,7 @@ internal unsafe partial class Module1 {
     /// Reading is bounds-checked; an index outside 0 to m_nSize - 1 throws instead of growing the
     /// array.
     /// </summary>
-    internal static CMark* lqj(ge* a, int nIndex) {
+    internal static CMark* MarkArrayGetAt(ge* a, int nIndex) {
         if (nIndex >= 0 && nIndex < a->m_nSize) {
             return a->m_pData + nIndex;
         }
@@ -481,24 +481,24 @@ internal unsafe partial class Module1 {
         return null;
     }
 
-    internal static void lqk(CMark* pDest, CMark* pSrc, int nCount) {
+    internal static void CopyMarkElements(CMark* pDest, CMark* pSrc, int nCount) {
         if (nCount != 0) {
             if (pDest == null || pSrc == null) {
                 AfxThrowInvalidArgException();
             }
 
             // The destination is addressed as an offset from the moving source pointer; the arrays
-            // are walked front to back, one CMark at a time through loz.
+            // are walked front to back, one CMark at a time through CopyMark.
             long num = (byte*)pDest - (byte*)pSrc;
             do {
                 nCount--;
-                loz((CMark*)(num + (byte*)pSrc), pSrc);
+                CopyMark((CMark*)(num + (byte*)pSrc), pSrc);
                 pSrc = &pSrc[1];
             } while (nCount != 0);
         }
     }
 
-    internal static void lql(CArchive* ar, CMark* pElements, int nCount) {
+    internal static void SerializeMarkElements(CArchive* ar, CMark* pElements, int nCount) {
         if (nCount != 0 && pElements == null) {
             AfxThrowInvalidArgException();
         }
@@ -529,7 +529,7 @@ internal unsafe partial class Module1 {
         }
     }
 
-    internal static void lqn(CSplit* pDest, CSplit* pSrc, int nCount) {
+    internal static void CopySplitElements(CSplit* pDest, CSplit* pSrc, int nCount) {
         if (nCount != 0) {
             if (pDest == null || pSrc == null) {
                 AfxThrowInvalidArgException();
@@ -538,13 +538,13 @@ internal unsafe partial class Module1 {
             long num = (byte*)pDest - (byte*)pSrc;
             do {
                 nCount--;
-                lpi((CSplit*)(num + (byte*)pSrc), pSrc);
+                CopySplit((CSplit*)(num + (byte*)pSrc), pSrc);
                 pSrc = &pSrc[1];
             } while (nCount != 0);
         }
     }
 
-    internal static void lqo(CArchive* ar, CSplit* pElements, int nCount) {
+    internal static void SerializeSplitElements(CArchive* ar, CSplit* pElements, int nCount) {
         if (nCount != 0 && pElements == null) {
             AfxThrowInvalidArgException();
         }
@@ -574,7 +574,7 @@ internal unsafe partial class Module1 {
         }
     }
 
-    internal static void lqp(CArchive* ar, CRelayAthlete* pElements, int nCount) {
+    internal static void SerializeRelayAthleteElements(CArchive* ar, CRelayAthlete* pElements, int nCount) {
         if (nCount != 0 && pElements == null) {
             AfxThrowInvalidArgException();
         }
@@ -604,7 +604,7 @@ internal unsafe partial class Module1 {
         }
     }
 
-    internal static double* lqq(gh* a, int nIndex) {
+    internal static double* DoubleArrayGetAt(gh* a, int nIndex) {
         if (nIndex >= 0 && nIndex < a->m_nSize) {
             return a->m_pData + nIndex;
         }
@@ -613,14 +613,14 @@ internal unsafe partial class Module1 {
         return null;
     }
 
-    internal static CRuntimeClass* lqr() {
+    internal static CRuntimeClass* GetAthleteMoreInfoDlgBaseClass() {
         return DialogClass();
     }
 
-    internal static void lqw(CAthleteMoreInfoDlg* a, CDataExchange* pDX) {
+    internal static void AthleteMoreInfoDlgDoDataExchange(CAthleteMoreInfoDlg* a, CDataExchange* pDX) {
     }
 
-    internal static AFX_MSGMAP* lqx(CAthleteMoreInfoDlg* dlg) {
+    internal static AFX_MSGMAP* GetAthleteMoreInfoDlgMessageMap(CAthleteMoreInfoDlg* dlg) {
         return GetAthleteMoreInfoDlgThisMessageMap();
     }
 
@@ -686,82 +686,82 @@ internal unsafe partial class Module1 {
         dlg->m_bEdited = 1;
     }
 
-    internal static void lru(CAthleteNumberingDlg* a, CDataExchange* pDX) {
+    internal static void AthleteNumberingDlgDoDataExchange(CAthleteNumberingDlg* a, CDataExchange* pDX) {
         DDX_Radio(pDX, 1302, &a->m_UseOptions);
         DDX_Radio(pDX, 1136, &a->m_LQ);
         DDX_Text(pDX, 1299, &a->m_SequenceNumberStarter);
     }
 
-    internal static AFX_MSGMAP* lrv(CAthleteNumberingDlg* dlg) {
+    internal static AFX_MSGMAP* GetAthleteNumberingDlgMessageMap(CAthleteNumberingDlg* dlg) {
         return GetAthleteNumberingDlgThisMessageMap();
     }
 
-    internal static int lrz(CFormView* a, tagVARIANT varChild, IDispatch** ppdispChild) {
+    internal static int FormViewGetAccChild(CFormView* a, tagVARIANT varChild, IDispatch** ppdispChild) {
         return CWndGetAccChild((CWnd*)a, varChild, ppdispChild);
     }
 
-    internal static int lsa(CFormView* a, int* pcountChildren) {
+    internal static int FormViewGetAccChildCount(CFormView* a, int* pcountChildren) {
         *pcountChildren = CWndGetAccChildCount((CWnd*)a);
         return 0;
     }
 
-    internal static int lsb(CFormView* a, tagVARIANT varChild, char** pszName) {
+    internal static int FormViewGetAccName(CFormView* a, tagVARIANT varChild, char** pszName) {
         return CWndGetAccName((CWnd*)a, varChild, pszName);
     }
 
-    internal static int lsc(CFormView* a, int* pxLeft, int* pyTop, int* pcxWidth, int* pcyHeight, tagVARIANT varChild) {
+    internal static int FormViewAccLocation(CFormView* a, int* pxLeft, int* pyTop, int* pcxWidth, int* pcyHeight, tagVARIANT varChild) {
         return CWndAccLocation((CWnd*)a, varChild, pxLeft, pyTop, pcxWidth, pcyHeight);
     }
 
-    internal static int lsd(CFormView* a, int xLeft, int yTop, tagVARIANT* pvarChild) {
+    internal static int FormViewAccHitTest(CFormView* a, int xLeft, int yTop, tagVARIANT* pvarChild) {
         return CWndAccHitTest((CWnd*)a, xLeft, yTop, pvarChild);
     }
 
-    internal static CObject* lse() {
+    internal static CObject* CreateAthleteView() {
         // The view is allocated raw and then constructed; if construction throws, the memory is
         // released before rethrowing. A failed allocation returns null.
         CAthleteView* ptr = (CAthleteView*)@new(1296u);
         CAthleteView* result;
         try {
             if (ptr != null) {
-                result = lsk(ptr);
+                result = AthleteViewInit(ptr);
             } else {
                 result = null;
             }
         } catch {
-            jsv(ptr);
+            CObjectOperatorDelete(ptr);
             throw;
         }
 
         return (CObject*)result;
     }
 
-    internal static CRuntimeClass* lsf() {
+    internal static CRuntimeClass* GetAthleteViewBaseClass() {
         return FormViewClass();
     }
 
-    internal static AFX_MSGMAP* lsi(CAthleteView* view) {
+    internal static AFX_MSGMAP* GetAthleteViewMessageMap(CAthleteView* view) {
         return GetAthleteViewThisMessageMap();
     }
 
-    internal static void lsn(CAthleteView* a, CDataExchange* pDX) {
+    internal static void AthleteViewDoDataExchange(CAthleteView* a, CDataExchange* pDX) {
         DDX_Control(pDX, 1091, (CWnd*)&a->m_Grid);
     }
 
-    internal static void lso(CAthleteView* view, CDC* pDC) {
+    internal static void AthleteViewOnDraw(CAthleteView* view, CDC* pDC) {
     }
 
-    internal static int lsp(CAthleteView* a, CPrintInfo* pInfo) {
+    internal static int AthleteViewOnPreparePrinting(CAthleteView* a, CPrintInfo* pInfo) {
         return CViewDoPreparePrinting((CView*)a, pInfo);
     }
 
-    internal static void lsq(CAthleteView* view, CDC* pDC, CPrintInfo* pInfo) {
+    internal static void AthleteViewOnBeginPrinting(CAthleteView* view, CDC* pDC, CPrintInfo* pInfo) {
     }
 
-    internal static void lsr(CAthleteView* view, CDC* pDC, CPrintInfo* pInfo) {
+    internal static void AthleteViewOnEndPrinting(CAthleteView* view, CDC* pDC, CPrintInfo* pInfo) {
     }
 
-    internal static void lst(CAthleteView* a, CView* pSender, int lHint, CObject* pHint) {
+    internal static void AthleteViewOnUpdate(CAthleteView* a, CView* pSender, int lHint, CObject* pHint) {
         // Only update hints 3, 4, 7 and 8 rebuild the grid; any other hint leaves the view
         // untouched.
         switch (lHint) {
@@ -772,88 +772,88 @@ internal unsafe partial class Module1 {
             CDorteNiaDoc* dorteNiaDoc = a->m_dorteNiaDoc;
             CGridCtrl* ptr = (CGridCtrl*)&a->m_Grid;
             // One extra row is added to the count returned from the document, for the header row.
-            kwq(ptr, myx(dorteNiaDoc, (ushort)GetAthleteGenderFilter((CAthleteViewFrm*)CWndGetParentFrame((CWnd*)a)), (ushort)GetAthleteTypeFilter((CAthleteViewFrm*)CWndGetParentFrame((CWnd*)a))) + 1);
-            lsx(a);
-            kvp(ptr, -1, -1, -1, -1, 0, 1);
+            GridSetRowCount(ptr, DorteNiaDocCountAthletes(dorteNiaDoc, (ushort)GetAthleteGenderFilter((CAthleteViewFrm*)CWndGetParentFrame((CWnd*)a)), (ushort)GetAthleteTypeFilter((CAthleteViewFrm*)CWndGetParentFrame((CWnd*)a))) + 1);
+            AthleteViewFillGrid(a);
+            GridSetSelectedRange(ptr, -1, -1, -1, -1, 0, 1);
             break;
         }
         }
     }
 
     internal static void ltq(kx* array) {
-        lxz((gk*)array);
+        RoundArrayDestroy((gk*)array);
     }
 
     internal static void ltr(ky* array) {
-        lxz((gk*)array);
+        RoundArrayDestroy((gk*)array);
     }
 
-    internal static void lud(CFinishlynxDatabaseNotificationDlg* dlg) {
+    internal static void FinishlynxDatabaseNotificationDlgClose(CFinishlynxDatabaseNotificationDlg* dlg) {
         CDialogDestroy((CDialog*)dlg);
     }
 
-    internal static void lue(CAthleteView* view, uint nID, int lParam) {
+    internal static void AthleteViewOnSysCommand(CAthleteView* view, uint nID, int lParam) {
         // Command 61536 skips the call that other command IDs trigger.
         if (nID != 61536) {
             CWndDefault((CWnd*)view);
         }
     }
 
-    internal static void lvy(CAthleteView* a) {
-        nam(a->m_dorteNiaDoc);
+    internal static void AthleteViewUndo(CAthleteView* a) {
+        DorteNiaDocUndoPaste(a->m_dorteNiaDoc);
     }
 
-    internal static void lwb(CAthleteView* a) {
-        mzp(a->m_dorteNiaDoc);
+    internal static void AthleteViewCopy(CAthleteView* a) {
+        DorteNiaDocCopyAthletes(a->m_dorteNiaDoc);
     }
 
-    internal static void lwe(CAthleteView* a) {
-        mzq(a->m_dorteNiaDoc, ';');
+    internal static void AthleteViewCopySemicolon(CAthleteView* a) {
+        DorteNiaDocCopyAthletesWithSeparator(a->m_dorteNiaDoc, ';');
     }
 
-    internal static void lwg(CAthleteView* a) {
-        mzq(a->m_dorteNiaDoc, ',');
+    internal static void AthleteViewCopyComma(CAthleteView* a) {
+        DorteNiaDocCopyAthletesWithSeparator(a->m_dorteNiaDoc, ',');
     }
 
-    internal static void lwo(CAthleteView* a) {
-        mzs(a->m_dorteNiaDoc);
+    internal static void AthleteViewPaste(CAthleteView* a) {
+        DorteNiaDocPasteAthletes(a->m_dorteNiaDoc);
     }
 
-    internal static void lxb(CAthleteView* view) {
+    internal static void AthleteViewToggleOvertimes(CAthleteView* view) {
         // The scoreboard handlers do nothing when no scoreboard object exists.
         if (gScoreboards != null) {
             // Flips the current GoSoon display state: shown becomes hidden, hidden becomes shown.
             byte b = ((gScoreboards->GoSoonShown != 0) ? ((byte)0) : ((byte)1));
-            nuz(gScoreboards, b != 0);
+            ScoreboardsSetGoSoonShown(gScoreboards, b != 0);
         }
     }
 
-    internal static void lxd(CAthleteView* view) {
+    internal static void AthleteViewToggleNextEvent(CAthleteView* view) {
         if (gScoreboards != null) {
             // Flips the Standard display state in the same way.
             byte b = ((gScoreboards->StandardShown != 0) ? ((byte)0) : ((byte)1));
-            nuy(gScoreboards, b != 0);
+            ScoreboardsSetStandardShown(gScoreboards, b != 0);
         }
     }
 
-    internal static void lxf(CAthleteView* view) {
+    internal static void AthleteViewScoreboardRefresh(CAthleteView* view) {
         if (gScoreboards != null) {
-            nve(gScoreboards);
+            ScoreboardsRequestRefresh(gScoreboards);
         }
     }
 
-    internal static void lxr(CAthleteView* view) {
+    internal static void AthleteViewScoreboardClear(CAthleteView* view) {
         if (gScoreboards != null) {
-            nux(gScoreboards, null, null, null);
+            ScoreboardsClearHeat(gScoreboards, null, null, null);
         }
     }
 
-    internal static void lya(gk* a, CArchive* A_0) {
+    internal static void SerializeRoundArray(gk* a, CArchive* A_0) {
         if ((A_0->m_nMode & 1) == 0) {
             CArchiveWriteCount(A_0, (uint)a->m_nSize);
         } else {
             uint num = CArchiveReadCount(A_0);
-            lyc(a, (int)num, -1);
+            RoundArraySetSize(a, (int)num, -1);
         }
 
         SerializeRoundElements(A_0, a->m_pData, a->m_nSize);

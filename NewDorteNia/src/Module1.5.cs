@@ -74,7 +74,7 @@ internal partial class Module1
 		{
 			if (obj != null)
 			{
-				result = lyj(obj);
+				result = AthleteViewFrmInit(obj);
 				flag = true;
 			}
 			else
@@ -87,7 +87,7 @@ internal partial class Module1
 		{
 			if (!flag)
 			{
-				___CxxCallUnwindDelDtor((delegate*<void*, void>)(&jsv), (void*)obj);
+				___CxxCallUnwindDelDtor((delegate*<void*, void>)(&CObjectOperatorDelete), (void*)obj);
 			}
 		}
 		return (CObject*)result;
@@ -98,7 +98,7 @@ internal partial class Module1
 		return MDIChildWndClass();
 	}
 
-	internal static unsafe void ForwardToFrame(CMDIChildWnd* frame)
+	internal static unsafe void CMDIChildWndDestroy(CMDIChildWnd* frame)
 	{
 		CFrameWndDestroy((CFrameWnd*)frame);
 	}
@@ -292,7 +292,7 @@ internal partial class Module1
 
 	internal static unsafe void DestructArray(jr* array)
 	{
-		lgo((gl*)array);
+		AffiliationArrayDestroy((gl*)array);
 	}
 
 	internal static unsafe int EventsEqual(CLEvent* evt1, CLEvent* evt2)
@@ -304,7 +304,7 @@ internal partial class Module1
 	internal static unsafe void ResetEvent(CLEvent* evt)
 	{
 		*(sbyte*)((nint)evt + 22) = 0;
-		lhi((gl*)((nint)evt + 72), 0, -1);
+		AffiliationArraySetSize((gl*)((nint)evt + 72), 0, -1);
 	}
 
 	internal static unsafe int GetEventInfo(CLEvent* evt)
@@ -314,7 +314,7 @@ internal partial class Module1
 
 	internal static unsafe void RemoveEventItem(CLEvent* evt, int pos)
 	{
-		mbm((gk*)((nint)evt + 48), pos, 1);
+		RoundArrayRemoveAt((gk*)((nint)evt + 48), pos, 1);
 	}
 
 	internal static unsafe void UpdateEventTick(CLEvent* evt)
@@ -345,7 +345,7 @@ internal partial class Module1
 		{
 			if (ptr != null)
 			{
-				result = mbu(ptr);
+				result = EventViewInit(ptr);
 				flag = true;
 			}
 			else
@@ -358,7 +358,7 @@ internal partial class Module1
 		{
 			if (!flag)
 			{
-				___CxxCallUnwindDelDtor((delegate*<void*, void>)(&jsv), (void*)ptr);
+				___CxxCallUnwindDelDtor((delegate*<void*, void>)(&CObjectOperatorDelete), (void*)ptr);
 			}
 		}
 		return (CObject*)result;
@@ -405,14 +405,14 @@ internal partial class Module1
 		case 2:
 		case 3:
 		case 8:
-			kxd((CGridCtrl*)((nint)view + 192));
+			GridDeleteNonFixedRows((CGridCtrl*)((nint)view + 192));
 			InvalidateRect(*(int*)((nint)view + 224), 0, 1);
-			mcm(view, 0, 0, false);
+			EventViewFillGrid(view, 0, 0, false);
 			break;
 		case 1:
 		{
 			CDorteNiaDoc* doc = (CDorteNiaDoc*)*(int*)((nint)view + 116);
-			mcm(view, (ushort)(myv(doc) - 1), 0, true);
+			EventViewFillGrid(view, (ushort)(DorteNiaDocGetEventCount(doc) - 1), 0, true);
 			break;
 		}
 		}
@@ -430,37 +430,37 @@ internal partial class Module1
 
 	internal static unsafe void EventViewUndo(CEventView* view)
 	{
-		nam((CDorteNiaDoc*)*(int*)((nint)view + 116));
+		DorteNiaDocUndoPaste((CDorteNiaDoc*)*(int*)((nint)view + 116));
 	}
 
 	internal static unsafe void EventViewCopy(CEventView* view)
 	{
-		mzp((CDorteNiaDoc*)*(int*)((nint)view + 116));
+		DorteNiaDocCopyAthletes((CDorteNiaDoc*)*(int*)((nint)view + 116));
 	}
 
 	internal static unsafe void EventViewCopySemicolon(CEventView* view)
 	{
-		mzq((CDorteNiaDoc*)*(int*)((nint)view + 116), ';');
+		DorteNiaDocCopyAthletesWithSeparator((CDorteNiaDoc*)*(int*)((nint)view + 116), ';');
 	}
 
 	internal static unsafe void EventViewCopyComma(CEventView* view)
 	{
-		mzq((CDorteNiaDoc*)*(int*)((nint)view + 116), ',');
+		DorteNiaDocCopyAthletesWithSeparator((CDorteNiaDoc*)*(int*)((nint)view + 116), ',');
 	}
 
 	internal static unsafe void EventViewPaste(CEventView* view)
 	{
-		mzs((CDorteNiaDoc*)*(int*)((nint)view + 116));
+		DorteNiaDocPasteAthletes((CDorteNiaDoc*)*(int*)((nint)view + 116));
 	}
 
 	internal static unsafe void ReleaseEventList(lj* list)
 	{
-		mgq((gq*)list);
+		UIntArrayDestroy((gq*)list);
 	}
 
 	internal static unsafe void ReleaseShortArray(lk* list)
 	{
-		mgn((gb*)list);
+		ShortArrayDestroy((gb*)list);
 	}
 
 	internal static unsafe void EventViewToggleOvertimes(CEventView* view)
@@ -469,7 +469,7 @@ internal partial class Module1
 		{
 			// Toggles the flag stored at offset 193; does nothing when no scoreboard is set up.
 			bool overtimes = *(byte*)((nint)gScoreboards + 193) == 0;
-			nuz(gScoreboards, overtimes);
+			ScoreboardsSetGoSoonShown(gScoreboards, overtimes);
 		}
 	}
 
@@ -478,7 +478,7 @@ internal partial class Module1
 		if (gScoreboards != null)
 		{
 			bool nextEvent = *(byte*)((nint)gScoreboards + 192) == 0;
-			nuy(gScoreboards, nextEvent);
+			ScoreboardsSetStandardShown(gScoreboards, nextEvent);
 		}
 	}
 
@@ -486,7 +486,7 @@ internal partial class Module1
 	{
 		if (gScoreboards != null)
 		{
-			nve(gScoreboards);
+			ScoreboardsRequestRefresh(gScoreboards);
 		}
 	}
 
@@ -494,7 +494,7 @@ internal partial class Module1
 	{
 		if (gScoreboards != null)
 		{
-			nux(gScoreboards, null, null, null);
+			ScoreboardsClearHeat(gScoreboards, null, null, null);
 		}
 	}
 
@@ -509,7 +509,7 @@ internal partial class Module1
 		else
 		{
 			uint count = CArchiveReadCount(ar);
-			mgu(array, (int)count, -1);
+			ShortArraySetSize(array, (int)count, -1);
 		}
 		SerializeShortElements(ar, (short*)*(int*)((nint)array + 4), *(int*)((nint)array + 8));
 	}
@@ -523,9 +523,9 @@ internal partial class Module1
 		else
 		{
 			uint count = CArchiveReadCount(ar);
-			mgw(array, (int)count, -1);
+			UIntArraySetSize(array, (int)count, -1);
 		}
-		jtd(ar, (uint*)*(int*)((nint)array + 4), *(int*)((nint)array + 8));
+		SerializeUIntElements(ar, (uint*)*(int*)((nint)array + 4), *(int*)((nint)array + 8));
 	}
 
 	internal static unsafe void SerializeShortElements(CArchive* ar, short* pElements, int nCount)
@@ -583,7 +583,7 @@ internal partial class Module1
 		{
 			if (ptr != null)
 			{
-				result = mhb(ptr);
+				result = EventViewFrmInit(ptr);
 				flag = true;
 			}
 			else
@@ -596,7 +596,7 @@ internal partial class Module1
 		{
 			if (!flag)
 			{
-				___CxxCallUnwindDelDtor((delegate*<void*, void>)(&jsv), (void*)ptr);
+				___CxxCallUnwindDelDtor((delegate*<void*, void>)(&CObjectOperatorDelete), (void*)ptr);
 			}
 		}
 		return (CObject*)result;
@@ -677,19 +677,19 @@ internal partial class Module1
 	{
 		// The 14-byte time is copied as two 6-byte parts and a trailing int at offset 12.
 		CAthlete* target = (CAthlete*)((nint)athlete + 196);
-		jvq((int48*)target, (int48*)rt);
-		jvq((int48*)((nint)target + 6), (int48*)((nint)rt + 6));
+		Int48Copy((int48*)target, (int48*)rt);
+		Int48Copy((int48*)((nint)target + 6), (int48*)((nint)rt + 6));
 		*(int*)((nint)target + 12) = *(int*)((nint)rt + 12);
 	}
 
 	internal static unsafe void ReleaseBarHeights(ln* list)
 	{
-		mjw((gh*)list);
+		DoubleArrayDestroy((gh*)list);
 	}
 
 	internal static unsafe void ReleaseMarkList(lo* list)
 	{
-		mjw((gh*)list);
+		DoubleArrayDestroy((gh*)list);
 	}
 
 	internal static unsafe CLHeat* CopyHeat(CLHeat* heat, CLHeat* ht)
@@ -700,14 +700,14 @@ internal partial class Module1
 			*(int*)((nint)heat + 4) = *(int*)((nint)ht + 4);
 			// The target athlete list is emptied, then one new slot is added per source entry and
 			// copied in, 376 bytes apiece.
-			lhd((gi*)((nint)heat + 64), 0, -1);
+			AthleteArraySetSize((gi*)((nint)heat + 64), 0, -1);
 			int num = 0;
 			if (0 < *(int*)((nint)ht + 72))
 			{
 				int num2 = 0;
 				do
 				{
-					int num3 = mja(heat);
+					int num3 = HeatAddAthlete(heat);
 					// Both indices are bounds-checked before the copy; a failure throws and stops
 					// the loop.
 					if (num < 0 || num >= *(int*)((nint)ht + 64 + 8))
@@ -720,7 +720,7 @@ internal partial class Module1
 						AfxThrowInvalidArgException();
 						break;
 					}
-					loa((CAthlete*)(num3 * 376 + *(int*)((nint)heat + 64 + 4)), (CAthlete*)(*(int*)((nint)ht + 64 + 4) + num2));
+					CopyAthlete((CAthlete*)(num3 * 376 + *(int*)((nint)heat + 64 + 4)), (CAthlete*)(*(int*)((nint)ht + 64 + 4) + num2));
 					num++;
 					num2 += 376;
 				}
@@ -761,7 +761,7 @@ internal partial class Module1
 						AfxThrowInvalidArgException();
 						break;
 					}
-					if (lom((CAthlete*)(*(int*)((nint)heat + 64 + 4) + num)))
+					if (AthleteHasFieldMark((CAthlete*)(*(int*)((nint)heat + 64 + 4) + num)))
 					{
 						result++;
 					}
@@ -773,7 +773,7 @@ internal partial class Module1
 						AfxThrowInvalidArgException();
 						break;
 					}
-					if (mtc((LTime*)(*(int*)((nint)heat + 64 + 4) + num + 144)) != 0)
+					if (TimeIsValid((LTime*)(*(int*)((nint)heat + 64 + 4) + num + 144)) != 0)
 					{
 						result++;
 					}
@@ -795,7 +795,7 @@ internal partial class Module1
 		int num = *(int*)((nint)thisAthlete + 260) - 1;
 		if (num >= 0)
 		{
-			while (mjg(heat, thisAthlete, (ushort)num, -1, 3) == 0)
+			while (HeatAttemptHasCode(heat, thisAthlete, (ushort)num, -1, 3) == 0)
 			{
 				num--;
 				if (num < 0)
@@ -811,7 +811,7 @@ internal partial class Module1
 
 	internal static unsafe void ReleaseHeatList(js* list)
 	{
-		llo((gi*)list);
+		AthleteArrayDestroy((gi*)list);
 	}
 
 	internal static unsafe int CompareHeatNumbers(CLHeat* ht1, CLHeat* ht2, int other, void* pData)
@@ -848,7 +848,7 @@ internal partial class Module1
 		if ((nint)array != (nint)src)
 		{
 			// The target is resized to the source count first, so the copy fills every slot.
-			mka(array, *(int*)((nint)src + 8), -1);
+			DoubleArraySetSize(array, *(int*)((nint)src + 8), -1);
 			int num = *(int*)((nint)src + 8);
 			double* ptr = (double*)*(int*)((nint)src + 4);
 			double* ptr2 = (double*)*(int*)((nint)array + 4);
@@ -879,7 +879,7 @@ internal partial class Module1
 		else
 		{
 			uint count = CArchiveReadCount(ar);
-			mka(array, (int)count, -1);
+			DoubleArraySetSize(array, (int)count, -1);
 		}
 		SerializeDoubleElements(ar, (double*)*(int*)((nint)array + 4), *(int*)((nint)array + 8));
 	}
@@ -894,9 +894,9 @@ internal partial class Module1
 		}
 		if (nIndex >= *(int*)((nint)array + 8))
 		{
-			lqm(array, nIndex + 1, -1);
+			SplitArraySetSize(array, nIndex + 1, -1);
 		}
-		lpi((CSplit*)(nIndex * 12 + *(int*)((nint)array + 4)), newElement);
+		CopySplit((CSplit*)(nIndex * 12 + *(int*)((nint)array + 4)), newElement);
 	}
 
 	internal static unsafe void SerializeDoubleElements(CArchive* ar, double* pElements, int nCount)
@@ -954,7 +954,7 @@ internal partial class Module1
 		{
 			if (ptr != null)
 			{
-				result = mkl(ptr);
+				result = HeatViewInit(ptr);
 				flag = true;
 			}
 			else
@@ -967,7 +967,7 @@ internal partial class Module1
 		{
 			if (!flag)
 			{
-				___CxxCallUnwindDelDtor((delegate*<void*, void>)(&jsv), (void*)ptr);
+				___CxxCallUnwindDelDtor((delegate*<void*, void>)(&CObjectOperatorDelete), (void*)ptr);
 			}
 		}
 		return (CObject*)result;
@@ -1027,14 +1027,14 @@ internal partial class Module1
 		CCmdTargetBeginWaitCursor((CCmdTarget*)view);
 		// Toolbar selection 1 picks the first sort code, anything above 1 the second; 0 or no
 		// selection leaves the order as is. Place sorting only acts on selection 1.
-		int num = SendMessageW(*(int*)((nint)GetHeatToolBarCombo(mri((CHeatViewFrm*)frame)) + 32), 327U, 0U, 0);
+		int num = SendMessageW(*(int*)((nint)GetHeatToolBarCombo(HeatViewFrmGetToolBar((CHeatViewFrm*)frame)) + 32), 327U, 0U, 0);
 		if (num == 1)
 		{
-			mlo(view, 6);
+			HeatViewSortByColumn(view, 6);
 		}
 		else if (num > 1)
 		{
-			mlo(view, 5);
+			HeatViewSortByColumn(view, 5);
 		}
 		CCmdTargetEndWaitCursor((CCmdTarget*)view);
 	}
@@ -1043,14 +1043,14 @@ internal partial class Module1
 	{
 		CFrameWnd* frame = CWndGetParentFrame((CWnd*)view);
 		CCmdTargetBeginWaitCursor((CCmdTarget*)view);
-		int num = SendMessageW(*(int*)((nint)GetHeatToolBarCombo(mri((CHeatViewFrm*)frame)) + 32), 327U, 0U, 0);
+		int num = SendMessageW(*(int*)((nint)GetHeatToolBarCombo(HeatViewFrmGetToolBar((CHeatViewFrm*)frame)) + 32), 327U, 0U, 0);
 		if (num == 1)
 		{
-			mlo(view, 4);
+			HeatViewSortByColumn(view, 4);
 		}
 		else if (num > 1)
 		{
-			mlo(view, 3);
+			HeatViewSortByColumn(view, 3);
 		}
 		CCmdTargetEndWaitCursor((CCmdTarget*)view);
 	}
@@ -1059,9 +1059,9 @@ internal partial class Module1
 	{
 		CFrameWnd* frame = CWndGetParentFrame((CWnd*)view);
 		CCmdTargetBeginWaitCursor((CCmdTarget*)view);
-		if (SendMessageW(*(int*)((nint)GetHeatToolBarCombo(mri((CHeatViewFrm*)frame)) + 32), 327U, 0U, 0) == 1)
+		if (SendMessageW(*(int*)((nint)GetHeatToolBarCombo(HeatViewFrmGetToolBar((CHeatViewFrm*)frame)) + 32), 327U, 0U, 0) == 1)
 		{
-			mlo(view, 1);
+			HeatViewSortByColumn(view, 1);
 		}
 		CCmdTargetEndWaitCursor((CCmdTarget*)view);
 	}
@@ -1070,14 +1070,14 @@ internal partial class Module1
 	{
 		CFrameWnd* frame = CWndGetParentFrame((CWnd*)view);
 		CCmdTargetBeginWaitCursor((CCmdTarget*)view);
-		int num = SendMessageW(*(int*)((nint)GetHeatToolBarCombo(mri((CHeatViewFrm*)frame)) + 32), 327U, 0U, 0);
+		int num = SendMessageW(*(int*)((nint)GetHeatToolBarCombo(HeatViewFrmGetToolBar((CHeatViewFrm*)frame)) + 32), 327U, 0U, 0);
 		if (num == 1)
 		{
-			mlo(view, 3);
+			HeatViewSortByColumn(view, 3);
 		}
 		else if (num > 1)
 		{
-			mlo(view, 2);
+			HeatViewSortByColumn(view, 2);
 		}
 		CCmdTargetEndWaitCursor((CCmdTarget*)view);
 	}
@@ -1086,14 +1086,14 @@ internal partial class Module1
 	{
 		CFrameWnd* frame = CWndGetParentFrame((CWnd*)view);
 		CCmdTargetBeginWaitCursor((CCmdTarget*)view);
-		int num = SendMessageW(*(int*)((nint)GetHeatToolBarCombo(mri((CHeatViewFrm*)frame)) + 32), 327U, 0U, 0);
+		int num = SendMessageW(*(int*)((nint)GetHeatToolBarCombo(HeatViewFrmGetToolBar((CHeatViewFrm*)frame)) + 32), 327U, 0U, 0);
 		if (num == 1)
 		{
-			mlo(view, 2);
+			HeatViewSortByColumn(view, 2);
 		}
 		else if (num > 1)
 		{
-			mlo(view, 1);
+			HeatViewSortByColumn(view, 1);
 		}
 		CCmdTargetEndWaitCursor((CCmdTarget*)view);
 	}
@@ -1102,14 +1102,14 @@ internal partial class Module1
 	{
 		CFrameWnd* frame = CWndGetParentFrame((CWnd*)view);
 		CCmdTargetBeginWaitCursor((CCmdTarget*)view);
-		int num = SendMessageW(*(int*)((nint)GetHeatToolBarCombo(mri((CHeatViewFrm*)frame)) + 32), 327U, 0U, 0);
+		int num = SendMessageW(*(int*)((nint)GetHeatToolBarCombo(HeatViewFrmGetToolBar((CHeatViewFrm*)frame)) + 32), 327U, 0U, 0);
 		if (num == 1)
 		{
-			mlo(view, 5);
+			HeatViewSortByColumn(view, 5);
 		}
 		else if (num > 1)
 		{
-			mlo(view, 4);
+			HeatViewSortByColumn(view, 4);
 		}
 		CCmdTargetEndWaitCursor((CCmdTarget*)view);
 	}
@@ -1118,14 +1118,14 @@ internal partial class Module1
 	{
 		CFrameWnd* frame = CWndGetParentFrame((CWnd*)view);
 		CCmdTargetBeginWaitCursor((CCmdTarget*)view);
-		int num = SendMessageW(*(int*)((nint)GetHeatToolBarCombo(mri((CHeatViewFrm*)frame)) + 32), 327U, 0U, 0);
+		int num = SendMessageW(*(int*)((nint)GetHeatToolBarCombo(HeatViewFrmGetToolBar((CHeatViewFrm*)frame)) + 32), 327U, 0U, 0);
 		if (num == 1)
 		{
-			mlo(view, 8);
+			HeatViewSortByColumn(view, 8);
 		}
 		else if (num > 1)
 		{
-			mlo(view, 7);
+			HeatViewSortByColumn(view, 7);
 		}
 		CCmdTargetEndWaitCursor((CCmdTarget*)view);
 	}
@@ -1134,14 +1134,14 @@ internal partial class Module1
 	{
 		CFrameWnd* frame = CWndGetParentFrame((CWnd*)view);
 		CCmdTargetBeginWaitCursor((CCmdTarget*)view);
-		int num = SendMessageW(*(int*)((nint)GetHeatToolBarCombo(mri((CHeatViewFrm*)frame)) + 32), 327U, 0U, 0);
+		int num = SendMessageW(*(int*)((nint)GetHeatToolBarCombo(HeatViewFrmGetToolBar((CHeatViewFrm*)frame)) + 32), 327U, 0U, 0);
 		if (num == 1)
 		{
-			mlo(view, 0);
+			HeatViewSortByColumn(view, 0);
 		}
 		else if (num > 1)
 		{
-			mlo(view, 0);
+			HeatViewSortByColumn(view, 0);
 		}
 		CCmdTargetEndWaitCursor((CCmdTarget*)view);
 	}
@@ -1150,14 +1150,14 @@ internal partial class Module1
 	{
 		CFrameWnd* frame = CWndGetParentFrame((CWnd*)view);
 		CCmdTargetBeginWaitCursor((CCmdTarget*)view);
-		int num = SendMessageW(*(int*)((nint)GetHeatToolBarCombo(mri((CHeatViewFrm*)frame)) + 32), 327U, 0U, 0);
+		int num = SendMessageW(*(int*)((nint)GetHeatToolBarCombo(HeatViewFrmGetToolBar((CHeatViewFrm*)frame)) + 32), 327U, 0U, 0);
 		if (num == 1)
 		{
-			mlo(view, 11);
+			HeatViewSortByColumn(view, 11);
 		}
 		else if (num > 1)
 		{
-			mlo(view, 10);
+			HeatViewSortByColumn(view, 10);
 		}
 		CCmdTargetEndWaitCursor((CCmdTarget*)view);
 	}
@@ -1166,41 +1166,41 @@ internal partial class Module1
 	{
 		CFrameWnd* frame = CWndGetParentFrame((CWnd*)view);
 		CCmdTargetBeginWaitCursor((CCmdTarget*)view);
-		int num = SendMessageW(*(int*)((nint)GetHeatToolBarCombo(mri((CHeatViewFrm*)frame)) + 32), 327U, 0U, 0);
+		int num = SendMessageW(*(int*)((nint)GetHeatToolBarCombo(HeatViewFrmGetToolBar((CHeatViewFrm*)frame)) + 32), 327U, 0U, 0);
 		if (num == 1)
 		{
-			mlo(view, 10);
+			HeatViewSortByColumn(view, 10);
 		}
 		else if (num > 1)
 		{
-			mlo(view, 9);
+			HeatViewSortByColumn(view, 9);
 		}
 		CCmdTargetEndWaitCursor((CCmdTarget*)view);
 	}
 
 	internal static unsafe void HeatViewUndo(CHeatView* view)
 	{
-		nam((CDorteNiaDoc*)*(int*)((nint)view + 116));
+		DorteNiaDocUndoPaste((CDorteNiaDoc*)*(int*)((nint)view + 116));
 	}
 
 	internal static unsafe void HeatViewCopy(CHeatView* view)
 	{
-		mzp((CDorteNiaDoc*)*(int*)((nint)view + 116));
+		DorteNiaDocCopyAthletes((CDorteNiaDoc*)*(int*)((nint)view + 116));
 	}
 
 	internal static unsafe void HeatViewCopySemicolon(CHeatView* view)
 	{
-		mzq((CDorteNiaDoc*)*(int*)((nint)view + 116), ';');
+		DorteNiaDocCopyAthletesWithSeparator((CDorteNiaDoc*)*(int*)((nint)view + 116), ';');
 	}
 
 	internal static unsafe void HeatViewCopyComma(CHeatView* view)
 	{
-		mzq((CDorteNiaDoc*)*(int*)((nint)view + 116), ',');
+		DorteNiaDocCopyAthletesWithSeparator((CDorteNiaDoc*)*(int*)((nint)view + 116), ',');
 	}
 
 	internal static unsafe void HeatViewPaste(CHeatView* view)
 	{
-		mzs((CDorteNiaDoc*)*(int*)((nint)view + 116));
+		DorteNiaDocPasteAthletes((CDorteNiaDoc*)*(int*)((nint)view + 116));
 	}
 
 	internal static unsafe void HeatViewToggleOvertimes(CHeatView* view)
@@ -1208,7 +1208,7 @@ internal partial class Module1
 		if (gScoreboards != null)
 		{
 			bool overtimes = *(byte*)((nint)gScoreboards + 193) == 0;
-			nuz(gScoreboards, overtimes);
+			ScoreboardsSetGoSoonShown(gScoreboards, overtimes);
 		}
 	}
 
@@ -1217,7 +1217,7 @@ internal partial class Module1
 		if (gScoreboards != null)
 		{
 			bool nextEvent = *(byte*)((nint)gScoreboards + 192) == 0;
-			nuy(gScoreboards, nextEvent);
+			ScoreboardsSetStandardShown(gScoreboards, nextEvent);
 		}
 	}
 
@@ -1225,7 +1225,7 @@ internal partial class Module1
 	{
 		if (gScoreboards != null)
 		{
-			nve(gScoreboards);
+			ScoreboardsRequestRefresh(gScoreboards);
 		}
 	}
 
@@ -1233,7 +1233,7 @@ internal partial class Module1
 	{
 		if (gScoreboards != null)
 		{
-			nux(gScoreboards, null, null, null);
+			ScoreboardsClearHeat(gScoreboards, null, null, null);
 		}
 	}
 
@@ -1253,7 +1253,7 @@ internal partial class Module1
 		{
 			if (ptr != null)
 			{
-				result = mrd(ptr);
+				result = HeatViewFrmInit(ptr);
 				flag = true;
 			}
 			else
@@ -1266,7 +1266,7 @@ internal partial class Module1
 		{
 			if (!flag)
 			{
-				___CxxCallUnwindDelDtor((delegate*<void*, void>)(&jsv), (void*)ptr);
+				___CxxCallUnwindDelDtor((delegate*<void*, void>)(&CObjectOperatorDelete), (void*)ptr);
 			}
 		}
 		return (CObject*)result;

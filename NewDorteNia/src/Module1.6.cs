@@ -4,12 +4,12 @@ using System.Threading;
 
 internal partial class Module1
 {
-	internal static unsafe CHeatToolBar* mri(CHeatViewFrm* a)
+	internal static unsafe CHeatToolBar* HeatViewFrmGetToolBar(CHeatViewFrm* a)
 	{
 		return (CHeatToolBar*)((nint)a + 280);
 	}
 
-	internal static unsafe uint mrl(CHeatViewFrm* a, uint control)
+	internal static unsafe uint HeatViewFrmGetComboSelection(CHeatViewFrm* a, uint control)
 	{
 		int num = 0;
 		if (control == 0)
@@ -21,7 +21,7 @@ internal partial class Module1
 		return unchecked((uint)num);
 	}
 
-	internal static unsafe void mrm(CHeatViewFrm* a)
+	internal static unsafe void HeatViewFrmAssertValid(CHeatViewFrm* a)
 	{
 	}
 
@@ -29,23 +29,23 @@ internal partial class Module1
 	/// Clears bit 0x8000 of the window style in the create struct before the base pre-create call
 	/// sees it.
 	/// </summary>
-	internal static unsafe int mrn(CHeatViewFrm* a, tagCREATESTRUCTW* cs)
+	internal static unsafe int HeatViewFrmPreCreateWindow(CHeatViewFrm* a, tagCREATESTRUCTW* cs)
 	{
 		*(int*)((nint)cs + 32) &= -32769;
 		return CMDIChildWndPreCreateWindow((CMDIChildWnd*)a, cs);
 	}
 
-	internal static unsafe CRuntimeClass* mrr()
+	internal static unsafe CRuntimeClass* GetImportResultsDlgBaseClass()
 	{
 		return DialogClass();
 	}
 
-	internal static unsafe void mrw(CImportResultsDlg* a, CDataExchange* pDX)
+	internal static unsafe void ImportResultsDlgDoDataExchange(CImportResultsDlg* a, CDataExchange* pDX)
 	{
 		DDX_Control(pDX, 1328, (CWnd*)((nint)a + 168));
 	}
 
-	internal static unsafe AFX_MSGMAP* mrx(CImportResultsDlg* a)
+	internal static unsafe AFX_MSGMAP* GetImportResultsDlgMessageMap(CImportResultsDlg* a)
 	{
 		return GetImportResultsDlgThisMessageMap();
 	}
@@ -53,39 +53,39 @@ internal partial class Module1
 	internal static unsafe void msd(CLaneOrder* a)
 	{
 		// Removes every element from index 0 onward. A count of -1 means to the end.
-		mgu((gb*)((nint)a + 4), 0, -1);
+		ShortArraySetSize((gb*)((nint)a + 4), 0, -1);
 	}
 
 	internal static void msy()
 	{
 	}
 
-	internal static unsafe int jvw(LTime* x, LTime* y)
+	internal static unsafe int IsEqual(LTime* x, LTime* y)
 	{
-		return jvw((int48*)x, (int48*)y);
+		return IsEqual((int48*)x, (int48*)y);
 	}
 
-	internal static unsafe int jvx(LTime* x, LTime* y)
+	internal static unsafe int IsNotEqual(LTime* x, LTime* y)
 	{
-		return jvx((int48*)x, (int48*)y);
+		return IsNotEqual((int48*)x, (int48*)y);
 	}
 
-	internal static unsafe int jvz(LTime* x, LTime* y)
+	internal static unsafe int IsLess(LTime* x, LTime* y)
 	{
-		return jvz((int48*)x, (int48*)y);
+		return IsLess((int48*)x, (int48*)y);
 	}
 
-	internal static unsafe int jvy(LTime* x, LTime* y)
+	internal static unsafe int IsGreater(LTime* x, LTime* y)
 	{
-		return jvy((int48*)x, (int48*)y);
+		return IsGreater((int48*)x, (int48*)y);
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal static bool mtf([MarshalAs(UnmanagedType.U2)] char c)
+	internal static bool IsTimeSeparator([MarshalAs(UnmanagedType.U2)] char c)
 	{
 		int num;
-		// True only for the three characters egu, ehf and ehm.
-		if (c != egu && c != ehf && c != ehm)
+		// True only for the three characters gTimeSeparator, gDecimalComma and gDecimalPoint.
+		if (c != gTimeSeparator && c != gDecimalComma && c != gDecimalPoint)
 		{
 			num = 0;
 		}
@@ -106,68 +106,68 @@ internal partial class Module1
 		return MessageBoxW(hWnd, lpText, lpCaption, uType);
 	}
 
-	internal static unsafe int mtg(CWinApp* a)
+	internal static unsafe int CWinAppSupportsRestartManager(CWinApp* a)
 	{
 		// Each of these accessors tests one bit of the same flags word at offset 172. The result
 		// is the masked bit, not 0 or 1.
 		return *(int*)((nint)a + 172) & 1;
 	}
 
-	internal static unsafe int mth(CWinApp* a)
+	internal static unsafe int CWinAppSupportsApplicationRecovery(CWinApp* a)
 	{
 		return *(int*)((nint)a + 172) & 2;
 	}
 
-	internal static unsafe int mti(CWinApp* a)
+	internal static unsafe int CWinAppSupportsAutosaveAtRestart(CWinApp* a)
 	{
 		return *(int*)((nint)a + 172) & 4;
 	}
 
-	internal static unsafe int mtj(CWinApp* a)
+	internal static unsafe int CWinAppSupportsAutosaveAtInterval(CWinApp* a)
 	{
 		return *(int*)((nint)a + 172) & 8;
 	}
 
-	internal static unsafe int mtk(CWinApp* a)
+	internal static unsafe int CWinAppReopenPreviousFilesAtRestart(CWinApp* a)
 	{
 		return *(int*)((nint)a + 172) & 0x10;
 	}
 
-	internal static unsafe int mtl(CWinApp* a)
+	internal static unsafe int CWinAppRestoreAutosavedFilesAtRestart(CWinApp* a)
 	{
 		return *(int*)((nint)a + 172) & 0x20;
 	}
 
-	internal static unsafe uint mtm(CWinApp* a)
+	internal static unsafe uint CWinAppGetApplicationRestartFlags(CWinApp* a)
 	{
 		return 0u;
 	}
 
-	internal static unsafe void* mtn(CWinApp* a)
+	internal static unsafe void* CWinAppGetApplicationRecoveryParameter(CWinApp* a)
 	{
 		return null;
 	}
 
-	internal static unsafe uint mto(CWinApp* a)
+	internal static unsafe uint CWinAppGetApplicationRecoveryPingInterval(CWinApp* a)
 	{
 		return 5000u;
 	}
 
-	internal static unsafe void mtv(KRandom* a)
+	internal static unsafe void RandomDestroy(KRandom* a)
 	{
 	}
 
-	internal static unsafe AFX_MSGMAP* mtx(CDorteNiaApp* a)
+	internal static unsafe AFX_MSGMAP* GetDorteNiaAppMessageMap(CDorteNiaApp* a)
 	{
 		return GetDorteNiaAppThisMessageMap();
 	}
 
-	internal static unsafe void muu(CXceedZip* a)
+	internal static unsafe void XceedZipDestroy(CXceedZip* a)
 	{
 		COleDispatchDriverDestroy((COleDispatchDriver*)a);
 	}
 
-	internal static unsafe void mwc(CAboutDlg* a, CDataExchange* pDX)
+	internal static unsafe void AboutDlgDoDataExchange(CAboutDlg* a, CDataExchange* pDX)
 	{
 		DDX_Text(pDX, 525, (ATL.CStringT*)((nint)a + 148));
 		DDX_Text(pDX, 526, (ATL.CStringT*)((nint)a + 152));
@@ -176,18 +176,18 @@ internal partial class Module1
 		DDX_Text(pDX, 1229, (ATL.CStringT*)((nint)a + 164));
 	}
 
-	internal static unsafe AFX_MSGMAP* mwd(CAboutDlg* a)
+	internal static unsafe AFX_MSGMAP* GetAboutDlgMessageMap(CAboutDlg* a)
 	{
 		return GetAboutDlgThisMessageMap();
 	}
 
-	internal static unsafe int mwy(ATL.IDocument* a)
+	internal static unsafe int IDocumentAddRef(ATL.IDocument* a)
 	{
 		// The increment is atomic and returns the new count.
 		return Interlocked.Increment(ref *(int*)((nint)a + 4));
 	}
 
-	internal static unsafe void* mxk(CDocument.CDocumentAdapter* a)
+	internal static unsafe void* CDocumentAdapterGetContainer(CDocument.CDocumentAdapter* a)
 	{
 		return (void*)*(int*)((nint)a + 8);
 	}
@@ -216,7 +216,7 @@ internal partial class Module1
 	{
 	}
 
-	internal static unsafe int mxu(CDocument* a)
+	internal static unsafe int CDocumentIsModified(CDocument* a)
 	{
 		return *(int*)((nint)a + 72);
 	}
@@ -224,12 +224,12 @@ internal partial class Module1
 	/// <summary>
 	/// Sets the document's modified flag. The getter above reads the same field at offset 72.
 	/// </summary>
-	internal static unsafe void mxv(CDocument* a, int bModified)
+	internal static unsafe void CDocumentSetModifiedFlag(CDocument* a, int bModified)
 	{
 		*(int*)((nint)a + 72) = bModified;
 	}
 
-	internal static unsafe CObject* myd()
+	internal static unsafe CObject* CreateDorteNiaDoc()
 	{
 		// If the constructor throws, the flag stays false and the finally block frees the raw
 		// allocation. If the allocation returns null, the method returns null without constructing
@@ -246,7 +246,7 @@ internal partial class Module1
 			}
 			else
 			{
-				result = myj(ptr);
+				result = DorteNiaDocInit(ptr);
 				flag = true;
 			}
 		}
@@ -254,61 +254,61 @@ internal partial class Module1
 		{
 			if (!flag)
 			{
-				___CxxCallUnwindDelDtor((delegate*<void*, void>)(&jsv), ptr);
+				___CxxCallUnwindDelDtor((delegate*<void*, void>)(&CObjectOperatorDelete), ptr);
 			}
 		}
 		return (CObject*)result;
 	}
 
-	internal static unsafe CRuntimeClass* mye()
+	internal static unsafe CRuntimeClass* GetDorteNiaDocBaseClass()
 	{
 		return DocumentClass();
 	}
 
-	internal static unsafe AFX_MSGMAP* myh(CDorteNiaDoc* a)
+	internal static unsafe AFX_MSGMAP* GetDorteNiaDocMessageMap(CDorteNiaDoc* a)
 	{
 		return GetDorteNiaDocThisMessageMap();
 	}
 
-	internal static unsafe void myl(fz* a)
+	internal static unsafe void ReleaseEventArray(fz* a)
 	{
-		lgt((gm*)a);
+		EventArrayDestroy((gm*)a);
 	}
 
-	internal static unsafe void mym(mw* a)
+	internal static unsafe void ReleasePlacePointsArray(mw* a)
 	{
-		nbe((gn*)a);
+		PlacePointsArrayDestroy((gn*)a);
 	}
 
-	internal static unsafe void myq(CDorteNiaDoc* a, CArchive* ar)
+	internal static unsafe void DorteNiaDocSerialize(CDorteNiaDoc* a, CArchive* ar)
 	{
 	}
 
-	internal static unsafe int myv(CDorteNiaDoc* a)
+	internal static unsafe int DorteNiaDocGetEventCount(CDorteNiaDoc* a)
 	{
 		return *(int*)((nint)a + 264);
 	}
 
-	internal static unsafe void myw(CDorteNiaDoc* a, int pos)
+	internal static unsafe void DorteNiaDocRemoveEvent(CDorteNiaDoc* a, int pos)
 	{
 		// Removes exactly one element at pos.
-		mgp((gm*)((nint)a + 256), pos, 1);
+		EventArrayRemoveAt((gm*)((nint)a + 256), pos, 1);
 	}
 
-	internal static unsafe void mzy(CDorteNiaDoc* a)
+	internal static unsafe void DorteNiaDocNotifyEventAdded(CDorteNiaDoc* a)
 	{
-		mzz(a, 1);
+		DorteNiaDocUpdateViews(a, 1);
 	}
 
 	internal static unsafe void orh(CDorteNiaDoc* a, int48* A_0)
 	{
 		nab(a, 0);
 		CDorteNiaDoc* ptr = (CDorteNiaDoc*)((nint)a + 392);
-		// The stored time at offset 392 is replaced only when jvx reports it differs from the new
+		// The stored time at offset 392 is replaced only when IsNotEqual reports it differs from the new
 		// one.
-		if (jvx((int48*)ptr, A_0) != 0)
+		if (IsNotEqual((int48*)ptr, A_0) != 0)
 		{
-			jvq((int48*)ptr, A_0);
+			Int48Copy((int48*)ptr, A_0);
 		}
 	}
 
@@ -317,15 +317,15 @@ internal partial class Module1
 		nad(a, 0);
 		CDorteNiaDoc* ptr = (CDorteNiaDoc*)((nint)a + 398);
 		// Same rule as above, using the time stored at offset 398.
-		if (jvx((int48*)ptr, A_0) != 0)
+		if (IsNotEqual((int48*)ptr, A_0) != 0)
 		{
-			jvq((int48*)ptr, A_0);
+			Int48Copy((int48*)ptr, A_0);
 		}
 	}
 
 	internal static unsafe void nar(CDorteNiaDoc* a)
 	{
-		mzx(a);
+		DorteNiaDocRebuildViews(a);
 	}
 
 	internal unsafe static int CompareStrings(CStringEx* s1, CStringEx* s2, int other, void* pData)
@@ -333,7 +333,7 @@ internal partial class Module1
 		return StringCompareNoCase(s1, CStringGetString((ATL.CSimpleStringT*)s2), -1);
 	}
 
-	internal unsafe static int nba(gd* a, gd* src)
+	internal unsafe static int AppendStringArray(gd* a, gd* src)
 	{
 		// Appending an array to itself is rejected, because growing the destination would
 		// reallocate the source buffer while it is being copied.
@@ -345,12 +345,12 @@ internal partial class Module1
 		// Returns the count from before the append, which is the index of the first copied
 		// element. The copy goes to the old end, at 4 bytes per element.
 		int num = (result = *(int*)((nint)a + 8));
-		lgg(a, num + *(int*)((nint)src + 8), -1);
-		lgz((CStringEx*)(num * 4 + *(int*)((nint)a + 4)), (CStringEx*)*(int*)((nint)src + 4), *(int*)((nint)src + 8));
+		StringArraySetSize(a, num + *(int*)((nint)src + 8), -1);
+		CopyStringElements((CStringEx*)(num * 4 + *(int*)((nint)a + 4)), (CStringEx*)*(int*)((nint)src + 4), *(int*)((nint)src + 8));
 		return result;
 	}
 
-	internal unsafe static int nbc(gi* a, gi* src)
+	internal unsafe static int AppendAthleteArray(gi* a, gi* src)
 	{
 		if ((nint)a == (nint)src)
 		{
@@ -359,12 +359,12 @@ internal partial class Module1
 		int result;
 		// This is the same append, with elements 376 bytes wide.
 		int num = (result = *(int*)((nint)a + 8));
-		lhd(a, num + *(int*)((nint)src + 8), -1);
-		llt((CAthlete*)(num * 376 + *(int*)((nint)a + 4)), (CAthlete*)*(int*)((nint)src + 4), *(int*)((nint)src + 8));
+		AthleteArraySetSize(a, num + *(int*)((nint)src + 8), -1);
+		CopyAthleteElements((CAthlete*)(num * 376 + *(int*)((nint)a + 4)), (CAthlete*)*(int*)((nint)src + 4), *(int*)((nint)src + 8));
 		return result;
 	}
 
-	internal unsafe static void nbf(gn* a, CArchive* A_0)
+	internal unsafe static void SerializePlacePointsArray(gn* a, CArchive* A_0)
 	{
 		// When storing, the element count is written first. When loading, the count is read first
 		// and the array is resized to it before its elements are read in.
@@ -375,12 +375,12 @@ internal partial class Module1
 		else
 		{
 			uint num = CArchiveReadCount(A_0);
-			nbj(a, (int)num, -1);
+			PlacePointsArraySetSize(a, (int)num, -1);
 		}
-		nbl(A_0, (CPlacePoints*)*(int*)((nint)a + 4), *(int*)((nint)a + 8));
+		SerializePlacePointsElements(A_0, (CPlacePoints*)*(int*)((nint)a + 4), *(int*)((nint)a + 8));
 	}
 
-	internal unsafe static void nbh(gk* a, int nIndex, CLRound* newElement)
+	internal unsafe static void SetRoundAtGrow(gk* a, int nIndex, CLRound* newElement)
 	{
 		if (nIndex < 0)
 		{
@@ -390,12 +390,12 @@ internal partial class Module1
 		// slot always exists before it is assigned. Negative indexes throw.
 		if (nIndex >= *(int*)((nint)a + 8))
 		{
-			lyc(a, nIndex + 1, -1);
+			RoundArraySetSize(a, nIndex + 1, -1);
 		}
-		ntc((CLRound*)(nIndex * 152 + *(int*)((nint)a + 4)), newElement);
+		CopyRound((CLRound*)(nIndex * 152 + *(int*)((nint)a + 4)), newElement);
 	}
 
-	internal unsafe static void nbi(gm* a, int nIndex, CLEvent* newElement)
+	internal unsafe static void SetEventAtGrow(gm* a, int nIndex, CLEvent* newElement)
 	{
 		if (nIndex < 0)
 		{
@@ -403,12 +403,12 @@ internal partial class Module1
 		}
 		if (nIndex >= *(int*)((nint)a + 8))
 		{
-			lhn(a, nIndex + 1, -1);
+			EventArraySetSize(a, nIndex + 1, -1);
 		}
-		mbb((CLEvent*)(nIndex * 92 + *(int*)((nint)a + 4)), newElement);
+		CopyEvent((CLEvent*)(nIndex * 92 + *(int*)((nint)a + 4)), newElement);
 	}
 
-	internal unsafe static void nbk(gn* a, int nIndex, CPlacePoints* newElement)
+	internal unsafe static void SetPlacePointsAtGrow(gn* a, int nIndex, CPlacePoints* newElement)
 	{
 		if (nIndex < 0)
 		{
@@ -416,12 +416,12 @@ internal partial class Module1
 		}
 		if (nIndex >= *(int*)((nint)a + 8))
 		{
-			nbj(a, nIndex + 1, -1);
+			PlacePointsArraySetSize(a, nIndex + 1, -1);
 		}
-		nka((CPlacePoints*)(nIndex * 12 + *(int*)((nint)a + 4)), newElement);
+		PlacePointsAssign((CPlacePoints*)(nIndex * 12 + *(int*)((nint)a + 4)), newElement);
 	}
 
-	internal unsafe static void nbl(CArchive* ar, CPlacePoints* pElements, int nCount)
+	internal unsafe static void SerializePlacePointsElements(CArchive* ar, CPlacePoints* pElements, int nCount)
 	{
 		// A null buffer is accepted only when the count is zero.
 		if (nCount != 0 && pElements == null)
@@ -519,9 +519,9 @@ internal partial class Module1
 		int calcType;
 		if (meType == 4118)
 		{
-			// Every timed event returns 0 before any coefficient is chosen when mtc reports no
+			// Every timed event returns 0 before any coefficient is chosen when TimeIsValid reports no
 			// usable time.
-			if (mtc(time) == 0)
+			if (TimeIsValid(time) == 0)
 			{
 				return result;
 			}
@@ -541,7 +541,7 @@ internal partial class Module1
 		}
 		else if (meType == 4119)
 		{
-			if (mtc(time) == 0)
+			if (TimeIsValid(time) == 0)
 			{
 				return result;
 			}
@@ -561,7 +561,7 @@ internal partial class Module1
 		}
 		else if (meType == 4120)
 		{
-			if (mtc(time) == 0)
+			if (TimeIsValid(time) == 0)
 			{
 				return result;
 			}
@@ -575,7 +575,7 @@ internal partial class Module1
 		}
 		else if (meType == 4121)
 		{
-			if (mtc(time) == 0)
+			if (TimeIsValid(time) == 0)
 			{
 				return result;
 			}
@@ -589,7 +589,7 @@ internal partial class Module1
 		}
 		else if (meType == 4107)
 		{
-			if (mtc(time) == 0)
+			if (TimeIsValid(time) == 0)
 			{
 				return result;
 			}
@@ -609,7 +609,7 @@ internal partial class Module1
 		}
 		else if (meType == 4108)
 		{
-			if (mtc(time) == 0)
+			if (TimeIsValid(time) == 0)
 			{
 				return result;
 			}
@@ -629,7 +629,7 @@ internal partial class Module1
 		}
 		else if (meType == 4109)
 		{
-			if (mtc(time) == 0)
+			if (TimeIsValid(time) == 0)
 			{
 				return result;
 			}
@@ -649,7 +649,7 @@ internal partial class Module1
 		}
 		else if (meType == 4110)
 		{
-			if (mtc(time) == 0)
+			if (TimeIsValid(time) == 0)
 			{
 				return result;
 			}
@@ -669,7 +669,7 @@ internal partial class Module1
 		}
 		else if (meType == 4111)
 		{
-			if (mtc(time) == 0)
+			if (TimeIsValid(time) == 0)
 			{
 				return result;
 			}
@@ -689,7 +689,7 @@ internal partial class Module1
 		}
 		else if (meType == 4112)
 		{
-			if (mtc(time) == 0)
+			if (TimeIsValid(time) == 0)
 			{
 				return result;
 			}
@@ -709,7 +709,7 @@ internal partial class Module1
 		}
 		else if (meType == 4113)
 		{
-			if (mtc(time) == 0)
+			if (TimeIsValid(time) == 0)
 			{
 				return result;
 			}
@@ -723,7 +723,7 @@ internal partial class Module1
 		}
 		else if (meType == 4114)
 		{
-			if (mtc(time) == 0)
+			if (TimeIsValid(time) == 0)
 			{
 				return result;
 			}
@@ -737,7 +737,7 @@ internal partial class Module1
 		}
 		else if (meType == 4115)
 		{
-			if (mtc(time) == 0)
+			if (TimeIsValid(time) == 0)
 			{
 				return result;
 			}
@@ -751,7 +751,7 @@ internal partial class Module1
 		}
 		else if (meType == 4116)
 		{
-			if (mtc(time) == 0)
+			if (TimeIsValid(time) == 0)
 			{
 				return result;
 			}
@@ -765,7 +765,7 @@ internal partial class Module1
 		}
 		else if (meType == 4117)
 		{
-			if (mtc(time) == 0)
+			if (TimeIsValid(time) == 0)
 			{
 				return result;
 			}
@@ -944,9 +944,9 @@ internal partial class Module1
 			double performance;
 			if (calcType == 0 || calcType == 1 || calcType == 2)
 			{
-				// The time is cut to whole hundredths before scoring. If mtb returns 12345, then
+				// The time is cut to whole hundredths before scoring. If TimeGetMilliseconds returns 12345, then
 				// 12345/10 is truncated to 1234, which gives 12.34.
-				performance = (int)(mtb(time) / 10.0) / 100.0;
+				performance = (int)(TimeGetMilliseconds(time) / 10.0) / 100.0;
 				performance = ((calcType == 0) ? (coefB - performance) : ((calcType != 1) ? (coefB - performance) : (coefB - performance)));
 			}
 			else
@@ -974,22 +974,22 @@ internal partial class Module1
 		return (uint)(*(int*)((nint)a + 200));
 	}
 
-	internal static unsafe CRuntimeClass* nbn()
+	internal static unsafe CRuntimeClass* GetMainFrameBaseClass()
 	{
 		return MDIFrameWndClass();
 	}
 
-	internal static unsafe AFX_MSGMAP* nbp(CMainFrame* a)
+	internal static unsafe AFX_MSGMAP* GetMainFrameMessageMap(CMainFrame* a)
 	{
 		return GetMainFrameThisMessageMap();
 	}
 
-	internal static unsafe void nbt(CMDIFrameWnd* a)
+	internal static unsafe void CMDIFrameWndDestroy(CMDIFrameWnd* a)
 	{
 		CFrameWndDestroy((CFrameWnd*)a);
 	}
 
-	internal static unsafe int nby(CMainFrame* a, tagCREATESTRUCTW* cs)
+	internal static unsafe int MainFramePreCreateWindow(CMainFrame* a, tagCREATESTRUCTW* cs)
 	{
 		*(int*)((nint)cs + 32) &= -32769;
 		int result;
@@ -1004,48 +1004,48 @@ internal partial class Module1
 		return result;
 	}
 
-	internal static unsafe void nbz(CMainFrame* a)
+	internal static unsafe void MainFrameOnArrangeStacked(CMainFrame* a)
 	{
-		ncb(a);
+		MainFrameArrangeStacked(a);
 	}
 
-	internal static unsafe void nca(CMainFrame* a)
+	internal static unsafe void MainFrameOnArrangeSideBySide(CMainFrame* a)
 	{
-		ncc(a);
+		MainFrameArrangeSideBySide(a);
 	}
 
-	internal static unsafe void ncf(CMainFrame* a, CMDIChildWnd* pWnd, int x, int y, int cx, int cy)
+	internal static unsafe void MainFrameMoveChildFrame(CMainFrame* a, CMDIChildWnd* pWnd, int x, int y, int cx, int cy)
 	{
 		// Flag 20 is passed to the window-position call together with the given position and size.
 		CWndSetWindowPos((CWnd*)pWnd, null, x, y, cx, cy, 20u);
 	}
 
-	internal static unsafe void nde(CMainFrame* a)
+	internal static unsafe void MainFrameToggleOvertimes(CMainFrame* a)
 	{
 		if (gScoreboards != null)
 		{
 			// Inverts the flag at offset 193 and passes the new value, so each call toggles the
 			// setting. It does nothing when no scoreboard object exists.
 			byte b = ((*(byte*)((nint)gScoreboards + 193) != 0) ? ((byte)0) : ((byte)1));
-			nuz(gScoreboards, b != 0);
+			ScoreboardsSetGoSoonShown(gScoreboards, b != 0);
 		}
 	}
 
-	internal static unsafe void ndg(CMainFrame* a)
+	internal static unsafe void MainFrameToggleNextEvent(CMainFrame* a)
 	{
 		if (gScoreboards != null)
 		{
 			// This is the same toggle, using the flag at offset 192.
 			byte b = ((*(byte*)((nint)gScoreboards + 192) != 0) ? ((byte)0) : ((byte)1));
-			nuy(gScoreboards, b != 0);
+			ScoreboardsSetStandardShown(gScoreboards, b != 0);
 		}
 	}
 
-	internal static unsafe void ndi(CMainFrame* a)
+	internal static unsafe void MainFrameScoreboardRefresh(CMainFrame* a)
 	{
 		if (gScoreboards != null)
 		{
-			nve(gScoreboards);
+			ScoreboardsRequestRefresh(gScoreboards);
 		}
 	}
 
@@ -1057,41 +1057,41 @@ internal partial class Module1
 	{
 	}
 
-	internal static unsafe void ndo(CMainFrame* a)
+	internal static unsafe void MainFrameScoreboardClear(CMainFrame* a)
 	{
 		if (gScoreboards != null)
 		{
-			// Calls nux on the scoreboards with all-zero arguments. Nothing happens when no
+			// Calls ScoreboardsClearHeat on the scoreboards with all-zero arguments. Nothing happens when no
 			// scoreboard object exists.
-			nux(gScoreboards, null, null, null);
+			ScoreboardsClearHeat(gScoreboards, null, null, null);
 		}
 	}
 
-	internal static unsafe CMultiEvent* ndu(CMultiEvent* a)
+	internal static unsafe CMultiEvent* MultiEventInit(CMultiEvent* a)
 	{
 		return a;
 	}
 
-	internal static unsafe void ndv(CMultiEvent* a)
+	internal static unsafe void MultiEventDestroy(CMultiEvent* a)
 	{
 	}
 
-	internal static unsafe CRuntimeClass* ndw()
+	internal static unsafe CRuntimeClass* GetMultiEventSelectionDlgBaseClass()
 	{
 		return DialogClass();
 	}
 
-	internal static unsafe void neb(CMultiEventSelectionDlg* a, CDataExchange* pDX)
+	internal static unsafe void MultiEventSelectionDlgDoDataExchange(CMultiEventSelectionDlg* a, CDataExchange* pDX)
 	{
 		DDX_Control(pDX, 1451, (CWnd*)((nint)a + 148));
 	}
 
-	internal static unsafe AFX_MSGMAP* nec(CMultiEventSelectionDlg* a)
+	internal static unsafe AFX_MSGMAP* GetMultiEventSelectionDlgMessageMap(CMultiEventSelectionDlg* a)
 	{
 		return GetMultiEventSelectionDlgThisMessageMap();
 	}
 
-	internal static unsafe void nef(CMultiEventSelectionDlg* a)
+	internal static unsafe void MultiEventSelectionDlgOnOK(CMultiEventSelectionDlg* a)
 	{
 		CWndUpdateData((CWnd*)a, 1);
 		// The field at offset 268 selects which of two selection-to-event tables applies. The two
@@ -1260,7 +1260,7 @@ internal partial class Module1
 		CDialogOnOK((CDialog*)a);
 	}
 
-	internal static unsafe CObject* neg()
+	internal static unsafe CObject* CreateOptionsAthletePage()
 	{
 		// This uses the same allocate-then-construct pattern, and frees the block if the
 		// constructor throws.
@@ -1276,7 +1276,7 @@ internal partial class Module1
 			}
 			else
 			{
-				result = nej(ptr);
+				result = OptionsAthletePageInit(ptr);
 				flag = true;
 			}
 		}
@@ -1284,29 +1284,29 @@ internal partial class Module1
 		{
 			if (!flag)
 			{
-				___CxxCallUnwindDelDtor((delegate*<void*, void>)(&jsv), ptr);
+				___CxxCallUnwindDelDtor((delegate*<void*, void>)(&CObjectOperatorDelete), ptr);
 			}
 		}
 		return (CObject*)result;
 	}
 
-	internal static unsafe CRuntimeClass* neh()
+	internal static unsafe CRuntimeClass* GetOptionsAthletePageBaseClass()
 	{
 		return PropertyPageClass();
 	}
 
-	internal static unsafe void nem(COptionsAthletePage* a, CDataExchange* pDX)
+	internal static unsafe void OptionsAthletePageDoDataExchange(COptionsAthletePage* a, CDataExchange* pDX)
 	{
 		DDX_Radio(pDX, 1187, (int*)((nint)a + 168));
 		DDX_Check(pDX, 1481, (int*)((nint)a + 172));
 	}
 
-	internal static unsafe AFX_MSGMAP* nen(COptionsAthletePage* a)
+	internal static unsafe AFX_MSGMAP* GetOptionsAthletePageMessageMap(COptionsAthletePage* a)
 	{
 		return GetOptionsAthletePageThisMessageMap();
 	}
 
-	internal static unsafe CObject* ner()
+	internal static unsafe CObject* CreateOptionsDatabasePage()
 	{
 		COptionsDatabasePage* ptr = (COptionsDatabasePage*)@new(1296u);
 		bool flag = false;
@@ -1320,7 +1320,7 @@ internal partial class Module1
 			}
 			else
 			{
-				result = neu(ptr);
+				result = OptionsDatabasePageInit(ptr);
 				flag = true;
 			}
 		}
@@ -1328,29 +1328,29 @@ internal partial class Module1
 		{
 			if (!flag)
 			{
-				___CxxCallUnwindDelDtor((delegate*<void*, void>)(&jsv), ptr);
+				___CxxCallUnwindDelDtor((delegate*<void*, void>)(&CObjectOperatorDelete), ptr);
 			}
 		}
 		return (CObject*)result;
 	}
 
-	internal static unsafe CRuntimeClass* nes()
+	internal static unsafe CRuntimeClass* GetOptionsDatabasePageBaseClass()
 	{
 		return PropertyPageClass();
 	}
 
-	internal static unsafe void ney(COptionsDatabasePage* a, CDataExchange* pDX)
+	internal static unsafe void OptionsDatabasePageDoDataExchange(COptionsDatabasePage* a, CDataExchange* pDX)
 	{
 		DDX_Radio(pDX, 1204, (int*)((nint)a + 168));
 		DDX_Control(pDX, 1283, (CWnd*)((nint)a + 172));
 	}
 
-	internal static unsafe AFX_MSGMAP* nez(COptionsDatabasePage* a)
+	internal static unsafe AFX_MSGMAP* GetOptionsDatabasePageMessageMap(COptionsDatabasePage* a)
 	{
 		return GetOptionsDatabasePageThisMessageMap();
 	}
 
-	internal static unsafe CObject* nfh()
+	internal static unsafe CObject* CreateOptionsGeneralPage()
 	{
 		COptionsGeneralPage* ptr = (COptionsGeneralPage*)@new(424u);
 		bool flag = false;
@@ -1364,7 +1364,7 @@ internal partial class Module1
 			}
 			else
 			{
-				result = nfk(ptr);
+				result = OptionsGeneralPageInit(ptr);
 				flag = true;
 			}
 		}
@@ -1372,18 +1372,18 @@ internal partial class Module1
 		{
 			if (!flag)
 			{
-				___CxxCallUnwindDelDtor((delegate*<void*, void>)(&jsv), ptr);
+				___CxxCallUnwindDelDtor((delegate*<void*, void>)(&CObjectOperatorDelete), ptr);
 			}
 		}
 		return (CObject*)result;
 	}
 
-	internal static unsafe CRuntimeClass* nfi()
+	internal static unsafe CRuntimeClass* GetOptionsGeneralPageBaseClass()
 	{
 		return PropertyPageClass();
 	}
 
-	internal static unsafe void nfn(COptionsGeneralPage* a, CDataExchange* pDX)
+	internal static unsafe void OptionsGeneralPageDoDataExchange(COptionsGeneralPage* a, CDataExchange* pDX)
 	{
 		DDX_Control(pDX, 1029, (CWnd*)((nint)a + 168));
 		DDX_Control(pDX, 1002, (CWnd*)((nint)a + 284));
@@ -1394,25 +1394,25 @@ internal partial class Module1
 		DDX_Check(pDX, 1186, (int*)((nint)a + 416));
 	}
 
-	internal static unsafe AFX_MSGMAP* nfo(COptionsGeneralPage* a)
+	internal static unsafe AFX_MSGMAP* GetOptionsGeneralPageMessageMap(COptionsGeneralPage* a)
 	{
 		return GetOptionsGeneralPageThisMessageMap();
 	}
 
-	internal static unsafe void nft(COptionsGeneralPage* a)
+	internal static unsafe void OptionsGeneralPageOnChange(COptionsGeneralPage* a)
 	{
 		CPropertyPageSetModified((CPropertyPage*)a, 1);
 		// The parent window is downcast to the options sheet. If the parent is some other kind of
 		// window, the cast gives null and the sheet is not notified.
 		CPropertySheet* ptr = (CPropertySheet*)CWndFromHandle(GetParent(*(int*)((nint)a + 32)));
-		COptionsSheet* sheet = (COptionsSheet*)AfxDynamicDownCast(njm(), (CObject*)ptr);
+		COptionsSheet* sheet = (COptionsSheet*)AfxDynamicDownCast(OptionsSheetGetThisClass(), (CObject*)ptr);
 		if (sheet != null)
 		{
-			njv(sheet, 1u);
+			OptionsSheetDisableControl(sheet, 1u);
 		}
 	}
 
-	internal static unsafe CObject* nfv()
+	internal static unsafe CObject* CreateOptionsPrintingPage()
 	{
 		COptionsPrintingPage* ptr = (COptionsPrintingPage*)@new(296u);
 		bool flag = false;
@@ -1426,7 +1426,7 @@ internal partial class Module1
 			}
 			else
 			{
-				result = nfy(ptr);
+				result = OptionsPrintingPageInit(ptr);
 				flag = true;
 			}
 		}
@@ -1434,13 +1434,13 @@ internal partial class Module1
 		{
 			if (!flag)
 			{
-				___CxxCallUnwindDelDtor((delegate*<void*, void>)(&jsv), ptr);
+				___CxxCallUnwindDelDtor((delegate*<void*, void>)(&CObjectOperatorDelete), ptr);
 			}
 		}
 		return (CObject*)result;
 	}
 
-	internal static unsafe CRuntimeClass* nfw()
+	internal static unsafe CRuntimeClass* GetOptionsPrintingPageBaseClass()
 	{
 		return PropertyPageClass();
 	}

@@ -2,19 +2,19 @@ using System;
 
 internal partial class Module1
 {
-    internal static unsafe void ngb(COptionsPrintingPage* page, CDataExchange* pDX)
+    internal static unsafe void OptionsPrintingPageDoDataExchange(COptionsPrintingPage* page, CDataExchange* pDX)
     {
         DDX_Control(pDX, 1228, (CWnd*)((nint)page + 168));
         DDX_Check(pDX, 1412, (int*)((nint)page + 284));
         DDX_Check(pDX, 1413, (int*)((nint)page + 288));
     }
 
-    internal static unsafe AFX_MSGMAP* ngc(COptionsPrintingPage* page)
+    internal static unsafe AFX_MSGMAP* GetOptionsPrintingPageMessageMap(COptionsPrintingPage* page)
     {
         return GetOptionsPrintingPageThisMessageMap();
     }
 
-    internal static unsafe CObject* ngg()
+    internal static unsafe CObject* CreateOptionsResultsPage()
     {
         // Factory for the results page: allocate 0x124 bytes, construct in place, and return the
         // object. The flag is set only after construction finishes, so if the constructor throws,
@@ -29,7 +29,7 @@ internal partial class Module1
             {
                 // The result comes from the constructor call, not from the raw allocation, so
                 // callers get whatever pointer it returns.
-                result = ngj(page);
+                result = OptionsResultsPageInit(page);
             }
             constructed = true;
         }
@@ -39,34 +39,34 @@ internal partial class Module1
             // memory passes to the caller.
             if (!constructed)
             {
-                jsv((void*)page);
+                CObjectOperatorDelete((void*)page);
             }
         }
         return (CObject*)result;
     }
 
-    internal static unsafe CRuntimeClass* ngh()
+    internal static unsafe CRuntimeClass* GetOptionsResultsPageBaseClass()
     {
         return PropertyPageClass();
     }
 
-    internal static unsafe void ngm(COptionsResultsPage* page, CDataExchange* pDX)
+    internal static unsafe void OptionsResultsPageDoDataExchange(COptionsResultsPage* page, CDataExchange* pDX)
     {
         DDX_Control(pDX, 1226, (CWnd*)((nint)page + 168));
         DDX_Check(pDX, 1189, (int*)((nint)page + 284));
     }
 
-    internal static unsafe AFX_MSGMAP* ngn(COptionsResultsPage* page)
+    internal static unsafe AFX_MSGMAP* GetOptionsResultsPageMessageMap(COptionsResultsPage* page)
     {
         return GetOptionsResultsPageThisMessageMap();
     }
 
-    internal static unsafe CRuntimeClass* ngs()
+    internal static unsafe CRuntimeClass* GetOptionsScoreboardPageBaseClass()
     {
         return PropertyPageClass();
     }
 
-    internal static unsafe void ngx(COptionsScoreboardPage* page, CDataExchange* pDX)
+    internal static unsafe void OptionsScoreboardPageDoDataExchange(COptionsScoreboardPage* page, CDataExchange* pDX)
     {
         DDX_Control(pDX, 1083, (CWnd*)((nint)page + 168));
         DDX_Control(pDX, 1333, (CWnd*)((nint)page + 1284));
@@ -99,44 +99,44 @@ internal partial class Module1
         DDX_Text(pDX, 1348, (int*)((nint)page + 2584));
     }
 
-    internal static unsafe AFX_MSGMAP* ngy(COptionsScoreboardPage* page)
+    internal static unsafe AFX_MSGMAP* GetOptionsScoreboardPageMessageMap(COptionsScoreboardPage* page)
     {
         return GetOptionsScoreboardPageThisMessageMap();
     }
 
     [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
-    internal static unsafe bool nhc(COptionsScoreboardPage* page, int sel)
+    internal static unsafe bool OptionsScoreboardPageSelectRow(COptionsScoreboardPage* page, int sel)
     {
-        nhn(page);
+        OptionsScoreboardPageStoreSettings(page);
         // Selects the whole row sel, from column 0 through the last column. The last column is the
         // grid count at +444 minus 1, so a grid with 6 columns selects 0..5.
-        kvp((CGridCtrl*)((nint)page + 168), sel, 0, sel, *(int*)((nint)page + 444) - 1, 0, 1);
-        nho(page);
+        GridSetSelectedRange((CGridCtrl*)((nint)page + 168), sel, 0, sel, *(int*)((nint)page + 444) - 1, 0, 1);
+        OptionsScoreboardPageShowSettings(page);
         return true;
     }
 
     internal static unsafe void nhf(COptionsScoreboardPage* page)
     {
-        nhi(page);
+        OptionsScoreboardPageEnableCheckBox(page);
     }
 
     internal static unsafe void nhg(COptionsScoreboardPage* page)
     {
-        nhi(page);
+        OptionsScoreboardPageEnableCheckBox(page);
     }
 
     internal static unsafe void nhh(COptionsScoreboardPage* page)
     {
-        nhi(page);
+        OptionsScoreboardPageEnableCheckBox(page);
     }
 
-    internal static unsafe void nhi(COptionsScoreboardPage* page)
+    internal static unsafe void OptionsScoreboardPageEnableCheckBox(COptionsScoreboardPage* page)
     {
         CWndEnableWindow((CWnd*)((nint)page + 1748), 1);
-        nhj(page);
+        OptionsScoreboardPageEnableCheckedFields(page);
     }
 
-    internal static unsafe void nhj(COptionsScoreboardPage* page)
+    internal static unsafe void OptionsScoreboardPageEnableCheckedFields(COptionsScoreboardPage* page)
     {
         bool enable;
         int state;
@@ -156,35 +156,35 @@ internal partial class Module1
         CWndEnableWindow(CWndGetDlgItem((CWnd*)page, 1344), enable ? 1 : 0);
     }
 
-    internal static unsafe void nhk(COptionsScoreboardPage* page)
+    internal static unsafe void OptionsScoreboardPageOnCheckBoxChanged(COptionsScoreboardPage* page)
     {
-        nhj(page);
+        OptionsScoreboardPageEnableCheckedFields(page);
     }
 
-    internal static unsafe void nhl(COptionsScoreboardPage* page)
+    internal static unsafe void OptionsScoreboardPageOnSelectLinkSetting(COptionsScoreboardPage* page)
     {
-        // 327 is CB_GETCURSEL. When nothing is selected, the returned -1 goes to nur, and a null
+        // 327 is CB_GETCURSEL. When nothing is selected, the returned -1 goes to GetScoreboardSettingsStringAt, and a null
         // item skips the update.
-        KRString* item = nur(SendMessageW(*(int*)((nint)page + 1896), 327u, 0u, 0));
+        KRString* item = GetScoreboardSettingsStringAt(SendMessageW(*(int*)((nint)page + 1896), 327u, 0u, 0));
         if (item != null)
         {
-            nhp(page, (CStringEx*)((nint)item + 32), 1);
+            OptionsScoreboardPageApplyLinkSetting(page, (CStringEx*)((nint)item + 32), 1);
         }
     }
 
-    internal static unsafe void nhm(COptionsScoreboardPage* page)
+    internal static unsafe void OptionsScoreboardPageOnOK(COptionsScoreboardPage* page)
     {
-        nhn(page);
+        OptionsScoreboardPageStoreSettings(page);
         CPropertyPageOnOK((CPropertyPage*)page);
     }
 
     [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
-    internal static unsafe bool nhq(COptionsScoreboardPage* page, int* value)
+    internal static unsafe bool OptionsScoreboardPageGetPort(COptionsScoreboardPage* page, int* value)
     {
         // Maps the combo selection (read via CB_GETCURSEL) to a signed value. Selections at or
         // past the count at +1280 become negative values, for example count 5 with selection 5
         // gives -1 and selection 6 gives -2. Lower selections are shifted down by one and passed
-        // through kbz.
+        // through SerialPortIndexToNumber.
         int selection = SendMessageW(*(int*)((nint)page + 2032), 327u, 0u, 0);
         int count = *(int*)((nint)page + 1280);
         if (selection >= count)
@@ -193,34 +193,34 @@ internal partial class Module1
         }
         else
         {
-            *value = kbz(selection - 1);
+            *value = SerialPortIndexToNumber(selection - 1);
         }
         return true;
     }
 
     [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
-    internal static unsafe bool nhr(COptionsScoreboardPage* page, int index)
+    internal static unsafe bool OptionsScoreboardPageSetPort(COptionsScoreboardPage* page, int index)
     {
         // This is the inverse of the mapping above. A negative index maps to count - index - 1,
-        // for example -1 with count 5 gives selection 5. A non-negative index goes through kca and
+        // for example -1 with count 5 gives selection 5. A non-negative index goes through SerialPortNumberToIndex and
         // is shifted up by one, because selection 0 sits before those entries.
         int value;
         if (index < 0)
         {
             value = *(int*)((nint)page + 1280) - index - 1;
-            // 334 is CB_SETCURSEL. The UI is refreshed afterwards through nig.
+            // 334 is CB_SETCURSEL. The UI is refreshed afterwards through OptionsScoreboardPageEnableLinkFields.
             SendMessageW(*(int*)((nint)page + 2032), 334u, (uint)value, 0);
         }
         else
         {
-            value = kca(index) + 1;
+            value = SerialPortNumberToIndex(index) + 1;
             SendMessageW(*(int*)((nint)page + 2032), 334u, (uint)value, 0);
         }
-        nig(page);
+        OptionsScoreboardPageEnableLinkFields(page);
         return true;
     }
 
-    internal static unsafe void nht(COptionsScoreboardPage* page, int baudRate)
+    internal static unsafe void OptionsScoreboardPageSetBaudRate(COptionsScoreboardPage* page, int baudRate)
     {
         // Each supported baud rate maps to its fixed position in the combo list, in ascending
         // order. Adding a rate means updating both the list and this switch.
@@ -278,7 +278,7 @@ internal partial class Module1
         CWndUpdateData((CWnd*)page, 0);
     }
 
-    internal static unsafe void nhv(COptionsScoreboardPage* page, int setting)
+    internal static unsafe void OptionsScoreboardPageSetDataBits(COptionsScoreboardPage* page, int setting)
     {
         switch (setting)
         {
@@ -305,7 +305,7 @@ internal partial class Module1
         CWndUpdateData((CWnd*)page, 0);
     }
 
-    internal static unsafe void nhx(COptionsScoreboardPage* page, int setting)
+    internal static unsafe void OptionsScoreboardPageSetParity(COptionsScoreboardPage* page, int setting)
     {
         // The case order is irrelevant. Each value 0..4 selects the entry with the same index.
         switch (setting)
@@ -333,7 +333,7 @@ internal partial class Module1
         CWndUpdateData((CWnd*)page, 0);
     }
 
-    internal static unsafe void nhz(COptionsScoreboardPage* page, int setting)
+    internal static unsafe void OptionsScoreboardPageSetStopBits(COptionsScoreboardPage* page, int setting)
     {
         switch (setting)
         {
@@ -355,7 +355,7 @@ internal partial class Module1
     }
 
     [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
-    internal static unsafe bool nic(COptionsScoreboardPage* page, ushort* value)
+    internal static unsafe bool OptionsScoreboardPageGetNetworkPort(COptionsScoreboardPage* page, ushort* value)
     {
         // Pulls the control values into the members before reading the field.
         CWndUpdateData((CWnd*)page, 1);
@@ -363,19 +363,19 @@ internal partial class Module1
         return true;
     }
 
-    internal static unsafe void nid(COptionsScoreboardPage* page, ushort value)
+    internal static unsafe void OptionsScoreboardPageSetNetworkPort(COptionsScoreboardPage* page, ushort value)
     {
         *(int*)((nint)page + 2584) = value;
         // Load direction, so the new value shows in the control.
         CWndUpdateData((CWnd*)page, 0);
     }
 
-    internal static unsafe void nih(COptionsScoreboardPage* page)
+    internal static unsafe void OptionsScoreboardPageOnPortChanged(COptionsScoreboardPage* page)
     {
-        nig(page);
+        OptionsScoreboardPageEnableLinkFields(page);
     }
 
-    internal static unsafe CObject* nij()
+    internal static unsafe CObject* CreateOptionsScoringPage()
     {
         // Same construct-or-free pattern as the results page, with a 0x524-byte object.
         COptionsScoringPage* page = (COptionsScoringPage*)@new(0x524u);
@@ -385,7 +385,7 @@ internal partial class Module1
         {
             if (page != null)
             {
-                result = nim(page);
+                result = OptionsScoringPageInit(page);
             }
             constructed = true;
         }
@@ -393,18 +393,18 @@ internal partial class Module1
         {
             if (!constructed)
             {
-                jsv((void*)page);
+                CObjectOperatorDelete((void*)page);
             }
         }
         return (CObject*)result;
     }
 
-    internal static unsafe CRuntimeClass* nik()
+    internal static unsafe CRuntimeClass* GetOptionsScoringPageBaseClass()
     {
         return PropertyPageClass();
     }
 
-    internal static unsafe void nip(COptionsScoringPage* page, CDataExchange* pDX)
+    internal static unsafe void OptionsScoringPageDoDataExchange(COptionsScoringPage* page, CDataExchange* pDX)
     {
         DDX_Control(pDX, 1247, (CWnd*)((nint)page + 168));
         DDX_Check(pDX, 1249, (int*)((nint)page + 1272));
@@ -414,12 +414,12 @@ internal partial class Module1
         DDX_Text(pDX, 1260, (CString*)((nint)page + 1288));
     }
 
-    internal static unsafe AFX_MSGMAP* niq(COptionsScoringPage* page)
+    internal static unsafe AFX_MSGMAP* GetOptionsScoringPageMessageMap(COptionsScoringPage* page)
     {
         return GetOptionsScoringPageThisMessageMap();
     }
 
-    internal static unsafe CObject* niw()
+    internal static unsafe CObject* CreateOptionsSeedingPage()
     {
         // Same construct-or-free pattern, with a 0xC4-byte object.
         COptionsSeedingPage* page = (COptionsSeedingPage*)@new(0xC4u);
@@ -429,7 +429,7 @@ internal partial class Module1
         {
             if (page != null)
             {
-                result = niz(page);
+                result = OptionsSeedingPageInit(page);
             }
             constructed = true;
         }
@@ -437,13 +437,13 @@ internal partial class Module1
         {
             if (!constructed)
             {
-                jsv((void*)page);
+                CObjectOperatorDelete((void*)page);
             }
         }
         return (CObject*)result;
     }
 
-    internal static unsafe CRuntimeClass* nix()
+    internal static unsafe CRuntimeClass* GetOptionsSeedingPageBaseClass()
     {
         return PropertyPageClass();
     }
@@ -451,26 +451,26 @@ internal partial class Module1
     /// <summary>
     /// This page exchanges no control data.
     /// </summary>
-    internal static unsafe void njc(COptionsSeedingPage* page, CDataExchange* pDX)
+    internal static unsafe void OptionsSeedingPageDoDataExchange(COptionsSeedingPage* page, CDataExchange* pDX)
     {
     }
 
-    internal static unsafe AFX_MSGMAP* njd(COptionsSeedingPage* page)
+    internal static unsafe AFX_MSGMAP* GetOptionsSeedingPageMessageMap(COptionsSeedingPage* page)
     {
         return GetOptionsSeedingPageThisMessageMap();
     }
 
-    internal static unsafe CRuntimeClass* njl()
+    internal static unsafe CRuntimeClass* GetOptionsSheetBaseClass()
     {
         return PropertySheetClass();
     }
 
-    internal static unsafe AFX_MSGMAP* njr(COptionsSheet* sheet)
+    internal static unsafe AFX_MSGMAP* GetOptionsSheetMessageMap(COptionsSheet* sheet)
     {
         return GetOptionsSheetThisMessageMap();
     }
 
-    internal static unsafe void nju(COptionsSheet* sheet)
+    internal static unsafe void OptionsSheetAddPages(COptionsSheet* sheet)
     {
         // Pages are added in this call order, which sets their tab order. This order is not the
         // order of their offsets in the sheet: the page at +2888 comes before the one at +2592.
@@ -484,18 +484,18 @@ internal partial class Module1
         CPropertySheetAddPage((CPropertySheet*)sheet, (CPropertyPage*)((nint)sheet + 4204));
     }
 
-    internal static unsafe void njv(COptionsSheet* sheet, uint ID)
+    internal static unsafe void OptionsSheetDisableControl(COptionsSheet* sheet, uint ID)
     {
-        // Disables the sheet's child control with this ID. njw below enables it.
+        // Disables the sheet's child control with this ID. OptionsSheetEnableControl below enables it.
         CWndEnableWindow(CWndGetDlgItem((CWnd*)sheet, (int)ID), 0);
     }
 
-    internal static unsafe void njw(COptionsSheet* sheet, uint ID)
+    internal static unsafe void OptionsSheetEnableControl(COptionsSheet* sheet, uint ID)
     {
         CWndEnableWindow(CWndGetDlgItem((CWnd*)sheet, (int)ID), 1);
     }
 
-    internal static unsafe CPlacePoints* nka(CPlacePoints* points, CPlacePoints* affil)
+    internal static unsafe CPlacePoints* PlacePointsAssign(CPlacePoints* points, CPlacePoints* affil)
     {
         // The guard makes self-assignment a no-op. Only the three shorts at +4, +6 and +8 are
         // copied, and the rest of the object is left untouched.
@@ -509,19 +509,19 @@ internal partial class Module1
     }
 
     [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
-    internal static unsafe bool nkd(CMarkup* markup, char* szName, char* szData)
+    internal static unsafe bool MarkupAddElement(CMarkup* markup, char* szName, char* szData)
     {
-        // Differs from nke only in the last flag passed to kjg.
-        return kjg(markup, szName, szData, false, false);
+        // Differs from MarkupAddChildElement only in the last flag passed to MarkupAddOrInsertElement.
+        return MarkupAddOrInsertElement(markup, szName, szData, false, false);
     }
 
     [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
-    internal static unsafe bool nke(CMarkup* markup, char* szName, char* szData)
+    internal static unsafe bool MarkupAddChildElement(CMarkup* markup, char* szName, char* szData)
     {
-        return kjg(markup, szName, szData, false, true);
+        return MarkupAddOrInsertElement(markup, szName, szData, false, true);
     }
 
-    internal static unsafe void nkh(CPrintEntriesDlg* dlg, CDataExchange* pDX)
+    internal static unsafe void PrintEntriesDlgDoDataExchange(CPrintEntriesDlg* dlg, CDataExchange* pDX)
     {
         DDX_Radio(pDX, 1144, (int*)((nint)dlg + 148));
         DDX_Radio(pDX, 1140, (int*)((nint)dlg + 152));
@@ -531,12 +531,12 @@ internal partial class Module1
         DDX_Control(pDX, 1279, (CWnd*)((nint)dlg + 168));
     }
 
-    internal static unsafe AFX_MSGMAP* nki(CPrintEntriesDlg* dlg)
+    internal static unsafe AFX_MSGMAP* GetPrintEntriesDlgMessageMap(CPrintEntriesDlg* dlg)
     {
         return GetPrintEntriesDlgThisMessageMap();
     }
 
-    internal static unsafe void nkn(CPrintEntriesDlg* dlg, [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool enable)
+    internal static unsafe void PrintEntriesDlgTintGrid(CPrintEntriesDlg* dlg, [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool enable)
     {
         // Tints the grid cell range: 0xFFFFFF (white) when enabled, 0xD3D3D3 (light gray) when
         // disabled.
@@ -567,7 +567,7 @@ internal partial class Module1
                 {
                     do
                     {
-                        kxs((CGridCtrl*)((nint)dlg + 168), row, column, background);
+                        GridSetItemBkColour((CGridCtrl*)((nint)dlg + 168), row, column, background);
                         column = column + 1;
                         // The column bound is reread on every pass, so the loop follows the
                         // current value at +444.
@@ -581,7 +581,7 @@ internal partial class Module1
         }
     }
 
-    internal static unsafe void nko(CPrintEntriesDlg* dlg)
+    internal static unsafe void PrintEntriesDlgApplyFirstKind(CPrintEntriesDlg* dlg)
     {
         // This mode disables the grid and its related controls and enables the 1467..1469 group.
         // The grid is grayed to match.
@@ -593,17 +593,17 @@ internal partial class Module1
         CWndEnableWindow(CWndGetDlgItem((CWnd*)dlg, 1467), 1);
         CWndEnableWindow(CWndGetDlgItem((CWnd*)dlg, 1468), 1);
         CWndEnableWindow(CWndGetDlgItem((CWnd*)dlg, 1469), 1);
-        nkn(dlg, false);
+        PrintEntriesDlgTintGrid(dlg, false);
         // A range of -1 in every coordinate clears the grid selection.
-        kvp((CGridCtrl*)((nint)dlg + 168), -1, -1, -1, -1, 0, 1);
+        GridSetSelectedRange((CGridCtrl*)((nint)dlg + 168), -1, -1, -1, -1, 0, 1);
         // 0x105 is RDW_INVALIDATE | RDW_ERASE | RDW_ALLCHILDREN, so the recolored cells repaint at
         // once.
         RedrawWindow(*(int*)((nint)dlg + 200), 0, 0, 0x105u);
     }
 
-    internal static unsafe void nkp(CPrintEntriesDlg* dlg)
+    internal static unsafe void PrintEntriesDlgApplySecondKind(CPrintEntriesDlg* dlg)
     {
-        // This is the reverse of nko: the grid controls are enabled and the 1467..1469 group is
+        // This is the reverse of PrintEntriesDlgApplyFirstKind: the grid controls are enabled and the 1467..1469 group is
         // disabled.
         CWndEnableWindow(CWndGetDlgItem((CWnd*)dlg, 1289), 1);
         CWndEnableWindow(CWndGetDlgItem((CWnd*)dlg, 1290), 1);
@@ -613,12 +613,12 @@ internal partial class Module1
         CWndEnableWindow(CWndGetDlgItem((CWnd*)dlg, 1467), 0);
         CWndEnableWindow(CWndGetDlgItem((CWnd*)dlg, 1468), 0);
         CWndEnableWindow(CWndGetDlgItem((CWnd*)dlg, 1469), 0);
-        nkn(dlg, true);
-        kvp((CGridCtrl*)((nint)dlg + 168), -1, -1, -1, -1, 0, 1);
+        PrintEntriesDlgTintGrid(dlg, true);
+        GridSetSelectedRange((CGridCtrl*)((nint)dlg + 168), -1, -1, -1, -1, 0, 1);
         RedrawWindow(*(int*)((nint)dlg + 200), 0, 0, 0x105u);
     }
 
-    internal static unsafe void nkq(CPrintEntriesDlg* dlg)
+    internal static unsafe void PrintEntriesDlgApplyThirdKind(CPrintEntriesDlg* dlg)
     {
         CWndEnableWindow(CWndGetDlgItem((CWnd*)dlg, 1289), 0);
         CWndEnableWindow(CWndGetDlgItem((CWnd*)dlg, 1290), 0);
@@ -628,84 +628,84 @@ internal partial class Module1
         CWndEnableWindow(CWndGetDlgItem((CWnd*)dlg, 1467), 1);
         CWndEnableWindow(CWndGetDlgItem((CWnd*)dlg, 1468), 1);
         CWndEnableWindow(CWndGetDlgItem((CWnd*)dlg, 1469), 1);
-        nkn(dlg, false);
-        kvp((CGridCtrl*)((nint)dlg + 168), -1, -1, -1, -1, 0, 1);
+        PrintEntriesDlgTintGrid(dlg, false);
+        GridSetSelectedRange((CGridCtrl*)((nint)dlg + 168), -1, -1, -1, -1, 0, 1);
         RedrawWindow(*(int*)((nint)dlg + 200), 0, 0, 0x105u);
     }
 
     internal static unsafe void nkt(CPrintEntriesDlg* dlg)
     {
-        // Reads the controls into the members first, so nkm and the check below see the new radio
+        // Reads the controls into the members first, so PrintEntriesDlgEnableControls and the check below see the new radio
         // choices.
         CWndUpdateData((CWnd*)dlg, 1);
-        nkm(dlg, *(int*)((nint)dlg + 148));
+        PrintEntriesDlgEnableControls(dlg, *(int*)((nint)dlg + 148));
         // Grid cells are shown as editable (white) only when the second radio group is on its
         // third option (value 2).
         if (*(int*)((nint)dlg + 152) == 2)
         {
-            nkn(dlg, true);
+            PrintEntriesDlgTintGrid(dlg, true);
         }
         else
         {
-            nkn(dlg, false);
+            PrintEntriesDlgTintGrid(dlg, false);
         }
     }
 
     internal static unsafe void nku(CPrintEntriesDlg* dlg)
     {
         CWndUpdateData((CWnd*)dlg, 1);
-        nkm(dlg, *(int*)((nint)dlg + 148));
+        PrintEntriesDlgEnableControls(dlg, *(int*)((nint)dlg + 148));
         if (*(int*)((nint)dlg + 152) == 2)
         {
-            nkn(dlg, true);
+            PrintEntriesDlgTintGrid(dlg, true);
         }
         else
         {
-            nkn(dlg, false);
+            PrintEntriesDlgTintGrid(dlg, false);
         }
     }
 
     internal static unsafe void nkv(CPrintEntriesDlg* dlg)
     {
         CWndUpdateData((CWnd*)dlg, 1);
-        nkm(dlg, *(int*)((nint)dlg + 148));
+        PrintEntriesDlgEnableControls(dlg, *(int*)((nint)dlg + 148));
         if (*(int*)((nint)dlg + 152) == 2)
         {
-            nkn(dlg, true);
+            PrintEntriesDlgTintGrid(dlg, true);
         }
         else
         {
-            nkn(dlg, false);
+            PrintEntriesDlgTintGrid(dlg, false);
         }
     }
 
     internal static unsafe void nkw(CPrintEntriesDlg* dlg)
     {
         CWndUpdateData((CWnd*)dlg, 1);
-        nkm(dlg, *(int*)((nint)dlg + 148));
+        PrintEntriesDlgEnableControls(dlg, *(int*)((nint)dlg + 148));
         if (*(int*)((nint)dlg + 152) == 2)
         {
-            nkn(dlg, true);
+            PrintEntriesDlgTintGrid(dlg, true);
         }
         else
         {
-            nkn(dlg, false);
+            PrintEntriesDlgTintGrid(dlg, false);
         }
     }
 
-    internal static unsafe void nkx(CPrintEntriesDlg* dlg)
+    internal static unsafe void PrintEntriesDlgOnSelectAll(CPrintEntriesDlg* dlg)
     {
         // Selects every non-fixed cell. The start is the first row/column (+440 and +448), and the
         // end is each count minus 1.
-        kvp((CGridCtrl*)((nint)dlg + 168), *(int*)((nint)dlg + 440), *(int*)((nint)dlg + 448), *(int*)((nint)dlg + 436) - 1, *(int*)((nint)dlg + 444) - 1, 1, 1);
+        GridSetSelectedRange((CGridCtrl*)((nint)dlg + 168), *(int*)((nint)dlg + 440), *(int*)((nint)dlg + 448), *(int*)((nint)dlg + 436) - 1, *(int*)((nint)dlg + 444) - 1, 1, 1);
     }
 
-    internal static unsafe void nky(CPrintEntriesDlg* dlg)
+    internal static unsafe void PrintEntriesDlgOnSelectNone(CPrintEntriesDlg* dlg)
     {
-        kvp((CGridCtrl*)((nint)dlg + 168), -1, -1, -1, -1, 1, 1);
+        GridSetSelectedRange((CGridCtrl*)((nint)dlg + 168), -1, -1, -1, -1, 1, 1);
     }
 
-    internal static unsafe void nld(CPrintEventsDlg* dlg, CDataExchange* pDX)
+    internal static unsafe void PrintEventsDlgDoDataExchange(CPrintEventsDlg* dlg, CDataExchange* pDX)
     {
         DDX_Radio(pDX, 1132, (int*)((nint)dlg + 148));
         DDX_Radio(pDX, 1136, (int*)((nint)dlg + 152));
@@ -715,65 +715,65 @@ internal partial class Module1
         DDX_Control(pDX, 1130, (CWnd*)((nint)dlg + 168));
     }
 
-    internal static unsafe AFX_MSGMAP* nle(CPrintEventsDlg* dlg)
+    internal static unsafe AFX_MSGMAP* GetPrintEventsDlgMessageMap(CPrintEventsDlg* dlg)
     {
         return GetPrintEventsDlgThisMessageMap();
     }
 
     internal static unsafe void nll(CPrintEventsDlg* dlg)
     {
-        // Saves the control values first so nli gets the current radio selections.
+        // Saves the control values first so PrintEventsDlgEnableControls gets the current radio selections.
         CWndUpdateData((CWnd*)dlg, 1);
-        nli(dlg, *(int*)((nint)dlg + 148), *(int*)((nint)dlg + 152));
+        PrintEventsDlgEnableControls(dlg, *(int*)((nint)dlg + 148), *(int*)((nint)dlg + 152));
     }
 
     internal static unsafe void nlm(CPrintEventsDlg* dlg)
     {
         CWndUpdateData((CWnd*)dlg, 1);
-        nli(dlg, *(int*)((nint)dlg + 148), *(int*)((nint)dlg + 152));
+        PrintEventsDlgEnableControls(dlg, *(int*)((nint)dlg + 148), *(int*)((nint)dlg + 152));
     }
 
     internal static unsafe void nln(CPrintEventsDlg* dlg)
     {
         CWndUpdateData((CWnd*)dlg, 1);
-        nli(dlg, *(int*)((nint)dlg + 148), *(int*)((nint)dlg + 152));
+        PrintEventsDlgEnableControls(dlg, *(int*)((nint)dlg + 148), *(int*)((nint)dlg + 152));
     }
 
     internal static unsafe void nlo(CPrintEventsDlg* dlg)
     {
         CWndUpdateData((CWnd*)dlg, 1);
-        nli(dlg, *(int*)((nint)dlg + 148), *(int*)((nint)dlg + 152));
+        PrintEventsDlgEnableControls(dlg, *(int*)((nint)dlg + 148), *(int*)((nint)dlg + 152));
     }
 
     internal static unsafe void nlp(CPrintEventsDlg* dlg)
     {
         CWndUpdateData((CWnd*)dlg, 1);
-        nli(dlg, *(int*)((nint)dlg + 148), *(int*)((nint)dlg + 152));
+        PrintEventsDlgEnableControls(dlg, *(int*)((nint)dlg + 148), *(int*)((nint)dlg + 152));
     }
 
     internal static unsafe void nlq(CPrintEventsDlg* dlg)
     {
         CWndUpdateData((CWnd*)dlg, 1);
-        nli(dlg, *(int*)((nint)dlg + 148), *(int*)((nint)dlg + 152));
+        PrintEventsDlgEnableControls(dlg, *(int*)((nint)dlg + 148), *(int*)((nint)dlg + 152));
     }
 
     internal static unsafe void nlr(CPrintEventsDlg* dlg)
     {
         CWndUpdateData((CWnd*)dlg, 1);
-        nli(dlg, *(int*)((nint)dlg + 148), *(int*)((nint)dlg + 152));
+        PrintEventsDlgEnableControls(dlg, *(int*)((nint)dlg + 148), *(int*)((nint)dlg + 152));
     }
 
-    internal static unsafe void nls(CPrintEventsDlg* dlg)
+    internal static unsafe void PrintEventsDlgOnSelectAll(CPrintEventsDlg* dlg)
     {
-        kvp((CGridCtrl*)((nint)dlg + 168), *(int*)((nint)dlg + 440), *(int*)((nint)dlg + 448), *(int*)((nint)dlg + 436) - 1, *(int*)((nint)dlg + 444) - 1, 1, 1);
+        GridSetSelectedRange((CGridCtrl*)((nint)dlg + 168), *(int*)((nint)dlg + 440), *(int*)((nint)dlg + 448), *(int*)((nint)dlg + 436) - 1, *(int*)((nint)dlg + 444) - 1, 1, 1);
     }
 
-    internal static unsafe void nlt(CPrintEventsDlg* dlg)
+    internal static unsafe void PrintEventsDlgOnSelectNone(CPrintEventsDlg* dlg)
     {
-        kvp((CGridCtrl*)((nint)dlg + 168), -1, -1, -1, -1, 1, 1);
+        GridSetSelectedRange((CGridCtrl*)((nint)dlg + 168), -1, -1, -1, -1, 1, 1);
     }
 
-    internal static unsafe void nlx(CPrintFieldScoreSheetsDlg* dlg, CDataExchange* pDX)
+    internal static unsafe void PrintFieldScoreSheetsDlgDoDataExchange(CPrintFieldScoreSheetsDlg* dlg, CDataExchange* pDX)
     {
         DDX_Radio(pDX, 1164, (int*)((nint)dlg + 148));
         DDX_Radio(pDX, 1168, (int*)((nint)dlg + 152));
@@ -782,65 +782,65 @@ internal partial class Module1
         DDX_Control(pDX, 1162, (CWnd*)((nint)dlg + 164));
     }
 
-    internal static unsafe AFX_MSGMAP* nly(CPrintFieldScoreSheetsDlg* dlg)
+    internal static unsafe AFX_MSGMAP* GetPrintFieldScoreSheetsDlgMessageMap(CPrintFieldScoreSheetsDlg* dlg)
     {
         return GetPrintFieldScoreSheetsDlgThisMessageMap();
     }
 
     internal static unsafe void nmf(CPrintFieldScoreSheetsDlg* dlg)
     {
-        // Saves the control values first so nmc sees the current radio selections.
+        // Saves the control values first so PrintFieldScoreSheetsDlgEnableControls sees the current radio selections.
         CWndUpdateData((CWnd*)dlg, 1);
-        nmc(dlg, *(int*)((nint)dlg + 148), *(int*)((nint)dlg + 152));
+        PrintFieldScoreSheetsDlgEnableControls(dlg, *(int*)((nint)dlg + 148), *(int*)((nint)dlg + 152));
     }
 
     internal static unsafe void nmg(CPrintFieldScoreSheetsDlg* dlg)
     {
         CWndUpdateData((CWnd*)dlg, 1);
-        nmc(dlg, *(int*)((nint)dlg + 148), *(int*)((nint)dlg + 152));
+        PrintFieldScoreSheetsDlgEnableControls(dlg, *(int*)((nint)dlg + 148), *(int*)((nint)dlg + 152));
     }
 
     internal static unsafe void nmh(CPrintFieldScoreSheetsDlg* dlg)
     {
         CWndUpdateData((CWnd*)dlg, 1);
-        nmc(dlg, *(int*)((nint)dlg + 148), *(int*)((nint)dlg + 152));
+        PrintFieldScoreSheetsDlgEnableControls(dlg, *(int*)((nint)dlg + 148), *(int*)((nint)dlg + 152));
     }
 
     internal static unsafe void nmi(CPrintFieldScoreSheetsDlg* dlg)
     {
         CWndUpdateData((CWnd*)dlg, 1);
-        nmc(dlg, *(int*)((nint)dlg + 148), *(int*)((nint)dlg + 152));
+        PrintFieldScoreSheetsDlgEnableControls(dlg, *(int*)((nint)dlg + 148), *(int*)((nint)dlg + 152));
     }
 
     internal static unsafe void nmj(CPrintFieldScoreSheetsDlg* dlg)
     {
         CWndUpdateData((CWnd*)dlg, 1);
-        nmc(dlg, *(int*)((nint)dlg + 148), *(int*)((nint)dlg + 152));
+        PrintFieldScoreSheetsDlgEnableControls(dlg, *(int*)((nint)dlg + 148), *(int*)((nint)dlg + 152));
     }
 
     internal static unsafe void nmk(CPrintFieldScoreSheetsDlg* dlg)
     {
         CWndUpdateData((CWnd*)dlg, 1);
-        nmc(dlg, *(int*)((nint)dlg + 148), *(int*)((nint)dlg + 152));
+        PrintFieldScoreSheetsDlgEnableControls(dlg, *(int*)((nint)dlg + 148), *(int*)((nint)dlg + 152));
     }
 
     internal static unsafe void nml(CPrintFieldScoreSheetsDlg* dlg)
     {
         CWndUpdateData((CWnd*)dlg, 1);
-        nmc(dlg, *(int*)((nint)dlg + 148), *(int*)((nint)dlg + 152));
+        PrintFieldScoreSheetsDlgEnableControls(dlg, *(int*)((nint)dlg + 148), *(int*)((nint)dlg + 152));
     }
 
-    internal static unsafe void nmm(CPrintFieldScoreSheetsDlg* dlg)
+    internal static unsafe void PrintFieldScoreSheetsDlgOnSelectAll(CPrintFieldScoreSheetsDlg* dlg)
     {
-        kvp((CGridCtrl*)((nint)dlg + 164), *(int*)((nint)dlg + 436), *(int*)((nint)dlg + 444), *(int*)((nint)dlg + 432) - 1, *(int*)((nint)dlg + 440) - 1, 1, 1);
+        GridSetSelectedRange((CGridCtrl*)((nint)dlg + 164), *(int*)((nint)dlg + 436), *(int*)((nint)dlg + 444), *(int*)((nint)dlg + 432) - 1, *(int*)((nint)dlg + 440) - 1, 1, 1);
     }
 
-    internal static unsafe void nmn(CPrintFieldScoreSheetsDlg* dlg)
+    internal static unsafe void PrintFieldScoreSheetsDlgOnSelectNone(CPrintFieldScoreSheetsDlg* dlg)
     {
-        kvp((CGridCtrl*)((nint)dlg + 164), -1, -1, -1, -1, 1, 1);
+        GridSetSelectedRange((CGridCtrl*)((nint)dlg + 164), -1, -1, -1, -1, 1, 1);
     }
 
-    internal static unsafe void nmr(CPrintFinishLineSheetsDlg* dlg, CDataExchange* pDX)
+    internal static unsafe void PrintFinishLineSheetsDlgDoDataExchange(CPrintFinishLineSheetsDlg* dlg, CDataExchange* pDX)
     {
         DDX_Radio(pDX, 1122, (int*)((nint)dlg + 148));
         DDX_Radio(pDX, 1126, (int*)((nint)dlg + 152));
@@ -849,65 +849,65 @@ internal partial class Module1
         DDX_Control(pDX, 1120, (CWnd*)((nint)dlg + 164));
     }
 
-    internal static unsafe AFX_MSGMAP* nms(CPrintFinishLineSheetsDlg* dlg)
+    internal static unsafe AFX_MSGMAP* GetPrintFinishLineSheetsDlgMessageMap(CPrintFinishLineSheetsDlg* dlg)
     {
         return GetPrintFinishLineSheetsDlgThisMessageMap();
     }
 
     internal static unsafe void nmz(CPrintFinishLineSheetsDlg* dlg)
     {
-        // Saves the control values first so nmw gets the current radio selections.
+        // Saves the control values first so PrintFinishLineSheetsDlgEnableControls gets the current radio selections.
         CWndUpdateData((CWnd*)dlg, 1);
-        nmw(dlg, *(int*)((nint)dlg + 148), *(int*)((nint)dlg + 152));
+        PrintFinishLineSheetsDlgEnableControls(dlg, *(int*)((nint)dlg + 148), *(int*)((nint)dlg + 152));
     }
 
     internal static unsafe void nna(CPrintFinishLineSheetsDlg* dlg)
     {
         CWndUpdateData((CWnd*)dlg, 1);
-        nmw(dlg, *(int*)((nint)dlg + 148), *(int*)((nint)dlg + 152));
+        PrintFinishLineSheetsDlgEnableControls(dlg, *(int*)((nint)dlg + 148), *(int*)((nint)dlg + 152));
     }
 
     internal static unsafe void nnb(CPrintFinishLineSheetsDlg* dlg)
     {
         CWndUpdateData((CWnd*)dlg, 1);
-        nmw(dlg, *(int*)((nint)dlg + 148), *(int*)((nint)dlg + 152));
+        PrintFinishLineSheetsDlgEnableControls(dlg, *(int*)((nint)dlg + 148), *(int*)((nint)dlg + 152));
     }
 
     internal static unsafe void nnc(CPrintFinishLineSheetsDlg* dlg)
     {
         CWndUpdateData((CWnd*)dlg, 1);
-        nmw(dlg, *(int*)((nint)dlg + 148), *(int*)((nint)dlg + 152));
+        PrintFinishLineSheetsDlgEnableControls(dlg, *(int*)((nint)dlg + 148), *(int*)((nint)dlg + 152));
     }
 
     internal static unsafe void nnd(CPrintFinishLineSheetsDlg* dlg)
     {
         CWndUpdateData((CWnd*)dlg, 1);
-        nmw(dlg, *(int*)((nint)dlg + 148), *(int*)((nint)dlg + 152));
+        PrintFinishLineSheetsDlgEnableControls(dlg, *(int*)((nint)dlg + 148), *(int*)((nint)dlg + 152));
     }
 
     internal static unsafe void nne(CPrintFinishLineSheetsDlg* dlg)
     {
         CWndUpdateData((CWnd*)dlg, 1);
-        nmw(dlg, *(int*)((nint)dlg + 148), *(int*)((nint)dlg + 152));
+        PrintFinishLineSheetsDlgEnableControls(dlg, *(int*)((nint)dlg + 148), *(int*)((nint)dlg + 152));
     }
 
     internal static unsafe void nnf(CPrintFinishLineSheetsDlg* dlg)
     {
         CWndUpdateData((CWnd*)dlg, 1);
-        nmw(dlg, *(int*)((nint)dlg + 148), *(int*)((nint)dlg + 152));
+        PrintFinishLineSheetsDlgEnableControls(dlg, *(int*)((nint)dlg + 148), *(int*)((nint)dlg + 152));
     }
 
-    internal static unsafe void nng(CPrintFinishLineSheetsDlg* dlg)
+    internal static unsafe void PrintFinishLineSheetsDlgOnSelectAll(CPrintFinishLineSheetsDlg* dlg)
     {
-        kvp((CGridCtrl*)((nint)dlg + 164), *(int*)((nint)dlg + 436), *(int*)((nint)dlg + 444), *(int*)((nint)dlg + 432) - 1, *(int*)((nint)dlg + 440) - 1, 1, 1);
+        GridSetSelectedRange((CGridCtrl*)((nint)dlg + 164), *(int*)((nint)dlg + 436), *(int*)((nint)dlg + 444), *(int*)((nint)dlg + 432) - 1, *(int*)((nint)dlg + 440) - 1, 1, 1);
     }
 
-    internal static unsafe void nnh(CPrintFinishLineSheetsDlg* dlg)
+    internal static unsafe void PrintFinishLineSheetsDlgOnSelectNone(CPrintFinishLineSheetsDlg* dlg)
     {
-        kvp((CGridCtrl*)((nint)dlg + 164), -1, -1, -1, -1, 1, 1);
+        GridSetSelectedRange((CGridCtrl*)((nint)dlg + 164), -1, -1, -1, -1, 1, 1);
     }
 
-    internal static unsafe void nno(CPrintMeetProgramDlg* dlg, CDataExchange* pDX)
+    internal static unsafe void PrintMeetProgramDlgDoDataExchange(CPrintMeetProgramDlg* dlg, CDataExchange* pDX)
     {
         DDX_Radio(pDX, 1395, (int*)((nint)dlg + 148));
         DDX_Radio(pDX, 1406, (int*)((nint)dlg + 152));
@@ -918,77 +918,77 @@ internal partial class Module1
         DDX_Control(pDX, 1390, (CWnd*)((nint)dlg + 172));
     }
 
-    internal static unsafe AFX_MSGMAP* nnp(CPrintMeetProgramDlg* dlg)
+    internal static unsafe AFX_MSGMAP* GetPrintMeetProgramDlgMessageMap(CPrintMeetProgramDlg* dlg)
     {
         return GetPrintMeetProgramDlgThisMessageMap();
     }
 
     internal static unsafe void nnw(CPrintMeetProgramDlg* dlg)
     {
-        // Saves the control values first so nnt gets the current radio selections.
+        // Saves the control values first so PrintMeetProgramDlgEnableControls gets the current radio selections.
         CWndUpdateData((CWnd*)dlg, 1);
-        nnt(dlg, *(int*)((nint)dlg + 148), *(int*)((nint)dlg + 152));
+        PrintMeetProgramDlgEnableControls(dlg, *(int*)((nint)dlg + 148), *(int*)((nint)dlg + 152));
     }
 
     internal static unsafe void nnx(CPrintMeetProgramDlg* dlg)
     {
         CWndUpdateData((CWnd*)dlg, 1);
-        nnt(dlg, *(int*)((nint)dlg + 148), *(int*)((nint)dlg + 152));
+        PrintMeetProgramDlgEnableControls(dlg, *(int*)((nint)dlg + 148), *(int*)((nint)dlg + 152));
     }
 
     internal static unsafe void nny(CPrintMeetProgramDlg* dlg)
     {
         CWndUpdateData((CWnd*)dlg, 1);
-        nnt(dlg, *(int*)((nint)dlg + 148), *(int*)((nint)dlg + 152));
+        PrintMeetProgramDlgEnableControls(dlg, *(int*)((nint)dlg + 148), *(int*)((nint)dlg + 152));
     }
 
     internal static unsafe void nnz(CPrintMeetProgramDlg* dlg)
     {
         CWndUpdateData((CWnd*)dlg, 1);
-        nnt(dlg, *(int*)((nint)dlg + 148), *(int*)((nint)dlg + 152));
+        PrintMeetProgramDlgEnableControls(dlg, *(int*)((nint)dlg + 148), *(int*)((nint)dlg + 152));
     }
 
     internal static unsafe void noa(CPrintMeetProgramDlg* dlg)
     {
         CWndUpdateData((CWnd*)dlg, 1);
-        nnt(dlg, *(int*)((nint)dlg + 148), *(int*)((nint)dlg + 152));
+        PrintMeetProgramDlgEnableControls(dlg, *(int*)((nint)dlg + 148), *(int*)((nint)dlg + 152));
     }
 
     internal static unsafe void nob(CPrintMeetProgramDlg* dlg)
     {
         CWndUpdateData((CWnd*)dlg, 1);
-        nnt(dlg, *(int*)((nint)dlg + 148), *(int*)((nint)dlg + 152));
+        PrintMeetProgramDlgEnableControls(dlg, *(int*)((nint)dlg + 148), *(int*)((nint)dlg + 152));
     }
 
     internal static unsafe void noc(CPrintMeetProgramDlg* dlg)
     {
         CWndUpdateData((CWnd*)dlg, 1);
-        nnt(dlg, *(int*)((nint)dlg + 148), *(int*)((nint)dlg + 152));
+        PrintMeetProgramDlgEnableControls(dlg, *(int*)((nint)dlg + 148), *(int*)((nint)dlg + 152));
     }
 
-    internal static unsafe void nod(CPrintMeetProgramDlg* dlg)
+    internal static unsafe void PrintMeetProgramDlgOnSelectAll(CPrintMeetProgramDlg* dlg)
     {
         // This dialog's grid sits at +172, so its row and column bounds are at +440..+452 rather
         // than +436..+448.
-        kvp((CGridCtrl*)((nint)dlg + 172), *(int*)((nint)dlg + 444), *(int*)((nint)dlg + 452), *(int*)((nint)dlg + 440) - 1, *(int*)((nint)dlg + 448) - 1, 1, 1);
+        GridSetSelectedRange((CGridCtrl*)((nint)dlg + 172), *(int*)((nint)dlg + 444), *(int*)((nint)dlg + 452), *(int*)((nint)dlg + 440) - 1, *(int*)((nint)dlg + 448) - 1, 1, 1);
     }
 
-    internal static unsafe void noe(CPrintMeetProgramDlg* dlg)
+    internal static unsafe void PrintMeetProgramDlgOnSelectNone(CPrintMeetProgramDlg* dlg)
     {
-        kvp((CGridCtrl*)((nint)dlg + 172), -1, -1, -1, -1, 1, 1);
+        GridSetSelectedRange((CGridCtrl*)((nint)dlg + 172), -1, -1, -1, -1, 1, 1);
     }
 
-    internal static unsafe CRuntimeClass* noh()
+    internal static unsafe CRuntimeClass* GetPrintMultiResultsDlgBaseClass()
     {
         return DialogClass();
     }
 
-    internal static unsafe void nom(CPrintMultiResultsDlg* dlg, CDataExchange* pDX)
+    internal static unsafe void PrintMultiResultsDlgDoDataExchange(CPrintMultiResultsDlg* dlg, CDataExchange* pDX)
     {
         DDX_Control(pDX, 1452, (CWnd*)((nint)dlg + 148));
     }
 
-    internal static unsafe AFX_MSGMAP* non(CPrintMultiResultsDlg* dlg)
+    internal static unsafe AFX_MSGMAP* GetPrintMultiResultsDlgMessageMap(CPrintMultiResultsDlg* dlg)
     {
         return GetPrintMultiResultsDlgThisMessageMap();
     }

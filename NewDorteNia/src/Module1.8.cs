@@ -9,17 +9,17 @@ using System.Windows.Forms;
 
 partial class Module1
 {
-internal static unsafe void nov(CPrintMultiResultsDlg* dlg)
+internal static unsafe void PrintMultiResultsDlgOnSelectAll(CPrintMultiResultsDlg* dlg)
 {
-  kvp((CGridCtrl*) ((nint) dlg + 148L), *(int*) ((nint) dlg + 420L), *(int*) ((nint) dlg + 428L), *(int*) ((nint) dlg + 416L) - 1, *(int*) ((nint) dlg + 424L) - 1, 1, 1);
+  GridSetSelectedRange((CGridCtrl*) ((nint) dlg + 148L), *(int*) ((nint) dlg + 420L), *(int*) ((nint) dlg + 428L), *(int*) ((nint) dlg + 416L) - 1, *(int*) ((nint) dlg + 424L) - 1, 1, 1);
 }
 
-internal static unsafe void now(CPrintMultiResultsDlg* dlg)
+internal static unsafe void PrintMultiResultsDlgOnSelectNone(CPrintMultiResultsDlg* dlg)
 {
-  kvp((CGridCtrl*) ((nint) dlg + 148L), -1, -1, -1, -1, 1, 1);
+  GridSetSelectedRange((CGridCtrl*) ((nint) dlg + 148L), -1, -1, -1, -1, 1, 1);
 }
 
-internal static unsafe void npa(CWnd* wnd, CWnd* pClipAppWnd, void* hRect)
+internal static unsafe void WndOnSizeClipboard(CWnd* wnd, CWnd* pClipAppWnd, void* hRect)
 {
   CWndDefault(wnd);
 }
@@ -28,19 +28,19 @@ internal static unsafe void npa(CWnd* wnd, CWnd* pClipAppWnd, void* hRect)
 /// Throws an invalid-argument exception when either the events helper or its hosted control is
 /// missing.
 /// </summary>
-internal static unsafe Control npb(CWinFormsControlSite* site)
+internal static unsafe Control WinFormsControlSiteGetControl(CWinFormsControlSite* site)
 {
   CWinFormsControlSite* helper = (CWinFormsControlSite*) ((nint) site + 240L);
-  if (npd((gcroot*) helper) == null || npe((gcroot*) helper).m_pControl == null)
+  if (GcRootGetTarget((gcroot*) helper) == null || GcRootDereference((gcroot*) helper).m_pControl == null)
     AfxThrowInvalidArgException();
-  return npe((gcroot*) helper).m_pControl;
+  return GcRootDereference((gcroot*) helper).m_pControl;
 }
 
 /// <summary>
 /// Frees the GC handle held in the creation info and zeroes it, so a second call cannot free the
 /// same handle again.
 /// </summary>
-internal static unsafe void npc(CControlCreationInfoEx* info)
+internal static unsafe void ControlCreationInfoExFreeHandle(CControlCreationInfoEx* info)
 {
   GCHandle handle = (GCHandle) (IntPtr) (*(int*) ((nint) info + 4L));
   handle.Free();
@@ -48,35 +48,35 @@ internal static unsafe void npc(CControlCreationInfoEx* info)
 }
 
 [SecuritySafeCritical]
-internal static unsafe CWinFormsEventsHelper npd(gcroot* handle)
+internal static unsafe CWinFormsEventsHelper GcRootGetTarget(gcroot* handle)
 {
   GCHandle gcHandle = (GCHandle) new IntPtr(*(int*) handle);
   return (CWinFormsEventsHelper) gcHandle.Target;
 }
 
 [SecuritySafeCritical]
-internal static unsafe CWinFormsEventsHelper npe(gcroot* handle)
+internal static unsafe CWinFormsEventsHelper GcRootDereference(gcroot* handle)
 {
   GCHandle gcHandle = (GCHandle) new IntPtr(*(int*) handle);
   return (CWinFormsEventsHelper) gcHandle.Target;
 }
 
-internal static unsafe CRuntimeClass* npf()
+internal static unsafe CRuntimeClass* GetPrintPreviewDlgBaseClass()
 {
   return DialogClass();
 }
 
-internal static unsafe void npj(CWinFormsControl* control)
+internal static unsafe void WinFormsControlDestroy(CWinFormsControl* control)
 {
   CWndDestroy((CWnd*) control);
 }
 
-internal static unsafe void npl(CPrintPreviewDlg* dlg, CDataExchange* pDX)
+internal static unsafe void PrintPreviewDlgDoDataExchange(CPrintPreviewDlg* dlg, CDataExchange* pDX)
 {
-  npr(pDX, 1466, (CWinFormsControl*) ((nint) dlg + 148L));
+  DDX_ManagedControl(pDX, 1466, (CWinFormsControl*) ((nint) dlg + 148L));
 }
 
-internal static unsafe AFX_MSGMAP* npm(CPrintPreviewDlg* dlg)
+internal static unsafe AFX_MSGMAP* GetPrintPreviewDlgMessageMap(CPrintPreviewDlg* dlg)
 {
   return GetPrintPreviewDlgThisMessageMap();
 }
@@ -85,14 +85,14 @@ internal static unsafe AFX_MSGMAP* npm(CPrintPreviewDlg* dlg)
 /// The embedded window is resized to fill the client area only after the flag at +180 shows it
 /// exists.
 /// </summary>
-internal static unsafe void npp(CPrintPreviewDlg* dlg, uint nType, int cx, int cy)
+internal static unsafe void PrintPreviewDlgOnSize(CPrintPreviewDlg* dlg, uint nType, int cx, int cy)
 {
   CWndDefault((CWnd*) dlg);
   if (*(int*) ((nint) dlg + 180L) != 0)
     CWndMoveWindow((CWnd*) ((nint) dlg + 148L), 0, 0, cx, cy, 1);
 }
 
-internal static unsafe void npr(CDataExchange* pDX, int nIDC, CWinFormsControl* control)
+internal static unsafe void DDX_ManagedControl(CDataExchange* pDX, int nIDC, CWinFormsControl* control)
 {
   // Throws when the control is neither subclassed, already attached to a window, nor creatable for
   // the dialog item.
@@ -100,16 +100,16 @@ internal static unsafe void npr(CDataExchange* pDX, int nIDC, CWinFormsControl* 
     AfxThrowNotSupportedException();
 }
 
-internal static unsafe HWND__* npu(CWinFormsControl* control)
+internal static unsafe HWND__* WinFormsControlGetControlHandle(CWinFormsControl* control)
 {
   CWinFormsControlSite* ptr = (CWinFormsControlSite*) (*(int*) ((nint) control + 108L));
   Control ctrl = null;
   if (ptr != null)
-    ctrl = npb(ptr);
+    ctrl = WinFormsControlSiteGetControl(ptr);
   return ctrl == null ? null : (HWND__*) (void*) ctrl.Handle;
 }
 
-internal static unsafe void npy(CPrintResultsDlg* dlg, CDataExchange* pDX)
+internal static unsafe void PrintResultsDlgDoDataExchange(CPrintResultsDlg* dlg, CDataExchange* pDX)
 {
   DDX_Radio(pDX, 1111, (int*) ((nint) dlg + 148L));
   DDX_Radio(pDX, 1115, (int*) ((nint) dlg + 152L));
@@ -128,7 +128,7 @@ internal static unsafe void npy(CPrintResultsDlg* dlg, CDataExchange* pDX)
   DDX_Check(pDX, 1201, (int*) ((nint) dlg + 1304L));
 }
 
-internal static unsafe AFX_MSGMAP* npz(CPrintResultsDlg* dlg)
+internal static unsafe AFX_MSGMAP* GetPrintResultsDlgMessageMap(CPrintResultsDlg* dlg)
 {
   return GetPrintResultsDlgThisMessageMap();
 }
@@ -136,50 +136,50 @@ internal static unsafe AFX_MSGMAP* npz(CPrintResultsDlg* dlg)
 internal static unsafe void nqg(CPrintResultsDlg* dlg)
 {
   CWndUpdateData((CWnd*) dlg, 1);
-  nqd(dlg, *(int*) ((nint) dlg + 148L), *(int*) ((nint) dlg + 152L));
+  PrintResultsDlgEnableControls(dlg, *(int*) ((nint) dlg + 148L), *(int*) ((nint) dlg + 152L));
 }
 
 internal static unsafe void nqh(CPrintResultsDlg* dlg)
 {
   CWndUpdateData((CWnd*) dlg, 1);
-  nqd(dlg, *(int*) ((nint) dlg + 148L), *(int*) ((nint) dlg + 152L));
+  PrintResultsDlgEnableControls(dlg, *(int*) ((nint) dlg + 148L), *(int*) ((nint) dlg + 152L));
 }
 
 internal static unsafe void nqi(CPrintResultsDlg* dlg)
 {
   CWndUpdateData((CWnd*) dlg, 1);
-  nqd(dlg, *(int*) ((nint) dlg + 148L), *(int*) ((nint) dlg + 152L));
+  PrintResultsDlgEnableControls(dlg, *(int*) ((nint) dlg + 148L), *(int*) ((nint) dlg + 152L));
 }
 
 internal static unsafe void nqj(CPrintResultsDlg* dlg)
 {
   CWndUpdateData((CWnd*) dlg, 1);
-  nqd(dlg, *(int*) ((nint) dlg + 148L), *(int*) ((nint) dlg + 152L));
+  PrintResultsDlgEnableControls(dlg, *(int*) ((nint) dlg + 148L), *(int*) ((nint) dlg + 152L));
 }
 
 internal static unsafe void nqk(CPrintResultsDlg* dlg)
 {
   CWndUpdateData((CWnd*) dlg, 1);
-  nqd(dlg, *(int*) ((nint) dlg + 148L), *(int*) ((nint) dlg + 152L));
+  PrintResultsDlgEnableControls(dlg, *(int*) ((nint) dlg + 148L), *(int*) ((nint) dlg + 152L));
 }
 
 internal static unsafe void nql(CPrintResultsDlg* dlg)
 {
   CWndUpdateData((CWnd*) dlg, 1);
-  nqd(dlg, *(int*) ((nint) dlg + 148L), *(int*) ((nint) dlg + 152L));
+  PrintResultsDlgEnableControls(dlg, *(int*) ((nint) dlg + 148L), *(int*) ((nint) dlg + 152L));
 }
 
 internal static unsafe void nqm(CPrintResultsDlg* dlg)
 {
   CWndUpdateData((CWnd*) dlg, 1);
-  nqd(dlg, *(int*) ((nint) dlg + 148L), *(int*) ((nint) dlg + 152L));
+  PrintResultsDlgEnableControls(dlg, *(int*) ((nint) dlg + 148L), *(int*) ((nint) dlg + 152L));
 }
 
 /// <summary>
-/// Enables the option check boxes and radio group controls together; nqo and nqp disable the same
+/// Enables the option check boxes and radio group controls together; PrintResultsDlgApplySecondKind and PrintResultsDlgApplyThirdKind disable the same
 /// set.
 /// </summary>
-internal static unsafe void nqn(CPrintResultsDlg* dlg)
+internal static unsafe void PrintResultsDlgApplyFirstKind(CPrintResultsDlg* dlg)
 {
   CWndEnableWindow(CWndGetDlgItem((CWnd*) dlg, 1192), 1);
   CWndEnableWindow(CWndGetDlgItem((CWnd*) dlg, 1193), 1);
@@ -192,7 +192,7 @@ internal static unsafe void nqn(CPrintResultsDlg* dlg)
   CWndEnableWindow(CWndGetDlgItem((CWnd*) dlg, 1126), 1);
 }
 
-internal static unsafe void nqo(CPrintResultsDlg* dlg)
+internal static unsafe void PrintResultsDlgApplySecondKind(CPrintResultsDlg* dlg)
 {
   CWndEnableWindow(CWndGetDlgItem((CWnd*) dlg, 1192), 0);
   CWndEnableWindow(CWndGetDlgItem((CWnd*) dlg, 1193), 0);
@@ -205,7 +205,7 @@ internal static unsafe void nqo(CPrintResultsDlg* dlg)
   CWndEnableWindow(CWndGetDlgItem((CWnd*) dlg, 1126), 0);
 }
 
-internal static unsafe void nqp(CPrintResultsDlg* dlg)
+internal static unsafe void PrintResultsDlgApplyThirdKind(CPrintResultsDlg* dlg)
 {
   CWndEnableWindow(CWndGetDlgItem((CWnd*) dlg, 1192), 0);
   CWndEnableWindow(CWndGetDlgItem((CWnd*) dlg, 1193), 0);
@@ -218,55 +218,55 @@ internal static unsafe void nqp(CPrintResultsDlg* dlg)
   CWndEnableWindow(CWndGetDlgItem((CWnd*) dlg, 1126), 0);
 }
 
-internal static unsafe void nqq(CPrintResultsDlg* dlg)
+internal static unsafe void PrintResultsDlgApplyFourthKind(CPrintResultsDlg* dlg)
 {
   CWndEnableWindow(CWndGetDlgItem((CWnd*) dlg, 1192), 0);
   CWndEnableWindow(CWndGetDlgItem((CWnd*) dlg, 1193), 0);
 }
 
-internal static unsafe void nqr(CPrintResultsDlg* dlg)
+internal static unsafe void PrintResultsDlgApplyFifthKind(CPrintResultsDlg* dlg)
 {
   CWndEnableWindow(CWndGetDlgItem((CWnd*) dlg, 1192), 1);
   CWndEnableWindow(CWndGetDlgItem((CWnd*) dlg, 1193), 1);
 }
 
-internal static unsafe void nqs(CPrintResultsDlg* dlg)
+internal static unsafe void PrintResultsDlgOnSelectAll(CPrintResultsDlg* dlg)
 {
-  kvp((CGridCtrl*) ((nint) dlg + 168L), *(int*) ((nint) dlg + 440L), *(int*) ((nint) dlg + 448L), *(int*) ((nint) dlg + 436L) - 1, *(int*) ((nint) dlg + 444L) - 1, 1, 1);
+  GridSetSelectedRange((CGridCtrl*) ((nint) dlg + 168L), *(int*) ((nint) dlg + 440L), *(int*) ((nint) dlg + 448L), *(int*) ((nint) dlg + 436L) - 1, *(int*) ((nint) dlg + 444L) - 1, 1, 1);
 }
 
-internal static unsafe void nqt(CPrintResultsDlg* dlg)
+internal static unsafe void PrintResultsDlgOnSelectNone(CPrintResultsDlg* dlg)
 {
-  kvp((CGridCtrl*) ((nint) dlg + 168L), -1, -1, -1, -1, 1, 1);
+  GridSetSelectedRange((CGridCtrl*) ((nint) dlg + 168L), -1, -1, -1, -1, 1, 1);
 }
 
-internal static unsafe CRuntimeClass* nqy()
+internal static unsafe CRuntimeClass* GetPrintStandingsDlgBaseClass()
 {
   return DialogClass();
 }
 
-internal static unsafe void nrd(CPrintStandingsDlg* dlg, CDataExchange* pDX)
+internal static unsafe void PrintStandingsDlgDoDataExchange(CPrintStandingsDlg* dlg, CDataExchange* pDX)
 {
   DDX_Control(pDX, 1376, (CWnd*) ((nint) dlg + 152L));
   DDX_Control(pDX, 1197, (CWnd*) ((nint) dlg + 268L));
   DDX_Control(pDX, 1198, (CWnd*) ((nint) dlg + 384L));
 }
 
-internal static unsafe AFX_MSGMAP* nre(CPrintStandingsDlg* dlg)
+internal static unsafe AFX_MSGMAP* GetPrintStandingsDlgMessageMap(CPrintStandingsDlg* dlg)
 {
   return GetPrintStandingsDlgThisMessageMap();
 }
 
-internal static unsafe CRuntimeClass* nrl()
+internal static unsafe CRuntimeClass* GetPurgeMeetDlgBaseClass()
 {
   return DialogClass();
 }
 
-internal static unsafe void nrq(CPurgeMeetDlg* dlg, CDataExchange* pDX)
+internal static unsafe void PurgeMeetDlgDoDataExchange(CPurgeMeetDlg* dlg, CDataExchange* pDX)
 {
 }
 
-internal static unsafe AFX_MSGMAP* nrr(CPurgeMeetDlg* dlg)
+internal static unsafe AFX_MSGMAP* GetPurgeMeetDlgMessageMap(CPurgeMeetDlg* dlg)
 {
   return GetPurgeMeetDlgThisMessageMap();
 }
@@ -275,34 +275,34 @@ internal static unsafe AFX_MSGMAP* nrr(CPurgeMeetDlg* dlg)
 /// The count is read once and element 0 is removed that many times, so each removal takes the
 /// current head until the list is empty.
 /// </summary>
-internal static unsafe void nrv(CPurgeMeetDlg* dlg)
+internal static unsafe void PurgeMeetDlgOnPurgeAll(CPurgeMeetDlg* dlg)
 {
-  nsa(dlg, 1);
-  nsa(dlg, 2);
-  nry(dlg, 1);
-  nry(dlg, 2);
-  nrz(dlg, 1);
-  nrz(dlg, 2);
+  PurgeMeetDlgClearTeamPoints(dlg, 1);
+  PurgeMeetDlgClearTeamPoints(dlg, 2);
+  PurgeMeetDlgRemoveRelayTeams(dlg, 1);
+  PurgeMeetDlgRemoveRelayTeams(dlg, 2);
+  PurgeMeetDlgRemoveIndividualAthletes(dlg, 1);
+  PurgeMeetDlgRemoveIndividualAthletes(dlg, 2);
   int remaining;
-  int count = myv((CDorteNiaDoc*) *(int*) ((nint) dlg + 148L));
+  int count = DorteNiaDocGetEventCount((CDorteNiaDoc*) *(int*) ((nint) dlg + 148L));
   if (0 < count)
   {
     remaining = count;
     do
     {
-      myw((CDorteNiaDoc*) *(int*) ((nint) dlg + 148L), 0);
+      DorteNiaDocRemoveEvent((CDorteNiaDoc*) *(int*) ((nint) dlg + 148L), 0);
       remaining = remaining - 1;
     }
     while ((uint) remaining > 0U);
   }
 }
 
-internal static unsafe void nrx(CPurgeMeetDlg* dlg)
+internal static unsafe void PurgeMeetDlgOnPurgeAffiliations(CPurgeMeetDlg* dlg)
 {
-  lhi((gl*) (*(int*) ((nint) dlg + 148L) + 276), 0, -1);
+  AffiliationArraySetSize((gl*) (*(int*) ((nint) dlg + 148L) + 276), 0, -1);
 }
 
-internal static unsafe void nse(CRelayAthlete* athlete)
+internal static unsafe void ClearRelayAthlete(CRelayAthlete* athlete)
 {
   CStringEmpty((CSimpleStringT*) ((nint) athlete + 4L));
   *(short*) ((nint) athlete + 8L) = (short) 0;
@@ -312,7 +312,7 @@ internal static unsafe void nse(CRelayAthlete* athlete)
 }
 
 [return: MarshalAs(UnmanagedType.U1)]
-internal static unsafe bool nsf(CRelayAthlete* athlete)
+internal static unsafe bool IsRelayAthleteEmpty(CRelayAthlete* athlete)
 {
   // Reports true only when all three string fields pass CStringIsEmpty.
   return CStringIsEmpty((CSimpleStringT*) ((nint) athlete + 4L)) && CStringIsEmpty((CSimpleStringT*) ((nint) athlete + 12L)) && CStringIsEmpty((CSimpleStringT*) ((nint) athlete + 16L));
@@ -322,7 +322,7 @@ internal static unsafe bool nsf(CRelayAthlete* athlete)
 /// Copy assignment. Self-assignment is a no-op. The field at +24 is copied only when the source
 /// value is non-zero, so a zero source keeps the target's own value.
 /// </summary>
-internal static unsafe CRelayAthlete* nsg(CRelayAthlete* athlete, CRelayAthlete* ath)
+internal static unsafe CRelayAthlete* CopyRelayAthlete(CRelayAthlete* athlete, CRelayAthlete* ath)
 {
   if (athlete != ath)
   {
@@ -344,45 +344,45 @@ internal static unsafe CRelayAthlete* nsg(CRelayAthlete* athlete, CRelayAthlete*
   return athlete;
 }
 
-internal static unsafe CRuntimeClass* nsh()
+internal static unsafe CRuntimeClass* GetRenumberingMessageBoxBaseClass()
 {
   return DialogClass();
 }
 
-internal static unsafe void nsm(CRenumberingMessageBox* box, CDataExchange* pDX)
+internal static unsafe void RenumberingMessageBoxDoDataExchange(CRenumberingMessageBox* box, CDataExchange* pDX)
 {
   DDX_Text(pDX, 1463, (CStringT*) ((nint) box + 152L));
   DDX_Control(pDX, 1462, (CWnd*) ((nint) box + 160L));
 }
 
-internal static unsafe AFX_MSGMAP* nsn(CRenumberingMessageBox* box)
+internal static unsafe AFX_MSGMAP* GetRenumberingMessageBoxMessageMap(CRenumberingMessageBox* box)
 {
   return GetRenumberingMessageBoxThisMessageMap();
 }
 
-internal static unsafe void nsq(CRenumberingMessageBox* box)
+internal static unsafe void RenumberingMessageBoxOnOK(CRenumberingMessageBox* box)
 {
   CDialogOnOK((CDialog*) box);
 }
 
-internal static unsafe void nsr(CRenumberingMessageBox* box)
+internal static unsafe void RenumberingMessageBoxOnCancel(CRenumberingMessageBox* box)
 {
   CDialogOnCancel((CDialog*) box);
 }
 
-internal static unsafe CRuntimeClass* nss()
+internal static unsafe CRuntimeClass* GetRoundBaseClass()
 {
   return ObjectClass();
 }
 
 internal static unsafe void nsw(qr* list)
 {
-  ntz((gj*) list);
+  HeatArrayDestroy((gj*) list);
 }
 
 internal static unsafe void nsz(lq* list)
 {
-  ntz((gj*) list);
+  HeatArrayDestroy((gj*) list);
 }
 
 /// <summary>
@@ -404,7 +404,7 @@ internal static unsafe int CompareRoundDateTime(CLRound* rnd1, CLRound* rnd2, in
 {
   COleDateTime* first = (COleDateTime*) ((nint) rnd1 + 116L);
   COleDateTime* second = (COleDateTime*) ((nint) rnd2 + 116L);
-  if (lhz(first, second))
+  if (IsDateBefore(first, second))
     return -1;
   return IsDateAfter(first, second) ? 1 : 0;
 }
@@ -414,20 +414,20 @@ internal static unsafe int CompareRoundDateTime(CLRound* rnd1, CLRound* rnd2, in
 /// loading, the count is read and the array is resized to it before the raw records are read into
 /// its buffer.
 /// </summary>
-internal static unsafe void nua(gj* list, CArchive* ar)
+internal static unsafe void SerializeHeatArray(gj* list, CArchive* ar)
 {
   if ((*(int*) ((nint) ar + 24L) & 1) == 0)
     CArchiveWriteCount(ar, (uint) (*(int*) ((nint) list + 8L)));
   else
-    nuc(list, (int) CArchiveReadCount(ar), -1);
-  nud(ar, (CLHeat*) (*(int*) ((nint) list + 4L)), *(int*) ((nint) list + 8L));
+    HeatArraySetSize(list, (int) CArchiveReadCount(ar), -1);
+  SerializeHeatElements(ar, (CLHeat*) (*(int*) ((nint) list + 4L)), *(int*) ((nint) list + 8L));
 }
 
 /// <summary>
 /// Moves nCount fixed 88-byte heat records in raw binary form. A null buffer is accepted only when
 /// nCount is 0.
 /// </summary>
-internal static unsafe void nud(CArchive* ar, CLHeat* pElements, int nCount)
+internal static unsafe void SerializeHeatElements(CArchive* ar, CLHeat* pElements, int nCount)
 {
   if (nCount != 0 && pElements == null)
     AfxThrowInvalidArgException();
@@ -475,20 +475,20 @@ internal static unsafe void nud(CArchive* ar, CLHeat* pElements, int nCount)
   }
 }
 
-internal static unsafe void nuk()
+internal static unsafe void ClearScoreboardSettingsLists()
 {
   nvn();
-  izp = 0;
-  iyf = 0;
+  gFirstScoreboardString = 0;
+  gFirstScoreboardGroup = 0;
 }
 
 /// <summary>
 /// Counts groups by walking the whole list, so the cost grows with list length.
 /// </summary>
-internal static unsafe int nun()
+internal static unsafe int CountScoreboardSettingsGroups()
 {
   int count = 0;
-  for (KRGroup* group = nuo(null); group != null; group = nuo(group))
+  for (KRGroup* group = GetNextScoreboardSettingsGroup(null); group != null; group = GetNextScoreboardSettingsGroup(group))
     ++count;
   return count;
 }
@@ -497,7 +497,7 @@ internal static unsafe int nun()
 /// Walks the group list from its start and returns the element at zero-based index. For example,
 /// index 0 gives the first group. It returns null for a negative index or one past the end.
 /// </summary>
-internal static unsafe KRGroup* nup(int index)
+internal static unsafe KRGroup* GetScoreboardSettingsGroupAt(int index)
 {
   KRGroup* krGroupPtr = null;
   if (index >= 0)
@@ -505,7 +505,7 @@ internal static unsafe KRGroup* nup(int index)
     int num;
     do
     {
-      krGroupPtr = nuo(krGroupPtr);
+      krGroupPtr = GetNextScoreboardSettingsGroup(krGroupPtr);
       if (krGroupPtr == null)
         break;
       num = index;
@@ -517,9 +517,9 @@ internal static unsafe KRGroup* nup(int index)
 }
 
 /// <summary>
-/// Same positional walk as nup, applied to the string list.
+/// Same positional walk as GetScoreboardSettingsGroupAt, applied to the string list.
 /// </summary>
-internal static unsafe KRString* nur(int i)
+internal static unsafe KRString* GetScoreboardSettingsStringAt(int i)
 {
   KRString* krStringPtr = null;
   if (i >= 0)
@@ -527,7 +527,7 @@ internal static unsafe KRString* nur(int i)
     int num;
     do
     {
-      krStringPtr = nuq(krStringPtr);
+      krStringPtr = GetNextScoreboardSettingsString(krStringPtr);
       if (krStringPtr == null)
         break;
       num = i;
@@ -541,11 +541,11 @@ internal static unsafe KRString* nur(int i)
 /// <summary>
 /// Resets the three times and their flags to a cleared state.
 /// </summary>
-internal static unsafe CScoreboards.State* nus(CScoreboards.State* state)
+internal static unsafe CScoreboards.State* ScoreboardsStateInit(CScoreboards.State* state)
 {
-  msz((LTime*) state);
-  msz((LTime*) ((nint) state + 24L));
-  msz((LTime*) ((nint) state + 44L));
+  TimeInit((LTime*) state);
+  TimeInit((LTime*) ((nint) state + 24L));
+  TimeInit((LTime*) ((nint) state + 44L));
   *(int*) ((nint) state + 16L) = 0;
   *(sbyte*) ((nint) state + 20L) = (sbyte) 0;
   *(sbyte*) ((nint) state + 40L) = (sbyte) 0;
@@ -557,10 +557,10 @@ internal static unsafe CScoreboards.State* nus(CScoreboards.State* state)
 /// All counters are cleared while holding the board's mutex, so another thread never sees a
 /// half-reset state.
 /// </summary>
-internal static unsafe void nux(CScoreboards* boards, CLEvent* evt, CLRound* round, CLHeat* heat)
+internal static unsafe void ScoreboardsClearHeat(CScoreboards* boards, CLEvent* evt, CLRound* round, CLHeat* heat)
 {
   CScoreboards* thisPtr = (CScoreboards*) ((nint) boards + 188L);
-  jxn((KMutex*) thisPtr, -1, 0);
+  MutexLock((KMutex*) thisPtr, -1, 0);
   *(int*) ((nint) boards + 160L) = 0;
   *(int*) ((nint) boards + 164L) = 0;
   *(int*) ((nint) boards + 168L) = 0;
@@ -569,30 +569,30 @@ internal static unsafe void nux(CScoreboards* boards, CLEvent* evt, CLRound* rou
   *(int*) ((nint) boards + 180L) = 0;
   *(sbyte*) ((nint) boards + 184L) = (sbyte) 0;
   *(int*) ((nint) boards + 152L) = 0;
-  jxo((KMutex*) thisPtr, 0);
+  MutexUnlock((KMutex*) thisPtr, 0);
 }
 
-internal static unsafe void nuy(CScoreboards* boards, [MarshalAs(UnmanagedType.U1)] bool x)
+internal static unsafe void ScoreboardsSetStandardShown(CScoreboards* boards, [MarshalAs(UnmanagedType.U1)] bool x)
 {
   CScoreboards* thisPtr = (CScoreboards*) ((nint) boards + 188L);
-  jxn((KMutex*) thisPtr, -1, 0);
+  MutexLock((KMutex*) thisPtr, -1, 0);
   *(bool*) ((nint) boards + 192L) = x;
-  jxo((KMutex*) thisPtr, 0);
+  MutexUnlock((KMutex*) thisPtr, 0);
 }
 
-internal static unsafe void nuz(CScoreboards* boards, [MarshalAs(UnmanagedType.U1)] bool x)
+internal static unsafe void ScoreboardsSetGoSoonShown(CScoreboards* boards, [MarshalAs(UnmanagedType.U1)] bool x)
 {
   CScoreboards* thisPtr = (CScoreboards*) ((nint) boards + 188L);
-  jxn((KMutex*) thisPtr, -1, 0);
+  MutexLock((KMutex*) thisPtr, -1, 0);
   *(bool*) ((nint) boards + 193L) = x;
-  jxo((KMutex*) thisPtr, 0);
+  MutexUnlock((KMutex*) thisPtr, 0);
 }
 
 /// <summary>
 /// A null message gives the first message of the board; otherwise it gives the link stored in that
 /// message.
 /// </summary>
-internal static unsafe MessageText* nvb(CScoreboards* boards, MessageText* message)
+internal static unsafe MessageText* ScoreboardsGetNextMessage(CScoreboards* boards, MessageText* message)
 {
   int num;
   if (message == null)
@@ -602,12 +602,12 @@ internal static unsafe MessageText* nvb(CScoreboards* boards, MessageText* messa
   return (MessageText*) num;
 }
 
-internal static unsafe void nve(CScoreboards* boards)
+internal static unsafe void ScoreboardsRequestRefresh(CScoreboards* boards)
 {
   CScoreboards* thisPtr = (CScoreboards*) ((nint) boards + 188L);
-  jxn((KMutex*) thisPtr, -1, 0);
+  MutexLock((KMutex*) thisPtr, -1, 0);
   *(sbyte*) ((nint) boards + 216L) = (sbyte) 1;
-  jxo((KMutex*) thisPtr, 0);
+  MutexUnlock((KMutex*) thisPtr, 0);
 }
 
 internal static void nvn()
@@ -615,10 +615,10 @@ internal static void nvn()
 }
 
 [return: MarshalAs(UnmanagedType.U1)]
-internal static unsafe bool nvr(KRString* source, CStringEx* text, void* context)
+internal static unsafe bool ScoreboardOnConnectionChange(KRString* source, CStringEx* text, void* context)
 {
-  jyi(source, text, null);
-  nvs((CScoreboard*) context);
+  RegistryStringSetValue(source, text, null);
+  ScoreboardCloseConnection((CScoreboard*) context);
   return true;
 }
 
@@ -626,10 +626,10 @@ internal static unsafe bool nvr(KRString* source, CStringEx* text, void* context
 /// When the global flag is set, the characters are appended one at a time to the board's buffer.
 /// Otherwise the text goes straight out through the handle, and only if that handle is non-zero.
 /// </summary>
-internal static unsafe void nvt(CScoreboard* board, CStringEx* text)
+internal static unsafe void ScoreboardWriteText(CScoreboard* board, CStringEx* text)
 {
   uint num;
-  if (*(int*) ((nint) izk + 32L) != 0)
+  if (*(int*) ((nint) gBufferScoreboardOutput + 32L) != 0)
   {
     int index = 0;
     if (0 < (int) CStringGetLength((CSimpleStringT*) (void*) text))
@@ -652,10 +652,10 @@ internal static unsafe void nvt(CScoreboard* board, CStringEx* text)
 }
 
 [return: MarshalAs(UnmanagedType.U1)]
-internal static unsafe bool nvu(KRString* source, CStringEx* text, void* context)
+internal static unsafe bool ScoreboardOnLayoutChange(KRString* source, CStringEx* text, void* context)
 {
-  jyi(source, text, null);
-  nvv((CScoreboard*) context);
+  RegistryStringSetValue(source, text, null);
+  ScoreboardResetLayout((CScoreboard*) context);
   return true;
 }
 
@@ -664,7 +664,7 @@ internal static unsafe bool nvu(KRString* source, CStringEx* text, void* context
 /// appears in several slots, the later copies are zeroed before the first is deleted, so it is
 /// never deleted twice.
 /// </summary>
-internal static unsafe void nvx(CScoreboard* board)
+internal static unsafe void ScoreboardFreeSections(CScoreboard* board)
 {
   *(int*) ((nint) board + 344L) = 0;
   CScoreboard* slot = (CScoreboard*) ((nint) board + 28L);
@@ -689,7 +689,7 @@ internal static unsafe void nvx(CScoreboard* board)
       CScoreboard.LSSSection* section = (CScoreboard.LSSSection*) (*(int*) slot);
       if (section != null)
       {
-        kge((KSparseArray*) section);
+        SparseArrayDestroy((KSparseArray*) section);
         delete((void*) section);
       }
       *(int*) slot = 0;
@@ -699,9 +699,9 @@ internal static unsafe void nvx(CScoreboard* board)
   }
 }
 
-internal static unsafe CScoreboard.LSSSection* nvz(CScoreboard.LSSSection* section)
+internal static unsafe CScoreboard.LSSSection* ScoreboardLssSectionInit(CScoreboard.LSSSection* section)
 {
-  kgc((KSparseArray*) section);
+  SparseArrayInit((KSparseArray*) section);
   return section;
 }
 
@@ -719,16 +719,16 @@ internal static unsafe void nwg(CScoreboard* board, bool* dataSent, bool* noDela
 internal static unsafe void nwi(CScoreboard* board)
 {
   CScoreboard* thisPtr = (CScoreboard*) ((nint) board + 24L);
-  jxn((KMutex*) thisPtr, -1, 0);
+  MutexLock((KMutex*) thisPtr, -1, 0);
   *(int*) ((nint) board + 172L) = 0;
   *(int*) ((nint) board + 340L) = 0;
-  jxo((KMutex*) thisPtr, 0);
+  MutexUnlock((KMutex*) thisPtr, 0);
 }
 
-internal static unsafe CScoreboard.SSI* nwl(CScoreboard.SSI* item, CScoreboard.LSSSection* section, int index)
+internal static unsafe CScoreboard.SSI* ScoreboardSsiInit(CScoreboard.SSI* item, CScoreboard.LSSSection* section, int index)
 {
-  jvm((int48*) ((nint) item + 12L), 0);
-  nwk(item);
+  Int48Assign((int48*) ((nint) item + 12L), 0);
+  ScoreboardSsiClear(item);
   nint page;
   if (section != null)
     page = *(int*) ((nint) section + 8L);
@@ -739,10 +739,10 @@ internal static unsafe CScoreboard.SSI* nwl(CScoreboard.SSI* item, CScoreboard.L
   return item;
 }
 
-internal static unsafe CScoreboard.SSI* nwl(CScoreboard.SSI* item, CScoreboard.LSSSection* section, int index, LTime* time, int48* precision)
+internal static unsafe CScoreboard.SSI* ScoreboardSsiInit(CScoreboard.SSI* item, CScoreboard.LSSSection* section, int index, LTime* time, int48* precision)
 {
-  jvm((int48*) ((nint) item + 12L), 0);
-  nwk(item);
+  Int48Assign((int48*) ((nint) item + 12L), 0);
+  ScoreboardSsiClear(item);
   nint page;
   if (section != null)
     page = *(int*) ((nint) section + 8L);
@@ -751,11 +751,11 @@ internal static unsafe CScoreboard.SSI* nwl(CScoreboard.SSI* item, CScoreboard.L
   *(int*) item = (int) page;
   *(int*) ((nint) item + 4L) = index;
   *(int*) ((nint) item + 8L) = (int) time;
-  jvq((int48*) ((nint) item + 12L), precision);
+  Int48Copy((int48*) ((nint) item + 12L), precision);
   return item;
 }
 
-internal static unsafe CScoreboard.SSI* nwl(
+internal static unsafe CScoreboard.SSI* ScoreboardSsiInit(
   CScoreboard.SSI* item,
   CScoreboard.LSSPage* page,
   int index,
@@ -764,8 +764,8 @@ internal static unsafe CScoreboard.SSI* nwl(
   CLHeat* heat,
   CAthlete* ath)
 {
-  jvm((int48*) ((nint) item + 12L), 0);
-  nwk(item);
+  Int48Assign((int48*) ((nint) item + 12L), 0);
+  ScoreboardSsiClear(item);
   *(int*) item = (int) page;
   *(int*) ((nint) item + 4L) = index;
   *(int*) ((nint) item + 20L) = (int) evt;
@@ -775,10 +775,10 @@ internal static unsafe CScoreboard.SSI* nwl(
   return item;
 }
 
-internal static unsafe CScoreboard.SSI* nwl(CScoreboard.SSI* item, CScoreboard.LSSSection* section, int index, MessageText* message)
+internal static unsafe CScoreboard.SSI* ScoreboardSsiInit(CScoreboard.SSI* item, CScoreboard.LSSSection* section, int index, MessageText* message)
 {
-  jvm((int48*) ((nint) item + 12L), 0);
-  nwk(item);
+  Int48Assign((int48*) ((nint) item + 12L), 0);
+  ScoreboardSsiClear(item);
   nint page;
   if (section != null)
     page = *(int*) ((nint) section + 8L);
@@ -790,22 +790,22 @@ internal static unsafe CScoreboard.SSI* nwl(CScoreboard.SSI* item, CScoreboard.L
   return item;
 }
 
-internal static unsafe void nwn(CScoreboard* board, CScoreboard.SSI* item)
+internal static unsafe void ScoreboardSetItemEvent(CScoreboard* board, CScoreboard.SSI* item)
 {
   *(int*) ((nint) item + 20L) = *(int*) ((nint) board + 144L);
 }
 
 /// <summary>
-/// Formats the time into text, but only when mtc reports a value; otherwise text is left untouched.
+/// Formats the time into text, but only when TimeIsValid reports a value; otherwise text is left untouched.
 /// If the separator is missing it is appended first, so the padding below always has a position to
 /// work from.
 /// </summary>
-internal static unsafe void nwp(CScoreboard* board, CStringEx* text, LTime* time, int48* precision)
+internal static unsafe void ScoreboardFormatTime(CScoreboard* board, CStringEx* text, LTime* time, int48* precision)
 {
-  if (mtc(time) == 0)
+  if (TimeIsValid(time) == 0)
     return;
-  mte(time, text, precision, 0, 0);
-  char separator = egt;
+  TimeFormat(time, text, precision, 0, 0);
+  char separator = gDecimalSeparator;
   int position = (int) CStringFind((CStringT*) (void*) text, separator, 0);
   if (position == -1)
   {
@@ -819,14 +819,14 @@ internal static unsafe void nwp(CScoreboard* board, CStringEx* text, LTime* time
   StringInsert(text, ' ', (int) CStringGetLength((CSimpleStringT*) (void*) text), position - (int) CStringGetLength((CSimpleStringT*) (void*) text) + 4);
 }
 
-internal static unsafe void nww(CScoreboard* board, int offset, int num)
+internal static unsafe void ScoreboardWriteOffsetAndCount(CScoreboard* board, int offset, int num)
 {
-  nwv(board, *(int*) ((nint) board + 96L));
-  nww(board, offset, num, *(int*) ((nint) board + 104L));
-  nwv(board, *(int*) ((nint) board + 100L));
+  ScoreboardWriteAttribute(board, *(int*) ((nint) board + 96L));
+  ScoreboardWriteOffsetAndCount(board, offset, num, *(int*) ((nint) board + 104L));
+  ScoreboardWriteAttribute(board, *(int*) ((nint) board + 100L));
 }
 
-internal static unsafe ushort nxb(CScoreboard* board, int value)
+internal static unsafe ushort ScoreboardCrc16Byte(CScoreboard* board, int value)
 {
   ushort crc1 = (ushort) ((int) (ushort) value << 8);
   int tap1;
@@ -881,10 +881,10 @@ internal static unsafe ushort nxb(CScoreboard* board, int value)
 
 /// <summary>
 /// MSB-first CRC-16 over the first n characters, starting from 0. Each step mixes one byte with the
-/// high byte of the running CRC, looks up the shifted entry through nxb and folds in the low byte
+/// high byte of the running CRC, looks up the shifted entry through ScoreboardCrc16Byte and folds in the low byte
 /// moved up by 8. If n is 0 or less the result is 0.
 /// </summary>
-internal static unsafe int nxc(CScoreboard* board, CStringEx* text, int n)
+internal static unsafe int ScoreboardCrc16(CScoreboard* board, CStringEx* text, int n)
 {
   int index = 0;
   ushort initialCrc = 0;
@@ -894,7 +894,7 @@ internal static unsafe int nxc(CScoreboard* board, CStringEx* text, int n)
     {
       // Only the low 8 bits of each character take part, so characters above 255 are truncated.
       int value = (byte) StringGetAt(text, index) ^ (int) initialCrc >> 8;
-      initialCrc = (ushort) ((uint) nxb(board, value) ^ (uint) initialCrc << 8);
+      initialCrc = (ushort) ((uint) ScoreboardCrc16Byte(board, value) ^ (uint) initialCrc << 8);
       ++index;
     }
     while (index < n);
@@ -906,7 +906,7 @@ internal static unsafe int nxc(CScoreboard* board, CStringEx* text, int n)
 /// XOR of the low bytes of the first n characters into seed. If n is 0 or less the seed is returned
 /// unchanged.
 /// </summary>
-internal static unsafe int nxd(CScoreboard* board, CStringEx* text, int n, int seed)
+internal static unsafe int ScoreboardXorChecksum(CScoreboard* board, CStringEx* text, int n, int seed)
 {
   int index = 0;
   if (0 < n)
@@ -925,7 +925,7 @@ internal static unsafe int nxd(CScoreboard* board, CStringEx* text, int n, int s
 /// Plain sum of the low bytes of the first n characters, added to seed. It is not truncated here,
 /// so callers wanting a byte or word checksum must mask the result.
 /// </summary>
-internal static unsafe int nxe(CScoreboard* board, CStringEx* text, int n, int seed)
+internal static unsafe int ScoreboardSumChecksum(CScoreboard* board, CStringEx* text, int n, int seed)
 {
   int index = 0;
   if (0 < n)
@@ -945,7 +945,7 @@ internal static unsafe int nxe(CScoreboard* board, CStringEx* text, int n, int s
 /// steps handle one byte each, and all arithmetic is truncated to 16 bits. If n is 0 or less the
 /// seed comes back cut to 16 bits.
 /// </summary>
-internal static unsafe int nxf(CScoreboard* board, CStringEx* text, int n, int seed, int poly)
+internal static unsafe int ScoreboardReflectedCrc16(CScoreboard* board, CStringEx* text, int n, int seed, int poly)
 {
   ushort num = (ushort) seed;
   int index = 0;
@@ -970,9 +970,9 @@ internal static unsafe int nxf(CScoreboard* board, CStringEx* text, int n, int s
 }
 
 /// <summary>
-/// Same reflected CRC as nxf, but the register is 32 bits wide, so poly and seed keep all 32 bits.
+/// Same reflected CRC as ScoreboardReflectedCrc16, but the register is 32 bits wide, so poly and seed keep all 32 bits.
 /// </summary>
-internal static unsafe int nxg(CScoreboard* board, CStringEx* text, int n, int seed, int poly)
+internal static unsafe int ScoreboardReflectedCrc32(CScoreboard* board, CStringEx* text, int n, int seed, int poly)
 {
   uint num = (uint) seed;
   int index = 0;

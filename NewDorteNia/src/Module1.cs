@@ -6,30 +6,30 @@ internal partial class Module1 {
 	/// -2147024882 is E_OUTOFMEMORY, so it is raised as a memory exception instead of an OLE
 	/// exception.
 	/// </summary>
-	internal static void jrm(int hr) {
+	internal static void AtlThrow(int hr) {
 		if (hr == -2147024882) {
 			AfxThrowMemoryException();
 		}
 		AfxThrowOleException(hr);
 	}
 
-	internal static unsafe void jst(CObject* self) { }
+	internal static unsafe void CObjectDestroy(CObject* self) { }
 
-	internal static unsafe void jsu(CObject* self, CArchive* ar) { }
+	internal static unsafe void CObjectSerialize(CObject* self, CArchive* ar) { }
 
-	internal static unsafe void jsv(void* p) {
+	internal static unsafe void CObjectOperatorDelete(void* p) {
 		delete(p);
 	}
 
-	internal static unsafe void jsw(CObject* self) { }
+	internal static unsafe void CObjectAssertValid(CObject* self) { }
 
-	internal static unsafe void jsx(CObject* self, CDumpContext* dc) { }
+	internal static unsafe void CObjectDump(CObject* self, CDumpContext* dc) { }
 
-	internal static unsafe void jsz() {
-		_atexit_m(&jta);
+	internal static unsafe void RegisterSocketCleanup() {
+		_atexit_m(&CleanupSocketsAtExit);
 	}
 
-	internal static unsafe void jtd(CArchive* ar, uint* pElements, int nCount) {
+	internal static unsafe void SerializeUIntElements(CArchive* ar, uint* pElements, int nCount) {
 		uint remaining;
 		uint bytes;
 		uint chunk;
@@ -82,7 +82,7 @@ internal partial class Module1 {
 		}
 	}
 
-	internal static unsafe void jte(CArchive* ar, int* pElements, int nCount) {
+	internal static unsafe void SerializeIntElements(CArchive* ar, int* pElements, int nCount) {
 		uint remaining;
 		uint bytes;
 		uint chunk;
@@ -130,21 +130,21 @@ internal partial class Module1 {
 		}
 	}
 
-	internal static unsafe void jtg(fm* self) {
-		jtq((fn*)self);
+	internal static unsafe void ReleaseIntArray(fm* self) {
+		IntArrayDestroy((fn*)self);
 	}
 
-	internal static unsafe int jtk(EasyRandom* self) {
+	internal static unsafe int EasyRandomNext(EasyRandom* self) {
 		// Returns a value in [low, high] inclusive. For low 5 and high 10 the range is rand() % 6
 		// + 5, so 5 through 10. The range must not be empty.
-		return jtn(self) + rand() % (1 - jtn(self) + jtm(self));
+		return EasyRandomGetMin(self) + rand() % (1 - EasyRandomGetMin(self) + EasyRandomGetMax(self));
 	}
 
-	internal static unsafe int jtm(EasyRandom* self) {
+	internal static unsafe int EasyRandomGetMax(EasyRandom* self) {
 		return *(int*)((byte*)self + 24);
 	}
 
-	internal static unsafe int jtn(EasyRandom* self) {
+	internal static unsafe int EasyRandomGetMin(EasyRandom* self) {
 		return *(int*)((byte*)self + 20);
 	}
 
@@ -153,17 +153,17 @@ internal partial class Module1 {
 	/// elements are read into the buffer. When storing, the current count at offset 8 is written
 	/// ahead of the data.
 	/// </summary>
-	internal static unsafe void jtr(fn* self, CArchive* ar) {
+	internal static unsafe void SerializeIntArray(fn* self, CArchive* ar) {
 		if ((*(int*)((byte*)ar + 24) & 1) != 0) {
 			uint count = CArchiveReadCount(ar);
-			jtt(self, (int)count, -1);
+			IntArraySetSize(self, (int)count, -1);
 		} else {
 			CArchiveWriteCount(ar, (uint)(*(int*)((byte*)self + 8)));
 		}
-		jte(ar, (int*)*(int*)((byte*)self + 4), *(int*)((byte*)self + 8));
+		SerializeIntElements(ar, (int*)*(int*)((byte*)self + 4), *(int*)((byte*)self + 8));
 	}
 
-	internal static unsafe void jtv(CFile* self, char* lpszNewName) {
+	internal static unsafe void CFileSetFilePath(CFile* self, char* lpszNewName) {
 		if (lpszNewName == null) {
 			AfxThrowInvalidArgException();
 			return;
@@ -171,25 +171,25 @@ internal partial class Module1 {
 		CStringAssign((CStringT*)((byte*)self + 12), lpszNewName);
 	}
 
-	internal static unsafe CStringEx* jtw(CStringEx* self) {
+	internal static unsafe CStringEx* StringInit(CStringEx* self) {
 		CStringInit((CStringT*)self);
 		return self;
 	}
 
-	internal static unsafe CStringEx* jtw(CStringEx* self, CStringT* stringSrc) {
+	internal static unsafe CStringEx* StringInit(CStringEx* self, CStringT* stringSrc) {
 		CStringInit((CStringT*)self, stringSrc);
 		return self;
 	}
 
-	internal static unsafe char jtx(CStringEx* self, int i) {
+	internal static unsafe char StringCharAt(CStringEx* self, int i) {
 		return StringGetAt(self, i);
 	}
 
-	internal static unsafe void jty(CStringEx* self) {
+	internal static unsafe void StringDestroy(CStringEx* self) {
 		CStringDestroy((CStringT*)self);
 	}
 
-	internal static unsafe int juc(CFileEx* self) {
+	internal static unsafe int FileGetReadMode(CFileEx* self) {
 		return *(int*)((byte*)self + 36) & 15;
 	}
 
@@ -197,13 +197,13 @@ internal partial class Module1 {
 	/// The low four bits of the word at offset 36 hold the line-ending mode. The two shorts at 28
 	/// and 30 are cleared first so a mode outside the switch leaves no stale terminator.
 	/// </summary>
-	internal static unsafe void jud(CFileEx* self, int lineEnding) {
+	internal static unsafe void FileSetReadMode(CFileEx* self, int lineEnding) {
 		*(int*)((byte*)self + 36) = *(int*)((byte*)self + 36) & -16 | lineEnding;
 		*(short*)((byte*)self + 30) = 0;
 		*(short*)((byte*)self + 28) = 0;
 		// Modes 2 and 4 put a carriage return (13) in the first terminator slot. Modes 3 and 5 put
 		// a line feed (10) there.
-		switch (juc(self) - 2) {
+		switch (FileGetReadMode(self) - 2) {
 			case 0:
 			case 2: {
 				*(short*)((byte*)self + 28) = 13;
@@ -217,49 +217,49 @@ internal partial class Module1 {
 		}
 	}
 
-	internal static unsafe int jue(CFileEx* self) {
+	internal static unsafe int FileGetWriteMode(CFileEx* self) {
 		return *(int*)((byte*)self + 40) & 15;
 	}
 
-	internal static unsafe void juf(CFileEx* self, int value) {
+	internal static unsafe void FileSetWriteMode(CFileEx* self, int value) {
 		*(int*)((byte*)self + 40) = *(int*)((byte*)self + 40) & -16 | value;
 	}
 
-	internal static unsafe int jug(CFileEx* self) {
+	internal static unsafe int FileGetReadFormat(CFileEx* self) {
 		// Bits 4 to 7 of the word at offset 36 hold a second four-bit field. The setter masks with
 		// -241 (~0xF0) so the other bits survive.
 		return *(int*)((byte*)self + 36) >> 4 & 15;
 	}
 
-	internal static unsafe void juh(CFileEx* self, int value) {
+	internal static unsafe void FileSetReadFormat(CFileEx* self, int value) {
 		*(int*)((byte*)self + 36) = *(int*)((byte*)self + 36) & -241 | value << 4;
 	}
 
-	internal static unsafe int jui(CFileEx* self) {
+	internal static unsafe int FileGetWriteFormat(CFileEx* self) {
 		return *(int*)((byte*)self + 40) >> 4 & 15;
 	}
 
-	internal static unsafe void juj(CFileEx* self, int value) {
+	internal static unsafe void FileSetWriteFormat(CFileEx* self, int value) {
 		*(int*)((byte*)self + 40) = *(int*)((byte*)self + 40) & -241 | value << 4;
 	}
 
 	/// <summary>
-	/// A value of 3 in the field read by jui is resolved before writing: it takes jug's value, or 1
-	/// when jug is also 3. Only 1 writes the U+FEFF byte-order mark, and the result is what jul
+	/// A value of 3 in the field read by FileGetWriteFormat is resolved before writing: it takes jug's value, or 1
+	/// when jug is also 3. Only 1 writes the U+FEFF byte-order mark, and the result is what FileWriteChar
 	/// returns for it. Every other value writes nothing and returns 0.
 	/// </summary>
-	internal static unsafe int juk(CFileEx* self) {
+	internal static unsafe int FileWriteByteOrderMark(CFileEx* self) {
 		int result;
-		if (jui(self) == 3) {
-			if (jug(self) != 3) {
-				result = jug(self);
+		if (FileGetWriteFormat(self) == 3) {
+			if (FileGetReadFormat(self) != 3) {
+				result = FileGetReadFormat(self);
 			} else {
 				result = 1;
 			}
-			juj(self, result);
+			FileSetWriteFormat(self, result);
 		}
-		if (jui(self) == 1) {
-			result = jul(self, '\uFEFF');
+		if (FileGetWriteFormat(self) == 1) {
+			result = FileWriteChar(self, '\uFEFF');
 		} else {
 			result = 0;
 		}
@@ -267,10 +267,10 @@ internal partial class Module1 {
 	}
 
 	/// <summary>
-	/// Writes each character through jul and returns the sum of jul's results. An empty string
+	/// Writes each character through FileWriteChar and returns the sum of FileWriteChar's results. An empty string
 	/// writes nothing and returns 0.
 	/// </summary>
-	internal static unsafe int jum(CFileEx* self, CStringEx* src) {
+	internal static unsafe int FileWriteString(CFileEx* self, CStringEx* src) {
 		int index;
 		int ch;
 		int total;
@@ -279,7 +279,7 @@ internal partial class Module1 {
 		if (CStringGetLength((CSimpleStringT*)src) > 0) {
 			do {
 				ch = StringGetAt(src, index);
-				total = jul(self, (char)ch) + total;
+				total = FileWriteChar(self, (char)ch) + total;
 				index = index + 1;
 			} while (index < CStringGetLength((CSimpleStringT*)src));
 		}
@@ -290,28 +290,28 @@ internal partial class Module1 {
 	/// Start of the file name: one past the last backslash in the path at offset 24. With no
 	/// backslash, CStringReverseFind's result plus one gives 0 when CStringReverseFind returns -1.
 	/// </summary>
-	internal static unsafe int jus(CFileEx* self) {
+	internal static unsafe int FileGetNameStart(CFileEx* self) {
 		return CStringReverseFind((CStringT*)((byte*)self + 24), '\\') + 1;
 	}
 
-	internal static unsafe CStringEx* juu(CStringEx* self, CStringEx* other) {
+	internal static unsafe CStringEx* StringAssign(CStringEx* self, CStringEx* other) {
 		CStringAssign((CStringT*)self, (CStringT*)other);
 		return self;
 	}
 
-	internal static unsafe void juw(CFileEx* self, CStringEx* _name, bool getExtension) {
+	internal static unsafe void FileGetName(CFileEx* self, CStringEx* _name, bool getExtension) {
 		int length;
 		int extension;
 		// int.MaxValue takes everything to the end. Without an extension being asked for, the
 		// length stops before the dot.
 		length = int.MaxValue;
 		if (!getExtension) {
-			extension = juy(self);
+			extension = FileGetExtensionStart(self);
 			if (extension >= 0) {
-				length = extension - jus(self) - 1;
+				length = extension - FileGetNameStart(self) - 1;
 			}
 		}
-		StringCopyRange((CStringEx*)((byte*)self + 24), _name, jus(self), length);
+		StringCopyRange((CStringEx*)((byte*)self + 24), _name, FileGetNameStart(self), length);
 	}
 
 	/// <summary>
@@ -319,7 +319,7 @@ internal partial class Module1 {
 	/// last three characters or before the name start. For "C:\a\b.txt" (length 10) the dot is at
 	/// 6, so the result is 7. A dot inside a directory name is rejected by the name-start check.
 	/// </summary>
-	internal static unsafe int juy(CFileEx* self) {
+	internal static unsafe int FileGetExtensionStart(CFileEx* self) {
 		int position;
 		CStringT* path = (CStringT*)((byte*)self + 24);
 		position = CStringReverseFind(path, '.');
@@ -329,15 +329,15 @@ internal partial class Module1 {
 		if (position < CStringGetLength((CSimpleStringT*)path) - 3) {
 			position = -1;
 		}
-		if (position < jus(self)) {
+		if (position < FileGetNameStart(self)) {
 			position = -1;
 		}
 		return position;
 	}
 
-	internal static unsafe void juz(CFileEx* self, CStringEx* ext) {
+	internal static unsafe void FileGetExtension(CFileEx* self, CStringEx* ext) {
 		int position;
-		position = juy(self);
+		position = FileGetExtensionStart(self);
 		if (position >= 0) {
 			StringCopyRange((CStringEx*)((byte*)self + 24), ext, position, int.MaxValue);
 		} else {
@@ -345,7 +345,7 @@ internal partial class Module1 {
 		}
 	}
 
-	internal static unsafe bool jvb(CFileEx* self, int mode, bool create, CFileException* pError) {
+	internal static unsafe bool FileOpen(CFileEx* self, int mode, bool create, CFileException* pError) {
 		if (create) {
 			// 4096 is OR-ed into the open mode when create is requested. The other mode bits are
 			// passed through unchanged.
@@ -355,21 +355,21 @@ internal partial class Module1 {
 		return CStdioFileOpen((CStdioFile*)self, CStringGetString((CSimpleStringT*)((byte*)self + 24)), (uint)mode, pError) != 0;
 	}
 
-	internal static unsafe int jvc(CFileEx* self) {
-		return jus(self) - 1;
+	internal static unsafe int FileGetLastBackslash(CFileEx* self) {
+		return FileGetNameStart(self) - 1;
 	}
 
 	/// <summary>
 	/// Keeps the directory part without the trailing backslash. When there is no backslash the
 	/// result is cut to zero length.
 	/// </summary>
-	internal static unsafe void jvd(CFileEx* self, CStringEx* s) {
+	internal static unsafe void FileGetFolder(CFileEx* self, CStringEx* s) {
 		int length;
-		jut(self, s);
-		if (0 > jvc(self)) {
+		FileGetPath(self, s);
+		if (0 > FileGetLastBackslash(self)) {
 			length = 0;
 		} else {
-			length = jvc(self);
+			length = FileGetLastBackslash(self);
 		}
 		StringTruncate(s, length);
 	}
@@ -377,7 +377,7 @@ internal partial class Module1 {
 	/// <summary>
 	/// The old path is released before the other file's path is assigned.
 	/// </summary>
-	internal static unsafe void jvf(CFileEx* self, CFileEx* f) {
+	internal static unsafe void FileCopyPath(CFileEx* self, CFileEx* f) {
 		CStringEmpty((CSimpleStringT*)((byte*)self + 24));
 		CStringAppend((CStringT*)((byte*)self + 24), (CSimpleStringT*)((byte*)f + 24));
 	}
@@ -391,24 +391,24 @@ internal partial class Module1 {
 	}
 
 	/// <summary>
-	/// The low 32 bits are stored as two 16-bit halves. jvo is then called with 31.
+	/// The low 32 bits are stored as two 16-bit halves. Int48SignExtend is then called with 31.
 	/// </summary>
-	internal static unsafe int48* jvm(int48* self, int value) {
+	internal static unsafe int48* Int48Assign(int48* self, int value) {
 		Uint48Assign((uint48*)self, 0);
 		*(short*)self = (short)value;
 		*(short*)((byte*)self + 2) = (short)(value >> 16);
-		jvo(self, 31);
+		Int48SignExtend(self, 31);
 		return self;
 	}
 
 	[System.Runtime.CompilerServices.SpecialName]
-	internal static unsafe int48* jvm(int48* self, int48* value) {
+	internal static unsafe int48* Int48Assign(int48* self, int48* value) {
 		Uint48Assign((uint48*)self, 0);
-		jvq(self, value);
+		Int48Copy(self, value);
 		return self;
 	}
 
-	internal static unsafe int48* jvm(int48* self, uint48* value) {
+	internal static unsafe int48* Int48Assign(int48* self, uint48* value) {
 		Uint48Assign((uint48*)self, 0);
 		Uint48Copy((uint48*)self, value);
 		return self;
@@ -417,26 +417,26 @@ internal partial class Module1 {
 	/// <summary>
 	/// The sign is the top bit of the third 16-bit word, which is bit 47 of the 48-bit value.
 	/// </summary>
-	internal static unsafe int jvn(int48* self) {
+	internal static unsafe int Int48IsNegative(int48* self) {
 		return *(ushort*)((byte*)self + 4) >> 15;
 	}
 
-	internal static unsafe int jvp(int48* self) {
+	internal static unsafe int Int48ToInt32(int48* self) {
 		return (int)Uint48ToUInt32((uint48*)self);
 	}
 
-	internal static unsafe int48* jvq(int48* self, int48* other) {
+	internal static unsafe int48* Int48Copy(int48* self, int48* other) {
 		Uint48Copy((uint48*)self, (uint48*)other);
 		return self;
 	}
 
-	internal static unsafe int jvw(int48* x, int48* y) {
+	internal static unsafe int IsEqual(int48* x, int48* y) {
 		return Uint48Equals((uint48*)x, (uint48*)y);
 	}
 
-	internal static unsafe int jvx(int48* x, int48* y) {
+	internal static unsafe int IsNotEqual(int48* x, int48* y) {
 		int result;
-		if (jvw(x, y) != 0) {
+		if (IsEqual(x, y) != 0) {
 			result = 0;
 		} else {
 			result = 1;
@@ -448,9 +448,9 @@ internal partial class Module1 {
 	/// A negative value sorts below any non-negative one. Only values with the same sign fall
 	/// through to the unsigned comparison.
 	/// </summary>
-	internal static unsafe int jvy(int48* x, int48* y) {
-		bool xNegative = jvn(x) != 0;
-		bool yNegative = jvn(y) != 0;
+	internal static unsafe int IsGreater(int48* x, int48* y) {
+		bool xNegative = Int48IsNegative(x) != 0;
+		bool yNegative = Int48IsNegative(y) != 0;
 		if (xNegative) {
 			if (!yNegative) {
 				return 0;
@@ -463,13 +463,13 @@ internal partial class Module1 {
 		return Uint48Greater((uint48*)x, (uint48*)y);
 	}
 
-	internal static unsafe int jvz(int48* x, int48* y) {
-		return jvy(y, x);
+	internal static unsafe int IsLess(int48* x, int48* y) {
+		return IsGreater(y, x);
 	}
 
-	internal static unsafe int jwa(int48* x, int48* y) {
+	internal static unsafe int IsGreaterOrEqual(int48* x, int48* y) {
 		int result;
-		if (jvz(x, y) == 0) {
+		if (IsLess(x, y) == 0) {
 			result = 1;
 		} else {
 			result = 0;
@@ -477,9 +477,9 @@ internal partial class Module1 {
 		return result;
 	}
 
-	internal static unsafe int jwb(int48* x, int48* y) {
+	internal static unsafe int IsLessOrEqual(int48* x, int48* y) {
 		int result;
-		if (jvy(x, y) != 0) {
+		if (IsGreater(x, y) != 0) {
 			result = 0;
 		} else {
 			result = 1;
@@ -487,24 +487,24 @@ internal partial class Module1 {
 		return result;
 	}
 
-	internal static unsafe CStringEx* jtw(CStringEx* self, char* lpsz) {
+	internal static unsafe CStringEx* StringInit(CStringEx* self, char* lpsz) {
 		CStringInit((CStringT*)self, lpsz);
 		return self;
 	}
 
-	internal static unsafe void jwh(KPersistent* self, CFileEx* file) { }
+	internal static unsafe void PersistentLoad(KPersistent* self, CFileEx* file) { }
 
-	internal static unsafe void jwi(KPersistent* self, CFileEx* file) { }
+	internal static unsafe void PersistentSave(KPersistent* self, CFileEx* file) { }
 
-	internal static unsafe int jwt(KList* list, KListItem* item) {
-		return jwv(list, item, -1);
+	internal static unsafe int ListAdd(KList* list, KListItem* item) {
+		return ListInsert(list, item, -1);
 	}
 
 	/// <summary>
 	/// Returns -1 when the item is null or belongs to another list. If the walk runs off the end
 	/// without a match, the result is the number of steps taken, not -1.
 	/// </summary>
-	internal static unsafe int jww(KList* list, KListItem* item) {
+	internal static unsafe int ListIndexOf(KList* list, KListItem* item) {
 		int index;
 		KListItem* current;
 		if (item != null && *(int*)((byte*)item + 4) == (int)list) {
@@ -528,7 +528,7 @@ internal partial class Module1 {
 	/// <summary>
 	/// Indices outside [0, count) return null rather than walking the chain.
 	/// </summary>
-	internal static unsafe KListItem* jwx(KList* list, int index) {
+	internal static unsafe KListItem* ListGetAt(KList* list, int index) {
 		KListItem* current;
 		if (index >= 0 && index < *(int*)((byte*)list + 4)) {
 			current = (KListItem*)*(int*)((byte*)list + 8);
@@ -548,19 +548,19 @@ internal partial class Module1 {
 	}
 
 	/// <summary>
-	/// Removes the head repeatedly until the count at offset 4 reaches zero. jwz must lower that
+	/// Removes the head repeatedly until the count at offset 4 reaches zero. ListDeleteItem must lower that
 	/// count, or the loop never ends.
 	/// </summary>
-	internal static unsafe void jxa(KList* list) {
+	internal static unsafe void ListDeleteAll(KList* list) {
 		if (*(int*)((byte*)list + 4) > 0) {
 			int* head = (int*)((byte*)list + 8);
 			do {
-				jwz(list, (KListItem*)*head);
+				ListDeleteItem(list, (KListItem*)*head);
 			} while (*(int*)((byte*)list + 4) > 0);
 		}
 	}
 
-	internal static unsafe void jxb(KList* list) {
+	internal static unsafe void ListReset(KList* list) {
 		*(int*)((byte*)list + 4) = 0;
 		*(int*)((byte*)list + 8) = 0;
 		*(int*)((byte*)list + 12) = 0;
@@ -568,7 +568,7 @@ internal partial class Module1 {
 
 	internal static unsafe void delete(void* memory, void* place) { }
 
-	internal static unsafe void jxd(CMarkup.ElemPos* pos) {
+	internal static unsafe void ElemPosClear(CMarkup.ElemPos* pos) {
 		*(int*)pos = 0;
 		*(int*)((byte*)pos + 4) = 0;
 		*(int*)((byte*)pos + 8) = 0;
@@ -582,17 +582,17 @@ internal partial class Module1 {
 	/// <summary>
 	/// Same count-then-elements layout as the int array serializer, with 32-byte position records.
 	/// </summary>
-	internal static unsafe void jxh(go* self, CArchive* ar) {
+	internal static unsafe void SerializeElemPosArray(go* self, CArchive* ar) {
 		if ((*(int*)((byte*)ar + 24) & 1) != 0) {
 			uint count = CArchiveReadCount(ar);
-			jxj(self, (int)count, -1);
+			ElemPosArraySetSize(self, (int)count, -1);
 		} else {
 			CArchiveWriteCount(ar, (uint)(*(int*)((byte*)self + 8)));
 		}
-		jxk(ar, (CMarkup.ElemPos*)*(int*)((byte*)self + 4), *(int*)((byte*)self + 8));
+		SerializeElemPosElements(ar, (CMarkup.ElemPos*)*(int*)((byte*)self + 4), *(int*)((byte*)self + 8));
 	}
 
-	internal static unsafe void jxk(CArchive* ar, CMarkup.ElemPos* pElements, int nCount) {
+	internal static unsafe void SerializeElemPosElements(CArchive* ar, CMarkup.ElemPos* pElements, int nCount) {
 		uint remaining;
 		uint bytes;
 		uint chunk;
@@ -642,12 +642,12 @@ internal partial class Module1 {
 		}
 	}
 
-	internal static unsafe KMutex* jxl(KMutex* self) {
+	internal static unsafe KMutex* MutexInit(KMutex* self) {
 		*(int*)self = CreateMutexA(0, 0, 0);
 		return self;
 	}
 
-	internal static unsafe void jxm(KMutex* self) {
+	internal static unsafe void MutexDestroy(KMutex* self) {
 		uint handle = (uint)(*(int*)self);
 		if (handle != 0) {
 			CloseHandle(handle);
@@ -660,7 +660,7 @@ internal partial class Module1 {
 	/// counts as acquired, because ownership still passes to this thread when the previous owner
 	/// died holding it.
 	/// </summary>
-	internal static unsafe bool jxn(KMutex* self, int timeout, int thread) {
+	internal static unsafe bool MutexLock(KMutex* self, int timeout, int thread) {
 		int wait;
 		bool acquired;
 		if (timeout < 0) {
@@ -683,11 +683,11 @@ internal partial class Module1 {
 		return acquired;
 	}
 
-	internal static unsafe bool jxo(KMutex* self, int thread) {
+	internal static unsafe bool MutexUnlock(KMutex* self, int thread) {
 		return ReleaseMutex(*(int*)self) == 1;
 	}
 
-	internal static unsafe KRandom* jxv(KRandom* self, uint seed, uint @add, uint mul) {
+	internal static unsafe KRandom* RandomInit(KRandom* self, uint seed, uint @add, uint mul) {
 		*(int*)self = (int)seed;
 		*(int*)((byte*)self + 4) = (int)@add;
 		*(int*)((byte*)self + 8) = (int)mul;
@@ -698,7 +698,7 @@ internal partial class Module1 {
 	/// Linear congruential step: state = add + mul * state, wrapping at 32 bits. The result is bits
 	/// 16 to 30, so it is always in 0 to 32767.
 	/// </summary>
-	internal static unsafe short jxw(KRandom* self) {
+	internal static unsafe short RandomNext(KRandom* self) {
 		uint state = (uint)(*(int*)((byte*)self + 4) + *(int*)((byte*)self + 8) * *(int*)self);
 		*(int*)self = (int)state;
 		return (short)(state >> 16 & 32767);
@@ -712,13 +712,13 @@ internal partial class Module1 {
 	/// If the constructor throws, the raw block is freed in finally. After construction succeeds,
 	/// the caller owns the node.
 	/// </summary>
-	internal static unsafe KRNode* jya(KRGroup* self) {
+	internal static unsafe KRNode* RegistryGroupNewInstance(KRGroup* self) {
 		KRGroup* group;
 		KRGroup* memory = (KRGroup*)@new(56);
 		bool constructed = false;
 		try {
 			if (memory != null) {
-				group = jzj(memory);
+				group = RegistryGroupInit(memory);
 			} else {
 				group = null;
 			}
@@ -731,13 +731,13 @@ internal partial class Module1 {
 		return (KRNode*)group;
 	}
 
-	internal static unsafe KRNode* jyc(KRBool* self) {
+	internal static unsafe KRNode* RegistryBoolNewInstance(KRBool* self) {
 		KRBool* node;
 		KRBool* memory = (KRBool*)@new(36);
 		bool constructed = false;
 		try {
 			if (memory != null) {
-				node = kak(memory);
+				node = RegistryBoolInit(memory);
 			} else {
 				node = null;
 			}
@@ -750,13 +750,13 @@ internal partial class Module1 {
 		return (KRNode*)node;
 	}
 
-	internal static unsafe KRNode* jyf(KRInt* self) {
+	internal static unsafe KRNode* RegistryIntNewInstance(KRInt* self) {
 		KRInt* node;
 		KRInt* memory = (KRInt*)@new(52);
 		bool constructed = false;
 		try {
 			if (memory != null) {
-				node = kat(memory);
+				node = RegistryIntInit(memory);
 			} else {
 				node = null;
 			}
@@ -769,13 +769,13 @@ internal partial class Module1 {
 		return (KRNode*)node;
 	}
 
-	internal static unsafe KRNode* jyh(KRFloat* self) {
+	internal static unsafe KRNode* RegistryFloatNewInstance(KRFloat* self) {
 		KRFloat* node;
 		KRFloat* memory = (KRFloat*)@new(56);
 		bool constructed = false;
 		try {
 			if (memory != null) {
-				node = kbc(memory);
+				node = RegistryFloatInit(memory);
 			} else {
 				node = null;
 			}
@@ -788,13 +788,13 @@ internal partial class Module1 {
 		return (KRNode*)node;
 	}
 
-	internal static unsafe KRNode* jyk(KRString* self) {
+	internal static unsafe KRNode* RegistryStringNewInstance(KRString* self) {
 		KRString* node;
 		KRString* memory = (KRString*)@new(44);
 		bool constructed = false;
 		try {
 			if (memory != null) {
-				node = kbl(memory);
+				node = RegistryStringInit(memory);
 			} else {
 				node = null;
 			}
@@ -815,7 +815,7 @@ internal partial class Module1 {
 
 	internal static unsafe void jyu(KRNode* self, CStringEx* text) { }
 
-	internal static unsafe void jyw(KRNode* self, CFileEx* file, CStringEx* text) { }
+	internal static unsafe void RegistryNodeSave(KRNode* self, CFileEx* file, CStringEx* text) { }
 
 	internal static unsafe bool jyy(KRNode* self, CStringEx* text) {
 		return false;
@@ -826,15 +826,15 @@ internal partial class Module1 {
 	/// continue it. A letter, digit, underscore or backslash after the name means a longer key or a
 	/// subgroup. For name "port", "port=3" matches but "ports" and "port\x" do not.
 	/// </summary>
-	internal static unsafe bool jzg(KRValue* self, CStringEx* text) {
+	internal static unsafe bool RegistryValueMatchesKey(KRValue* self, CStringEx* text) {
 		CSimpleStringT* name = (CSimpleStringT*)((byte*)self + 20);
 		char next = StringGetAt(text, CStringGetLength(name));
 		bool identifierChar = iswalnum(next) != 0 || next == '_';
 		return !identifierChar && next != '\\' && StringCompareNoCase(text, CStringGetString(name), CStringGetLength(name)) == 0;
 	}
 
-	internal static unsafe bool jzv(KRGroup* self, CStringEx* name) {
-		return jyt((KRNode*)self, name);
+	internal static unsafe bool RegistryGroupIsNamed(KRGroup* self, CStringEx* name) {
+		return RegistryNodeHasName((KRNode*)self, name);
 	}
 
 	internal static unsafe void jzw(KRGroup* self, CStringEx* name) { }
@@ -843,13 +843,13 @@ internal partial class Module1 {
 	/// The new group gets this group at offset 16 as its parent. This is skipped when allocation
 	/// returned null.
 	/// </summary>
-	internal static unsafe KRNode* jzx(KRGroup* self, CStringEx* name) {
+	internal static unsafe KRNode* RegistryGroupNewSubgroup(KRGroup* self, CStringEx* name) {
 		KRGroup* group;
 		KRGroup* memory = (KRGroup*)@new(56);
 		bool constructed = false;
 		try {
 			if (memory != null) {
-				group = jzj(memory);
+				group = RegistryGroupInit(memory);
 			} else {
 				group = null;
 			}
@@ -868,73 +868,73 @@ internal partial class Module1 {
 	/// <summary>
 	/// A group prefix matches only when the name is followed directly by a backslash.
 	/// </summary>
-	internal static unsafe bool kaa(KRGroup* self, CStringEx* text) {
+	internal static unsafe bool RegistryGroupMatchesPrefix(KRGroup* self, CStringEx* text) {
 		CSimpleStringT* name = (CSimpleStringT*)((byte*)self + 20);
 		return StringGetAt(text, CStringGetLength(name)) == '\\' && StringCompareNoCase(text, CStringGetString(name), CStringGetLength(name)) == 0;
 	}
 
-	internal static unsafe void kag(KRegistry* self, CFileEx* file) {
-		jyv((KRNode*)self, file);
+	internal static unsafe void RegistryLoad(KRegistry* self, CFileEx* file) {
+		RegistryNodeLoad((KRNode*)self, file);
 	}
 
-	internal static unsafe void kah(KRegistry* self, CFileEx* file) {
-		jyw((KRNode*)self, file);
+	internal static unsafe void RegistrySave(KRegistry* self, CFileEx* file) {
+		RegistryNodeSave((KRNode*)self, file);
 	}
 
-	internal static unsafe void kam(KRBool* self) {
-		jzb((KRValue*)self);
+	internal static unsafe void RegistryBoolReset(KRBool* self) {
+		RegistryValueReset((KRValue*)self);
 	}
 
-	internal static unsafe bool kan(KRBool* self, CStringEx* value) {
-		return jzc((KRValue*)self, value);
+	internal static unsafe bool RegistryBoolSetText(KRBool* self, CStringEx* value) {
+		return RegistryValueSetFromText((KRValue*)self, value);
 	}
 
-	internal static unsafe void kao(KRBool* self, CStringEx* value) {
-		jzd((KRValue*)self, value);
+	internal static unsafe void RegistryBoolGetText(KRBool* self, CStringEx* value) {
+		RegistryValueAppendText((KRValue*)self, value);
 	}
 
-	internal static unsafe void kav(KRInt* self) {
-		jzb((KRValue*)self);
+	internal static unsafe void RegistryIntReset(KRInt* self) {
+		RegistryValueReset((KRValue*)self);
 	}
 
-	internal static unsafe bool jyd(KRInt* self, int value, void* context) {
+	internal static unsafe bool RegistryIntSetValue(KRInt* self, int value, void* context) {
 		*(int*)((byte*)self + 32) = value;
 		return true;
 	}
 
-	internal static unsafe void kbe(KRFloat* self) {
-		jzb((KRValue*)self);
+	internal static unsafe void RegistryFloatReset(KRFloat* self) {
+		RegistryValueReset((KRValue*)self);
 	}
 
-	internal static unsafe bool kbo(KRString* self, CStringEx* value) {
-		return jzc((KRValue*)self, value);
+	internal static unsafe bool RegistryStringSetText(KRString* self, CStringEx* value) {
+		return RegistryValueSetFromText((KRValue*)self, value);
 	}
 
-	internal static unsafe void kbp(KRString* self, CStringEx* value) {
-		jzd((KRValue*)self, value);
+	internal static unsafe void RegistryStringGetText(KRString* self, CStringEx* value) {
+		RegistryValueAppendText((KRValue*)self, value);
 	}
 
-	internal static unsafe void kbr(KRString* self, CStringEx* value) {
+	internal static unsafe void RegistryStringAppendValue(KRString* self, CStringEx* value) {
 		CStringAppend((CStringT*)value, (CSimpleStringT*)((byte*)self + 32));
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal static unsafe bool jyi(KRString* self, CStringEx* value, void* context) {
+	internal static unsafe bool RegistryStringSetValue(KRString* self, CStringEx* value, void* context) {
 		CStringEmpty((CSimpleStringT*)((byte*)self + 32));
 		CStringAppend((CStringT*)((byte*)self + 32), (CSimpleStringT*)value);
 		return true;
 	}
 
-	internal static unsafe bool kcc(CStringEx* text, int* values, int field) {
-		return kgq(text, values, field);
+	internal static unsafe bool SerialPortParseField(CStringEx* text, int* values, int field) {
+		return ParseNumberField(text, values, field);
 	}
 
-	internal static unsafe bool kcd(CStringEx* text, int value) {
-		return kgr(text, value);
+	internal static unsafe bool SerialPortAppendPort(CStringEx* text, int value) {
+		return AppendNumber(text, value);
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal static unsafe bool kch(CStringEx* text, int dataBits) {
+	internal static unsafe bool SerialPortAppendDataBits(CStringEx* text, int dataBits) {
 		switch (dataBits) {
 			case 0: {
 				CStringAppend((CStringT*)text, '8');
@@ -963,7 +963,7 @@ internal partial class Module1 {
 	/// <summary>
 	/// Codes 0 to 4 map to N, O, E, M, S parity letters. Other codes append nothing.
 	/// </summary>
-	internal static unsafe bool kcj(CStringEx* text, int parity) {
+	internal static unsafe bool SerialPortAppendParity(CStringEx* text, int parity) {
 		switch (parity) {
 			case 0: {
 				CStringAppend((CStringT*)text, 'N');
@@ -993,19 +993,19 @@ internal partial class Module1 {
 	/// Builds "port,baud,data,parity,stop", for example "1,9600,8,N,1". A repeat period is appended
 	/// only when it is non-zero.
 	/// </summary>
-	internal static unsafe bool kcn(CStringEx* text, int port, int baud, int dataBits, int parity, int stopBits, int repeatPeriod) {
-		kcd(text, port);
+	internal static unsafe bool SerialPortFormatSettings(CStringEx* text, int port, int baud, int dataBits, int parity, int stopBits, int repeatPeriod) {
+		SerialPortAppendPort(text, port);
 		CStringAppend((CStringT*)text, ',');
-		kcf(text, baud);
+		SerialPortAppendBaud(text, baud);
 		CStringAppend((CStringT*)text, ',');
-		kch(text, dataBits);
+		SerialPortAppendDataBits(text, dataBits);
 		CStringAppend((CStringT*)text, ',');
-		kcj(text, parity);
+		SerialPortAppendParity(text, parity);
 		CStringAppend((CStringT*)text, ',');
-		kcl(text, stopBits);
+		SerialPortAppendStopBits(text, stopBits);
 		if (repeatPeriod != 0) {
 			CStringAppend((CStringT*)text, ',');
-			kcf(text, repeatPeriod);
+			SerialPortAppendBaud(text, repeatPeriod);
 		}
 		return true;
 	}
@@ -1018,14 +1018,14 @@ internal partial class Module1 {
 	/// With no clone given, a new port is built from this port's fields at offsets 76, 84 and 128.
 	/// The state is then copied into the clone. It returns null only when allocation fails.
 	/// </summary>
-	internal static unsafe KStream* kcs(KSerialPort* self, KStream* clone) {
+	internal static unsafe KStream* SerialPortClone(KSerialPort* self, KStream* clone) {
 		KSerialPort* port;
 		if (clone == null) {
 			KSerialPort* memory = (KSerialPort*)@new(152);
 			bool constructed = false;
 			try {
 				if (memory != null) {
-					port = kco(memory, *(int*)((byte*)self + 76), *(int*)((byte*)self + 84), *(int*)((byte*)self + 128));
+					port = SerialPortInit(memory, *(int*)((byte*)self + 76), *(int*)((byte*)self + 84), *(int*)((byte*)self + 128));
 				} else {
 					port = null;
 				}
@@ -1044,12 +1044,12 @@ internal partial class Module1 {
 		return clone;
 	}
 
-	internal static unsafe void kdn(KSerialPort* self) {
-		kdd(self);
+	internal static unsafe void SerialPortClose(KSerialPort* self) {
+		SerialPortCloseHandle(self);
 	}
 
-	internal static unsafe void kdr(KSerialPort* self) {
-		kdh(self);
+	internal static unsafe void SerialPortReset(KSerialPort* self) {
+		SerialPortCloseAndReset(self);
 	}
 
 	/// <summary>
@@ -1070,21 +1070,21 @@ internal partial class Module1 {
 	/// WSACleanup runs only when startup is marked done. The flags are then reset so another
 	/// cleanup does not call it twice.
 	/// </summary>
-	internal static unsafe void kdu() {
-		if (ags) {
+	internal static unsafe void SocketCleanup() {
+		if (gWinsockStarted) {
 			WSACleanup();
 		}
-		ags = false;
+		gWinsockStarted = false;
 		agt = 0;
 		free((void*)agg);
 		agg = 0;
 	}
 
-	internal static unsafe bool kdy(CStringEx* text, uint address) {
-		return kdw(text, address);
+	internal static unsafe bool SocketAppendAddress(CStringEx* text, uint address) {
+		return SocketAppendDottedAddress(text, address);
 	}
 
-	internal static unsafe void kee(KSocket* self) {
+	internal static unsafe void SocketReset(KSocket* self) {
 		uint handle = (uint)(*(int*)((byte*)self + 4));
 		// uint.MaxValue matches INVALID_SOCKET. The handle is set back to -1 afterwards so a
 		// second close does nothing.
@@ -1098,12 +1098,12 @@ internal partial class Module1 {
 	/// <summary>
 	/// Builds "index,address,port".
 	/// </summary>
-	internal static unsafe bool keh(CStringEx* text, int index, uint address, ushort port) {
-		kgr(text, index);
+	internal static unsafe bool FormatUdpSocketAddress(CStringEx* text, int index, uint address, ushort port) {
+		AppendNumber(text, index);
 		CStringAppend((CStringT*)text, ',');
-		kdy(text, address);
+		SocketAppendAddress(text, address);
 		CStringAppend((CStringT*)text, ',');
-		kea(text, port);
+		SocketAppendPort(text, port);
 		return true;
 	}
 

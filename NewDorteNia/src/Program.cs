@@ -15,16 +15,16 @@ internal unsafe partial class Module1 {
 		*(int*)main = Vtable(RuntimeClass("CMainFrame", MDIFrameWndClass()));
 		var cs = (tagCREATESTRUCTW*)@new(48);
 		*(int*)((nint)cs + 32) = 0x10CF8000; // WS_VISIBLE | WS_OVERLAPPEDWINDOW | FWS_ADDTOTITLE
-		nby(main, cs);
+		MainFramePreCreateWindow(main, cs);
 		CWndAttach((CWnd*)main, CreateWindowExW(0, "MDIFrame", "NewDorteNia", (uint)*(int*)((nint)cs + 32), 0, 0));
 		CWndMoveWindow((CWnd*)main, 0, 0, 1024, 768, 0);
-		var doc = (CDocument*)myd();
+		var doc = (CDocument*)CreateDorteNiaDoc();
 		// The one scoreboards record (its mutex at +188) and the scoreboard text setting.
 		gScoreboards = (CScoreboards*)@new(220);
-		jxl((KMutex*)((nint)gScoreboards + 188));
-		izk = kak((KRBool*)@new(36));
+		MutexInit((KMutex*)((nint)gScoreboards + 188));
+		gBufferScoreboardOutput = RegistryBoolInit((KRBool*)@new(36));
 
-		var athletes = lse();
+		var athletes = CreateAthleteView();
 		var frame = CreateAthleteViewFrm();
 		int h = ChildFrame(main, frame, 0, "Athletes", doc, athletes, 1091);
 		Combo(h, (CWnd*)((nint)frame + 508), "All", "Men", "Women");
@@ -34,11 +34,11 @@ internal unsafe partial class Module1 {
 		var heats = CreateHeatView();
 		frame = CreateHeatViewFrm();
 		h = ChildFrame(main, frame, 2, "Heats", doc, heats, 1020);
-		var toolBar = (CWnd*)mri((CHeatViewFrm*)frame);
+		var toolBar = (CWnd*)HeatViewFrmGetToolBar((CHeatViewFrm*)frame);
 		CWndAttach(toolBar, CreateWindowExW(0, "ToolbarWindow32", "", 0x50000000, h, 0xE800));
 		SendMessageW(Combo(H(toolBar), (CWnd*)GetHeatToolBarCombo((CHeatToolBar*)toolBar), "Unsorted", "Results", "Start list"), 334, 1, 0);
 
-		lst((CAthleteView*)athletes, null, 3, null);
+		AthleteViewOnUpdate((CAthleteView*)athletes, null, 3, null);
 		EventViewOnUpdate((CEventView*)events, null, 2, null);
 		HeatViewSortDefault((CHeatView*)heats);
 		return main;

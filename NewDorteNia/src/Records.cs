@@ -4,20 +4,20 @@ using ATL;
 // Records, times, text files, the settings tree and lists.
 internal unsafe partial class Module1 {
 	/// <summary>
-	/// The time separators: egt is the decimal point (the scoreboard pads after it, mte writes it);
-	/// egu the minute colon, ehf the decimal comma and ehm the point are those mtf accepts.
+	/// The time separators: gDecimalSeparator is the decimal point (the scoreboard pads after it, TimeFormat writes it);
+	/// gTimeSeparator the minute colon, gDecimalComma the decimal comma and gDecimalPoint the point are those IsTimeSeparator accepts.
 	/// </summary>
-	internal static char egt = '.', egu = ':', ehf = ',', ehm = '.';
+	internal static char gDecimalSeparator = '.', gTimeSeparator = ':', gDecimalComma = ',', gDecimalPoint = '.';
 
 	/// <summary>
-	/// Better performance first. Athletes with a usable time (mtc) come first, the lower Finish
+	/// Better performance first. Athletes with a usable time (TimeIsValid) come first, the lower Finish
 	/// time ahead; then the others by CompareHorizMarks on the preferred mark (longer first,
 	/// negative special results after); so athletes with neither time nor mark come last.
 	/// </summary>
 	internal static int CompareAthletePerformances(CAthlete* ath1, CAthlete* ath2, int other, void* pData) {
-		int timed1 = mtc(&ath1->Finish), timed2 = mtc(&ath2->Finish);
+		int timed1 = TimeIsValid(&ath1->Finish), timed2 = TimeIsValid(&ath2->Finish);
 		if (timed1 != 0 && timed2 != 0) {
-			return jvz(&ath1->Finish, &ath2->Finish) != 0 ? -1 : jvy(&ath1->Finish, &ath2->Finish) != 0 ? 1 : 0;
+			return IsLess(&ath1->Finish, &ath2->Finish) != 0 ? -1 : IsGreater(&ath1->Finish, &ath2->Finish) != 0 ? 1 : 0;
 		}
 		if (timed1 != timed2) {
 			return timed1 != 0 ? -1 : 1;
@@ -42,28 +42,28 @@ internal unsafe partial class Module1 {
 	}
 
 	/// <summary>
-	/// The exit destructor that jsz registers: the socket library's global state goes through kdu.
+	/// The exit destructor that RegisterSocketCleanup registers: the socket library's global state goes through SocketCleanup.
 	/// </summary>
-	internal static void jta() => kdu();
+	internal static void CleanupSocketsAtExit() => SocketCleanup();
 
 	/// <summary>
-	/// Writes one character in the write format (jui): 1 is UTF-16, low byte first; any other
+	/// Writes one character in the write format (FileGetWriteFormat): 1 is UTF-16, low byte first; any other
 	/// format writes the low byte only, as StringToAnsi does. Returns the bytes written.
 	/// </summary>
-	internal static int jul(CFileEx* self, char c) {
-		int count = jui(self) == 1 ? 2 : 1;
+	internal static int FileWriteChar(CFileEx* self, char c) {
+		int count = FileGetWriteFormat(self) == 1 ? 2 : 1;
 		CFileWrite((CFile*)self, &c, (uint)count);
 		return count;
 	}
 
-	internal static void jut(CFileEx* self, CStringEx* path) {
+	internal static void FileGetPath(CFileEx* self, CStringEx* path) {
 		CStringAssign((CStringT*)path, (CStringT*)((byte*)self + 24));
 	}
 
 	/// <summary>
 	/// Copies the given bit into every bit above it, up to bit 47.
 	/// </summary>
-	internal static void jvo(int48* self, int bit) {
+	internal static void Int48SignExtend(int48* self, int bit) {
 		ulong value = *(ushort*)self | (ulong)*(ushort*)((byte*)self + 2) << 16 | (ulong)*(ushort*)((byte*)self + 4) << 32;
 		ulong above = ~0UL << bit;
 		value = (value >> bit & 1) != 0 ? value | above : value & ~above;
@@ -73,24 +73,24 @@ internal unsafe partial class Module1 {
 	}
 
 	// KList: count +4, head +8, tail +12; an item: list +4, next +8, previous +12.
-	internal static KList* jwq(KList* list) {
-		jxb(list);
+	internal static KList* ListInit(KList* list) {
+		ListReset(list);
 		return list;
 	}
 
-	internal static void jws(KList* list) => jxa(list);
+	internal static void ListDestroy(KList* list) => ListDeleteAll(list);
 
 	/// <summary>
 	/// Inserts the item before the one at index; -1 or an index past the end appends. Returns the
 	/// item's index.
 	/// </summary>
-	internal static int jwv(KList* list, KListItem* item, int index) {
+	internal static int ListInsert(KList* list, KListItem* item, int index) {
 		int count = *(int*)((byte*)list + 4);
 		if (index < 0 || index > count) {
 			index = count;
 		}
-		KListItem* next = jwx(list, index);
-		KListItem* prev = index > 0 ? jwx(list, index - 1) : null;
+		KListItem* next = ListGetAt(list, index);
+		KListItem* prev = index > 0 ? ListGetAt(list, index - 1) : null;
 		*(int*)((byte*)item + 4) = (int)list;
 		*(int*)((byte*)item + 8) = (int)next;
 		*(int*)((byte*)item + 12) = (int)prev;
@@ -104,7 +104,7 @@ internal unsafe partial class Module1 {
 	/// Unlinks the item and returns the one after it; an item of another list is left alone and
 	/// gives null.
 	/// </summary>
-	internal static KListItem* jwy(KList* list, KListItem* item) {
+	internal static KListItem* ListRemove(KList* list, KListItem* item) {
 		if (item == null || *(int*)((byte*)item + 4) != (int)list) {
 			return null;
 		}
@@ -119,9 +119,9 @@ internal unsafe partial class Module1 {
 		return next;
 	}
 
-	internal static void jwz(KList* list, KListItem* item) {
+	internal static void ListDeleteItem(KList* list, KListItem* item) {
 		if (item != null && *(int*)((byte*)item + 4) == (int)list) {
-			jwy(list, item);
+			ListRemove(list, item);
 			delete(item);
 		}
 	}
@@ -140,16 +140,16 @@ internal unsafe partial class Module1 {
 		return self;
 	}
 
-	internal static bool jyt(KRNode* self, CStringEx* name) {
+	internal static bool RegistryNodeHasName(KRNode* self, CStringEx* name) {
 		return StringCompareNoCase(name, CStringGetString((CSimpleStringT*)((byte*)self + 20)), -1) == 0;
 	}
 
 	/// <summary>
-	/// Loads "group\key=value" lines (kaa and jzg match the names) into the values below the node;
+	/// Loads "group\key=value" lines (RegistryGroupMatchesPrefix and RegistryValueMatchesKey match the names) into the values below the node;
 	/// lines that name no value are skipped. A file that starts with the UTF-16 byte-order mark is
 	/// read as UTF-16, any other as single bytes.
 	/// </summary>
-	internal static void jyv(KRNode* self, CFileEx* file) {
+	internal static void RegistryNodeLoad(KRNode* self, CFileEx* file) {
 		var data = new System.Collections.Generic.List<byte>();
 		byte* buffer = (byte*)@new(512);
 		for (uint n; (n = CFileRead((CFile*)file, buffer, 512)) != 0;) {
@@ -175,18 +175,18 @@ internal unsafe partial class Module1 {
 	}
 
 	static void KRLoadLine(KRNode* group, CStringEx* line) {
-		for (byte* child = (byte*)jwx((KList*)((byte*)group + 32), 0); child != null; child = (byte*)*(int*)(child + 8)) {
+		for (byte* child = (byte*)ListGetAt((KList*)((byte*)group + 32), 0); child != null; child = (byte*)*(int*)(child + 8)) {
 			int length = CStringGetLength((CSimpleStringT*)(child + 20));
 			if (KRKind(child) == "KRGroup") {
-				if (kaa((KRGroup*)child, line)) {
+				if (RegistryGroupMatchesPrefix((KRGroup*)child, line)) {
 					CStringDelete((CStringT*)line, 0, length + 1);
 					KRLoadLine((KRNode*)child, line);
 					return;
 				}
-			} else if (jzg((KRValue*)child, line)) {
+			} else if (RegistryValueMatchesKey((KRValue*)child, line)) {
 				if (StringGetAt(line, length) == '=') {
 					CStringDelete((CStringT*)line, 0, length + 1);
-					jzc((KRValue*)child, line);
+					RegistryValueSetFromText((KRValue*)child, line);
 				}
 				return;
 			}
@@ -194,17 +194,17 @@ internal unsafe partial class Module1 {
 	}
 
 	/// <summary>
-	/// Saves every value below the node as a "group\key=value" line ended by CR LF, written by jum
+	/// Saves every value below the node as a "group\key=value" line ended by CR LF, written by FileWriteString
 	/// in the file's write format; the tree's root (no parent) first writes the byte-order mark that
-	/// format takes (juk).
+	/// format takes (FileWriteByteOrderMark).
 	/// </summary>
-	internal static void jyw(KRNode* self, CFileEx* file) {
+	internal static void RegistryNodeSave(KRNode* self, CFileEx* file) {
 		if (KRKind(self) == "KRGroup") {
 			if (*(int*)((byte*)self + 16) == 0) {
-				juk(file);
+				FileWriteByteOrderMark(file);
 			}
-			for (byte* child = (byte*)jwx((KList*)((byte*)self + 32), 0); child != null; child = (byte*)*(int*)(child + 8)) {
-				jyw((KRNode*)child, file);
+			for (byte* child = (byte*)ListGetAt((KList*)((byte*)self + 32), 0); child != null; child = (byte*)*(int*)(child + 8)) {
+				RegistryNodeSave((KRNode*)child, file);
 			}
 			return;
 		}
@@ -216,15 +216,15 @@ internal unsafe partial class Module1 {
 			StringInsert(line, (CStringEx*)(node + 20), 0);
 		}
 		CStringAppend((CStringT*)line, '=');
-		jzd((KRValue*)self, line);
+		RegistryValueAppendText((KRValue*)self, line);
 		CStringAppend((CStringT*)line, '\r');
 		CStringAppend((CStringT*)line, '\n');
-		jum(file, line);
+		FileWriteString(file, line);
 		CStringDestroy((CStringT*)line);
 		delete(line);
 	}
 
-	internal static void jzb(KRValue* self) {
+	internal static void RegistryValueReset(KRValue* self) {
 		byte* value = (byte*)self + 32;
 		switch (KRKind(self)) {
 			case "KRString": CStringEmpty((CSimpleStringT*)value); break;
@@ -238,17 +238,17 @@ internal unsafe partial class Module1 {
 	/// number with a point for KRFloat, the text itself for KRString. False when the text does not
 	/// parse; the value is then kept.
 	/// </summary>
-	internal static bool jzc(KRValue* self, CStringEx* value) {
+	internal static bool RegistryValueSetFromText(KRValue* self, CStringEx* value) {
 		string text = Str(value).Trim();
 		switch (KRKind(self)) {
 			case "KRString":
-				return jyi((KRString*)self, value, null);
+				return RegistryStringSetValue((KRString*)self, value, null);
 			case "KRFloat":
 				if (!double.TryParse(text, NumberStyles.Float, CultureInfo.InvariantCulture, out double d)) return false;
 				*(double*)((byte*)self + 32) = d;
 				return true;
 			case "KRInt":
-				return int.TryParse(text, out int n) && jyd((KRInt*)self, n, null);
+				return int.TryParse(text, out int n) && RegistryIntSetValue((KRInt*)self, n, null);
 			default:
 				if (!int.TryParse(text, out int b)) return false;
 				*(int*)((byte*)self + 32) = b != 0 ? 1 : 0;
@@ -257,61 +257,61 @@ internal unsafe partial class Module1 {
 	}
 
 	/// <summary>
-	/// Appends the value's text (the form jzc reads) to value.
+	/// Appends the value's text (the form RegistryValueSetFromText reads) to value.
 	/// </summary>
-	internal static void jzd(KRValue* self, CStringEx* value) {
+	internal static void RegistryValueAppendText(KRValue* self, CStringEx* value) {
 		string kind = KRKind(self);
 		if (kind == "KRString") {
-			kbr((KRString*)self, value);
+			RegistryStringAppendValue((KRString*)self, value);
 			return;
 		}
 		byte* v = (byte*)self + 32;
 		SetStr(value, Str(value) + (kind == "KRFloat" ? (*(double*)v).ToString("R", CultureInfo.InvariantCulture) : (*(int*)v).ToString()));
 	}
 
-	internal static KRGroup* jzj(KRGroup* self) {
+	internal static KRGroup* RegistryGroupInit(KRGroup* self) {
 		KRNodeInit(self, "KRGroup");
-		jwq((KList*)((byte*)self + 32));
+		ListInit((KList*)((byte*)self + 32));
 		return self;
 	}
 
-	internal static KRBool* kak(KRBool* self) {
-		jzb((KRValue*)KRNodeInit(self, "KRBool"));
+	internal static KRBool* RegistryBoolInit(KRBool* self) {
+		RegistryValueReset((KRValue*)KRNodeInit(self, "KRBool"));
 		return self;
 	}
 
-	internal static KRInt* kat(KRInt* self) {
-		jzb((KRValue*)KRNodeInit(self, "KRInt"));
+	internal static KRInt* RegistryIntInit(KRInt* self) {
+		RegistryValueReset((KRValue*)KRNodeInit(self, "KRInt"));
 		return self;
 	}
 
-	internal static KRFloat* kbc(KRFloat* self) {
-		jzb((KRValue*)KRNodeInit(self, "KRFloat"));
+	internal static KRFloat* RegistryFloatInit(KRFloat* self) {
+		RegistryValueReset((KRValue*)KRNodeInit(self, "KRFloat"));
 		return self;
 	}
 
-	internal static KRString* kbl(KRString* self) {
+	internal static KRString* RegistryStringInit(KRString* self) {
 		KRNodeInit(self, "KRString");
 		CStringInit((CStringT*)((byte*)self + 32));
 		return self;
 	}
 
-	internal static KSparseArray* kgc(KSparseArray* self) {
-		jwq((KList*)self);
+	internal static KSparseArray* SparseArrayInit(KSparseArray* self) {
+		ListInit((KList*)self);
 		*(int*)((byte*)self + 16) = 0;
 		return self;
 	}
 
-	internal static void kge(KSparseArray* self) {
+	internal static void SparseArrayDestroy(KSparseArray* self) {
 		*(int*)((byte*)self + 16) = 0;
-		jws((KList*)self);
+		ListDestroy((KList*)self);
 	}
 
 	/// <summary>
 	/// CMap::RemoveAll once the last assoc is freed: the hash table (+4) and the chain of assoc
 	/// blocks (+20, each block's next at +0) are freed, the count (+12) and free list (+16) cleared.
 	/// </summary>
-	internal static void lai(ga* self) {
+	internal static void CellIDMapRemoveAll(ga* self) {
 		byte* map = (byte*)self;
 		delete((void*)*(int*)(map + 4));
 		for (int block = *(int*)(map + 20); block != 0;) {
@@ -329,24 +329,24 @@ internal unsafe partial class Module1 {
 	/// A field athlete has a result when the preferred mark is a positive measurement (zero is no
 	/// mark, a negative one a special result).
 	/// </summary>
-	internal static bool lom(CAthlete* a) => a->PreferredMark.Measurement > 0.0;
+	internal static bool AthleteHasFieldMark(CAthlete* a) => a->PreferredMark.Measurement > 0.0;
 
 	/// <summary>
 	/// Adds one empty athlete at the end of the heat's athletes (+64) and returns its index.
 	/// </summary>
-	internal static int mja(CLHeat* heat) {
+	internal static int HeatAddAthlete(CLHeat* heat) {
 		int index = *(int*)((byte*)heat + 72);
-		lhd((gi*)((byte*)heat + 64), index + 1, -1);
+		AthleteArraySetSize((gi*)((byte*)heat + 64), index + 1, -1);
 		return index;
 	}
 
 	/// <summary>
-	/// Nonzero when the athlete's mark at the height index (the marks at +252; outside them lqj
+	/// Nonzero when the athlete's mark at the height index (the marks at +252; outside them MarkArrayGetAt
 	/// throws) holds the code in the given attempt (0 InCompType, 1 CompCode, 2 Auxiliary), or in
 	/// any of the three when the attempt is -1.
 	/// </summary>
-	internal static int mjg(CLHeat* heat, CAthlete* athlete, ushort heightIndex, int attempt, int code) {
-		int* codes = &lqj(&athlete->HistoricResults, heightIndex)->InCompType;
+	internal static int HeatAttemptHasCode(CLHeat* heat, CAthlete* athlete, ushort heightIndex, int attempt, int code) {
+		int* codes = &MarkArrayGetAt(&athlete->HistoricResults, heightIndex)->InCompType;
 		for (int i = 0; i < 3; i++) {
 			if ((attempt < 0 || attempt == i) && codes[i] == code) {
 				return 1;
@@ -357,23 +357,23 @@ internal unsafe partial class Module1 {
 
 	/// <summary>
 	/// Event assignment: the plain fields are copied, the rounds (+48) element by element through
-	/// ntc and the affiliations (+72) through lgn.
+	/// CopyRound and the affiliations (+72) through CopyAffiliationArray.
 	/// </summary>
-	internal static CLEvent* mbb(CLEvent* a, CLEvent* evt) {
+	internal static CLEvent* CopyEvent(CLEvent* a, CLEvent* evt) {
 		if (a != evt) {
 			memmove((byte*)a + 4, (byte*)evt + 4, 44);
 			*(int*)((byte*)a + 68) = *(int*)((byte*)evt + 68);
 			gk* rounds = (gk*)((byte*)a + 48), src = (gk*)((byte*)evt + 48);
-			lyc(rounds, src->m_nSize, -1);
+			RoundArraySetSize(rounds, src->m_nSize, -1);
 			for (int i = 0; i < src->m_nSize; i++) {
-				ntc(rounds->m_pData + i, src->m_pData + i);
+				CopyRound(rounds->m_pData + i, src->m_pData + i);
 			}
-			lgn((gl*)((byte*)a + 72), (gl*)((byte*)evt + 72));
+			CopyAffiliationArray((gl*)((byte*)a + 72), (gl*)((byte*)evt + 72));
 		}
 		return a;
 	}
 
-	internal static CLRound* ntc(CLRound* a, CLRound* rnd) {
+	internal static CLRound* CopyRound(CLRound* a, CLRound* rnd) {
 		if (a != rnd) {
 			CStringAssign((CStringT*)((byte*)a + 4), (CStringT*)((byte*)rnd + 4));
 			memmove((byte*)a + 8, (byte*)rnd + 8, 12);
@@ -382,7 +382,7 @@ internal unsafe partial class Module1 {
 		return a;
 	}
 
-	internal static CSeedInfo* nzx(CSeedInfo* a, CSeedInfo* info) {
+	internal static CSeedInfo* CopySeedInfo(CSeedInfo* a, CSeedInfo* info) {
 		if (a != info) {
 			memmove((byte*)a + 4, (byte*)info + 4, 20);
 		}
@@ -391,32 +391,32 @@ internal unsafe partial class Module1 {
 
 	// LTime: the time in milliseconds is the int48 at +0; a positive one is usable, zero is unset
 	// and a negative one a special result.
-	internal static LTime* msz(LTime* t) {
-		jvm(&t->Wind, 0);
-		jvm(&t->SplitTime, 0);
+	internal static LTime* TimeInit(LTime* t) {
+		Int48Assign(&t->Wind, 0);
+		Int48Assign(&t->SplitTime, 0);
 		t->Place = 0;
 		return t;
 	}
 
-	internal static int mtb(LTime* t) => jvp((int48*)t);
+	internal static int TimeGetMilliseconds(LTime* t) => Int48ToInt32((int48*)t);
 
-	internal static int mtc(LTime* t) {
-		return jvn((int48*)t) == 0 && (*(int*)t != 0 || *(short*)((byte*)t + 4) != 0) ? 1 : 0;
+	internal static int TimeIsValid(LTime* t) {
+		return Int48IsNegative((int48*)t) == 0 && (*(int*)t != 0 || *(short*)((byte*)t + 4) != 0) ? 1 : 0;
 	}
 
 	/// <summary>
 	/// Sets text to the time cut to the precision (a unit in milliseconds; null or not positive
-	/// gives thousandths), with hours and minutes only when reached and egu between the parts:
+	/// gives thousandths), with hours and minutes only when reached and gTimeSeparator between the parts:
 	/// 12345 at 10 gives "12.34", 62345 gives "1:02.34". The scoreboard passes 0 for a and b, which
 	/// this format does not use.
 	/// </summary>
-	internal static void mte(LTime* t, CStringEx* text, int48* precision, int a, int b) {
-		int unit = precision != null && jvp(precision) > 0 ? jvp(precision) : 1;
-		int ms = mtb(t) / unit * unit, s = ms / 1000, m = s / 60;
-		string result = m >= 60 ? $"{m / 60}{egu}{m % 60:00}{egu}{s % 60:00}" : m > 0 ? $"{m}{egu}{s % 60:00}" : s.ToString();
+	internal static void TimeFormat(LTime* t, CStringEx* text, int48* precision, int a, int b) {
+		int unit = precision != null && Int48ToInt32(precision) > 0 ? Int48ToInt32(precision) : 1;
+		int ms = TimeGetMilliseconds(t) / unit * unit, s = ms / 1000, m = s / 60;
+		string result = m >= 60 ? $"{m / 60}{gTimeSeparator}{m % 60:00}{gTimeSeparator}{s % 60:00}" : m > 0 ? $"{m}{gTimeSeparator}{s % 60:00}" : s.ToString();
 		int digits = unit >= 1000 ? 0 : unit >= 100 ? 1 : unit >= 10 ? 2 : 3;
 		if (digits > 0) {
-			result += egt + (ms % 1000).ToString("000").Substring(0, digits);
+			result += gDecimalSeparator + (ms % 1000).ToString("000").Substring(0, digits);
 		}
 		SetStr(text, result);
 	}

@@ -5,9 +5,9 @@ using System.Collections.Generic;
 // CDorteNiaDoc beyond the offsets the first commit fixes: the athletes (a CAthlete array) +296,
 // the athletes as they were before the last paste +316, and +336 set while those can be restored.
 internal unsafe partial class Module1 {
-	internal static CAthleteView* lsk(CAthleteView* view) {
-		*(int*)view = Vtable(RuntimeClass("CAthleteView", FormViewClass()), (delegate*<CAthleteView*, CDataExchange*, void>)&lsn,
-			(delegate*<CAthleteView*, CView*, int, CObject*, void>)&lst);
+	internal static CAthleteView* AthleteViewInit(CAthleteView* view) {
+		*(int*)view = Vtable(RuntimeClass("CAthleteView", FormViewClass()), (delegate*<CAthleteView*, CDataExchange*, void>)&AthleteViewDoDataExchange,
+			(delegate*<CAthleteView*, CView*, int, CObject*, void>)&AthleteViewOnUpdate);
 		GridConstruct(&view->m_Grid);
 		return view;
 	}
@@ -21,9 +21,9 @@ internal unsafe partial class Module1 {
 
 	/// <summary>
 	/// Fills the grid below its header row with the bib, names and affiliation code of each athlete
-	/// that passes the frame's filters (lst has set the row count).
+	/// that passes the frame's filters (AthleteViewOnUpdate has set the row count).
 	/// </summary>
-	internal static void lsx(CAthleteView* view) {
+	internal static void AthleteViewFillGrid(CAthleteView* view) {
 		CGridCtrl* grid = &view->m_Grid;
 		var frame = (CAthleteViewFrm*)CWndGetParentFrame((CWnd*)view);
 		int gender = (int)GetAthleteGenderFilter(frame), type = (int)GetAthleteTypeFilter(frame), row = 1;
@@ -32,7 +32,7 @@ internal unsafe partial class Module1 {
 		GridSetRow(grid, 0, "Bib", "Last name", "First name", "Affiliation");
 		gi* athletes = (gi*)((nint)view->m_dorteNiaDoc + 296);
 		for (int i = 0; i < *(int*)((nint)athletes + 8); i++) {
-			CAthlete* a = lhe(athletes, i);
+			CAthlete* a = AthleteArrayGetAt(athletes, i);
 			if (AthletePasses(a, gender, type)) GridSetRow(grid, row++, Str(&a->Bib), Str(&a->LastName), Str(&a->FirstName), Str(&a->Affils.AffiliationCode));
 		}
 	}
@@ -41,12 +41,12 @@ internal unsafe partial class Module1 {
 		for (int col = 0; col < texts.Length; col++) GridSetItemText(grid, row, col, texts[col]);
 	}
 
-	internal static CAthleteViewFrm* lyj(CAthleteViewFrm* frame) {
+	internal static CAthleteViewFrm* AthleteViewFrmInit(CAthleteViewFrm* frame) {
 		*(int*)frame = Vtable(RuntimeClass("CAthleteViewFrm", MDIChildWndClass()));
 		return frame;
 	}
 
-	internal static CEventView* mbu(CEventView* view) {
+	internal static CEventView* EventViewInit(CEventView* view) {
 		*(int*)view = Vtable(RuntimeClass("CEventView", FormViewClass()), (delegate*<CEventView*, CDataExchange*, void>)&EventViewDoDataExchange,
 			(delegate*<CEventView*, CView*, int, CObject*, void>)&EventViewOnUpdate);
 		GridConstruct((CGridCtrl*)((nint)view + 192));
@@ -58,26 +58,26 @@ internal unsafe partial class Module1 {
 	/// row with its number and its count of rounds. The third argument, 0 from every caller, is not
 	/// used.
 	/// </summary>
-	internal static void mcm(CEventView* view, ushort index, int a, bool single) {
+	internal static void EventViewFillGrid(CEventView* view, ushort index, int a, bool single) {
 		var grid = (CGridCtrl*)((nint)view + 192);
 		var doc = (CDorteNiaDoc*)*(int*)((nint)view + 116);
-		int last = single ? index : myv(doc) - 1;
+		int last = single ? index : DorteNiaDocGetEventCount(doc) - 1;
 		GridSetColumnCount(grid, 2);
 		GridSetFixedCounts(grid, 1, 0);
 		GridSetRow(grid, 0, "Event", "Rounds");
-		if (*(int*)((nint)grid + 268) < last + 2) kwq(grid, last + 2);
+		if (*(int*)((nint)grid + 268) < last + 2) GridSetRowCount(grid, last + 2);
 		for (int i = index; i <= last; i++) {
-			CLEvent* e = lho((gm*)((nint)doc + 256), i);
-			GridSetRow(grid, i + 1, lel(e).ToString(), GetEventInfo(e).ToString());
+			CLEvent* e = EventArrayGetAt((gm*)((nint)doc + 256), i);
+			GridSetRow(grid, i + 1, GetEventNumber(e).ToString(), GetEventInfo(e).ToString());
 		}
 	}
 
-	internal static CEventViewFrm* mhb(CEventViewFrm* frame) {
+	internal static CEventViewFrm* EventViewFrmInit(CEventViewFrm* frame) {
 		*(int*)frame = Vtable(RuntimeClass("CEventViewFrm", MDIChildWndClass()));
 		return frame;
 	}
 
-	internal static CHeatView* mkl(CHeatView* view) {
+	internal static CHeatView* HeatViewInit(CHeatView* view) {
 		*(int*)view = Vtable(RuntimeClass("CHeatView", FormViewClass()), (delegate*<CHeatView*, CDataExchange*, void>)&HeatViewDoDataExchange);
 		GridConstruct((CGridCtrl*)((nint)view + 192));
 		return view;
@@ -87,41 +87,41 @@ internal unsafe partial class Module1 {
 	/// Sorts the heat's rows by the grid column that the code names, always ascending; the sort
 	/// handlers pick the column by the toolbar's mode (mode 1 has the place column, the others not).
 	/// </summary>
-	internal static void mlo(CHeatView* view, int sortBy) {
+	internal static void HeatViewSortByColumn(CHeatView* view, int sortBy) {
 		var grid = (CGridCtrl*)((nint)view + 192);
 		var cell = (CCellID*)@new(8);
 		*(int*)((nint)cell + 4) = sortBy;
-		kym(grid, -1);
-		kvu(grid, cell);
+		GridSetSortColumn(grid, -1);
+		GridSortByColumn(grid, cell);
 		delete(cell);
 	}
 
-	internal static CHeatViewFrm* mrd(CHeatViewFrm* frame) {
+	internal static CHeatViewFrm* HeatViewFrmInit(CHeatViewFrm* frame) {
 		*(int*)frame = Vtable(RuntimeClass("CHeatViewFrm", MDIChildWndClass()));
 		return frame;
 	}
 
-	internal static CDorteNiaDoc* myj(CDorteNiaDoc* doc) {
+	internal static CDorteNiaDoc* DorteNiaDocInit(CDorteNiaDoc* doc) {
 		*(int*)doc = Vtable(RuntimeClass("CDorteNiaDoc", DocumentClass()));
 		return doc;
 	}
 
-	internal static int myx(CDorteNiaDoc* doc, ushort gender, ushort type) {
+	internal static int DorteNiaDocCountAthletes(CDorteNiaDoc* doc, ushort gender, ushort type) {
 		int n = 0;
-		for (int i = 0; i < *(int*)((nint)doc + 304); i++) if (AthletePasses(lhe((gi*)((nint)doc + 296), i), gender, type)) n++;
+		for (int i = 0; i < *(int*)((nint)doc + 304); i++) if (AthletePasses(AthleteArrayGetAt((gi*)((nint)doc + 296), i), gender, type)) n++;
 		return n;
 	}
 
-	internal static void mzp(CDorteNiaDoc* doc) => mzq(doc, '\t');
+	internal static void DorteNiaDocCopyAthletes(CDorteNiaDoc* doc) => DorteNiaDocCopyAthletesWithSeparator(doc, '\t');
 
 	/// <summary>
 	/// Puts the athletes on the clipboard, a line each: bib, last name, first name, affiliation code
 	/// and gender, split by the separator.
 	/// </summary>
-	internal static void mzq(CDorteNiaDoc* doc, char separator) {
+	internal static void DorteNiaDocCopyAthletesWithSeparator(CDorteNiaDoc* doc, char separator) {
 		string text = "";
 		for (int i = 0; i < *(int*)((nint)doc + 304); i++) {
-			CAthlete* a = lhe((gi*)((nint)doc + 296), i);
+			CAthlete* a = AthleteArrayGetAt((gi*)((nint)doc + 296), i);
 			text += string.Join(separator.ToString(), Str(&a->Bib), Str(&a->LastName), Str(&a->FirstName), Str(&a->Affils.AffiliationCode), a->Gender) + "\r\n";
 		}
 		if (OpenClipboard(0) == 0) return;
@@ -133,33 +133,33 @@ internal unsafe partial class Module1 {
 	}
 
 	/// <summary>
-	/// Adds the clipboard's lines as athletes after the others (fields as mzq writes them, split by
+	/// Adds the clipboard's lines as athletes after the others (fields as DorteNiaDocCopyAthletesWithSeparator writes them, split by
 	/// tab, else ';', else ','), keeping the athletes from before for undo; hint 4 tells the views.
 	/// </summary>
-	internal static void mzs(CDorteNiaDoc* doc) {
+	internal static void DorteNiaDocPasteAthletes(CDorteNiaDoc* doc) {
 		if (OpenClipboard(0) == 0) return;
 		var mem = (char*)GetClipboardData(13);
 		string text = mem == null ? "" : new string(mem);
 		CloseClipboard();
 		gi* athletes = (gi*)((nint)doc + 296), saved = (gi*)((nint)doc + 316);
-		llo(saved);
-		lln(saved, athletes);
+		AthleteArrayDestroy(saved);
+		CopyAthleteArray(saved, athletes);
 		*(int*)((nint)doc + 336) = 1;
 		foreach (string line in text.Split(new[] { '\r', '\n' }, StringSplitOptions.RemoveEmptyEntries)) {
 			string[] f = line.Split(line.IndexOf('\t') >= 0 ? '\t' : line.IndexOf(';') >= 0 ? ';' : ',');
 			int n = *(int*)((nint)athletes + 8);
-			lhd(athletes, n + 1, -1);
-			CAthlete* a = lhe(athletes, n);
+			AthleteArraySetSize(athletes, n + 1, -1);
+			CAthlete* a = AthleteArrayGetAt(athletes, n);
 			var fields = new[] { &a->Bib, &a->LastName, &a->FirstName, &a->Affils.AffiliationCode };
 			for (int i = 0; i < fields.Length && i < f.Length; i++) SetStr(fields[i], f[i]);
 			if (f.Length > 4) int.TryParse(f[4], out a->Gender);
 		}
-		mxv((CDocument*)doc, 1);
+		CDocumentSetModifiedFlag((CDocument*)doc, 1);
 		DocumentUpdateAllViews((CDocument*)doc, null, 4, null);
 	}
 
 	/// <summary>Brings back the athletes from before the last paste, once.</summary>
-	internal static void nam(CDorteNiaDoc* doc) {
+	internal static void DorteNiaDocUndoPaste(CDorteNiaDoc* doc) {
 		if (*(int*)((nint)doc + 336) == 0) return;
 		// The two arrays trade their data, size and capacity; the pasted athletes are then freed.
 		for (int o = 300; o < 316; o += 4) {
@@ -167,16 +167,16 @@ internal unsafe partial class Module1 {
 			*(int*)((nint)doc + o) = *(int*)((nint)doc + o + 20);
 			*(int*)((nint)doc + o + 20) = t;
 		}
-		llo((gi*)((nint)doc + 316));
+		AthleteArrayDestroy((gi*)((nint)doc + 316));
 		*(int*)((nint)doc + 336) = 0;
 		DocumentUpdateAllViews((CDocument*)doc, null, 4, null);
 	}
 
 	/// <summary>Tells every view to rebuild (hint 3, on which the athlete and event views both do).</summary>
-	internal static void mzx(CDorteNiaDoc* doc) => mzz(doc, 3);
+	internal static void DorteNiaDocRebuildViews(CDorteNiaDoc* doc) => DorteNiaDocUpdateViews(doc, 3);
 
-	/// <summary>Tells every view of a change by its hint (mzy passes 1: the event view refreshes its last event).</summary>
-	internal static void mzz(CDorteNiaDoc* doc, int hint) => DocumentUpdateAllViews((CDocument*)doc, null, hint, null);
+	/// <summary>Tells every view of a change by its hint (DorteNiaDocNotifyEventAdded passes 1: the event view refreshes its last event).</summary>
+	internal static void DorteNiaDocUpdateViews(CDorteNiaDoc* doc, int hint) => DocumentUpdateAllViews((CDocument*)doc, null, hint, null);
 
 	/// <summary>
 	/// Tells the views other than the sender (the argument) that the time at +392 changes (hint 5); no
@@ -189,10 +189,10 @@ internal unsafe partial class Module1 {
 
 	/// <summary>
 	/// The main frame's arrangements of its live child frames in id order (ids from 0xFF00 on, as the
-	/// MDI client numbers them) over its client area: ncb one above another, ncc side by side.
+	/// MDI client numbers them) over its client area: MainFrameArrangeStacked one above another, MainFrameArrangeSideBySide side by side.
 	/// </summary>
-	internal static void ncb(CMainFrame* frame) => ArrangeFrames(frame, false);
-	internal static void ncc(CMainFrame* frame) => ArrangeFrames(frame, true);
+	internal static void MainFrameArrangeStacked(CMainFrame* frame) => ArrangeFrames(frame, false);
+	internal static void MainFrameArrangeSideBySide(CMainFrame* frame) => ArrangeFrames(frame, true);
 
 	static void ArrangeFrames(CMainFrame* frame, bool sideBySide) {
 		var children = new List<int>();
@@ -204,29 +204,29 @@ internal unsafe partial class Module1 {
 		GetClientRect(*(int*)((nint)frame + 32), out CSize size);
 		for (int i = 0; i < n; i++) {
 			var child = (CMDIChildWnd*)children[i];
-			if (sideBySide) ncf(frame, child, i * size.cx / n, 0, size.cx / n, size.cy);
-			else ncf(frame, child, 0, i * size.cy / n, size.cx, size.cy / n);
+			if (sideBySide) MainFrameMoveChildFrame(frame, child, i * size.cx / n, 0, size.cx / n, size.cy);
+			else MainFrameMoveChildFrame(frame, child, 0, i * size.cy / n, size.cx, size.cy / n);
 		}
 	}
 
 	static CDorteNiaDoc* PurgeDoc(CPurgeMeetDlg* dlg) => (CDorteNiaDoc*)*(int*)((nint)dlg + 148);
 
-	// The purge of one gender (1 men, 2 women): nsa, nry, nrz in that order, then nrv removes the events.
+	// The purge of one gender (1 men, 2 women): PurgeMeetDlgClearTeamPoints, PurgeMeetDlgRemoveRelayTeams, PurgeMeetDlgRemoveIndividualAthletes in that order, then PurgeMeetDlgOnPurgeAll removes the events.
 	/// <summary>Zeroes that gender's team points in every affiliation (men +16, women +24).</summary>
-	internal static void nsa(CPurgeMeetDlg* dlg, int gender) {
+	internal static void PurgeMeetDlgClearTeamPoints(CPurgeMeetDlg* dlg, int gender) {
 		gl* affiliations = (gl*)((nint)PurgeDoc(dlg) + 276);
-		for (int i = 0; i < *(int*)((nint)affiliations + 8); i++) *(double*)((nint)lhj(affiliations, i) + 8 + 8 * gender) = 0;
+		for (int i = 0; i < *(int*)((nint)affiliations + 8); i++) *(double*)((nint)AffiliationArrayGetAt(affiliations, i) + 8 + 8 * gender) = 0;
 	}
 
 	/// <summary>Removes that gender's relay teams.</summary>
-	internal static void nry(CPurgeMeetDlg* dlg, int gender) => RemoveAthletes(PurgeDoc(dlg), gender, 2);
+	internal static void PurgeMeetDlgRemoveRelayTeams(CPurgeMeetDlg* dlg, int gender) => RemoveAthletes(PurgeDoc(dlg), gender, 2);
 
 	/// <summary>Removes that gender's individual athletes.</summary>
-	internal static void nrz(CPurgeMeetDlg* dlg, int gender) => RemoveAthletes(PurgeDoc(dlg), gender, 1);
+	internal static void PurgeMeetDlgRemoveIndividualAthletes(CPurgeMeetDlg* dlg, int gender) => RemoveAthletes(PurgeDoc(dlg), gender, 1);
 
 	static void RemoveAthletes(CDorteNiaDoc* doc, int gender, int type) {
 		gi* athletes = (gi*)((nint)doc + 296);
 		for (int i = *(int*)((nint)athletes + 8) - 1; i >= 0; i--)
-			if (AthletePasses(lhe(athletes, i), gender, type)) ArrayRemoveAt(athletes, i, 1, 376, &DestroyAthlete);
+			if (AthletePasses(AthleteArrayGetAt(athletes, i), gender, type)) ArrayRemoveAt(athletes, i, 1, 376, &DestroyAthlete);
 	}
 }

@@ -8,7 +8,7 @@ using System.Windows.Forms;
         /// with 376-byte athlete records. An index of count or more, or below zero, throws instead
         /// of returning a pointer.
         /// </summary>
-        internal static CAthlete* lhe(gi* self, int nIndex)
+        internal static CAthlete* AthleteArrayGetAt(gi* self, int nIndex)
         {
             if (nIndex >= 0 && nIndex < *((int*)((int)self + 8)))
             {
@@ -22,7 +22,7 @@ using System.Windows.Forms;
         /// Setting past the end grows the array to nIndex + 1 first, so the slot exists before it
         /// is assigned. A negative index throws.
         /// </summary>
-        internal static void lhf(gi* self, int nIndex, CAthlete* newElement)
+        internal static void SetAthleteAtGrow(gi* self, int nIndex, CAthlete* newElement)
         {
             if (nIndex < 0)
             {
@@ -31,12 +31,12 @@ using System.Windows.Forms;
             if (nIndex >= *((int*)((int)self + 8)))
             {
                 // Growing with -1 lets the array keep its own grow step.
-                lhd(self, nIndex + 1, -1);
+                AthleteArraySetSize(self, nIndex + 1, -1);
             }
-            loa((CAthlete*)(nIndex * 376 + *((int*)((int)self + 4))), newElement);
+            CopyAthlete((CAthlete*)(nIndex * 376 + *((int*)((int)self + 4))), newElement);
         }
 
-        internal static CLHeat* lhg(gj* self, int nIndex)
+        internal static CLHeat* HeatArrayGetAt(gj* self, int nIndex)
         {
             if (nIndex >= 0 && nIndex < *((int*)((int)self + 8)))
             {
@@ -46,7 +46,7 @@ using System.Windows.Forms;
             return null;
         }
 
-        internal static CLRound* lhh(gk* self, int nIndex)
+        internal static CLRound* RoundArrayElementAt(gk* self, int nIndex)
         {
             if (nIndex >= 0 && nIndex < *((int*)((int)self + 8)))
             {
@@ -56,7 +56,7 @@ using System.Windows.Forms;
             return null;
         }
 
-        internal static CAffiliation* lhj(gl* self, int nIndex)
+        internal static CAffiliation* AffiliationArrayGetAt(gl* self, int nIndex)
         {
             if (nIndex >= 0 && nIndex < *((int*)((int)self + 8)))
             {
@@ -66,7 +66,7 @@ using System.Windows.Forms;
             return null;
         }
 
-        internal static void lhk(gl* self, int nIndex, CAffiliation* newElement)
+        internal static void SetAffiliationAtGrow(gl* self, int nIndex, CAffiliation* newElement)
         {
             if (nIndex < 0)
             {
@@ -74,9 +74,9 @@ using System.Windows.Forms;
             }
             if (nIndex >= *((int*)((int)self + 8)))
             {
-                lhi(self, nIndex + 1, -1);
+                AffiliationArraySetSize(self, nIndex + 1, -1);
             }
-            lmo((CAffiliation*)(nIndex * 56 + *((int*)((int)self + 4))), newElement);
+            CopyAffiliation((CAffiliation*)(nIndex * 56 + *((int*)((int)self + 4))), newElement);
         }
 
         /// <summary>
@@ -84,7 +84,7 @@ using System.Windows.Forms;
         /// memory copy, so string members are assigned properly. Zero count does nothing, even with
         /// null pointers.
         /// </summary>
-        internal static void lhl(CAffiliation* pDest, CAffiliation* pSrc, int nCount)
+        internal static void CopyAffiliationElements(CAffiliation* pDest, CAffiliation* pSrc, int nCount)
         {
             if (nCount != 0)
             {
@@ -98,7 +98,7 @@ using System.Windows.Forms;
                 do
                 {
                     nCount--;
-                    lmo((CAffiliation*)(offset + (int)pSrc), pSrc);
+                    CopyAffiliation((CAffiliation*)(offset + (int)pSrc), pSrc);
                     pSrc = (CAffiliation*)((int)pSrc + 56);
                 }
                 while (nCount != 0);
@@ -109,7 +109,7 @@ using System.Windows.Forms;
         /// Stores or loads nCount affiliations as raw 56-byte blocks. A nonzero count with a null
         /// buffer throws; zero count with a null buffer is allowed.
         /// </summary>
-        internal static void lhm(CArchive* ar, CAffiliation* pElements, int nCount)
+        internal static void SerializeAffiliationElements(CArchive* ar, CAffiliation* pElements, int nCount)
         {
             if ((nCount != 0) && (pElements == null))
             {
@@ -169,7 +169,7 @@ using System.Windows.Forms;
             }
         }
 
-        internal static CLEvent* lho(gm* self, int nIndex)
+        internal static CLEvent* EventArrayGetAt(gm* self, int nIndex)
         {
             if (nIndex >= 0 && nIndex < *((int*)((int)self + 8)))
             {
@@ -182,7 +182,7 @@ using System.Windows.Forms;
         /// <summary>
         /// Same element-wise copy as for affiliations, for 92-byte event records.
         /// </summary>
-        internal static void lhp(CLEvent* pDest, CLEvent* pSrc, int nCount)
+        internal static void CopyEventElements(CLEvent* pDest, CLEvent* pSrc, int nCount)
         {
             if (nCount != 0)
             {
@@ -194,14 +194,14 @@ using System.Windows.Forms;
                 do
                 {
                     nCount--;
-                    mbb((CLEvent*)(offset + (int)pSrc), pSrc);
+                    CopyEvent((CLEvent*)(offset + (int)pSrc), pSrc);
                     pSrc = (CLEvent*)((int)pSrc + 92);
                 }
                 while (nCount != 0);
             }
         }
 
-        internal static void lhq(CArchive* ar, CLEvent* pElements, int nCount)
+        internal static void SerializeEventElements(CArchive* ar, CLEvent* pElements, int nCount)
         {
             if ((nCount != 0) && (pElements == null))
             {
@@ -259,7 +259,7 @@ using System.Windows.Forms;
         /// Marks the span invalid (status 1 at offset 8) when its day count is outside the
         /// supported range; a span inside the range keeps its status.
         /// </summary>
-        internal static void lhr(ATL.COleDateTimeSpan* self)
+        internal static void COleDateTimeSpanCheckRange(ATL.COleDateTimeSpan* self)
         {
             double m_span = *((double*)self);
             if (m_span < -3.615897e+006 || m_span > 3.615897e+006)
@@ -272,7 +272,7 @@ using System.Windows.Forms;
         /// Equality with half-second tolerance: 5.787037037037037e-06 days is 0.5 / 86400. Two
         /// valid times 0.4 s apart are equal; 0.6 s apart are not.
         /// </summary>
-        internal static bool lhy(ATL.COleDateTime* self, ATL.COleDateTime* date)
+        internal static bool IsDateEqual(ATL.COleDateTime* self, ATL.COleDateTime* date)
         {
             int m_dt_status = *((int*)((int)self + 8));
             bool result;
@@ -302,7 +302,7 @@ using System.Windows.Forms;
         /// Less-than for two valid dates only; if either is not valid the result is false, so
         /// neither orders before the other.
         /// </summary>
-        internal static bool lhz(ATL.COleDateTime* self, ATL.COleDateTime* date)
+        internal static bool IsDateBefore(ATL.COleDateTime* self, ATL.COleDateTime* date)
         {
             if (*((int*)((int)self + 8)) != 0)
             {
@@ -360,7 +360,7 @@ using System.Windows.Forms;
             return (int)((uint)(*((int*)((int)self + 16))));
         }
 
-        internal static ATL.COleDateTime* lig(CLRound* self)
+        internal static ATL.COleDateTime* GetRoundDateTime(CLRound* self)
         {
             return ((ATL.COleDateTime*)((int)self + 0x74));
         }
@@ -390,12 +390,12 @@ using System.Windows.Forms;
             return *((int*)((int)self + 20));
         }
 
-        internal static void lio(kf* self)
+        internal static void ReleaseSeedInfoArray(kf* self)
         {
-            ljt((gp*)self);
+            SeedInfoArrayDestroy((gp*)self);
         }
 
-        internal static void lir(CAddEditEventDlg* self, CDataExchange* pDX)
+        internal static void AddEditEventDlgDoDataExchange(CAddEditEventDlg* self, CDataExchange* pDX)
         {
             DDX_Control(pDX, 0x3f0, (CWnd*)((int)self + 0x94));
             DDX_Control(pDX, 0x3f1, (CWnd*)((int)self + 0x108));
@@ -421,7 +421,7 @@ using System.Windows.Forms;
             DDX_Check(pDX, 0x4dd, (int*)((int)self + 0x914));
         }
 
-        internal static AFX_MSGMAP* lis(CAddEditEventDlg* self)
+        internal static AFX_MSGMAP* GetAddEditEventDlgMessageMap(CAddEditEventDlg* self)
         {
             return GetAddEditEventDlgThisMessageMap();
         }
@@ -430,7 +430,7 @@ using System.Windows.Forms;
         /// Command ids 0x415 and 0x416 enable three controls and 0x417 to 0x41f disable them. Every
         /// command still goes to the base handler afterwards.
         /// </summary>
-        internal static int liy(CAddEditEventDlg* self, uint wParam, int lParam)
+        internal static int AddEditEventDlgOnCommand(CAddEditEventDlg* self, uint wParam, int lParam)
         {
             switch (wParam)
             {
@@ -507,12 +507,12 @@ using System.Windows.Forms;
         /// Returns the element at i_index (28-byte records) with no bounds check, so callers must
         /// pass a valid index.
         /// </summary>
-        internal static CSeedInfo* ljo(kf* self, int i_index)
+        internal static CSeedInfo* SeedInfoArrayElementAt(kf* self, int i_index)
         {
             return (CSeedInfo*)(i_index * 0x1c + *((int*)((int)self + 4)));
         }
 
-        internal static int ljp(gk* self)
+        internal static int RoundArrayGetSize(gk* self)
         {
             return *((int*)((int)self + 8));
         }
@@ -521,12 +521,12 @@ using System.Windows.Forms;
         /// Self-assignment is skipped. Otherwise the size is set to the source count before
         /// copying, so the destination buffer holds every element.
         /// </summary>
-        internal static void ljs(gp* self, gp* src)
+        internal static void CopySeedInfoArray(gp* self, gp* src)
         {
             if (self != src)
             {
-                ljr(self, *((int*)((int)src + 8)), -1);
-                lkb((CSeedInfo*)*((int*)((int)self + 4)), (CSeedInfo*)*((int*)((int)src + 4)), *((int*)((int)src + 8)));
+                SeedInfoArraySetSize(self, *((int*)((int)src + 8)), -1);
+                CopySeedInfoElements((CSeedInfo*)*((int*)((int)self + 4)), (CSeedInfo*)*((int*)((int)src + 4)), *((int*)((int)src + 8)));
             }
         }
 
@@ -534,7 +534,7 @@ using System.Windows.Forms;
         /// The count is written before the elements on store. On load it is read first and the
         /// array resized, so the bulk read has room.
         /// </summary>
-        internal static void lju(gp* self, CArchive* ar)
+        internal static void SerializeSeedInfoArray(gp* self, CArchive* ar)
         {
             if ((*((int*)((int)ar + 0x18)) & 1) == 0)
             {
@@ -543,12 +543,12 @@ using System.Windows.Forms;
             else
             {
                 uint count = CArchiveReadCount(ar);
-                ljr(self, (int)count, -1);
+                SeedInfoArraySetSize(self, (int)count, -1);
             }
-            lkc(ar, (CSeedInfo*)*((int*)((int)self + 4)), *((int*)((int)self + 8)));
+            SerializeSeedInfoElements(ar, (CSeedInfo*)*((int*)((int)self + 4)), *((int*)((int)self + 8)));
         }
 
-        internal static void ljy(gr* self, CArchive* ar)
+        internal static void SerializeMultiEventArray(gr* self, CArchive* ar)
         {
             if ((*((int*)((int)ar + 0x18)) & 1) == 0)
             {
@@ -557,12 +557,12 @@ using System.Windows.Forms;
             else
             {
                 uint count = CArchiveReadCount(ar);
-                lkd(self, (int)count, -1);
+                MultiEventArraySetSize(self, (int)count, -1);
             }
-            lkf(ar, (CMultiEvent*)*((int*)((int)self + 4)), *((int*)((int)self + 8)));
+            SerializeMultiEventElements(ar, (CMultiEvent*)*((int*)((int)self + 4)), *((int*)((int)self + 8)));
         }
 
-        internal static void lkb(CSeedInfo* pDest, CSeedInfo* pSrc, int nCount)
+        internal static void CopySeedInfoElements(CSeedInfo* pDest, CSeedInfo* pSrc, int nCount)
         {
             if (nCount != 0)
             {
@@ -574,14 +574,14 @@ using System.Windows.Forms;
                 do
                 {
                     nCount--;
-                    nzx((CSeedInfo*)(offset + (int)pSrc), pSrc);
+                    CopySeedInfo((CSeedInfo*)(offset + (int)pSrc), pSrc);
                     pSrc = (CSeedInfo*)((int)pSrc + 0x1c);
                 }
                 while (nCount != 0);
             }
         }
 
-        internal static void lkc(CArchive* ar, CSeedInfo* pElements, int nCount)
+        internal static void SerializeSeedInfoElements(CArchive* ar, CSeedInfo* pElements, int nCount)
         {
             if ((nCount != 0) && (pElements == null))
             {
@@ -637,7 +637,7 @@ using System.Windows.Forms;
         /// <summary>
         /// Elements are 4 bytes wide, so each slot is a pointer-sized value.
         /// </summary>
-        internal static CMultiEvent* lke(gr* self, int nIndex)
+        internal static CMultiEvent* MultiEventArrayGetAt(gr* self, int nIndex)
         {
             if (nIndex >= 0 && nIndex < *((int*)((int)self + 8)))
             {
@@ -647,7 +647,7 @@ using System.Windows.Forms;
             return null;
         }
 
-        internal static void lkf(CArchive* ar, CMultiEvent* pElements, int nCount)
+        internal static void SerializeMultiEventElements(CArchive* ar, CMultiEvent* pElements, int nCount)
         {
             if ((nCount != 0) && (pElements == null))
             {
@@ -702,15 +702,15 @@ using System.Windows.Forms;
 
         internal static void lki(kh* self)
         {
-            llo((gi*)self);
+            AthleteArrayDestroy((gi*)self);
         }
 
         internal static void lkm(ki* self)
         {
-            llo((gi*)self);
+            AthleteArrayDestroy((gi*)self);
         }
 
-        internal static void lko(CAddEditRelayDlg* self, CDataExchange* pDX)
+        internal static void AddEditRelayDlgDoDataExchange(CAddEditRelayDlg* self, CDataExchange* pDX)
         {
             DDX_Control(pDX, 0x529, (CWnd*)((int)self + 0x210));
             DDX_Control(pDX, 0x52e, (CWnd*)((int)self + 0x284));
@@ -721,50 +721,50 @@ using System.Windows.Forms;
             DDX_Text(pDX, 0x527, (ATL.CStringT*)((int)self + 0xba0));
         }
 
-        internal static AFX_MSGMAP* lkp(CAddEditRelayDlg* self)
+        internal static AFX_MSGMAP* GetAddEditRelayDlgMessageMap(CAddEditRelayDlg* self)
         {
             return GetAddEditRelayDlgThisMessageMap();
         }
 
         /// <summary>
-        /// Passes the notification's item and subitem fields (offsets 12 and 16) on to lkv.
+        /// Passes the notification's item and subitem fields (offsets 12 and 16) on to AddEditRelayDlgSelectGridRow.
         /// </summary>
-        internal static void lkz(CAddEditRelayDlg* self, tagNMHDR* pNotifyStruct, int* pResult)
+        internal static void AddEditRelayDlgOnGridClick(CAddEditRelayDlg* self, tagNMHDR* pNotifyStruct, int* pResult)
         {
-            lkv(self, *((int*)((int)pNotifyStruct + 12)), *((int*)((int)pNotifyStruct + 0x10)), 0);
+            AddEditRelayDlgSelectGridRow(self, *((int*)((int)pNotifyStruct + 12)), *((int*)((int)pNotifyStruct + 0x10)), 0);
         }
 
         /// <summary>
         /// Stores the combo selection index from CB_GETCURSEL at offset 0xba4.
         /// </summary>
-        internal static void lle(CAddEditRelayDlg* self)
+        internal static void AddEditRelayDlgOnComboSelChange(CAddEditRelayDlg* self)
         {
             HWND__* huwnd = *((HWND__**)((int)self + 560));
             *((int*)((int)self + 0xba4)) = SendMessageW(huwnd, 0x147, 0, 0);
         }
 
-        internal static void lll(gg* self, gg* src)
+        internal static void CopyRelayAthleteArray(gg* self, gg* src)
         {
             if (self != src)
             {
-                llr(self, *((int*)((int)src + 8)), -1);
-                lls((CRelayAthlete*)*((int*)((int)self + 4)), (CRelayAthlete*)*((int*)((int)src + 4)), *((int*)((int)src + 8)));
+                RelayAthleteArraySetSize(self, *((int*)((int)src + 8)), -1);
+                CopyRelayAthleteElements((CRelayAthlete*)*((int*)((int)self + 4)), (CRelayAthlete*)*((int*)((int)src + 4)), *((int*)((int)src + 8)));
             }
         }
 
-        internal static void lln(gi* self, gi* src)
+        internal static void CopyAthleteArray(gi* self, gi* src)
         {
             if (self != src)
             {
-                lhd(self, *((int*)((int)src + 8)), -1);
-                llt((CAthlete*)*((int*)((int)self + 4)), (CAthlete*)*((int*)((int)src + 4)), *((int*)((int)src + 8)));
+                AthleteArraySetSize(self, *((int*)((int)src + 8)), -1);
+                CopyAthleteElements((CAthlete*)*((int*)((int)self + 4)), (CAthlete*)*((int*)((int)src + 4)), *((int*)((int)src + 8)));
             }
         }
 
         /// <summary>
         /// Same store/load order as for seed info: the count first, then the 376-byte records.
         /// </summary>
-        internal static void llp(gi* self, CArchive* ar)
+        internal static void SerializeAthleteArray(gi* self, CArchive* ar)
         {
             if ((*((int*)((int)ar + 0x18)) & 1) == 0)
             {
@@ -773,12 +773,12 @@ using System.Windows.Forms;
             else
             {
                 uint count = CArchiveReadCount(ar);
-                lhd(self, (int)count, -1);
+                AthleteArraySetSize(self, (int)count, -1);
             }
-            llu(ar, (CAthlete*)*((int*)((int)self + 4)), *((int*)((int)self + 8)));
+            SerializeAthleteElements(ar, (CAthlete*)*((int*)((int)self + 4)), *((int*)((int)self + 8)));
         }
 
-        internal static void lls(CRelayAthlete* pDest, CRelayAthlete* pSrc, int nCount)
+        internal static void CopyRelayAthleteElements(CRelayAthlete* pDest, CRelayAthlete* pSrc, int nCount)
         {
             if (nCount != 0)
             {
@@ -790,14 +790,14 @@ using System.Windows.Forms;
                 do
                 {
                     nCount--;
-                    nsg((CRelayAthlete*)(offset + (int)pSrc), pSrc);
+                    CopyRelayAthlete((CRelayAthlete*)(offset + (int)pSrc), pSrc);
                     pSrc = (CRelayAthlete*)((int)pSrc + 28);
                 }
                 while (nCount != 0);
             }
         }
 
-        internal static void llt(CAthlete* pDest, CAthlete* pSrc, int nCount)
+        internal static void CopyAthleteElements(CAthlete* pDest, CAthlete* pSrc, int nCount)
         {
             if (nCount != 0)
             {
@@ -809,14 +809,14 @@ using System.Windows.Forms;
                 do
                 {
                     nCount--;
-                    loa((CAthlete*)(offset + (int)pSrc), pSrc);
+                    CopyAthlete((CAthlete*)(offset + (int)pSrc), pSrc);
                     pSrc = (CAthlete*)((int)pSrc + 0x178);
                 }
                 while (nCount != 0);
             }
         }
 
-        internal static void llu(CArchive* ar, CAthlete* pElements, int nCount)
+        internal static void SerializeAthleteElements(CArchive* ar, CAthlete* pElements, int nCount)
         {
             if ((nCount != 0) && (pElements == null))
             {
@@ -869,13 +869,13 @@ using System.Windows.Forms;
             }
         }
 
-        internal static void llz(CAdvancementSelectionDlg* self, CDataExchange* pDX)
+        internal static void AdvancementSelectionDlgDoDataExchange(CAdvancementSelectionDlg* self, CDataExchange* pDX)
         {
             DDX_Control(pDX, 0x4c2, (CWnd*)((int)self + 0x94));
             DDX_Text(pDX, 0x409, (ATL.CStringT*)((int)self + 0x108));
         }
 
-        internal static AFX_MSGMAP* lma(CAdvancementSelectionDlg* self)
+        internal static AFX_MSGMAP* GetAdvancementSelectionDlgMessageMap(CAdvancementSelectionDlg* self)
         {
             return GetAdvancementSelectionDlgThisMessageMap();
         }
@@ -884,30 +884,30 @@ using System.Windows.Forms;
         /// Clears both lists from index 0 to the end (-1) and empties the list box with
         /// LB_RESETCONTENT.
         /// </summary>
-        internal static void lmh(CAdvancementSelectionDlg* self)
+        internal static void AdvancementSelectionDlgOnClear(CAdvancementSelectionDlg* self)
         {
             CWndEnableWindow(CWndGetDlgItem((CWnd*)self, 0x3fe), 1);
-            jtt((fn*)((int)self + 304), 0, -1);
-            jtt((fn*)((int)self + 324), 0, -1);
+            IntArraySetSize((fn*)((int)self + 304), 0, -1);
+            IntArraySetSize((fn*)((int)self + 324), 0, -1);
             SendMessageW(*((HWND__**)((int)self + 180)), 0x184, 0, 0);
         }
 
         /// <summary>
         /// Empties the three strings and then zeroes the points and counters.
         /// </summary>
-        internal static void lml(CAffiliation* self)
+        internal static void ResetAffiliation(CAffiliation* self)
         {
             CStringEmpty((ATL.CSimpleStringT*)((int)self + 4));
             CStringEmpty((ATL.CSimpleStringT*)((int)self + 8));
             CStringEmpty((ATL.CSimpleStringT*)((int)self + 12));
-            lmm(self);
+            ResetAffiliationTotals(self);
         }
 
         /// <summary>
         /// Offsets 0x10, 0x18 and 0x20 are the men's, women's and mixed points the sort comparers
         /// read, so resetting them puts the team at zero in every ranking.
         /// </summary>
-        internal static void lmm(CAffiliation* self)
+        internal static void ResetAffiliationTotals(CAffiliation* self)
         {
             *((double*)((int)self + 0x10)) = 0;
             *((double*)((int)self + 0x18)) = 0;
@@ -924,7 +924,7 @@ using System.Windows.Forms;
         /// Returns 1 when the first strings (the codes) match and 0 otherwise, so it tests equality
         /// only and gives no ordering.
         /// </summary>
-        internal static int lmn(CAffiliation* self, CAffiliation* affil)
+        internal static int AffiliationsEqual(CAffiliation* self, CAffiliation* affil)
         {
             int  result;
             if (CStringCompare((ATL.CStringT*)((int)self + 4), CStringGetString((ATL.CSimpleStringT*)((int)affil + 4))) != 0)
@@ -942,7 +942,7 @@ using System.Windows.Forms;
         /// Member-wise assignment that keeps each string's own buffer. Self-assignment is a no-op,
         /// and self is returned so calls can chain.
         /// </summary>
-        internal static CAffiliation* lmo(CAffiliation* self, CAffiliation* affil)
+        internal static CAffiliation* CopyAffiliation(CAffiliation* self, CAffiliation* affil)
         {
             if (self != affil)
             {
@@ -965,7 +965,7 @@ using System.Windows.Forms;
         /// <summary>
         /// True only when both the first and second strings report true from CStringIsEmpty.
         /// </summary>
-        internal static bool lmp(CAffiliation* self)
+        internal static bool IsAffiliationEmpty(CAffiliation* self)
         {
             bool  result;
             if (CStringIsEmpty((ATL.CSimpleStringT*)((int)self + 4)))
@@ -986,7 +986,7 @@ using System.Windows.Forms;
             return result;
         }
 
-        internal static CStringEx* lmq(CAffiliation* self)
+        internal static CStringEx* GetAffiliationName(CAffiliation* self)
         {
             return (CStringEx*)((int)self + 8);
         }
@@ -995,7 +995,7 @@ using System.Windows.Forms;
         /// Rebuilds the string at offset 12 from the first string, or from the second when CStringIsEmpty
         /// reports true for the first. Whatever it held before is discarded.
         /// </summary>
-        internal static CStringEx* lms(CAffiliation* self)
+        internal static CStringEx* GetAffiliationLabel(CAffiliation* self)
         {
             CAffiliation*  pvarg2 = (CAffiliation*)((int)self + 12);
             CStringEmpty((ATL.CSimpleStringT*)(pvarg2));
@@ -1120,7 +1120,7 @@ using System.Windows.Forms;
         /// LVM_GETNEXTITEM and LVNI_SELECTED. When there is no further selected item the message
         /// returns -1, so pos becomes 0 and iteration ends.
         /// </summary>
-        internal static int lmx(CListCtrl* self, __POSITION** pos)
+        internal static int CListCtrlGetNextSelectedItem(CListCtrl* self, __POSITION** pos)
         {
             uint index = (uint)(*((int*)pos) - 1);
             HWND__* huwnd = *((HWND__**)((int)self + 0x20));
@@ -1128,7 +1128,7 @@ using System.Windows.Forms;
             return (int)index;
         }
 
-        internal static void lna(CAffiliationSetupDlg* self, CDataExchange* pDX)
+        internal static void AffiliationSetupDlgDoDataExchange(CAffiliationSetupDlg* self, CDataExchange* pDX)
         {
             DDX_Control(pDX, 0x4d7, (CWnd*)((int)self + 0x94));
             DDX_Text(pDX, 0x4d5, (ATL.CStringT*)((int)self + 0x108));
@@ -1137,7 +1137,7 @@ using System.Windows.Forms;
             DDX_Text(pDX, 0x4d3, (ATL.CStringT*)((int)self + 0x10c));
         }
 
-        internal static AFX_MSGMAP* lnb(CAffiliationSetupDlg* self)
+        internal static AFX_MSGMAP* GetAffiliationSetupDlgMessageMap(CAffiliationSetupDlg* self)
         {
             return GetAffiliationSetupDlgThisMessageMap();
         }
@@ -1166,7 +1166,7 @@ using System.Windows.Forms;
         /// Escape (WM_KEYDOWN with VK_ESCAPE) is swallowed so the key does not close the dialog;
         /// all other messages go to the base class.
         /// </summary>
-        internal static int lnl(CAffiliationSetupDlg* self, tagMSG* pMsg)
+        internal static int AffiliationSetupDlgPreTranslateMessage(CAffiliationSetupDlg* self, tagMSG* pMsg)
         {
             if ((((uint)(*((void**)((int)pMsg + 4)))) == 0x100) && (((uint)(*((void**)((int)pMsg + 8)))) == 0x1b))
             {
@@ -1175,28 +1175,28 @@ using System.Windows.Forms;
             return CDialogPreTranslateMessage((CDialog*)self, pMsg);
         }
 
-        internal static void lnp(fy* self)
+        internal static void ReleaseAthleteEventsArray(fy* self)
         {
-            lpn((gc*)self);
+            AthleteEventsArrayDestroy((gc*)self);
         }
 
         internal static void lnq(ko* self)
         {
-            lgi((gd*)self);
+            StringArrayDestroy((gd*)self);
         }
 
         internal static void lnr(jq* self)
         {
-            lpr((ge*)self);
+            MarkArrayDestroy((ge*)self);
         }
 
-        internal static void lns(kp* self)
+        internal static void ReleaseSplitArray(kp* self)
         {
-            lpv((gf*)self);
+            SplitArrayDestroy((gf*)self);
         }
 
-        internal static void lnt(kj* self)
+        internal static void ReleaseRelayAthleteArray(kj* self)
         {
-            lpy((gg*)self);
+            RelayAthleteArrayDestroy((gg*)self);
         }
     }
