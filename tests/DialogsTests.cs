@@ -179,8 +179,8 @@ public unsafe class DialogsTests {
 	public void AdvancementAndAffiliationLists() {
 		var adv = Dlg("CAdvancementSelectionDlg", "AdvancementSelectionDlgDoDataExchange", 0x4c2, 0x409, 0x3fe);
 		Ok(adv, 0);
-		IntArraySetSize((fn*)(adv + 304), 3, -1);
-		IntArraySetSize((fn*)(adv + 324), 2, -1);
+		IntArraySetSize((IntArray*)(adv + 304), 3, -1);
+		IntArraySetSize((IntArray*)(adv + 324), 2, -1);
 		C(adv, 0x4c2).Items.Add("Heat 1");
 		C(adv, 0x3fe).Enabled = false;
 		AdvancementSelectionDlgOnClear((CAdvancementSelectionDlg*)adv);

@@ -206,14 +206,14 @@ public unsafe class LinksTests {
 
 	static CMarkup* NewMarkup() {
 		byte* m = New(52);
-		Module1.ElemPosArraySetSize((go*)(m + 12), 2, -1);
+		Module1.ElemPosArraySetSize((ElemPosArray*)(m + 12), 2, -1);
 		*(int*)(m + 44) = 1; // index 0 is no element
 		return (CMarkup*)m;
 	}
 
 	static string Element(CMarkup* m, int index) {
 		string doc = Module1.Str((byte*)m + 4);
-		int* p = (int*)Module1.ElemPosArrayGetAt((go*)((byte*)m + 12), index);
+		int* p = (int*)Module1.ElemPosArrayGetAt((ElemPosArray*)((byte*)m + 12), index);
 		return doc.Substring(p[0], p[3] - p[0]) + "|" + doc.Substring(p[1], p[2] - p[1]);
 	}
 

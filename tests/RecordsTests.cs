@@ -109,29 +109,29 @@ public unsafe class RecordsTests : IDisposable {
 		e[22] = 1;
 		SetStr(round + 4, "Final");
 		*(double*)(round + 116) = 45000.5;
-		SetRoundAtGrow((gk*)(e + 48), 1, (CLRound*)round);
+		SetRoundAtGrow((RoundArray*)(e + 48), 1, (CLRound*)round);
 		SetStr(af + 4, "OIL");
-		SetAffiliationAtGrow((gl*)(e + 72), 0, (CAffiliation*)af);
+		SetAffiliationAtGrow((AffiliationArray*)(e + 72), 0, (CAffiliation*)af);
 		CopyEvent((CLEvent*)e2, (CLEvent*)e);
-		SetStr((byte*)RoundArrayElementAt((gk*)(e + 48), 1) + 4, "Heats");
-		Assert.Equal(("Final", 45000.5, 1, 2), (S((byte*)RoundArrayGetAt((gk*)(e2 + 48), 1) + 4), *(double*)((byte*)RoundArrayGetAt((gk*)(e2 + 48), 1) + 116),
+		SetStr((byte*)RoundArrayElementAt((RoundArray*)(e + 48), 1) + 4, "Heats");
+		Assert.Equal(("Final", 45000.5, 1, 2), (S((byte*)RoundArrayGetAt((RoundArray*)(e2 + 48), 1) + 4), *(double*)((byte*)RoundArrayGetAt((RoundArray*)(e2 + 48), 1) + 116),
 			EventsEqual((CLEvent*)e, (CLEvent*)e2), GetEventInfo((CLEvent*)e2)));
 		RemoveEventItem((CLEvent*)e2, 0);
 		ResetEvent((CLEvent*)e2);
 		UpdateEventTick((CLEvent*)e2);
-		Assert.Equal((1, "Final", 0, 0, 1), (GetEventInfo((CLEvent*)e2), S((byte*)RoundArrayGetAt((gk*)(e2 + 48), 0) + 4), (int)e2[22], *(int*)(e2 + 80), *(int*)(e + 80)));
+		Assert.Equal((1, "Final", 0, 0, 1), (GetEventInfo((CLEvent*)e2), S((byte*)RoundArrayGetAt((RoundArray*)(e2 + 48), 0) + 4), (int)e2[22], *(int*)(e2 + 80), *(int*)(e + 80)));
 		Assert.InRange(*(int*)(e2 + 40) - Environment.TickCount, -1000, 0);
 
 		var heat = (CLHeat*)N(88);
 		for (int i = 0; i < 3; i++) Assert.Equal(i, HeatAddAthlete(heat));
-		var athletes = (gi*)((byte*)heat + 64);
+		var athletes = (AthleteArray*)((byte*)heat + 64);
 		SetAthleteFinish(AthleteArrayGetAt(athletes, 0), Time(10500));
 		AthleteArrayGetAt(athletes, 1)->PreferredMark.Measurement = 6.5;
 		SetStr(&AthleteArrayGetAt(athletes, 1)->Bib, "9");
 		Assert.Equal((1, 1), (CountHeatAthletes(heat, 0), CountHeatAthletes(heat, 0x2000)));
 		var heat2 = (CLHeat*)N(88);
 		CopyHeat(heat2, heat);
-		Assert.Equal((3, 10500, "9"), (*(int*)((byte*)heat2 + 72), TimeGetMilliseconds(&AthleteArrayGetAt((gi*)((byte*)heat2 + 64), 0)->Finish), S(&AthleteArrayGetAt((gi*)((byte*)heat2 + 64), 1)->Bib)));
+		Assert.Equal((3, 10500, "9"), (*(int*)((byte*)heat2 + 72), TimeGetMilliseconds(&AthleteArrayGetAt((AthleteArray*)((byte*)heat2 + 64), 0)->Finish), S(&AthleteArrayGetAt((AthleteArray*)((byte*)heat2 + 64), 1)->Bib)));
 
 		var a = AthleteArrayGetAt(athletes, 2);
 		MarkArraySetSize(&a->HistoricResults, 3, -1);
@@ -148,27 +148,27 @@ public unsafe class RecordsTests : IDisposable {
 
 	[Fact]
 	public void RecordArraysGetSetAppendCopyRemove() {
-		var ath = (gi*)N(20);
+		var ath = (AthleteArray*)N(20);
 		Throws(() => AthleteArrayGetAt(ath, 0));
 		SetAthleteAtGrow(ath, 2, Ath("5", "Lie", "Ola"));
 		Assert.Equal((3, "5"), (*(int*)((byte*)ath + 8), S(&AthleteArrayGetAt(ath, 2)->Bib)));
 		Throws(() => AthleteArrayGetAt(ath, 3));
 		Throws(() => SetAthleteAtGrow(ath, -1, Ath("", "", "")));
-		var more = (gi*)N(20);
+		var more = (AthleteArray*)N(20);
 		SetAthleteAtGrow(more, 0, Ath("6", "Moe", "Kai"));
 		Assert.Equal(3, AppendAthleteArray(ath, more));
 		Assert.Equal((4, "6"), (*(int*)((byte*)ath + 8), S(&AthleteArrayGetAt(ath, 3)->Bib)));
 		Throws(() => AppendAthleteArray(ath, ath));
-		var copy = (gi*)N(20);
+		var copy = (AthleteArray*)N(20);
 		CopyAthleteArray(copy, ath);
 		Assert.Equal((4, "6"), (*(int*)((byte*)copy + 8), S(&AthleteArrayGetAt(copy, 3)->Bib)));
-		gp* seeds = (gp*)N(20), seeds2 = (gp*)N(20);
+		SeedInfoArray* seeds = (SeedInfoArray*)N(20), seeds2 = (SeedInfoArray*)N(20);
 		SeedInfoArraySetSize(seeds, 1, -1);
-		*(int*)((byte*)SeedInfoArrayElementAt((kf*)seeds, 0) + 8) = 42;
+		*(int*)((byte*)SeedInfoArrayElementAt((SeedInfoList*)seeds, 0) + 8) = 42;
 		CopySeedInfoArray(seeds2, seeds);
-		Assert.Equal(42, lii(SeedInfoArrayElementAt((kf*)seeds2, 0)));
+		Assert.Equal(42, lii(SeedInfoArrayElementAt((SeedInfoList*)seeds2, 0)));
 
-		gd* s = (gd*)N(20), s2 = (gd*)N(20);
+		StringArray* s = (StringArray*)N(20), s2 = (StringArray*)N(20);
 		SetStringAtGrow(s, 1, Text("b"));
 		CopyStringArray(s2, s);
 		SetStr(StringArrayGetAt(s, 1), "z");
@@ -176,7 +176,7 @@ public unsafe class RecordsTests : IDisposable {
 		Throws(() => AppendStringArray(s, s));
 
 		var doc = (CDorteNiaDoc*)N(444);
-		var events = (gm*)((byte*)doc + 256);
+		var events = (EventArray*)((byte*)doc + 256);
 		for (int i = 0; i < 3; i++) SetEventAtGrow(events, i, (CLEvent*)N(92));
 		for (int i = 0; i < 3; i++) *(int*)((byte*)EventArrayGetAt(events, i) + 4) = i + 1;
 		DorteNiaDocRemoveEvent(doc, 1);
@@ -186,15 +186,15 @@ public unsafe class RecordsTests : IDisposable {
 	delegate void Resize(byte* a, int n);
 	delegate void Serial(byte* a, CArchive* ar);
 	static readonly (int size, Resize resize, Serial serialize)[] Arrays = {
-		(4, (a, n) => IntArraySetSize((fn*)a, n, -1), (a, ar) => SerializeIntArray((fn*)a, ar)), (32, (a, n) => ElemPosArraySetSize((go*)a, n, -1), (a, ar) => SerializeElemPosArray((go*)a, ar)),
-		(4, (a, n) => StringArraySetSize((gd*)a, n, -1), (a, ar) => SerializeStringArray((gd*)a, ar)), (56, (a, n) => AffiliationArraySetSize((gl*)a, n, -1), (a, ar) => SerializeAffiliationArray((gl*)a, ar)),
-		(92, (a, n) => EventArraySetSize((gm*)a, n, -1), (a, ar) => SerializeEventArray((gm*)a, ar)), (28, (a, n) => SeedInfoArraySetSize((gp*)a, n, -1), (a, ar) => SerializeSeedInfoArray((gp*)a, ar)),
-		(4, (a, n) => MultiEventArraySetSize((gr*)a, n, -1), (a, ar) => SerializeMultiEventArray((gr*)a, ar)), (376, (a, n) => AthleteArraySetSize((gi*)a, n, -1), (a, ar) => SerializeAthleteArray((gi*)a, ar)),
-		(12, (a, n) => AthleteEventsArraySetSize((gc*)a, n, -1), (a, ar) => SerializeAthleteEventsArray((gc*)a, ar)), (32, (a, n) => MarkArraySetSize((ge*)a, n, -1), (a, ar) => SerializeMarkArray((ge*)a, ar)),
-		(12, (a, n) => SplitArraySetSize((gf*)a, n, -1), (a, ar) => SerializeSplitArray((gf*)a, ar)), (28, (a, n) => RelayAthleteArraySetSize((gg*)a, n, -1), (a, ar) => SerializeRelayAthleteArray((gg*)a, ar)),
-		(152, (a, n) => RoundArraySetSize((gk*)a, n, -1), (a, ar) => SerializeRoundArray((gk*)a, ar)), (12, (a, n) => PlacePointsArraySetSize((gn*)a, n, -1), (a, ar) => SerializePlacePointsArray((gn*)a, ar)),
-		(88, (a, n) => HeatArraySetSize((gj*)a, n, -1), (a, ar) => SerializeHeatArray((gj*)a, ar)), (2, (a, n) => ShortArraySetSize((gb*)a, n, -1), (a, ar) => SerializeShortArray((gb*)a, ar)),
-		(4, (a, n) => UIntArraySetSize((gq*)a, n, -1), (a, ar) => SerializeWordArray((gq*)a, ar)), (8, (a, n) => DoubleArraySetSize((gh*)a, n, -1), (a, ar) => SerializeDoubleArray((gh*)a, ar)),
+		(4, (a, n) => IntArraySetSize((IntArray*)a, n, -1), (a, ar) => SerializeIntArray((IntArray*)a, ar)), (32, (a, n) => ElemPosArraySetSize((ElemPosArray*)a, n, -1), (a, ar) => SerializeElemPosArray((ElemPosArray*)a, ar)),
+		(4, (a, n) => StringArraySetSize((StringArray*)a, n, -1), (a, ar) => SerializeStringArray((StringArray*)a, ar)), (56, (a, n) => AffiliationArraySetSize((AffiliationArray*)a, n, -1), (a, ar) => SerializeAffiliationArray((AffiliationArray*)a, ar)),
+		(92, (a, n) => EventArraySetSize((EventArray*)a, n, -1), (a, ar) => SerializeEventArray((EventArray*)a, ar)), (28, (a, n) => SeedInfoArraySetSize((SeedInfoArray*)a, n, -1), (a, ar) => SerializeSeedInfoArray((SeedInfoArray*)a, ar)),
+		(4, (a, n) => MultiEventArraySetSize((MultiEventArray*)a, n, -1), (a, ar) => SerializeMultiEventArray((MultiEventArray*)a, ar)), (376, (a, n) => AthleteArraySetSize((AthleteArray*)a, n, -1), (a, ar) => SerializeAthleteArray((AthleteArray*)a, ar)),
+		(12, (a, n) => AthleteEventsArraySetSize((AthleteEventsArray*)a, n, -1), (a, ar) => SerializeAthleteEventsArray((AthleteEventsArray*)a, ar)), (32, (a, n) => MarkArraySetSize((MarkArray*)a, n, -1), (a, ar) => SerializeMarkArray((MarkArray*)a, ar)),
+		(12, (a, n) => SplitArraySetSize((SplitArray*)a, n, -1), (a, ar) => SerializeSplitArray((SplitArray*)a, ar)), (28, (a, n) => RelayAthleteArraySetSize((RelayAthleteArray*)a, n, -1), (a, ar) => SerializeRelayAthleteArray((RelayAthleteArray*)a, ar)),
+		(152, (a, n) => RoundArraySetSize((RoundArray*)a, n, -1), (a, ar) => SerializeRoundArray((RoundArray*)a, ar)), (12, (a, n) => PlacePointsArraySetSize((PlacePointsArray*)a, n, -1), (a, ar) => SerializePlacePointsArray((PlacePointsArray*)a, ar)),
+		(88, (a, n) => HeatArraySetSize((HeatArray*)a, n, -1), (a, ar) => SerializeHeatArray((HeatArray*)a, ar)), (2, (a, n) => ShortArraySetSize((ShortArray*)a, n, -1), (a, ar) => SerializeShortArray((ShortArray*)a, ar)),
+		(4, (a, n) => UIntArraySetSize((UIntArray*)a, n, -1), (a, ar) => SerializeWordArray((UIntArray*)a, ar)), (8, (a, n) => DoubleArraySetSize((DoubleArray*)a, n, -1), (a, ar) => SerializeDoubleArray((DoubleArray*)a, ar)),
 	};
 
 	[Fact]
@@ -223,7 +223,7 @@ public unsafe class RecordsTests : IDisposable {
 		File.WriteAllBytes(path, new byte[] { 2, 0, 1, 2, 3, 4, 5, 6, 7, 8 });
 		f = Open("meet.dat", false);
 		ar = CArchiveConstruct((CArchive*)N(32), (CFile*)f, 1);
-		var d = (gh*)N(20);
+		var d = (DoubleArray*)N(20);
 		var e = Assert.Throws<MfcException>(() => SerializeDoubleArray(d, ar));
 		Throws(() => SerializeDoubleArray(d, ar), "CArchiveException");
 		CFileClose((CFile*)f);

@@ -14,7 +14,7 @@ public unsafe class ViewsTests
 	static ref int At(void* p, int offset) => ref *(int*)((nint)p + offset);
 	static CGridCtrl* Grid(CWnd* view) => (CGridCtrl*)((nint)view + 192);
 	static string Column(CWnd* view, int c) => string.Join(" ", Enumerable.Range(1, At(Grid(view), 268) - 1).Select(r => Module1.GridGetItemText(Grid(view), r, c)));
-	gi* Athletes => (gi*)((nint)Doc + 296);
+	AthleteArray* Athletes => (AthleteArray*)((nint)Doc + 296);
 
 	CAthlete* AddAthlete(string bib, string last, int gender, bool relay = false)
 	{
@@ -30,7 +30,7 @@ public unsafe class ViewsTests
 
 	void AddEvent(int number)
 	{
-		var events = (gm*)((nint)Doc + 256);
+		var events = (EventArray*)((nint)Doc + 256);
 		int n = At(events, 8);
 		Module1.EventArraySetSize(events, n + 1, -1);
 		At(Module1.EventArrayGetAt(events, n), 4) = number;
@@ -156,7 +156,7 @@ public unsafe class ViewsTests
 		AddAthlete("1", "Man", 1);
 		AddAthlete("2", "Woman", 2, true);
 		AddAthlete("3", "Nobody", 0);
-		var affiliations = (gl*)((nint)Doc + 276);
+		var affiliations = (AffiliationArray*)((nint)Doc + 276);
 		Module1.AffiliationArraySetSize(affiliations, 1, -1);
 		var points = (double*)((nint)Module1.AffiliationArrayGetAt(affiliations, 0) + 16);
 		points[0] = points[1] = points[2] = 5;

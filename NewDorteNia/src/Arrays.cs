@@ -54,8 +54,8 @@ internal unsafe partial class Module1 {
 	static void DestroyAffiliation(byte* a) { CStringDestroy((ATL.CStringT*)(a + 4)); CStringDestroy((ATL.CStringT*)(a + 8)); CStringDestroy((ATL.CStringT*)(a + 12)); }
 	static void DestroyRelayAthlete(byte* r) { CStringDestroy((ATL.CStringT*)(r + 4)); CStringDestroy((ATL.CStringT*)(r + 12)); CStringDestroy((ATL.CStringT*)(r + 16)); }
 	static void DestroyRound(byte* r) => CStringDestroy((ATL.CStringT*)(r + 4));
-	static void DestroyEvent(byte* e) { RoundArrayDestroy((gk*)(e + 48)); AffiliationArrayDestroy((gl*)(e + 72)); }
-	static void DestroyHeat(byte* h) { CStringDestroy((ATL.CStringT*)(h + 16)); CStringDestroy((ATL.CStringT*)(h + 20)); DoubleArrayDestroy((gh*)(h + 40)); AthleteArrayDestroy((gi*)(h + 64)); }
+	static void DestroyEvent(byte* e) { RoundArrayDestroy((RoundArray*)(e + 48)); AffiliationArrayDestroy((AffiliationArray*)(e + 72)); }
+	static void DestroyHeat(byte* h) { CStringDestroy((ATL.CStringT*)(h + 16)); CStringDestroy((ATL.CStringT*)(h + 20)); DoubleArrayDestroy((DoubleArray*)(h + 40)); AthleteArrayDestroy((AthleteArray*)(h + 64)); }
 	static void DestroyAthlete(byte* p) {
 		var a = (CAthlete*)p;
 		foreach (var s in new[] { &a->Bib, &a->LastName, &a->FirstName, &a->Nationality, &a->IndivEventCode, &a->SexParam,
@@ -69,42 +69,42 @@ internal unsafe partial class Module1 {
 		StringArrayDestroy(&a->SEPoints);
 	}
 
-	internal static void IntArraySetSize(fn* a, int newSize, int growBy) => ArraySetSize(a, newSize, growBy, 4, null);
-	internal static void ElemPosArraySetSize(go* a, int newSize, int growBy) => ArraySetSize(a, newSize, growBy, 32, null);
-	internal static void StringArraySetSize(gd* a, int newSize, int growBy) => ArraySetSize(a, newSize, growBy, 4, &DestroyString);
-	internal static void MarkArraySetSize(ge* a, int newSize, int growBy) => ArraySetSize(a, newSize, growBy, 32, &DestroyMark);
-	internal static void AthleteArraySetSize(gi* a, int newSize, int growBy) => ArraySetSize(a, newSize, growBy, 376, &DestroyAthlete);
-	internal static void AffiliationArraySetSize(gl* a, int newSize, int growBy) => ArraySetSize(a, newSize, growBy, 56, &DestroyAffiliation);
-	internal static void EventArraySetSize(gm* a, int newSize, int growBy) => ArraySetSize(a, newSize, growBy, 92, &DestroyEvent);
-	internal static void SeedInfoArraySetSize(gp* a, int newSize, int growBy) => ArraySetSize(a, newSize, growBy, 28, null);
-	internal static void MultiEventArraySetSize(gr* a, int newSize, int growBy) => ArraySetSize(a, newSize, growBy, 4, null);
-	internal static void RelayAthleteArraySetSize(gg* a, int newSize, int growBy) => ArraySetSize(a, newSize, growBy, 28, &DestroyRelayAthlete);
-	internal static void AthleteEventsArraySetSize(gc* a, int newSize, int growBy) => ArraySetSize(a, newSize, growBy, 12, null);
-	internal static void SplitArraySetSize(gf* a, int newSize, int growBy) => ArraySetSize(a, newSize, growBy, 12, &DestroySplit);
-	internal static void RoundArraySetSize(gk* a, int newSize, int growBy) => ArraySetSize(a, newSize, growBy, 152, &DestroyRound);
-	internal static void ShortArraySetSize(gb* a, int newSize, int growBy) => ArraySetSize(a, newSize, growBy, 2, null);
-	internal static void UIntArraySetSize(gq* a, int newSize, int growBy) => ArraySetSize(a, newSize, growBy, 4, null);
-	internal static void DoubleArraySetSize(gh* a, int newSize, int growBy) => ArraySetSize(a, newSize, growBy, 8, null);
-	internal static void PlacePointsArraySetSize(gn* a, int newSize, int growBy) => ArraySetSize(a, newSize, growBy, 12, null);
-	internal static void HeatArraySetSize(gj* a, int newSize, int growBy) => ArraySetSize(a, newSize, growBy, 88, &DestroyHeat);
+	internal static void IntArraySetSize(IntArray* a, int newSize, int growBy) => ArraySetSize(a, newSize, growBy, 4, null);
+	internal static void ElemPosArraySetSize(ElemPosArray* a, int newSize, int growBy) => ArraySetSize(a, newSize, growBy, 32, null);
+	internal static void StringArraySetSize(StringArray* a, int newSize, int growBy) => ArraySetSize(a, newSize, growBy, 4, &DestroyString);
+	internal static void MarkArraySetSize(MarkArray* a, int newSize, int growBy) => ArraySetSize(a, newSize, growBy, 32, &DestroyMark);
+	internal static void AthleteArraySetSize(AthleteArray* a, int newSize, int growBy) => ArraySetSize(a, newSize, growBy, 376, &DestroyAthlete);
+	internal static void AffiliationArraySetSize(AffiliationArray* a, int newSize, int growBy) => ArraySetSize(a, newSize, growBy, 56, &DestroyAffiliation);
+	internal static void EventArraySetSize(EventArray* a, int newSize, int growBy) => ArraySetSize(a, newSize, growBy, 92, &DestroyEvent);
+	internal static void SeedInfoArraySetSize(SeedInfoArray* a, int newSize, int growBy) => ArraySetSize(a, newSize, growBy, 28, null);
+	internal static void MultiEventArraySetSize(MultiEventArray* a, int newSize, int growBy) => ArraySetSize(a, newSize, growBy, 4, null);
+	internal static void RelayAthleteArraySetSize(RelayAthleteArray* a, int newSize, int growBy) => ArraySetSize(a, newSize, growBy, 28, &DestroyRelayAthlete);
+	internal static void AthleteEventsArraySetSize(AthleteEventsArray* a, int newSize, int growBy) => ArraySetSize(a, newSize, growBy, 12, null);
+	internal static void SplitArraySetSize(SplitArray* a, int newSize, int growBy) => ArraySetSize(a, newSize, growBy, 12, &DestroySplit);
+	internal static void RoundArraySetSize(RoundArray* a, int newSize, int growBy) => ArraySetSize(a, newSize, growBy, 152, &DestroyRound);
+	internal static void ShortArraySetSize(ShortArray* a, int newSize, int growBy) => ArraySetSize(a, newSize, growBy, 2, null);
+	internal static void UIntArraySetSize(UIntArray* a, int newSize, int growBy) => ArraySetSize(a, newSize, growBy, 4, null);
+	internal static void DoubleArraySetSize(DoubleArray* a, int newSize, int growBy) => ArraySetSize(a, newSize, growBy, 8, null);
+	internal static void PlacePointsArraySetSize(PlacePointsArray* a, int newSize, int growBy) => ArraySetSize(a, newSize, growBy, 12, null);
+	internal static void HeatArraySetSize(HeatArray* a, int newSize, int growBy) => ArraySetSize(a, newSize, growBy, 88, &DestroyHeat);
 
-	internal static void RoundArrayRemoveAt(gk* a, int index, int count) => ArrayRemoveAt(a, index, count, 152, &DestroyRound);
-	internal static void EventArrayRemoveAt(gm* a, int index, int count) => ArrayRemoveAt(a, index, count, 92, &DestroyEvent);
+	internal static void RoundArrayRemoveAt(RoundArray* a, int index, int count) => ArrayRemoveAt(a, index, count, 152, &DestroyRound);
+	internal static void EventArrayRemoveAt(EventArray* a, int index, int count) => ArrayRemoveAt(a, index, count, 92, &DestroyEvent);
 
-	internal static void IntArrayDestroy(fn* a) => IntArraySetSize(a, 0, -1);
-	internal static void StringArrayDestroy(gd* a) => StringArraySetSize(a, 0, -1);
-	internal static void AffiliationArrayDestroy(gl* a) => AffiliationArraySetSize(a, 0, -1);
-	internal static void EventArrayDestroy(gm* a) => EventArraySetSize(a, 0, -1);
-	internal static void SeedInfoArrayDestroy(gp* a) => SeedInfoArraySetSize(a, 0, -1);
-	internal static void AthleteArrayDestroy(gi* a) => AthleteArraySetSize(a, 0, -1);
-	internal static void AthleteEventsArrayDestroy(gc* a) => AthleteEventsArraySetSize(a, 0, -1);
-	internal static void MarkArrayDestroy(ge* a) => MarkArraySetSize(a, 0, -1);
-	internal static void SplitArrayDestroy(gf* a) => SplitArraySetSize(a, 0, -1);
-	internal static void RelayAthleteArrayDestroy(gg* a) => RelayAthleteArraySetSize(a, 0, -1);
-	internal static void RoundArrayDestroy(gk* a) => RoundArraySetSize(a, 0, -1);
-	internal static void ShortArrayDestroy(gb* a) => ShortArraySetSize(a, 0, -1);
-	internal static void UIntArrayDestroy(gq* a) => UIntArraySetSize(a, 0, -1);
-	internal static void DoubleArrayDestroy(gh* a) => DoubleArraySetSize(a, 0, -1);
-	internal static void PlacePointsArrayDestroy(gn* a) => PlacePointsArraySetSize(a, 0, -1);
-	internal static void HeatArrayDestroy(gj* a) => HeatArraySetSize(a, 0, -1);
+	internal static void IntArrayDestroy(IntArray* a) => IntArraySetSize(a, 0, -1);
+	internal static void StringArrayDestroy(StringArray* a) => StringArraySetSize(a, 0, -1);
+	internal static void AffiliationArrayDestroy(AffiliationArray* a) => AffiliationArraySetSize(a, 0, -1);
+	internal static void EventArrayDestroy(EventArray* a) => EventArraySetSize(a, 0, -1);
+	internal static void SeedInfoArrayDestroy(SeedInfoArray* a) => SeedInfoArraySetSize(a, 0, -1);
+	internal static void AthleteArrayDestroy(AthleteArray* a) => AthleteArraySetSize(a, 0, -1);
+	internal static void AthleteEventsArrayDestroy(AthleteEventsArray* a) => AthleteEventsArraySetSize(a, 0, -1);
+	internal static void MarkArrayDestroy(MarkArray* a) => MarkArraySetSize(a, 0, -1);
+	internal static void SplitArrayDestroy(SplitArray* a) => SplitArraySetSize(a, 0, -1);
+	internal static void RelayAthleteArrayDestroy(RelayAthleteArray* a) => RelayAthleteArraySetSize(a, 0, -1);
+	internal static void RoundArrayDestroy(RoundArray* a) => RoundArraySetSize(a, 0, -1);
+	internal static void ShortArrayDestroy(ShortArray* a) => ShortArraySetSize(a, 0, -1);
+	internal static void UIntArrayDestroy(UIntArray* a) => UIntArraySetSize(a, 0, -1);
+	internal static void DoubleArrayDestroy(DoubleArray* a) => DoubleArraySetSize(a, 0, -1);
+	internal static void PlacePointsArrayDestroy(PlacePointsArray* a) => PlacePointsArraySetSize(a, 0, -1);
+	internal static void HeatArrayDestroy(HeatArray* a) => HeatArraySetSize(a, 0, -1);
 }

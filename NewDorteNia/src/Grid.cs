@@ -84,7 +84,7 @@ internal unsafe partial class Module1 {
 		if (nCols < *(int*)((nint)a + 280)) *(int*)((nint)a + 280) = nCols;
 		if (*(int*)((nint)a + 704) >= nCols) *(int*)((nint)a + 700) = *(int*)((nint)a + 704) = -1;
 		for (int row = 0; *(int*)((nint)a + 156) == 0 && row < *(int*)((nint)a + 268); row++) {
-			var r = (fw*)GridFreeCells(a, row, nCols);
+			var r = (GridRow*)GridFreeCells(a, row, nCols);
 			if (nCols < old) CUIntArraySetSize((CUIntArray*)r, nCols, -1);
 			for (int col = old; col < nCols; col++) CellArrayInsertAt(r, col, GridNewCell(a, row, col), 1);
 		}
@@ -214,9 +214,9 @@ internal unsafe partial class Module1 {
 			((int*)*(int*)((nint)a + 288))[row] = GridRowHeight;
 			((int*)*(int*)((nint)a + 1064))[row] = row;
 			if (!cells) continue;
-			var r = (fw*)@new(20);
+			var r = (GridRow*)@new(20);
 			for (int col = 0; col < *(int*)((nint)a + 276); col++) CellArrayInsertAt(r, col, GridNewCell(a, row, col), 1);
-			RowArrayInsertAt((fv*)((nint)a + 324), row, r, 1);
+			RowArrayInsertAt((GridRowArray*)((nint)a + 324), row, r, 1);
 		}
 		*(int*)((nint)a + 268) = nRows;
 		GridSetModified(a, 1, -1, -1);

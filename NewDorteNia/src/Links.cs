@@ -171,7 +171,7 @@ internal unsafe partial class Module1 {
 			return false;
 		}
 		int index = MarkupAllocateElement(markup);
-		go* elements = (go*)(m + 12);
+		ElemPosArray* elements = (ElemPosArray*)(m + 12);
 		int at;
 		if (current != 0) {
 			at = ((int*)ElemPosArrayGetAt(elements, current))[insert ? 0 : 3];

@@ -537,7 +537,7 @@ internal partial class Module1
 		// the new index is handed out.
 		if (size == *(int*)((nint)markup + 20))
 		{
-			ElemPosArraySetSize((go*)((nint)markup + 12), size / 2 + size, -1);
+			ElemPosArraySetSize((ElemPosArray*)((nint)markup + 12), size / 2 + size, -1);
 		}
 		(*(int*)((nint)markup + 44)) = *(int*)((nint)markup + 44) + 1;
 		return *(int*)((nint)markup + 44) - 1;
@@ -581,7 +581,7 @@ internal partial class Module1
 		return *ptr != '\0';
 	}
 
-	internal static unsafe CMarkup.ElemPos* ElemPosArrayGetAt(go* array, int nIndex)
+	internal static unsafe CMarkup.ElemPos* ElemPosArrayGetAt(ElemPosArray* array, int nIndex)
 	{
 		// Out-of-range indexes throw instead of returning a pointer; each element takes 32 bytes.
 		if (nIndex >= 0 && nIndex < *(int*)((nint)array + 8))

@@ -407,7 +407,7 @@ internal partial class Module1
         }
     }
 
-    internal static unsafe void RowArrayInsertAt(fv* a, int nIndex, fw* newElement, int nCount)
+    internal static unsafe void RowArrayInsertAt(GridRowArray* a, int nIndex, GridRow* newElement, int nCount)
     {
         CObArrayInsertAt((CObArray*)a, nIndex, (CObject*)newElement, nCount);
     }
@@ -468,7 +468,7 @@ internal partial class Module1
         *(int*)((nint)a + 4) = *(int*)a;
     }
 
-    internal static unsafe void CellArrayInsertAt(fw* a, int nIndex, CGridCellBase* newElement, int nCount)
+    internal static unsafe void CellArrayInsertAt(GridRow* a, int nIndex, CGridCellBase* newElement, int nCount)
     {
         CObArrayInsertAt((CObArray*)a, nIndex, (CObject*)newElement, nCount);
     }
@@ -508,7 +508,7 @@ internal partial class Module1
     /// Links the assoc onto the free list (next pointer at 12, head at 16) and decrements the count
     /// at 12. When the count reaches zero, CellIDMapRemoveAll runs.
     /// </summary>
-    internal static unsafe void CellMapFreeAssoc(ga* a, ga.CAssoc* A_0)
+    internal static unsafe void CellMapFreeAssoc(CellIDMap* a, CellIDMap.CAssoc* A_0)
     {
         *(int*)((nint)A_0 + 12) = *(int*)((nint)a + 16);
         *(int*)((nint)a + 16) = (int)A_0;
@@ -1177,32 +1177,32 @@ internal partial class Module1
 
     internal static unsafe void leu(jk* a)
     {
-        AffiliationArrayDestroy((gl*)a);
+        AffiliationArrayDestroy((AffiliationArray*)a);
     }
 
     internal static unsafe void lev(jl* a)
     {
-        StringArrayDestroy((gd*)a);
+        StringArrayDestroy((StringArray*)a);
     }
 
     internal static unsafe void ley(jm* a)
     {
-        AffiliationArrayDestroy((gl*)a);
+        AffiliationArrayDestroy((AffiliationArray*)a);
     }
 
     internal static unsafe void lfb(jn* a)
     {
-        StringArrayDestroy((gd*)a);
+        StringArrayDestroy((StringArray*)a);
     }
 
     internal static unsafe void lff(jo* a)
     {
-        EventArrayDestroy((gm*)a);
+        EventArrayDestroy((EventArray*)a);
     }
 
     internal static unsafe void lfi(jp* a)
     {
-        EventArrayDestroy((gm*)a);
+        EventArrayDestroy((EventArray*)a);
     }
 
     internal static unsafe void AddEditAthleteDlgOnComboSelChange(CAddEditAthleteDlg* a)
@@ -1217,7 +1217,7 @@ internal partial class Module1
     /// <summary>
     /// Elements are 92 bytes apart, so index 3 starts 276 bytes in. i_index is used as given.
     /// </summary>
-    internal static unsafe CLEvent* EventArrayElementAt(fz* a, int i_index)
+    internal static unsafe CLEvent* EventArrayElementAt(EventList* a, int i_index)
     {
         return (CLEvent*)(i_index * 92 + *(int*)((nint)a + 4));
     }
@@ -1226,7 +1226,7 @@ internal partial class Module1
     /// Self-assignment does nothing. Otherwise the array is resized to the source count and then
     /// copied.
     /// </summary>
-    internal static unsafe void CopyStringArray(gd* a, gd* src)
+    internal static unsafe void CopyStringArray(StringArray* a, StringArray* src)
     {
         if (((nint)a != (nint)src))
         {
@@ -1235,7 +1235,7 @@ internal partial class Module1
         }
     }
 
-    internal static unsafe void SerializeStringArray(gd* a, CArchive* A_0)
+    internal static unsafe void SerializeStringArray(StringArray* a, CArchive* A_0)
     {
         // Storing writes the count before the elements. Loading reads the count and resizes before
         // reading the elements, so both directions must keep this order.
@@ -1255,7 +1255,7 @@ internal partial class Module1
     /// Valid indices run from 0 to the count at 8 minus 1; any other index throws. Elements are 152
     /// bytes apart.
     /// </summary>
-    internal static unsafe CLRound* RoundArrayGetAt(gk* a, int nIndex)
+    internal static unsafe CLRound* RoundArrayGetAt(RoundArray* a, int nIndex)
     {
         if (((nIndex >= 0) && ((nIndex < *(int*)((nint)a + 8)))))
         {
@@ -1265,7 +1265,7 @@ internal partial class Module1
         return null;
     }
 
-    internal static unsafe void CopyAffiliationArray(gl* a, gl* src)
+    internal static unsafe void CopyAffiliationArray(AffiliationArray* a, AffiliationArray* src)
     {
         if (((nint)a != (nint)src))
         {
@@ -1274,7 +1274,7 @@ internal partial class Module1
         }
     }
 
-    internal static unsafe void SerializeAffiliationArray(gl* a, CArchive* A_0)
+    internal static unsafe void SerializeAffiliationArray(AffiliationArray* a, CArchive* A_0)
     {
         if ((*(int*)((nint)A_0 + 24) & 1) == 0)
         {
@@ -1288,12 +1288,12 @@ internal partial class Module1
         SerializeAffiliationElements(A_0, (CAffiliation*)*(int*)((nint)a + 4), *(int*)((nint)a + 8));
     }
 
-    internal static unsafe int EventArrayGetSize(gm* a)
+    internal static unsafe int EventArrayGetSize(EventArray* a)
     {
         return *(int*)((nint)a + 8);
     }
 
-    internal static unsafe void CopyEventArray(gm* a, gm* src)
+    internal static unsafe void CopyEventArray(EventArray* a, EventArray* src)
     {
         if (((nint)a != (nint)src))
         {
@@ -1302,7 +1302,7 @@ internal partial class Module1
         }
     }
 
-    internal static unsafe void SerializeEventArray(gm* a, CArchive* A_0)
+    internal static unsafe void SerializeEventArray(EventArray* a, CArchive* A_0)
     {
         if ((*(int*)((nint)A_0 + 24) & 1) == 0)
         {
@@ -1316,7 +1316,7 @@ internal partial class Module1
         SerializeEventElements(A_0, (CLEvent*)*(int*)((nint)a + 4), *(int*)((nint)a + 8));
     }
 
-    internal static unsafe CStringEx* StringArrayGetAt(gd* a, int nIndex)
+    internal static unsafe CStringEx* StringArrayGetAt(StringArray* a, int nIndex)
     {
         if (((nIndex >= 0) && ((nIndex < *(int*)((nint)a + 8)))))
         {
@@ -1421,7 +1421,7 @@ internal partial class Module1
     /// A negative index throws. An index at or past the count first grows the array to nIndex + 1.
     /// Elements are 32 bytes apart.
     /// </summary>
-    internal static unsafe void SetMarkAtGrow(ge* a, int nIndex, CMark* newElement)
+    internal static unsafe void SetMarkAtGrow(MarkArray* a, int nIndex, CMark* newElement)
     {
         if ((nIndex < 0))
         {

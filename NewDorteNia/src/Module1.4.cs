@@ -109,11 +109,11 @@ internal unsafe partial class Module1 {
     }
 
     internal static void loh(kq* array) {
-        MarkArrayDestroy((ge*)array);
+        MarkArrayDestroy((MarkArray*)array);
     }
 
     internal static void lok(kr* array) {
-        MarkArrayDestroy((ge*)array);
+        MarkArrayDestroy((MarkArray*)array);
     }
 
     internal static CAthleteEvents* CopyAthleteEvents(CAthleteEvents* a, CAthleteEvents* evts) {
@@ -333,14 +333,14 @@ internal unsafe partial class Module1 {
         return 0;
     }
 
-    internal static void CopyAthleteEventsArray(gc* a, gc* src) {
+    internal static void CopyAthleteEventsArray(AthleteEventsArray* a, AthleteEventsArray* src) {
         if (a != src) {
             AthleteEventsArraySetSize(a, src->m_nSize, -1);
             CopyAthleteEventsElements(a->m_pData, src->m_pData, src->m_nSize);
         }
     }
 
-    internal static void SerializeAthleteEventsArray(gc* a, CArchive* A_0) {
+    internal static void SerializeAthleteEventsArray(AthleteEventsArray* a, CArchive* A_0) {
         // Bit 1 of m_nMode marks a loading archive; when it is clear the element count is written
         // first, otherwise it is read back and the array is resized to it before the raw elements
         // are read into its buffer.
@@ -354,14 +354,14 @@ internal unsafe partial class Module1 {
         SerializeAthleteEventsElements(A_0, a->m_pData, a->m_nSize);
     }
 
-    internal static void CopyMarkArray(ge* a, ge* src) {
+    internal static void CopyMarkArray(MarkArray* a, MarkArray* src) {
         if (a != src) {
             MarkArraySetSize(a, src->m_nSize, -1);
             CopyMarkElements(a->m_pData, src->m_pData, src->m_nSize);
         }
     }
 
-    internal static void SerializeMarkArray(ge* a, CArchive* A_0) {
+    internal static void SerializeMarkArray(MarkArray* a, CArchive* A_0) {
         if ((A_0->m_nMode & 1) == 0) {
             CArchiveWriteCount(A_0, (uint)a->m_nSize);
         } else {
@@ -372,14 +372,14 @@ internal unsafe partial class Module1 {
         SerializeMarkElements(A_0, a->m_pData, a->m_nSize);
     }
 
-    internal static void CopySplitArray(gf* a, gf* src) {
+    internal static void CopySplitArray(SplitArray* a, SplitArray* src) {
         if (a != src) {
             SplitArraySetSize(a, src->m_nSize, -1);
             CopySplitElements(a->m_pData, src->m_pData, src->m_nSize);
         }
     }
 
-    internal static void SerializeSplitArray(gf* a, CArchive* A_0) {
+    internal static void SerializeSplitArray(SplitArray* a, CArchive* A_0) {
         if ((A_0->m_nMode & 1) == 0) {
             CArchiveWriteCount(A_0, (uint)a->m_nSize);
         } else {
@@ -390,7 +390,7 @@ internal unsafe partial class Module1 {
         SerializeSplitElements(A_0, a->m_pData, a->m_nSize);
     }
 
-    internal static void SerializeRelayAthleteArray(gg* a, CArchive* A_0) {
+    internal static void SerializeRelayAthleteArray(RelayAthleteArray* a, CArchive* A_0) {
         if ((A_0->m_nMode & 1) == 0) {
             CArchiveWriteCount(A_0, (uint)a->m_nSize);
         } else {
@@ -454,7 +454,7 @@ internal unsafe partial class Module1 {
         }
     }
 
-    internal static void SetStringAtGrow(gd* a, int nIndex, CStringEx* newElement) {
+    internal static void SetStringAtGrow(StringArray* a, int nIndex, CStringEx* newElement) {
         if (nIndex < 0) {
             AfxThrowInvalidArgException();
         }
@@ -472,7 +472,7 @@ internal unsafe partial class Module1 {
     /// Reading is bounds-checked; an index outside 0 to m_nSize - 1 throws instead of growing the
     /// array.
     /// </summary>
-    internal static CMark* MarkArrayGetAt(ge* a, int nIndex) {
+    internal static CMark* MarkArrayGetAt(MarkArray* a, int nIndex) {
         if (nIndex >= 0 && nIndex < a->m_nSize) {
             return a->m_pData + nIndex;
         }
@@ -604,7 +604,7 @@ internal unsafe partial class Module1 {
         }
     }
 
-    internal static double* DoubleArrayGetAt(gh* a, int nIndex) {
+    internal static double* DoubleArrayGetAt(DoubleArray* a, int nIndex) {
         if (nIndex >= 0 && nIndex < a->m_nSize) {
             return a->m_pData + nIndex;
         }
@@ -781,11 +781,11 @@ internal unsafe partial class Module1 {
     }
 
     internal static void ltq(kx* array) {
-        RoundArrayDestroy((gk*)array);
+        RoundArrayDestroy((RoundArray*)array);
     }
 
     internal static void ltr(ky* array) {
-        RoundArrayDestroy((gk*)array);
+        RoundArrayDestroy((RoundArray*)array);
     }
 
     internal static void FinishlynxDatabaseNotificationDlgClose(CFinishlynxDatabaseNotificationDlg* dlg) {
@@ -848,7 +848,7 @@ internal unsafe partial class Module1 {
         }
     }
 
-    internal static void SerializeRoundArray(gk* a, CArchive* A_0) {
+    internal static void SerializeRoundArray(RoundArray* a, CArchive* A_0) {
         if ((A_0->m_nMode & 1) == 0) {
             CArchiveWriteCount(A_0, (uint)a->m_nSize);
         } else {

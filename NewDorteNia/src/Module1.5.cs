@@ -292,7 +292,7 @@ internal partial class Module1
 
 	internal static unsafe void DestructArray(jr* array)
 	{
-		AffiliationArrayDestroy((gl*)array);
+		AffiliationArrayDestroy((AffiliationArray*)array);
 	}
 
 	internal static unsafe int EventsEqual(CLEvent* evt1, CLEvent* evt2)
@@ -304,7 +304,7 @@ internal partial class Module1
 	internal static unsafe void ResetEvent(CLEvent* evt)
 	{
 		*(sbyte*)((nint)evt + 22) = 0;
-		AffiliationArraySetSize((gl*)((nint)evt + 72), 0, -1);
+		AffiliationArraySetSize((AffiliationArray*)((nint)evt + 72), 0, -1);
 	}
 
 	internal static unsafe int GetEventInfo(CLEvent* evt)
@@ -314,7 +314,7 @@ internal partial class Module1
 
 	internal static unsafe void RemoveEventItem(CLEvent* evt, int pos)
 	{
-		RoundArrayRemoveAt((gk*)((nint)evt + 48), pos, 1);
+		RoundArrayRemoveAt((RoundArray*)((nint)evt + 48), pos, 1);
 	}
 
 	internal static unsafe void UpdateEventTick(CLEvent* evt)
@@ -453,14 +453,14 @@ internal partial class Module1
 		DorteNiaDocPasteAthletes((CDorteNiaDoc*)*(int*)((nint)view + 116));
 	}
 
-	internal static unsafe void ReleaseEventList(lj* list)
+	internal static unsafe void ReleaseEventList(UIntList* list)
 	{
-		UIntArrayDestroy((gq*)list);
+		UIntArrayDestroy((UIntArray*)list);
 	}
 
-	internal static unsafe void ReleaseShortArray(lk* list)
+	internal static unsafe void ReleaseShortArray(ShortList* list)
 	{
-		ShortArrayDestroy((gb*)list);
+		ShortArrayDestroy((ShortArray*)list);
 	}
 
 	internal static unsafe void EventViewToggleOvertimes(CEventView* view)
@@ -498,7 +498,7 @@ internal partial class Module1
 		}
 	}
 
-	internal static unsafe void SerializeShortArray(gb* array, CArchive* ar)
+	internal static unsafe void SerializeShortArray(ShortArray* array, CArchive* ar)
 	{
 		// The count is written or read before the elements, so the reader can size the array
 		// before the block read fills it.
@@ -514,7 +514,7 @@ internal partial class Module1
 		SerializeShortElements(ar, (short*)*(int*)((nint)array + 4), *(int*)((nint)array + 8));
 	}
 
-	internal static unsafe void SerializeWordArray(gq* array, CArchive* ar)
+	internal static unsafe void SerializeWordArray(UIntArray* array, CArchive* ar)
 	{
 		if ((*(int*)((nint)ar + 24) & 1) == 0)
 		{
@@ -682,14 +682,14 @@ internal partial class Module1
 		*(int*)((nint)target + 12) = *(int*)((nint)rt + 12);
 	}
 
-	internal static unsafe void ReleaseBarHeights(ln* list)
+	internal static unsafe void ReleaseBarHeights(BarHeightList* list)
 	{
-		DoubleArrayDestroy((gh*)list);
+		DoubleArrayDestroy((DoubleArray*)list);
 	}
 
 	internal static unsafe void ReleaseMarkList(lo* list)
 	{
-		DoubleArrayDestroy((gh*)list);
+		DoubleArrayDestroy((DoubleArray*)list);
 	}
 
 	internal static unsafe CLHeat* CopyHeat(CLHeat* heat, CLHeat* ht)
@@ -700,7 +700,7 @@ internal partial class Module1
 			*(int*)((nint)heat + 4) = *(int*)((nint)ht + 4);
 			// The target athlete list is emptied, then one new slot is added per source entry and
 			// copied in, 376 bytes apiece.
-			AthleteArraySetSize((gi*)((nint)heat + 64), 0, -1);
+			AthleteArraySetSize((AthleteArray*)((nint)heat + 64), 0, -1);
 			int num = 0;
 			if (0 < *(int*)((nint)ht + 72))
 			{
@@ -726,7 +726,7 @@ internal partial class Module1
 				}
 				while (num < *(int*)((nint)ht + 72));
 			}
-			CopyDoubleArray((gh*)((nint)heat + 40), (gh*)((nint)ht + 40));
+			CopyDoubleArray((DoubleArray*)((nint)heat + 40), (DoubleArray*)((nint)ht + 40));
 			*(int*)((nint)heat + 8) = *(int*)((nint)ht + 8);
 			*(int*)((nint)heat + 12) = *(int*)((nint)ht + 12);
 			CStringAssign((ATL.CStringT*)((nint)heat + 16), (ATL.CStringT*)((nint)ht + 16));
@@ -811,7 +811,7 @@ internal partial class Module1
 
 	internal static unsafe void ReleaseHeatList(js* list)
 	{
-		AthleteArrayDestroy((gi*)list);
+		AthleteArrayDestroy((AthleteArray*)list);
 	}
 
 	internal static unsafe int CompareHeatNumbers(CLHeat* ht1, CLHeat* ht2, int other, void* pData)
@@ -843,7 +843,7 @@ internal partial class Module1
 		return 0;
 	}
 
-	internal static unsafe void CopyDoubleArray(gh* array, gh* src)
+	internal static unsafe void CopyDoubleArray(DoubleArray* array, DoubleArray* src)
 	{
 		if ((nint)array != (nint)src)
 		{
@@ -870,7 +870,7 @@ internal partial class Module1
 		}
 	}
 
-	internal static unsafe void SerializeDoubleArray(gh* array, CArchive* ar)
+	internal static unsafe void SerializeDoubleArray(DoubleArray* array, CArchive* ar)
 	{
 		if ((*(int*)((nint)ar + 24) & 1) == 0)
 		{
@@ -884,7 +884,7 @@ internal partial class Module1
 		SerializeDoubleElements(ar, (double*)*(int*)((nint)array + 4), *(int*)((nint)array + 8));
 	}
 
-	internal static unsafe void SetSplitAtGrow(gf* array, int nIndex, CSplit* newElement)
+	internal static unsafe void SetSplitAtGrow(SplitArray* array, int nIndex, CSplit* newElement)
 	{
 		// Negative indices throw; an index past the end grows the array to nIndex + 1 before the
 		// 12-byte element is set.

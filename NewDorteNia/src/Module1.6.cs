@@ -53,7 +53,7 @@ internal partial class Module1
 	internal static unsafe void msd(CLaneOrder* a)
 	{
 		// Removes every element from index 0 onward. A count of -1 means to the end.
-		ShortArraySetSize((gb*)((nint)a + 4), 0, -1);
+		ShortArraySetSize((ShortArray*)((nint)a + 4), 0, -1);
 	}
 
 	internal static void msy()
@@ -270,14 +270,14 @@ internal partial class Module1
 		return GetDorteNiaDocThisMessageMap();
 	}
 
-	internal static unsafe void ReleaseEventArray(fz* a)
+	internal static unsafe void ReleaseEventArray(EventList* a)
 	{
-		EventArrayDestroy((gm*)a);
+		EventArrayDestroy((EventArray*)a);
 	}
 
-	internal static unsafe void ReleasePlacePointsArray(mw* a)
+	internal static unsafe void ReleasePlacePointsArray(PlacePointsList* a)
 	{
-		PlacePointsArrayDestroy((gn*)a);
+		PlacePointsArrayDestroy((PlacePointsArray*)a);
 	}
 
 	internal static unsafe void DorteNiaDocSerialize(CDorteNiaDoc* a, CArchive* ar)
@@ -292,7 +292,7 @@ internal partial class Module1
 	internal static unsafe void DorteNiaDocRemoveEvent(CDorteNiaDoc* a, int pos)
 	{
 		// Removes exactly one element at pos.
-		EventArrayRemoveAt((gm*)((nint)a + 256), pos, 1);
+		EventArrayRemoveAt((EventArray*)((nint)a + 256), pos, 1);
 	}
 
 	internal static unsafe void DorteNiaDocNotifyEventAdded(CDorteNiaDoc* a)
@@ -333,7 +333,7 @@ internal partial class Module1
 		return StringCompareNoCase(s1, CStringGetString((ATL.CSimpleStringT*)s2), -1);
 	}
 
-	internal unsafe static int AppendStringArray(gd* a, gd* src)
+	internal unsafe static int AppendStringArray(StringArray* a, StringArray* src)
 	{
 		// Appending an array to itself is rejected, because growing the destination would
 		// reallocate the source buffer while it is being copied.
@@ -350,7 +350,7 @@ internal partial class Module1
 		return result;
 	}
 
-	internal unsafe static int AppendAthleteArray(gi* a, gi* src)
+	internal unsafe static int AppendAthleteArray(AthleteArray* a, AthleteArray* src)
 	{
 		if ((nint)a == (nint)src)
 		{
@@ -364,7 +364,7 @@ internal partial class Module1
 		return result;
 	}
 
-	internal unsafe static void SerializePlacePointsArray(gn* a, CArchive* A_0)
+	internal unsafe static void SerializePlacePointsArray(PlacePointsArray* a, CArchive* A_0)
 	{
 		// When storing, the element count is written first. When loading, the count is read first
 		// and the array is resized to it before its elements are read in.
@@ -380,7 +380,7 @@ internal partial class Module1
 		SerializePlacePointsElements(A_0, (CPlacePoints*)*(int*)((nint)a + 4), *(int*)((nint)a + 8));
 	}
 
-	internal unsafe static void SetRoundAtGrow(gk* a, int nIndex, CLRound* newElement)
+	internal unsafe static void SetRoundAtGrow(RoundArray* a, int nIndex, CLRound* newElement)
 	{
 		if (nIndex < 0)
 		{
@@ -395,7 +395,7 @@ internal partial class Module1
 		CopyRound((CLRound*)(nIndex * 152 + *(int*)((nint)a + 4)), newElement);
 	}
 
-	internal unsafe static void SetEventAtGrow(gm* a, int nIndex, CLEvent* newElement)
+	internal unsafe static void SetEventAtGrow(EventArray* a, int nIndex, CLEvent* newElement)
 	{
 		if (nIndex < 0)
 		{
@@ -408,7 +408,7 @@ internal partial class Module1
 		CopyEvent((CLEvent*)(nIndex * 92 + *(int*)((nint)a + 4)), newElement);
 	}
 
-	internal unsafe static void SetPlacePointsAtGrow(gn* a, int nIndex, CPlacePoints* newElement)
+	internal unsafe static void SetPlacePointsAtGrow(PlacePointsArray* a, int nIndex, CPlacePoints* newElement)
 	{
 		if (nIndex < 0)
 		{

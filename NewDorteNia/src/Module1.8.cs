@@ -299,7 +299,7 @@ internal static unsafe void PurgeMeetDlgOnPurgeAll(CPurgeMeetDlg* dlg)
 
 internal static unsafe void PurgeMeetDlgOnPurgeAffiliations(CPurgeMeetDlg* dlg)
 {
-  AffiliationArraySetSize((gl*) (*(int*) ((nint) dlg + 148L) + 276), 0, -1);
+  AffiliationArraySetSize((AffiliationArray*) (*(int*) ((nint) dlg + 148L) + 276), 0, -1);
 }
 
 internal static unsafe void ClearRelayAthlete(CRelayAthlete* athlete)
@@ -377,12 +377,12 @@ internal static unsafe CRuntimeClass* GetRoundBaseClass()
 
 internal static unsafe void nsw(qr* list)
 {
-  HeatArrayDestroy((gj*) list);
+  HeatArrayDestroy((HeatArray*) list);
 }
 
 internal static unsafe void nsz(lq* list)
 {
-  HeatArrayDestroy((gj*) list);
+  HeatArrayDestroy((HeatArray*) list);
 }
 
 /// <summary>
@@ -414,7 +414,7 @@ internal static unsafe int CompareRoundDateTime(CLRound* rnd1, CLRound* rnd2, in
 /// loading, the count is read and the array is resized to it before the raw records are read into
 /// its buffer.
 /// </summary>
-internal static unsafe void SerializeHeatArray(gj* list, CArchive* ar)
+internal static unsafe void SerializeHeatArray(HeatArray* list, CArchive* ar)
 {
   if ((*(int*) ((nint) ar + 24L) & 1) == 0)
     CArchiveWriteCount(ar, (uint) (*(int*) ((nint) list + 8L)));

@@ -130,8 +130,8 @@ internal partial class Module1 {
 		}
 	}
 
-	internal static unsafe void ReleaseIntArray(fm* self) {
-		IntArrayDestroy((fn*)self);
+	internal static unsafe void ReleaseIntArray(IntList* self) {
+		IntArrayDestroy((IntArray*)self);
 	}
 
 	internal static unsafe int EasyRandomNext(EasyRandom* self) {
@@ -153,7 +153,7 @@ internal partial class Module1 {
 	/// elements are read into the buffer. When storing, the current count at offset 8 is written
 	/// ahead of the data.
 	/// </summary>
-	internal static unsafe void SerializeIntArray(fn* self, CArchive* ar) {
+	internal static unsafe void SerializeIntArray(IntArray* self, CArchive* ar) {
 		if ((*(int*)((byte*)ar + 24) & 1) != 0) {
 			uint count = CArchiveReadCount(ar);
 			IntArraySetSize(self, (int)count, -1);
@@ -582,7 +582,7 @@ internal partial class Module1 {
 	/// <summary>
 	/// Same count-then-elements layout as the int array serializer, with 32-byte position records.
 	/// </summary>
-	internal static unsafe void SerializeElemPosArray(go* self, CArchive* ar) {
+	internal static unsafe void SerializeElemPosArray(ElemPosArray* self, CArchive* ar) {
 		if ((*(int*)((byte*)ar + 24) & 1) != 0) {
 			uint count = CArchiveReadCount(ar);
 			ElemPosArraySetSize(self, (int)count, -1);

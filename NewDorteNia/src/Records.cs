@@ -311,7 +311,7 @@ internal unsafe partial class Module1 {
 	/// CMap::RemoveAll once the last assoc is freed: the hash table (+4) and the chain of assoc
 	/// blocks (+20, each block's next at +0) are freed, the count (+12) and free list (+16) cleared.
 	/// </summary>
-	internal static void CellIDMapRemoveAll(ga* self) {
+	internal static void CellIDMapRemoveAll(CellIDMap* self) {
 		byte* map = (byte*)self;
 		delete((void*)*(int*)(map + 4));
 		for (int block = *(int*)(map + 20); block != 0;) {
@@ -336,7 +336,7 @@ internal unsafe partial class Module1 {
 	/// </summary>
 	internal static int HeatAddAthlete(CLHeat* heat) {
 		int index = *(int*)((byte*)heat + 72);
-		AthleteArraySetSize((gi*)((byte*)heat + 64), index + 1, -1);
+		AthleteArraySetSize((AthleteArray*)((byte*)heat + 64), index + 1, -1);
 		return index;
 	}
 
@@ -363,12 +363,12 @@ internal unsafe partial class Module1 {
 		if (a != evt) {
 			memmove((byte*)a + 4, (byte*)evt + 4, 44);
 			*(int*)((byte*)a + 68) = *(int*)((byte*)evt + 68);
-			gk* rounds = (gk*)((byte*)a + 48), src = (gk*)((byte*)evt + 48);
+			RoundArray* rounds = (RoundArray*)((byte*)a + 48), src = (RoundArray*)((byte*)evt + 48);
 			RoundArraySetSize(rounds, src->m_nSize, -1);
 			for (int i = 0; i < src->m_nSize; i++) {
 				CopyRound(rounds->m_pData + i, src->m_pData + i);
 			}
-			CopyAffiliationArray((gl*)((byte*)a + 72), (gl*)((byte*)evt + 72));
+			CopyAffiliationArray((AffiliationArray*)((byte*)a + 72), (AffiliationArray*)((byte*)evt + 72));
 		}
 		return a;
 	}

@@ -52,39 +52,42 @@ internal struct CAffiliation {
 
 // CArray instances: vtable 0, m_pData 4, m_nSize 8, m_nMaxSize 12, m_nGrowBy 16.
 [StructLayout(LayoutKind.Explicit, Size = 20)]
-internal unsafe struct gc { [FieldOffset(4)] int p; [FieldOffset(8)] public int m_nSize; public CAthleteEvents* m_pData => (CAthleteEvents*)p; }
+internal unsafe struct AthleteEventsArray { [FieldOffset(4)] int p; [FieldOffset(8)] public int m_nSize; public CAthleteEvents* m_pData => (CAthleteEvents*)p; }
 [StructLayout(LayoutKind.Explicit, Size = 20)]
-internal unsafe struct gd { [FieldOffset(4)] int p; [FieldOffset(8)] public int m_nSize; public CStringEx* m_pData => (CStringEx*)p; }
+internal unsafe struct StringArray { [FieldOffset(4)] int p; [FieldOffset(8)] public int m_nSize; public CStringEx* m_pData => (CStringEx*)p; }
 [StructLayout(LayoutKind.Explicit, Size = 20)]
-internal unsafe struct ge { [FieldOffset(4)] int p; [FieldOffset(8)] public int m_nSize; public CMark* m_pData => (CMark*)p; }
+internal unsafe struct MarkArray { [FieldOffset(4)] int p; [FieldOffset(8)] public int m_nSize; public CMark* m_pData => (CMark*)p; }
 [StructLayout(LayoutKind.Explicit, Size = 20)]
-internal unsafe struct gf { [FieldOffset(4)] int p; [FieldOffset(8)] public int m_nSize; public CSplit* m_pData => (CSplit*)p; }
+internal unsafe struct SplitArray { [FieldOffset(4)] int p; [FieldOffset(8)] public int m_nSize; public CSplit* m_pData => (CSplit*)p; }
 [StructLayout(LayoutKind.Explicit, Size = 20)]
-internal unsafe struct gg { [FieldOffset(4)] int p; [FieldOffset(8)] public int m_nSize; public CRelayAthlete* m_pData => (CRelayAthlete*)p; }
+internal unsafe struct RelayAthleteArray { [FieldOffset(4)] int p; [FieldOffset(8)] public int m_nSize; public CRelayAthlete* m_pData => (CRelayAthlete*)p; }
 [StructLayout(LayoutKind.Explicit, Size = 20)]
-internal unsafe struct gh { [FieldOffset(4)] int p; [FieldOffset(8)] public int m_nSize; public double* m_pData => (double*)p; }
+internal unsafe struct DoubleArray { [FieldOffset(4)] int p; [FieldOffset(8)] public int m_nSize; public double* m_pData => (double*)p; }
 [StructLayout(LayoutKind.Explicit, Size = 20)]
-internal unsafe struct gk { [FieldOffset(4)] int p; [FieldOffset(8)] public int m_nSize; public CLRound* m_pData => (CLRound*)p; }
-[StructLayout(LayoutKind.Sequential, Size = 20)] internal struct fn { }
-[StructLayout(LayoutKind.Sequential, Size = 20)] internal struct gb { }
-[StructLayout(LayoutKind.Sequential, Size = 20)] internal struct gi { }
-[StructLayout(LayoutKind.Sequential, Size = 20)] internal struct gj { }
-[StructLayout(LayoutKind.Sequential, Size = 20)] internal struct gl { }
-[StructLayout(LayoutKind.Sequential, Size = 20)] internal struct gm { }
-[StructLayout(LayoutKind.Sequential, Size = 20)] internal struct gn { }
-[StructLayout(LayoutKind.Sequential, Size = 20)] internal struct go { }
-[StructLayout(LayoutKind.Sequential, Size = 20)] internal struct gp { }
-[StructLayout(LayoutKind.Sequential, Size = 20)] internal struct gq { }
-[StructLayout(LayoutKind.Sequential, Size = 20)] internal struct gr { }
+internal unsafe struct RoundArray { [FieldOffset(4)] int p; [FieldOffset(8)] public int m_nSize; public CLRound* m_pData => (CLRound*)p; }
+[StructLayout(LayoutKind.Sequential, Size = 20)] internal struct IntArray { }
+[StructLayout(LayoutKind.Sequential, Size = 20)] internal struct ShortArray { }
+[StructLayout(LayoutKind.Sequential, Size = 20)] internal struct AthleteArray { }
+[StructLayout(LayoutKind.Sequential, Size = 20)] internal struct HeatArray { }
+[StructLayout(LayoutKind.Sequential, Size = 20)] internal struct AffiliationArray { }
+[StructLayout(LayoutKind.Sequential, Size = 20)] internal struct EventArray { }
+[StructLayout(LayoutKind.Sequential, Size = 20)] internal struct PlacePointsArray { }
+[StructLayout(LayoutKind.Sequential, Size = 20)] internal struct ElemPosArray { }
+[StructLayout(LayoutKind.Sequential, Size = 20)] internal struct SeedInfoArray { }
+[StructLayout(LayoutKind.Sequential, Size = 20)] internal struct UIntArray { }
+[StructLayout(LayoutKind.Sequential, Size = 20)] internal struct MultiEventArray { }
 // Classes derived from the arrays above (their destructors call the base one), and the map.
-internal struct fm { } internal struct fv { } internal struct fw { } internal struct fy { } internal struct fz { }
-internal struct jk { } internal struct jl { } internal struct jm { } internal struct jn { } internal struct jo { }
-internal struct jp { } internal struct jq { } internal struct jr { } internal struct js { } internal struct kf { }
-internal struct kh { } internal struct ki { } internal struct kj { } internal struct ko { } internal struct kp { }
-internal struct kq { } internal struct kr { } internal struct kx { } internal struct ky { } internal struct lj { }
-internal struct lk { } internal struct ln { } internal struct lo { } internal struct lq { } internal struct mw { }
+internal struct IntList { } internal struct GridRowArray { } internal struct GridRow { }
+internal struct AthleteEventsList { } internal struct EventList { } internal struct jk { }
+internal struct jl { } internal struct jm { } internal struct jn { } internal struct jo { }
+internal struct jp { } internal struct jq { } internal struct jr { } internal struct js { }
+internal struct SeedInfoList { } internal struct kh { } internal struct ki { }
+internal struct RelayAthleteList { } internal struct ko { } internal struct SplitList { }
+internal struct kq { } internal struct kr { } internal struct kx { } internal struct ky { }
+internal struct UIntList { } internal struct ShortList { } internal struct BarHeightList { }
+internal struct lo { } internal struct lq { } internal struct PlacePointsList { }
 internal struct qr { }
-internal struct ga { internal struct CAssoc { } }
+internal struct CellIDMap { internal struct CAssoc { } }
 
 [StructLayout(LayoutKind.Explicit, Size = 376)]
 internal struct CAthlete {
@@ -106,15 +109,15 @@ internal struct CAthlete {
 	[FieldOffset(176)] public LTime FinalFinish;
 	[FieldOffset(192)] public int HasSEvtFinish;
 	[FieldOffset(196)] public LTime SEvtFinish;
-	[FieldOffset(212)] public gc Events;
-	[FieldOffset(232)] public gf Predecessors;
-	[FieldOffset(252)] public ge HistoricResults;
+	[FieldOffset(212)] public AthleteEventsArray Events;
+	[FieldOffset(232)] public SplitArray Predecessors;
+	[FieldOffset(252)] public MarkArray HistoricResults;
 	[FieldOffset(272)] public CMark TrialHJMark;
 	[FieldOffset(304)] public int HasHEHeat;
 	[FieldOffset(308)] public int Rule39_IAAF_Cat;
 	[FieldOffset(312)] public CStringEx SexParam;
-	[FieldOffset(316)] public gg RecentItems;
-	[FieldOffset(336)] public gd SEPoints;
+	[FieldOffset(316)] public RelayAthleteArray RecentItems;
+	[FieldOffset(336)] public StringArray SEPoints;
 	[FieldOffset(356)] public CStringEx ARR_CAU_PEN;
 	[FieldOffset(360)] public int HasSEvtResults;
 	[FieldOffset(364)] public int Flags;

@@ -30,7 +30,7 @@ internal unsafe partial class Module1 {
 		GridSetColumnCount(grid, 4);
 		GridSetFixedCounts(grid, 1, 0);
 		GridSetRow(grid, 0, "Bib", "Last name", "First name", "Affiliation");
-		gi* athletes = (gi*)((nint)view->m_dorteNiaDoc + 296);
+		AthleteArray* athletes = (AthleteArray*)((nint)view->m_dorteNiaDoc + 296);
 		for (int i = 0; i < *(int*)((nint)athletes + 8); i++) {
 			CAthlete* a = AthleteArrayGetAt(athletes, i);
 			if (AthletePasses(a, gender, type)) GridSetRow(grid, row++, Str(&a->Bib), Str(&a->LastName), Str(&a->FirstName), Str(&a->Affils.AffiliationCode));
@@ -67,7 +67,7 @@ internal unsafe partial class Module1 {
 		GridSetRow(grid, 0, "Event", "Rounds");
 		if (*(int*)((nint)grid + 268) < last + 2) GridSetRowCount(grid, last + 2);
 		for (int i = index; i <= last; i++) {
-			CLEvent* e = EventArrayGetAt((gm*)((nint)doc + 256), i);
+			CLEvent* e = EventArrayGetAt((EventArray*)((nint)doc + 256), i);
 			GridSetRow(grid, i + 1, GetEventNumber(e).ToString(), GetEventInfo(e).ToString());
 		}
 	}
@@ -108,7 +108,7 @@ internal unsafe partial class Module1 {
 
 	internal static int DorteNiaDocCountAthletes(CDorteNiaDoc* doc, ushort gender, ushort type) {
 		int n = 0;
-		for (int i = 0; i < *(int*)((nint)doc + 304); i++) if (AthletePasses(AthleteArrayGetAt((gi*)((nint)doc + 296), i), gender, type)) n++;
+		for (int i = 0; i < *(int*)((nint)doc + 304); i++) if (AthletePasses(AthleteArrayGetAt((AthleteArray*)((nint)doc + 296), i), gender, type)) n++;
 		return n;
 	}
 
@@ -121,7 +121,7 @@ internal unsafe partial class Module1 {
 	internal static void DorteNiaDocCopyAthletesWithSeparator(CDorteNiaDoc* doc, char separator) {
 		string text = "";
 		for (int i = 0; i < *(int*)((nint)doc + 304); i++) {
-			CAthlete* a = AthleteArrayGetAt((gi*)((nint)doc + 296), i);
+			CAthlete* a = AthleteArrayGetAt((AthleteArray*)((nint)doc + 296), i);
 			text += string.Join(separator.ToString(), Str(&a->Bib), Str(&a->LastName), Str(&a->FirstName), Str(&a->Affils.AffiliationCode), a->Gender) + "\r\n";
 		}
 		if (OpenClipboard(0) == 0) return;
@@ -141,7 +141,7 @@ internal unsafe partial class Module1 {
 		var mem = (char*)GetClipboardData(13);
 		string text = mem == null ? "" : new string(mem);
 		CloseClipboard();
-		gi* athletes = (gi*)((nint)doc + 296), saved = (gi*)((nint)doc + 316);
+		AthleteArray* athletes = (AthleteArray*)((nint)doc + 296), saved = (AthleteArray*)((nint)doc + 316);
 		AthleteArrayDestroy(saved);
 		CopyAthleteArray(saved, athletes);
 		*(int*)((nint)doc + 336) = 1;
@@ -167,7 +167,7 @@ internal unsafe partial class Module1 {
 			*(int*)((nint)doc + o) = *(int*)((nint)doc + o + 20);
 			*(int*)((nint)doc + o + 20) = t;
 		}
-		AthleteArrayDestroy((gi*)((nint)doc + 316));
+		AthleteArrayDestroy((AthleteArray*)((nint)doc + 316));
 		*(int*)((nint)doc + 336) = 0;
 		DocumentUpdateAllViews((CDocument*)doc, null, 4, null);
 	}
@@ -214,7 +214,7 @@ internal unsafe partial class Module1 {
 	// The purge of one gender (1 men, 2 women): PurgeMeetDlgClearTeamPoints, PurgeMeetDlgRemoveRelayTeams, PurgeMeetDlgRemoveIndividualAthletes in that order, then PurgeMeetDlgOnPurgeAll removes the events.
 	/// <summary>Zeroes that gender's team points in every affiliation (men +16, women +24).</summary>
 	internal static void PurgeMeetDlgClearTeamPoints(CPurgeMeetDlg* dlg, int gender) {
-		gl* affiliations = (gl*)((nint)PurgeDoc(dlg) + 276);
+		AffiliationArray* affiliations = (AffiliationArray*)((nint)PurgeDoc(dlg) + 276);
 		for (int i = 0; i < *(int*)((nint)affiliations + 8); i++) *(double*)((nint)AffiliationArrayGetAt(affiliations, i) + 8 + 8 * gender) = 0;
 	}
 
@@ -225,7 +225,7 @@ internal unsafe partial class Module1 {
 	internal static void PurgeMeetDlgRemoveIndividualAthletes(CPurgeMeetDlg* dlg, int gender) => RemoveAthletes(PurgeDoc(dlg), gender, 1);
 
 	static void RemoveAthletes(CDorteNiaDoc* doc, int gender, int type) {
-		gi* athletes = (gi*)((nint)doc + 296);
+		AthleteArray* athletes = (AthleteArray*)((nint)doc + 296);
 		for (int i = *(int*)((nint)athletes + 8) - 1; i >= 0; i--)
 			if (AthletePasses(AthleteArrayGetAt(athletes, i), gender, type)) ArrayRemoveAt(athletes, i, 1, 376, &DestroyAthlete);
 	}

@@ -8,7 +8,7 @@ using System.Windows.Forms;
         /// with 376-byte athlete records. An index of count or more, or below zero, throws instead
         /// of returning a pointer.
         /// </summary>
-        internal static CAthlete* AthleteArrayGetAt(gi* self, int nIndex)
+        internal static CAthlete* AthleteArrayGetAt(AthleteArray* self, int nIndex)
         {
             if (nIndex >= 0 && nIndex < *((int*)((int)self + 8)))
             {
@@ -22,7 +22,7 @@ using System.Windows.Forms;
         /// Setting past the end grows the array to nIndex + 1 first, so the slot exists before it
         /// is assigned. A negative index throws.
         /// </summary>
-        internal static void SetAthleteAtGrow(gi* self, int nIndex, CAthlete* newElement)
+        internal static void SetAthleteAtGrow(AthleteArray* self, int nIndex, CAthlete* newElement)
         {
             if (nIndex < 0)
             {
@@ -36,7 +36,7 @@ using System.Windows.Forms;
             CopyAthlete((CAthlete*)(nIndex * 376 + *((int*)((int)self + 4))), newElement);
         }
 
-        internal static CLHeat* HeatArrayGetAt(gj* self, int nIndex)
+        internal static CLHeat* HeatArrayGetAt(HeatArray* self, int nIndex)
         {
             if (nIndex >= 0 && nIndex < *((int*)((int)self + 8)))
             {
@@ -46,7 +46,7 @@ using System.Windows.Forms;
             return null;
         }
 
-        internal static CLRound* RoundArrayElementAt(gk* self, int nIndex)
+        internal static CLRound* RoundArrayElementAt(RoundArray* self, int nIndex)
         {
             if (nIndex >= 0 && nIndex < *((int*)((int)self + 8)))
             {
@@ -56,7 +56,7 @@ using System.Windows.Forms;
             return null;
         }
 
-        internal static CAffiliation* AffiliationArrayGetAt(gl* self, int nIndex)
+        internal static CAffiliation* AffiliationArrayGetAt(AffiliationArray* self, int nIndex)
         {
             if (nIndex >= 0 && nIndex < *((int*)((int)self + 8)))
             {
@@ -66,7 +66,7 @@ using System.Windows.Forms;
             return null;
         }
 
-        internal static void SetAffiliationAtGrow(gl* self, int nIndex, CAffiliation* newElement)
+        internal static void SetAffiliationAtGrow(AffiliationArray* self, int nIndex, CAffiliation* newElement)
         {
             if (nIndex < 0)
             {
@@ -169,7 +169,7 @@ using System.Windows.Forms;
             }
         }
 
-        internal static CLEvent* EventArrayGetAt(gm* self, int nIndex)
+        internal static CLEvent* EventArrayGetAt(EventArray* self, int nIndex)
         {
             if (nIndex >= 0 && nIndex < *((int*)((int)self + 8)))
             {
@@ -390,9 +390,9 @@ using System.Windows.Forms;
             return *((int*)((int)self + 20));
         }
 
-        internal static void ReleaseSeedInfoArray(kf* self)
+        internal static void ReleaseSeedInfoArray(SeedInfoList* self)
         {
-            SeedInfoArrayDestroy((gp*)self);
+            SeedInfoArrayDestroy((SeedInfoArray*)self);
         }
 
         internal static void AddEditEventDlgDoDataExchange(CAddEditEventDlg* self, CDataExchange* pDX)
@@ -507,12 +507,12 @@ using System.Windows.Forms;
         /// Returns the element at i_index (28-byte records) with no bounds check, so callers must
         /// pass a valid index.
         /// </summary>
-        internal static CSeedInfo* SeedInfoArrayElementAt(kf* self, int i_index)
+        internal static CSeedInfo* SeedInfoArrayElementAt(SeedInfoList* self, int i_index)
         {
             return (CSeedInfo*)(i_index * 0x1c + *((int*)((int)self + 4)));
         }
 
-        internal static int RoundArrayGetSize(gk* self)
+        internal static int RoundArrayGetSize(RoundArray* self)
         {
             return *((int*)((int)self + 8));
         }
@@ -521,7 +521,7 @@ using System.Windows.Forms;
         /// Self-assignment is skipped. Otherwise the size is set to the source count before
         /// copying, so the destination buffer holds every element.
         /// </summary>
-        internal static void CopySeedInfoArray(gp* self, gp* src)
+        internal static void CopySeedInfoArray(SeedInfoArray* self, SeedInfoArray* src)
         {
             if (self != src)
             {
@@ -534,7 +534,7 @@ using System.Windows.Forms;
         /// The count is written before the elements on store. On load it is read first and the
         /// array resized, so the bulk read has room.
         /// </summary>
-        internal static void SerializeSeedInfoArray(gp* self, CArchive* ar)
+        internal static void SerializeSeedInfoArray(SeedInfoArray* self, CArchive* ar)
         {
             if ((*((int*)((int)ar + 0x18)) & 1) == 0)
             {
@@ -548,7 +548,7 @@ using System.Windows.Forms;
             SerializeSeedInfoElements(ar, (CSeedInfo*)*((int*)((int)self + 4)), *((int*)((int)self + 8)));
         }
 
-        internal static void SerializeMultiEventArray(gr* self, CArchive* ar)
+        internal static void SerializeMultiEventArray(MultiEventArray* self, CArchive* ar)
         {
             if ((*((int*)((int)ar + 0x18)) & 1) == 0)
             {
@@ -637,7 +637,7 @@ using System.Windows.Forms;
         /// <summary>
         /// Elements are 4 bytes wide, so each slot is a pointer-sized value.
         /// </summary>
-        internal static CMultiEvent* MultiEventArrayGetAt(gr* self, int nIndex)
+        internal static CMultiEvent* MultiEventArrayGetAt(MultiEventArray* self, int nIndex)
         {
             if (nIndex >= 0 && nIndex < *((int*)((int)self + 8)))
             {
@@ -702,12 +702,12 @@ using System.Windows.Forms;
 
         internal static void lki(kh* self)
         {
-            AthleteArrayDestroy((gi*)self);
+            AthleteArrayDestroy((AthleteArray*)self);
         }
 
         internal static void lkm(ki* self)
         {
-            AthleteArrayDestroy((gi*)self);
+            AthleteArrayDestroy((AthleteArray*)self);
         }
 
         internal static void AddEditRelayDlgDoDataExchange(CAddEditRelayDlg* self, CDataExchange* pDX)
@@ -743,7 +743,7 @@ using System.Windows.Forms;
             *((int*)((int)self + 0xba4)) = SendMessageW(huwnd, 0x147, 0, 0);
         }
 
-        internal static void CopyRelayAthleteArray(gg* self, gg* src)
+        internal static void CopyRelayAthleteArray(RelayAthleteArray* self, RelayAthleteArray* src)
         {
             if (self != src)
             {
@@ -752,7 +752,7 @@ using System.Windows.Forms;
             }
         }
 
-        internal static void CopyAthleteArray(gi* self, gi* src)
+        internal static void CopyAthleteArray(AthleteArray* self, AthleteArray* src)
         {
             if (self != src)
             {
@@ -764,7 +764,7 @@ using System.Windows.Forms;
         /// <summary>
         /// Same store/load order as for seed info: the count first, then the 376-byte records.
         /// </summary>
-        internal static void SerializeAthleteArray(gi* self, CArchive* ar)
+        internal static void SerializeAthleteArray(AthleteArray* self, CArchive* ar)
         {
             if ((*((int*)((int)ar + 0x18)) & 1) == 0)
             {
@@ -887,8 +887,8 @@ using System.Windows.Forms;
         internal static void AdvancementSelectionDlgOnClear(CAdvancementSelectionDlg* self)
         {
             CWndEnableWindow(CWndGetDlgItem((CWnd*)self, 0x3fe), 1);
-            IntArraySetSize((fn*)((int)self + 304), 0, -1);
-            IntArraySetSize((fn*)((int)self + 324), 0, -1);
+            IntArraySetSize((IntArray*)((int)self + 304), 0, -1);
+            IntArraySetSize((IntArray*)((int)self + 324), 0, -1);
             SendMessageW(*((HWND__**)((int)self + 180)), 0x184, 0, 0);
         }
 
@@ -1175,28 +1175,28 @@ using System.Windows.Forms;
             return CDialogPreTranslateMessage((CDialog*)self, pMsg);
         }
 
-        internal static void ReleaseAthleteEventsArray(fy* self)
+        internal static void ReleaseAthleteEventsArray(AthleteEventsList* self)
         {
-            AthleteEventsArrayDestroy((gc*)self);
+            AthleteEventsArrayDestroy((AthleteEventsArray*)self);
         }
 
         internal static void lnq(ko* self)
         {
-            StringArrayDestroy((gd*)self);
+            StringArrayDestroy((StringArray*)self);
         }
 
         internal static void lnr(jq* self)
         {
-            MarkArrayDestroy((ge*)self);
+            MarkArrayDestroy((MarkArray*)self);
         }
 
-        internal static void ReleaseSplitArray(kp* self)
+        internal static void ReleaseSplitArray(SplitList* self)
         {
-            SplitArrayDestroy((gf*)self);
+            SplitArrayDestroy((SplitArray*)self);
         }
 
-        internal static void ReleaseRelayAthleteArray(kj* self)
+        internal static void ReleaseRelayAthleteArray(RelayAthleteList* self)
         {
-            RelayAthleteArrayDestroy((gg*)self);
+            RelayAthleteArrayDestroy((RelayAthleteArray*)self);
         }
     }
