@@ -90,13 +90,13 @@ namespace CrystalReportsPreview
 		private void ExportToHTML4_Click(object sender, EventArgs e)
 		{
 
-			SaveFileDialog SaveFileDialogResult = new SaveFileDialog();
-			SaveFileDialogResult.Filter = "HTML Files (*.html)|*.html";
-			SaveFileDialogResult.Title = saveHTMLText;
-			SaveFileDialogResult.RestoreDirectory = true;
-			if (SaveFileDialogResult.ShowDialog() == DialogResult.OK && SaveFileDialogResult.FileName != "")
+			SaveFileDialog saveFileDialog = new SaveFileDialog();
+			saveFileDialog.Filter = "HTML Files (*.html)|*.html";
+			saveFileDialog.Title = saveHTMLText;
+			saveFileDialog.RestoreDirectory = true;
+			if (saveFileDialog.ShowDialog() == DialogResult.OK && saveFileDialog.FileName != "")
 			{
-				thisDocument.ExportToDisk(ExportFormatType.HTML40, SaveFileDialogResult.FileName);
+				thisDocument.ExportToDisk(ExportFormatType.HTML40, saveFileDialog.FileName);
 				MessageBox.Show(saveCompleteText, "DorteNia");
 
 			}
@@ -124,17 +124,17 @@ namespace CrystalReportsPreview
 				return;
 			}
 
-			SaveFileDialog SaveFileDialogResult = new SaveFileDialog();
-			SaveFileDialogResult.Filter = "HTML Files (*.html)|*.html";
-			SaveFileDialogResult.Title = saveFlatHTMLText;
-			SaveFileDialogResult.RestoreDirectory = true;
-			if (SaveFileDialogResult.ShowDialog() == DialogResult.OK && SaveFileDialogResult.FileName != "")
+			SaveFileDialog saveFileDialog = new SaveFileDialog();
+			saveFileDialog.Filter = "HTML Files (*.html)|*.html";
+			saveFileDialog.Title = saveFlatHTMLText;
+			saveFileDialog.RestoreDirectory = true;
+			if (saveFileDialog.ShowDialog() == DialogResult.OK && saveFileDialog.FileName != "")
 			{
 				// The report is first exported as plain text beside the chosen file, with ".tmp"
 				// appended to its name, and that text is then rewritten into the HTML file, its
 				// lines HTML-encoded.
-				thisDocument.ExportToDisk(ExportFormatType.Text, SaveFileDialogResult.FileName + ".tmp");
-				StreamWriter writer = new StreamWriter(SaveFileDialogResult.FileName);
+				thisDocument.ExportToDisk(ExportFormatType.Text, saveFileDialog.FileName + ".tmp");
+				StreamWriter writer = new StreamWriter(saveFileDialog.FileName);
 				writer.WriteLine("<HTML>");
 				writer.WriteLine("<BODY>");
 				writer.WriteLine("<P>");
@@ -146,7 +146,7 @@ namespace CrystalReportsPreview
 				int skipLimit = 0;
 				string lastEventName = "";
 
-				foreach (string line in File.ReadLines(SaveFileDialogResult.FileName + ".tmp"))
+				foreach (string line in File.ReadLines(saveFileDialog.FileName + ".tmp"))
 				{
 					if (skipping)
 					{
@@ -207,10 +207,10 @@ namespace CrystalReportsPreview
 						{
 							// This builds an underline of '=' as long as the line, so a
 							// 12-character affiliation gets 12 '='.
-							string line2 = "".PadLeft(newLine.Length, '=');
-							writer.WriteLine(line2);
+							string underline = "".PadLeft(newLine.Length, '=');
+							writer.WriteLine(underline);
 							writer.WriteLine(WebUtility.HtmlEncode(newLine));
-							writer.WriteLine(line2);
+							writer.WriteLine(underline);
 						}
 						else
 						{
@@ -226,7 +226,7 @@ namespace CrystalReportsPreview
 				writer.WriteLine("</BODY>");
 				writer.WriteLine("</HTML>");
 				writer.Close();
-				File.Delete(SaveFileDialogResult.FileName + ".tmp");
+				File.Delete(saveFileDialog.FileName + ".tmp");
 
 				MessageBox.Show(saveCompleteText, "DorteNia");
 
