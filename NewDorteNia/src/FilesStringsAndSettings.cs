@@ -40,7 +40,7 @@ internal partial class Module1 {
 		}
 		// Bit 0 of the archive flag word set means loading: elements are read. Clear means
 		// storing: elements are written.
-		if ((*(int*)((byte*)ar + 24) & 1) != 0) {
+		if ((ar->m_nMode & 1) != 0) {
 			remaining = (uint)nCount;
 			cursor = pElements;
 			if ((uint)nCount > 0) {
@@ -90,7 +90,7 @@ internal partial class Module1 {
 		if (nCount != 0 && pElements == null) {
 			AfxThrowInvalidArgException();
 		}
-		if ((*(int*)((byte*)ar + 24) & 1) != 0) {
+		if ((ar->m_nMode & 1) != 0) {
 			remaining = (uint)nCount;
 			cursor = pElements;
 			if ((uint)nCount > 0) {
@@ -154,9 +154,8 @@ internal partial class Module1 {
 	/// ahead of the data.
 	/// </summary>
 	internal static unsafe void SerializeIntArray(IntArray* self, CArchive* ar) {
-		if ((*(int*)((byte*)ar + 24) & 1) != 0) {
-			uint count = CArchiveReadCount(ar);
-			IntArraySetSize(self, (int)count, -1);
+		if ((ar->m_nMode & 1) != 0) {
+			IntArraySetSize(self, (int)CArchiveReadCount(ar), -1);
 		} else {
 			CArchiveWriteCount(ar, (uint)(*(int*)((byte*)self + 8)));
 		}
@@ -244,8 +243,8 @@ internal partial class Module1 {
 	}
 
 	/// <summary>
-	/// A value of 3 in the field read by FileGetWriteFormat is resolved before writing: it takes jug's value, or 1
-	/// when jug is also 3. Only 1 writes the U+FEFF byte-order mark, and the result is what FileWriteChar
+	/// A value of 3 in the field read by FileGetWriteFormat is resolved before writing: it takes FileGetReadFormat's value, or 1
+	/// when FileGetReadFormat is also 3. Only 1 writes the U+FEFF byte-order mark, and the result is what FileWriteChar
 	/// returns for it. Every other value writes nothing and returns 0.
 	/// </summary>
 	internal static unsafe int FileWriteByteOrderMark(CFileEx* self) {
@@ -299,7 +298,7 @@ internal partial class Module1 {
 		return self;
 	}
 
-	internal static unsafe void FileGetName(CFileEx* self, CStringEx* _name, bool getExtension) {
+	internal static unsafe void FileGetName(CFileEx* self, CStringEx* name, bool getExtension) {
 		int length;
 		int extension;
 		// int.MaxValue takes everything to the end. Without an extension being asked for, the
@@ -311,7 +310,7 @@ internal partial class Module1 {
 				length = extension - FileGetNameStart(self) - 1;
 			}
 		}
-		StringCopyRange((CStringEx*)((byte*)self + 24), _name, FileGetNameStart(self), length);
+		StringCopyRange((CStringEx*)((byte*)self + 24), name, FileGetNameStart(self), length);
 	}
 
 	/// <summary>
@@ -363,23 +362,23 @@ internal partial class Module1 {
 	/// Keeps the directory part without the trailing backslash. When there is no backslash the
 	/// result is cut to zero length.
 	/// </summary>
-	internal static unsafe void FileGetFolder(CFileEx* self, CStringEx* s) {
+	internal static unsafe void FileGetFolder(CFileEx* self, CStringEx* folder) {
 		int length;
-		FileGetPath(self, s);
+		FileGetPath(self, folder);
 		if (0 > FileGetLastBackslash(self)) {
 			length = 0;
 		} else {
 			length = FileGetLastBackslash(self);
 		}
-		StringTruncate(s, length);
+		StringTruncate(folder, length);
 	}
 
 	/// <summary>
 	/// The old path is released before the other file's path is assigned.
 	/// </summary>
-	internal static unsafe void FileCopyPath(CFileEx* self, CFileEx* f) {
+	internal static unsafe void FileCopyPath(CFileEx* self, CFileEx* other) {
 		CStringEmpty((CSimpleStringT*)((byte*)self + 24));
-		CStringAppend((CStringT*)((byte*)self + 24), (CSimpleStringT*)((byte*)f + 24));
+		CStringAppend((CStringT*)((byte*)self + 24), (CSimpleStringT*)((byte*)other + 24));
 	}
 
 	internal static unsafe void SetFlag(int* flags, int flag, bool set) {
@@ -583,9 +582,8 @@ internal partial class Module1 {
 	/// Same count-then-elements layout as the int array serializer, with 32-byte position records.
 	/// </summary>
 	internal static unsafe void SerializeElemPosArray(ElemPosArray* self, CArchive* ar) {
-		if ((*(int*)((byte*)ar + 24) & 1) != 0) {
-			uint count = CArchiveReadCount(ar);
-			ElemPosArraySetSize(self, (int)count, -1);
+		if ((ar->m_nMode & 1) != 0) {
+			ElemPosArraySetSize(self, (int)CArchiveReadCount(ar), -1);
 		} else {
 			CArchiveWriteCount(ar, (uint)(*(int*)((byte*)self + 8)));
 		}
@@ -600,7 +598,7 @@ internal partial class Module1 {
 		if (nCount != 0 && pElements == null) {
 			AfxThrowInvalidArgException();
 		}
-		if ((*(int*)((byte*)ar + 24) & 1) != 0) {
+		if ((ar->m_nMode & 1) != 0) {
 			remaining = (uint)nCount;
 			cursor = pElements;
 			if ((uint)nCount > 0) {
@@ -668,8 +666,7 @@ internal partial class Module1 {
 		} else {
 			wait = timeout;
 		}
-		uint milliseconds = (uint)wait;
-		switch (WaitForSingleObject(*(int*)self, milliseconds)) {
+		switch (WaitForSingleObject(*(int*)self, (uint)wait)) {
 			case 0:
 			case 128: {
 				acquired = true;
@@ -704,8 +701,8 @@ internal partial class Module1 {
 		return (short)(state >> 16 & 32767);
 	}
 
-	internal static unsafe void jxx(KRNode* self, bool x) {
-		SetFlag((int*)((byte*)self + 28), 4, x);
+	internal static unsafe void jxx(KRNode* self, bool set) {
+		SetFlag((int*)((byte*)self + 28), 4, set);
 	}
 
 	/// <summary>
@@ -1055,8 +1052,8 @@ internal partial class Module1 {
 	/// <summary>
 	/// Swaps bytes 0 and 3 and bytes 1 and 2, so 0x11223344 becomes 0x44332211.
 	/// </summary>
-	internal static unsafe void ReverseEndian(uint* p) {
-		byte* bytes = (byte*)p;
+	internal static unsafe void ReverseEndian(uint* value) {
+		byte* bytes = (byte*)value;
 		byte second;
 		byte first = bytes[0];
 		bytes[0] = bytes[3];
