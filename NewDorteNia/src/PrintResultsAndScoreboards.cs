@@ -30,10 +30,10 @@ internal static unsafe void WndOnSizeClipboard(CWnd* wnd, CWnd* pClipAppWnd, voi
 /// </summary>
 internal static unsafe Control WinFormsControlSiteGetControl(CWinFormsControlSite* site)
 {
-  CWinFormsControlSite* helper = (CWinFormsControlSite*) ((nint) site + 240L);
-  if (GcRootGetTarget((gcroot*) helper) == null || GcRootDereference((gcroot*) helper).m_pControl == null)
+  gcroot* helper = (gcroot*) ((nint) site + 240L);
+  if (GcRootGetTarget(helper) == null || GcRootDereference(helper).m_pControl == null)
     AfxThrowInvalidArgException();
-  return GcRootDereference((gcroot*) helper).m_pControl;
+  return GcRootDereference(helper).m_pControl;
 }
 
 /// <summary>
@@ -102,10 +102,10 @@ internal static unsafe void DDX_ManagedControl(CDataExchange* pDX, int nIDC, CWi
 
 internal static unsafe HWND__* WinFormsControlGetControlHandle(CWinFormsControl* control)
 {
-  CWinFormsControlSite* ptr = (CWinFormsControlSite*) (*(int*) ((nint) control + 108L));
+  CWinFormsControlSite* site = (CWinFormsControlSite*) (*(int*) ((nint) control + 108L));
   Control ctrl = null;
-  if (ptr != null)
-    ctrl = WinFormsControlSiteGetControl(ptr);
+  if (site != null)
+    ctrl = WinFormsControlSiteGetControl(site);
   return ctrl == null ? null : (HWND__*) (void*) ctrl.Handle;
 }
 
@@ -322,24 +322,18 @@ internal static unsafe bool IsRelayAthleteEmpty(CRelayAthlete* athlete)
 /// Copy assignment. Self-assignment is a no-op. The field at +24 is copied only when the source
 /// value is non-zero, so a zero source keeps the target's own value.
 /// </summary>
-internal static unsafe CRelayAthlete* CopyRelayAthlete(CRelayAthlete* athlete, CRelayAthlete* ath)
+internal static unsafe CRelayAthlete* CopyRelayAthlete(CRelayAthlete* athlete, CRelayAthlete* source)
 {
-  if (athlete != ath)
+  if (athlete != source)
   {
-    CStringT* ptr = (CStringT*) ((nint) ath + 4L);
-    CStringT* owner = (CStringT*) ((nint) athlete + 4L);
-    CStringAssign(owner, ptr);
-    *(ushort*) ((nint) athlete + 8L) = *(ushort*) ((nint) ath + 8L);
-    CStringT* ptr2 = (CStringT*) ((nint) ath + 12L);
-    owner = (CStringT*) ((nint) athlete + 12L);
-    CStringAssign(owner, ptr2);
-    CStringT* ptr3 = (CStringT*) ((nint) ath + 16L);
-    owner = (CStringT*) ((nint) athlete + 16L);
-    CStringAssign(owner, ptr3);
-    *(ushort*) ((nint) athlete + 20L) = *(ushort*) ((nint) ath + 20L);
-    uint i = (uint) (*(int*) ((nint) ath + 24L));
-    if (i != 0U)
-      *(int*) ((nint) athlete + 24L) = (int) i;
+    CStringAssign((CStringT*) ((nint) athlete + 4L), (CStringT*) ((nint) source + 4L));
+    *(ushort*) ((nint) athlete + 8L) = *(ushort*) ((nint) source + 8L);
+    CStringAssign((CStringT*) ((nint) athlete + 12L), (CStringT*) ((nint) source + 12L));
+    CStringAssign((CStringT*) ((nint) athlete + 16L), (CStringT*) ((nint) source + 16L));
+    *(ushort*) ((nint) athlete + 20L) = *(ushort*) ((nint) source + 20L);
+    int value = *(int*) ((nint) source + 24L);
+    if (value != 0)
+      *(int*) ((nint) athlete + 24L) = value;
   }
   return athlete;
 }
@@ -416,7 +410,7 @@ internal static unsafe int CompareRoundDateTime(CLRound* rnd1, CLRound* rnd2, in
 /// </summary>
 internal static unsafe void SerializeHeatArray(HeatArray* list, CArchive* ar)
 {
-  if ((*(int*) ((nint) ar + 24L) & 1) == 0)
+  if ((ar->m_nMode & 1) == 0)
     CArchiveWriteCount(ar, (uint) (*(int*) ((nint) list + 8L)));
   else
     HeatArraySetSize(list, (int) CArchiveReadCount(ar), -1);
@@ -431,10 +425,10 @@ internal static unsafe void SerializeHeatElements(CArchive* ar, CLHeat* pElement
 {
   if (nCount != 0 && pElements == null)
     AfxThrowInvalidArgException();
-  if ((*(int*) ((nint) ar + 24L) & 1) == 0)
+  if ((ar->m_nMode & 1) == 0)
   {
     uint remaining = (uint) nCount;
-    CLHeat* ptr = pElements;
+    CLHeat* cursor = pElements;
     while (remaining > 0U)
     {
       uint chunk;
@@ -445,32 +439,32 @@ internal static unsafe void SerializeHeatElements(CArchive* ar, CLHeat* pElement
       else
         chunk = remaining;
       uint size = chunk * 88U;
-      CArchiveWrite(ar, ptr, size);
+      CArchiveWrite(ar, cursor, size);
       remaining -= chunk;
-      ptr = (CLHeat*) ((nint) ptr + (int) size);
+      cursor = (CLHeat*) ((nint) cursor + (int) size);
     }
   }
   else
   {
     uint remaining = (uint) nCount;
-    CLHeat* ptr2 = pElements;
+    CLHeat* cursor = pElements;
     while (remaining > 0U)
     {
-      uint length;
+      uint chunk;
       if (remaining >= 24403223U)
-        length = 24403223U;
+        chunk = 24403223U;
       else
-        length = remaining;
-      uint size = length * 88U;
+        chunk = remaining;
+      uint size = chunk * 88U;
       // A short read means the archive ended early, so it raises an archive exception instead of
       // leaving part of the buffer filled.
-      if (CArchiveRead(ar, ptr2, size) != size)
+      if (CArchiveRead(ar, cursor, size) != size)
       {
         AfxThrowArchiveException(3, 0);
         return;
       }
-      remaining -= length;
-      ptr2 = (CLHeat*) ((nint) ptr2 + (int) size);
+      remaining -= chunk;
+      cursor = (CLHeat*) ((nint) cursor + (int) size);
     }
   }
 }
@@ -499,43 +493,43 @@ internal static unsafe int CountScoreboardSettingsGroups()
 /// </summary>
 internal static unsafe KRGroup* GetScoreboardSettingsGroupAt(int index)
 {
-  KRGroup* krGroupPtr = null;
+  KRGroup* group = null;
   if (index >= 0)
   {
-    int num;
+    int previousIndex;
     do
     {
-      krGroupPtr = GetNextScoreboardSettingsGroup(krGroupPtr);
-      if (krGroupPtr == null)
+      group = GetNextScoreboardSettingsGroup(group);
+      if (group == null)
         break;
-      num = index;
+      previousIndex = index;
       index = index - 1;
     }
-    while (num > 0);
+    while (previousIndex > 0);
   }
-  return krGroupPtr;
+  return group;
 }
 
 /// <summary>
 /// Same positional walk as GetScoreboardSettingsGroupAt, applied to the string list.
 /// </summary>
-internal static unsafe KRString* GetScoreboardSettingsStringAt(int i)
+internal static unsafe KRString* GetScoreboardSettingsStringAt(int index)
 {
-  KRString* krStringPtr = null;
-  if (i >= 0)
+  KRString* str = null;
+  if (index >= 0)
   {
-    int num;
+    int previousIndex;
     do
     {
-      krStringPtr = GetNextScoreboardSettingsString(krStringPtr);
-      if (krStringPtr == null)
+      str = GetNextScoreboardSettingsString(str);
+      if (str == null)
         break;
-      num = i;
-      i = i - 1;
+      previousIndex = index;
+      index = index - 1;
     }
-    while (num > 0);
+    while (previousIndex > 0);
   }
-  return krStringPtr;
+  return str;
 }
 
 /// <summary>
@@ -559,8 +553,8 @@ internal static unsafe CScoreboards.State* ScoreboardsStateInit(CScoreboards.Sta
 /// </summary>
 internal static unsafe void ScoreboardsClearHeat(CScoreboards* boards, CLEvent* evt, CLRound* round, CLHeat* heat)
 {
-  CScoreboards* thisPtr = (CScoreboards*) ((nint) boards + 188L);
-  MutexLock((KMutex*) thisPtr, -1, 0);
+  KMutex* mutex = (KMutex*) ((nint) boards + 188L);
+  MutexLock(mutex, -1, 0);
   *(int*) ((nint) boards + 160L) = 0;
   *(int*) ((nint) boards + 164L) = 0;
   *(int*) ((nint) boards + 168L) = 0;
@@ -569,23 +563,23 @@ internal static unsafe void ScoreboardsClearHeat(CScoreboards* boards, CLEvent* 
   *(int*) ((nint) boards + 180L) = 0;
   *(sbyte*) ((nint) boards + 184L) = (sbyte) 0;
   *(int*) ((nint) boards + 152L) = 0;
-  MutexUnlock((KMutex*) thisPtr, 0);
+  MutexUnlock(mutex, 0);
 }
 
-internal static unsafe void ScoreboardsSetStandardShown(CScoreboards* boards, [MarshalAs(UnmanagedType.U1)] bool x)
+internal static unsafe void ScoreboardsSetStandardShown(CScoreboards* boards, [MarshalAs(UnmanagedType.U1)] bool shown)
 {
-  CScoreboards* thisPtr = (CScoreboards*) ((nint) boards + 188L);
-  MutexLock((KMutex*) thisPtr, -1, 0);
-  *(bool*) ((nint) boards + 192L) = x;
-  MutexUnlock((KMutex*) thisPtr, 0);
+  KMutex* mutex = (KMutex*) ((nint) boards + 188L);
+  MutexLock(mutex, -1, 0);
+  *(bool*) ((nint) boards + 192L) = shown;
+  MutexUnlock(mutex, 0);
 }
 
-internal static unsafe void ScoreboardsSetGoSoonShown(CScoreboards* boards, [MarshalAs(UnmanagedType.U1)] bool x)
+internal static unsafe void ScoreboardsSetGoSoonShown(CScoreboards* boards, [MarshalAs(UnmanagedType.U1)] bool shown)
 {
-  CScoreboards* thisPtr = (CScoreboards*) ((nint) boards + 188L);
-  MutexLock((KMutex*) thisPtr, -1, 0);
-  *(bool*) ((nint) boards + 193L) = x;
-  MutexUnlock((KMutex*) thisPtr, 0);
+  KMutex* mutex = (KMutex*) ((nint) boards + 188L);
+  MutexLock(mutex, -1, 0);
+  *(bool*) ((nint) boards + 193L) = shown;
+  MutexUnlock(mutex, 0);
 }
 
 /// <summary>
@@ -594,20 +588,20 @@ internal static unsafe void ScoreboardsSetGoSoonShown(CScoreboards* boards, [Mar
 /// </summary>
 internal static unsafe MessageText* ScoreboardsGetNextMessage(CScoreboards* boards, MessageText* message)
 {
-  int num;
+  int next;
   if (message == null)
-    num = *(int*) ((nint) boards + 208L);
+    next = *(int*) ((nint) boards + 208L);
   else
-    num = *(int*) ((nint) message + 8L);
-  return (MessageText*) num;
+    next = *(int*) ((nint) message + 8L);
+  return (MessageText*) next;
 }
 
 internal static unsafe void ScoreboardsRequestRefresh(CScoreboards* boards)
 {
-  CScoreboards* thisPtr = (CScoreboards*) ((nint) boards + 188L);
-  MutexLock((KMutex*) thisPtr, -1, 0);
+  KMutex* mutex = (KMutex*) ((nint) boards + 188L);
+  MutexLock(mutex, -1, 0);
   *(sbyte*) ((nint) boards + 216L) = (sbyte) 1;
-  MutexUnlock((KMutex*) thisPtr, 0);
+  MutexUnlock(mutex, 0);
 }
 
 internal static void nvn()
@@ -628,26 +622,26 @@ internal static unsafe bool ScoreboardOnConnectionChange(KRString* source, CStri
 /// </summary>
 internal static unsafe void ScoreboardWriteText(CScoreboard* board, CStringEx* text)
 {
-  uint num;
+  uint handle;
   if (*(int*) ((nint) gBufferScoreboardOutput + 32L) != 0)
   {
     int index = 0;
-    if (0 < (int) CStringGetLength((CSimpleStringT*) (void*) text))
+    if (0 < CStringGetLength((CSimpleStringT*) text))
     {
-      CScoreboard* thisPtr = (CScoreboard*) ((nint) board + 132L);
+      CStringT* buffer = (CStringT*) ((nint) board + 132L);
       do
       {
-        CStringAppend((CStringT*) (void*) thisPtr, StringGetAt(text, index));
+        CStringAppend(buffer, StringGetAt(text, index));
         ++index;
       }
-      while (index < CStringGetLength((CSimpleStringT*) (void*) text));
+      while (index < CStringGetLength((CSimpleStringT*) text));
     }
   }
   else
   {
-    num = (uint) (*(int*) ((nint) board + 124L));
-    if (num != 0U)
-      StreamWriteString((KStream*)num, text);
+    handle = (uint) (*(int*) ((nint) board + 124L));
+    if (handle != 0U)
+      StreamWriteString((KStream*)handle, text);
   }
 }
 
@@ -667,34 +661,34 @@ internal static unsafe bool ScoreboardOnLayoutChange(KRString* source, CStringEx
 internal static unsafe void ScoreboardFreeSections(CScoreboard* board)
 {
   *(int*) ((nint) board + 344L) = 0;
-  CScoreboard* slot = (CScoreboard*) ((nint) board + 28L);
+  int* slot = (int*) ((nint) board + 28L);
   int position = 1;
   for (uint remaining = 23U; remaining > 0U; --remaining)
   {
-    if (*(int*) slot != 0)
+    if (*slot != 0)
     {
       int current = position;
       if (current < 23)
       {
-        CScoreboard* later = (CScoreboard*) ((nint) slot + 4L);
+        int* later = (int*) ((nint) slot + 4L);
         // It scans only the slots after the current one, 23 - position of them; earlier duplicates
         // were already cleared.
         for (int count = 23 - current; count > 0; --count)
         {
-          if (*(int*) later == *(int*) slot)
-            *(int*) later = 0;
-          later = (CScoreboard*) ((nint) later + 4L);
+          if (*later == *slot)
+            *later = 0;
+          later = (int*) ((nint) later + 4L);
         }
       }
-      CScoreboard.LSSSection* section = (CScoreboard.LSSSection*) (*(int*) slot);
+      CScoreboard.LSSSection* section = (CScoreboard.LSSSection*) (*slot);
       if (section != null)
       {
         SparseArrayDestroy((KSparseArray*) section);
         delete((void*) section);
       }
-      *(int*) slot = 0;
+      *slot = 0;
     }
-    slot = (CScoreboard*) ((nint) slot + 4L);
+    slot = (int*) ((nint) slot + 4L);
     position = position + 1;
   }
 }
@@ -718,11 +712,11 @@ internal static unsafe void nwg(CScoreboard* board, bool* dataSent, bool* noDela
 /// </summary>
 internal static unsafe void nwi(CScoreboard* board)
 {
-  CScoreboard* thisPtr = (CScoreboard*) ((nint) board + 24L);
-  MutexLock((KMutex*) thisPtr, -1, 0);
+  KMutex* mutex = (KMutex*) ((nint) board + 24L);
+  MutexLock(mutex, -1, 0);
   *(int*) ((nint) board + 172L) = 0;
   *(int*) ((nint) board + 340L) = 0;
-  MutexUnlock((KMutex*) thisPtr, 0);
+  MutexUnlock(mutex, 0);
 }
 
 internal static unsafe CScoreboard.SSI* ScoreboardSsiInit(CScoreboard.SSI* item, CScoreboard.LSSSection* section, int index)
@@ -806,23 +800,23 @@ internal static unsafe void ScoreboardFormatTime(CScoreboard* board, CStringEx* 
     return;
   TimeFormat(time, text, precision, 0, 0);
   char separator = gDecimalSeparator;
-  int position = (int) CStringFind((CStringT*) (void*) text, separator, 0);
+  int position = CStringFind((CStringT*) text, separator, 0);
   if (position == -1)
   {
-    CStringAppend((CStringT*) (void*) text, separator);
-    position = (int) CStringFind((CStringT*) (void*) text, separator, 0);
+    CStringAppend((CStringT*) text, separator);
+    position = CStringFind((CStringT*) text, separator, 0);
   }
   if (position < 0)
     return;
   // The space count is position + 4 - length. For example, separator at 2 in a 4-character text
   // gives 2.
-  StringInsert(text, ' ', (int) CStringGetLength((CSimpleStringT*) (void*) text), position - (int) CStringGetLength((CSimpleStringT*) (void*) text) + 4);
+  StringInsert(text, ' ', CStringGetLength((CSimpleStringT*) text), position - CStringGetLength((CSimpleStringT*) text) + 4);
 }
 
-internal static unsafe void ScoreboardWriteOffsetAndCount(CScoreboard* board, int offset, int num)
+internal static unsafe void ScoreboardWriteOffsetAndCount(CScoreboard* board, int offset, int count)
 {
   ScoreboardWriteAttribute(board, *(int*) ((nint) board + 96L));
-  ScoreboardWriteOffsetAndCount(board, offset, num, *(int*) ((nint) board + 104L));
+  ScoreboardWriteOffsetAndCount(board, offset, count, *(int*) ((nint) board + 104L));
   ScoreboardWriteAttribute(board, *(int*) ((nint) board + 100L));
 }
 
@@ -887,19 +881,19 @@ internal static unsafe ushort ScoreboardCrc16Byte(CScoreboard* board, int value)
 internal static unsafe int ScoreboardCrc16(CScoreboard* board, CStringEx* text, int n)
 {
   int index = 0;
-  ushort initialCrc = 0;
+  ushort crc = 0;
   if (0 < n)
   {
     do
     {
       // Only the low 8 bits of each character take part, so characters above 255 are truncated.
-      int value = (byte) StringGetAt(text, index) ^ (int) initialCrc >> 8;
-      initialCrc = (ushort) ((uint) ScoreboardCrc16Byte(board, value) ^ (uint) initialCrc << 8);
+      int value = (byte) StringGetAt(text, index) ^ (int) crc >> 8;
+      crc = (ushort) ((uint) ScoreboardCrc16Byte(board, value) ^ (uint) crc << 8);
       ++index;
     }
     while (index < n);
   }
-  return (int) initialCrc;
+  return (int) crc;
 }
 
 /// <summary>
@@ -947,26 +941,26 @@ internal static unsafe int ScoreboardSumChecksum(CScoreboard* board, CStringEx* 
 /// </summary>
 internal static unsafe int ScoreboardReflectedCrc16(CScoreboard* board, CStringEx* text, int n, int seed, int poly)
 {
-  ushort num = (ushort) seed;
+  ushort crc = (ushort) seed;
   int index = 0;
   if (0 < n)
   {
     do
     {
-      num ^= (ushort) (byte) StringGetAt(text, index);
-      num = (ushort) (((int) num & 1) == 0 ? num >> 1 : (int) num >> 1 ^ (ushort) poly);
-      num = (ushort) (((int) num & 1) == 0 ? num >> 1 : (int) num >> 1 ^ (ushort) poly);
-      num = (ushort) (((int) num & 1) == 0 ? num >> 1 : (int) num >> 1 ^ (ushort) poly);
-      num = (ushort) (((int) num & 1) == 0 ? num >> 1 : (int) num >> 1 ^ (ushort) poly);
-      num = (ushort) (((int) num & 1) == 0 ? num >> 1 : (int) num >> 1 ^ (ushort) poly);
-      num = (ushort) (((int) num & 1) == 0 ? num >> 1 : (int) num >> 1 ^ (ushort) poly);
-      num = (ushort) (((int) num & 1) == 0 ? num >> 1 : (int) num >> 1 ^ (ushort) poly);
-      num = (ushort) (((int) num & 1) == 0 ? num >> 1 : (int) num >> 1 ^ (ushort) poly);
+      crc ^= (ushort) (byte) StringGetAt(text, index);
+      crc = (ushort) (((int) crc & 1) == 0 ? crc >> 1 : (int) crc >> 1 ^ (ushort) poly);
+      crc = (ushort) (((int) crc & 1) == 0 ? crc >> 1 : (int) crc >> 1 ^ (ushort) poly);
+      crc = (ushort) (((int) crc & 1) == 0 ? crc >> 1 : (int) crc >> 1 ^ (ushort) poly);
+      crc = (ushort) (((int) crc & 1) == 0 ? crc >> 1 : (int) crc >> 1 ^ (ushort) poly);
+      crc = (ushort) (((int) crc & 1) == 0 ? crc >> 1 : (int) crc >> 1 ^ (ushort) poly);
+      crc = (ushort) (((int) crc & 1) == 0 ? crc >> 1 : (int) crc >> 1 ^ (ushort) poly);
+      crc = (ushort) (((int) crc & 1) == 0 ? crc >> 1 : (int) crc >> 1 ^ (ushort) poly);
+      crc = (ushort) (((int) crc & 1) == 0 ? crc >> 1 : (int) crc >> 1 ^ (ushort) poly);
       ++index;
     }
     while (index < n);
   }
-  return (int) num;
+  return (int) crc;
 }
 
 /// <summary>
@@ -974,26 +968,26 @@ internal static unsafe int ScoreboardReflectedCrc16(CScoreboard* board, CStringE
 /// </summary>
 internal static unsafe int ScoreboardReflectedCrc32(CScoreboard* board, CStringEx* text, int n, int seed, int poly)
 {
-  uint num = (uint) seed;
+  uint crc = (uint) seed;
   int index = 0;
   if (0 < n)
   {
     do
     {
-      num ^= (uint) (byte) StringGetAt(text, index);
-      num = (((int) num & 1) == 0 ? num >> 1 : (num >> 1 ^ (uint) poly));
-      num = (((int) num & 1) == 0 ? num >> 1 : (num >> 1 ^ (uint) poly));
-      num = (((int) num & 1) == 0 ? num >> 1 : (num >> 1 ^ (uint) poly));
-      num = (((int) num & 1) == 0 ? num >> 1 : (num >> 1 ^ (uint) poly));
-      num = (((int) num & 1) == 0 ? num >> 1 : (num >> 1 ^ (uint) poly));
-      num = (((int) num & 1) == 0 ? num >> 1 : (num >> 1 ^ (uint) poly));
-      num = (((int) num & 1) == 0 ? num >> 1 : (num >> 1 ^ (uint) poly));
-      num = (((int) num & 1) == 0 ? num >> 1 : (num >> 1 ^ (uint) poly));
+      crc ^= (uint) (byte) StringGetAt(text, index);
+      crc = (((int) crc & 1) == 0 ? crc >> 1 : (crc >> 1 ^ (uint) poly));
+      crc = (((int) crc & 1) == 0 ? crc >> 1 : (crc >> 1 ^ (uint) poly));
+      crc = (((int) crc & 1) == 0 ? crc >> 1 : (crc >> 1 ^ (uint) poly));
+      crc = (((int) crc & 1) == 0 ? crc >> 1 : (crc >> 1 ^ (uint) poly));
+      crc = (((int) crc & 1) == 0 ? crc >> 1 : (crc >> 1 ^ (uint) poly));
+      crc = (((int) crc & 1) == 0 ? crc >> 1 : (crc >> 1 ^ (uint) poly));
+      crc = (((int) crc & 1) == 0 ? crc >> 1 : (crc >> 1 ^ (uint) poly));
+      crc = (((int) crc & 1) == 0 ? crc >> 1 : (crc >> 1 ^ (uint) poly));
       ++index;
     }
     while (index < n);
   }
-  return (int) num;
+  return (int) crc;
 }
 
 internal static unsafe CRuntimeClass* nxi()
