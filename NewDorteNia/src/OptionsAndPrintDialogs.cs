@@ -495,15 +495,15 @@ internal partial class Module1
         CWndEnableWindow(CWndGetDlgItem((CWnd*)sheet, (int)ID), 1);
     }
 
-    internal static unsafe CPlacePoints* PlacePointsAssign(CPlacePoints* points, CPlacePoints* affil)
+    internal static unsafe CPlacePoints* PlacePointsAssign(CPlacePoints* points, CPlacePoints* source)
     {
         // The guard makes self-assignment a no-op. Only the three shorts at +4, +6 and +8 are
         // copied, and the rest of the object is left untouched.
-        if (points != affil)
+        if (points != source)
         {
-            *(short*)((nint)points + 4) = *(short*)((nint)affil + 4);
-            *(short*)((nint)points + 6) = *(short*)((nint)affil + 6);
-            *(short*)((nint)points + 8) = *(short*)((nint)affil + 8);
+            *(short*)((nint)points + 4) = *(short*)((nint)source + 4);
+            *(short*)((nint)points + 6) = *(short*)((nint)source + 6);
+            *(short*)((nint)points + 8) = *(short*)((nint)source + 8);
         }
         return points;
     }
