@@ -4,24 +4,24 @@ using System.Threading;
 
 internal partial class Module1
 {
-	internal static unsafe CHeatToolBar* HeatViewFrmGetToolBar(CHeatViewFrm* a)
+	internal static unsafe CHeatToolBar* HeatViewFrmGetToolBar(CHeatViewFrm* frame)
 	{
-		return (CHeatToolBar*)((nint)a + 280);
+		return (CHeatToolBar*)((nint)frame + 280);
 	}
 
-	internal static unsafe uint HeatViewFrmGetComboSelection(CHeatViewFrm* a, uint control)
+	internal static unsafe uint HeatViewFrmGetComboSelection(CHeatViewFrm* frame, uint control)
 	{
-		int num = 0;
+		int selection = 0;
 		if (control == 0)
 		{
 			// Only control 0 is queried. Any other control returns 0, which cannot be told apart
 			// from selection index 0.
-			num = SendMessageW(*(int*)((nint)a + 532), 327u, 0u, 0);
+			selection = SendMessageW(*(int*)((nint)frame + 532), 327u, 0u, 0);
 		}
-		return unchecked((uint)num);
+		return unchecked((uint)selection);
 	}
 
-	internal static unsafe void HeatViewFrmAssertValid(CHeatViewFrm* a)
+	internal static unsafe void HeatViewFrmAssertValid(CHeatViewFrm* frame)
 	{
 	}
 
@@ -29,10 +29,10 @@ internal partial class Module1
 	/// Clears bit 0x8000 of the window style in the create struct before the base pre-create call
 	/// sees it.
 	/// </summary>
-	internal static unsafe int HeatViewFrmPreCreateWindow(CHeatViewFrm* a, tagCREATESTRUCTW* cs)
+	internal static unsafe int HeatViewFrmPreCreateWindow(CHeatViewFrm* frame, tagCREATESTRUCTW* cs)
 	{
 		*(int*)((nint)cs + 32) &= -32769;
-		return CMDIChildWndPreCreateWindow((CMDIChildWnd*)a, cs);
+		return CMDIChildWndPreCreateWindow((CMDIChildWnd*)frame, cs);
 	}
 
 	internal static unsafe CRuntimeClass* GetImportResultsDlgBaseClass()
@@ -40,20 +40,20 @@ internal partial class Module1
 		return DialogClass();
 	}
 
-	internal static unsafe void ImportResultsDlgDoDataExchange(CImportResultsDlg* a, CDataExchange* pDX)
+	internal static unsafe void ImportResultsDlgDoDataExchange(CImportResultsDlg* dlg, CDataExchange* pDX)
 	{
-		DDX_Control(pDX, 1328, (CWnd*)((nint)a + 168));
+		DDX_Control(pDX, 1328, (CWnd*)((nint)dlg + 168));
 	}
 
-	internal static unsafe AFX_MSGMAP* GetImportResultsDlgMessageMap(CImportResultsDlg* a)
+	internal static unsafe AFX_MSGMAP* GetImportResultsDlgMessageMap(CImportResultsDlg* dlg)
 	{
 		return GetImportResultsDlgThisMessageMap();
 	}
 
-	internal static unsafe void msd(CLaneOrder* a)
+	internal static unsafe void msd(CLaneOrder* order)
 	{
 		// Removes every element from index 0 onward. A count of -1 means to the end.
-		ShortArraySetSize((ShortArray*)((nint)a + 4), 0, -1);
+		ShortArraySetSize((ShortArray*)((nint)order + 4), 0, -1);
 	}
 
 	internal static void msy()
@@ -83,17 +83,17 @@ internal partial class Module1
 	[return: MarshalAs(UnmanagedType.U1)]
 	internal static bool IsTimeSeparator([MarshalAs(UnmanagedType.U2)] char c)
 	{
-		int num;
+		int isSeparator;
 		// True only for the three characters gTimeSeparator, gDecimalComma and gDecimalPoint.
 		if (c != gTimeSeparator && c != gDecimalComma && c != gDecimalPoint)
 		{
-			num = 0;
+			isSeparator = 0;
 		}
 		else
 		{
-			num = 1;
+			isSeparator = 1;
 		}
-		return (byte)num != 0;
+		return (byte)isSeparator != 0;
 	}
 
 	internal static unsafe int CreateDirectory(char* lpPathName, _SECURITY_ATTRIBUTES* lpSecurityAttributes)
@@ -106,155 +106,155 @@ internal partial class Module1
 		return MessageBoxW(hWnd, lpText, lpCaption, uType);
 	}
 
-	internal static unsafe int CWinAppSupportsRestartManager(CWinApp* a)
+	internal static unsafe int CWinAppSupportsRestartManager(CWinApp* app)
 	{
 		// Each of these accessors tests one bit of the same flags word at offset 172. The result
 		// is the masked bit, not 0 or 1.
-		return *(int*)((nint)a + 172) & 1;
+		return *(int*)((nint)app + 172) & 1;
 	}
 
-	internal static unsafe int CWinAppSupportsApplicationRecovery(CWinApp* a)
+	internal static unsafe int CWinAppSupportsApplicationRecovery(CWinApp* app)
 	{
-		return *(int*)((nint)a + 172) & 2;
+		return *(int*)((nint)app + 172) & 2;
 	}
 
-	internal static unsafe int CWinAppSupportsAutosaveAtRestart(CWinApp* a)
+	internal static unsafe int CWinAppSupportsAutosaveAtRestart(CWinApp* app)
 	{
-		return *(int*)((nint)a + 172) & 4;
+		return *(int*)((nint)app + 172) & 4;
 	}
 
-	internal static unsafe int CWinAppSupportsAutosaveAtInterval(CWinApp* a)
+	internal static unsafe int CWinAppSupportsAutosaveAtInterval(CWinApp* app)
 	{
-		return *(int*)((nint)a + 172) & 8;
+		return *(int*)((nint)app + 172) & 8;
 	}
 
-	internal static unsafe int CWinAppReopenPreviousFilesAtRestart(CWinApp* a)
+	internal static unsafe int CWinAppReopenPreviousFilesAtRestart(CWinApp* app)
 	{
-		return *(int*)((nint)a + 172) & 0x10;
+		return *(int*)((nint)app + 172) & 0x10;
 	}
 
-	internal static unsafe int CWinAppRestoreAutosavedFilesAtRestart(CWinApp* a)
+	internal static unsafe int CWinAppRestoreAutosavedFilesAtRestart(CWinApp* app)
 	{
-		return *(int*)((nint)a + 172) & 0x20;
+		return *(int*)((nint)app + 172) & 0x20;
 	}
 
-	internal static unsafe uint CWinAppGetApplicationRestartFlags(CWinApp* a)
+	internal static unsafe uint CWinAppGetApplicationRestartFlags(CWinApp* app)
 	{
 		return 0u;
 	}
 
-	internal static unsafe void* CWinAppGetApplicationRecoveryParameter(CWinApp* a)
+	internal static unsafe void* CWinAppGetApplicationRecoveryParameter(CWinApp* app)
 	{
 		return null;
 	}
 
-	internal static unsafe uint CWinAppGetApplicationRecoveryPingInterval(CWinApp* a)
+	internal static unsafe uint CWinAppGetApplicationRecoveryPingInterval(CWinApp* app)
 	{
 		return 5000u;
 	}
 
-	internal static unsafe void RandomDestroy(KRandom* a)
+	internal static unsafe void RandomDestroy(KRandom* random)
 	{
 	}
 
-	internal static unsafe AFX_MSGMAP* GetDorteNiaAppMessageMap(CDorteNiaApp* a)
+	internal static unsafe AFX_MSGMAP* GetDorteNiaAppMessageMap(CDorteNiaApp* app)
 	{
 		return GetDorteNiaAppThisMessageMap();
 	}
 
-	internal static unsafe void XceedZipDestroy(CXceedZip* a)
+	internal static unsafe void XceedZipDestroy(CXceedZip* zip)
 	{
-		COleDispatchDriverDestroy((COleDispatchDriver*)a);
+		COleDispatchDriverDestroy((COleDispatchDriver*)zip);
 	}
 
-	internal static unsafe void AboutDlgDoDataExchange(CAboutDlg* a, CDataExchange* pDX)
+	internal static unsafe void AboutDlgDoDataExchange(CAboutDlg* dlg, CDataExchange* pDX)
 	{
-		DDX_Text(pDX, 525, (ATL.CStringT*)((nint)a + 148));
-		DDX_Text(pDX, 526, (ATL.CStringT*)((nint)a + 152));
-		DDX_Text(pDX, 528, (ATL.CStringT*)((nint)a + 156));
-		DDX_Text(pDX, 527, (ATL.CStringT*)((nint)a + 160));
-		DDX_Text(pDX, 1229, (ATL.CStringT*)((nint)a + 164));
+		DDX_Text(pDX, 525, (ATL.CStringT*)((nint)dlg + 148));
+		DDX_Text(pDX, 526, (ATL.CStringT*)((nint)dlg + 152));
+		DDX_Text(pDX, 528, (ATL.CStringT*)((nint)dlg + 156));
+		DDX_Text(pDX, 527, (ATL.CStringT*)((nint)dlg + 160));
+		DDX_Text(pDX, 1229, (ATL.CStringT*)((nint)dlg + 164));
 	}
 
-	internal static unsafe AFX_MSGMAP* GetAboutDlgMessageMap(CAboutDlg* a)
+	internal static unsafe AFX_MSGMAP* GetAboutDlgMessageMap(CAboutDlg* dlg)
 	{
 		return GetAboutDlgThisMessageMap();
 	}
 
-	internal static unsafe int IDocumentAddRef(ATL.IDocument* a)
+	internal static unsafe int IDocumentAddRef(ATL.IDocument* document)
 	{
 		// The increment is atomic and returns the new count.
-		return Interlocked.Increment(ref *(int*)((nint)a + 4));
+		return Interlocked.Increment(ref *(int*)((nint)document + 4));
 	}
 
-	internal static unsafe void* CDocumentAdapterGetContainer(CDocument.CDocumentAdapter* a)
+	internal static unsafe void* CDocumentAdapterGetContainer(CDocument.CDocumentAdapter* adapter)
 	{
-		return (void*)*(int*)((nint)a + 8);
+		return (void*)*(int*)((nint)adapter + 8);
 	}
 
-	internal static unsafe void mxn(CDocument* a)
-	{
-	}
-
-	internal static unsafe void mxo(CDocument* a)
+	internal static unsafe void mxn(CDocument* doc)
 	{
 	}
 
-	internal static unsafe void mxp(CDocument* a)
+	internal static unsafe void mxo(CDocument* doc)
 	{
 	}
 
-	internal static unsafe void mxq(CDocument* a)
+	internal static unsafe void mxp(CDocument* doc)
 	{
 	}
 
-	internal static unsafe void mxr(CDocument* a)
+	internal static unsafe void mxq(CDocument* doc)
 	{
 	}
 
-	internal static unsafe void mxs(CDocument* a)
+	internal static unsafe void mxr(CDocument* doc)
 	{
 	}
 
-	internal static unsafe int CDocumentIsModified(CDocument* a)
+	internal static unsafe void mxs(CDocument* doc)
 	{
-		return *(int*)((nint)a + 72);
+	}
+
+	internal static unsafe int CDocumentIsModified(CDocument* doc)
+	{
+		return *(int*)((nint)doc + 72);
 	}
 
 	/// <summary>
 	/// Sets the document's modified flag. The getter above reads the same field at offset 72.
 	/// </summary>
-	internal static unsafe void CDocumentSetModifiedFlag(CDocument* a, int bModified)
+	internal static unsafe void CDocumentSetModifiedFlag(CDocument* doc, int bModified)
 	{
-		*(int*)((nint)a + 72) = bModified;
+		*(int*)((nint)doc + 72) = bModified;
 	}
 
 	internal static unsafe CObject* CreateDorteNiaDoc()
 	{
-		// If the constructor throws, the flag stays false and the finally block frees the raw
+		// If the constructor throws, constructed stays false and the finally block frees the raw
 		// allocation. If the allocation returns null, the method returns null without constructing
 		// anything.
-		CDorteNiaDoc* ptr = (CDorteNiaDoc*)@new(444u);
-		bool flag = false;
+		CDorteNiaDoc* memory = (CDorteNiaDoc*)@new(444u);
+		bool constructed = false;
 		CDorteNiaDoc* result;
 		try
 		{
-			if (ptr == null)
+			if (memory == null)
 			{
 				result = null;
-				flag = true;
+				constructed = true;
 			}
 			else
 			{
-				result = DorteNiaDocInit(ptr);
-				flag = true;
+				result = DorteNiaDocInit(memory);
+				constructed = true;
 			}
 		}
 		finally
 		{
-			if (!flag)
+			if (!constructed)
 			{
-				___CxxCallUnwindDelDtor((delegate*<void*, void>)(&CObjectOperatorDelete), ptr);
+				___CxxCallUnwindDelDtor((delegate*<void*, void>)(&CObjectOperatorDelete), memory);
 			}
 		}
 		return (CObject*)result;
@@ -265,67 +265,67 @@ internal partial class Module1
 		return DocumentClass();
 	}
 
-	internal static unsafe AFX_MSGMAP* GetDorteNiaDocMessageMap(CDorteNiaDoc* a)
+	internal static unsafe AFX_MSGMAP* GetDorteNiaDocMessageMap(CDorteNiaDoc* doc)
 	{
 		return GetDorteNiaDocThisMessageMap();
 	}
 
-	internal static unsafe void ReleaseEventArray(EventList* a)
+	internal static unsafe void ReleaseEventArray(EventList* list)
 	{
-		EventArrayDestroy((EventArray*)a);
+		EventArrayDestroy((EventArray*)list);
 	}
 
-	internal static unsafe void ReleasePlacePointsArray(PlacePointsList* a)
+	internal static unsafe void ReleasePlacePointsArray(PlacePointsList* list)
 	{
-		PlacePointsArrayDestroy((PlacePointsArray*)a);
+		PlacePointsArrayDestroy((PlacePointsArray*)list);
 	}
 
-	internal static unsafe void DorteNiaDocSerialize(CDorteNiaDoc* a, CArchive* ar)
+	internal static unsafe void DorteNiaDocSerialize(CDorteNiaDoc* doc, CArchive* ar)
 	{
 	}
 
-	internal static unsafe int DorteNiaDocGetEventCount(CDorteNiaDoc* a)
+	internal static unsafe int DorteNiaDocGetEventCount(CDorteNiaDoc* doc)
 	{
-		return *(int*)((nint)a + 264);
+		return *(int*)((nint)doc + 264);
 	}
 
-	internal static unsafe void DorteNiaDocRemoveEvent(CDorteNiaDoc* a, int pos)
+	internal static unsafe void DorteNiaDocRemoveEvent(CDorteNiaDoc* doc, int pos)
 	{
 		// Removes exactly one element at pos.
-		EventArrayRemoveAt((EventArray*)((nint)a + 256), pos, 1);
+		EventArrayRemoveAt((EventArray*)((nint)doc + 256), pos, 1);
 	}
 
-	internal static unsafe void DorteNiaDocNotifyEventAdded(CDorteNiaDoc* a)
+	internal static unsafe void DorteNiaDocNotifyEventAdded(CDorteNiaDoc* doc)
 	{
-		DorteNiaDocUpdateViews(a, 1);
+		DorteNiaDocUpdateViews(doc, 1);
 	}
 
-	internal static unsafe void orh(CDorteNiaDoc* a, int48* A_0)
+	internal static unsafe void orh(CDorteNiaDoc* doc, int48* time)
 	{
-		nab(a, 0);
-		CDorteNiaDoc* ptr = (CDorteNiaDoc*)((nint)a + 392);
+		nab(doc, 0);
+		int48* storedTime = (int48*)((nint)doc + 392);
 		// The stored time at offset 392 is replaced only when IsNotEqual reports it differs from the new
 		// one.
-		if (IsNotEqual((int48*)ptr, A_0) != 0)
+		if (IsNotEqual(storedTime, time) != 0)
 		{
-			Int48Copy((int48*)ptr, A_0);
+			Int48Copy(storedTime, time);
 		}
 	}
 
-	internal static unsafe void ori(CDorteNiaDoc* a, int48* A_0)
+	internal static unsafe void ori(CDorteNiaDoc* doc, int48* time)
 	{
-		nad(a, 0);
-		CDorteNiaDoc* ptr = (CDorteNiaDoc*)((nint)a + 398);
+		nad(doc, 0);
+		int48* storedTime = (int48*)((nint)doc + 398);
 		// Same rule as above, using the time stored at offset 398.
-		if (IsNotEqual((int48*)ptr, A_0) != 0)
+		if (IsNotEqual(storedTime, time) != 0)
 		{
-			Int48Copy((int48*)ptr, A_0);
+			Int48Copy(storedTime, time);
 		}
 	}
 
-	internal static unsafe void nar(CDorteNiaDoc* a)
+	internal static unsafe void nar(CDorteNiaDoc* doc)
 	{
-		DorteNiaDocRebuildViews(a);
+		DorteNiaDocRebuildViews(doc);
 	}
 
 	internal unsafe static int CompareStrings(CStringEx* s1, CStringEx* s2, int other, void* pData)
@@ -333,54 +333,53 @@ internal partial class Module1
 		return StringCompareNoCase(s1, CStringGetString((ATL.CSimpleStringT*)s2), -1);
 	}
 
-	internal unsafe static int AppendStringArray(StringArray* a, StringArray* src)
+	internal unsafe static int AppendStringArray(StringArray* array, StringArray* src)
 	{
 		// Appending an array to itself is rejected, because growing the destination would
 		// reallocate the source buffer while it is being copied.
-		if ((nint)a == (nint)src)
+		if ((nint)array == (nint)src)
 		{
 			AfxThrowInvalidArgException();
 		}
 		int result;
 		// Returns the count from before the append, which is the index of the first copied
 		// element. The copy goes to the old end, at 4 bytes per element.
-		int num = (result = *(int*)((nint)a + 8));
-		StringArraySetSize(a, num + *(int*)((nint)src + 8), -1);
-		CopyStringElements((CStringEx*)(num * 4 + *(int*)((nint)a + 4)), (CStringEx*)*(int*)((nint)src + 4), *(int*)((nint)src + 8));
+		int oldSize = (result = array->m_nSize);
+		StringArraySetSize(array, oldSize + src->m_nSize, -1);
+		CopyStringElements((CStringEx*)(oldSize * 4 + *(int*)((nint)array + 4)), src->m_pData, src->m_nSize);
 		return result;
 	}
 
-	internal unsafe static int AppendAthleteArray(AthleteArray* a, AthleteArray* src)
+	internal unsafe static int AppendAthleteArray(AthleteArray* array, AthleteArray* src)
 	{
-		if ((nint)a == (nint)src)
+		if ((nint)array == (nint)src)
 		{
 			AfxThrowInvalidArgException();
 		}
 		int result;
 		// This is the same append, with elements 376 bytes wide.
-		int num = (result = *(int*)((nint)a + 8));
-		AthleteArraySetSize(a, num + *(int*)((nint)src + 8), -1);
-		CopyAthleteElements((CAthlete*)(num * 376 + *(int*)((nint)a + 4)), (CAthlete*)*(int*)((nint)src + 4), *(int*)((nint)src + 8));
+		int oldSize = (result = *(int*)((nint)array + 8));
+		AthleteArraySetSize(array, oldSize + *(int*)((nint)src + 8), -1);
+		CopyAthleteElements((CAthlete*)(oldSize * 376 + *(int*)((nint)array + 4)), (CAthlete*)*(int*)((nint)src + 4), *(int*)((nint)src + 8));
 		return result;
 	}
 
-	internal unsafe static void SerializePlacePointsArray(PlacePointsArray* a, CArchive* A_0)
+	internal unsafe static void SerializePlacePointsArray(PlacePointsArray* array, CArchive* ar)
 	{
 		// When storing, the element count is written first. When loading, the count is read first
 		// and the array is resized to it before its elements are read in.
-		if ((*(int*)((nint)A_0 + 24) & 1) == 0)
+		if ((ar->m_nMode & 1) == 0)
 		{
-			CArchiveWriteCount(A_0, *(uint*)((nint)a + 8));
+			CArchiveWriteCount(ar, *(uint*)((nint)array + 8));
 		}
 		else
 		{
-			uint num = CArchiveReadCount(A_0);
-			PlacePointsArraySetSize(a, (int)num, -1);
+			PlacePointsArraySetSize(array, (int)CArchiveReadCount(ar), -1);
 		}
-		SerializePlacePointsElements(A_0, (CPlacePoints*)*(int*)((nint)a + 4), *(int*)((nint)a + 8));
+		SerializePlacePointsElements(ar, (CPlacePoints*)*(int*)((nint)array + 4), *(int*)((nint)array + 8));
 	}
 
-	internal unsafe static void SetRoundAtGrow(RoundArray* a, int nIndex, CLRound* newElement)
+	internal unsafe static void SetRoundAtGrow(RoundArray* array, int nIndex, CLRound* newElement)
 	{
 		if (nIndex < 0)
 		{
@@ -388,37 +387,37 @@ internal partial class Module1
 		}
 		// This is set-at-grow. An index at or past the count grows the array to index+1, so the
 		// slot always exists before it is assigned. Negative indexes throw.
-		if (nIndex >= *(int*)((nint)a + 8))
+		if (nIndex >= array->m_nSize)
 		{
-			RoundArraySetSize(a, nIndex + 1, -1);
+			RoundArraySetSize(array, nIndex + 1, -1);
 		}
-		CopyRound((CLRound*)(nIndex * 152 + *(int*)((nint)a + 4)), newElement);
+		CopyRound((CLRound*)(nIndex * 152 + *(int*)((nint)array + 4)), newElement);
 	}
 
-	internal unsafe static void SetEventAtGrow(EventArray* a, int nIndex, CLEvent* newElement)
+	internal unsafe static void SetEventAtGrow(EventArray* array, int nIndex, CLEvent* newElement)
 	{
 		if (nIndex < 0)
 		{
 			AfxThrowInvalidArgException();
 		}
-		if (nIndex >= *(int*)((nint)a + 8))
+		if (nIndex >= *(int*)((nint)array + 8))
 		{
-			EventArraySetSize(a, nIndex + 1, -1);
+			EventArraySetSize(array, nIndex + 1, -1);
 		}
-		CopyEvent((CLEvent*)(nIndex * 92 + *(int*)((nint)a + 4)), newElement);
+		CopyEvent((CLEvent*)(nIndex * 92 + *(int*)((nint)array + 4)), newElement);
 	}
 
-	internal unsafe static void SetPlacePointsAtGrow(PlacePointsArray* a, int nIndex, CPlacePoints* newElement)
+	internal unsafe static void SetPlacePointsAtGrow(PlacePointsArray* array, int nIndex, CPlacePoints* newElement)
 	{
 		if (nIndex < 0)
 		{
 			AfxThrowInvalidArgException();
 		}
-		if (nIndex >= *(int*)((nint)a + 8))
+		if (nIndex >= *(int*)((nint)array + 8))
 		{
-			PlacePointsArraySetSize(a, nIndex + 1, -1);
+			PlacePointsArraySetSize(array, nIndex + 1, -1);
 		}
-		PlacePointsAssign((CPlacePoints*)(nIndex * 12 + *(int*)((nint)a + 4)), newElement);
+		PlacePointsAssign((CPlacePoints*)(nIndex * 12 + *(int*)((nint)array + 4)), newElement);
 	}
 
 	internal unsafe static void SerializePlacePointsElements(CArchive* ar, CPlacePoints* pElements, int nCount)
@@ -432,7 +431,7 @@ internal partial class Module1
 		CPlacePoints* current = pElements;
 		// Bit 1 of the archive mode marks loading. When it is clear, the elements are written.
 		// When it is set, they are read.
-		if ((*(int*)((nint)ar + 24) & 1) == 0)
+		if ((ar->m_nMode & 1) == 0)
 		{
 			while (remaining > 0u)
 			{
@@ -468,13 +467,13 @@ internal partial class Module1
 	[return: MarshalAs(UnmanagedType.U1)]
 	internal unsafe static bool CheckStringForAlphas(ATL.CStringT* s)
 	{
-		int num = 0;
+		int i = 0;
 		if (0 < CStringGetLength((ATL.CSimpleStringT*)s))
 		{
-			while (iswalpha((ushort)CStringGetAt((ATL.CSimpleStringT*)s, num)) == 0)
+			while (iswalpha((ushort)CStringGetAt((ATL.CSimpleStringT*)s, i)) == 0)
 			{
-				num++;
-				if (num >= CStringGetLength((ATL.CSimpleStringT*)s))
+				i++;
+				if (i >= CStringGetLength((ATL.CSimpleStringT*)s))
 				{
 					return false;
 				}
@@ -487,13 +486,13 @@ internal partial class Module1
 	[return: MarshalAs(UnmanagedType.U1)]
 	internal unsafe static bool CheckStringForAlphanumerics(ATL.CStringT* s)
 	{
-		int num = 0;
+		int i = 0;
 		if (0 < CStringGetLength((ATL.CSimpleStringT*)s))
 		{
-			while (iswalnum((ushort)CStringGetAt((ATL.CSimpleStringT*)s, num)) != 0)
+			while (iswalnum((ushort)CStringGetAt((ATL.CSimpleStringT*)s, i)) != 0)
 			{
-				num++;
-				if (num >= CStringGetLength((ATL.CSimpleStringT*)s))
+				i++;
+				if (i >= CStringGetLength((ATL.CSimpleStringT*)s))
 				{
 					return true;
 				}
@@ -969,9 +968,9 @@ internal partial class Module1
 		return result;
 	}
 
-	internal static unsafe uint nbm(CFrameWnd* a)
+	internal static unsafe uint nbm(CFrameWnd* frame)
 	{
-		return (uint)(*(int*)((nint)a + 200));
+		return (uint)(*(int*)((nint)frame + 200));
 	}
 
 	internal static unsafe CRuntimeClass* GetMainFrameBaseClass()
@@ -979,21 +978,21 @@ internal partial class Module1
 		return MDIFrameWndClass();
 	}
 
-	internal static unsafe AFX_MSGMAP* GetMainFrameMessageMap(CMainFrame* a)
+	internal static unsafe AFX_MSGMAP* GetMainFrameMessageMap(CMainFrame* frame)
 	{
 		return GetMainFrameThisMessageMap();
 	}
 
-	internal static unsafe void CMDIFrameWndDestroy(CMDIFrameWnd* a)
+	internal static unsafe void CMDIFrameWndDestroy(CMDIFrameWnd* frame)
 	{
-		CFrameWndDestroy((CFrameWnd*)a);
+		CFrameWndDestroy((CFrameWnd*)frame);
 	}
 
-	internal static unsafe int MainFramePreCreateWindow(CMainFrame* a, tagCREATESTRUCTW* cs)
+	internal static unsafe int MainFramePreCreateWindow(CMainFrame* frame, tagCREATESTRUCTW* cs)
 	{
 		*(int*)((nint)cs + 32) &= -32769;
 		int result;
-		if (CMDIFrameWndPreCreateWindow((CMDIFrameWnd*)a, cs) != 0)
+		if (CMDIFrameWndPreCreateWindow((CMDIFrameWnd*)frame, cs) != 0)
 		{
 			result = 1;
 		}
@@ -1004,44 +1003,44 @@ internal partial class Module1
 		return result;
 	}
 
-	internal static unsafe void MainFrameOnArrangeStacked(CMainFrame* a)
+	internal static unsafe void MainFrameOnArrangeStacked(CMainFrame* frame)
 	{
-		MainFrameArrangeStacked(a);
+		MainFrameArrangeStacked(frame);
 	}
 
-	internal static unsafe void MainFrameOnArrangeSideBySide(CMainFrame* a)
+	internal static unsafe void MainFrameOnArrangeSideBySide(CMainFrame* frame)
 	{
-		MainFrameArrangeSideBySide(a);
+		MainFrameArrangeSideBySide(frame);
 	}
 
-	internal static unsafe void MainFrameMoveChildFrame(CMainFrame* a, CMDIChildWnd* pWnd, int x, int y, int cx, int cy)
+	internal static unsafe void MainFrameMoveChildFrame(CMainFrame* frame, CMDIChildWnd* pWnd, int x, int y, int cx, int cy)
 	{
 		// Flag 20 is passed to the window-position call together with the given position and size.
 		CWndSetWindowPos((CWnd*)pWnd, null, x, y, cx, cy, 20u);
 	}
 
-	internal static unsafe void MainFrameToggleOvertimes(CMainFrame* a)
+	internal static unsafe void MainFrameToggleOvertimes(CMainFrame* frame)
 	{
 		if (gScoreboards != null)
 		{
 			// Inverts the flag at offset 193 and passes the new value, so each call toggles the
 			// setting. It does nothing when no scoreboard object exists.
-			byte b = ((*(byte*)((nint)gScoreboards + 193) != 0) ? ((byte)0) : ((byte)1));
-			ScoreboardsSetGoSoonShown(gScoreboards, b != 0);
+			byte show = ((gScoreboards->GoSoonShown != 0) ? ((byte)0) : ((byte)1));
+			ScoreboardsSetGoSoonShown(gScoreboards, show != 0);
 		}
 	}
 
-	internal static unsafe void MainFrameToggleNextEvent(CMainFrame* a)
+	internal static unsafe void MainFrameToggleNextEvent(CMainFrame* frame)
 	{
 		if (gScoreboards != null)
 		{
 			// This is the same toggle, using the flag at offset 192.
-			byte b = ((*(byte*)((nint)gScoreboards + 192) != 0) ? ((byte)0) : ((byte)1));
-			ScoreboardsSetStandardShown(gScoreboards, b != 0);
+			byte show = ((gScoreboards->StandardShown != 0) ? ((byte)0) : ((byte)1));
+			ScoreboardsSetStandardShown(gScoreboards, show != 0);
 		}
 	}
 
-	internal static unsafe void MainFrameScoreboardRefresh(CMainFrame* a)
+	internal static unsafe void MainFrameScoreboardRefresh(CMainFrame* frame)
 	{
 		if (gScoreboards != null)
 		{
@@ -1049,15 +1048,15 @@ internal partial class Module1
 		}
 	}
 
-	internal static unsafe void ndk(CMainFrame* a)
+	internal static unsafe void ndk(CMainFrame* frame)
 	{
 	}
 
-	internal static unsafe void ndl(CMainFrame* a)
+	internal static unsafe void ndl(CMainFrame* frame)
 	{
 	}
 
-	internal static unsafe void MainFrameScoreboardClear(CMainFrame* a)
+	internal static unsafe void MainFrameScoreboardClear(CMainFrame* frame)
 	{
 		if (gScoreboards != null)
 		{
@@ -1067,12 +1066,12 @@ internal partial class Module1
 		}
 	}
 
-	internal static unsafe CMultiEvent* MultiEventInit(CMultiEvent* a)
+	internal static unsafe CMultiEvent* MultiEventInit(CMultiEvent* multiEvent)
 	{
-		return a;
+		return multiEvent;
 	}
 
-	internal static unsafe void MultiEventDestroy(CMultiEvent* a)
+	internal static unsafe void MultiEventDestroy(CMultiEvent* multiEvent)
 	{
 	}
 
@@ -1081,210 +1080,210 @@ internal partial class Module1
 		return DialogClass();
 	}
 
-	internal static unsafe void MultiEventSelectionDlgDoDataExchange(CMultiEventSelectionDlg* a, CDataExchange* pDX)
+	internal static unsafe void MultiEventSelectionDlgDoDataExchange(CMultiEventSelectionDlg* dlg, CDataExchange* pDX)
 	{
-		DDX_Control(pDX, 1451, (CWnd*)((nint)a + 148));
+		DDX_Control(pDX, 1451, (CWnd*)((nint)dlg + 148));
 	}
 
-	internal static unsafe AFX_MSGMAP* GetMultiEventSelectionDlgMessageMap(CMultiEventSelectionDlg* a)
+	internal static unsafe AFX_MSGMAP* GetMultiEventSelectionDlgMessageMap(CMultiEventSelectionDlg* dlg)
 	{
 		return GetMultiEventSelectionDlgThisMessageMap();
 	}
 
-	internal static unsafe void MultiEventSelectionDlgOnOK(CMultiEventSelectionDlg* a)
+	internal static unsafe void MultiEventSelectionDlgOnOK(CMultiEventSelectionDlg* dlg)
 	{
-		CWndUpdateData((CWnd*)a, 1);
+		CWndUpdateData((CWnd*)dlg, 1);
 		// The field at offset 268 selects which of two selection-to-event tables applies. The two
 		// lists differ in length and order, so index 6 maps to 4113 in one table and 4115 in the
 		// other. If the selection matches no entry, the field at offset 264 keeps its previous
 		// value.
-		if (*(int*)((nint)a + 268) == 0)
+		if (*(int*)((nint)dlg + 268) == 0)
 		{
 			// Message 327 is CB_GETCURSEL, which returns the zero-based combo box selection. It
 			// returns -1 when nothing is selected, and that value matches no branch.
-			if (SendMessageW(*(int*)((nint)a + 180), 327u, 0u, 0) == 0)
+			if (SendMessageW(*(int*)((nint)dlg + 180), 327u, 0u, 0) == 0)
 			{
-				*(int*)((nint)a + 264) = 4107;
+				*(int*)((nint)dlg + 264) = 4107;
 			}
-			else if (SendMessageW(*(int*)((nint)a + 180), 327u, 0u, 0) == 1)
+			else if (SendMessageW(*(int*)((nint)dlg + 180), 327u, 0u, 0) == 1)
 			{
-				*(int*)((nint)a + 264) = 4108;
+				*(int*)((nint)dlg + 264) = 4108;
 			}
-			else if (SendMessageW(*(int*)((nint)a + 180), 327u, 0u, 0) == 2)
+			else if (SendMessageW(*(int*)((nint)dlg + 180), 327u, 0u, 0) == 2)
 			{
-				*(int*)((nint)a + 264) = 4109;
+				*(int*)((nint)dlg + 264) = 4109;
 			}
-			else if (SendMessageW(*(int*)((nint)a + 180), 327u, 0u, 0) == 3)
+			else if (SendMessageW(*(int*)((nint)dlg + 180), 327u, 0u, 0) == 3)
 			{
-				*(int*)((nint)a + 264) = 4110;
+				*(int*)((nint)dlg + 264) = 4110;
 			}
-			else if (SendMessageW(*(int*)((nint)a + 180), 327u, 0u, 0) == 4)
+			else if (SendMessageW(*(int*)((nint)dlg + 180), 327u, 0u, 0) == 4)
 			{
-				*(int*)((nint)a + 264) = 4111;
+				*(int*)((nint)dlg + 264) = 4111;
 			}
-			else if (SendMessageW(*(int*)((nint)a + 180), 327u, 0u, 0) == 5)
+			else if (SendMessageW(*(int*)((nint)dlg + 180), 327u, 0u, 0) == 5)
 			{
-				*(int*)((nint)a + 264) = 4112;
+				*(int*)((nint)dlg + 264) = 4112;
 			}
-			else if (SendMessageW(*(int*)((nint)a + 180), 327u, 0u, 0) == 6)
+			else if (SendMessageW(*(int*)((nint)dlg + 180), 327u, 0u, 0) == 6)
 			{
-				*(int*)((nint)a + 264) = 4113;
+				*(int*)((nint)dlg + 264) = 4113;
 			}
-			else if (SendMessageW(*(int*)((nint)a + 180), 327u, 0u, 0) == 7)
+			else if (SendMessageW(*(int*)((nint)dlg + 180), 327u, 0u, 0) == 7)
 			{
-				*(int*)((nint)a + 264) = 4114;
+				*(int*)((nint)dlg + 264) = 4114;
 			}
-			else if (SendMessageW(*(int*)((nint)a + 180), 327u, 0u, 0) == 8)
+			else if (SendMessageW(*(int*)((nint)dlg + 180), 327u, 0u, 0) == 8)
 			{
-				*(int*)((nint)a + 264) = 4116;
+				*(int*)((nint)dlg + 264) = 4116;
 			}
-			else if (SendMessageW(*(int*)((nint)a + 180), 327u, 0u, 0) == 9)
+			else if (SendMessageW(*(int*)((nint)dlg + 180), 327u, 0u, 0) == 9)
 			{
-				*(int*)((nint)a + 264) = 4117;
+				*(int*)((nint)dlg + 264) = 4117;
 			}
-			else if (SendMessageW(*(int*)((nint)a + 180), 327u, 0u, 0) == 10)
+			else if (SendMessageW(*(int*)((nint)dlg + 180), 327u, 0u, 0) == 10)
 			{
-				*(int*)((nint)a + 264) = 4118;
+				*(int*)((nint)dlg + 264) = 4118;
 			}
-			else if (SendMessageW(*(int*)((nint)a + 180), 327u, 0u, 0) == 11)
+			else if (SendMessageW(*(int*)((nint)dlg + 180), 327u, 0u, 0) == 11)
 			{
-				*(int*)((nint)a + 264) = 4119;
+				*(int*)((nint)dlg + 264) = 4119;
 			}
-			else if (SendMessageW(*(int*)((nint)a + 180), 327u, 0u, 0) == 12)
+			else if (SendMessageW(*(int*)((nint)dlg + 180), 327u, 0u, 0) == 12)
 			{
-				*(int*)((nint)a + 264) = 4121;
+				*(int*)((nint)dlg + 264) = 4121;
 			}
-			else if (SendMessageW(*(int*)((nint)a + 180), 327u, 0u, 0) == 13)
+			else if (SendMessageW(*(int*)((nint)dlg + 180), 327u, 0u, 0) == 13)
 			{
-				*(int*)((nint)a + 264) = 8193;
+				*(int*)((nint)dlg + 264) = 8193;
 			}
-			else if (SendMessageW(*(int*)((nint)a + 180), 327u, 0u, 0) == 14)
+			else if (SendMessageW(*(int*)((nint)dlg + 180), 327u, 0u, 0) == 14)
 			{
-				*(int*)((nint)a + 264) = 8194;
+				*(int*)((nint)dlg + 264) = 8194;
 			}
-			else if (SendMessageW(*(int*)((nint)a + 180), 327u, 0u, 0) == 15)
+			else if (SendMessageW(*(int*)((nint)dlg + 180), 327u, 0u, 0) == 15)
 			{
-				*(int*)((nint)a + 264) = 16387;
+				*(int*)((nint)dlg + 264) = 16387;
 			}
-			else if (SendMessageW(*(int*)((nint)a + 180), 327u, 0u, 0) == 16)
+			else if (SendMessageW(*(int*)((nint)dlg + 180), 327u, 0u, 0) == 16)
 			{
-				*(int*)((nint)a + 264) = 32777;
+				*(int*)((nint)dlg + 264) = 32777;
 			}
-			else if (SendMessageW(*(int*)((nint)a + 180), 327u, 0u, 0) == 17)
+			else if (SendMessageW(*(int*)((nint)dlg + 180), 327u, 0u, 0) == 17)
 			{
-				*(int*)((nint)a + 264) = 32778;
+				*(int*)((nint)dlg + 264) = 32778;
 			}
-			else if (SendMessageW(*(int*)((nint)a + 180), 327u, 0u, 0) == 18)
+			else if (SendMessageW(*(int*)((nint)dlg + 180), 327u, 0u, 0) == 18)
 			{
-				*(int*)((nint)a + 264) = 32773;
+				*(int*)((nint)dlg + 264) = 32773;
 			}
-			else if (SendMessageW(*(int*)((nint)a + 180), 327u, 0u, 0) == 19)
+			else if (SendMessageW(*(int*)((nint)dlg + 180), 327u, 0u, 0) == 19)
 			{
-				*(int*)((nint)a + 264) = 32774;
+				*(int*)((nint)dlg + 264) = 32774;
 			}
-			else if (SendMessageW(*(int*)((nint)a + 180), 327u, 0u, 0) == 20)
+			else if (SendMessageW(*(int*)((nint)dlg + 180), 327u, 0u, 0) == 20)
 			{
-				*(int*)((nint)a + 264) = 32775;
+				*(int*)((nint)dlg + 264) = 32775;
 			}
 		}
-		else if (SendMessageW(*(int*)((nint)a + 180), 327u, 0u, 0) == 0)
+		else if (SendMessageW(*(int*)((nint)dlg + 180), 327u, 0u, 0) == 0)
 		{
-			*(int*)((nint)a + 264) = 4107;
+			*(int*)((nint)dlg + 264) = 4107;
 		}
-		else if (SendMessageW(*(int*)((nint)a + 180), 327u, 0u, 0) == 1)
+		else if (SendMessageW(*(int*)((nint)dlg + 180), 327u, 0u, 0) == 1)
 		{
-			*(int*)((nint)a + 264) = 4108;
+			*(int*)((nint)dlg + 264) = 4108;
 		}
-		else if (SendMessageW(*(int*)((nint)a + 180), 327u, 0u, 0) == 2)
+		else if (SendMessageW(*(int*)((nint)dlg + 180), 327u, 0u, 0) == 2)
 		{
-			*(int*)((nint)a + 264) = 4109;
+			*(int*)((nint)dlg + 264) = 4109;
 		}
-		else if (SendMessageW(*(int*)((nint)a + 180), 327u, 0u, 0) == 3)
+		else if (SendMessageW(*(int*)((nint)dlg + 180), 327u, 0u, 0) == 3)
 		{
-			*(int*)((nint)a + 264) = 4110;
+			*(int*)((nint)dlg + 264) = 4110;
 		}
-		else if (SendMessageW(*(int*)((nint)a + 180), 327u, 0u, 0) == 4)
+		else if (SendMessageW(*(int*)((nint)dlg + 180), 327u, 0u, 0) == 4)
 		{
-			*(int*)((nint)a + 264) = 4111;
+			*(int*)((nint)dlg + 264) = 4111;
 		}
-		else if (SendMessageW(*(int*)((nint)a + 180), 327u, 0u, 0) == 5)
+		else if (SendMessageW(*(int*)((nint)dlg + 180), 327u, 0u, 0) == 5)
 		{
-			*(int*)((nint)a + 264) = 4112;
+			*(int*)((nint)dlg + 264) = 4112;
 		}
-		else if (SendMessageW(*(int*)((nint)a + 180), 327u, 0u, 0) == 6)
+		else if (SendMessageW(*(int*)((nint)dlg + 180), 327u, 0u, 0) == 6)
 		{
-			*(int*)((nint)a + 264) = 4115;
+			*(int*)((nint)dlg + 264) = 4115;
 		}
-		else if (SendMessageW(*(int*)((nint)a + 180), 327u, 0u, 0) == 7)
+		else if (SendMessageW(*(int*)((nint)dlg + 180), 327u, 0u, 0) == 7)
 		{
-			*(int*)((nint)a + 264) = 4118;
+			*(int*)((nint)dlg + 264) = 4118;
 		}
-		else if (SendMessageW(*(int*)((nint)a + 180), 327u, 0u, 0) == 8)
+		else if (SendMessageW(*(int*)((nint)dlg + 180), 327u, 0u, 0) == 8)
 		{
-			*(int*)((nint)a + 264) = 4119;
+			*(int*)((nint)dlg + 264) = 4119;
 		}
-		else if (SendMessageW(*(int*)((nint)a + 180), 327u, 0u, 0) == 9)
+		else if (SendMessageW(*(int*)((nint)dlg + 180), 327u, 0u, 0) == 9)
 		{
-			*(int*)((nint)a + 264) = 4120;
+			*(int*)((nint)dlg + 264) = 4120;
 		}
-		else if (SendMessageW(*(int*)((nint)a + 180), 327u, 0u, 0) == 10)
+		else if (SendMessageW(*(int*)((nint)dlg + 180), 327u, 0u, 0) == 10)
 		{
-			*(int*)((nint)a + 264) = 8193;
+			*(int*)((nint)dlg + 264) = 8193;
 		}
-		else if (SendMessageW(*(int*)((nint)a + 180), 327u, 0u, 0) == 11)
+		else if (SendMessageW(*(int*)((nint)dlg + 180), 327u, 0u, 0) == 11)
 		{
-			*(int*)((nint)a + 264) = 16387;
+			*(int*)((nint)dlg + 264) = 16387;
 		}
-		else if (SendMessageW(*(int*)((nint)a + 180), 327u, 0u, 0) == 12)
+		else if (SendMessageW(*(int*)((nint)dlg + 180), 327u, 0u, 0) == 12)
 		{
-			*(int*)((nint)a + 264) = 32777;
+			*(int*)((nint)dlg + 264) = 32777;
 		}
-		else if (SendMessageW(*(int*)((nint)a + 180), 327u, 0u, 0) == 13)
+		else if (SendMessageW(*(int*)((nint)dlg + 180), 327u, 0u, 0) == 13)
 		{
-			*(int*)((nint)a + 264) = 32778;
+			*(int*)((nint)dlg + 264) = 32778;
 		}
-		else if (SendMessageW(*(int*)((nint)a + 180), 327u, 0u, 0) == 14)
+		else if (SendMessageW(*(int*)((nint)dlg + 180), 327u, 0u, 0) == 14)
 		{
-			*(int*)((nint)a + 264) = 32773;
+			*(int*)((nint)dlg + 264) = 32773;
 		}
-		else if (SendMessageW(*(int*)((nint)a + 180), 327u, 0u, 0) == 15)
+		else if (SendMessageW(*(int*)((nint)dlg + 180), 327u, 0u, 0) == 15)
 		{
-			*(int*)((nint)a + 264) = 32774;
+			*(int*)((nint)dlg + 264) = 32774;
 		}
-		else if (SendMessageW(*(int*)((nint)a + 180), 327u, 0u, 0) == 16)
+		else if (SendMessageW(*(int*)((nint)dlg + 180), 327u, 0u, 0) == 16)
 		{
-			*(int*)((nint)a + 264) = 32775;
+			*(int*)((nint)dlg + 264) = 32775;
 		}
 		// This base call runs only after the event type has been stored, so the stored value is in
 		// place when the dialog closes.
-		CDialogOnOK((CDialog*)a);
+		CDialogOnOK((CDialog*)dlg);
 	}
 
 	internal static unsafe CObject* CreateOptionsAthletePage()
 	{
 		// This uses the same allocate-then-construct pattern, and frees the block if the
 		// constructor throws.
-		COptionsAthletePage* ptr = (COptionsAthletePage*)@new(180u);
-		bool flag = false;
+		COptionsAthletePage* memory = (COptionsAthletePage*)@new(180u);
+		bool constructed = false;
 		COptionsAthletePage* result;
 		try
 		{
-			if (ptr == null)
+			if (memory == null)
 			{
 				result = null;
-				flag = true;
+				constructed = true;
 			}
 			else
 			{
-				result = OptionsAthletePageInit(ptr);
-				flag = true;
+				result = OptionsAthletePageInit(memory);
+				constructed = true;
 			}
 		}
 		finally
 		{
-			if (!flag)
+			if (!constructed)
 			{
-				___CxxCallUnwindDelDtor((delegate*<void*, void>)(&CObjectOperatorDelete), ptr);
+				___CxxCallUnwindDelDtor((delegate*<void*, void>)(&CObjectOperatorDelete), memory);
 			}
 		}
 		return (CObject*)result;
@@ -1295,40 +1294,40 @@ internal partial class Module1
 		return PropertyPageClass();
 	}
 
-	internal static unsafe void OptionsAthletePageDoDataExchange(COptionsAthletePage* a, CDataExchange* pDX)
+	internal static unsafe void OptionsAthletePageDoDataExchange(COptionsAthletePage* page, CDataExchange* pDX)
 	{
-		DDX_Radio(pDX, 1187, (int*)((nint)a + 168));
-		DDX_Check(pDX, 1481, (int*)((nint)a + 172));
+		DDX_Radio(pDX, 1187, (int*)((nint)page + 168));
+		DDX_Check(pDX, 1481, (int*)((nint)page + 172));
 	}
 
-	internal static unsafe AFX_MSGMAP* GetOptionsAthletePageMessageMap(COptionsAthletePage* a)
+	internal static unsafe AFX_MSGMAP* GetOptionsAthletePageMessageMap(COptionsAthletePage* page)
 	{
 		return GetOptionsAthletePageThisMessageMap();
 	}
 
 	internal static unsafe CObject* CreateOptionsDatabasePage()
 	{
-		COptionsDatabasePage* ptr = (COptionsDatabasePage*)@new(1296u);
-		bool flag = false;
+		COptionsDatabasePage* memory = (COptionsDatabasePage*)@new(1296u);
+		bool constructed = false;
 		COptionsDatabasePage* result;
 		try
 		{
-			if (ptr == null)
+			if (memory == null)
 			{
 				result = null;
-				flag = true;
+				constructed = true;
 			}
 			else
 			{
-				result = OptionsDatabasePageInit(ptr);
-				flag = true;
+				result = OptionsDatabasePageInit(memory);
+				constructed = true;
 			}
 		}
 		finally
 		{
-			if (!flag)
+			if (!constructed)
 			{
-				___CxxCallUnwindDelDtor((delegate*<void*, void>)(&CObjectOperatorDelete), ptr);
+				___CxxCallUnwindDelDtor((delegate*<void*, void>)(&CObjectOperatorDelete), memory);
 			}
 		}
 		return (CObject*)result;
@@ -1339,40 +1338,40 @@ internal partial class Module1
 		return PropertyPageClass();
 	}
 
-	internal static unsafe void OptionsDatabasePageDoDataExchange(COptionsDatabasePage* a, CDataExchange* pDX)
+	internal static unsafe void OptionsDatabasePageDoDataExchange(COptionsDatabasePage* page, CDataExchange* pDX)
 	{
-		DDX_Radio(pDX, 1204, (int*)((nint)a + 168));
-		DDX_Control(pDX, 1283, (CWnd*)((nint)a + 172));
+		DDX_Radio(pDX, 1204, (int*)((nint)page + 168));
+		DDX_Control(pDX, 1283, (CWnd*)((nint)page + 172));
 	}
 
-	internal static unsafe AFX_MSGMAP* GetOptionsDatabasePageMessageMap(COptionsDatabasePage* a)
+	internal static unsafe AFX_MSGMAP* GetOptionsDatabasePageMessageMap(COptionsDatabasePage* page)
 	{
 		return GetOptionsDatabasePageThisMessageMap();
 	}
 
 	internal static unsafe CObject* CreateOptionsGeneralPage()
 	{
-		COptionsGeneralPage* ptr = (COptionsGeneralPage*)@new(424u);
-		bool flag = false;
+		COptionsGeneralPage* memory = (COptionsGeneralPage*)@new(424u);
+		bool constructed = false;
 		COptionsGeneralPage* result;
 		try
 		{
-			if (ptr == null)
+			if (memory == null)
 			{
 				result = null;
-				flag = true;
+				constructed = true;
 			}
 			else
 			{
-				result = OptionsGeneralPageInit(ptr);
-				flag = true;
+				result = OptionsGeneralPageInit(memory);
+				constructed = true;
 			}
 		}
 		finally
 		{
-			if (!flag)
+			if (!constructed)
 			{
-				___CxxCallUnwindDelDtor((delegate*<void*, void>)(&CObjectOperatorDelete), ptr);
+				___CxxCallUnwindDelDtor((delegate*<void*, void>)(&CObjectOperatorDelete), memory);
 			}
 		}
 		return (CObject*)result;
@@ -1383,29 +1382,29 @@ internal partial class Module1
 		return PropertyPageClass();
 	}
 
-	internal static unsafe void OptionsGeneralPageDoDataExchange(COptionsGeneralPage* a, CDataExchange* pDX)
+	internal static unsafe void OptionsGeneralPageDoDataExchange(COptionsGeneralPage* page, CDataExchange* pDX)
 	{
-		DDX_Control(pDX, 1029, (CWnd*)((nint)a + 168));
-		DDX_Control(pDX, 1002, (CWnd*)((nint)a + 284));
-		DDX_Text(pDX, 1093, (ATL.CStringT*)((nint)a + 400));
-		DDX_Text(pDX, 1035, (ATL.CStringT*)((nint)a + 404));
-		DDX_Text(pDX, 1092, (ATL.CStringT*)((nint)a + 408));
-		DDX_Check(pDX, 1185, (int*)((nint)a + 412));
-		DDX_Check(pDX, 1186, (int*)((nint)a + 416));
+		DDX_Control(pDX, 1029, (CWnd*)((nint)page + 168));
+		DDX_Control(pDX, 1002, (CWnd*)((nint)page + 284));
+		DDX_Text(pDX, 1093, (ATL.CStringT*)((nint)page + 400));
+		DDX_Text(pDX, 1035, (ATL.CStringT*)((nint)page + 404));
+		DDX_Text(pDX, 1092, (ATL.CStringT*)((nint)page + 408));
+		DDX_Check(pDX, 1185, (int*)((nint)page + 412));
+		DDX_Check(pDX, 1186, (int*)((nint)page + 416));
 	}
 
-	internal static unsafe AFX_MSGMAP* GetOptionsGeneralPageMessageMap(COptionsGeneralPage* a)
+	internal static unsafe AFX_MSGMAP* GetOptionsGeneralPageMessageMap(COptionsGeneralPage* page)
 	{
 		return GetOptionsGeneralPageThisMessageMap();
 	}
 
-	internal static unsafe void OptionsGeneralPageOnChange(COptionsGeneralPage* a)
+	internal static unsafe void OptionsGeneralPageOnChange(COptionsGeneralPage* page)
 	{
-		CPropertyPageSetModified((CPropertyPage*)a, 1);
+		CPropertyPageSetModified((CPropertyPage*)page, 1);
 		// The parent window is downcast to the options sheet. If the parent is some other kind of
 		// window, the cast gives null and the sheet is not notified.
-		CPropertySheet* ptr = (CPropertySheet*)CWndFromHandle(GetParent(*(int*)((nint)a + 32)));
-		COptionsSheet* sheet = (COptionsSheet*)AfxDynamicDownCast(OptionsSheetGetThisClass(), (CObject*)ptr);
+		CPropertySheet* parent = (CPropertySheet*)CWndFromHandle(GetParent(*(int*)((nint)page + 32)));
+		COptionsSheet* sheet = (COptionsSheet*)AfxDynamicDownCast(OptionsSheetGetThisClass(), (CObject*)parent);
 		if (sheet != null)
 		{
 			OptionsSheetDisableControl(sheet, 1u);
@@ -1414,27 +1413,27 @@ internal partial class Module1
 
 	internal static unsafe CObject* CreateOptionsPrintingPage()
 	{
-		COptionsPrintingPage* ptr = (COptionsPrintingPage*)@new(296u);
-		bool flag = false;
+		COptionsPrintingPage* memory = (COptionsPrintingPage*)@new(296u);
+		bool constructed = false;
 		COptionsPrintingPage* result;
 		try
 		{
-			if (ptr == null)
+			if (memory == null)
 			{
 				result = null;
-				flag = true;
+				constructed = true;
 			}
 			else
 			{
-				result = OptionsPrintingPageInit(ptr);
-				flag = true;
+				result = OptionsPrintingPageInit(memory);
+				constructed = true;
 			}
 		}
 		finally
 		{
-			if (!flag)
+			if (!constructed)
 			{
-				___CxxCallUnwindDelDtor((delegate*<void*, void>)(&CObjectOperatorDelete), ptr);
+				___CxxCallUnwindDelDtor((delegate*<void*, void>)(&CObjectOperatorDelete), memory);
 			}
 		}
 		return (CObject*)result;
