@@ -119,8 +119,7 @@ internal partial class Module1
 	[return: MarshalAs(UnmanagedType.U1)]
 	internal static unsafe bool TcpSocketValidate(KTCPSocket* socket)
 	{
-		bool result = TcpSocketIsReady(socket);
-		return result;
+		return TcpSocketIsReady(socket);
 	}
 
 	internal static unsafe void TcpSocketReset(KTCPSocket* socket)
@@ -154,9 +153,9 @@ internal partial class Module1
 		}
 	}
 
-	internal static unsafe int SparseArrayGetItemValue(KSparseArray* array, KListItem* p)
+	internal static unsafe int SparseArrayGetItemValue(KSparseArray* array, KListItem* item)
 	{
-		return *(int*)((nint)p + 16);
+		return *(int*)((nint)item + 16);
 	}
 
 	internal static unsafe int SparseArrayItemGetValue(KSparseArrayItem* item)
@@ -232,9 +231,9 @@ internal partial class Module1
 	/// Copies the line ending, the mode words, status and both timeouts; with a null destination a
 	/// new 52-byte stream is created, or null is returned if that fails.
 	/// </summary>
-	internal static unsafe KStream* StreamCopyTo(KStream* source, KStream* stream)
+	internal static unsafe KStream* StreamCopyTo(KStream* source, KStream* target)
 	{
-		if (stream == null)
+		if (target == null)
 		{
 			KStream* created;
 			KStream* memory = (KStream*)@new(52u);
@@ -251,19 +250,19 @@ internal partial class Module1
 					delete((void*)memory);
 				}
 			}
-			stream = created;
+			target = created;
 			if (created == null)
 			{
 				return null;
 			}
 		}
-		*(short*)((nint)stream + 4) = *(short*)((nint)source + 4);
-		*(int*)((nint)stream + 12) = *(int*)((nint)source + 12);
-		*(int*)((nint)stream + 16) = *(int*)((nint)source + 16);
-		*(int*)((nint)stream + 24) = *(int*)((nint)source + 24);
-		*(int*)((nint)stream + 28) = *(int*)((nint)source + 28);
-		*(int*)((nint)stream + 32) = *(int*)((nint)source + 32);
-		return stream;
+		*(short*)((nint)target + 4) = *(short*)((nint)source + 4);
+		*(int*)((nint)target + 12) = *(int*)((nint)source + 12);
+		*(int*)((nint)target + 16) = *(int*)((nint)source + 16);
+		*(int*)((nint)target + 24) = *(int*)((nint)source + 24);
+		*(int*)((nint)target + 28) = *(int*)((nint)source + 28);
+		*(int*)((nint)target + 32) = *(int*)((nint)source + 32);
+		return target;
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
@@ -348,9 +347,8 @@ internal partial class Module1
 
 	internal static unsafe int StreamSetStatus(KStream* stream, int status)
 	{
-		int result = status;
 		*(int*)((nint)stream + 24) = status;
-		return result;
+		return status;
 	}
 
 	internal static unsafe void StreamSetReadTimeout(KStream* stream, int timeout)
@@ -370,8 +368,7 @@ internal partial class Module1
 	[return: MarshalAs(UnmanagedType.U1)]
 	internal static unsafe bool StreamIsAvailable(KStream* stream)
 	{
-		bool result = true;
-		return result;
+		return true;
 	}
 
 	internal static unsafe void StreamClose(KStream* stream)
@@ -384,8 +381,7 @@ internal partial class Module1
 		// The length is read again on each pass and the per-character byte counts are summed.
 		for (int i = 0; i < CStringGetLength((ATL.CSimpleStringT*)src); i++)
 		{
-			int written = StreamWriteChar(stream, (char)StringGetAt(src, i));
-			total += written;
+			total += StreamWriteChar(stream, StringGetAt(src, i));
 		}
 		return total;
 	}
@@ -443,15 +439,15 @@ internal partial class Module1
 	/// </summary>
 	internal unsafe static int Uint48Equals(uint48* x, uint48* y)
 	{
-		uint48* ptr = y;
+		uint48* yWord = y;
 		for (int i = 0; i < 3; i++)
 		{
-			if (*(short*)x != *(short*)(void*)ptr)
+			if (*(short*)x != *(short*)yWord)
 			{
 				return 0;
 			}
 			x = (uint48*)((nint)x + 2);
-			ptr = (uint48*)((nint)ptr + 2);
+			yWord = (uint48*)((nint)yWord + 2);
 		}
 		return 1;
 	}
@@ -523,8 +519,7 @@ internal partial class Module1
 			*(int*)((nint)markup + 32) = current;
 			*(int*)((nint)markup + 36) = child;
 			*(int*)((nint)markup + 40) = 0;
-			int hasChild = ((child != 0) ? 1 : 0);
-			(*(int*)((nint)markup + 48)) = hasChild;
+			(*(int*)((nint)markup + 48)) = ((child != 0) ? 1 : 0);
 			return true;
 		}
 		return false;
@@ -572,13 +567,13 @@ internal partial class Module1
 	{
 		// Scans from the given index; on a miss the index is left at the terminator and false is
 		// returned.
-		char* ptr = szDoc + *nChar;
-		while (*ptr != '\0' && *ptr != c)
+		char* pChar = szDoc + *nChar;
+		while (*pChar != '\0' && *pChar != c)
 		{
-			ptr++;
+			pChar++;
 		}
-		*nChar = (int)(ptr - szDoc);
-		return *ptr != '\0';
+		*nChar = (int)(pChar - szDoc);
+		return *pChar != '\0';
 	}
 
 	internal static unsafe CMarkup.ElemPos* ElemPosArrayGetAt(ElemPosArray* array, int nIndex)
@@ -716,11 +711,10 @@ internal partial class Module1
 
 	internal static unsafe void SplashWndOnLButtonDown(CSplashWnd* window, uint nFlags, CPoint point)
 	{
-		uint nCmdType = 61458u;
 		// Ending the button press and then sending SC_MOVE lets the borderless splash be dragged
 		// by any point.
 		SendMessageW(*(int*)((nint)window + 32), 514u, 0u, 0);
-		SendMessageW(*(int*)((nint)window + 32), 274u, nCmdType, 0);
+		SendMessageW(*(int*)((nint)window + 32), 274u, 61458u, 0);
 	}
 
 	internal static unsafe void SplashWndRefresh(CSplashWnd* window)
@@ -802,9 +796,9 @@ internal partial class Module1
 				uint swaps = (uint)half;
 				do
 				{
-					char c = StringGetAt(text, front);
+					char frontChar = StringGetAt(text, front);
 					CStringSetAt((ATL.CSimpleStringT*)text, front, StringGetAt(text, back));
-					CStringSetAt((ATL.CSimpleStringT*)text, back, c);
+					CStringSetAt((ATL.CSimpleStringT*)text, back, frontChar);
 					front++;
 					back--;
 					swaps--;
@@ -826,8 +820,7 @@ internal partial class Module1
 				do
 				{
 					n--;
-					char c = StringGetAt(text, start);
-					CStringAppend((ATL.CStringT*)dst, c);
+					CStringAppend((ATL.CStringT*)dst, StringGetAt(text, start));
 					start++;
 				}
 				while (n > 0);
@@ -878,11 +871,11 @@ internal partial class Module1
 		int count = ((textLimit < otherLength) ? textLimit : otherLength);
 		for (int i = 0; i < count; i++)
 		{
-			char c = StringGetAt(text, i);
-			char c2 = StringGetAt(other, i);
-			if (c != c2)
+			char textChar = StringGetAt(text, i);
+			char otherChar = StringGetAt(other, i);
+			if (textChar != otherChar)
 			{
-				return (c <= c2) ? (-1) : 1;
+				return (textChar <= otherChar) ? (-1) : 1;
 			}
 		}
 		if (limit < 0)
@@ -971,17 +964,17 @@ internal partial class Module1
 
 	internal static unsafe void StringAppendAnsi(CStringEx* text, sbyte* src)
 	{
-		sbyte b = *src;
-		if (b != 0)
+		sbyte ch = *src;
+		if (ch != 0)
 		{
 			do
 			{
 				// Bytes are widened without sign, so 0x80 to 0xFF become U+0080 to U+00FF.
-				CStringAppend((ATL.CStringT*)text, (char)(byte)b);
+				CStringAppend((ATL.CStringT*)text, (char)(byte)ch);
 				src = (sbyte*)((nint)src + 1);
-				b = *src;
+				ch = *src;
 			}
-			while (b != 0);
+			while (ch != 0);
 		}
 	}
 
