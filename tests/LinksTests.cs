@@ -90,8 +90,8 @@ public unsafe class LinksTests {
 	public void TcpCloneValidateResetCloseAndOption() {
 		var t = (KTCPSocket*)New(96);
 		Module1.TcpSocketInit(t, 2);
-		Module1.TcpSocketSetOption(t, true);
-		Module1.TcpSocketSetOption(t, true);
+		Module1.TcpSocketSetNoDelay(t, true);
+		Module1.TcpSocketSetNoDelay(t, true);
 		Assert.Equal(1, *((byte*)t + 72));
 		*((byte*)t + 82) = 1;
 		*(int*)((byte*)t + 84) = 77;
@@ -237,11 +237,11 @@ public unsafe class LinksTests {
 	[Fact]
 	public void MarkupPositionErrorAndFindChar() {
 		var m = NewMarkup();
-		Assert.False(Module1.MarkupRestorePosition(m));
+		Assert.False(Module1.MarkupIntoElement(m));
 		*(int*)((byte*)m + 36) = 1;
 		*(int*)((byte*)m + 40) = 3;
 		*(int*)((byte*)m + 48) = 1;
-		Assert.True(Module1.MarkupRestorePosition(m));
+		Assert.True(Module1.MarkupIntoElement(m));
 		Assert.Equal(new[] { 1, 3, 0, 1 }, new[] { I(m, 32), I(m, 36), I(m, 40), I(m, 48) });
 
 		Module1.MarkupAllocateElement(m);

@@ -142,7 +142,7 @@ internal partial class Module1
 		*(int*)((nint)socket + 88) = -1;
 	}
 
-	internal static unsafe void TcpSocketSetOption(KTCPSocket* socket, [MarshalAs(UnmanagedType.U1)] bool enabled)
+	internal static unsafe void TcpSocketSetNoDelay(KTCPSocket* socket, [MarshalAs(UnmanagedType.U1)] bool enabled)
 	{
 		// The option is rewritten and reapplied only when it changes, so repeated calls with the
 		// same value cost nothing.
@@ -508,10 +508,11 @@ internal partial class Module1
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal static unsafe bool MarkupRestorePosition(CMarkup* markup)
+	internal static unsafe bool MarkupIntoElement(CMarkup* markup)
 	{
-		// A saved position is restored only when one exists and the flag at offset 48 is 1; the
-		// saved child then becomes current and the flag records whether a child remains.
+		// Goes into the current element (+36) only when there is one and the node type at +48 is
+		// 1, an element: it becomes the parent (+32), its child (+40) becomes current, and the
+		// node type records whether there is a child.
 		int current = *(int*)((nint)markup + 36);
 		if (current != 0 && *(int*)((nint)markup + 48) == 1)
 		{
@@ -641,7 +642,7 @@ internal partial class Module1
 		return (CObject*)result;
 	}
 
-	internal static unsafe CRuntimeClass* SplashThreadGetThisClass()
+	internal static unsafe CRuntimeClass* GetSplashThreadBaseClass()
 	{
 		return WinThreadClass();
 	}
@@ -652,15 +653,15 @@ internal partial class Module1
 		// Sharing input with the main thread lets the splash window handle messages in step with
 		// the main window.
 		AttachThreadInput((uint)(*(int*)((nint)thread + 48)), (uint)(*(int*)((nint)app + 48)), 1);
-		CSplashThread* splash = (CSplashThread*)((nint)thread + 68);
-		int result = SplashWndCreate((CSplashWnd*)splash);
+		CSplashWnd* splash = (CSplashWnd*)((nint)thread + 68);
+		int result = SplashWndCreate(splash);
 		*(int*)((nint)thread + 32) = (int)splash;
 		return result;
 	}
 
 	internal static unsafe void SplashThreadHideSplash(CSplashThread* thread)
 	{
-		CSplashThread* splash = (CSplashThread*)((nint)thread + 68);
+		CSplashWnd* splash = (CSplashWnd*)((nint)thread + 68);
 		if (splash != null)
 		{
 			int handle = *(int*)((nint)splash + 32);
@@ -717,7 +718,7 @@ internal partial class Module1
 		SendMessageW(*(int*)((nint)window + 32), 274u, 61458u, 0);
 	}
 
-	internal static unsafe void SplashWndRefresh(CSplashWnd* window)
+	internal static unsafe void SplashWndOnClose(CSplashWnd* window)
 	{
 		if (*(int*)((nint)window + 144) != 0)
 		{
