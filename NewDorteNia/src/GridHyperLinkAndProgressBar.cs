@@ -10,36 +10,36 @@ internal partial class Module1
     /// -1, and GridSetModified marks the whole grid modified. Otherwise GridDeleteRow is called from 268 down to 272
     /// inclusive, which is nothing when 268 is below 272. Always returns 1.
     /// </summary>
-    internal static unsafe int GridDeleteNonFixedRows(CGridCtrl* a)
+    internal static unsafe int GridDeleteNonFixedRows(CGridCtrl* grid)
     {
-        GridResetSelectedRange(a);
-        int b = *(int*)((nint)a + 272);
-        int c;
-        int d = *(int*)((nint)a + 268);
-        if (*(int*)((nint)a + 156) != 0)
+        GridResetSelectedRange(grid);
+        int nFixed = *(int*)((nint)grid + 272);
+        int nRow;
+        int nCount = *(int*)((nint)grid + 268);
+        if (*(int*)((nint)grid + 156) != 0)
         {
-            if (d != b)
+            if (nCount != nFixed)
             {
-                GridSetRowCount(a, b);
-                IntVectorResize((std.vector*)((nint)a + 1064), (uint)b);
-                CUIntArraySetSize((CUIntArray*)((nint)a + 284), b, -1);
-                *(int*)((nint)a + 704) = -1;
-                *(int*)((nint)a + 700) = -1;
-                GridResetScrollBars(a);
-                GridSetModified(a, 1, -1, -1);
+                GridSetRowCount(grid, nFixed);
+                IntVectorResize((std.vector*)((nint)grid + 1064), (uint)nFixed);
+                CUIntArraySetSize((CUIntArray*)((nint)grid + 284), nFixed, -1);
+                *(int*)((nint)grid + 704) = -1;
+                *(int*)((nint)grid + 700) = -1;
+                GridResetScrollBars(grid);
+                GridSetModified(grid, 1, -1, -1);
             }
         }
         else
         {
-            c = d;
-            if (d >= b)
+            nRow = nCount;
+            if (nCount >= nFixed)
             {
                 do
                 {
-                    GridDeleteRow(a, c);
-                    c = c - 1;
+                    GridDeleteRow(grid, nRow);
+                    nRow = nRow - 1;
                 }
-                while (c >= b);
+                while (nRow >= nFixed);
             }
         }
         return 1;
@@ -48,120 +48,120 @@ internal partial class Module1
     /// <summary>
     /// Sums GridGetRowHeight over indices below 272. The result is 0 when 272 is not positive.
     /// </summary>
-    internal static unsafe int GridGetFixedRowHeight(CGridCtrl* a)
+    internal static unsafe int GridGetFixedRowHeight(CGridCtrl* grid)
     {
-        int b;
-        int c = 0;
-        b = 0;
-        if (0 < *(int*)((nint)a + 272))
+        int i;
+        int nHeight = 0;
+        i = 0;
+        if (0 < *(int*)((nint)grid + 272))
         {
             do
             {
-                c = GridGetRowHeight(a, b) + c;
-                b = b + 1;
+                nHeight = GridGetRowHeight(grid, i) + nHeight;
+                i = i + 1;
             }
-            while (b < *(int*)((nint)a + 272));
+            while (i < *(int*)((nint)grid + 272));
         }
-        return c;
+        return nHeight;
     }
 
-    internal static unsafe int GridGetFixedColumnWidth(CGridCtrl* a)
+    internal static unsafe int GridGetFixedColumnWidth(CGridCtrl* grid)
     {
-        int b;
-        int c = 0;
-        b = 0;
-        if (0 < *(int*)((nint)a + 280))
+        int i;
+        int nWidth = 0;
+        i = 0;
+        if (0 < *(int*)((nint)grid + 280))
         {
             do
             {
-                c = GridGetColumnWidth(a, b) + c;
-                b = b + 1;
+                nWidth = GridGetColumnWidth(grid, i) + nWidth;
+                i = i + 1;
             }
-            while (b < *(int*)((nint)a + 280));
+            while (i < *(int*)((nint)grid + 280));
         }
-        return c;
+        return nWidth;
     }
 
     /// <summary>
     /// Only columns whose GridGetColumnWidth is positive are resized, so columns at zero stay at zero.
     /// </summary>
-    internal static unsafe void GridAutoSizeColumns(CGridCtrl* a, uint nAutoSizeStyle)
+    internal static unsafe void GridAutoSizeColumns(CGridCtrl* grid, uint nAutoSizeStyle)
     {
-        int b;
-        int c = *(int*)((nint)a + 276);
-        b = 0;
-        if (0 < c)
+        int nCol;
+        int nCols = *(int*)((nint)grid + 276);
+        nCol = 0;
+        if (0 < nCols)
         {
             do
             {
-                if (GridGetColumnWidth(a, b) > 0)
+                if (GridGetColumnWidth(grid, nCol) > 0)
                 {
-                    GridAutoSizeColumn(a, b, nAutoSizeStyle, 0);
+                    GridAutoSizeColumn(grid, nCol, nAutoSizeStyle, 0);
                 }
-                b = b + 1;
+                nCol = nCol + 1;
             }
-            while (b < c);
+            while (nCol < nCols);
         }
-        GridResetScrollBars(a);
+        GridResetScrollBars(grid);
     }
 
     /// <summary>
     /// Only rows whose GridGetRowHeight is positive are resized.
     /// </summary>
-    internal static unsafe void GridAutoSizeRows(CGridCtrl* a)
+    internal static unsafe void GridAutoSizeRows(CGridCtrl* grid)
     {
-        int b;
-        int c = *(int*)((nint)a + 268);
-        b = 0;
-        if (0 < c)
+        int nRow;
+        int nRows = *(int*)((nint)grid + 268);
+        nRow = 0;
+        if (0 < nRows)
         {
             do
             {
-                if (GridGetRowHeight(a, b) > 0)
+                if (GridGetRowHeight(grid, nRow) > 0)
                 {
-                    GridAutoSizeRow(a, b, 0);
+                    GridAutoSizeRow(grid, nRow, 0);
                 }
-                b = b + 1;
+                nRow = nRow + 1;
             }
-            while (b < c);
+            while (nRow < nRows);
         }
-        GridResetScrollBars(a);
+        GridResetScrollBars(grid);
     }
 
-    internal static unsafe void GridSetGridLines(CGridCtrl* a, int nWhichLines)
+    internal static unsafe void GridSetGridLines(CGridCtrl* grid, int nWhichLines)
     {
-        *(int*)((nint)a + 168) = nWhichLines;
-        GridRefresh(a);
+        *(int*)((nint)grid + 168) = nWhichLines;
+        GridRefresh(grid);
     }
 
     /// <summary>
     /// Clears 1020 and resets 204 to 0 around the mode change, so GridOnFixedColumnClick does nothing until 204 is set
     /// again.
     /// </summary>
-    internal static unsafe void GridSetListMode(CGridCtrl* a, int bEnableListMode)
+    internal static unsafe void GridSetListMode(CGridCtrl* grid, int bEnableListMode)
     {
-        GridResetSelectedRange(a);
-        GridSetSortColumn(a, -1);
-        *(int*)((nint)a + 184) = bEnableListMode;
-        *(int*)((nint)a + 204) = 0;
-        GridRefresh(a);
+        GridResetSelectedRange(grid);
+        GridSetSortColumn(grid, -1);
+        *(int*)((nint)grid + 184) = bEnableListMode;
+        *(int*)((nint)grid + 204) = 0;
+        GridRefresh(grid);
     }
 
     /// <summary>
     /// The old column at 1020 goes to GridRedrawCell before it is replaced, then the new column does. A
     /// negative value means none and is skipped.
     /// </summary>
-    internal static unsafe void GridSetSortColumn(CGridCtrl* a, int nCol)
+    internal static unsafe void GridSetSortColumn(CGridCtrl* grid, int nCol)
     {
-        int b = *(int*)((nint)a + 1020);
-        if (b >= 0)
+        int nOldCol = *(int*)((nint)grid + 1020);
+        if (nOldCol >= 0)
         {
-            GridRedrawCell(a, 0, b);
+            GridRedrawCell(grid, 0, nOldCol);
         }
-        *(int*)((nint)a + 1020) = nCol;
+        *(int*)((nint)grid + 1020) = nCol;
         if (nCol >= 0)
         {
-            GridRedrawCell(a, 0, nCol);
+            GridRedrawCell(grid, 0, nCol);
         }
     }
 
@@ -170,53 +170,53 @@ internal partial class Module1
     /// the grid flag at 176; clearing it leaves that flag unchanged. Without a full cell, 176 takes
     /// bModified directly.
     /// </summary>
-    internal static unsafe void GridSetModified(CGridCtrl* a, int bModified, int nRow, int nCol)
+    internal static unsafe void GridSetModified(CGridCtrl* grid, int bModified, int nRow, int nCol)
     {
         // A negative column, or the column held at 1020, clears 1020.
-        if (nCol < 0 || nCol == *(int*)((nint)a + 1020))
+        if (nCol < 0 || nCol == *(int*)((nint)grid + 1020))
         {
-            GridSetSortColumn(a, -1);
+            GridSetSortColumn(grid, -1);
         }
         if (nRow >= 0 && nCol >= 0)
         {
             if (bModified != 0)
             {
-                GridSetItemState(a, nRow, nCol, (uint)(GridGetItemState(a, nRow, nCol) | 128));
-                *(int*)((nint)a + 176) = 1;
+                GridSetItemState(grid, nRow, nCol, GridGetItemState(grid, nRow, nCol) | 128);
+                *(int*)((nint)grid + 176) = 1;
             }
             else
             {
                 // 4294967167 is ~128, so every state bit except 128 is kept.
-                GridSetItemState(a, nRow, nCol, (uint)(GridGetItemState(a, nRow, nCol) & 4294967167));
+                GridSetItemState(grid, nRow, nCol, GridGetItemState(grid, nRow, nCol) & 4294967167);
             }
         }
         else
         {
-            *(int*)((nint)a + 176) = bModified;
+            *(int*)((nint)grid + 176) = bModified;
         }
         // Once 176 is zero, bit 128 is cleared on every cell in rows below 268 and columns below
         // 276.
-        if (*(int*)((nint)a + 176) == 0)
+        if (*(int*)((nint)grid + 176) == 0)
         {
-            int b;
-            int c = 0;
-            if (0 < *(int*)((nint)a + 268))
+            int col;
+            int row = 0;
+            if (0 < *(int*)((nint)grid + 268))
             {
                 do
                 {
-                    b = 0;
-                    if (0 < *(int*)((nint)a + 276))
+                    col = 0;
+                    if (0 < *(int*)((nint)grid + 276))
                     {
                         do
                         {
-                            GridSetItemState(a, c, b, (uint)(GridGetItemState(a, c, b) & 4294967167));
-                            b = b + 1;
+                            GridSetItemState(grid, row, col, GridGetItemState(grid, row, col) & 4294967167);
+                            col = col + 1;
                         }
-                        while (b < *(int*)((nint)a + 276));
+                        while (col < *(int*)((nint)grid + 276));
                     }
-                    c = c + 1;
+                    row = row + 1;
                 }
-                while (c < *(int*)((nint)a + 268));
+                while (row < *(int*)((nint)grid + 268));
             }
         }
     }
@@ -225,272 +225,272 @@ internal partial class Module1
     /// Erases and repaints only when the grid is non-null, a handle exists at 32 and 196 is
     /// nonzero.
     /// </summary>
-    internal static unsafe void GridRefresh(CGridCtrl* a)
+    internal static unsafe void GridRefresh(CGridCtrl* grid)
     {
-        if (a != null && ((*(int*)((nint)a + 32)) != 0) && *(int*)((nint)a + 196) != 0)
+        if (grid != null && ((*(int*)((nint)grid + 32)) != 0) && *(int*)((nint)grid + 196) != 0)
         {
-            InvalidateRect(*(int*)((nint)a + 32), 0, 1);
+            InvalidateRect(*(int*)((nint)grid + 32), 0, 1);
         }
     }
 
     /// <summary>
     /// A CCellID holds the row at offset 0 and the column at 4.
     /// </summary>
-    internal static unsafe int GridIsCellEditable(CGridCtrl* a, CCellID* cell)
+    internal static unsafe int GridIsCellEditable(CGridCtrl* grid, CCellID* cell)
     {
-        return GridIsCellEditable(a, *(int*)cell, *(int*)((nint)cell + 4));
+        return GridIsCellEditable(grid, *(int*)cell, *(int*)((nint)cell + 4));
     }
 
     /// <summary>
     /// Returns 1 only when 172 is nonzero and bit 8 of the cell state is clear.
     /// </summary>
-    internal static unsafe int GridIsCellEditable(CGridCtrl* a, int nRow, int nCol)
+    internal static unsafe int GridIsCellEditable(CGridCtrl* grid, int nRow, int nCol)
     {
-        int b;
-        if (*(int*)((nint)a + 172) != 0 && ((uint)(GridGetItemState(a, nRow, nCol) & 8)) == 0U)
+        int bEditable;
+        if (*(int*)((nint)grid + 172) != 0 && (GridGetItemState(grid, nRow, nCol) & 8) == 0U)
         {
-            b = 1;
+            bEditable = 1;
         }
         else
         {
-            b = 0;
+            bEditable = 0;
         }
-        return b;
+        return bEditable;
     }
 
-    internal static unsafe int GridIsCellSelected(CGridCtrl* a, CCellID* cell)
+    internal static unsafe int GridIsCellSelected(CGridCtrl* grid, CCellID* cell)
     {
-        return GridIsCellSelected(a, *(int*)cell, *(int*)((nint)cell + 4));
+        return GridIsCellSelected(grid, *(int*)cell, *(int*)((nint)cell + 4));
     }
 
-    internal static unsafe int GridRedrawCell(CGridCtrl* a, CCellID* cell)
+    internal static unsafe int GridRedrawCell(CGridCtrl* grid, CCellID* cell)
     {
-        return GridRedrawCell(a, *(int*)cell, *(int*)((nint)cell + 4));
+        return GridRedrawCell(grid, *(int*)cell, *(int*)((nint)cell + 4));
     }
 
-    internal static unsafe int GridOnMouseWheel(CGridCtrl* a, uint nFlags, short zDelta, CPoint pt)
+    internal static unsafe int GridOnMouseWheel(CGridCtrl* grid, uint nFlags, short zDelta, CPoint pt)
     {
-        int b, c;
-        uint d;
-        int e;
-        uint f;
-        int h;
-        int i = *(int*)((nint)a + 736);
-        CGridCtrl* n, o;
+        int nRowsScrolled, nPagesScrolled;
+        uint nLinesDown;
+        int nLinesUp;
+        uint nPagesDown;
+        int nPagesUp;
+        int nRowsPerWheelNotch = *(int*)((nint)grid + 736);
+        CGridCtrl* pHwndLineDown, pHwndLineUp;
         // A value of -1 at 736 selects page scrolling: one SB_PAGEUP or SB_PAGEDOWN (WM_VSCROLL,
         // 277) per whole notch of 120. A partial notch such as 60 divides to 0 and posts nothing.
-        if (i == -1)
+        if (nRowsPerWheelNotch == -1)
         {
-            c = (int)(zDelta / 120);
-            CGridCtrl* p;
-            if (c > 0)
+            nPagesScrolled = zDelta / 120;
+            CGridCtrl* pHwndPageDown;
+            if (nPagesScrolled > 0)
             {
-                if (0 < c)
+                if (0 < nPagesScrolled)
                 {
-                    CGridCtrl* r = (CGridCtrl*)((nint)a + 32);
-                    h = c;
+                    CGridCtrl* pHwndPageUp = (CGridCtrl*)((nint)grid + 32);
+                    nPagesUp = nPagesScrolled;
                     do
                     {
                         // The messages are posted rather than sent, so the scrolling happens after
                         // this handler returns.
-                        PostMessageW(*(int*)r, 277, 2, 0);
-                        h = h - 1;
+                        PostMessageW(*(int*)pHwndPageUp, 277, 2, 0);
+                        nPagesUp = nPagesUp - 1;
                     }
-                    while ((uint)h > 0U);
+                    while ((uint)nPagesUp > 0U);
                 }
             }
-            else if (0 > c)
+            else if (0 > nPagesScrolled)
             {
-                p = (CGridCtrl*)((nint)a + 32);
-                f = (uint)(-c);
+                pHwndPageDown = (CGridCtrl*)((nint)grid + 32);
+                nPagesDown = (uint)(-nPagesScrolled);
                 do
                 {
-                    PostMessageW(*(int*)p, 277, 3, 0);
-                    f = f - 1U;
+                    PostMessageW(*(int*)pHwndPageDown, 277, 3, 0);
+                    nPagesDown = nPagesDown - 1U;
                 }
-                while (f > 0U);
+                while (nPagesDown > 0U);
             }
         }
         else
         {
             // Otherwise the line count is zDelta × 736 / 120, truncated. For example, zDelta 240
             // with 3 at 736 posts six SB_LINEUP messages, and -120 posts three SB_LINEDOWN.
-            b = zDelta * i / 120;
-            if (b > 0)
+            nRowsScrolled = zDelta * nRowsPerWheelNotch / 120;
+            if (nRowsScrolled > 0)
             {
-                if (0 < b)
+                if (0 < nRowsScrolled)
                 {
-                    o = (CGridCtrl*)((nint)a + 32);
-                    e = b;
+                    pHwndLineUp = (CGridCtrl*)((nint)grid + 32);
+                    nLinesUp = nRowsScrolled;
                     do
                     {
-                        PostMessageW(*(int*)o, 277, 0, 0);
-                        e = e - 1;
+                        PostMessageW(*(int*)pHwndLineUp, 277, 0, 0);
+                        nLinesUp = nLinesUp - 1;
                     }
-                    while ((uint)e > 0U);
+                    while ((uint)nLinesUp > 0U);
                 }
             }
-            else if (0 > b)
+            else if (0 > nRowsScrolled)
             {
-                n = (CGridCtrl*)((nint)a + 32);
-                d = (uint)(-b);
+                pHwndLineDown = (CGridCtrl*)((nint)grid + 32);
+                nLinesDown = (uint)(-nRowsScrolled);
                 do
                 {
-                    PostMessageW(*(int*)n, 277, 1, 0);
-                    d = d - 1U;
+                    PostMessageW(*(int*)pHwndLineDown, 277, 1, 0);
+                    nLinesDown = nLinesDown - 1U;
                 }
-                while (d > 0U);
+                while (nLinesDown > 0U);
             }
         }
-        return (int)((long)CWndDefault((CWnd*)a));
+        return CWndDefault((CWnd*)grid);
     }
 
     /// <summary>
     /// Each value is applied only when it is above -1, so -1 leaves that setting unchanged. Zero is
     /// stored.
     /// </summary>
-    internal static unsafe void GridSetPrintMarginInfo(CGridCtrl* a, int nHeaderHeight, int nFooterHeight, int nLeftMargin, int nRightMargin, int nTopMargin, int nBottomMargin, int nGap)
+    internal static unsafe void GridSetPrintMarginInfo(CGridCtrl* grid, int nHeaderHeight, int nFooterHeight, int nLeftMargin, int nRightMargin, int nTopMargin, int nBottomMargin, int nGap)
     {
         if (nHeaderHeight > -1)
         {
-            *(int*)((nint)a + 1032) = nHeaderHeight;
+            *(int*)((nint)grid + 1032) = nHeaderHeight;
         }
         if (nFooterHeight > -1)
         {
-            *(int*)((nint)a + 1036) = nFooterHeight;
+            *(int*)((nint)grid + 1036) = nFooterHeight;
         }
         if (nLeftMargin > -1)
         {
-            *(int*)((nint)a + 1040) = nLeftMargin;
+            *(int*)((nint)grid + 1040) = nLeftMargin;
         }
         if (nRightMargin > -1)
         {
-            *(int*)((nint)a + 1044) = nRightMargin;
+            *(int*)((nint)grid + 1044) = nRightMargin;
         }
         if (nTopMargin > -1)
         {
-            *(int*)((nint)a + 1048) = nTopMargin;
+            *(int*)((nint)grid + 1048) = nTopMargin;
         }
         if (nBottomMargin > -1)
         {
-            *(int*)((nint)a + 1052) = nBottomMargin;
+            *(int*)((nint)grid + 1052) = nBottomMargin;
         }
         if (nGap > -1)
         {
-            *(int*)((nint)a + 1056) = nGap;
+            *(int*)((nint)grid + 1056) = nGap;
         }
     }
 
-    internal static unsafe void GridOnEndPrinting(CGridCtrl* a, CDC* pDC, CPrintInfo* pInfo)
+    internal static unsafe void GridOnEndPrinting(CGridCtrl* grid, CDC* pDC, CPrintInfo* pInfo)
     {
-        CGdiObjectDeleteObject((CGdiObject*)((nint)a + 624));
+        CGdiObjectDeleteObject((CGdiObject*)((nint)grid + 624));
     }
 
     /// <summary>
     /// Acts only when GridIsValidCell accepts the cell and 204 is nonzero. A row below 272 stores 1 at 656 and
     /// any other row stores 3, before GridSortByColumn runs.
     /// </summary>
-    internal static unsafe void GridOnFixedColumnClick(CGridCtrl* a, CCellID* cell)
+    internal static unsafe void GridOnFixedColumnClick(CGridCtrl* grid, CCellID* cell)
     {
-        if (((GridIsValidCell(a, cell)) != 0) && *(int*)((nint)a + 204) != 0)
+        if (((GridIsValidCell(grid, cell)) != 0) && *(int*)((nint)grid + 204) != 0)
         {
-            if ((*(int*)cell) < *(int*)((nint)a + 272))
+            if ((*(int*)cell) < *(int*)((nint)grid + 272))
             {
-                *(int*)((nint)a + 656) = 1;
-                GridSortByColumn(a, cell);
+                *(int*)((nint)grid + 656) = 1;
+                GridSortByColumn(grid, cell);
             }
             else
             {
-                *(int*)((nint)a + 656) = 3;
-                GridSortByColumn(a, cell);
+                *(int*)((nint)grid + 656) = 3;
+                GridSortByColumn(grid, cell);
             }
         }
     }
 
-    internal static unsafe void RowArrayInsertAt(GridRowArray* a, int nIndex, GridRow* newElement, int nCount)
+    internal static unsafe void RowArrayInsertAt(GridRowArray* rows, int nIndex, GridRow* newElement, int nCount)
     {
-        CObArrayInsertAt((CObArray*)a, nIndex, (CObject*)newElement, nCount);
+        CObArrayInsertAt((CObArray*)rows, nIndex, (CObject*)newElement, nCount);
     }
 
-    internal static unsafe void IntVectorDestroy(std.vector* a)
+    internal static unsafe void IntVectorDestroy(std.vector* vec)
     {
-        IntVectorFreeBuffer(a);
+        IntVectorFreeBuffer(vec);
     }
 
     /// <summary>
     /// Appends *_Val. If _Val points into this vector's own storage, its index is taken before any
     /// growth, because lab can move the buffer and leave _Val pointing at freed memory.
     /// </summary>
-    internal static unsafe void IntVectorPushBack(std.vector* a, int* _Val)
+    internal static unsafe void IntVectorPushBack(std.vector* vec, int* _Val)
     {
-        int* b;
-        uint c = (uint)(*(int*)((nint)a + 4));
-        int* d;
-        if (((!((nuint)(nint)_Val >= (nuint)c)) && ((uint)(*(int*)a) <= (nuint)(nint)_Val)))
+        int* pNewAliased;
+        uint last = (uint)(*(int*)((nint)vec + 4));
+        int* pNew;
+        if (((!((nuint)(nint)_Val >= (nuint)last)) && ((uint)(*(int*)vec) <= (nuint)(nint)_Val)))
         {
-            nint i = ((nint)_Val - (*(int*)a)) >> 2;
-            if ((int)c == (*(int*)((nint)a + 8)))
+            nint index = ((nint)_Val - (*(int*)vec)) >> 2;
+            if ((int)last == (*(int*)((nint)vec + 8)))
             {
-                IntVectorMakeRoom(a, 1U);
+                IntVectorMakeRoom(vec, 1U);
             }
-            int* f;
+            int* pNewCopy;
             // The source element is located again from the saved index, after any growth.
-            int* h = (int*)((nint)(i << 2) + (*(int*)a));
-            b = (int*)(*(int*)((nint)a + 4));
-            f = b;
-            if ((b != null))
+            int* pSrc = (int*)((nint)(index << 2) + (*(int*)vec));
+            pNewAliased = (int*)(*(int*)((nint)vec + 4));
+            pNewCopy = pNewAliased;
+            if ((pNewAliased != null))
             {
-                *b = *h;
+                *pNewAliased = *pSrc;
             }
-            *(int*)((nint)a + 4) = (*(int*)((nint)a + 4)) + 4;
+            *(int*)((nint)vec + 4) = (*(int*)((nint)vec + 4)) + 4;
         }
         else
         {
-            if ((int)c == *(int*)((nint)a + 8))
+            if ((int)last == *(int*)((nint)vec + 8))
             {
-                IntVectorMakeRoom(a, 1U);
+                IntVectorMakeRoom(vec, 1U);
             }
-            d = (int*)(*(int*)((nint)a + 4));
-            if ((d != null))
+            pNew = (int*)(*(int*)((nint)vec + 4));
+            if ((pNew != null))
             {
-                *d = *_Val;
+                *pNew = *_Val;
             }
-            *(int*)((nint)a + 4) = (*(int*)((nint)a + 4)) + 4;
+            *(int*)((nint)vec + 4) = (*(int*)((nint)vec + 4)) + 4;
         }
     }
 
     /// <summary>
     /// Sets end back to begin and keeps the buffer.
     /// </summary>
-    internal static unsafe void IntVectorClear(std.vector* a)
+    internal static unsafe void IntVectorClear(std.vector* vec)
     {
-        ContainerOrphanAll((std._Container_base0*)a);
-        *(int*)((nint)a + 4) = *(int*)a;
+        ContainerOrphanAll((std._Container_base0*)vec);
+        *(int*)((nint)vec + 4) = *(int*)vec;
     }
 
-    internal static unsafe void CellArrayInsertAt(GridRow* a, int nIndex, CGridCellBase* newElement, int nCount)
+    internal static unsafe void CellArrayInsertAt(GridRow* row, int nIndex, CGridCellBase* newElement, int nCount)
     {
-        CObArrayInsertAt((CObArray*)a, nIndex, (CObject*)newElement, nCount);
+        CObArrayInsertAt((CObArray*)row, nIndex, (CObject*)newElement, nCount);
     }
 
-    internal static unsafe uint IntVectorSize(std.vector* a)
+    internal static unsafe uint IntVectorSize(std.vector* vec)
     {
-        return (uint)((*(int*)((nint)a + 4)) - (*(int*)a)) >> 2;
+        return (uint)((*(int*)((nint)vec + 4)) - (*(int*)vec)) >> 2;
     }
 
     /// <summary>
     /// Does nothing when begin is null. Otherwise it frees the buffer and zeroes begin, end and
     /// capacity.
     /// </summary>
-    internal static unsafe void IntVectorFreeBuffer(std.vector* a)
+    internal static unsafe void IntVectorFreeBuffer(std.vector* vec)
     {
-        if (((*(int*)a) != 0))
+        if (((*(int*)vec) != 0))
         {
-            ContainerOrphanAll((std._Container_base0*)a);
-            delete((void*)*(int*)a);
-            *(int*)a = 0;
-            *(int*)((nint)a + 4) = 0;
-            *(int*)((nint)a + 8) = 0;
+            ContainerOrphanAll((std._Container_base0*)vec);
+            delete((void*)*(int*)vec);
+            *(int*)vec = 0;
+            *(int*)((nint)vec + 4) = 0;
+            *(int*)((nint)vec + 8) = 0;
         }
     }
 
@@ -499,23 +499,23 @@ internal partial class Module1
     /// </summary>
     internal static unsafe int* CopyInts(int* _First, int* _Last, int* _Dest)
     {
-        uint a = (uint)(int)((((nint)_Last - (nint)_First) >> 2) * 4);
-        memmove((void*)_Dest, (void*)_First, (uint)a);
-        return (int*)((int)a + (nint)_Dest);
+        uint nBytes = (uint)(int)((((nint)_Last - (nint)_First) >> 2) * 4);
+        memmove((void*)_Dest, (void*)_First, nBytes);
+        return (int*)((int)nBytes + (nint)_Dest);
     }
 
     /// <summary>
     /// Links the assoc onto the free list (next pointer at 12, head at 16) and decrements the count
     /// at 12. When the count reaches zero, CellIDMapRemoveAll runs.
     /// </summary>
-    internal static unsafe void CellMapFreeAssoc(CellIDMap* a, CellIDMap.CAssoc* A_0)
+    internal static unsafe void CellMapFreeAssoc(CellIDMap* map, CellIDMap.CAssoc* pAssoc)
     {
-        *(int*)((nint)A_0 + 12) = *(int*)((nint)a + 16);
-        *(int*)((nint)a + 16) = (int)A_0;
-        *(int*)((nint)a + 12) = (*(int*)((nint)a + 12)) + -1;
-        if (*(int*)((nint)a + 12) == 0)
+        *(int*)((nint)pAssoc + 12) = *(int*)((nint)map + 16);
+        *(int*)((nint)map + 16) = (int)pAssoc;
+        *(int*)((nint)map + 12) = (*(int*)((nint)map + 12)) + -1;
+        if (*(int*)((nint)map + 12) == 0)
         {
-            CellIDMapRemoveAll(a);
+            CellIDMapRemoveAll(map);
         }
     }
 
@@ -525,66 +525,66 @@ internal partial class Module1
         {
             AfxThrowInvalidArgException();
         }
-        uint a, b, c;
-        CCellID* d;
+        uint toRead, toWrite, size;
+        CCellID* readPos;
         // Bit 1 of the archive mode at 24 marks loading. When it is clear, the archive is storing.
-        if (((*(int*)((nint)ar + 24) & 1) == 0))
+        if ((ar->m_nMode & 1) == 0)
         {
-            b = (uint)(nCount);
-            uint e;
-            CCellID* f = pElements;
+            toWrite = (uint)(nCount);
+            uint chunk;
+            CCellID* writePos = pElements;
             if ((((uint)(nCount)) > 0U))
             {
                 do
                 {
-                    int i;
+                    int nChunk;
                     // The same cap for 8-byte cells: a chunk is at most 268435455 × 8 = 2147483640
                     // bytes.
-                    if (b >= 268435455U)
+                    if (toWrite >= 268435455U)
                     {
-                        i = 268435455;
+                        nChunk = 268435455;
                     }
                     else
                     {
-                        i = (int)b;
+                        nChunk = (int)toWrite;
                     }
-                    e = (uint)(i);
-                    CArchiveWrite(ar, (void*)f, e << 3);
-                    b = b - e;
-                    f = (CCellID*)((int)(e << 3) + (nint)f);
+                    chunk = (uint)(nChunk);
+                    CArchiveWrite(ar, (void*)writePos, chunk << 3);
+                    toWrite = toWrite - chunk;
+                    writePos = (CCellID*)((int)(chunk << 3) + (nint)writePos);
                 }
-                while (b > 0U);
+                while (toWrite > 0U);
             }
         }
         else
         {
-            a = (uint)(nCount);
-            d = pElements;
+            toRead = (uint)(nCount);
+            readPos = pElements;
             if ((((uint)(nCount)) > 0U))
             {
                 do
                 {
-                    int n;
-                    if (a >= 268435455U)
+                    int nChunk;
+                    if (toRead >= 268435455U)
                     {
-                        n = 268435455;
+                        nChunk = 268435455;
                     }
                     else
                     {
-                        n = (int)a;
+                        nChunk = (int)toRead;
                     }
-                    uint h = (uint)(n);
-                    c = h << 3;
+                    uint chunk = (uint)(nChunk);
+                    size = chunk << 3;
                     // A short read raises the end-of-file archive exception (code 3).
-                    if (CArchiveRead(ar, (void*)d, c) != c)
+                    if (CArchiveRead(ar, (void*)readPos, size) != size)
                     {
                         AfxThrowArchiveException(3, 0);
                         break;
                     }
-                    a = a - h;
-                    d = (CCellID*)((int)c + (nint)d);
+                    toRead = toRead - chunk;
+                    readPos = (CCellID*)((int)size + (nint)readPos);
                 }
-                while (a > 0U);
+                while (toRead > 0U);
             }
         }
     }
@@ -600,7 +600,7 @@ internal partial class Module1
 
     internal static unsafe int* FillInts(int* _Dest, uint _Count, int* _Val)
     {
-        if ((((uint)(_Count)) > 0U))
+        if (_Count > 0U)
         {
             do
             {
@@ -613,10 +613,10 @@ internal partial class Module1
         return _Dest;
     }
 
-    internal static unsafe int* UninitializedCopyInts(int* _First, int* _Last, int* _Dest, std.allocator* __unnamed003, int* __unnamed004, std._Scalar_ptr_iterator_tag __unnamed005)
+    internal static unsafe int* UninitializedCopyInts(int* _First, int* _Last, int* _Dest, std.allocator* _Al, int* _ValPtr, std._Scalar_ptr_iterator_tag _Cat)
     {
-        uint a = (uint)(int)((((nint)_Last - (nint)_First) >> 2) * 4);
-        return (int*)((nint)memmove((void*)_Dest, (void*)_First, (uint)a) + (int)a);
+        uint nBytes = (uint)(int)((((nint)_Last - (nint)_First) >> 2) * 4);
+        return (int*)((nint)memmove((void*)_Dest, (void*)_First, nBytes) + (int)nBytes);
     }
 
     /// <summary>
@@ -636,13 +636,13 @@ internal partial class Module1
     /// <summary>
     /// Copies backward: the block ends at _Dest, and its start is returned.
     /// </summary>
-    internal static unsafe int* CopyIntsBackward(int* _First, int* _Last, int* _Dest, std._Scalar_ptr_iterator_tag __unnamed003)
+    internal static unsafe int* CopyIntsBackward(int* _First, int* _Last, int* _Dest, std._Scalar_ptr_iterator_tag _Cat)
     {
-        int* a;
-        uint b = (uint)(int)((((nint)_Last - (nint)_First) >> 2) * 4);
-        a = (int*)((nint)_Dest - (int)b);
-        memmove((void*)a, (void*)_First, (uint)b);
-        return a;
+        int* start;
+        uint nBytes = (uint)(int)((((nint)_Last - (nint)_First) >> 2) * 4);
+        start = (int*)((nint)_Dest - (int)nBytes);
+        memmove((void*)start, (void*)_First, nBytes);
+        return start;
     }
 
     /// <summary>
@@ -650,72 +650,72 @@ internal partial class Module1
     /// number of cycles is gcd(total, _Mid - _First). For example, 6 elements with _Mid at index 4
     /// give gcd 2, so there are two cycles of three positions each.
     /// </summary>
-    internal static unsafe void RotateIntCycles(int* _First, int* _Mid, int* _Last, int* __unnamed003, int* __unnamed004)
+    internal static unsafe void RotateIntCycles(int* _First, int* _Mid, int* _Last, int* _DiffPtr, int* _ValPtr)
     {
-        int a;
-        int* b;
-        int c = (int)((nint)_Mid - (nint)_First >> 2);
-        int* d, e, f;
-        int h, i;
-        int* n;
-        int o;
-        int p = (int)((((nint)_Last - (nint)_First) >> 2));
-        a = p;
-        h = c;
-        if ((c != 0))
+        int gcd;
+        int* next;
+        int shift = (int)((nint)_Mid - (nint)_First >> 2);
+        int* hole, following, cur;
+        int factor, toEnd;
+        int* step;
+        int rem;
+        int total = (int)((((nint)_Last - (nint)_First) >> 2));
+        gcd = total;
+        factor = shift;
+        if ((shift != 0))
         {
             do
             {
-                o = a % h;
-                a = h;
-                h = o;
+                rem = gcd % factor;
+                gcd = factor;
+                factor = rem;
             }
-            while ((o != 0));
+            while ((rem != 0));
         }
         // When _Mid is at _First or at _Last, the gcd equals the total, so nothing moves.
-        if ((a < p && 0 < a))
+        if ((gcd < total && 0 < gcd))
         {
-            d = (int*)((nint)(a << 2) + (nint)_First);
+            hole = (int*)((nint)(gcd << 2) + (nint)_First);
             do
             {
-                f = d;
-                n = (int*)((nint)(c << 2) + (nint)d);
-                int* s;
-                if ((((nint)n != (nint)_Last)))
+                cur = hole;
+                step = (int*)((nint)(shift << 2) + (nint)hole);
+                int* firstNext;
+                if ((((nint)step != (nint)_Last)))
                 {
-                    s = n;
+                    firstNext = step;
                 }
                 else
                 {
-                    s = _First;
+                    firstNext = _First;
                 }
-                b = s;
+                next = firstNext;
                 do
                 {
-                    int r = *f;
-                    *f = *b;
-                    *b = r;
-                    f = b;
-                    i = (int)((((nint)_Last - (nint)b)) >> 2);
-                    if ((c < i))
+                    int tmp = *cur;
+                    *cur = *next;
+                    *next = tmp;
+                    cur = next;
+                    toEnd = (int)((((nint)_Last - (nint)next)) >> 2);
+                    if ((shift < toEnd))
                     {
-                        e = (int*)((nint)(c << 2) + (nint)b);
+                        following = (int*)((nint)(shift << 2) + (nint)next);
                     }
                     else
                     {
-                        e = (int*)((nint)((c - i) << (2)) + (nint)_First);
+                        following = (int*)((nint)((shift - toEnd) << (2)) + (nint)_First);
                     }
-                    b = e;
+                    next = following;
                 }
-                while ((((nint)e != (nint)d)));
-                a = a - 1;
-                d = (int*)((nint)d - 4);
+                while ((((nint)following != (nint)hole)));
+                gcd = gcd - 1;
+                hole = (int*)((nint)hole - 4);
             }
-            while ((a > 0));
+            while ((gcd > 0));
         }
     }
 
-    internal static unsafe AFX_MSGMAP* GetInPlaceEditMessageMap(CInPlaceEdit* a)
+    internal static unsafe AFX_MSGMAP* GetInPlaceEditMessageMap(CInPlaceEdit* edit)
     {
         return GetInPlaceEditThisMessageMap();
     }
@@ -725,7 +725,7 @@ internal partial class Module1
     /// Ctrl is down (GetKeyState(17) negative). The key is saved at 128 first. All other cases get
     /// default handling.
     /// </summary>
-    internal static unsafe void InPlaceEditOnKeyDown(CInPlaceEdit* a, uint nChar, uint nRepCnt, uint nFlags)
+    internal static unsafe void InPlaceEditOnKeyDown(CInPlaceEdit* edit, uint nChar, uint nRepCnt, uint nFlags)
     {
         switch (nChar)
         {
@@ -735,187 +735,187 @@ internal partial class Module1
             case 40U:
             case 37U:
             case 39U:
-                if (((((((*(int*)((nint)a + 132))) != 0)) || ((GetKeyState(17) < 0)))))
+                if (((((((*(int*)((nint)edit + 132))) != 0)) || ((GetKeyState(17) < 0)))))
                 {
-                    *(int*)((nint)a + 128) = (int)((long)nChar);
-                    CWndSetFocus(CWndFromHandle(GetParent(*(int*)((nint)a + 32))));
+                    *(int*)((nint)edit + 128) = (int)nChar;
+                    CWndSetFocus(CWndFromHandle(GetParent(*(int*)((nint)edit + 32))));
                     return;
                 }
                 break;
         }
-        CWndDefault((CWnd*)a);
+        CWndDefault((CWnd*)edit);
     }
 
     /// <summary>
     /// Default processing runs before InPlaceEditEndEdit.
     /// </summary>
-    internal static unsafe void InPlaceEditOnKillFocus(CInPlaceEdit* a, CWnd* pNewWnd)
+    internal static unsafe void InPlaceEditOnKillFocus(CInPlaceEdit* edit, CWnd* pNewWnd)
     {
-        CWndDefault((CWnd*)a);
-        InPlaceEditEndEdit(a);
+        CWndDefault((CWnd*)edit);
+        InPlaceEditEndEdit(edit);
     }
 
     /// <summary>
     /// 4 is DLGC_WANTALLKEYS, so dialog navigation keys reach the edit.
     /// </summary>
-    internal static unsafe uint InPlaceEditOnGetDlgCode(CInPlaceEdit* a)
+    internal static unsafe uint InPlaceEditOnGetDlgCode(CInPlaceEdit* edit)
     {
         return 4U;
     }
 
-    internal static unsafe int InPlaceEditPreTranslateMessage(CInPlaceEdit* a, tagMSG* pMsg)
+    internal static unsafe int InPlaceEditPreTranslateMessage(CInPlaceEdit* edit, tagMSG* pMsg)
     {
         // 262 is WM_SYSCHAR. Returning 1 swallows it before translation.
         if ((*(int*)((nint)pMsg + 4) == 262))
         {
             return 1;
         }
-        return (int)(((long)CWndPreTranslateMessage((CWnd*)a, pMsg)));
+        return CWndPreTranslateMessage((CWnd*)edit, pMsg);
     }
 
-    internal static unsafe AFX_MSGMAP* GetTitleTipMessageMap(CTitleTip* a)
+    internal static unsafe AFX_MSGMAP* GetTitleTipMessageMap(CTitleTip* tip)
     {
         return GetTitleTipThisMessageMap();
     }
 
-    internal static unsafe int TitleTipDestroyWindow(CTitleTip* a)
+    internal static unsafe int TitleTipDestroyWindow(CTitleTip* tip)
     {
-        *(int*)((nint)a + 160) = 0;
-        return (int)(((long)CWndDestroyWindow((CWnd*)a)));
+        *(int*)((nint)tip + 160) = 0;
+        return CWndDestroyWindow((CWnd*)tip);
     }
 
-    internal static unsafe void TitleTipHide(CTitleTip* a)
+    internal static unsafe void TitleTipHide(CTitleTip* tip)
     {
-        int d;
-        if (a == null)
+        int hWnd;
+        if (tip == null)
         {
-            d = 0;
+            hWnd = 0;
         }
         else
         {
-            d = *(int*)((nint)a + 32);
+            hWnd = *(int*)((nint)tip + 32);
         }
-        if (IsWindow(d) != 0)
+        if (IsWindow(hWnd) != 0)
         {
-            HWND__* b;
-            CWnd* c = CWndFromHandle(GetCapture());
-            int e;
-            if (c == null)
+            HWND__* hTip;
+            CWnd* pCapture = CWndFromHandle(GetCapture());
+            int hCapture;
+            if (pCapture == null)
             {
-                e = 0;
+                hCapture = 0;
             }
             else
             {
-                e = *(int*)((nint)c + 32);
+                hCapture = *(int*)((nint)pCapture + 32);
             }
-            if (a == null)
+            if (tip == null)
             {
-                b = default;
+                hTip = default;
             }
             else
             {
-                b = (HWND__*)(*(int*)((nint)a + 32));
+                hTip = (HWND__*)(*(int*)((nint)tip + 32));
             }
             // Capture is released only when this tip holds it. Capture owned by another window is
             // left alone.
-            if (!((nint)(nuint)(uint)e != (nint)b))
+            if (!((nint)(nuint)(uint)hCapture != (nint)hTip))
             {
                 ReleaseCapture();
             }
-            CWndShowWindow((CWnd*)a, null);
+            CWndShowWindow((CWnd*)tip, null);
         }
     }
 
-    internal static unsafe int HyperLinkDestroyWindow(CHyperLink* a)
+    internal static unsafe int HyperLinkDestroyWindow(CHyperLink* link)
     {
-        KillTimer(*(int*)((nint)a + 32), (uint)(*(int*)((nint)a + 312)));
-        return (int)((long)CWndDestroyWindow((CWnd*)a));
+        KillTimer(*(int*)((nint)link + 32), (uint)(*(int*)((nint)link + 312)));
+        return CWndDestroyWindow((CWnd*)link);
     }
 
-    internal static unsafe int HyperLinkPreTranslateMessage(CHyperLink* a, tagMSG* pMsg)
+    internal static unsafe int HyperLinkPreTranslateMessage(CHyperLink* link, tagMSG* pMsg)
     {
         // 1031 is TTM_RELAYEVENT, which relays every message to the tooltip at 200 before normal
         // translation.
-        SendMessageW(*(int*)((nint)a + 200), 1031, 0, (int)pMsg);
-        return (int)((long)CWndPreTranslateMessage((CWnd*)a, pMsg));
+        SendMessageW(*(int*)((nint)link + 200), 1031, 0, (int)pMsg);
+        return CWndPreTranslateMessage((CWnd*)link, pMsg);
     }
 
-    internal static unsafe AFX_MSGMAP* GetHyperLinkMessageMap(CHyperLink* a)
+    internal static unsafe AFX_MSGMAP* GetHyperLinkMessageMap(CHyperLink* link)
     {
         return GetHyperLinkThisMessageMap();
     }
 
-    internal static unsafe void HyperLinkOnClicked(CHyperLink* a)
+    internal static unsafe void HyperLinkOnClicked(CHyperLink* link)
     {
-        *(int*)((nint)a + 128) = 0;
-        int b;
-        int c = HyperLinkGotoUrl(a, CStringGetString((ATL.CSimpleStringT*)((nint)a + 144)), 5);
+        *(int*)((nint)link + 128) = 0;
+        int bVisited;
+        int result = HyperLinkGotoUrl(link, CStringGetString((ATL.CSimpleStringT*)((nint)link + 144)), 5);
         // 5 is passed as the show command (SW_SHOW). A result above 32 counts as success and is
         // stored as the visited flag at 132.
-        b = c > 32 ? 1 : 0;
-        *(int*)((nint)a + 132) = b;
-        if (b == 0)
+        bVisited = result > 32 ? 1 : 0;
+        *(int*)((nint)link + 132) = bVisited;
+        if (bVisited == 0)
         {
             // On failure it beeps with 48 (MB_ICONEXCLAMATION) and passes the result code to HyperLinkReportError.
             MessageBeep(48U);
-            HyperLinkReportError(a, c);
+            HyperLinkReportError(link, result);
         }
         else
         {
-            HyperLinkSetVisited(a, 1);
+            HyperLinkSetVisited(link, 1);
         }
     }
 
-    internal static unsafe void HyperLinkOnMouseMove(CHyperLink* a, uint nFlags, CPoint point)
+    internal static unsafe void HyperLinkOnMouseMove(CHyperLink* link, uint nFlags, CPoint point)
     {
         // Field 128 makes the hover setup run once per entry rather than on every move. HyperLinkOnClicked clears
         // it on click.
-        if (*(int*)((nint)a + 128) == 0)
+        if (*(int*)((nint)link + 128) == 0)
         {
-            *(int*)((nint)a + 128) = 1;
+            *(int*)((nint)link + 128) = 1;
             // In underline mode -1, the font at 148 is applied (WM_SETFONT, 48, with redraw) only
             // while hovering.
-            if (*(int*)((nint)a + 136) == -1)
+            if (*(int*)((nint)link + 136) == -1)
             {
-                void* b;
-                CHyperLink* c = (CHyperLink*)((nint)a + 148);
-                if (c == null)
+                void* hUnderlineFont;
+                CHyperLink* underlineFont = (CHyperLink*)((nint)link + 148);
+                if (underlineFont == null)
                 {
-                    b = null;
+                    hUnderlineFont = null;
                 }
                 else
                 {
-                    b = (void*)(*(int*)((nint)c + 4));
+                    hUnderlineFont = (void*)(*(int*)((nint)underlineFont + 4));
                 }
-                SendMessageW(*(int*)((nint)a + 32), 48, (uint)b, 1);
+                SendMessageW(*(int*)((nint)link + 32), 48, (uint)hUnderlineFont, 1);
             }
-            InvalidateRect(*(int*)((nint)a + 32), 0, 1);
+            InvalidateRect(*(int*)((nint)link + 32), 0, 1);
             // Starts a 100 ms timer using the ID at 312. HyperLinkDestroyWindow kills the same ID.
-            SetTimer(*(int*)((nint)a + 32), (uint)(*(int*)((nint)a + 312)), 100, null);
+            SetTimer(*(int*)((nint)link + 32), (uint)(*(int*)((nint)link + 312)), 100, null);
         }
-        CWndDefault((CWnd*)a);
+        CWndDefault((CWnd*)link);
     }
 
     /// <summary>
     /// Returns 1 only when a cursor is stored at 164.
     /// </summary>
-    internal static unsafe int HyperLinkOnSetCursor(CHyperLink* a, CWnd* pWnd, uint nHitTest, uint message)
+    internal static unsafe int HyperLinkOnSetCursor(CHyperLink* link, CWnd* pWnd, uint nHitTest, uint message)
     {
-        uint b = (uint)(*(int*)((nint)a + 164));
-        if ((b != 0U))
+        uint hCursor = (uint)(*(int*)((nint)link + 164));
+        if ((hCursor != 0U))
         {
-            SetCursor(b);
+            SetCursor(hCursor);
             return 1;
         }
         return 0;
     }
 
-    internal static unsafe void HyperLinkSetVisited(CHyperLink* a, int bVisited)
+    internal static unsafe void HyperLinkSetVisited(CHyperLink* link, int bVisited)
     {
-        *(int*)((nint)a + 132) = bVisited;
-        if ((IsWindow(*(int*)((nint)a + 32))) != 0)
+        *(int*)((nint)link + 132) = bVisited;
+        if ((IsWindow(*(int*)((nint)link + 32))) != 0)
         {
-            InvalidateRect(*(int*)((nint)a + 32), 0, 1);
+            InvalidateRect(*(int*)((nint)link + 32), 0, 1);
         }
     }
 
@@ -923,85 +923,85 @@ internal partial class Module1
     /// 136 is updated even without a window, but the font is swapped only when a window exists. A
     /// value of 1 selects the font at 148; any other value selects the one at 156.
     /// </summary>
-    internal static unsafe void HyperLinkSetUnderline(CHyperLink* a, int nUnderline)
+    internal static unsafe void HyperLinkSetUnderline(CHyperLink* link, int nUnderline)
     {
-        if (((*(int*)((nint)a + 136)) != nUnderline))
+        if (((*(int*)((nint)link + 136)) != nUnderline))
         {
-            if ((IsWindow(*(int*)((nint)a + 32)) != 0))
+            if ((IsWindow(*(int*)((nint)link + 32)) != 0))
             {
-                void* b;
-                CHyperLink* c;
+                void* hStdFont;
+                CHyperLink* stdFont;
                 if ((nUnderline == 1))
                 {
-                    void* d;
-                    CHyperLink* e = (CHyperLink*)((nint)a + 148);
-                    if ((e == null))
+                    void* hUnderlineFont;
+                    CHyperLink* underlineFont = (CHyperLink*)((nint)link + 148);
+                    if ((underlineFont == null))
                     {
-                        d = null;
+                        hUnderlineFont = null;
                     }
                     else
                     {
-                        d = (void*)(*(int*)((nint)e + 4));
+                        hUnderlineFont = (void*)(*(int*)((nint)underlineFont + 4));
                     }
-                    SendMessageW(*(int*)((nint)a + 32), 48, (uint)d, 1);
+                    SendMessageW(*(int*)((nint)link + 32), 48, (uint)hUnderlineFont, 1);
                 }
                 else
                 {
-                    c = (CHyperLink*)((nint)a + 156);
-                    if ((c == null))
+                    stdFont = (CHyperLink*)((nint)link + 156);
+                    if ((stdFont == null))
                     {
-                        b = null;
+                        hStdFont = null;
                     }
                     else
                     {
-                        b = (void*)(*(int*)((nint)c + 4));
+                        hStdFont = (void*)(*(int*)((nint)stdFont + 4));
                     }
-                    SendMessageW(*(int*)((nint)a + 32), 48, (uint)b, 1);
+                    SendMessageW(*(int*)((nint)link + 32), 48, (uint)hStdFont, 1);
                 }
-                InvalidateRect(*(int*)((nint)a + 32), 0, 1);
+                InvalidateRect(*(int*)((nint)link + 32), 0, 1);
             }
-            *(int*)((nint)a + 136) = nUnderline;
+            *(int*)((nint)link + 136) = nUnderline;
         }
     }
 
-    internal static unsafe void HyperLinkSetAutoSize(CHyperLink* a, int bAutoSize)
+    internal static unsafe void HyperLinkSetAutoSize(CHyperLink* link, int bAutoSize)
     {
-        *(int*)((nint)a + 140) = bAutoSize;
-        if (((IsWindow(*(int*)((nint)a + 32))) != 0))
+        *(int*)((nint)link + 140) = bAutoSize;
+        if (((IsWindow(*(int*)((nint)link + 32))) != 0))
         {
-            HyperLinkPositionWindow(a);
+            HyperLinkPositionWindow(link);
         }
     }
 
     /// <summary>
-    /// If ProgressBarInit throws, c is still false and the finally block frees the 148 bytes. A null allocation
+    /// If ProgressBarInit throws, constructed is still false and the finally block frees the 148 bytes. A null allocation
     /// returns null.
     /// </summary>
     internal static unsafe CObject* CreateProgressBar()
     {
-        CProgressBar* a = (CProgressBar*)@new(148U);
-        bool c = false;
-        CProgressBar* b;
+        CProgressBar* mem = (CProgressBar*)@new(148U);
+        bool constructed = false;
+        CProgressBar* bar;
         try
         {
-            if ((a != null))
+            if ((mem != null))
             {
-                b = ProgressBarInit(a);
+                bar = ProgressBarInit(mem);
             }
             else
             {
-                b = null;
+                bar = null;
             }
-            c = true;
+            constructed = true;
         }
         finally
         {
-            if (!c)
+            if (!constructed)
             {
-                ___CxxCallUnwindDelDtor((delegate*<void*, void>)(&CObjectOperatorDelete), (void*)a);
+                ___CxxCallUnwindDelDtor((delegate*<void*, void>)(&CObjectOperatorDelete), (void*)mem);
             }
         }
-        return (CObject*)b;
+        return (CObject*)bar;
     }
 
     internal static unsafe CRuntimeClass* GetProgressBarBaseClass()
@@ -1009,325 +1009,320 @@ internal partial class Module1
         return ProgressCtrlClass();
     }
 
-    internal static unsafe AFX_MSGMAP* GetProgressBarMessageMap(CProgressBar* a)
+    internal static unsafe AFX_MSGMAP* GetProgressBarMessageMap(CProgressBar* bar)
     {
         return GetProgressBarThisMessageMap();
     }
 
-    internal static unsafe int ProgressBarSetText(CProgressBar* a, char* strMessage)
+    internal static unsafe int ProgressBarSetText(CProgressBar* bar, char* strMessage)
     {
-        CStringAssign((ATL.CStringT*)((nint)a + 124), strMessage);
-        return (int)(((long)ProgressBarResize(a)));
+        CStringAssign((ATL.CStringT*)((nint)bar + 124), strMessage);
+        return ProgressBarResize(bar);
     }
 
-    internal static unsafe int ProgressBarSetRange(CProgressBar* a, int nLower, int nUpper, int nStep)
+    internal static unsafe int ProgressBarSetRange(CProgressBar* bar, int nLower, int nUpper, int nStep)
     {
-        int b;
-        if (a == null)
+        int hWnd;
+        if (bar == null)
         {
-            b = 0;
+            hWnd = 0;
         }
         else
         {
-            b = *(int*)((nint)a + 32);
+            hWnd = *(int*)((nint)bar + 32);
         }
-        if ((IsWindow(b) == 0))
+        if ((IsWindow(hWnd) == 0))
         {
             return 0;
         }
         // 1030 is PBM_SETRANGE32 and 1028 is PBM_SETSTEP. Without a window it sends nothing and
         // returns 0.
-        SendMessageW(*(int*)((nint)a + 32), 1030, (uint)(nLower), nUpper);
-        SendMessageW(*(int*)((nint)a + 32), 1028, (uint)(nStep), 0);
+        SendMessageW(*(int*)((nint)bar + 32), 1030, (uint)(nLower), nUpper);
+        SendMessageW(*(int*)((nint)bar + 32), 1028, (uint)(nStep), 0);
         return 1;
     }
 
-    internal static unsafe int ProgressBarSetPos(CProgressBar* a, int nPos)
+    internal static unsafe int ProgressBarSetPos(CProgressBar* bar, int nPos)
     {
-        int b;
-        if (a == null)
+        int hWnd;
+        if (bar == null)
         {
-            b = 0;
+            hWnd = 0;
         }
         else
         {
-            b = *(int*)((nint)a + 32);
+            hWnd = *(int*)((nint)bar + 32);
         }
-        if ((IsWindow(b)) == 0)
+        if ((IsWindow(hWnd)) == 0)
         {
             return 0;
         }
         // 268435456 is WS_VISIBLE, passed to CWndModifyStyle before the position is set.
-        CWndModifyStyle((CWnd*)a, 0U, 268435456U, 0U);
+        CWndModifyStyle((CWnd*)bar, 0U, 268435456U, 0U);
         // 1026 is PBM_SETPOS, which returns the previous position.
-        return (int)(SendMessageW(*(int*)((nint)a + 32), 1026, (uint)(nPos), 0));
+        return SendMessageW(*(int*)((nint)bar + 32), 1026, (uint)(nPos), 0);
     }
 
-    internal static unsafe int ProgressBarSetStep(CProgressBar* a, int nStep)
+    internal static unsafe int ProgressBarSetStep(CProgressBar* bar, int nStep)
     {
-        int b;
-        if (a == null)
+        int hWnd;
+        if (bar == null)
         {
-            b = 0;
+            hWnd = 0;
         }
         else
         {
-            b = *(int*)((nint)a + 32);
+            hWnd = *(int*)((nint)bar + 32);
         }
-        if ((IsWindow(b) == 0))
+        if ((IsWindow(hWnd) == 0))
         {
             return 0;
         }
-        CWndModifyStyle((CWnd*)a, 0U, 268435456U, 0U);
+        CWndModifyStyle((CWnd*)bar, 0U, 268435456U, 0U);
         // 1028 is PBM_SETSTEP, which returns the previous step.
-        return (int)(SendMessageW(*(int*)((nint)a + 32), 1028, (uint)(nStep), 0));
+        return (int)(SendMessageW(*(int*)((nint)bar + 32), 1028, (uint)(nStep), 0));
     }
 
-    internal static unsafe int ProgressBarStepIt(CProgressBar* a)
+    internal static unsafe int ProgressBarStepIt(CProgressBar* bar)
     {
-        int b;
-        if (a == null)
+        int hWnd;
+        if (bar == null)
         {
-            b = 0;
+            hWnd = 0;
         }
         else
         {
-            b = *(int*)((nint)a + 32);
+            hWnd = *(int*)((nint)bar + 32);
         }
-        if ((IsWindow(b) == 0))
+        if ((IsWindow(hWnd) == 0))
         {
             return 0;
         }
-        CWndModifyStyle((CWnd*)a, 0U, 268435456U, 0U);
+        CWndModifyStyle((CWnd*)bar, 0U, 268435456U, 0U);
         // 1029 is PBM_STEPIT, which returns the previous position.
-        return (SendMessageW(*(int*)((nint)a + 32), 1029, 0U, 0));
+        return (SendMessageW(*(int*)((nint)bar + 32), 1029, 0U, 0));
     }
 
-    internal static unsafe int ProgressBarOnEraseBkgnd(CProgressBar* a, CDC* pDC)
+    internal static unsafe int ProgressBarOnEraseBkgnd(CProgressBar* bar, CDC* pDC)
     {
-        ProgressBarResize(a);
-        return (int)((long)CWndDefault((CWnd*)a));
+        ProgressBarResize(bar);
+        return CWndDefault((CWnd*)bar);
     }
 
     /// <summary>
     /// An LTime is copied as two 6-byte parts plus 4 bytes at 12, 16 bytes in all. The slots at
     /// 144, 160 and 176 are therefore 16 bytes apart.
     /// </summary>
-    internal static unsafe void SetAthleteFinish(CAthlete* a, LTime* t)
+    internal static unsafe void SetAthleteFinish(CAthlete* ath, LTime* t)
     {
-        CAthlete* b = (CAthlete*)((nint)a + 144);
-        Int48Copy((int48*)b, (int48*)t);
-        Int48Copy((int48*)((nint)b + 6), (int48*)((nint)t + 6));
-        *(int*)((nint)b + 12) = *(int*)((nint)t + 12);
+        LTime* finish = &ath->Finish;
+        Int48Copy(&finish->Wind, &t->Wind);
+        Int48Copy(&finish->SplitTime, &t->SplitTime);
+        finish->Place = t->Place;
     }
 
-    internal static unsafe void SetAthleteHighJumpFinish(CAthlete* a, LTime* t)
+    internal static unsafe void SetAthleteHighJumpFinish(CAthlete* ath, LTime* t)
     {
-        CAthlete* b = (CAthlete*)((nint)a + 160);
-        Int48Copy((int48*)b, (int48*)t);
-        Int48Copy((int48*)((nint)b + 6), (int48*)((nint)t + 6));
-        *(int*)((nint)b + 12) = *(int*)((nint)t + 12);
+        LTime* finish = &ath->HighJumpFinish;
+        Int48Copy(&finish->Wind, &t->Wind);
+        Int48Copy(&finish->SplitTime, &t->SplitTime);
+        finish->Place = t->Place;
     }
 
-    internal static unsafe void SetAthleteFinalFinish(CAthlete* a, LTime* t)
+    internal static unsafe void SetAthleteFinalFinish(CAthlete* ath, LTime* t)
     {
-        CAthlete* b = (CAthlete*)((nint)a + 176);
-        Int48Copy((int48*)b, (int48*)t);
-        Int48Copy((int48*)((nint)b + 6), (int48*)((nint)t + 6));
-        *(int*)((nint)b + 12) = *(int*)((nint)t + 12);
+        LTime* finish = &ath->FinalFinish;
+        Int48Copy(&finish->Wind, &t->Wind);
+        Int48Copy(&finish->SplitTime, &t->SplitTime);
+        finish->Place = t->Place;
     }
 
     /// <summary>
-    /// Returns a so that assignments can be chained.
+    /// Returns time so that assignments can be chained.
     /// </summary>
-    internal static unsafe LTime* CopyTime(LTime* a, LTime* A_0)
+    internal static unsafe LTime* CopyTime(LTime* time, LTime* src)
     {
-        Int48Copy((int48*)a, (int48*)A_0);
-        Int48Copy((int48*)((nint)a + 6), (int48*)((nint)A_0 + 6));
-        *(int*)((nint)a + 12) = *(int*)((nint)A_0 + 12);
-        return a;
+        Int48Copy(&time->Wind, &src->Wind);
+        Int48Copy(&time->SplitTime, &src->SplitTime);
+        time->Place = src->Place;
+        return time;
     }
 
-    internal static unsafe int GetRoundNumber(CLRound* a)
+    internal static unsafe int GetRoundNumber(CLRound* rnd)
     {
-        return *(int*)((nint)a + 8);
+        return *(int*)((nint)rnd + 8);
     }
 
-    internal static unsafe int GetEventNumber(CLEvent* a)
+    internal static unsafe int GetEventNumber(CLEvent* evt)
     {
-        return *(int*)((nint)a + 4);
+        return *(int*)((nint)evt + 4);
     }
 
-    internal static unsafe void AddEditAthleteDlgDoDataExchange(CAddEditAthleteDlg* a, CDataExchange* pDX)
+    internal static unsafe void AddEditAthleteDlgDoDataExchange(CAddEditAthleteDlg* dlg, CDataExchange* pDX)
     {
-        DDX_Control(pDX, 1274, (CWnd*)((nint)a + 528));
-        DDX_Control(pDX, 1084, (CWnd*)((nint)a + 644));
-        DDX_Control(pDX, 1273, (CWnd*)((nint)a + 1748));
-        DDX_Text(pDX, 1259, (ATL.CStringT*)((nint)a + 1864));
-        DDX_Text(pDX, 1257, (ATL.CStringT*)((nint)a + 1868));
-        DDX_Text(pDX, 1262, (ATL.CStringT*)((nint)a + 1872));
-        DDX_Text(pDX, 1270, (ATL.CStringT*)((nint)a + 1876));
-        DDX_Control(pDX, 1275, (CWnd*)((nint)a + 1880));
+        DDX_Control(pDX, 1274, (CWnd*)((nint)dlg + 528));
+        DDX_Control(pDX, 1084, (CWnd*)((nint)dlg + 644));
+        DDX_Control(pDX, 1273, (CWnd*)((nint)dlg + 1748));
+        DDX_Text(pDX, 1259, (ATL.CStringT*)((nint)dlg + 1864));
+        DDX_Text(pDX, 1257, (ATL.CStringT*)((nint)dlg + 1868));
+        DDX_Text(pDX, 1262, (ATL.CStringT*)((nint)dlg + 1872));
+        DDX_Text(pDX, 1270, (ATL.CStringT*)((nint)dlg + 1876));
+        DDX_Control(pDX, 1275, (CWnd*)((nint)dlg + 1880));
     }
 
-    internal static unsafe AFX_MSGMAP* GetAddEditAthleteDlgMessageMap(CAddEditAthleteDlg* a)
+    internal static unsafe AFX_MSGMAP* GetAddEditAthleteDlgMessageMap(CAddEditAthleteDlg* dlg)
     {
         return GetAddEditAthleteDlgThisMessageMap();
     }
 
-    internal static unsafe void leu(jk* a)
+    internal static unsafe void leu(jk* arr)
     {
-        AffiliationArrayDestroy((AffiliationArray*)a);
+        AffiliationArrayDestroy((AffiliationArray*)arr);
     }
 
-    internal static unsafe void lev(jl* a)
+    internal static unsafe void lev(jl* arr)
     {
-        StringArrayDestroy((StringArray*)a);
+        StringArrayDestroy((StringArray*)arr);
     }
 
-    internal static unsafe void ley(jm* a)
+    internal static unsafe void ley(jm* arr)
     {
-        AffiliationArrayDestroy((AffiliationArray*)a);
+        AffiliationArrayDestroy((AffiliationArray*)arr);
     }
 
-    internal static unsafe void lfb(jn* a)
+    internal static unsafe void lfb(jn* arr)
     {
-        StringArrayDestroy((StringArray*)a);
+        StringArrayDestroy((StringArray*)arr);
     }
 
-    internal static unsafe void lff(jo* a)
+    internal static unsafe void lff(jo* arr)
     {
-        EventArrayDestroy((EventArray*)a);
+        EventArrayDestroy((EventArray*)arr);
     }
 
-    internal static unsafe void lfi(jp* a)
+    internal static unsafe void lfi(jp* arr)
     {
-        EventArrayDestroy((EventArray*)a);
+        EventArrayDestroy((EventArray*)arr);
     }
 
-    internal static unsafe void AddEditAthleteDlgOnComboSelChange(CAddEditAthleteDlg* a)
+    internal static unsafe void AddEditAthleteDlgOnComboSelChange(CAddEditAthleteDlg* dlg)
     {
-        HWND__* b;
         // 560 is the handle inside the control at 528 (528 + 32). 327 is CB_GETCURSEL, which
         // returns -1 when nothing is selected.
-        b = (HWND__*)(*(int*)((nint)a + 560));
-        *(int*)((nint)a + 1996) = (SendMessageW(b, 327, 0, 0));
+        *(int*)((nint)dlg + 1996) = SendMessageW((HWND__*)(*(int*)((nint)dlg + 560)), 327, 0, 0);
     }
 
     /// <summary>
     /// Elements are 92 bytes apart, so index 3 starts 276 bytes in. i_index is used as given.
     /// </summary>
-    internal static unsafe CLEvent* EventArrayElementAt(EventList* a, int i_index)
+    internal static unsafe CLEvent* EventArrayElementAt(EventList* list, int i_index)
     {
-        return (CLEvent*)(i_index * 92 + *(int*)((nint)a + 4));
+        return (CLEvent*)(i_index * 92 + *(int*)((nint)list + 4));
     }
 
     /// <summary>
     /// Self-assignment does nothing. Otherwise the array is resized to the source count and then
     /// copied.
     /// </summary>
-    internal static unsafe void CopyStringArray(StringArray* a, StringArray* src)
+    internal static unsafe void CopyStringArray(StringArray* arr, StringArray* src)
     {
-        if (((nint)a != (nint)src))
+        if (((nint)arr != (nint)src))
         {
-            StringArraySetSize(a, *(int*)((nint)src + 8), -1);
-            CopyStringElements((CStringEx*)(*(int*)((nint)a + 4)), (CStringEx*)(*(int*)((nint)src + 4)), *(int*)((nint)src + 8));
+            StringArraySetSize(arr, src->m_nSize, -1);
+            CopyStringElements(arr->m_pData, src->m_pData, src->m_nSize);
         }
     }
 
-    internal static unsafe void SerializeStringArray(StringArray* a, CArchive* A_0)
+    internal static unsafe void SerializeStringArray(StringArray* arr, CArchive* ar)
     {
         // Storing writes the count before the elements. Loading reads the count and resizes before
         // reading the elements, so both directions must keep this order.
-        if ((*(int*)((nint)A_0 + 24) & 1) == 0)
+        if ((ar->m_nMode & 1) == 0)
         {
-            CArchiveWriteCount(A_0, (uint)(*(int*)((nint)a + 8)));
+            CArchiveWriteCount(ar, (uint)arr->m_nSize);
         }
         else
         {
-            uint b = CArchiveReadCount(A_0);
-            StringArraySetSize(a, (int)b, -1);
+            StringArraySetSize(arr, (int)CArchiveReadCount(ar), -1);
         }
-        SerializeStringElements(A_0, (CStringEx*)(*(int*)((nint)a + 4)), *(int*)((nint)a + 8));
+        SerializeStringElements(ar, arr->m_pData, arr->m_nSize);
     }
 
     /// <summary>
     /// Valid indices run from 0 to the count at 8 minus 1; any other index throws. Elements are 152
     /// bytes apart.
     /// </summary>
-    internal static unsafe CLRound* RoundArrayGetAt(RoundArray* a, int nIndex)
+    internal static unsafe CLRound* RoundArrayGetAt(RoundArray* arr, int nIndex)
     {
-        if (((nIndex >= 0) && ((nIndex < *(int*)((nint)a + 8)))))
+        if (nIndex >= 0 && nIndex < arr->m_nSize)
         {
-            return (CLRound*)(nIndex * 152 + *(int*)((nint)a + 4));
+            return (CLRound*)(nIndex * 152 + *(int*)((nint)arr + 4));
         }
         AfxThrowInvalidArgException();
         return null;
     }
 
-    internal static unsafe void CopyAffiliationArray(AffiliationArray* a, AffiliationArray* src)
+    internal static unsafe void CopyAffiliationArray(AffiliationArray* arr, AffiliationArray* src)
     {
-        if (((nint)a != (nint)src))
+        if (((nint)arr != (nint)src))
         {
-            AffiliationArraySetSize(a, *(int*)((nint)src + 8), -1);
-            CopyAffiliationElements((CAffiliation*)*(int*)((nint)a + 4), (CAffiliation*)*(int*)((nint)src + 4), *(int*)((nint)src + 8));
+            AffiliationArraySetSize(arr, *(int*)((nint)src + 8), -1);
+            CopyAffiliationElements((CAffiliation*)*(int*)((nint)arr + 4), (CAffiliation*)*(int*)((nint)src + 4), *(int*)((nint)src + 8));
         }
     }
 
-    internal static unsafe void SerializeAffiliationArray(AffiliationArray* a, CArchive* A_0)
+    internal static unsafe void SerializeAffiliationArray(AffiliationArray* arr, CArchive* ar)
     {
-        if ((*(int*)((nint)A_0 + 24) & 1) == 0)
+        if ((ar->m_nMode & 1) == 0)
         {
-            CArchiveWriteCount(A_0, (uint)(*(int*)((nint)a + 8)));
+            CArchiveWriteCount(ar, (uint)(*(int*)((nint)arr + 8)));
         }
         else
         {
-            uint b = CArchiveReadCount(A_0);
-            AffiliationArraySetSize(a, (int)b, -1);
+            AffiliationArraySetSize(arr, (int)CArchiveReadCount(ar), -1);
         }
-        SerializeAffiliationElements(A_0, (CAffiliation*)*(int*)((nint)a + 4), *(int*)((nint)a + 8));
+        SerializeAffiliationElements(ar, (CAffiliation*)*(int*)((nint)arr + 4), *(int*)((nint)arr + 8));
     }
 
-    internal static unsafe int EventArrayGetSize(EventArray* a)
+    internal static unsafe int EventArrayGetSize(EventArray* arr)
     {
-        return *(int*)((nint)a + 8);
+        return *(int*)((nint)arr + 8);
     }
 
-    internal static unsafe void CopyEventArray(EventArray* a, EventArray* src)
+    internal static unsafe void CopyEventArray(EventArray* arr, EventArray* src)
     {
-        if (((nint)a != (nint)src))
+        if (((nint)arr != (nint)src))
         {
-            EventArraySetSize(a, *(int*)((nint)src + 8), -1);
-            CopyEventElements((CLEvent*)*(int*)((nint)a + 4), (CLEvent*)*(int*)((nint)src + 4), *(int*)((nint)src + 8));
+            EventArraySetSize(arr, *(int*)((nint)src + 8), -1);
+            CopyEventElements((CLEvent*)*(int*)((nint)arr + 4), (CLEvent*)*(int*)((nint)src + 4), *(int*)((nint)src + 8));
         }
     }
 
-    internal static unsafe void SerializeEventArray(EventArray* a, CArchive* A_0)
+    internal static unsafe void SerializeEventArray(EventArray* arr, CArchive* ar)
     {
-        if ((*(int*)((nint)A_0 + 24) & 1) == 0)
+        if ((ar->m_nMode & 1) == 0)
         {
-            CArchiveWriteCount(A_0, (uint)(*(int*)((nint)a + 8)));
+            CArchiveWriteCount(ar, (uint)(*(int*)((nint)arr + 8)));
         }
         else
         {
-            uint b = CArchiveReadCount(A_0);
-            EventArraySetSize(a, (int)b, -1);
+            EventArraySetSize(arr, (int)CArchiveReadCount(ar), -1);
         }
-        SerializeEventElements(A_0, (CLEvent*)*(int*)((nint)a + 4), *(int*)((nint)a + 8));
+        SerializeEventElements(ar, (CLEvent*)*(int*)((nint)arr + 4), *(int*)((nint)arr + 8));
     }
 
-    internal static unsafe CStringEx* StringArrayGetAt(StringArray* a, int nIndex)
+    internal static unsafe CStringEx* StringArrayGetAt(StringArray* arr, int nIndex)
     {
-        if (((nIndex >= 0) && ((nIndex < *(int*)((nint)a + 8)))))
+        if (nIndex >= 0 && nIndex < arr->m_nSize)
         {
-            return (CStringEx*)(nIndex * 4 + *(int*)((nint)a + 4));
+            return (CStringEx*)(nIndex * 4 + *(int*)((nint)arr + 4));
         }
         AfxThrowInvalidArgException();
         return null;
     }
 
     /// <summary>
-    /// Null pointers throw only when nCount is nonzero. a is the byte distance from source to
+    /// Null pointers throw only when nCount is nonzero. delta is the byte distance from source to
     /// destination, so each destination is derived from its source.
     /// </summary>
     internal static unsafe void CopyStringElements(CStringEx* pDest, CStringEx* pSrc, int nCount)
@@ -1338,11 +1333,11 @@ internal partial class Module1
             {
                 AfxThrowInvalidArgException();
             }
-            int a = (int)((nint)pDest - (nint)pSrc);
+            int delta = (int)((nint)pDest - (nint)pSrc);
             do
             {
                 nCount = nCount - 1;
-                CStringAssign((ATL.CStringT*)((nint)(a + (nint)pSrc)), (ATL.CStringT*)(pSrc));
+                CStringAssign((ATL.CStringT*)(delta + (nint)pSrc), (ATL.CStringT*)(pSrc));
                 pSrc = (CStringEx*)((nint)pSrc + 4);
             }
             while (nCount != 0);
@@ -1355,64 +1350,64 @@ internal partial class Module1
         {
             AfxThrowInvalidArgException();
         }
-        uint a, b, c;
-        CStringEx* d;
-        if (((*(int*)((nint)ar + 24) & 1) == 0))
+        uint toRead, toWrite, size;
+        CStringEx* readPos;
+        if ((ar->m_nMode & 1) == 0)
         {
-            b = (uint)(nCount);
-            uint e;
-            CStringEx* f = pElements;
+            toWrite = (uint)(nCount);
+            uint chunk;
+            CStringEx* writePos = pElements;
             if ((((uint)(nCount)) > 0U))
             {
                 do
                 {
-                    int i;
+                    int nChunk;
                     // Chunks are capped at 536870911 elements so the byte count per call,
                     // 536870911 × 4 = 2147483644, stays below 2^31.
-                    if (b >= 536870911U)
+                    if (toWrite >= 536870911U)
                     {
-                        i = 536870911;
+                        nChunk = 536870911;
                     }
                     else
                     {
-                        i = (int)b;
+                        nChunk = (int)toWrite;
                     }
-                    e = (uint)(i);
-                    CArchiveWrite(ar, (void*)f, e << 2);
-                    b = b - e;
-                    f = (CStringEx*)((int)(e << 2) + (nint)f);
+                    chunk = (uint)(nChunk);
+                    CArchiveWrite(ar, (void*)writePos, chunk << 2);
+                    toWrite = toWrite - chunk;
+                    writePos = (CStringEx*)((int)(chunk << 2) + (nint)writePos);
                 }
-                while (b > 0U);
+                while (toWrite > 0U);
             }
         }
         else
         {
-            a = (uint)(nCount);
-            d = pElements;
+            toRead = (uint)(nCount);
+            readPos = pElements;
             if ((((uint)(nCount)) > 0U))
             {
                 do
                 {
-                    int n;
-                    if (a >= 536870911U)
+                    int nChunk;
+                    if (toRead >= 536870911U)
                     {
-                        n = 536870911;
+                        nChunk = 536870911;
                     }
                     else
                     {
-                        n = (int)a;
+                        nChunk = (int)toRead;
                     }
-                    uint h = (uint)(n);
-                    c = h << 2;
-                    if (CArchiveRead(ar, (void*)d, c) != c)
+                    uint chunk = (uint)(nChunk);
+                    size = chunk << 2;
+                    if (CArchiveRead(ar, (void*)readPos, size) != size)
                     {
                         AfxThrowArchiveException(3, 0);
                         break;
                     }
-                    a = a - h;
-                    d = (CStringEx*)((int)c + (nint)d);
+                    toRead = toRead - chunk;
+                    readPos = (CStringEx*)((int)size + (nint)readPos);
                 }
-                while (a > 0U);
+                while (toRead > 0U);
             }
         }
     }
@@ -1421,16 +1416,16 @@ internal partial class Module1
     /// A negative index throws. An index at or past the count first grows the array to nIndex + 1.
     /// Elements are 32 bytes apart.
     /// </summary>
-    internal static unsafe void SetMarkAtGrow(MarkArray* a, int nIndex, CMark* newElement)
+    internal static unsafe void SetMarkAtGrow(MarkArray* arr, int nIndex, CMark* newElement)
     {
         if ((nIndex < 0))
         {
             AfxThrowInvalidArgException();
         }
-        if ((nIndex >= *(int*)((nint)a + 8)))
+        if (nIndex >= arr->m_nSize)
         {
-            MarkArraySetSize(a, (int)(nIndex + 1), -1);
+            MarkArraySetSize(arr, nIndex + 1, -1);
         }
-        CopyMark((CMark*)((nIndex << 5) + *(int*)((nint)a + 4)), newElement);
+        CopyMark((CMark*)((nIndex << 5) + *(int*)((nint)arr + 4)), newElement);
     }
 }
