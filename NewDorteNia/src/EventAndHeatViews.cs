@@ -14,7 +14,7 @@ internal partial class Module1
 		}
 		// Bit 0 of the archive mode flags set means loading; clear means storing, so the first
 		// branch writes and the second reads.
-		if ((*(int*)((nint)ar + 24) & 1) == 0)
+		if ((ar->m_nMode & 1) == 0)
 		{
 			uint remaining = (uint)nCount;
 			CLRound* current = pElements;
@@ -66,28 +66,28 @@ internal partial class Module1
 	internal static unsafe CObject* CreateAthleteViewFrm()
 	{
 		// If construction throws, the finally block frees the raw 748-byte allocation so it does
-		// not leak; flag is set only once construction has returned.
-		CAthleteViewFrm* obj = (CAthleteViewFrm*)@new(748U);
-		bool flag = false;
+		// not leak; constructed is set only once construction has returned.
+		CAthleteViewFrm* frame = (CAthleteViewFrm*)@new(748U);
+		bool constructed = false;
 		CAthleteViewFrm* result;
 		try
 		{
-			if (obj != null)
+			if (frame != null)
 			{
-				result = AthleteViewFrmInit(obj);
-				flag = true;
+				result = AthleteViewFrmInit(frame);
+				constructed = true;
 			}
 			else
 			{
 				result = null;
-				flag = true;
+				constructed = true;
 			}
 		}
 		finally
 		{
-			if (!flag)
+			if (!constructed)
 			{
-				___CxxCallUnwindDelDtor((delegate*<void*, void>)(&CObjectOperatorDelete), (void*)obj);
+				___CxxCallUnwindDelDtor((delegate*<void*, void>)(&CObjectOperatorDelete), (void*)frame);
 			}
 		}
 		return (CObject*)result;
@@ -112,13 +112,12 @@ internal partial class Module1
 	{
 		// The selected index plus 32798 maps index 1 to 1 and index 2 to 2; any other selection,
 		// including none, gives 0.
-		uint num = (uint)(SendMessageW(*(int*)((nint)frame + 540), 327U, 0U, 0) + 32798);
-		if (num == 32799U)
+		uint code = (uint)(SendMessageW(*(int*)((nint)frame + 540), 327U, 0U, 0) + 32798);
+		if (code == 32799U)
 		{
 			return 1U;
 		}
-		int result = ((num == 32800U) ? 2 : 0);
-		return (uint)result;
+		return (uint)((code == 32800U) ? 2 : 0);
 	}
 
 	/// <summary>
@@ -126,44 +125,41 @@ internal partial class Module1
 	/// </summary>
 	internal static unsafe void SetAthleteGenderFilter(CAthleteViewFrm* frame, int gender)
 	{
-		uint num = 0U;
+		uint index = 0U;
 		if (gender == 1)
 		{
-			num = 1U;
+			index = 1U;
 		}
 		else
 		{
-			uint num2 = ((gender == 2) ? 2U : num);
-			num = num2;
+			index = (gender == 2) ? 2U : index;
 		}
-		SendMessageW(*(int*)((nint)frame + 540), 334U, num, 0);
+		SendMessageW(*(int*)((nint)frame + 540), 334U, index, 0);
 	}
 
 	internal static unsafe uint GetAthleteTypeFilter(CAthleteViewFrm* frame)
 	{
 		// Same mapping as the gender filter: index 1 gives 1, index 2 gives 2, anything else 0.
-		uint num = (uint)(SendMessageW(*(int*)((nint)frame + 656), 327U, 0U, 0) + 32802);
-		if (num == 32803U)
+		uint code = (uint)(SendMessageW(*(int*)((nint)frame + 656), 327U, 0U, 0) + 32802);
+		if (code == 32803U)
 		{
 			return 1U;
 		}
-		int result = ((num == 32804U) ? 2 : 0);
-		return (uint)result;
+		return (uint)((code == 32804U) ? 2 : 0);
 	}
 
 	internal static unsafe void SetAthleteTypeFilter(CAthleteViewFrm* frame, int type)
 	{
-		uint num = 0U;
+		uint index = 0U;
 		if (type == 1)
 		{
-			num = 1U;
+			index = 1U;
 		}
 		else
 		{
-			uint num2 = ((type == 2) ? 2U : num);
-			num = num2;
+			index = (type == 2) ? 2U : index;
 		}
-		SendMessageW(*(int*)((nint)frame + 656), 334U, num, 0);
+		SendMessageW(*(int*)((nint)frame + 656), 334U, index, 0);
 	}
 
 	internal static unsafe void AthleteViewFrmAssertValid(CAthleteViewFrm* frame)
@@ -190,8 +186,7 @@ internal partial class Module1
 	{
 		// lstrcpyW returns the destination, so a non-null result reports success; the buffer at
 		// offset 180 must hold the whole path.
-		int result = (((nint)lstrcpyW((char*)((nint)dlg + 180), lpszPath) != 0) ? 1 : 0);
-		return result;
+		return ((nint)lstrcpyW((char*)((nint)dlg + 180), lpszPath) != 0) ? 1 : 0;
 	}
 
 	internal static unsafe void CompetitionDlgDoDataExchange(CCompetitionDlg* dlg, CDataExchange* pDX)
@@ -229,9 +224,9 @@ internal partial class Module1
 		CWndUpdateData((CWnd*)dlg, 1);
 		// The radio choice is copied to a second field before the dialog ends, so the choice made
 		// at init can be read later.
-		int num = *(int*)((nint)dlg + 276);
-		*(int*)((nint)dlg + 268) = num;
-		if (num == 1)
+		int choice = *(int*)((nint)dlg + 276);
+		*(int*)((nint)dlg + 268) = choice;
+		if (choice == 1)
 		{
 			CWndGetWindowText((CWnd*)((nint)dlg + 148), (ATL.CStringT*)((nint)dlg + 272));
 		}
@@ -254,33 +249,32 @@ internal partial class Module1
 		// Only two valid dates compare; if either is invalid the result is false, not an ordering.
 		if (*(int*)((nint)date1 + 8) == 0 && 0 == *(int*)((nint)date2 + 8))
 		{
-			double num = *(double*)date1;
-			double num2;
+			double value1 = *(double*)date1;
+			double linear1;
 			// Negative OLE dates store the time of day as a positive fraction, so the raw doubles
 			// do not sort. Values below about -0.5 s are rebuilt as a linear number: -1.25 gives
 			// ceil -1, then -1 - (-0.25) = -0.75.
-			if (num > -5.787037037037037e-06)
+			if (value1 > -5.787037037037037e-06)
 			{
-				num2 = num;
+				linear1 = value1;
 			}
 			else
 			{
-				double num3 = ceil(num);
-				num2 = num3 - (num - num3);
+				double whole = ceil(value1);
+				linear1 = whole - (value1 - whole);
 			}
-			double num4 = *(double*)date2;
-			double num5;
-			if (num4 > -5.787037037037037e-06)
+			double value2 = *(double*)date2;
+			double linear2;
+			if (value2 > -5.787037037037037e-06)
 			{
-				num5 = num4;
+				linear2 = value2;
 			}
 			else
 			{
-				double num3 = ceil(num4);
-				double num6 = num3 - (num4 - num3);
-				num5 = num6;
+				double whole = ceil(value2);
+				linear2 = whole - (value2 - whole);
 			}
-			return num2 > num5;
+			return linear1 > linear2;
 		}
 		return false;
 	}
@@ -327,38 +321,38 @@ internal partial class Module1
 	/// </summary>
 	internal static unsafe int CompareEventNumbers(CLEvent* evt1, CLEvent* evt2, int other, void* pData)
 	{
-		int num = *(int*)((nint)evt1 + 4);
-		int num2 = *(int*)((nint)evt2 + 4);
-		if (num < num2)
+		int number1 = *(int*)((nint)evt1 + 4);
+		int number2 = *(int*)((nint)evt2 + 4);
+		if (number1 < number2)
 		{
 			return -1;
 		}
-		return (num > num2) ? 1 : 0;
+		return (number1 > number2) ? 1 : 0;
 	}
 
 	internal static unsafe CObject* CreateEventView()
 	{
-		CEventView* ptr = (CEventView*)@new(1300U);
-		bool flag = false;
+		CEventView* view = (CEventView*)@new(1300U);
+		bool constructed = false;
 		CEventView* result;
 		try
 		{
-			if (ptr != null)
+			if (view != null)
 			{
-				result = EventViewInit(ptr);
-				flag = true;
+				result = EventViewInit(view);
+				constructed = true;
 			}
 			else
 			{
 				result = null;
-				flag = true;
+				constructed = true;
 			}
 		}
 		finally
 		{
-			if (!flag)
+			if (!constructed)
 			{
-				___CxxCallUnwindDelDtor((delegate*<void*, void>)(&CObjectOperatorDelete), (void*)ptr);
+				___CxxCallUnwindDelDtor((delegate*<void*, void>)(&CObjectOperatorDelete), (void*)view);
 			}
 		}
 		return (CObject*)result;
@@ -468,8 +462,7 @@ internal partial class Module1
 		if (gScoreboards != null)
 		{
 			// Toggles the flag stored at offset 193; does nothing when no scoreboard is set up.
-			bool overtimes = *(byte*)((nint)gScoreboards + 193) == 0;
-			ScoreboardsSetGoSoonShown(gScoreboards, overtimes);
+			ScoreboardsSetGoSoonShown(gScoreboards, gScoreboards->GoSoonShown == 0);
 		}
 	}
 
@@ -477,8 +470,7 @@ internal partial class Module1
 	{
 		if (gScoreboards != null)
 		{
-			bool nextEvent = *(byte*)((nint)gScoreboards + 192) == 0;
-			ScoreboardsSetStandardShown(gScoreboards, nextEvent);
+			ScoreboardsSetStandardShown(gScoreboards, gScoreboards->StandardShown == 0);
 		}
 	}
 
@@ -502,7 +494,7 @@ internal partial class Module1
 	{
 		// The count is written or read before the elements, so the reader can size the array
 		// before the block read fills it.
-		if ((*(int*)((nint)ar + 24) & 1) == 0)
+		if ((ar->m_nMode & 1) == 0)
 		{
 			CArchiveWriteCount(ar, (uint)(*(int*)((nint)array + 8)));
 		}
@@ -516,7 +508,7 @@ internal partial class Module1
 
 	internal static unsafe void SerializeWordArray(UIntArray* array, CArchive* ar)
 	{
-		if ((*(int*)((nint)ar + 24) & 1) == 0)
+		if ((ar->m_nMode & 1) == 0)
 		{
 			CArchiveWriteCount(ar, (uint)(*(int*)((nint)array + 8)));
 		}
@@ -534,7 +526,7 @@ internal partial class Module1
 		{
 			AfxThrowInvalidArgException();
 		}
-		if ((*(int*)((nint)ar + 24) & 1) == 0)
+		if ((ar->m_nMode & 1) == 0)
 		{
 			uint remaining = (uint)nCount;
 			short* current = pElements;
@@ -576,27 +568,27 @@ internal partial class Module1
 
 	internal static unsafe CObject* CreateEventViewFrm()
 	{
-		CEventViewFrm* ptr = (CEventViewFrm*)@new(624U);
-		bool flag = false;
+		CEventViewFrm* frame = (CEventViewFrm*)@new(624U);
+		bool constructed = false;
 		CEventViewFrm* result;
 		try
 		{
-			if (ptr != null)
+			if (frame != null)
 			{
-				result = EventViewFrmInit(ptr);
-				flag = true;
+				result = EventViewFrmInit(frame);
+				constructed = true;
 			}
 			else
 			{
 				result = null;
-				flag = true;
+				constructed = true;
 			}
 		}
 		finally
 		{
-			if (!flag)
+			if (!constructed)
 			{
-				___CxxCallUnwindDelDtor((delegate*<void*, void>)(&CObjectOperatorDelete), (void*)ptr);
+				___CxxCallUnwindDelDtor((delegate*<void*, void>)(&CObjectOperatorDelete), (void*)frame);
 			}
 		}
 		return (CObject*)result;
@@ -653,10 +645,10 @@ internal partial class Module1
 
 	internal static unsafe void FolderDialogOnInitialized(CFolderDialog* dlg)
 	{
-		CFolderDialog* path = (CFolderDialog*)((nint)dlg + 180);
+		char* path = (char*)((nint)dlg + 180);
 		// Only a non-empty initial path is sent, so an empty one leaves the browse dialog on its
 		// default folder.
-		if (lstrlenW((char*)path) > 0)
+		if (lstrlenW(path) > 0)
 		{
 			SendMessageW(*(int*)((nint)dlg + 1220), 1127U, 1U, (int)path);
 		}
@@ -676,10 +668,10 @@ internal partial class Module1
 	internal static unsafe void SetAthleteResultTime(CAthlete* athlete, LTime* rt)
 	{
 		// The 14-byte time is copied as two 6-byte parts and a trailing int at offset 12.
-		CAthlete* target = (CAthlete*)((nint)athlete + 196);
-		Int48Copy((int48*)target, (int48*)rt);
-		Int48Copy((int48*)((nint)target + 6), (int48*)((nint)rt + 6));
-		*(int*)((nint)target + 12) = *(int*)((nint)rt + 12);
+		LTime* target = &athlete->SEvtFinish;
+		Int48Copy(&target->Wind, &rt->Wind);
+		Int48Copy(&target->SplitTime, &rt->SplitTime);
+		target->Place = rt->Place;
 	}
 
 	internal static unsafe void ReleaseBarHeights(BarHeightList* list)
@@ -692,47 +684,47 @@ internal partial class Module1
 		DoubleArrayDestroy((DoubleArray*)list);
 	}
 
-	internal static unsafe CLHeat* CopyHeat(CLHeat* heat, CLHeat* ht)
+	internal static unsafe CLHeat* CopyHeat(CLHeat* heat, CLHeat* src)
 	{
 		// Self-assignment is skipped; clearing the athlete list first would lose the source.
-		if ((nint)heat != (nint)ht)
+		if (heat != src)
 		{
-			*(int*)((nint)heat + 4) = *(int*)((nint)ht + 4);
+			*(int*)((nint)heat + 4) = *(int*)((nint)src + 4);
 			// The target athlete list is emptied, then one new slot is added per source entry and
 			// copied in, 376 bytes apiece.
 			AthleteArraySetSize((AthleteArray*)((nint)heat + 64), 0, -1);
-			int num = 0;
-			if (0 < *(int*)((nint)ht + 72))
+			int i = 0;
+			if (0 < *(int*)((nint)src + 72))
 			{
-				int num2 = 0;
+				int srcOffset = 0;
 				do
 				{
-					int num3 = HeatAddAthlete(heat);
+					int index = HeatAddAthlete(heat);
 					// Both indices are bounds-checked before the copy; a failure throws and stops
 					// the loop.
-					if (num < 0 || num >= *(int*)((nint)ht + 64 + 8))
+					if (i < 0 || i >= *(int*)((nint)src + 64 + 8))
 					{
 						AfxThrowInvalidArgException();
 						break;
 					}
-					if (num3 < 0 || num3 >= *(int*)((nint)heat + 64 + 8))
+					if (index < 0 || index >= *(int*)((nint)heat + 64 + 8))
 					{
 						AfxThrowInvalidArgException();
 						break;
 					}
-					CopyAthlete((CAthlete*)(num3 * 376 + *(int*)((nint)heat + 64 + 4)), (CAthlete*)(*(int*)((nint)ht + 64 + 4) + num2));
-					num++;
-					num2 += 376;
+					CopyAthlete((CAthlete*)(index * 376 + *(int*)((nint)heat + 64 + 4)), (CAthlete*)(*(int*)((nint)src + 64 + 4) + srcOffset));
+					i++;
+					srcOffset += 376;
 				}
-				while (num < *(int*)((nint)ht + 72));
+				while (i < *(int*)((nint)src + 72));
 			}
-			CopyDoubleArray((DoubleArray*)((nint)heat + 40), (DoubleArray*)((nint)ht + 40));
-			*(int*)((nint)heat + 8) = *(int*)((nint)ht + 8);
-			*(int*)((nint)heat + 12) = *(int*)((nint)ht + 12);
-			CStringAssign((ATL.CStringT*)((nint)heat + 16), (ATL.CStringT*)((nint)ht + 16));
-			CStringAssign((ATL.CStringT*)((nint)heat + 20), (ATL.CStringT*)((nint)ht + 20));
-			*(byte*)((nint)heat + 24) = *(byte*)((nint)ht + 24);
-			uint markFieldSize = (uint)(*(int*)((nint)ht + 28));
+			CopyDoubleArray((DoubleArray*)((nint)heat + 40), (DoubleArray*)((nint)src + 40));
+			*(int*)((nint)heat + 8) = *(int*)((nint)src + 8);
+			*(int*)((nint)heat + 12) = *(int*)((nint)src + 12);
+			CStringAssign((ATL.CStringT*)((nint)heat + 16), (ATL.CStringT*)((nint)src + 16));
+			CStringAssign((ATL.CStringT*)((nint)heat + 20), (ATL.CStringT*)((nint)src + 20));
+			*(byte*)((nint)heat + 24) = *(byte*)((nint)src + 24);
+			uint markFieldSize = (uint)(*(int*)((nint)src + 28));
 			// A zero size in the source keeps the target's current value instead of clearing it.
 			if (markFieldSize != 0)
 			{
@@ -745,43 +737,43 @@ internal partial class Module1
 	internal static unsafe int CountHeatAthletes(CLHeat* heat, int eventType)
 	{
 		int result = 0;
-		int num5 = 0;
+		int i = 0;
 		if (0 < *(int*)((nint)heat + 72))
 		{
-			int num = 0;
+			int offset = 0;
 			// When any of bits 0xE000 of the event type is set, one test decides who counts;
 			// otherwise a test on the field at offset 144 of each entry decides.
-			int num2 = eventType & 57344;
+			int fieldEventBits = eventType & 57344;
 			do
 			{
-				if (num2 != 0)
+				if (fieldEventBits != 0)
 				{
-					if (num5 < 0 || num5 >= *(int*)((nint)heat + 64 + 8))
+					if (i < 0 || i >= *(int*)((nint)heat + 64 + 8))
 					{
 						AfxThrowInvalidArgException();
 						break;
 					}
-					if (AthleteHasFieldMark((CAthlete*)(*(int*)((nint)heat + 64 + 4) + num)))
+					if (AthleteHasFieldMark((CAthlete*)(*(int*)((nint)heat + 64 + 4) + offset)))
 					{
 						result++;
 					}
 				}
 				else
 				{
-					if (num5 < 0 || num5 >= *(int*)((nint)heat + 64 + 8))
+					if (i < 0 || i >= *(int*)((nint)heat + 64 + 8))
 					{
 						AfxThrowInvalidArgException();
 						break;
 					}
-					if (TimeIsValid((LTime*)(*(int*)((nint)heat + 64 + 4) + num + 144)) != 0)
+					if (TimeIsValid((LTime*)(*(int*)((nint)heat + 64 + 4) + offset + 144)) != 0)
 					{
 						result++;
 					}
 				}
-				num5++;
-				num += 376;
+				i++;
+				offset += 376;
 			}
-			while (num5 < *(int*)((nint)heat + 72));
+			while (i < *(int*)((nint)heat + 72));
 		}
 		return result;
 	}
@@ -792,18 +784,18 @@ internal partial class Module1
 		*(short*)bestHeightIndex = 0;
 		// Scans from the athlete's last height downward; bestHeightIndex stays 0 and the result 0
 		// when none matches or there are no heights.
-		int num = *(int*)((nint)thisAthlete + 260) - 1;
-		if (num >= 0)
+		int i = thisAthlete->HistoricResults.m_nSize - 1;
+		if (i >= 0)
 		{
-			while (HeatAttemptHasCode(heat, thisAthlete, (ushort)num, -1, 3) == 0)
+			while (HeatAttemptHasCode(heat, thisAthlete, (ushort)i, -1, 3) == 0)
 			{
-				num--;
-				if (num < 0)
+				i--;
+				if (i < 0)
 				{
 					return result;
 				}
 			}
-			*(short*)bestHeightIndex = (short)num;
+			*(short*)bestHeightIndex = (short)i;
 			result = 1;
 		}
 		return result;
@@ -814,15 +806,15 @@ internal partial class Module1
 		AthleteArrayDestroy((AthleteArray*)list);
 	}
 
-	internal static unsafe int CompareHeatNumbers(CLHeat* ht1, CLHeat* ht2, int other, void* pData)
+	internal static unsafe int CompareHeatNumbers(CLHeat* heat1, CLHeat* heat2, int other, void* pData)
 	{
-		int num = *(int*)((nint)ht1 + 4);
-		int num2 = *(int*)((nint)ht2 + 4);
-		if (num < num2)
+		int number1 = *(int*)((nint)heat1 + 4);
+		int number2 = *(int*)((nint)heat2 + 4);
+		if (number1 < number2)
 		{
 			return -1;
 		}
-		return (num > num2) ? 1 : 0;
+		return (number1 > number2) ? 1 : 0;
 	}
 
 	/// <summary>
@@ -830,13 +822,13 @@ internal partial class Module1
 	/// </summary>
 	internal static unsafe int CompareBarHeights(double* bh1, double* bh2, int other, void* pData)
 	{
-		double num = *bh1;
-		double num2 = *bh2;
-		if (num < num2)
+		double height1 = *bh1;
+		double height2 = *bh2;
+		if (height1 < height2)
 		{
 			return -1;
 		}
-		if (num > num2)
+		if (height1 > height2)
 		{
 			return 1;
 		}
@@ -845,43 +837,43 @@ internal partial class Module1
 
 	internal static unsafe void CopyDoubleArray(DoubleArray* array, DoubleArray* src)
 	{
-		if ((nint)array != (nint)src)
+		if (array != src)
 		{
 			// The target is resized to the source count first, so the copy fills every slot.
-			DoubleArraySetSize(array, *(int*)((nint)src + 8), -1);
-			int num = *(int*)((nint)src + 8);
-			double* ptr = (double*)*(int*)((nint)src + 4);
-			double* ptr2 = (double*)*(int*)((nint)array + 4);
-			if (num != 0)
+			DoubleArraySetSize(array, src->m_nSize, -1);
+			int count = src->m_nSize;
+			double* from = src->m_pData;
+			double* to = array->m_pData;
+			if (count != 0)
 			{
-				if (ptr2 == null || ptr == null)
+				if (to == null || from == null)
 				{
 					AfxThrowInvalidArgException();
 				}
 				do
 				{
-					num--;
-					*ptr2 = *ptr;
-					ptr2++;
-					ptr++;
+					count--;
+					*to = *from;
+					to++;
+					from++;
 				}
-				while (num != 0);
+				while (count != 0);
 			}
 		}
 	}
 
 	internal static unsafe void SerializeDoubleArray(DoubleArray* array, CArchive* ar)
 	{
-		if ((*(int*)((nint)ar + 24) & 1) == 0)
+		if ((ar->m_nMode & 1) == 0)
 		{
-			CArchiveWriteCount(ar, (uint)(*(int*)((nint)array + 8)));
+			CArchiveWriteCount(ar, (uint)array->m_nSize);
 		}
 		else
 		{
 			uint count = CArchiveReadCount(ar);
 			DoubleArraySetSize(array, (int)count, -1);
 		}
-		SerializeDoubleElements(ar, (double*)*(int*)((nint)array + 4), *(int*)((nint)array + 8));
+		SerializeDoubleElements(ar, array->m_pData, array->m_nSize);
 	}
 
 	internal static unsafe void SetSplitAtGrow(SplitArray* array, int nIndex, CSplit* newElement)
@@ -892,7 +884,7 @@ internal partial class Module1
 		{
 			AfxThrowInvalidArgException();
 		}
-		if (nIndex >= *(int*)((nint)array + 8))
+		if (nIndex >= array->m_nSize)
 		{
 			SplitArraySetSize(array, nIndex + 1, -1);
 		}
@@ -905,7 +897,7 @@ internal partial class Module1
 		{
 			AfxThrowInvalidArgException();
 		}
-		if ((*(int*)((nint)ar + 24) & 1) == 0)
+		if ((ar->m_nMode & 1) == 0)
 		{
 			uint remaining = (uint)nCount;
 			double* current = pElements;
@@ -947,27 +939,27 @@ internal partial class Module1
 
 	internal static unsafe CObject* CreateHeatView()
 	{
-		CHeatView* ptr = (CHeatView*)@new(1300U);
-		bool flag = false;
+		CHeatView* view = (CHeatView*)@new(1300U);
+		bool constructed = false;
 		CHeatView* result;
 		try
 		{
-			if (ptr != null)
+			if (view != null)
 			{
-				result = HeatViewInit(ptr);
-				flag = true;
+				result = HeatViewInit(view);
+				constructed = true;
 			}
 			else
 			{
 				result = null;
-				flag = true;
+				constructed = true;
 			}
 		}
 		finally
 		{
-			if (!flag)
+			if (!constructed)
 			{
-				___CxxCallUnwindDelDtor((delegate*<void*, void>)(&CObjectOperatorDelete), (void*)ptr);
+				___CxxCallUnwindDelDtor((delegate*<void*, void>)(&CObjectOperatorDelete), (void*)view);
 			}
 		}
 		return (CObject*)result;
@@ -1027,12 +1019,12 @@ internal partial class Module1
 		CCmdTargetBeginWaitCursor((CCmdTarget*)view);
 		// Toolbar selection 1 picks the first sort code, anything above 1 the second; 0 or no
 		// selection leaves the order as is. Place sorting only acts on selection 1.
-		int num = SendMessageW(*(int*)((nint)GetHeatToolBarCombo(HeatViewFrmGetToolBar((CHeatViewFrm*)frame)) + 32), 327U, 0U, 0);
-		if (num == 1)
+		int selection = SendMessageW(*(int*)((nint)GetHeatToolBarCombo(HeatViewFrmGetToolBar((CHeatViewFrm*)frame)) + 32), 327U, 0U, 0);
+		if (selection == 1)
 		{
 			HeatViewSortByColumn(view, 6);
 		}
-		else if (num > 1)
+		else if (selection > 1)
 		{
 			HeatViewSortByColumn(view, 5);
 		}
@@ -1043,12 +1035,12 @@ internal partial class Module1
 	{
 		CFrameWnd* frame = CWndGetParentFrame((CWnd*)view);
 		CCmdTargetBeginWaitCursor((CCmdTarget*)view);
-		int num = SendMessageW(*(int*)((nint)GetHeatToolBarCombo(HeatViewFrmGetToolBar((CHeatViewFrm*)frame)) + 32), 327U, 0U, 0);
-		if (num == 1)
+		int selection = SendMessageW(*(int*)((nint)GetHeatToolBarCombo(HeatViewFrmGetToolBar((CHeatViewFrm*)frame)) + 32), 327U, 0U, 0);
+		if (selection == 1)
 		{
 			HeatViewSortByColumn(view, 4);
 		}
-		else if (num > 1)
+		else if (selection > 1)
 		{
 			HeatViewSortByColumn(view, 3);
 		}
@@ -1070,12 +1062,12 @@ internal partial class Module1
 	{
 		CFrameWnd* frame = CWndGetParentFrame((CWnd*)view);
 		CCmdTargetBeginWaitCursor((CCmdTarget*)view);
-		int num = SendMessageW(*(int*)((nint)GetHeatToolBarCombo(HeatViewFrmGetToolBar((CHeatViewFrm*)frame)) + 32), 327U, 0U, 0);
-		if (num == 1)
+		int selection = SendMessageW(*(int*)((nint)GetHeatToolBarCombo(HeatViewFrmGetToolBar((CHeatViewFrm*)frame)) + 32), 327U, 0U, 0);
+		if (selection == 1)
 		{
 			HeatViewSortByColumn(view, 3);
 		}
-		else if (num > 1)
+		else if (selection > 1)
 		{
 			HeatViewSortByColumn(view, 2);
 		}
@@ -1086,12 +1078,12 @@ internal partial class Module1
 	{
 		CFrameWnd* frame = CWndGetParentFrame((CWnd*)view);
 		CCmdTargetBeginWaitCursor((CCmdTarget*)view);
-		int num = SendMessageW(*(int*)((nint)GetHeatToolBarCombo(HeatViewFrmGetToolBar((CHeatViewFrm*)frame)) + 32), 327U, 0U, 0);
-		if (num == 1)
+		int selection = SendMessageW(*(int*)((nint)GetHeatToolBarCombo(HeatViewFrmGetToolBar((CHeatViewFrm*)frame)) + 32), 327U, 0U, 0);
+		if (selection == 1)
 		{
 			HeatViewSortByColumn(view, 2);
 		}
-		else if (num > 1)
+		else if (selection > 1)
 		{
 			HeatViewSortByColumn(view, 1);
 		}
@@ -1102,12 +1094,12 @@ internal partial class Module1
 	{
 		CFrameWnd* frame = CWndGetParentFrame((CWnd*)view);
 		CCmdTargetBeginWaitCursor((CCmdTarget*)view);
-		int num = SendMessageW(*(int*)((nint)GetHeatToolBarCombo(HeatViewFrmGetToolBar((CHeatViewFrm*)frame)) + 32), 327U, 0U, 0);
-		if (num == 1)
+		int selection = SendMessageW(*(int*)((nint)GetHeatToolBarCombo(HeatViewFrmGetToolBar((CHeatViewFrm*)frame)) + 32), 327U, 0U, 0);
+		if (selection == 1)
 		{
 			HeatViewSortByColumn(view, 5);
 		}
-		else if (num > 1)
+		else if (selection > 1)
 		{
 			HeatViewSortByColumn(view, 4);
 		}
@@ -1118,12 +1110,12 @@ internal partial class Module1
 	{
 		CFrameWnd* frame = CWndGetParentFrame((CWnd*)view);
 		CCmdTargetBeginWaitCursor((CCmdTarget*)view);
-		int num = SendMessageW(*(int*)((nint)GetHeatToolBarCombo(HeatViewFrmGetToolBar((CHeatViewFrm*)frame)) + 32), 327U, 0U, 0);
-		if (num == 1)
+		int selection = SendMessageW(*(int*)((nint)GetHeatToolBarCombo(HeatViewFrmGetToolBar((CHeatViewFrm*)frame)) + 32), 327U, 0U, 0);
+		if (selection == 1)
 		{
 			HeatViewSortByColumn(view, 8);
 		}
-		else if (num > 1)
+		else if (selection > 1)
 		{
 			HeatViewSortByColumn(view, 7);
 		}
@@ -1134,12 +1126,12 @@ internal partial class Module1
 	{
 		CFrameWnd* frame = CWndGetParentFrame((CWnd*)view);
 		CCmdTargetBeginWaitCursor((CCmdTarget*)view);
-		int num = SendMessageW(*(int*)((nint)GetHeatToolBarCombo(HeatViewFrmGetToolBar((CHeatViewFrm*)frame)) + 32), 327U, 0U, 0);
-		if (num == 1)
+		int selection = SendMessageW(*(int*)((nint)GetHeatToolBarCombo(HeatViewFrmGetToolBar((CHeatViewFrm*)frame)) + 32), 327U, 0U, 0);
+		if (selection == 1)
 		{
 			HeatViewSortByColumn(view, 0);
 		}
-		else if (num > 1)
+		else if (selection > 1)
 		{
 			HeatViewSortByColumn(view, 0);
 		}
@@ -1150,12 +1142,12 @@ internal partial class Module1
 	{
 		CFrameWnd* frame = CWndGetParentFrame((CWnd*)view);
 		CCmdTargetBeginWaitCursor((CCmdTarget*)view);
-		int num = SendMessageW(*(int*)((nint)GetHeatToolBarCombo(HeatViewFrmGetToolBar((CHeatViewFrm*)frame)) + 32), 327U, 0U, 0);
-		if (num == 1)
+		int selection = SendMessageW(*(int*)((nint)GetHeatToolBarCombo(HeatViewFrmGetToolBar((CHeatViewFrm*)frame)) + 32), 327U, 0U, 0);
+		if (selection == 1)
 		{
 			HeatViewSortByColumn(view, 11);
 		}
-		else if (num > 1)
+		else if (selection > 1)
 		{
 			HeatViewSortByColumn(view, 10);
 		}
@@ -1166,12 +1158,12 @@ internal partial class Module1
 	{
 		CFrameWnd* frame = CWndGetParentFrame((CWnd*)view);
 		CCmdTargetBeginWaitCursor((CCmdTarget*)view);
-		int num = SendMessageW(*(int*)((nint)GetHeatToolBarCombo(HeatViewFrmGetToolBar((CHeatViewFrm*)frame)) + 32), 327U, 0U, 0);
-		if (num == 1)
+		int selection = SendMessageW(*(int*)((nint)GetHeatToolBarCombo(HeatViewFrmGetToolBar((CHeatViewFrm*)frame)) + 32), 327U, 0U, 0);
+		if (selection == 1)
 		{
 			HeatViewSortByColumn(view, 10);
 		}
-		else if (num > 1)
+		else if (selection > 1)
 		{
 			HeatViewSortByColumn(view, 9);
 		}
@@ -1207,8 +1199,7 @@ internal partial class Module1
 	{
 		if (gScoreboards != null)
 		{
-			bool overtimes = *(byte*)((nint)gScoreboards + 193) == 0;
-			ScoreboardsSetGoSoonShown(gScoreboards, overtimes);
+			ScoreboardsSetGoSoonShown(gScoreboards, gScoreboards->GoSoonShown == 0);
 		}
 	}
 
@@ -1216,8 +1207,7 @@ internal partial class Module1
 	{
 		if (gScoreboards != null)
 		{
-			bool nextEvent = *(byte*)((nint)gScoreboards + 192) == 0;
-			ScoreboardsSetStandardShown(gScoreboards, nextEvent);
+			ScoreboardsSetStandardShown(gScoreboards, gScoreboards->StandardShown == 0);
 		}
 	}
 
@@ -1246,27 +1236,27 @@ internal partial class Module1
 
 	internal static unsafe CObject* CreateHeatViewFrm()
 	{
-		CHeatViewFrm* ptr = (CHeatViewFrm*)@new(624U);
-		bool flag = false;
+		CHeatViewFrm* frame = (CHeatViewFrm*)@new(624U);
+		bool constructed = false;
 		CHeatViewFrm* result;
 		try
 		{
-			if (ptr != null)
+			if (frame != null)
 			{
-				result = HeatViewFrmInit(ptr);
-				flag = true;
+				result = HeatViewFrmInit(frame);
+				constructed = true;
 			}
 			else
 			{
 				result = null;
-				flag = true;
+				constructed = true;
 			}
 		}
 		finally
 		{
-			if (!flag)
+			if (!constructed)
 			{
-				___CxxCallUnwindDelDtor((delegate*<void*, void>)(&CObjectOperatorDelete), (void*)ptr);
+				___CxxCallUnwindDelDtor((delegate*<void*, void>)(&CObjectOperatorDelete), (void*)frame);
 			}
 		}
 		return (CObject*)result;
