@@ -48,7 +48,7 @@ using System.Windows.Forms;
 
         internal static CLRound* RoundArrayElementAt(RoundArray* self, int nIndex)
         {
-            if (nIndex >= 0 && nIndex < *((int*)((int)self + 8)))
+            if (nIndex >= 0 && nIndex < self->m_nSize)
             {
                 return (CLRound*)(nIndex * 152 + *((int*)((int)self + 4)));
             }
@@ -94,7 +94,7 @@ using System.Windows.Forms;
                 }
                 // The distance between the two buffers is fixed, so each destination is found from
                 // the advancing source pointer.
-                int offset = (int)((int)pDest - (int)pSrc);
+                int offset = (int)pDest - (int)pSrc;
                 do
                 {
                     nCount--;
@@ -121,7 +121,7 @@ using System.Windows.Forms;
             CAffiliation* current = pElements;
             // Bit 1 of the archive mode is the load flag; clear means storing, so this branch
             // writes the raw element bytes.
-            if ((*((int*)((int)ar + 0x18)) & 1) == 0)
+            if ((ar->m_nMode & 1) == 0)
             {
                 while (remaining > 0)
                 {
@@ -190,7 +190,7 @@ using System.Windows.Forms;
                 {
                     AfxThrowInvalidArgException();
                 }
-                int offset = (int)((int)pDest - (int)pSrc);
+                int offset = (int)pDest - (int)pSrc;
                 do
                 {
                     nCount--;
@@ -209,7 +209,7 @@ using System.Windows.Forms;
             }
             uint remaining = (uint)nCount;
             CLEvent* current = pElements;
-            if ((*((int*)((int)ar + 0x18)) & 1) == 0)
+            if ((ar->m_nMode & 1) == 0)
             {
                 while (remaining > 0)
                 {
@@ -261,8 +261,8 @@ using System.Windows.Forms;
         /// </summary>
         internal static void COleDateTimeSpanCheckRange(ATL.COleDateTimeSpan* self)
         {
-            double m_span = *((double*)self);
-            if (m_span < -3.615897e+006 || m_span > 3.615897e+006)
+            double span = *((double*)self);
+            if (span < -3.615897e+006 || span > 3.615897e+006)
             {
                 *((int*)((int)self + 8)) = 1;
             }
@@ -274,21 +274,21 @@ using System.Windows.Forms;
         /// </summary>
         internal static bool IsDateEqual(ATL.COleDateTime* self, ATL.COleDateTime* date)
         {
-            int m_dt_status = *((int*)((int)self + 8));
+            int status = *((int*)((int)self + 8));
             bool result;
             // Different statuses are never equal.
-            if (m_dt_status == *((int*)((int)date + 8)))
+            if (status == *((int*)((int)date + 8)))
             {
-                if (m_dt_status == 0)
+                if (status == 0)
                 {
-                    double m_dt1 = *((double*)self);
-                    double m_dt2 = *((double*)date);
-                    result = ((m_dt1 + 5.787037037037037e-06) > m_dt2 && (m_dt1 - 5.787037037037037e-06) < m_dt2);
+                    double dt1 = *((double*)self);
+                    double dt2 = *((double*)date);
+                    result = ((dt1 + 5.787037037037037e-06) > dt2 && (dt1 - 5.787037037037037e-06) < dt2);
                 }
                 else
                 {
                     // Two null dates (status 2) compare equal; two invalid ones do not.
-                    result = (m_dt_status == 2);
+                    result = (status == 2);
                 }
             }
             else
@@ -314,35 +314,35 @@ using System.Windows.Forms;
             }
             double left;
             double right;
-            double m_dt = *((double*)self);
+            double dt1 = *((double*)self);
             // Dates before the base day store a negative day count with a positive time fraction.
             // This folds them onto one linear scale, e.g. -1.25 gives ceiling -1 and -1 - (-0.25)
             // = -0.75.
-            if (m_dt <= -5.787037037037037e-06)
+            if (dt1 <= -5.787037037037037e-06)
             {
-                double ceiling = Math.Ceiling(m_dt);
-                left = ceiling - (m_dt - ceiling);
+                double ceiling = Math.Ceiling(dt1);
+                left = ceiling - (dt1 - ceiling);
             }
             else
             {
-                left = m_dt;
+                left = dt1;
             }
-            double dt = *((double*)date);
-            if (dt <= -5.787037037037037e-06)
+            double dt2 = *((double*)date);
+            if (dt2 <= -5.787037037037037e-06)
             {
-                double dateCeiling = Math.Ceiling(dt);
-                right = dateCeiling - (dt - dateCeiling);
+                double dateCeiling = Math.Ceiling(dt2);
+                right = dateCeiling - (dt2 - dateCeiling);
             }
             else
             {
-                right = dt;
+                right = dt2;
             }
             return (left < right);
         }
 
-        internal static void lic(KRNode* self, bool x)
+        internal static void lic(KRNode* self, bool set)
         {
-            SetFlag((int*)((int)self + 28), 1, x);
+            SetFlag((int*)((int)self + 28), 1, set);
         }
 
         internal static ATL.CStringT* lid(CLRound* self)
@@ -357,7 +357,7 @@ using System.Windows.Forms;
 
         internal static int lif(CLRound* self)
         {
-            return (int)((uint)(*((int*)((int)self + 16))));
+            return *((int*)((int)self + 16));
         }
 
         internal static ATL.COleDateTime* GetRoundDateTime(CLRound* self)
@@ -484,8 +484,7 @@ using System.Windows.Forms;
         internal static void ljc(CAddEditEventDlg* self)
         {
             ljd(self);
-            HWND__* huwnd = *((HWND__**)((int)self + 528));
-            *((int*)((int)self + 0x934)) = SendMessageW(huwnd, 0x147, 0, 0);
+            *((int*)((int)self + 0x934)) = SendMessageW(*((HWND__**)((int)self + 528)), 0x147, 0, 0);
         }
 
         /// <summary>
@@ -504,17 +503,17 @@ using System.Windows.Forms;
         }
 
         /// <summary>
-        /// Returns the element at i_index (28-byte records) with no bounds check, so callers must
+        /// Returns the element at nIndex (28-byte records) with no bounds check, so callers must
         /// pass a valid index.
         /// </summary>
-        internal static CSeedInfo* SeedInfoArrayElementAt(SeedInfoList* self, int i_index)
+        internal static CSeedInfo* SeedInfoArrayElementAt(SeedInfoList* self, int nIndex)
         {
-            return (CSeedInfo*)(i_index * 0x1c + *((int*)((int)self + 4)));
+            return (CSeedInfo*)(nIndex * 0x1c + *((int*)((int)self + 4)));
         }
 
         internal static int RoundArrayGetSize(RoundArray* self)
         {
-            return *((int*)((int)self + 8));
+            return self->m_nSize;
         }
 
         /// <summary>
@@ -536,28 +535,26 @@ using System.Windows.Forms;
         /// </summary>
         internal static void SerializeSeedInfoArray(SeedInfoArray* self, CArchive* ar)
         {
-            if ((*((int*)((int)ar + 0x18)) & 1) == 0)
+            if ((ar->m_nMode & 1) == 0)
             {
                 CArchiveWriteCount(ar, (uint)(*((int*)((int)self + 8))));
             }
             else
             {
-                uint count = CArchiveReadCount(ar);
-                SeedInfoArraySetSize(self, (int)count, -1);
+                SeedInfoArraySetSize(self, (int)CArchiveReadCount(ar), -1);
             }
             SerializeSeedInfoElements(ar, (CSeedInfo*)*((int*)((int)self + 4)), *((int*)((int)self + 8)));
         }
 
         internal static void SerializeMultiEventArray(MultiEventArray* self, CArchive* ar)
         {
-            if ((*((int*)((int)ar + 0x18)) & 1) == 0)
+            if ((ar->m_nMode & 1) == 0)
             {
                 CArchiveWriteCount(ar, (uint)(*((int*)((int)self + 8))));
             }
             else
             {
-                uint count = CArchiveReadCount(ar);
-                MultiEventArraySetSize(self, (int)count, -1);
+                MultiEventArraySetSize(self, (int)CArchiveReadCount(ar), -1);
             }
             SerializeMultiEventElements(ar, (CMultiEvent*)*((int*)((int)self + 4)), *((int*)((int)self + 8)));
         }
@@ -570,7 +567,7 @@ using System.Windows.Forms;
                 {
                     AfxThrowInvalidArgException();
                 }
-                int offset = (int)((int)pDest - (int)pSrc);
+                int offset = (int)pDest - (int)pSrc;
                 do
                 {
                     nCount--;
@@ -589,7 +586,7 @@ using System.Windows.Forms;
             }
             uint remaining = (uint)nCount;
             CSeedInfo* current = pElements;
-            if ((*((int*)((int)ar + 0x18)) & 1) == 0)
+            if ((ar->m_nMode & 1) == 0)
             {
                 while (remaining > 0)
                 {
@@ -655,7 +652,7 @@ using System.Windows.Forms;
             }
             uint remaining = (uint)nCount;
             CMultiEvent* current = pElements;
-            if ((*((int*)((int)ar + 0x18)) & 1) == 0)
+            if ((ar->m_nMode & 1) == 0)
             {
                 while (remaining > 0)
                 {
@@ -739,16 +736,15 @@ using System.Windows.Forms;
         /// </summary>
         internal static void AddEditRelayDlgOnComboSelChange(CAddEditRelayDlg* self)
         {
-            HWND__* huwnd = *((HWND__**)((int)self + 560));
-            *((int*)((int)self + 0xba4)) = SendMessageW(huwnd, 0x147, 0, 0);
+            *((int*)((int)self + 0xba4)) = SendMessageW(*((HWND__**)((int)self + 560)), 0x147, 0, 0);
         }
 
         internal static void CopyRelayAthleteArray(RelayAthleteArray* self, RelayAthleteArray* src)
         {
             if (self != src)
             {
-                RelayAthleteArraySetSize(self, *((int*)((int)src + 8)), -1);
-                CopyRelayAthleteElements((CRelayAthlete*)*((int*)((int)self + 4)), (CRelayAthlete*)*((int*)((int)src + 4)), *((int*)((int)src + 8)));
+                RelayAthleteArraySetSize(self, src->m_nSize, -1);
+                CopyRelayAthleteElements(self->m_pData, src->m_pData, src->m_nSize);
             }
         }
 
@@ -766,14 +762,13 @@ using System.Windows.Forms;
         /// </summary>
         internal static void SerializeAthleteArray(AthleteArray* self, CArchive* ar)
         {
-            if ((*((int*)((int)ar + 0x18)) & 1) == 0)
+            if ((ar->m_nMode & 1) == 0)
             {
                 CArchiveWriteCount(ar, (uint)(*((int*)((int)self + 8))));
             }
             else
             {
-                uint count = CArchiveReadCount(ar);
-                AthleteArraySetSize(self, (int)count, -1);
+                AthleteArraySetSize(self, (int)CArchiveReadCount(ar), -1);
             }
             SerializeAthleteElements(ar, (CAthlete*)*((int*)((int)self + 4)), *((int*)((int)self + 8)));
         }
@@ -786,7 +781,7 @@ using System.Windows.Forms;
                 {
                     AfxThrowInvalidArgException();
                 }
-                int offset = (int)((int)pDest - (int)pSrc);
+                int offset = (int)pDest - (int)pSrc;
                 do
                 {
                     nCount--;
@@ -805,7 +800,7 @@ using System.Windows.Forms;
                 {
                     AfxThrowInvalidArgException();
                 }
-                int offset = (int)((int)pDest - (int)pSrc);
+                int offset = (int)pDest - (int)pSrc;
                 do
                 {
                     nCount--;
@@ -824,7 +819,7 @@ using System.Windows.Forms;
             }
             uint remaining = (uint)nCount;
             CAthlete* current = pElements;
-            if ((*((int*)((int)ar + 0x18)) & 1) == 0)
+            if ((ar->m_nMode & 1) == 0)
             {
                 while (remaining > 0)
                 {
@@ -897,7 +892,7 @@ using System.Windows.Forms;
         /// </summary>
         internal static void ResetAffiliation(CAffiliation* self)
         {
-            CStringEmpty((ATL.CSimpleStringT*)((int)self + 4));
+            CStringEmpty((ATL.CSimpleStringT*)&self->AffiliationCode);
             CStringEmpty((ATL.CSimpleStringT*)((int)self + 8));
             CStringEmpty((ATL.CSimpleStringT*)((int)self + 12));
             ResetAffiliationTotals(self);
@@ -927,7 +922,7 @@ using System.Windows.Forms;
         internal static int AffiliationsEqual(CAffiliation* self, CAffiliation* affil)
         {
             int  result;
-            if (CStringCompare((ATL.CStringT*)((int)self + 4), CStringGetString((ATL.CSimpleStringT*)((int)affil + 4))) != 0)
+            if (CStringCompare((ATL.CStringT*)&self->AffiliationCode, CStringGetString((ATL.CSimpleStringT*)&affil->AffiliationCode)) != 0)
             {
                 result = 0;
             }
@@ -946,7 +941,7 @@ using System.Windows.Forms;
         {
             if (self != affil)
             {
-                CStringAssign((ATL.CStringT*)((int)self + 4), (ATL.CStringT*)((int)affil + 4));
+                CStringAssign((ATL.CStringT*)&self->AffiliationCode, (ATL.CStringT*)&affil->AffiliationCode);
                 CStringAssign((ATL.CStringT*)((int)self + 8), (ATL.CStringT*)((int)affil + 8));
                 CStringAssign((ATL.CStringT*)((int)self + 12), (ATL.CStringT*)((int)affil + 12));
                 *((double*)((int)self + 0x10)) = *((double*)((int)affil + 0x10));
@@ -968,7 +963,7 @@ using System.Windows.Forms;
         internal static bool IsAffiliationEmpty(CAffiliation* self)
         {
             bool  result;
-            if (CStringIsEmpty((ATL.CSimpleStringT*)((int)self + 4)))
+            if (CStringIsEmpty((ATL.CSimpleStringT*)&self->AffiliationCode))
             {
                 if (CStringIsEmpty((ATL.CSimpleStringT*)((int)self + 8)))
                 {
@@ -997,18 +992,18 @@ using System.Windows.Forms;
         /// </summary>
         internal static CStringEx* GetAffiliationLabel(CAffiliation* self)
         {
-            CAffiliation*  pvarg2 = (CAffiliation*)((int)self + 12);
-            CStringEmpty((ATL.CSimpleStringT*)(pvarg2));
-            CAffiliation* pSrc = (CAffiliation*)((int)self + 4);
-            if (false == CStringIsEmpty((ATL.CSimpleStringT*)pSrc))
+            CStringEx* label = (CStringEx*)((int)self + 12);
+            CStringEmpty((ATL.CSimpleStringT*)(label));
+            CStringEx* code = &self->AffiliationCode;
+            if (false == CStringIsEmpty((ATL.CSimpleStringT*)code))
             {
-                CStringAssign((ATL.CStringT*)(pvarg2), (ATL.CStringT*)(pSrc));
+                CStringAssign((ATL.CStringT*)(label), (ATL.CStringT*)(code));
             }
             else
             {
-                CStringAssign((ATL.CStringT*)(pvarg2), (ATL.CStringT*)((int)self + 8));
+                CStringAssign((ATL.CStringT*)(label), (ATL.CStringT*)((int)self + 8));
             }
-            return (CStringEx*)pvarg2;
+            return label;
         }
 
         /// <summary>
@@ -1123,8 +1118,7 @@ using System.Windows.Forms;
         internal static int CListCtrlGetNextSelectedItem(CListCtrl* self, __POSITION** pos)
         {
             uint index = (uint)(*((int*)pos) - 1);
-            HWND__* huwnd = *((HWND__**)((int)self + 0x20));
-            *((int*)pos) = SendMessageW(huwnd, 0x100c, index, 2) + 1;
+            *((int*)pos) = SendMessageW(*((HWND__**)((int)self + 0x20)), 0x100c, index, 2) + 1;
             return (int)index;
         }
 
