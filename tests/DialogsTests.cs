@@ -97,7 +97,7 @@ public unsafe class DialogsTests {
 		C(d, 1459).Check = 0;
 		C(d, 1460).Check = 1;
 		C(d, 1482).Text = "Indoor.mdb";
-		CreateLoadCompetitionDlgOnInitDialog((CCreateLoadCompetitionDlg*)d);
+		CreateLoadCompetitionDlgOnOK((CCreateLoadCompetitionDlg*)d);
 		Assert.Equal(1, *(int*)(d + 268));
 		Assert.Equal("Indoor.mdb", Str(d + 272));
 		Assert.Equal(1, windows[h].DialogResult);

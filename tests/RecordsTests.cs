@@ -115,11 +115,11 @@ public unsafe class RecordsTests : IDisposable {
 		CopyEvent((CLEvent*)e2, (CLEvent*)e);
 		SetStr((byte*)RoundArrayElementAt((RoundArray*)(e + 48), 1) + 4, "Heats");
 		Assert.Equal(("Final", 45000.5, 1, 2), (S((byte*)RoundArrayGetAt((RoundArray*)(e2 + 48), 1) + 4), *(double*)((byte*)RoundArrayGetAt((RoundArray*)(e2 + 48), 1) + 116),
-			EventsEqual((CLEvent*)e, (CLEvent*)e2), GetEventInfo((CLEvent*)e2)));
+			EventsEqual((CLEvent*)e, (CLEvent*)e2), GetEventRoundCount((CLEvent*)e2)));
 		RemoveEventItem((CLEvent*)e2, 0);
 		ResetEvent((CLEvent*)e2);
 		UpdateEventTick((CLEvent*)e2);
-		Assert.Equal((1, "Final", 0, 0, 1), (GetEventInfo((CLEvent*)e2), S((byte*)RoundArrayGetAt((RoundArray*)(e2 + 48), 0) + 4), (int)e2[22], *(int*)(e2 + 80), *(int*)(e + 80)));
+		Assert.Equal((1, "Final", 0, 0, 1), (GetEventRoundCount((CLEvent*)e2), S((byte*)RoundArrayGetAt((RoundArray*)(e2 + 48), 0) + 4), (int)e2[22], *(int*)(e2 + 80), *(int*)(e + 80)));
 		Assert.InRange(*(int*)(e2 + 40) - Environment.TickCount, -1000, 0);
 
 		var heat = (CLHeat*)N(88);
@@ -128,7 +128,7 @@ public unsafe class RecordsTests : IDisposable {
 		SetAthleteFinish(AthleteArrayGetAt(athletes, 0), Time(10500));
 		AthleteArrayGetAt(athletes, 1)->PreferredMark.Measurement = 6.5;
 		SetStr(&AthleteArrayGetAt(athletes, 1)->Bib, "9");
-		Assert.Equal((1, 1), (CountHeatAthletes(heat, 0), CountHeatAthletes(heat, 0x2000)));
+		Assert.Equal((1, 1), (CountHeatAthletesWithResults(heat, 0), CountHeatAthletesWithResults(heat, 0x2000)));
 		var heat2 = (CLHeat*)N(88);
 		CopyHeat(heat2, heat);
 		Assert.Equal((3, 10500, "9"), (*(int*)((byte*)heat2 + 72), TimeGetMilliseconds(&AthleteArrayGetAt((AthleteArray*)((byte*)heat2 + 64), 0)->Finish), S(&AthleteArrayGetAt((AthleteArray*)((byte*)heat2 + 64), 1)->Bib)));
@@ -194,7 +194,7 @@ public unsafe class RecordsTests : IDisposable {
 		(12, (a, n) => SplitArraySetSize((SplitArray*)a, n, -1), (a, ar) => SerializeSplitArray((SplitArray*)a, ar)), (28, (a, n) => RelayAthleteArraySetSize((RelayAthleteArray*)a, n, -1), (a, ar) => SerializeRelayAthleteArray((RelayAthleteArray*)a, ar)),
 		(152, (a, n) => RoundArraySetSize((RoundArray*)a, n, -1), (a, ar) => SerializeRoundArray((RoundArray*)a, ar)), (12, (a, n) => PlacePointsArraySetSize((PlacePointsArray*)a, n, -1), (a, ar) => SerializePlacePointsArray((PlacePointsArray*)a, ar)),
 		(88, (a, n) => HeatArraySetSize((HeatArray*)a, n, -1), (a, ar) => SerializeHeatArray((HeatArray*)a, ar)), (2, (a, n) => ShortArraySetSize((ShortArray*)a, n, -1), (a, ar) => SerializeShortArray((ShortArray*)a, ar)),
-		(4, (a, n) => UIntArraySetSize((UIntArray*)a, n, -1), (a, ar) => SerializeWordArray((UIntArray*)a, ar)), (8, (a, n) => DoubleArraySetSize((DoubleArray*)a, n, -1), (a, ar) => SerializeDoubleArray((DoubleArray*)a, ar)),
+		(4, (a, n) => UIntArraySetSize((UIntArray*)a, n, -1), (a, ar) => SerializeUIntArray((UIntArray*)a, ar)), (8, (a, n) => DoubleArraySetSize((DoubleArray*)a, n, -1), (a, ar) => SerializeDoubleArray((DoubleArray*)a, ar)),
 	};
 
 	[Fact]

@@ -219,11 +219,11 @@ internal partial class Module1
 		return GetCreateLoadCompetitionDlgThisMessageMap();
 	}
 
-	internal static unsafe void CreateLoadCompetitionDlgOnInitDialog(CCreateLoadCompetitionDlg* dlg)
+	internal static unsafe void CreateLoadCompetitionDlgOnOK(CCreateLoadCompetitionDlg* dlg)
 	{
 		CWndUpdateData((CWnd*)dlg, 1);
-		// The radio choice is copied to a second field before the dialog ends, so the choice made
-		// at init can be read later.
+		// The radio choice is copied to a second field before the dialog ends, so it can be read
+		// once the dialog has closed.
 		int choice = *(int*)((nint)dlg + 276);
 		*(int*)((nint)dlg + 268) = choice;
 		if (choice == 1)
@@ -301,7 +301,7 @@ internal partial class Module1
 		AffiliationArraySetSize((AffiliationArray*)((nint)evt + 72), 0, -1);
 	}
 
-	internal static unsafe int GetEventInfo(CLEvent* evt)
+	internal static unsafe int GetEventRoundCount(CLEvent* evt)
 	{
 		return *(int*)((nint)evt + 56);
 	}
@@ -412,7 +412,7 @@ internal partial class Module1
 		}
 	}
 
-	internal static unsafe uint EventViewOnDragOver(CEventView* view, COleDataObject* pDataObject, uint dwKeyState, CPoint point)
+	internal static unsafe uint EventViewOnDragEnter(CEventView* view, COleDataObject* pDataObject, uint dwKeyState, CPoint point)
 	{
 		return CViewOnDragEnter((CView*)view, pDataObject, dwKeyState, point);
 	}
@@ -447,7 +447,7 @@ internal partial class Module1
 		DorteNiaDocPasteAthletes((CDorteNiaDoc*)*(int*)((nint)view + 116));
 	}
 
-	internal static unsafe void ReleaseEventList(UIntList* list)
+	internal static unsafe void ReleaseUIntArray(UIntList* list)
 	{
 		UIntArrayDestroy((UIntArray*)list);
 	}
@@ -506,7 +506,7 @@ internal partial class Module1
 		SerializeShortElements(ar, (short*)*(int*)((nint)array + 4), *(int*)((nint)array + 8));
 	}
 
-	internal static unsafe void SerializeWordArray(UIntArray* array, CArchive* ar)
+	internal static unsafe void SerializeUIntArray(UIntArray* array, CArchive* ar)
 	{
 		if ((ar->m_nMode & 1) == 0)
 		{
@@ -734,7 +734,7 @@ internal partial class Module1
 		return heat;
 	}
 
-	internal static unsafe int CountHeatAthletes(CLHeat* heat, int eventType)
+	internal static unsafe int CountHeatAthletesWithResults(CLHeat* heat, int eventType)
 	{
 		int result = 0;
 		int i = 0;
@@ -801,7 +801,7 @@ internal partial class Module1
 		return result;
 	}
 
-	internal static unsafe void ReleaseHeatList(js* list)
+	internal static unsafe void ReleaseAthleteArray(AthleteList* list)
 	{
 		AthleteArrayDestroy((AthleteArray*)list);
 	}

@@ -419,7 +419,7 @@ internal partial class Module1
 
     /// <summary>
     /// Appends *_Val. If _Val points into this vector's own storage, its index is taken before any
-    /// growth, because lab can move the buffer and leave _Val pointing at freed memory.
+    /// growth, because IntVectorMakeRoom can move the buffer and leave _Val pointing at freed memory.
     /// </summary>
     internal static unsafe void IntVectorPushBack(std.vector* vec, int* _Val)
     {

@@ -80,7 +80,7 @@ internal unsafe struct RoundArray { [FieldOffset(4)] int p; [FieldOffset(8)] pub
 internal struct IntList { } internal struct GridRowArray { } internal struct GridRow { }
 internal struct AthleteEventsList { } internal struct EventList { } internal struct jk { }
 internal struct jl { } internal struct jm { } internal struct jn { } internal struct jo { }
-internal struct jp { } internal struct jq { } internal struct jr { } internal struct js { }
+internal struct jp { } internal struct jq { } internal struct jr { } internal struct AthleteList { }
 internal struct SeedInfoList { } internal struct kh { } internal struct ki { }
 internal struct RelayAthleteList { } internal struct ko { } internal struct SplitList { }
 internal struct kq { } internal struct kr { } internal struct kx { } internal struct ky { }

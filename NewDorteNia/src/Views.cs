@@ -68,7 +68,7 @@ internal unsafe partial class Module1 {
 		if (*(int*)((nint)grid + 268) < last + 2) GridSetRowCount(grid, last + 2);
 		for (int i = index; i <= last; i++) {
 			CLEvent* e = EventArrayGetAt((EventArray*)((nint)doc + 256), i);
-			GridSetRow(grid, i + 1, GetEventNumber(e).ToString(), GetEventInfo(e).ToString());
+			GridSetRow(grid, i + 1, GetEventNumber(e).ToString(), GetEventRoundCount(e).ToString());
 		}
 	}
 
