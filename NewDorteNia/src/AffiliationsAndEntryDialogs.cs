@@ -724,7 +724,8 @@ using System.Windows.Forms;
         }
 
         /// <summary>
-        /// Passes the notification's item and subitem fields (offsets 12 and 16) on to AddEditRelayDlgSelectGridRow.
+        /// Passes the notification's item and subitem fields (offsets 12 and 16) on to
+        /// AddEditRelayDlgSelectGridRow.
         /// </summary>
         internal static void AddEditRelayDlgOnGridClick(CAddEditRelayDlg* self, tagNMHDR* pNotifyStruct, int* pResult)
         {
@@ -987,8 +988,8 @@ using System.Windows.Forms;
         }
 
         /// <summary>
-        /// Rebuilds the string at offset 12 from the first string, or from the second when CStringIsEmpty
-        /// reports true for the first. Whatever it held before is discarded.
+        /// Rebuilds the string at offset 12 from the first string, or from the second when
+        /// CStringIsEmpty reports true for the first. Whatever it held before is discarded.
         /// </summary>
         internal static CStringEx* GetAffiliationLabel(CAffiliation* self)
         {

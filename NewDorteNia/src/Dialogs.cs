@@ -135,8 +135,9 @@ internal unsafe partial class Module1 {
 		return page;
 	}
 
-	// The scoreboard page edits the scoreboard of the grid's selected row: OptionsScoreboardPageStoreSettings takes the
-	// controls' values, OptionsScoreboardPageShowSettings shows them and applies the enabling rules.
+	// The scoreboard page edits the scoreboard of the grid's selected row:
+	// OptionsScoreboardPageStoreSettings takes the controls' values,
+	// OptionsScoreboardPageShowSettings shows them and applies the enabling rules.
 	internal static void OptionsScoreboardPageStoreSettings(COptionsScoreboardPage* page) => CWndUpdateData((CWnd*)page, 1);
 	internal static void OptionsScoreboardPageShowSettings(COptionsScoreboardPage* page) {
 		CWndUpdateData((CWnd*)page, 0);

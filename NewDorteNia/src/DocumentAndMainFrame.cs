@@ -304,8 +304,8 @@ internal partial class Module1
 	{
 		nab(doc, 0);
 		int48* storedTime = (int48*)((nint)doc + 392);
-		// The stored time at offset 392 is replaced only when IsNotEqual reports it differs from the new
-		// one.
+		// The stored time at offset 392 is replaced only when IsNotEqual reports it differs from
+		// the new one.
 		if (IsNotEqual(storedTime, time) != 0)
 		{
 			Int48Copy(storedTime, time);
@@ -943,8 +943,8 @@ internal partial class Module1
 			double performance;
 			if (calcType == 0 || calcType == 1 || calcType == 2)
 			{
-				// The time is cut to whole hundredths before scoring. If TimeGetMilliseconds returns 12345, then
-				// 12345/10 is truncated to 1234, which gives 12.34.
+				// The time is cut to whole hundredths before scoring. If TimeGetMilliseconds
+				// returns 12345, then 12345/10 is truncated to 1234, which gives 12.34.
 				performance = (int)(TimeGetMilliseconds(time) / 10.0) / 100.0;
 				performance = ((calcType == 0) ? (coefB - performance) : ((calcType != 1) ? (coefB - performance) : (coefB - performance)));
 			}
@@ -1060,8 +1060,8 @@ internal partial class Module1
 	{
 		if (gScoreboards != null)
 		{
-			// Calls ScoreboardsClearHeat on the scoreboards with all-zero arguments. Nothing happens when no
-			// scoreboard object exists.
+			// Calls ScoreboardsClearHeat on the scoreboards with all-zero arguments. Nothing
+			// happens when no scoreboard object exists.
 			ScoreboardsClearHeat(gScoreboards, null, null, null);
 		}
 	}

@@ -243,9 +243,10 @@ internal partial class Module1 {
 	}
 
 	/// <summary>
-	/// A value of 3 in the field read by FileGetWriteFormat is resolved before writing: it takes FileGetReadFormat's value, or 1
-	/// when FileGetReadFormat is also 3. Only 1 writes the U+FEFF byte-order mark, and the result is what FileWriteChar
-	/// returns for it. Every other value writes nothing and returns 0.
+	/// A value of 3 in the field read by FileGetWriteFormat is resolved before writing: it takes
+	/// FileGetReadFormat's value, or 1 when FileGetReadFormat is also 3. Only 1 writes the U+FEFF
+	/// byte-order mark, and the result is what FileWriteChar returns for it. Every other value
+	/// writes nothing and returns 0.
 	/// </summary>
 	internal static unsafe int FileWriteByteOrderMark(CFileEx* self) {
 		int result;
@@ -266,8 +267,8 @@ internal partial class Module1 {
 	}
 
 	/// <summary>
-	/// Writes each character through FileWriteChar and returns the sum of FileWriteChar's results. An empty string
-	/// writes nothing and returns 0.
+	/// Writes each character through FileWriteChar and returns the sum of FileWriteChar's results.
+	/// An empty string writes nothing and returns 0.
 	/// </summary>
 	internal static unsafe int FileWriteString(CFileEx* self, CStringEx* src) {
 		int index;
@@ -547,8 +548,8 @@ internal partial class Module1 {
 	}
 
 	/// <summary>
-	/// Removes the head repeatedly until the count at offset 4 reaches zero. ListDeleteItem must lower that
-	/// count, or the loop never ends.
+	/// Removes the head repeatedly until the count at offset 4 reaches zero. ListDeleteItem must
+	/// lower that count, or the loop never ends.
 	/// </summary>
 	internal static unsafe void ListDeleteAll(KList* list) {
 		if (*(int*)((byte*)list + 4) > 0) {

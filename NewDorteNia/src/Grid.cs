@@ -133,7 +133,8 @@ internal unsafe partial class Module1 {
 				uint state = GridGetItemState(a, row, col);
 				bool selected = range && row >= minRow && row <= maxRow && col >= minCol && col <= maxCol
 					? selectCells != 0 : selectCells == 0 && (state & 2) != 0;
-				// Drawing now (forceRepaint) or later is the same to the stand-in: the cell is invalidated.
+				// Drawing now (forceRepaint) or later is the same to the stand-in: the cell is
+				// invalidated.
 				if (selected != ((state & 2) != 0) && GridSetItemState(a, row, col, selected ? state | 2 : state & ~2u) != 0) GridRedrawCell(a, row, col);
 			}
 	}

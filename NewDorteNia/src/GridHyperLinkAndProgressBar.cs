@@ -6,9 +6,10 @@ internal partial class Module1
 {
 
     /// <summary>
-    /// When 156 is set and 268 differs from 272, GridSetRowCount, IntVectorResize and CUIntArraySetSize run with 272, 700 and 704 become
-    /// -1, and GridSetModified marks the whole grid modified. Otherwise GridDeleteRow is called from 268 down to 272
-    /// inclusive, which is nothing when 268 is below 272. Always returns 1.
+    /// When 156 is set and 268 differs from 272, GridSetRowCount, IntVectorResize and
+    /// CUIntArraySetSize run with 272, 700 and 704 become -1, and GridSetModified marks the whole
+    /// grid modified. Otherwise GridDeleteRow is called from 268 down to 272 inclusive, which is
+    /// nothing when 268 is below 272. Always returns 1.
     /// </summary>
     internal static unsafe int GridDeleteNonFixedRows(CGridCtrl* grid)
     {
@@ -135,8 +136,8 @@ internal partial class Module1
     }
 
     /// <summary>
-    /// Clears 1020 and resets 204 to 0 around the mode change, so GridOnFixedColumnClick does nothing until 204 is set
-    /// again.
+    /// Clears 1020 and resets 204 to 0 around the mode change, so GridOnFixedColumnClick does
+    /// nothing until 204 is set again.
     /// </summary>
     internal static unsafe void GridSetListMode(CGridCtrl* grid, int bEnableListMode)
     {
@@ -148,8 +149,8 @@ internal partial class Module1
     }
 
     /// <summary>
-    /// The old column at 1020 goes to GridRedrawCell before it is replaced, then the new column does. A
-    /// negative value means none and is skipped.
+    /// The old column at 1020 goes to GridRedrawCell before it is replaced, then the new column
+    /// does. A negative value means none and is skipped.
     /// </summary>
     internal static unsafe void GridSetSortColumn(CGridCtrl* grid, int nCol)
     {
@@ -387,8 +388,8 @@ internal partial class Module1
     }
 
     /// <summary>
-    /// Acts only when GridIsValidCell accepts the cell and 204 is nonzero. A row below 272 stores 1 at 656 and
-    /// any other row stores 3, before GridSortByColumn runs.
+    /// Acts only when GridIsValidCell accepts the cell and 204 is nonzero. A row below 272 stores 1
+    /// at 656 and any other row stores 3, before GridSortByColumn runs.
     /// </summary>
     internal static unsafe void GridOnFixedColumnClick(CGridCtrl* grid, CCellID* cell)
     {
@@ -856,7 +857,8 @@ internal partial class Module1
         *(int*)((nint)link + 132) = bVisited;
         if (bVisited == 0)
         {
-            // On failure it beeps with 48 (MB_ICONEXCLAMATION) and passes the result code to HyperLinkReportError.
+            // On failure it beeps with 48 (MB_ICONEXCLAMATION) and passes the result code to
+            // HyperLinkReportError.
             MessageBeep(48U);
             HyperLinkReportError(link, result);
         }
@@ -868,8 +870,8 @@ internal partial class Module1
 
     internal static unsafe void HyperLinkOnMouseMove(CHyperLink* link, uint nFlags, CPoint point)
     {
-        // Field 128 makes the hover setup run once per entry rather than on every move. HyperLinkOnClicked clears
-        // it on click.
+        // Field 128 makes the hover setup run once per entry rather than on every move.
+        // HyperLinkOnClicked clears it on click.
         if (*(int*)((nint)link + 128) == 0)
         {
             *(int*)((nint)link + 128) = 1;
@@ -974,8 +976,8 @@ internal partial class Module1
     }
 
     /// <summary>
-    /// If ProgressBarInit throws, constructed is still false and the finally block frees the 148 bytes. A null allocation
-    /// returns null.
+    /// If ProgressBarInit throws, constructed is still false and the finally block frees the 148
+    /// bytes. A null allocation returns null.
     /// </summary>
     internal static unsafe CObject* CreateProgressBar()
     {

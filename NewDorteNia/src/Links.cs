@@ -86,8 +86,8 @@ internal unsafe partial class Module1 {
 	}
 
 	/// <summary>
-	/// The socket part at +52 (SocketReset): handle +56 is -1 and the closed flag +60 set. The two values
-	/// go to +76 and +84, where the clone reads them; address +64 and port +68 start at 0.
+	/// The socket part at +52 (SocketReset): handle +56 is -1 and the closed flag +60 set. The two
+	/// values go to +76 and +84, where the clone reads them; address +64 and port +68 start at 0.
 	/// </summary>
 	internal static KUDPSocket* UdpSocketInit(KUDPSocket* self, int a, int b) {
 		StreamInit((KStream*)self);

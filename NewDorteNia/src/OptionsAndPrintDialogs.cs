@@ -141,7 +141,8 @@ internal partial class Module1
         bool enable;
         int state;
         // 0xF0 is BM_GETCHECK, so this is nonzero only when the button at +1748 is checked. The
-        // button must also pass CWndIsWindowEnabled. The three edit fields are enabled only when both are true.
+        // button must also pass CWndIsWindowEnabled. The three edit fields are enabled only when
+        // both are true.
         if (SendMessageW(*(int*)((nint)page + 1780), 0xF0u, 0u, 0) != 0 && CWndIsWindowEnabled((CWnd*)((nint)page + 1748)) != 0)
         {
             state = 1;
@@ -163,8 +164,8 @@ internal partial class Module1
 
     internal static unsafe void OptionsScoreboardPageOnSelectLinkSetting(COptionsScoreboardPage* page)
     {
-        // 327 is CB_GETCURSEL. When nothing is selected, the returned -1 goes to GetScoreboardSettingsStringAt, and a null
-        // item skips the update.
+        // 327 is CB_GETCURSEL. When nothing is selected, the returned -1 goes to
+        // GetScoreboardSettingsStringAt, and a null item skips the update.
         KRString* item = GetScoreboardSettingsStringAt(SendMessageW(*(int*)((nint)page + 1896), 327u, 0u, 0));
         if (item != null)
         {
@@ -201,14 +202,16 @@ internal partial class Module1
     [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
     internal static unsafe bool OptionsScoreboardPageSetPort(COptionsScoreboardPage* page, int index)
     {
-        // This is the inverse of the mapping above. A negative index maps to count - index - 1,
-        // for example -1 with count 5 gives selection 5. A non-negative index goes through SerialPortNumberToIndex and
-        // is shifted up by one, because selection 0 sits before those entries.
+        // This is the inverse of the mapping above. A negative index maps to count - index - 1, for
+        // example -1 with count 5 gives selection 5. A non-negative index goes through
+        // SerialPortNumberToIndex and is shifted up by one, because selection 0 sits before those
+        // entries.
         int value;
         if (index < 0)
         {
             value = *(int*)((nint)page + 1280) - index - 1;
-            // 334 is CB_SETCURSEL. The UI is refreshed afterwards through OptionsScoreboardPageEnableLinkFields.
+            // 334 is CB_SETCURSEL. The UI is refreshed afterwards through
+            // OptionsScoreboardPageEnableLinkFields.
             SendMessageW(*(int*)((nint)page + 2032), 334u, (uint)value, 0);
         }
         else
@@ -603,8 +606,8 @@ internal partial class Module1
 
     internal static unsafe void PrintEntriesDlgApplySecondKind(CPrintEntriesDlg* dlg)
     {
-        // This is the reverse of PrintEntriesDlgApplyFirstKind: the grid controls are enabled and the 1467..1469 group is
-        // disabled.
+        // This is the reverse of PrintEntriesDlgApplyFirstKind: the grid controls are enabled and
+        // the 1467..1469 group is disabled.
         CWndEnableWindow(CWndGetDlgItem((CWnd*)dlg, 1289), 1);
         CWndEnableWindow(CWndGetDlgItem((CWnd*)dlg, 1290), 1);
         CWndEnableWindow(CWndGetDlgItem((CWnd*)dlg, 1279), 1);
@@ -635,8 +638,8 @@ internal partial class Module1
 
     internal static unsafe void nkt(CPrintEntriesDlg* dlg)
     {
-        // Reads the controls into the members first, so PrintEntriesDlgEnableControls and the check below see the new radio
-        // choices.
+        // Reads the controls into the members first, so PrintEntriesDlgEnableControls and the check
+        // below see the new radio choices.
         CWndUpdateData((CWnd*)dlg, 1);
         PrintEntriesDlgEnableControls(dlg, *(int*)((nint)dlg + 148));
         // Grid cells are shown as editable (white) only when the second radio group is on its
@@ -722,7 +725,8 @@ internal partial class Module1
 
     internal static unsafe void nll(CPrintEventsDlg* dlg)
     {
-        // Saves the control values first so PrintEventsDlgEnableControls gets the current radio selections.
+        // Saves the control values first so PrintEventsDlgEnableControls gets the current radio
+        // selections.
         CWndUpdateData((CWnd*)dlg, 1);
         PrintEventsDlgEnableControls(dlg, *(int*)((nint)dlg + 148), *(int*)((nint)dlg + 152));
     }
@@ -789,7 +793,8 @@ internal partial class Module1
 
     internal static unsafe void nmf(CPrintFieldScoreSheetsDlg* dlg)
     {
-        // Saves the control values first so PrintFieldScoreSheetsDlgEnableControls sees the current radio selections.
+        // Saves the control values first so PrintFieldScoreSheetsDlgEnableControls sees the current
+        // radio selections.
         CWndUpdateData((CWnd*)dlg, 1);
         PrintFieldScoreSheetsDlgEnableControls(dlg, *(int*)((nint)dlg + 148), *(int*)((nint)dlg + 152));
     }
@@ -856,7 +861,8 @@ internal partial class Module1
 
     internal static unsafe void nmz(CPrintFinishLineSheetsDlg* dlg)
     {
-        // Saves the control values first so PrintFinishLineSheetsDlgEnableControls gets the current radio selections.
+        // Saves the control values first so PrintFinishLineSheetsDlgEnableControls gets the current
+        // radio selections.
         CWndUpdateData((CWnd*)dlg, 1);
         PrintFinishLineSheetsDlgEnableControls(dlg, *(int*)((nint)dlg + 148), *(int*)((nint)dlg + 152));
     }
@@ -925,7 +931,8 @@ internal partial class Module1
 
     internal static unsafe void nnw(CPrintMeetProgramDlg* dlg)
     {
-        // Saves the control values first so PrintMeetProgramDlgEnableControls gets the current radio selections.
+        // Saves the control values first so PrintMeetProgramDlgEnableControls gets the current
+        // radio selections.
         CWndUpdateData((CWnd*)dlg, 1);
         PrintMeetProgramDlgEnableControls(dlg, *(int*)((nint)dlg + 148), *(int*)((nint)dlg + 152));
     }

@@ -176,8 +176,8 @@ internal static unsafe void nqm(CPrintResultsDlg* dlg)
 }
 
 /// <summary>
-/// Enables the option check boxes and radio group controls together; PrintResultsDlgApplySecondKind and PrintResultsDlgApplyThirdKind disable the same
-/// set.
+/// Enables the option check boxes and radio group controls together; PrintResultsDlgApplySecondKind
+/// and PrintResultsDlgApplyThirdKind disable the same set.
 /// </summary>
 internal static unsafe void PrintResultsDlgApplyFirstKind(CPrintResultsDlg* dlg)
 {
@@ -790,9 +790,9 @@ internal static unsafe void ScoreboardSetItemEvent(CScoreboard* board, CScoreboa
 }
 
 /// <summary>
-/// Formats the time into text, but only when TimeIsValid reports a value; otherwise text is left untouched.
-/// If the separator is missing it is appended first, so the padding below always has a position to
-/// work from.
+/// Formats the time into text, but only when TimeIsValid reports a value; otherwise text is left
+/// untouched. If the separator is missing it is appended first, so the padding below always has a
+/// position to work from.
 /// </summary>
 internal static unsafe void ScoreboardFormatTime(CScoreboard* board, CStringEx* text, LTime* time, int48* precision)
 {
@@ -875,8 +875,8 @@ internal static unsafe ushort ScoreboardCrc16Byte(CScoreboard* board, int value)
 
 /// <summary>
 /// MSB-first CRC-16 over the first n characters, starting from 0. Each step mixes one byte with the
-/// high byte of the running CRC, looks up the shifted entry through ScoreboardCrc16Byte and folds in the low byte
-/// moved up by 8. If n is 0 or less the result is 0.
+/// high byte of the running CRC, looks up the shifted entry through ScoreboardCrc16Byte and folds
+/// in the low byte moved up by 8. If n is 0 or less the result is 0.
 /// </summary>
 internal static unsafe int ScoreboardCrc16(CScoreboard* board, CStringEx* text, int n)
 {
@@ -964,7 +964,8 @@ internal static unsafe int ScoreboardReflectedCrc16(CScoreboard* board, CStringE
 }
 
 /// <summary>
-/// Same reflected CRC as ScoreboardReflectedCrc16, but the register is 32 bits wide, so poly and seed keep all 32 bits.
+/// Same reflected CRC as ScoreboardReflectedCrc16, but the register is 32 bits wide, so poly and
+/// seed keep all 32 bits.
 /// </summary>
 internal static unsafe int ScoreboardReflectedCrc32(CScoreboard* board, CStringEx* text, int n, int seed, int poly)
 {

@@ -4,14 +4,15 @@ using ATL;
 // Records, times, text files, the settings tree and lists.
 internal unsafe partial class Module1 {
 	/// <summary>
-	/// The time separators: gDecimalSeparator is the decimal point (the scoreboard pads after it, TimeFormat writes it);
-	/// gTimeSeparator the minute colon, gDecimalComma the decimal comma and gDecimalPoint the point are those IsTimeSeparator accepts.
+	/// The time separators: gDecimalSeparator is the decimal point (the scoreboard pads after it,
+	/// TimeFormat writes it); gTimeSeparator the minute colon, gDecimalComma the decimal comma and
+	/// gDecimalPoint the point are those IsTimeSeparator accepts.
 	/// </summary>
 	internal static char gDecimalSeparator = '.', gTimeSeparator = ':', gDecimalComma = ',', gDecimalPoint = '.';
 
 	/// <summary>
-	/// Better performance first. Athletes with a usable time (TimeIsValid) come first, the lower Finish
-	/// time ahead; then the others by CompareHorizMarks on the preferred mark (longer first,
+	/// Better performance first. Athletes with a usable time (TimeIsValid) come first, the lower
+	/// Finish time ahead; then the others by CompareHorizMarks on the preferred mark (longer first,
 	/// negative special results after); so athletes with neither time nor mark come last.
 	/// </summary>
 	internal static int CompareAthletePerformances(CAthlete* ath1, CAthlete* ath2, int other, void* pData) {
@@ -42,13 +43,14 @@ internal unsafe partial class Module1 {
 	}
 
 	/// <summary>
-	/// The exit destructor that RegisterSocketCleanup registers: the socket library's global state goes through SocketCleanup.
+	/// The exit destructor that RegisterSocketCleanup registers: the socket library's global state
+	/// goes through SocketCleanup.
 	/// </summary>
 	internal static void CleanupSocketsAtExit() => SocketCleanup();
 
 	/// <summary>
-	/// Writes one character in the write format (FileGetWriteFormat): 1 is UTF-16, low byte first; any other
-	/// format writes the low byte only, as StringToAnsi does. Returns the bytes written.
+	/// Writes one character in the write format (FileGetWriteFormat): 1 is UTF-16, low byte first;
+	/// any other format writes the low byte only, as StringToAnsi does. Returns the bytes written.
 	/// </summary>
 	internal static int FileWriteChar(CFileEx* self, char c) {
 		int count = FileGetWriteFormat(self) == 1 ? 2 : 1;
@@ -145,9 +147,9 @@ internal unsafe partial class Module1 {
 	}
 
 	/// <summary>
-	/// Loads "group\key=value" lines (RegistryGroupMatchesPrefix and RegistryValueMatchesKey match the names) into the values below the node;
-	/// lines that name no value are skipped. A file that starts with the UTF-16 byte-order mark is
-	/// read as UTF-16, any other as single bytes.
+	/// Loads "group\key=value" lines (RegistryGroupMatchesPrefix and RegistryValueMatchesKey match
+	/// the names) into the values below the node; lines that name no value are skipped. A file that
+	/// starts with the UTF-16 byte-order mark is read as UTF-16, any other as single bytes.
 	/// </summary>
 	internal static void RegistryNodeLoad(KRNode* self, CFileEx* file) {
 		var data = new System.Collections.Generic.List<byte>();
@@ -194,9 +196,9 @@ internal unsafe partial class Module1 {
 	}
 
 	/// <summary>
-	/// Saves every value below the node as a "group\key=value" line ended by CR LF, written by FileWriteString
-	/// in the file's write format; the tree's root (no parent) first writes the byte-order mark that
-	/// format takes (FileWriteByteOrderMark).
+	/// Saves every value below the node as a "group\key=value" line ended by CR LF, written by
+	/// FileWriteString in the file's write format; the tree's root (no parent) first writes the
+	/// byte-order mark that format takes (FileWriteByteOrderMark).
 	/// </summary>
 	internal static void RegistryNodeSave(KRNode* self, CFileEx* file) {
 		if (KRKind(self) == "KRGroup") {
@@ -341,9 +343,9 @@ internal unsafe partial class Module1 {
 	}
 
 	/// <summary>
-	/// Nonzero when the athlete's mark at the height index (the marks at +252; outside them MarkArrayGetAt
-	/// throws) holds the code in the given attempt (0 InCompType, 1 CompCode, 2 Auxiliary), or in
-	/// any of the three when the attempt is -1.
+	/// Nonzero when the athlete's mark at the height index (the marks at +252; outside them
+	/// MarkArrayGetAt throws) holds the code in the given attempt (0 InCompType, 1 CompCode, 2
+	/// Auxiliary), or in any of the three when the attempt is -1.
 	/// </summary>
 	internal static int HeatAttemptHasCode(CLHeat* heat, CAthlete* athlete, ushort heightIndex, int attempt, int code) {
 		int* codes = &MarkArrayGetAt(&athlete->HistoricResults, heightIndex)->InCompType;
@@ -406,9 +408,9 @@ internal unsafe partial class Module1 {
 
 	/// <summary>
 	/// Sets text to the time cut to the precision (a unit in milliseconds; null or not positive
-	/// gives thousandths), with hours and minutes only when reached and gTimeSeparator between the parts:
-	/// 12345 at 10 gives "12.34", 62345 gives "1:02.34". The scoreboard passes 0 for a and b, which
-	/// this format does not use.
+	/// gives thousandths), with hours and minutes only when reached and gTimeSeparator between the
+	/// parts: 12345 at 10 gives "12.34", 62345 gives "1:02.34". The scoreboard passes 0 for a and
+	/// b, which this format does not use.
 	/// </summary>
 	internal static void TimeFormat(LTime* t, CStringEx* text, int48* precision, int a, int b) {
 		int unit = precision != null && Int48ToInt32(precision) > 0 ? Int48ToInt32(precision) : 1;

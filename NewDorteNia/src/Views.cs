@@ -133,8 +133,9 @@ internal unsafe partial class Module1 {
 	}
 
 	/// <summary>
-	/// Adds the clipboard's lines as athletes after the others (fields as DorteNiaDocCopyAthletesWithSeparator writes them, split by
-	/// tab, else ';', else ','), keeping the athletes from before for undo; hint 4 tells the views.
+	/// Adds the clipboard's lines as athletes after the others (fields as
+	/// DorteNiaDocCopyAthletesWithSeparator writes them, split by tab, else ';', else ','), keeping
+	/// the athletes from before for undo; hint 4 tells the views.
 	/// </summary>
 	internal static void DorteNiaDocPasteAthletes(CDorteNiaDoc* doc) {
 		if (OpenClipboard(0) == 0) return;
@@ -188,8 +189,9 @@ internal unsafe partial class Module1 {
 	internal static void nad(CDorteNiaDoc* doc, int sender) => DocumentUpdateAllViews((CDocument*)doc, (CView*)sender, 6, null);
 
 	/// <summary>
-	/// The main frame's arrangements of its live child frames in id order (ids from 0xFF00 on, as the
-	/// MDI client numbers them) over its client area: MainFrameArrangeStacked one above another, MainFrameArrangeSideBySide side by side.
+	/// The main frame's arrangements of its live child frames in id order (ids from 0xFF00 on, as
+	/// the MDI client numbers them) over its client area: MainFrameArrangeStacked one above
+	/// another, MainFrameArrangeSideBySide side by side.
 	/// </summary>
 	internal static void MainFrameArrangeStacked(CMainFrame* frame) => ArrangeFrames(frame, false);
 	internal static void MainFrameArrangeSideBySide(CMainFrame* frame) => ArrangeFrames(frame, true);
@@ -211,7 +213,9 @@ internal unsafe partial class Module1 {
 
 	static CDorteNiaDoc* PurgeDoc(CPurgeMeetDlg* dlg) => (CDorteNiaDoc*)*(int*)((nint)dlg + 148);
 
-	// The purge of one gender (1 men, 2 women): PurgeMeetDlgClearTeamPoints, PurgeMeetDlgRemoveRelayTeams, PurgeMeetDlgRemoveIndividualAthletes in that order, then PurgeMeetDlgOnPurgeAll removes the events.
+	// The purge of one gender (1 men, 2 women): PurgeMeetDlgClearTeamPoints,
+	// PurgeMeetDlgRemoveRelayTeams, PurgeMeetDlgRemoveIndividualAthletes in that order, then
+	// PurgeMeetDlgOnPurgeAll removes the events.
 	/// <summary>Zeroes that gender's team points in every affiliation (men +16, women +24).</summary>
 	internal static void PurgeMeetDlgClearTeamPoints(CPurgeMeetDlg* dlg, int gender) {
 		AffiliationArray* affiliations = (AffiliationArray*)((nint)PurgeDoc(dlg) + 276);
