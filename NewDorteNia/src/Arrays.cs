@@ -7,9 +7,9 @@ internal unsafe partial class Module1 {
 	/// -1 keeps the array's own; a step of 0 grows by an eighth of the size, at least 4 and at most
 	/// 1024 elements.
 	/// </summary>
-	static void ArraySetSize(void* a, int newSize, int growBy, int elementSize, delegate*<byte*, void> destroy) {
+	static void ArraySetSize(void* array, int newSize, int growBy, int elementSize, delegate*<byte*, void> destroy) {
 		if (newSize < 0) AfxThrowInvalidArgException();
-		byte* p = (byte*)a;
+		byte* p = (byte*)array;
 		if (growBy >= 0) *(int*)(p + 16) = growBy;
 		byte* data = (byte*)*(int*)(p + 4);
 		int size = *(int*)(p + 8), capacity = *(int*)(p + 12);
@@ -37,8 +37,8 @@ internal unsafe partial class Module1 {
 	/// CArray::RemoveAt: the elements after the removed ones move down. A range outside the array
 	/// throws.
 	/// </summary>
-	static void ArrayRemoveAt(void* a, int index, int count, int elementSize, delegate*<byte*, void> destroy) {
-		byte* p = (byte*)a;
+	static void ArrayRemoveAt(void* array, int index, int count, int elementSize, delegate*<byte*, void> destroy) {
+		byte* p = (byte*)array;
 		int size = *(int*)(p + 8);
 		if (index < 0 || count < 0 || index + count > size) AfxThrowInvalidArgException();
 		byte* data = (byte*)*(int*)(p + 4);
@@ -57,54 +57,54 @@ internal unsafe partial class Module1 {
 	static void DestroyEvent(byte* e) { RoundArrayDestroy((RoundArray*)(e + 48)); AffiliationArrayDestroy((AffiliationArray*)(e + 72)); }
 	static void DestroyHeat(byte* h) { CStringDestroy((ATL.CStringT*)(h + 16)); CStringDestroy((ATL.CStringT*)(h + 20)); DoubleArrayDestroy((DoubleArray*)(h + 40)); AthleteArrayDestroy((AthleteArray*)(h + 64)); }
 	static void DestroyAthlete(byte* p) {
-		var a = (CAthlete*)p;
-		foreach (var s in new[] { &a->Bib, &a->LastName, &a->FirstName, &a->Nationality, &a->IndivEventCode, &a->SexParam,
-				&a->ARR_CAU_PEN, &a->PreferredMark.PreferredToStringMetric, &a->TrialHJMark.PreferredToStringMetric })
+		var ath = (CAthlete*)p;
+		foreach (var s in new[] { &ath->Bib, &ath->LastName, &ath->FirstName, &ath->Nationality, &ath->IndivEventCode, &ath->SexParam,
+				&ath->ARR_CAU_PEN, &ath->PreferredMark.PreferredToStringMetric, &ath->TrialHJMark.PreferredToStringMetric })
 			CStringDestroy((ATL.CStringT*)s);
-		DestroyAffiliation((byte*)&a->Affils);
-		AthleteEventsArrayDestroy(&a->Events);
-		SplitArrayDestroy(&a->Predecessors);
-		MarkArrayDestroy(&a->HistoricResults);
-		RelayAthleteArrayDestroy(&a->RecentItems);
-		StringArrayDestroy(&a->SEPoints);
+		DestroyAffiliation((byte*)&ath->Affils);
+		AthleteEventsArrayDestroy(&ath->Events);
+		SplitArrayDestroy(&ath->Predecessors);
+		MarkArrayDestroy(&ath->HistoricResults);
+		RelayAthleteArrayDestroy(&ath->RecentItems);
+		StringArrayDestroy(&ath->SEPoints);
 	}
 
-	internal static void IntArraySetSize(IntArray* a, int newSize, int growBy) => ArraySetSize(a, newSize, growBy, 4, null);
-	internal static void ElemPosArraySetSize(ElemPosArray* a, int newSize, int growBy) => ArraySetSize(a, newSize, growBy, 32, null);
-	internal static void StringArraySetSize(StringArray* a, int newSize, int growBy) => ArraySetSize(a, newSize, growBy, 4, &DestroyString);
-	internal static void MarkArraySetSize(MarkArray* a, int newSize, int growBy) => ArraySetSize(a, newSize, growBy, 32, &DestroyMark);
-	internal static void AthleteArraySetSize(AthleteArray* a, int newSize, int growBy) => ArraySetSize(a, newSize, growBy, 376, &DestroyAthlete);
-	internal static void AffiliationArraySetSize(AffiliationArray* a, int newSize, int growBy) => ArraySetSize(a, newSize, growBy, 56, &DestroyAffiliation);
-	internal static void EventArraySetSize(EventArray* a, int newSize, int growBy) => ArraySetSize(a, newSize, growBy, 92, &DestroyEvent);
-	internal static void SeedInfoArraySetSize(SeedInfoArray* a, int newSize, int growBy) => ArraySetSize(a, newSize, growBy, 28, null);
-	internal static void MultiEventArraySetSize(MultiEventArray* a, int newSize, int growBy) => ArraySetSize(a, newSize, growBy, 4, null);
-	internal static void RelayAthleteArraySetSize(RelayAthleteArray* a, int newSize, int growBy) => ArraySetSize(a, newSize, growBy, 28, &DestroyRelayAthlete);
-	internal static void AthleteEventsArraySetSize(AthleteEventsArray* a, int newSize, int growBy) => ArraySetSize(a, newSize, growBy, 12, null);
-	internal static void SplitArraySetSize(SplitArray* a, int newSize, int growBy) => ArraySetSize(a, newSize, growBy, 12, &DestroySplit);
-	internal static void RoundArraySetSize(RoundArray* a, int newSize, int growBy) => ArraySetSize(a, newSize, growBy, 152, &DestroyRound);
-	internal static void ShortArraySetSize(ShortArray* a, int newSize, int growBy) => ArraySetSize(a, newSize, growBy, 2, null);
-	internal static void UIntArraySetSize(UIntArray* a, int newSize, int growBy) => ArraySetSize(a, newSize, growBy, 4, null);
-	internal static void DoubleArraySetSize(DoubleArray* a, int newSize, int growBy) => ArraySetSize(a, newSize, growBy, 8, null);
-	internal static void PlacePointsArraySetSize(PlacePointsArray* a, int newSize, int growBy) => ArraySetSize(a, newSize, growBy, 12, null);
-	internal static void HeatArraySetSize(HeatArray* a, int newSize, int growBy) => ArraySetSize(a, newSize, growBy, 88, &DestroyHeat);
+	internal static void IntArraySetSize(IntArray* array, int newSize, int growBy) => ArraySetSize(array, newSize, growBy, 4, null);
+	internal static void ElemPosArraySetSize(ElemPosArray* array, int newSize, int growBy) => ArraySetSize(array, newSize, growBy, 32, null);
+	internal static void StringArraySetSize(StringArray* array, int newSize, int growBy) => ArraySetSize(array, newSize, growBy, 4, &DestroyString);
+	internal static void MarkArraySetSize(MarkArray* array, int newSize, int growBy) => ArraySetSize(array, newSize, growBy, 32, &DestroyMark);
+	internal static void AthleteArraySetSize(AthleteArray* array, int newSize, int growBy) => ArraySetSize(array, newSize, growBy, 376, &DestroyAthlete);
+	internal static void AffiliationArraySetSize(AffiliationArray* array, int newSize, int growBy) => ArraySetSize(array, newSize, growBy, 56, &DestroyAffiliation);
+	internal static void EventArraySetSize(EventArray* array, int newSize, int growBy) => ArraySetSize(array, newSize, growBy, 92, &DestroyEvent);
+	internal static void SeedInfoArraySetSize(SeedInfoArray* array, int newSize, int growBy) => ArraySetSize(array, newSize, growBy, 28, null);
+	internal static void MultiEventArraySetSize(MultiEventArray* array, int newSize, int growBy) => ArraySetSize(array, newSize, growBy, 4, null);
+	internal static void RelayAthleteArraySetSize(RelayAthleteArray* array, int newSize, int growBy) => ArraySetSize(array, newSize, growBy, 28, &DestroyRelayAthlete);
+	internal static void AthleteEventsArraySetSize(AthleteEventsArray* array, int newSize, int growBy) => ArraySetSize(array, newSize, growBy, 12, null);
+	internal static void SplitArraySetSize(SplitArray* array, int newSize, int growBy) => ArraySetSize(array, newSize, growBy, 12, &DestroySplit);
+	internal static void RoundArraySetSize(RoundArray* array, int newSize, int growBy) => ArraySetSize(array, newSize, growBy, 152, &DestroyRound);
+	internal static void ShortArraySetSize(ShortArray* array, int newSize, int growBy) => ArraySetSize(array, newSize, growBy, 2, null);
+	internal static void UIntArraySetSize(UIntArray* array, int newSize, int growBy) => ArraySetSize(array, newSize, growBy, 4, null);
+	internal static void DoubleArraySetSize(DoubleArray* array, int newSize, int growBy) => ArraySetSize(array, newSize, growBy, 8, null);
+	internal static void PlacePointsArraySetSize(PlacePointsArray* array, int newSize, int growBy) => ArraySetSize(array, newSize, growBy, 12, null);
+	internal static void HeatArraySetSize(HeatArray* array, int newSize, int growBy) => ArraySetSize(array, newSize, growBy, 88, &DestroyHeat);
 
-	internal static void RoundArrayRemoveAt(RoundArray* a, int index, int count) => ArrayRemoveAt(a, index, count, 152, &DestroyRound);
-	internal static void EventArrayRemoveAt(EventArray* a, int index, int count) => ArrayRemoveAt(a, index, count, 92, &DestroyEvent);
+	internal static void RoundArrayRemoveAt(RoundArray* array, int index, int count) => ArrayRemoveAt(array, index, count, 152, &DestroyRound);
+	internal static void EventArrayRemoveAt(EventArray* array, int index, int count) => ArrayRemoveAt(array, index, count, 92, &DestroyEvent);
 
-	internal static void IntArrayDestroy(IntArray* a) => IntArraySetSize(a, 0, -1);
-	internal static void StringArrayDestroy(StringArray* a) => StringArraySetSize(a, 0, -1);
-	internal static void AffiliationArrayDestroy(AffiliationArray* a) => AffiliationArraySetSize(a, 0, -1);
-	internal static void EventArrayDestroy(EventArray* a) => EventArraySetSize(a, 0, -1);
-	internal static void SeedInfoArrayDestroy(SeedInfoArray* a) => SeedInfoArraySetSize(a, 0, -1);
-	internal static void AthleteArrayDestroy(AthleteArray* a) => AthleteArraySetSize(a, 0, -1);
-	internal static void AthleteEventsArrayDestroy(AthleteEventsArray* a) => AthleteEventsArraySetSize(a, 0, -1);
-	internal static void MarkArrayDestroy(MarkArray* a) => MarkArraySetSize(a, 0, -1);
-	internal static void SplitArrayDestroy(SplitArray* a) => SplitArraySetSize(a, 0, -1);
-	internal static void RelayAthleteArrayDestroy(RelayAthleteArray* a) => RelayAthleteArraySetSize(a, 0, -1);
-	internal static void RoundArrayDestroy(RoundArray* a) => RoundArraySetSize(a, 0, -1);
-	internal static void ShortArrayDestroy(ShortArray* a) => ShortArraySetSize(a, 0, -1);
-	internal static void UIntArrayDestroy(UIntArray* a) => UIntArraySetSize(a, 0, -1);
-	internal static void DoubleArrayDestroy(DoubleArray* a) => DoubleArraySetSize(a, 0, -1);
-	internal static void PlacePointsArrayDestroy(PlacePointsArray* a) => PlacePointsArraySetSize(a, 0, -1);
-	internal static void HeatArrayDestroy(HeatArray* a) => HeatArraySetSize(a, 0, -1);
+	internal static void IntArrayDestroy(IntArray* array) => IntArraySetSize(array, 0, -1);
+	internal static void StringArrayDestroy(StringArray* array) => StringArraySetSize(array, 0, -1);
+	internal static void AffiliationArrayDestroy(AffiliationArray* array) => AffiliationArraySetSize(array, 0, -1);
+	internal static void EventArrayDestroy(EventArray* array) => EventArraySetSize(array, 0, -1);
+	internal static void SeedInfoArrayDestroy(SeedInfoArray* array) => SeedInfoArraySetSize(array, 0, -1);
+	internal static void AthleteArrayDestroy(AthleteArray* array) => AthleteArraySetSize(array, 0, -1);
+	internal static void AthleteEventsArrayDestroy(AthleteEventsArray* array) => AthleteEventsArraySetSize(array, 0, -1);
+	internal static void MarkArrayDestroy(MarkArray* array) => MarkArraySetSize(array, 0, -1);
+	internal static void SplitArrayDestroy(SplitArray* array) => SplitArraySetSize(array, 0, -1);
+	internal static void RelayAthleteArrayDestroy(RelayAthleteArray* array) => RelayAthleteArraySetSize(array, 0, -1);
+	internal static void RoundArrayDestroy(RoundArray* array) => RoundArraySetSize(array, 0, -1);
+	internal static void ShortArrayDestroy(ShortArray* array) => ShortArraySetSize(array, 0, -1);
+	internal static void UIntArrayDestroy(UIntArray* array) => UIntArraySetSize(array, 0, -1);
+	internal static void DoubleArrayDestroy(DoubleArray* array) => DoubleArraySetSize(array, 0, -1);
+	internal static void PlacePointsArrayDestroy(PlacePointsArray* array) => PlacePointsArraySetSize(array, 0, -1);
+	internal static void HeatArrayDestroy(HeatArray* array) => HeatArraySetSize(array, 0, -1);
 }

@@ -450,27 +450,27 @@ internal unsafe partial class Module1 {
         }
     }
 
-    internal static void SetStringAtGrow(StringArray* a, int nIndex, CStringEx* newElement) {
+    internal static void SetStringAtGrow(StringArray* array, int nIndex, CStringEx* newElement) {
         if (nIndex < 0) {
             AfxThrowInvalidArgException();
         }
 
         // Writing past the end grows the array to nIndex + 1, so any index from 0 upward is
         // accepted; only negatives throw.
-        if (nIndex >= a->m_nSize) {
-            StringArraySetSize(a, nIndex + 1, -1);
+        if (nIndex >= array->m_nSize) {
+            StringArraySetSize(array, nIndex + 1, -1);
         }
 
-        CStringAssign(a->m_pData + nIndex, newElement);
+        CStringAssign(array->m_pData + nIndex, newElement);
     }
 
     /// <summary>
     /// Reading is bounds-checked; an index outside 0 to m_nSize - 1 throws instead of growing the
     /// array.
     /// </summary>
-    internal static CMark* MarkArrayGetAt(MarkArray* a, int nIndex) {
-        if (nIndex >= 0 && nIndex < a->m_nSize) {
-            return a->m_pData + nIndex;
+    internal static CMark* MarkArrayGetAt(MarkArray* array, int nIndex) {
+        if (nIndex >= 0 && nIndex < array->m_nSize) {
+            return array->m_pData + nIndex;
         }
 
         AfxThrowInvalidArgException();
@@ -600,9 +600,9 @@ internal unsafe partial class Module1 {
         }
     }
 
-    internal static double* DoubleArrayGetAt(DoubleArray* a, int nIndex) {
-        if (nIndex >= 0 && nIndex < a->m_nSize) {
-            return a->m_pData + nIndex;
+    internal static double* DoubleArrayGetAt(DoubleArray* array, int nIndex) {
+        if (nIndex >= 0 && nIndex < array->m_nSize) {
+            return array->m_pData + nIndex;
         }
 
         AfxThrowInvalidArgException();

@@ -29,21 +29,21 @@ internal unsafe partial class Module1 {
 	}
 
 	// Sizes the link to its text (+140 asks for it), keeping its place.
-	internal static void HyperLinkPositionWindow(CHyperLink* a) {
-		int h = *(int*)((nint)a + 32);
-		if (IsWindow(h) == 0 || *(int*)((nint)a + 140) == 0) return;
+	internal static void HyperLinkPositionWindow(CHyperLink* link) {
+		int h = *(int*)((nint)link + 32);
+		if (IsWindow(h) == 0 || *(int*)((nint)link + 140) == 0) return;
 		var text = (ATL.CStringT*)@new(4);
-		CWndGetWindowText((CWnd*)a, text);
+		CWndGetWindowText((CWnd*)link, text);
 		int dc = GetDC(h);
 		CSize extent = GetTextExtent(dc, (ATL.CSimpleStringT*)text);
 		ReleaseDC(h, dc);
 		CStringDestroy(text);
 		delete(text);
-		CWndSetWindowPos((CWnd*)a, null, 0, 0, extent.cx, extent.cy, 6);
+		CWndSetWindowPos((CWnd*)link, null, 0, 0, extent.cx, extent.cy, 6);
 	}
 
 	// Tells the user why the shell could not open the link.
-	internal static void HyperLinkReportError(CHyperLink* a, int error) {
+	internal static void HyperLinkReportError(CHyperLink* link, int error) {
 		var text = (ATL.CStringT*)@new(4);
 		switch (error) {
 			case 0: SetStr(text, "The operating system is out of memory or resources."); break;
@@ -51,44 +51,44 @@ internal unsafe partial class Module1 {
 			case 31: SetStr(text, "No application is associated with this link."); break;
 			default: SetStr(text, "The link could not be opened (error " + error + ")."); break;
 		}
-		MessageBoxW((HWND__*)*(int*)((nint)a + 32), CStringGetString((ATL.CSimpleStringT*)text), null, 0x30);
+		MessageBoxW((HWND__*)*(int*)((nint)link + 32), CStringGetString((ATL.CSimpleStringT*)text), null, 0x30);
 		CStringDestroy(text);
 		delete(text);
 	}
 
-	internal static int HyperLinkGotoUrl(CHyperLink* a, char* url, int showCmd) => ShellExecuteW(0, null, url, null, null, showCmd);
+	internal static int HyperLinkGotoUrl(CHyperLink* link, char* url, int showCmd) => ShellExecuteW(0, null, url, null, null, showCmd);
 
 	// CProgressBar: message +124, size in percent of the pane +128, last placed rectangle +132.
-	internal static CProgressBar* ProgressBarInit(CProgressBar* a) {
-		*(int*)a = Vtable(RuntimeClass("CProgressBar", ProgressCtrlClass(), 148));
-		CStringInit((ATL.CStringT*)((nint)a + 124));
-		*(int*)((nint)a + 128) = 100;
-		return a;
+	internal static CProgressBar* ProgressBarInit(CProgressBar* bar) {
+		*(int*)bar = Vtable(RuntimeClass("CProgressBar", ProgressCtrlClass(), 148));
+		CStringInit((ATL.CStringT*)((nint)bar + 124));
+		*(int*)((nint)bar + 128) = 100;
+		return bar;
 	}
 
 	/// <summary>
 	/// Shows the message in the status bar (the bar's parent) while the bar is visible, and places
 	/// the bar after the message over the given share of the bar's width, 10% in from top and bottom.
 	/// </summary>
-	internal static int ProgressBarResize(CProgressBar* a) {
-		int h = a == null ? 0 : *(int*)((nint)a + 32), bar = GetParent(h);
-		if (IsWindow(h) == 0 || IsWindow(bar) == 0) return 0;
-		var message = (ATL.CSimpleStringT*)((nint)a + 124);
+	internal static int ProgressBarResize(CProgressBar* bar) {
+		int h = bar == null ? 0 : *(int*)((nint)bar + 32), statusBar = GetParent(h);
+		if (IsWindow(h) == 0 || IsWindow(statusBar) == 0) return 0;
+		var message = (ATL.CSimpleStringT*)((nint)bar + 124);
 		int length = CStringGetLength(message);
-		if (IsWindowVisible(h) != 0) SetWindowTextW(bar, CStringGetString(message));
-		int dc = GetDC(bar);
+		if (IsWindowVisible(h) != 0) SetWindowTextW(statusBar, CStringGetString(message));
+		int dc = GetDC(statusBar);
 		int width = GetTextExtent(dc, message).cx;
-		ReleaseDC(bar, dc);
-		GetClientRect(bar, out CSize client);
+		ReleaseDC(statusBar, dc);
+		GetClientRect(statusBar, out CSize client);
 		int left = length > 0 ? width + 2 * width / length : 0, top = client.cy / 10, bottom = client.cy - top;
-		int right = System.Math.Max(left, client.cx - (client.cx - left) * (100 - *(int*)((nint)a + 128)) / 100);
-		int* rc = (int*)((nint)a + 132);
+		int right = System.Math.Max(left, client.cx - (client.cx - left) * (100 - *(int*)((nint)bar + 128)) / 100);
+		int* rc = (int*)((nint)bar + 132);
 		if (rc[0] != left || rc[1] != top || rc[2] != right || rc[3] != bottom) {
 			rc[0] = left;
 			rc[1] = top;
 			rc[2] = right;
 			rc[3] = bottom;
-			CWndMoveWindow((CWnd*)a, left, top, right - left, bottom - top, 1);
+			CWndMoveWindow((CWnd*)bar, left, top, right - left, bottom - top, 1);
 		}
 		return 1;
 	}
@@ -98,11 +98,12 @@ internal unsafe partial class Module1 {
 		CWndEnableWindow(CWndGetDlgItem((CWnd*)self, 3), 1);
 	}
 
-	// A click in the legs grid (+0x284) selects the clicked row whole; a repaints it at once.
-	internal static void AddEditRelayDlgSelectGridRow(CAddEditRelayDlg* self, int item, int subItem, int a) {
+	// A click in the legs grid (+0x284) selects the clicked row whole; forceRepaint repaints it at
+	// once.
+	internal static void AddEditRelayDlgSelectGridRow(CAddEditRelayDlg* self, int item, int subItem, int forceRepaint) {
 		CGridCtrl* grid = (CGridCtrl*)((nint)self + 0x284);
 		if (item >= *(int*)((nint)grid + 272) && item < *(int*)((nint)grid + 268))
-			GridSetSelectedRange(grid, item, 0, item, *(int*)((nint)grid + 276) - 1, a, 1);
+			GridSetSelectedRange(grid, item, 0, item, *(int*)((nint)grid + 276) - 1, forceRepaint, 1);
 	}
 
 	// The options pages: each sets its class and data exchange.
@@ -148,9 +149,9 @@ internal unsafe partial class Module1 {
 	/// <summary>
 	/// Applies a link setting: "port,baud,data,parity,stop[,repeat]" for a serial port (data bits
 	/// 8..4, parity N O E M S, stop bits 1 1.5 2) or "index,address,port" for a network link
-	/// (index below 0); a is the page's new modified flag.
+	/// (index below 0); modified is the page's new modified flag.
 	/// </summary>
-	internal static void OptionsScoreboardPageApplyLinkSetting(COptionsScoreboardPage* page, CStringEx* setting, int a) {
+	internal static void OptionsScoreboardPageApplyLinkSetting(COptionsScoreboardPage* page, CStringEx* setting, int modified) {
 		string[] f = Str(setting).Split(',');
 		if (!int.TryParse(f[0], out int port)) return;
 		OptionsScoreboardPageSetPort(page, port);
@@ -163,7 +164,7 @@ internal unsafe partial class Module1 {
 			SetStr((ATL.CStringT*)((nint)page + 2580), f[1]);
 			OptionsScoreboardPageSetNetworkPort(page, number);
 		}
-		CPropertyPageSetModified((CPropertyPage*)page, a);
+		CPropertyPageSetModified((CPropertyPage*)page, modified);
 	}
 
 	// The serial settings are for a serial port (selections 1 up to the count at +1280), the
@@ -193,13 +194,13 @@ internal unsafe partial class Module1 {
 		CWndEnableWindow(CWndGetDlgItem(dlg, grid), second == 2 ? 1 : 0);
 		foreach (int id in options) CWndEnableWindow(CWndGetDlgItem(dlg, id), kind == 0 ? 1 : 0);
 	}
-	internal static void PrintEventsDlgEnableControls(CPrintEventsDlg* dlg, int kind, int a) => PrintChoice((CWnd*)dlg, 1130, a, kind, 1414, 1424, 1425);
-	internal static void PrintFieldScoreSheetsDlgEnableControls(CPrintFieldScoreSheetsDlg* dlg, int kind, int a) => PrintChoice((CWnd*)dlg, 1162, a, kind, 1173, 1479);
-	internal static void PrintFinishLineSheetsDlgEnableControls(CPrintFinishLineSheetsDlg* dlg, int kind, int a) => PrintChoice((CWnd*)dlg, 1120, a, kind, 1134, 1135);
-	internal static void PrintMeetProgramDlgEnableControls(CPrintMeetProgramDlg* dlg, int kind, int a) => PrintChoice((CWnd*)dlg, 1390, a, kind, 1417, 1409, 1410, 1411);
+	internal static void PrintEventsDlgEnableControls(CPrintEventsDlg* dlg, int kind, int second) => PrintChoice((CWnd*)dlg, 1130, second, kind, 1414, 1424, 1425);
+	internal static void PrintFieldScoreSheetsDlgEnableControls(CPrintFieldScoreSheetsDlg* dlg, int kind, int second) => PrintChoice((CWnd*)dlg, 1162, second, kind, 1173, 1479);
+	internal static void PrintFinishLineSheetsDlgEnableControls(CPrintFinishLineSheetsDlg* dlg, int kind, int second) => PrintChoice((CWnd*)dlg, 1120, second, kind, 1134, 1135);
+	internal static void PrintMeetProgramDlgEnableControls(CPrintMeetProgramDlg* dlg, int kind, int second) => PrintChoice((CWnd*)dlg, 1390, second, kind, 1417, 1409, 1410, 1411);
 	// The results dialog has an enabling set for each of its five kinds.
-	internal static void PrintResultsDlgEnableControls(CPrintResultsDlg* dlg, int kind, int a) {
-		PrintChoice((CWnd*)dlg, 1109, a, kind);
+	internal static void PrintResultsDlgEnableControls(CPrintResultsDlg* dlg, int kind, int second) {
+		PrintChoice((CWnd*)dlg, 1109, second, kind);
 		switch (kind) {
 			case 0: PrintResultsDlgApplyFirstKind(dlg); break;
 			case 1: PrintResultsDlgApplySecondKind(dlg); break;

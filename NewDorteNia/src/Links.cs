@@ -256,13 +256,13 @@ internal unsafe partial class Module1 {
 	/// <summary>
 	/// A block's offset and length go out as numbers with the attribute between them.
 	/// </summary>
-	internal static void ScoreboardWriteOffsetAndCount(CScoreboard* board, int offset, int num, int attr) {
+	internal static void ScoreboardWriteOffsetAndCount(CScoreboard* board, int offset, int count, int attr) {
 		CStringEx* text = (CStringEx*)@new(4);
 		AppendNumber(text, offset);
 		ScoreboardWriteText(board, text);
 		ScoreboardWriteAttribute(board, attr);
 		CStringEmpty((CSimpleStringT*)text);
-		AppendNumber(text, num);
+		AppendNumber(text, count);
 		ScoreboardWriteText(board, text);
 		CStringDestroy((CStringT*)text);
 		delete(text);

@@ -31,15 +31,15 @@ internal unsafe partial class Module1 {
 	/// after any positive place.
 	/// </summary>
 	internal static int CompareAthletePerformances_BrkTiesWithHEPlace(CAthlete* ath1, CAthlete* ath2, int other, void* pData) {
-		int num = CompareAthletePerformances(ath1, ath2, other, pData);
+		int result = CompareAthletePerformances(ath1, ath2, other, pData);
 		int place1 = ath1->HighJumpFinish.Place, place2 = ath2->HighJumpFinish.Place;
-		if (num == 0 && (place1 > 0 || place2 > 0)) {
+		if (result == 0 && (place1 > 0 || place2 > 0)) {
 			if (place1 <= 0 || place2 <= 0) {
 				return place1 > 0 ? -1 : 1;
 			}
-			num = place1 < place2 ? -1 : place1 > place2 ? 1 : 0;
+			result = place1 < place2 ? -1 : place1 > place2 ? 1 : 0;
 		}
-		return num;
+		return result;
 	}
 
 	/// <summary>
@@ -331,7 +331,7 @@ internal unsafe partial class Module1 {
 	/// A field athlete has a result when the preferred mark is a positive measurement (zero is no
 	/// mark, a negative one a special result).
 	/// </summary>
-	internal static bool AthleteHasFieldMark(CAthlete* a) => a->PreferredMark.Measurement > 0.0;
+	internal static bool AthleteHasFieldMark(CAthlete* ath) => ath->PreferredMark.Measurement > 0.0;
 
 	/// <summary>
 	/// Adds one empty athlete at the end of the heat's athletes (+64) and returns its index.
@@ -361,34 +361,34 @@ internal unsafe partial class Module1 {
 	/// Event assignment: the plain fields are copied, the rounds (+48) element by element through
 	/// CopyRound and the affiliations (+72) through CopyAffiliationArray.
 	/// </summary>
-	internal static CLEvent* CopyEvent(CLEvent* a, CLEvent* evt) {
-		if (a != evt) {
-			memmove((byte*)a + 4, (byte*)evt + 4, 44);
-			*(int*)((byte*)a + 68) = *(int*)((byte*)evt + 68);
-			RoundArray* rounds = (RoundArray*)((byte*)a + 48), src = (RoundArray*)((byte*)evt + 48);
+	internal static CLEvent* CopyEvent(CLEvent* dest, CLEvent* evt) {
+		if (dest != evt) {
+			memmove((byte*)dest + 4, (byte*)evt + 4, 44);
+			*(int*)((byte*)dest + 68) = *(int*)((byte*)evt + 68);
+			RoundArray* rounds = (RoundArray*)((byte*)dest + 48), src = (RoundArray*)((byte*)evt + 48);
 			RoundArraySetSize(rounds, src->m_nSize, -1);
 			for (int i = 0; i < src->m_nSize; i++) {
 				CopyRound(rounds->m_pData + i, src->m_pData + i);
 			}
-			CopyAffiliationArray((AffiliationArray*)((byte*)a + 72), (AffiliationArray*)((byte*)evt + 72));
+			CopyAffiliationArray((AffiliationArray*)((byte*)dest + 72), (AffiliationArray*)((byte*)evt + 72));
 		}
-		return a;
+		return dest;
 	}
 
-	internal static CLRound* CopyRound(CLRound* a, CLRound* rnd) {
-		if (a != rnd) {
-			CStringAssign((CStringT*)((byte*)a + 4), (CStringT*)((byte*)rnd + 4));
-			memmove((byte*)a + 8, (byte*)rnd + 8, 12);
-			memmove((byte*)a + 116, (byte*)rnd + 116, 16);
+	internal static CLRound* CopyRound(CLRound* dest, CLRound* rnd) {
+		if (dest != rnd) {
+			CStringAssign((CStringT*)((byte*)dest + 4), (CStringT*)((byte*)rnd + 4));
+			memmove((byte*)dest + 8, (byte*)rnd + 8, 12);
+			memmove((byte*)dest + 116, (byte*)rnd + 116, 16);
 		}
-		return a;
+		return dest;
 	}
 
-	internal static CSeedInfo* CopySeedInfo(CSeedInfo* a, CSeedInfo* info) {
-		if (a != info) {
-			memmove((byte*)a + 4, (byte*)info + 4, 20);
+	internal static CSeedInfo* CopySeedInfo(CSeedInfo* dest, CSeedInfo* info) {
+		if (dest != info) {
+			memmove((byte*)dest + 4, (byte*)info + 4, 20);
 		}
-		return a;
+		return dest;
 	}
 
 	// LTime: the time in milliseconds is the int48 at +0; a positive one is usable, zero is unset
@@ -409,10 +409,10 @@ internal unsafe partial class Module1 {
 	/// <summary>
 	/// Sets text to the time cut to the precision (a unit in milliseconds; null or not positive
 	/// gives thousandths), with hours and minutes only when reached and gTimeSeparator between the
-	/// parts: 12345 at 10 gives "12.34", 62345 gives "1:02.34". The scoreboard passes 0 for a and
-	/// b, which this format does not use.
+	/// parts: 12345 at 10 gives "12.34", 62345 gives "1:02.34". The scoreboard passes 0 for unused1
+	/// and unused2, which this format does not use.
 	/// </summary>
-	internal static void TimeFormat(LTime* t, CStringEx* text, int48* precision, int a, int b) {
+	internal static void TimeFormat(LTime* t, CStringEx* text, int48* precision, int unused1, int unused2) {
 		int unit = precision != null && Int48ToInt32(precision) > 0 ? Int48ToInt32(precision) : 1;
 		int ms = TimeGetMilliseconds(t) / unit * unit, s = ms / 1000, m = s / 60;
 		string result = m >= 60 ? $"{m / 60}{gTimeSeparator}{m % 60:00}{gTimeSeparator}{s % 60:00}" : m > 0 ? $"{m}{gTimeSeparator}{s % 60:00}" : s.ToString();

@@ -16,8 +16,8 @@ internal unsafe partial class Module1 {
 	/// A filter of 0 takes every athlete. Type 1 is an individual athlete, type 2 a relay team (a
 	/// record that holds relay athletes).
 	/// </summary>
-	static bool AthletePasses(CAthlete* a, int gender, int type) =>
-		(gender == 0 || a->Gender == gender) && (type == 0 || type == (a->RecentItems.m_nSize > 0 ? 2 : 1));
+	static bool AthletePasses(CAthlete* ath, int gender, int type) =>
+		(gender == 0 || ath->Gender == gender) && (type == 0 || type == (ath->RecentItems.m_nSize > 0 ? 2 : 1));
 
 	/// <summary>
 	/// Fills the grid below its header row with the bib, names and affiliation code of each athlete
@@ -32,8 +32,8 @@ internal unsafe partial class Module1 {
 		GridSetRow(grid, 0, "Bib", "Last name", "First name", "Affiliation");
 		AthleteArray* athletes = (AthleteArray*)((nint)view->m_dorteNiaDoc + 296);
 		for (int i = 0; i < *(int*)((nint)athletes + 8); i++) {
-			CAthlete* a = AthleteArrayGetAt(athletes, i);
-			if (AthletePasses(a, gender, type)) GridSetRow(grid, row++, Str(&a->Bib), Str(&a->LastName), Str(&a->FirstName), Str(&a->Affils.AffiliationCode));
+			CAthlete* ath = AthleteArrayGetAt(athletes, i);
+			if (AthletePasses(ath, gender, type)) GridSetRow(grid, row++, Str(&ath->Bib), Str(&ath->LastName), Str(&ath->FirstName), Str(&ath->Affils.AffiliationCode));
 		}
 	}
 
@@ -58,7 +58,7 @@ internal unsafe partial class Module1 {
 	/// row with its number and its count of rounds. The third argument, 0 from every caller, is not
 	/// used.
 	/// </summary>
-	internal static void EventViewFillGrid(CEventView* view, ushort index, int a, bool single) {
+	internal static void EventViewFillGrid(CEventView* view, ushort index, int unused, bool single) {
 		var grid = (CGridCtrl*)((nint)view + 192);
 		var doc = (CDorteNiaDoc*)*(int*)((nint)view + 116);
 		int last = single ? index : DorteNiaDocGetEventCount(doc) - 1;
@@ -121,8 +121,8 @@ internal unsafe partial class Module1 {
 	internal static void DorteNiaDocCopyAthletesWithSeparator(CDorteNiaDoc* doc, char separator) {
 		string text = "";
 		for (int i = 0; i < *(int*)((nint)doc + 304); i++) {
-			CAthlete* a = AthleteArrayGetAt((AthleteArray*)((nint)doc + 296), i);
-			text += string.Join(separator.ToString(), Str(&a->Bib), Str(&a->LastName), Str(&a->FirstName), Str(&a->Affils.AffiliationCode), a->Gender) + "\r\n";
+			CAthlete* ath = AthleteArrayGetAt((AthleteArray*)((nint)doc + 296), i);
+			text += string.Join(separator.ToString(), Str(&ath->Bib), Str(&ath->LastName), Str(&ath->FirstName), Str(&ath->Affils.AffiliationCode), ath->Gender) + "\r\n";
 		}
 		if (OpenClipboard(0) == 0) return;
 		var mem = (char*)@new((uint)(2 * text.Length + 2));
@@ -150,10 +150,10 @@ internal unsafe partial class Module1 {
 			string[] f = line.Split(line.IndexOf('\t') >= 0 ? '\t' : line.IndexOf(';') >= 0 ? ';' : ',');
 			int n = *(int*)((nint)athletes + 8);
 			AthleteArraySetSize(athletes, n + 1, -1);
-			CAthlete* a = AthleteArrayGetAt(athletes, n);
-			var fields = new[] { &a->Bib, &a->LastName, &a->FirstName, &a->Affils.AffiliationCode };
+			CAthlete* ath = AthleteArrayGetAt(athletes, n);
+			var fields = new[] { &ath->Bib, &ath->LastName, &ath->FirstName, &ath->Affils.AffiliationCode };
 			for (int i = 0; i < fields.Length && i < f.Length; i++) SetStr(fields[i], f[i]);
-			if (f.Length > 4) int.TryParse(f[4], out a->Gender);
+			if (f.Length > 4) int.TryParse(f[4], out ath->Gender);
 		}
 		CDocumentSetModifiedFlag((CDocument*)doc, 1);
 		DocumentUpdateAllViews((CDocument*)doc, null, 4, null);
