@@ -20,7 +20,7 @@ public unsafe class RecordsTests : IDisposable {
 		return ar;
 	}
 	static void Throws(Action a, string kind = "CInvalidArgException") => Assert.Equal(kind, Assert.Throws<MfcException>(a).Kind);
-	static LTime* Time(int ms) { var t = (LTime*)N(16); Int48Assign(&t->Wind, ms); return t; }
+	static LTime* Time(int ms) { var t = (LTime*)N(16); Int48Assign(&t->Time, ms); return t; }
 	static CAthlete* Ath(string bib, string last, string first) {
 		var a = (CAthlete*)N(376);
 		SetStr(&a->Bib, bib);

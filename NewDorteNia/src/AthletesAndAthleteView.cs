@@ -18,7 +18,7 @@ internal unsafe partial class Module1 {
             CStringAssign(&dest->Nationality, &ath->Nationality);
             dest->Gender = ath->Gender;
 
-            Int48Copy(&dest->Finish.Wind, &ath->Finish.Wind);
+            Int48Copy(&dest->Finish.Time, &ath->Finish.Time);
             Int48Copy(&dest->Finish.SplitTime, &ath->Finish.SplitTime);
 
             dest->Finish.Place = ath->Finish.Place;
@@ -27,16 +27,16 @@ internal unsafe partial class Module1 {
             CopyMarkArray(&dest->HistoricResults, &ath->HistoricResults);
             CopySplitArray(&dest->Predecessors, &ath->Predecessors);
             CopyMark(&dest->PreferredMark, &ath->PreferredMark);
-            Int48Copy(&dest->HighJumpFinish.Wind, &ath->HighJumpFinish.Wind);
+            Int48Copy(&dest->HighJumpFinish.Time, &ath->HighJumpFinish.Time);
             Int48Copy(&dest->HighJumpFinish.SplitTime, &ath->HighJumpFinish.SplitTime);
 
             dest->HighJumpFinish.Place = ath->HighJumpFinish.Place;
             CopyMark(&dest->TrialHJMark, &ath->TrialHJMark);
-            Int48Copy(&dest->FinalFinish.Wind, &ath->FinalFinish.Wind);
+            Int48Copy(&dest->FinalFinish.Time, &ath->FinalFinish.Time);
             Int48Copy(&dest->FinalFinish.SplitTime, &ath->FinalFinish.SplitTime);
 
             dest->FinalFinish.Place = ath->FinalFinish.Place;
-            Int48Copy(&dest->SEvtFinish.Wind, &ath->SEvtFinish.Wind);
+            Int48Copy(&dest->SEvtFinish.Time, &ath->SEvtFinish.Time);
             Int48Copy(&dest->SEvtFinish.SplitTime, &ath->SEvtFinish.SplitTime);
 
             dest->SEvtFinish.Place = ath->SEvtFinish.Place;

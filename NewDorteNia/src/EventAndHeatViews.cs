@@ -669,7 +669,7 @@ internal partial class Module1
 	{
 		// The 14-byte time is copied as two 6-byte parts and a trailing int at offset 12.
 		LTime* target = &athlete->SEvtFinish;
-		Int48Copy(&target->Wind, &rt->Wind);
+		Int48Copy(&target->Time, &rt->Time);
 		Int48Copy(&target->SplitTime, &rt->SplitTime);
 		target->Place = rt->Place;
 	}

@@ -1118,7 +1118,7 @@ internal partial class Module1
     internal static unsafe void SetAthleteFinish(CAthlete* ath, LTime* t)
     {
         LTime* finish = &ath->Finish;
-        Int48Copy(&finish->Wind, &t->Wind);
+        Int48Copy(&finish->Time, &t->Time);
         Int48Copy(&finish->SplitTime, &t->SplitTime);
         finish->Place = t->Place;
     }
@@ -1126,7 +1126,7 @@ internal partial class Module1
     internal static unsafe void SetAthleteHighJumpFinish(CAthlete* ath, LTime* t)
     {
         LTime* finish = &ath->HighJumpFinish;
-        Int48Copy(&finish->Wind, &t->Wind);
+        Int48Copy(&finish->Time, &t->Time);
         Int48Copy(&finish->SplitTime, &t->SplitTime);
         finish->Place = t->Place;
     }
@@ -1134,7 +1134,7 @@ internal partial class Module1
     internal static unsafe void SetAthleteFinalFinish(CAthlete* ath, LTime* t)
     {
         LTime* finish = &ath->FinalFinish;
-        Int48Copy(&finish->Wind, &t->Wind);
+        Int48Copy(&finish->Time, &t->Time);
         Int48Copy(&finish->SplitTime, &t->SplitTime);
         finish->Place = t->Place;
     }
@@ -1144,7 +1144,7 @@ internal partial class Module1
     /// </summary>
     internal static unsafe LTime* CopyTime(LTime* time, LTime* src)
     {
-        Int48Copy(&time->Wind, &src->Wind);
+        Int48Copy(&time->Time, &src->Time);
         Int48Copy(&time->SplitTime, &src->SplitTime);
         time->Place = src->Place;
         return time;

@@ -394,7 +394,7 @@ internal unsafe partial class Module1 {
 	// LTime: the time in milliseconds is the int48 at +0; a positive one is usable, zero is unset
 	// and a negative one a special result.
 	internal static LTime* TimeInit(LTime* t) {
-		Int48Assign(&t->Wind, 0);
+		Int48Assign(&t->Time, 0);
 		Int48Assign(&t->SplitTime, 0);
 		t->Place = 0;
 		return t;

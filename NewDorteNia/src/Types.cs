@@ -10,7 +10,7 @@ using System.Runtime.InteropServices;
 
 [StructLayout(LayoutKind.Explicit, Size = 16)]
 internal struct LTime {
-	[FieldOffset(0)] public int48 Wind;
+	[FieldOffset(0)] public int48 Time;
 	[FieldOffset(6)] public int48 SplitTime;
 	[FieldOffset(12)] public int Place;
 }
