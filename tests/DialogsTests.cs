@@ -9,10 +9,10 @@ using static Module1;
 // The dialogs, the options sheet, the print dialogs and preview, the splash screen, the hyperlink
 // and the progress bar, driven as MFC would drive them on the stand-in's window table.
 public unsafe class DialogsTests {
-	static int Hw(void* o) => *(int*)((byte*)o + 32);
-	static Wnd C(void* d, int id) => windows.FindLast(w => w != null && w.Alive && w.Parent == Hw(d) && w.Id == id);
-	static void* Fn(string name) => (void*)typeof(Module1).GetMethod(name, BindingFlags.Static | BindingFlags.NonPublic).MethodHandle.GetFunctionPointer();
-	static int Ok(void* d, int save) => CWndUpdateData((CWnd*)d, save);
+	static int HandleOf(void* o) => *(int*)((byte*)o + 32);
+	static Wnd ControlOf(void* d, int id) => windows.FindLast(w => w != null && w.Alive && w.Parent == HandleOf(d) && w.Id == id);
+	static void* FunctionPointer(string name) => (void*)typeof(Module1).GetMethod(name, BindingFlags.Static | BindingFlags.NonPublic).MethodHandle.GetFunctionPointer();
+	static int UpdateData(void* d, int save) => CWndUpdateData((CWnd*)d, save);
 	static System.Collections.Generic.List<int> SheetPages(CPropertySheet* sheet) => sheetPages[(int)sheet];
 	static bool IsPageModified(CPropertyPage* page) => modifiedPages.Contains((int)page);
 	static char* Chars(string s) {
@@ -30,12 +30,12 @@ public unsafe class DialogsTests {
 	// and a child for each control id; a negative id starts a radio group.
 	static byte* Dlg(string cls, string ddx, params int[] ids) {
 		var d = (byte*)@new(8192);
-		*(int*)d = Vtable(RuntimeClass(cls, DialogClass()), ddx == null ? null : Fn(ddx));
+		*(int*)d = Vtable(RuntimeClass(cls, DialogClass()), ddx == null ? null : FunctionPointer(ddx));
 		return Window(d, 0, ids);
 	}
 	static byte* Window(byte* d, int parent, params int[] ids) {
 		CWndAttach((CWnd*)d, CreateWindowExW(0, "Dialog", "", 0x10000000, parent, 0));
-		foreach (int id in ids) CreateWindowExW(0, "Control", "", id < 0 ? 0x20000u : 0, Hw(d), Math.Abs(id));
+		foreach (int id in ids) CreateWindowExW(0, "Control", "", id < 0 ? 0x20000u : 0, HandleOf(d), Math.Abs(id));
 		return d;
 	}
 
@@ -49,10 +49,10 @@ public unsafe class DialogsTests {
 	public void TextsGoBothWays(string cls, string ddx, int offset, params int[] ids) {
 		var d = Dlg(cls, ddx, ids);
 		SetStr(d + offset, "Meet 1");
-		Assert.Equal(1, Ok(d, 0));
-		Assert.Equal("Meet 1", C(d, ids[0]).Text);
-		C(d, ids[0]).Text = "Meet 2";
-		Assert.Equal(1, Ok(d, 1));
+		Assert.Equal(1, UpdateData(d, 0));
+		Assert.Equal("Meet 1", ControlOf(d, ids[0]).Text);
+		ControlOf(d, ids[0]).Text = "Meet 2";
+		Assert.Equal(1, UpdateData(d, 1));
 		Assert.Equal("Meet 2", Str(d + offset));
 	}
 
@@ -62,15 +62,15 @@ public unsafe class DialogsTests {
 		*(int*)(d + 148) = 1;
 		*(int*)(d + 152) = 2;
 		*(int*)(d + 156) = 100;
-		Ok(d, 0);
-		Assert.Equal(new[] { 0, 1, 0, 0, 1 }, new[] { 1302, 1303, 1136, 1137, 1138 }.Select(id => C(d, id).Check));
-		Assert.Equal("100", C(d, 1299).Text);
-		C(d, 1302).Check = 1;
-		C(d, 1303).Check = 0;
-		C(d, 1299).Text = "one";
-		Assert.Equal(0, Ok(d, 1));
-		C(d, 1299).Text = "7";
-		Assert.Equal(1, Ok(d, 1));
+		UpdateData(d, 0);
+		Assert.Equal(new[] { 0, 1, 0, 0, 1 }, new[] { 1302, 1303, 1136, 1137, 1138 }.Select(id => ControlOf(d, id).Check));
+		Assert.Equal("100", ControlOf(d, 1299).Text);
+		ControlOf(d, 1302).Check = 1;
+		ControlOf(d, 1303).Check = 0;
+		ControlOf(d, 1299).Text = "one";
+		Assert.Equal(0, UpdateData(d, 1));
+		ControlOf(d, 1299).Text = "7";
+		Assert.Equal(1, UpdateData(d, 1));
 		Assert.Equal(0, *(int*)(d + 148));
 		Assert.Equal(7, *(int*)(d + 156));
 	}
@@ -79,24 +79,24 @@ public unsafe class DialogsTests {
 	public void BreakTiesAndFieldSeriesAttachTheirControls() {
 		var ties = Dlg("CBreakTiesDlg", "BreakTiesDlgDoDataExchange", 1306);
 		var series = Dlg("CFieldSeriesDlg", "FieldSeriesDlgDoDataExchange", 1038);
-		Ok(ties, 0);
-		Ok(series, 0);
-		Assert.Equal(C(ties, 1306).Object, (int)(ties + 148));
-		Assert.Equal(C(series, 1038).Object, (int)(series + 148));
+		UpdateData(ties, 0);
+		UpdateData(series, 0);
+		Assert.Equal(ControlOf(ties, 1306).Object, (int)(ties + 148));
+		Assert.Equal(ControlOf(series, 1038).Object, (int)(series + 148));
 	}
 
 	[Fact]
 	public void CreateLoadKeepsTheChoice() {
 		var d = Dlg("CCreateLoadCompetitionDlg", "CreateLoadCompetitionDlgDoDataExchange", -1459, 1460, -1482);
-		int h = Hw(d);
-		Ok(d, 0);
+		int h = HandleOf(d);
+		UpdateData(d, 0);
 		CreateLoadCompetitionDlgSelectFirst((CCreateLoadCompetitionDlg*)d);
-		Assert.False(C(d, 1482).Enabled);
+		Assert.False(ControlOf(d, 1482).Enabled);
 		CreateLoadCompetitionDlgSelectSecond((CCreateLoadCompetitionDlg*)d);
-		Assert.True(C(d, 1482).Enabled);
-		C(d, 1459).Check = 0;
-		C(d, 1460).Check = 1;
-		C(d, 1482).Text = "Indoor.mdb";
+		Assert.True(ControlOf(d, 1482).Enabled);
+		ControlOf(d, 1459).Check = 0;
+		ControlOf(d, 1460).Check = 1;
+		ControlOf(d, 1482).Text = "Indoor.mdb";
 		CreateLoadCompetitionDlgOnOK((CCreateLoadCompetitionDlg*)d);
 		Assert.Equal(1, *(int*)(d + 268));
 		Assert.Equal("Indoor.mdb", Str(d + 272));
@@ -108,12 +108,12 @@ public unsafe class DialogsTests {
 		var d = Dlg("CFolderDialog", null);
 		var browse = (byte*)@new(64);
 		Window(browse, 0);
-		*(int*)(d + 1220) = Hw(browse);
+		*(int*)(d + 1220) = HandleOf(browse);
 		FolderDialogOnInitialized((CFolderDialog*)d);
-		Assert.Empty(W(Hw(browse)).Log);
+		Assert.Empty(W(HandleOf(browse)).Log);
 		Assert.Equal(1, FolderDialogSetInitialPath((CFolderDialog*)d, Chars("C:\\Meets")));
 		FolderDialogOnInitialized((CFolderDialog*)d);
-		Assert.Equal("C:\\Meets", W(Hw(browse)).Text);
+		Assert.Equal("C:\\Meets", W(HandleOf(browse)).Text);
 		Assert.Equal(1, FolderDialogOnValidateFailed((CFolderDialog*)d, Chars("Q:\\")));
 		Assert.Equal(16, lastBeep);
 	}
@@ -128,47 +128,47 @@ public unsafe class DialogsTests {
 	[InlineData("5", "500001", 0)]
 	public void EventLimits(string heats, string distance, int ok) {
 		var d = EventDlg();
-		C(d, 0x435).Text = heats;
-		C(d, 0x430).Text = distance;
-		Assert.Equal(ok, Ok(d, 1));
+		ControlOf(d, 0x435).Text = heats;
+		ControlOf(d, 0x430).Text = distance;
+		Assert.Equal(ok, UpdateData(d, 1));
 	}
 
 	[Fact]
 	public void EventCommandsAndCombos() {
 		var d = EventDlg();
-		Ok(d, 0);
+		UpdateData(d, 0);
 		var ids = new[] { 0x489, 0x3ee, 0x430 };
 		AddEditEventDlgOnCommand((CAddEditEventDlg*)d, 0x41c, 0);
-		Assert.All(ids, id => Assert.False(C(d, id).Enabled));
+		Assert.All(ids, id => Assert.False(ControlOf(d, id).Enabled));
 		AddEditEventDlgOnCommand((CAddEditEventDlg*)d, 0x416, 0);
-		Assert.All(ids, id => Assert.True(C(d, id).Enabled));
-		C(d, 0x3ee).Sel = 3;
+		Assert.All(ids, id => Assert.True(ControlOf(d, id).Enabled));
+		ControlOf(d, 0x3ee).Sel = 3;
 		ljb((CAddEditEventDlg*)d);
-		Assert.False(C(d, 0x430).Enabled);
-		C(d, 0x3ee).Sel = 15;
+		Assert.False(ControlOf(d, 0x430).Enabled);
+		ControlOf(d, 0x3ee).Sel = 15;
 		ljb((CAddEditEventDlg*)d);
-		Assert.True(C(d, 0x430).Enabled);
-		C(d, 3).Enabled = false;
-		C(d, 0x3eb).Sel = 2;
+		Assert.True(ControlOf(d, 0x430).Enabled);
+		ControlOf(d, 3).Enabled = false;
+		ControlOf(d, 0x3eb).Sel = 2;
 		ljc((CAddEditEventDlg*)d);
-		Assert.True(C(d, 3).Enabled);
+		Assert.True(ControlOf(d, 3).Enabled);
 		Assert.Equal(2, *(int*)(d + 0x934));
-		C(d, 0x4dc).Check = 1;
+		ControlOf(d, 0x4dc).Check = 1;
 		ljh((CAddEditEventDlg*)d);
-		Assert.True(C(d, 0x483).Enabled);
-		C(d, 0x4dc).Check = 0;
+		Assert.True(ControlOf(d, 0x483).Enabled);
+		ControlOf(d, 0x4dc).Check = 0;
 		ljh((CAddEditEventDlg*)d);
-		Assert.False(C(d, 0x483).Enabled);
+		Assert.False(ControlOf(d, 0x483).Enabled);
 	}
 
 	[Fact]
 	public void AthleteAndRelayKeepTheirComboChoice() {
 		var athlete = Dlg("CAddEditAthleteDlg", "AddEditAthleteDlgDoDataExchange", 1274, 1084, 1273, 1259, 1257, 1262, 1270, 1275);
 		var relay = Dlg("CAddEditRelayDlg", "AddEditRelayDlgDoDataExchange", 0x529, 0x52e, 0x52a, 0x524, 0x522, 0x525, 0x527);
-		Ok(athlete, 0);
-		Ok(relay, 0);
-		C(athlete, 1274).Sel = 4;
-		C(relay, 0x529).Sel = 1;
+		UpdateData(athlete, 0);
+		UpdateData(relay, 0);
+		ControlOf(athlete, 1274).Sel = 4;
+		ControlOf(relay, 0x529).Sel = 1;
 		AddEditAthleteDlgOnComboSelChange((CAddEditAthleteDlg*)athlete);
 		AddEditRelayDlgOnComboSelChange((CAddEditRelayDlg*)relay);
 		Assert.Equal(4, *(int*)(athlete + 1996));
@@ -178,29 +178,29 @@ public unsafe class DialogsTests {
 	[Fact]
 	public void AdvancementAndAffiliationLists() {
 		var adv = Dlg("CAdvancementSelectionDlg", "AdvancementSelectionDlgDoDataExchange", 0x4c2, 0x409, 0x3fe);
-		Ok(adv, 0);
+		UpdateData(adv, 0);
 		IntArraySetSize((IntArray*)(adv + 304), 3, -1);
 		IntArraySetSize((IntArray*)(adv + 324), 2, -1);
-		C(adv, 0x4c2).Items.Add("Heat 1");
-		C(adv, 0x3fe).Enabled = false;
+		ControlOf(adv, 0x4c2).Items.Add("Heat 1");
+		ControlOf(adv, 0x3fe).Enabled = false;
 		AdvancementSelectionDlgOnClear((CAdvancementSelectionDlg*)adv);
 		Assert.Equal(0, *(int*)(adv + 312) + *(int*)(adv + 332));
-		Assert.Empty(C(adv, 0x4c2).Items);
-		Assert.True(C(adv, 0x3fe).Enabled);
+		Assert.Empty(ControlOf(adv, 0x4c2).Items);
+		Assert.True(ControlOf(adv, 0x3fe).Enabled);
 
 		var aff = Dlg("CAffiliationSetupDlg", "AffiliationSetupDlgDoDataExchange", 0x4d7, 0x4d5, 0x4d3, 0x4d0, 0x4d8);
-		C(aff, 0x4d5).Text = "OSLOS";
-		Assert.Equal(0, Ok(aff, 1));
-		C(aff, 0x4d5).Text = "OSLO";
-		Assert.Equal(1, Ok(aff, 1));
+		ControlOf(aff, 0x4d5).Text = "OSLOS";
+		Assert.Equal(0, UpdateData(aff, 1));
+		ControlOf(aff, 0x4d5).Text = "OSLO";
+		Assert.Equal(1, UpdateData(aff, 1));
 		Assert.Equal("OSLO", Str(aff + 0x108));
-		C(aff, 0x4d0).Enabled = C(aff, 0x4d8).Enabled = false;
+		ControlOf(aff, 0x4d0).Enabled = ControlOf(aff, 0x4d8).Enabled = false;
 		lnh((CAffiliationSetupDlg*)aff);
-		Assert.True(C(aff, 0x4d0).Enabled);
-		Assert.False(C(aff, 0x4d8).Enabled);
-		C(aff, 0x4d7).Selected.Add(0);
+		Assert.True(ControlOf(aff, 0x4d0).Enabled);
+		Assert.False(ControlOf(aff, 0x4d8).Enabled);
+		ControlOf(aff, 0x4d7).Selected.Add(0);
 		lni((CAffiliationSetupDlg*)aff);
-		Assert.True(C(aff, 0x4d8).Enabled);
+		Assert.True(ControlOf(aff, 0x4d8).Enabled);
 		var msg = (tagMSG*)@new(28);
 		*(int*)((byte*)msg + 4) = 0x100;
 		*(int*)((byte*)msg + 8) = 0x1b;
@@ -216,10 +216,10 @@ public unsafe class DialogsTests {
 	[InlineData(0, -1, 7)]
 	public void MultiEventCodes(int table, int selection, int code) {
 		var d = Dlg("CMultiEventSelectionDlg", "MultiEventSelectionDlgDoDataExchange", 1451);
-		int h = Hw(d);
+		int h = HandleOf(d);
 		*(int*)(d + 264) = 7;
 		*(int*)(d + 268) = table;
-		C(d, 1451).Sel = selection;
+		ControlOf(d, 1451).Sel = selection;
 		MultiEventSelectionDlgOnOK((CMultiEventSelectionDlg*)d);
 		Assert.Equal(code, *(int*)(d + 264));
 		Assert.Equal(1, windows[h].DialogResult);
@@ -238,17 +238,17 @@ public unsafe class DialogsTests {
 		OptionsResultsPageInit((COptionsResultsPage*)(s + 2300));
 		OptionsPrintingPageInit((COptionsPrintingPage*)(s + 2592));
 		OptionsScoringPageInit((COptionsScoringPage*)(s + 2888));
-		*(int*)(s + 4204) = Vtable(RuntimeClass("COptionsScoreboardPage", PropertyPageClass()), Fn("OptionsScoreboardPageDoDataExchange"));
+		*(int*)(s + 4204) = Vtable(RuntimeClass("COptionsScoreboardPage", PropertyPageClass()), FunctionPointer("OptionsScoreboardPageDoDataExchange"));
 		return s;
 	}
 	static readonly int[] Board = { 1083, 1333, 1346, 1345, 1347, 1341, 1354, 1342, 1343, 1344, 1336, 1337, 1339, 1338, 1340, 1349, 1348, -1334, 1335, -1350, 1351, -1 };
 	static byte* ScoreboardPage() {
 		var s = Sheet();
-		var p = Window(s + 4204, Hw(s), Board);
+		var p = Window(s + 4204, HandleOf(s), Board);
 		foreach (var (id, n) in new[] { (1336, 8), (1337, 14), (1339, 5), (1338, 5), (1340, 3) })
-			C(p, id).Items.AddRange(Enumerable.Repeat("", n));
+			ControlOf(p, id).Items.AddRange(Enumerable.Repeat("", n));
 		*(int*)(p + 1280) = 5;
-		Ok(p, 0);
+		UpdateData(p, 0);
 		return p;
 	}
 
@@ -259,10 +259,10 @@ public unsafe class DialogsTests {
 		var pages = SheetPages((CPropertySheet*)s);
 		Assert.Equal(new[] { 204, 628, 1924, 2104, 2300, 2888, 2592, 4204 }, pages.Select(p => p - (int)s));
 		Assert.All(pages, p => Assert.True(IsKindOf((CObject*)p, PropertyPageClass())));
-		var general = Window(s + 204, Hw(s), 1029, 1002, 1093, 1035, 1092, 1185, 1186);
+		var general = Window(s + 204, HandleOf(s), 1029, 1002, 1093, 1035, 1092, 1185, 1186);
 		OptionsGeneralPageOnChange((COptionsGeneralPage*)general);
 		Assert.True(IsPageModified((CPropertyPage*)general));
-		Assert.False(C(s, 1).Enabled);
+		Assert.False(ControlOf(s, 1).Enabled);
 	}
 
 	[Theory]
@@ -272,10 +272,10 @@ public unsafe class DialogsTests {
 	[InlineData("5", "A", "ABCDE", 0)]
 	public void ScoreboardPageValidation(string number, string first, string second, int ok) {
 		var p = ScoreboardPage();
-		C(p, 1342).Text = number;
-		C(p, 1343).Text = first;
-		C(p, 1344).Text = second;
-		Assert.Equal(ok, Ok(p, 1));
+		ControlOf(p, 1342).Text = number;
+		ControlOf(p, 1343).Text = first;
+		ControlOf(p, 1344).Text = second;
+		Assert.Equal(ok, UpdateData(p, 1));
 	}
 
 	[Fact]
@@ -283,26 +283,26 @@ public unsafe class DialogsTests {
 		var p = ScoreboardPage();
 		var page = (COptionsScoreboardPage*)p;
 		OptionsScoreboardPageSetBaudRate(page, 9600);
-		Assert.Equal(6, C(p, 1337).Sel);
+		Assert.Equal(6, ControlOf(p, 1337).Sel);
 		OptionsScoreboardPageSetBaudRate(page, 9601);
-		Assert.Equal(-1, C(p, 1337).Sel);
+		Assert.Equal(-1, ControlOf(p, 1337).Sel);
 		OptionsScoreboardPageSetDataBits(page, 3);
 		OptionsScoreboardPageSetParity(page, 4);
 		OptionsScoreboardPageSetStopBits(page, 3);
-		Assert.Equal(new[] { 3, 4, -1 }, new[] { 1339, 1338, 1340 }.Select(id => C(p, id).Sel));
+		Assert.Equal(new[] { 3, 4, -1 }, new[] { 1339, 1338, 1340 }.Select(id => ControlOf(p, id).Sel));
 		OptionsScoreboardPageSetPort(page, -2);
-		Assert.Equal(6, C(p, 1336).Sel);
+		Assert.Equal(6, ControlOf(p, 1336).Sel);
 		int port;
 		OptionsScoreboardPageGetPort(page, &port);
 		Assert.Equal(-2, port);
-		Assert.True(C(p, 1349).Enabled && C(p, 1348).Enabled && !C(p, 1337).Enabled);
-		C(p, 1336).Sel = 0;
+		Assert.True(ControlOf(p, 1349).Enabled && ControlOf(p, 1348).Enabled && !ControlOf(p, 1337).Enabled);
+		ControlOf(p, 1336).Sel = 0;
 		OptionsScoreboardPageOnPortChanged(page);
-		Assert.False(C(p, 1349).Enabled || C(p, 1337).Enabled);
+		Assert.False(ControlOf(p, 1349).Enabled || ControlOf(p, 1337).Enabled);
 
 		OptionsScoreboardPageApplyLinkSetting(page, (CStringEx*)Text("-1,192.168.1.20,1950"), 1);
-		Assert.Equal(5, C(p, 1336).Sel);
-		Assert.Equal("192.168.1.20", C(p, 1349).Text);
+		Assert.Equal(5, ControlOf(p, 1336).Sel);
+		Assert.Equal("192.168.1.20", ControlOf(p, 1349).Text);
 		ushort number;
 		OptionsScoreboardPageGetNetworkPort(page, &number);
 		Assert.Equal(1950, number);
@@ -314,13 +314,13 @@ public unsafe class DialogsTests {
 	[Fact]
 	public void ScoreboardPageCheckEnablesItsFields() {
 		var p = ScoreboardPage();
-		C(p, 1341).Enabled = false;
-		C(p, 1341).Check = 1;
+		ControlOf(p, 1341).Enabled = false;
+		ControlOf(p, 1341).Check = 1;
 		nhg((COptionsScoreboardPage*)p);
-		Assert.All(new[] { 1341, 1342, 1343, 1344 }, id => Assert.True(C(p, id).Enabled));
-		C(p, 1341).Check = 0;
+		Assert.All(new[] { 1341, 1342, 1343, 1344 }, id => Assert.True(ControlOf(p, id).Enabled));
+		ControlOf(p, 1341).Check = 0;
 		OptionsScoreboardPageOnCheckBoxChanged((COptionsScoreboardPage*)p);
-		Assert.All(new[] { 1342, 1343, 1344 }, id => Assert.False(C(p, id).Enabled));
+		Assert.All(new[] { 1342, 1343, 1344 }, id => Assert.False(ControlOf(p, id).Enabled));
 	}
 
 	// A dialog with a grid: its first two radio groups have five and three buttons, each other control
@@ -328,7 +328,7 @@ public unsafe class DialogsTests {
 	static byte* GridDlg(string cls, string ddx, int grid, params int[] ids) {
 		var d = Dlg(cls, ddx, new[] { -ids[0], 1, 2, 3, 4, -ids.ElementAtOrDefault(1), 5, 6 }.Concat(ids.Skip(2).Select(id => -id)).ToArray());
 		if (grid != 0) GridConstruct((CGridCtrl*)(d + grid));
-		Ok(d, 0);
+		UpdateData(d, 0);
 		if (grid != 0) {
 			GridSetColumnCount((CGridCtrl*)(d + grid), 3);
 			GridSetRowCount((CGridCtrl*)(d + grid), 4);
@@ -348,9 +348,9 @@ public unsafe class DialogsTests {
 	[InlineData("CPrintResultsDlg", "PrintResultsDlgDoDataExchange", 168, "PrintResultsDlgOnSelectAll", "PrintResultsDlgOnSelectNone", 1111, 1115, 1121, 1125, 1128, 1109, 1192, 1193, 1194, 1195, 1197, 1198, 1199, 1200, 1201)]
 	public void PrintDialogSelectAllAndNone(string cls, string ddx, int grid, string all, string none, params int[] ids) {
 		var d = GridDlg(cls, ddx, grid, ids);
-		((delegate*<void*, void>)Fn(all))(d);
+		((delegate*<void*, void>)FunctionPointer(all))(d);
 		Assert.Equal(6, Selected(d + grid));
-		((delegate*<void*, void>)Fn(none))(d);
+		((delegate*<void*, void>)FunctionPointer(none))(d);
 		Assert.Equal(0, Selected(d + grid));
 	}
 
@@ -360,11 +360,11 @@ public unsafe class DialogsTests {
 		foreach (var (kind, second, white) in new[] { (1, 2, true), (0, 0, false), (2, 2, true) }) {
 			*(int*)(d + 148) = kind;
 			*(int*)(d + 152) = second;
-			Ok(d, 0);
+			UpdateData(d, 0);
 			PrintEntriesDlgOnSelectAll((CPrintEntriesDlg*)d);
-			((delegate*<void*, void>)Fn(kind == 2 ? "nkw" : "nkt"))(d);
-			Assert.All(new[] { 1289, 1290, 1279, 1387, 1388 }, id => Assert.Equal(kind == 1, C(d, id).Enabled));
-			Assert.All(new[] { 1467, 1468, 1469 }, id => Assert.Equal(kind != 1, C(d, id).Enabled));
+			((delegate*<void*, void>)FunctionPointer(kind == 2 ? "nkw" : "nkt"))(d);
+			Assert.All(new[] { 1289, 1290, 1279, 1387, 1388 }, id => Assert.Equal(kind == 1, ControlOf(d, id).Enabled));
+			Assert.All(new[] { 1467, 1468, 1469 }, id => Assert.Equal(kind != 1, ControlOf(d, id).Enabled));
 			Assert.Equal(white ? 0xFFFFFFu : 0xD3D3D3u, *(uint*)((byte*)GridCell((CGridCtrl*)(d + 168), 3, 2) + 12));
 			Assert.Equal(0, Selected(d + 168));
 		}
@@ -377,24 +377,24 @@ public unsafe class DialogsTests {
 	[InlineData("CPrintResultsDlg", "PrintResultsDlgDoDataExchange", "nqg", 1109, 1192, 1111, 1115, 1121, 1125, 1128, 1109, 1192, 1193, 1194, 1195, 1197, 1198, 1199, 1200, 1201)]
 	public void PrintDialogRadios(string cls, string ddx, string handler, int grid, int option, params int[] ids) {
 		var d = GridDlg(cls, ddx, 0, ids);
-		var run = (delegate*<void*, void>)Fn(handler);
+		var run = (delegate*<void*, void>)FunctionPointer(handler);
 		foreach (var (kind, second) in new[] { (0, 2), (1, 0) }) {
 			*(int*)(d + 148) = kind;
 			*(int*)(d + 152) = second;
-			Ok(d, 0);
+			UpdateData(d, 0);
 			run(d);
-			Assert.Equal(second == 2, C(d, grid).Enabled);
-			Assert.Equal(kind == 0, C(d, option).Enabled);
+			Assert.Equal(second == 2, ControlOf(d, grid).Enabled);
+			Assert.Equal(kind == 0, ControlOf(d, option).Enabled);
 		}
 	}
 
 	[Fact]
 	public void PrintPreviewHostsTheReportControl() {
 		var d = Dlg("CPrintPreviewDlg", "PrintPreviewDlgDoDataExchange", 1466);
-		Ok(d, 0);
+		UpdateData(d, 0);
 		var control = (CWinFormsControl*)(d + 148);
 		PrintPreviewDlgOnSize((CPrintPreviewDlg*)d, 0, 640, 480);
-		Assert.Equal(new[] { 0, 0, 640, 480 }, new[] { C(d, 1466).X, C(d, 1466).Y, C(d, 1466).Cx, C(d, 1466).Cy });
+		Assert.Equal(new[] { 0, 0, 640, 480 }, new[] { ControlOf(d, 1466).X, ControlOf(d, 1466).Y, ControlOf(d, 1466).Cx, ControlOf(d, 1466).Cy });
 		var site = (CWinFormsControlSite*)*(int*)((byte*)control + 108);
 		var shown = WinFormsControlSiteGetControl(site);
 		Assert.IsType<CrystalReportsPreview.CrystalControl>(shown);
@@ -434,7 +434,7 @@ public unsafe class DialogsTests {
 		File.Delete(bmp);
 		var splash = (byte*)t + 68;
 		Assert.Equal((int)splash, *(int*)((byte*)t + 32));
-		var w = W(Hw(splash));
+		var w = W(HandleOf(splash));
 		Assert.Equal(new[] { 352, 284, 320, 200 }, new[] { w.X, w.Y, w.Cx, w.Cy });
 		Assert.Equal("2.1", Str(splash + 132));
 		SplashWndOnLButtonDown((CSplashWnd*)splash, 0, default);
@@ -448,7 +448,7 @@ public unsafe class DialogsTests {
 	public void HyperlinkSizesAndOpens() {
 		var link = (CHyperLink*)@new(320);
 		Window((byte*)link, 0);
-		var w = W(Hw(link));
+		var w = W(HandleOf(link));
 		w.Text = "Results online";
 		string file = Path.GetTempFileName();
 		SetStr((byte*)link + 144, file);
@@ -473,15 +473,15 @@ public unsafe class DialogsTests {
 	public void ProgressBarInTheStatusBar() {
 		var bar = (byte*)@new(64);
 		Window(bar, 0);
-		W(Hw(bar)).Text = "Ready";
-		W(Hw(bar)).Cx = 400;
-		W(Hw(bar)).Cy = 20;
+		W(HandleOf(bar)).Text = "Ready";
+		W(HandleOf(bar)).Cx = 400;
+		W(HandleOf(bar)).Cy = 20;
 		var p = (CProgressBar*)CreateProgressBar();
 		Assert.Equal(0, ProgressBarSetRange(p, 0, 50, 5) + ProgressBarSetPos(p, 1) + ProgressBarStepIt(p) + ProgressBarResize(p));
-		CWndAttach((CWnd*)p, CreateWindowExW(0, "msctls_progress32", "", 0x40000000, Hw(bar), 0));
-		var w = W(Hw(p));
+		CWndAttach((CWnd*)p, CreateWindowExW(0, "msctls_progress32", "", 0x40000000, HandleOf(bar), 0));
+		var w = W(HandleOf(p));
 		Assert.Equal(1, ProgressBarSetText(p, Chars("Saving")));
-		Assert.Equal("Ready", W(Hw(bar)).Text);
+		Assert.Equal("Ready", W(HandleOf(bar)).Text);
 		Assert.Equal(1, ProgressBarSetRange(p, 0, 50, 5));
 		Assert.Equal(0, ProgressBarSetPos(p, 10));
 		Assert.Equal(10, ProgressBarStepIt(p));
@@ -492,7 +492,7 @@ public unsafe class DialogsTests {
 		ProgressBarSetPos(p, 0);
 		Assert.Equal(10, w.Pos);
 		Assert.Equal(1, ProgressBarSetText(p, Chars("Saving")));
-		Assert.Equal("Saving", W(Hw(bar)).Text);
+		Assert.Equal("Saving", W(HandleOf(bar)).Text);
 		Assert.Equal(new[] { 64, 2, 336, 16 }, new[] { w.X, w.Y, w.Cx, w.Cy });
 	}
 
@@ -514,11 +514,11 @@ public unsafe class DialogsTests {
 		GridSetColumnCount(grid, 3);
 		GridSetRowCount(grid, 4);
 		GridSetFixedCounts(grid, 1, 0);
-		C(p, 1349).Text = "10.0.0.9";
-		C(p, 1336).Sel = 0;
+		ControlOf(p, 1349).Text = "10.0.0.9";
+		ControlOf(p, 1336).Sel = 0;
 		Assert.True(OptionsScoreboardPageSelectRow((COptionsScoreboardPage*)p, 3));
 		Assert.Equal(new[] { 1, 1, 1 }, new[] { 0, 1, 2 }.Select(col => GridIsCellSelected(grid, 3, col)));
 		Assert.Equal("10.0.0.9", Str(p + 2580));
-		Assert.False(C(p, 1349).Enabled);
+		Assert.False(ControlOf(p, 1349).Enabled);
 	}
 }

@@ -9,9 +9,9 @@ public unsafe class RecordsTests : IDisposable {
 	readonly string dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Path.GetRandomFileName())).FullName;
 	public void Dispose() => Directory.Delete(dir, true);
 
-	static byte* N(int size) => (byte*)@new((uint)size);
-	static string S(void* s) => Str(s);
-	static CStringEx* Text(string v) { var s = (CStringEx*)N(4); SetStr(s, v); return s; }
+	static byte* New(int size) => (byte*)@new((uint)size);
+	static string TextOf(void* s) => Str(s);
+	static CStringEx* Text(string v) { var s = (CStringEx*)New(4); SetStr(s, v); return s; }
 	// What MFC's CFile::Close and CArchive's constructor do, on the stand-in's open files.
 	static void CFileClose(CFile* f) => files[*(int*)((byte*)f + 4)].Dispose();
 	static CArchive* CArchiveConstruct(CArchive* ar, CFile* file, uint mode) {
@@ -20,9 +20,9 @@ public unsafe class RecordsTests : IDisposable {
 		return ar;
 	}
 	static void Throws(Action a, string kind = "CInvalidArgException") => Assert.Equal(kind, Assert.Throws<MfcException>(a).Kind);
-	static LTime* Time(int ms) { var t = (LTime*)N(16); Int48Assign(&t->Time, ms); return t; }
+	static LTime* Time(int ms) { var t = (LTime*)New(16); Int48Assign(&t->Time, ms); return t; }
 	static CAthlete* Ath(string bib, string last, string first) {
-		var a = (CAthlete*)N(376);
+		var a = (CAthlete*)New(376);
 		SetStr(&a->Bib, bib);
 		SetStr(&a->LastName, last);
 		SetStr(&a->FirstName, first);
@@ -30,7 +30,7 @@ public unsafe class RecordsTests : IDisposable {
 	}
 	// A CFileEx (path +24, modes +36/+40) opened through FileOpen on a file of the test folder.
 	CFileEx* Open(string name, bool write) {
-		var f = (CFileEx*)N(44);
+		var f = (CFileEx*)New(44);
 		SetStr((byte*)f + 24, Path.Combine(dir, name).Replace('/', '\\'));
 		Assert.True(FileOpen(f, write ? 1 : 0, write, null));
 		return f;
@@ -42,7 +42,7 @@ public unsafe class RecordsTests : IDisposable {
 		a->Finish.Place = 3;
 		AthleteEventsArraySetSize(&a->Events, 1, -1);
 		a->Events.m_pData[0].EventType = 4;
-		var split = N(12);
+		var split = New(12);
 		SetStr(split + 4, "10.2");
 		SetSplitAtGrow(&a->Predecessors, 1, (CSplit*)split);
 		MarkArraySetSize(&a->HistoricResults, 1, -1);
@@ -50,20 +50,20 @@ public unsafe class RecordsTests : IDisposable {
 		RelayAthleteArraySetSize(&a->RecentItems, 1, -1);
 		SetStr((byte*)a->RecentItems.m_pData + 16, "Kari");
 		SetStringAtGrow(&a->SEPoints, 0, Text("850"));
-		var b = (CAthlete*)N(376);
+		var b = (CAthlete*)New(376);
 		b->Flags = 9;
 		Assert.Equal(1, IsAthleteEmpty(b));
 		CopyAthlete(b, a);
-		Assert.Equal(("12", "Berg", 3, 9, 0), (S(&b->Bib), S(&b->LastName), b->Finish.Place, b->Flags, IsAthleteEmpty(b)));
-		Assert.Equal((4, 2, "10.2", 1.9, "Kari", "850"), (b->Events.m_pData[0].EventType, b->Predecessors.m_nSize, S(&b->Predecessors.m_pData[1].SplitMark),
-			b->HistoricResults.m_pData[0].Measurement, S((byte*)b->RecentItems.m_pData + 16), S(b->SEPoints.m_pData)));
+		Assert.Equal(("12", "Berg", 3, 9, 0), (TextOf(&b->Bib), TextOf(&b->LastName), b->Finish.Place, b->Flags, IsAthleteEmpty(b)));
+		Assert.Equal((4, 2, "10.2", 1.9, "Kari", "850"), (b->Events.m_pData[0].EventType, b->Predecessors.m_nSize, TextOf(&b->Predecessors.m_pData[1].SplitMark),
+			b->HistoricResults.m_pData[0].Measurement, TextOf((byte*)b->RecentItems.m_pData + 16), TextOf(b->SEPoints.m_pData)));
 		Assert.Equal(1, AthletesEqual(b, a));
 		SetStr(&b->FirstName, "Eva");
 		Assert.Equal(0, AthletesEqual(b, a));
 		b->HasSEvtResults = 1;
 		Assert.Equal(1, AthletesEqual(b, a));
 
-		var m = (CMark*)N(32);
+		var m = (CMark*)New(32);
 		*m = new CMark { InCompType = -1, CompCode = 2, Auxiliary = -3, Measurement = 2.0 };
 		SetStr(GetMarkPreferredString(m), "2.00");
 		Assert.Equal(2, CountSpecialMarkCodes(m));
@@ -71,31 +71,31 @@ public unsafe class RecordsTests : IDisposable {
 		Assert.Equal(78.82, m->Measurement, 2);
 		ConvertMarkMeasurement(m, 8193, 0);
 		Assert.Equal(2.002, m->Measurement, 3);
-		var copy = CopyMark((CMark*)N(32), m);
-		Assert.Equal((-3, "2.00"), (copy->Auxiliary, S(GetMarkPreferredString(copy))));
+		var copy = CopyMark((CMark*)New(32), m);
+		Assert.Equal((-3, "2.00"), (copy->Auxiliary, TextOf(GetMarkPreferredString(copy))));
 	}
 
 	[Fact]
 	public void RelayAffiliationPlaceAndSeedRecords() {
-		byte* r = N(28), r2 = N(28);
+		byte* r = New(28), r2 = New(28);
 		SetStr(r + 4, "7");
 		*(int*)(r + 24) = 4;
 		CopyRelayAthlete((CRelayAthlete*)r2, (CRelayAthlete*)r);
 		*(int*)(r + 24) = 0;
 		CopyRelayAthlete((CRelayAthlete*)r2, (CRelayAthlete*)r);
-		Assert.Equal(("7", 4, false), (S(r2 + 4), *(int*)(r2 + 24), IsRelayAthleteEmpty((CRelayAthlete*)r2)));
+		Assert.Equal(("7", 4, false), (TextOf(r2 + 4), *(int*)(r2 + 24), IsRelayAthleteEmpty((CRelayAthlete*)r2)));
 		ClearRelayAthlete((CRelayAthlete*)r2);
 		Assert.True(IsRelayAthleteEmpty((CRelayAthlete*)r2));
 
-		var af = (CAffiliation*)N(56);
+		var af = (CAffiliation*)New(56);
 		SetStr((byte*)af + 8, "Oslo IL");
-		Assert.Equal("Oslo IL", S(GetAffiliationLabel(af)));
+		Assert.Equal("Oslo IL", TextOf(GetAffiliationLabel(af)));
 		SetStr((byte*)af + 4, "OIL");
-		Assert.Equal(("OIL", false), (S(GetAffiliationLabel(af)), IsAffiliationEmpty(af)));
+		Assert.Equal(("OIL", false), (TextOf(GetAffiliationLabel(af)), IsAffiliationEmpty(af)));
 		ResetAffiliation(af);
 		Assert.True(IsAffiliationEmpty(af));
 
-		byte* p = N(12), p2 = N(12), s = N(28), s2 = N(28);
+		byte* p = New(12), p2 = New(12), s = New(28), s2 = New(28);
 		*(short*)(p + 6) = 5;
 		*(int*)(s + 20) = 8;
 		Assert.Equal(5, *(short*)((byte*)PlacePointsAssign((CPlacePoints*)p2, (CPlacePoints*)p) + 6));
@@ -104,7 +104,7 @@ public unsafe class RecordsTests : IDisposable {
 
 	[Fact]
 	public void EventsRoundsAndHeats() {
-		byte* e = N(92), e2 = N(92), round = N(152), af = N(56);
+		byte* e = New(92), e2 = New(92), round = New(152), af = New(56);
 		*(int*)(e + 4) = 7;
 		e[22] = 1;
 		SetStr(round + 4, "Final");
@@ -114,28 +114,28 @@ public unsafe class RecordsTests : IDisposable {
 		SetAffiliationAtGrow((AffiliationArray*)(e + 72), 0, (CAffiliation*)af);
 		CopyEvent((CLEvent*)e2, (CLEvent*)e);
 		SetStr((byte*)RoundArrayElementAt((RoundArray*)(e + 48), 1) + 4, "Heats");
-		Assert.Equal(("Final", 45000.5, 1, 2), (S((byte*)RoundArrayGetAt((RoundArray*)(e2 + 48), 1) + 4), *(double*)((byte*)RoundArrayGetAt((RoundArray*)(e2 + 48), 1) + 116),
+		Assert.Equal(("Final", 45000.5, 1, 2), (TextOf((byte*)RoundArrayGetAt((RoundArray*)(e2 + 48), 1) + 4), *(double*)((byte*)RoundArrayGetAt((RoundArray*)(e2 + 48), 1) + 116),
 			EventsEqual((CLEvent*)e, (CLEvent*)e2), GetEventRoundCount((CLEvent*)e2)));
 		RemoveEventItem((CLEvent*)e2, 0);
 		ResetEvent((CLEvent*)e2);
 		UpdateEventTick((CLEvent*)e2);
-		Assert.Equal((1, "Final", 0, 0, 1), (GetEventRoundCount((CLEvent*)e2), S((byte*)RoundArrayGetAt((RoundArray*)(e2 + 48), 0) + 4), (int)e2[22], *(int*)(e2 + 80), *(int*)(e + 80)));
+		Assert.Equal((1, "Final", 0, 0, 1), (GetEventRoundCount((CLEvent*)e2), TextOf((byte*)RoundArrayGetAt((RoundArray*)(e2 + 48), 0) + 4), (int)e2[22], *(int*)(e2 + 80), *(int*)(e + 80)));
 		Assert.InRange(*(int*)(e2 + 40) - Environment.TickCount, -1000, 0);
 
-		var heat = (CLHeat*)N(88);
+		var heat = (CLHeat*)New(88);
 		for (int i = 0; i < 3; i++) Assert.Equal(i, HeatAddAthlete(heat));
 		var athletes = (AthleteArray*)((byte*)heat + 64);
 		SetAthleteFinish(AthleteArrayGetAt(athletes, 0), Time(10500));
 		AthleteArrayGetAt(athletes, 1)->PreferredMark.Measurement = 6.5;
 		SetStr(&AthleteArrayGetAt(athletes, 1)->Bib, "9");
 		Assert.Equal((1, 1), (CountHeatAthletesWithResults(heat, 0), CountHeatAthletesWithResults(heat, 0x2000)));
-		var heat2 = (CLHeat*)N(88);
+		var heat2 = (CLHeat*)New(88);
 		CopyHeat(heat2, heat);
-		Assert.Equal((3, 10500, "9"), (*(int*)((byte*)heat2 + 72), TimeGetMilliseconds(&AthleteArrayGetAt((AthleteArray*)((byte*)heat2 + 64), 0)->Finish), S(&AthleteArrayGetAt((AthleteArray*)((byte*)heat2 + 64), 1)->Bib)));
+		Assert.Equal((3, 10500, "9"), (*(int*)((byte*)heat2 + 72), TimeGetMilliseconds(&AthleteArrayGetAt((AthleteArray*)((byte*)heat2 + 64), 0)->Finish), TextOf(&AthleteArrayGetAt((AthleteArray*)((byte*)heat2 + 64), 1)->Bib)));
 
 		var a = AthleteArrayGetAt(athletes, 2);
 		MarkArraySetSize(&a->HistoricResults, 3, -1);
-		var best = (ushort*)N(2);
+		var best = (ushort*)New(2);
 		*best = 9;
 		Assert.Equal((0, 0), (FindBestHeightIndex(heat, a, best), (int)*best));
 		MarkArrayGetAt(&a->HistoricResults, 0)->InCompType = 3;
@@ -148,36 +148,36 @@ public unsafe class RecordsTests : IDisposable {
 
 	[Fact]
 	public void RecordArraysGetSetAppendCopyRemove() {
-		var ath = (AthleteArray*)N(20);
+		var ath = (AthleteArray*)New(20);
 		Throws(() => AthleteArrayGetAt(ath, 0));
 		SetAthleteAtGrow(ath, 2, Ath("5", "Lie", "Ola"));
-		Assert.Equal((3, "5"), (*(int*)((byte*)ath + 8), S(&AthleteArrayGetAt(ath, 2)->Bib)));
+		Assert.Equal((3, "5"), (*(int*)((byte*)ath + 8), TextOf(&AthleteArrayGetAt(ath, 2)->Bib)));
 		Throws(() => AthleteArrayGetAt(ath, 3));
 		Throws(() => SetAthleteAtGrow(ath, -1, Ath("", "", "")));
-		var more = (AthleteArray*)N(20);
+		var more = (AthleteArray*)New(20);
 		SetAthleteAtGrow(more, 0, Ath("6", "Moe", "Kai"));
 		Assert.Equal(3, AppendAthleteArray(ath, more));
-		Assert.Equal((4, "6"), (*(int*)((byte*)ath + 8), S(&AthleteArrayGetAt(ath, 3)->Bib)));
+		Assert.Equal((4, "6"), (*(int*)((byte*)ath + 8), TextOf(&AthleteArrayGetAt(ath, 3)->Bib)));
 		Throws(() => AppendAthleteArray(ath, ath));
-		var copy = (AthleteArray*)N(20);
+		var copy = (AthleteArray*)New(20);
 		CopyAthleteArray(copy, ath);
-		Assert.Equal((4, "6"), (*(int*)((byte*)copy + 8), S(&AthleteArrayGetAt(copy, 3)->Bib)));
-		SeedInfoArray* seeds = (SeedInfoArray*)N(20), seeds2 = (SeedInfoArray*)N(20);
+		Assert.Equal((4, "6"), (*(int*)((byte*)copy + 8), TextOf(&AthleteArrayGetAt(copy, 3)->Bib)));
+		SeedInfoArray* seeds = (SeedInfoArray*)New(20), seeds2 = (SeedInfoArray*)New(20);
 		SeedInfoArraySetSize(seeds, 1, -1);
 		*(int*)((byte*)SeedInfoArrayElementAt((SeedInfoList*)seeds, 0) + 8) = 42;
 		CopySeedInfoArray(seeds2, seeds);
 		Assert.Equal(42, lii(SeedInfoArrayElementAt((SeedInfoList*)seeds2, 0)));
 
-		StringArray* s = (StringArray*)N(20), s2 = (StringArray*)N(20);
+		StringArray* s = (StringArray*)New(20), s2 = (StringArray*)New(20);
 		SetStringAtGrow(s, 1, Text("b"));
 		CopyStringArray(s2, s);
 		SetStr(StringArrayGetAt(s, 1), "z");
-		Assert.Equal((2, "b", 2), (AppendStringArray(s2, s), S(StringArrayGetAt(s2, 1)), s->m_nSize));
+		Assert.Equal((2, "b", 2), (AppendStringArray(s2, s), TextOf(StringArrayGetAt(s2, 1)), s->m_nSize));
 		Throws(() => AppendStringArray(s, s));
 
-		var doc = (CDorteNiaDoc*)N(444);
+		var doc = (CDorteNiaDoc*)New(444);
 		var events = (EventArray*)((byte*)doc + 256);
-		for (int i = 0; i < 3; i++) SetEventAtGrow(events, i, (CLEvent*)N(92));
+		for (int i = 0; i < 3; i++) SetEventAtGrow(events, i, (CLEvent*)New(92));
 		for (int i = 0; i < 3; i++) *(int*)((byte*)EventArrayGetAt(events, i) + 4) = i + 1;
 		DorteNiaDocRemoveEvent(doc, 1);
 		Assert.Equal((2, 3), (DorteNiaDocGetEventCount(doc), GetEventNumber(EventArrayGetAt(events, 1))));
@@ -200,10 +200,10 @@ public unsafe class RecordsTests : IDisposable {
 	[Fact]
 	public void CompetitionDataThroughArchive() {
 		var f = Open("meet.dat", true);
-		var ar = CArchiveConstruct((CArchive*)N(32), (CFile*)f, 0);
+		var ar = CArchiveConstruct((CArchive*)New(32), (CFile*)f, 0);
 		var saved = new byte*[Arrays.Length];
 		for (int i = 0; i < Arrays.Length; i++) {
-			Arrays[i].resize(saved[i] = N(20), 2);
+			Arrays[i].resize(saved[i] = New(20), 2);
 			for (int j = 0; j < 2 * Arrays[i].size; j++) ((byte*)*(int*)(saved[i] + 4))[j] = (byte)(i + j);
 			Arrays[i].serialize(saved[i], ar);
 		}
@@ -211,9 +211,9 @@ public unsafe class RecordsTests : IDisposable {
 		string path = Path.Combine(dir, "meet.dat");
 		Assert.Equal(new byte[] { 2, 0, 0, 1 }, System.Linq.Enumerable.Take(File.ReadAllBytes(path), 4));
 		f = Open("meet.dat", false);
-		ar = CArchiveConstruct((CArchive*)N(32), (CFile*)f, 1);
+		ar = CArchiveConstruct((CArchive*)New(32), (CFile*)f, 1);
 		for (int i = 0; i < Arrays.Length; i++) {
-			byte* loaded = N(20);
+			byte* loaded = New(20);
 			Arrays[i].serialize(loaded, ar);
 			Assert.Equal(2, *(int*)(loaded + 8));
 			for (int j = 0; j < 2 * Arrays[i].size; j++) Assert.Equal(((byte*)*(int*)(saved[i] + 4))[j], ((byte*)*(int*)(loaded + 4))[j]);
@@ -222,8 +222,8 @@ public unsafe class RecordsTests : IDisposable {
 
 		File.WriteAllBytes(path, new byte[] { 2, 0, 1, 2, 3, 4, 5, 6, 7, 8 });
 		f = Open("meet.dat", false);
-		ar = CArchiveConstruct((CArchive*)N(32), (CFile*)f, 1);
-		var d = (DoubleArray*)N(20);
+		ar = CArchiveConstruct((CArchive*)New(32), (CFile*)f, 1);
+		var d = (DoubleArray*)New(20);
 		var e = Assert.Throws<MfcException>(() => SerializeDoubleArray(d, ar));
 		Throws(() => SerializeDoubleArray(d, ar), "CArchiveException");
 		CFileClose((CFile*)f);
@@ -244,7 +244,7 @@ public unsafe class RecordsTests : IDisposable {
 
 		a->TotalPoints = 10;
 		Assert.Equal(1, CompareAthletePoints(a, b, 0, null));
-		CMark* m1 = (CMark*)N(32), m2 = (CMark*)N(32);
+		CMark* m1 = (CMark*)New(32), m2 = (CMark*)New(32);
 		m1->Measurement = -1;
 		m2->Measurement = -2;
 		Assert.Equal(0, CompareHorizMarks(m1, m2, 0, null));
@@ -253,18 +253,18 @@ public unsafe class RecordsTests : IDisposable {
 		m1->Measurement = 7;
 		Assert.Equal(-1, CompareHorizMarks(m1, m2, 0, null));
 
-		byte* e1 = N(152), e2 = N(152);
+		byte* e1 = New(152), e2 = New(152);
 		*(int*)(e1 + 4) = *(int*)(e1 + 8) = 2;
 		*(int*)(e2 + 4) = *(int*)(e2 + 8) = 1;
 		*(double*)(e1 + 116) = 100;
 		*(double*)(e2 + 116) = 101;
 		Assert.Equal((1, 1, 1, -1), (CompareEventNumbers((CLEvent*)e1, (CLEvent*)e2, 0, null), CompareHeatNumbers((CLHeat*)e1, (CLHeat*)e2, 0, null),
 			CompareRoundNumbers((CLRound*)e1, (CLRound*)e2, 0, null), CompareRoundDateTime((CLRound*)e1, (CLRound*)e2, 0, null)));
-		var heights = (double*)N(16);
+		var heights = (double*)New(16);
 		heights[0] = 1.8;
 		heights[1] = 1.75;
 		Assert.Equal(1, CompareBarHeights(heights, heights + 1, 0, null));
-		CAffiliation* t1 = (CAffiliation*)N(56), t2 = (CAffiliation*)N(56);
+		CAffiliation* t1 = (CAffiliation*)New(56), t2 = (CAffiliation*)New(56);
 		*(double*)((byte*)t1 + 16) = *(double*)((byte*)t1 + 24) = *(double*)((byte*)t1 + 32) = 5;
 		Assert.Equal((-1, -1, -1, 1), (CompareAffiliationPointsMale(t1, t2, 0, null), CompareAffiliationPointsFemale(t1, t2, 0, null),
 			CompareAffiliationPointsMixed(t1, t2, 0, null), CompareAffiliationPointsMaleAscending(t1, t2, 0, null)));
@@ -310,12 +310,12 @@ public unsafe class RecordsTests : IDisposable {
 
 	[Fact]
 	public void TimesAndDates() {
-		var x = Int48Assign((int48*)N(8), -5);
-		var y = Int48Assign((int48*)N(8), 3);
+		var x = Int48Assign((int48*)New(8), -5);
+		var y = Int48Assign((int48*)New(8), 3);
 		Assert.Equal((1, -5, 0xFFFF), (Int48IsNegative(x), Int48ToInt32(x), (int)*(ushort*)((byte*)x + 4)));
 		Assert.Equal((0, 1, 0, 1, 0, 1), (IsEqual(x, y), IsNotEqual(x, y), IsGreater(x, y), IsLess(x, y), IsGreaterOrEqual(x, y), IsLessOrEqual(x, y)));
-		Assert.Equal(1, IsGreater(Int48Assign((int48*)N(8), -1), x));
-		uint48* u = (uint48*)N(8), v = (uint48*)N(8), sum = (uint48*)N(8);
+		Assert.Equal(1, IsGreater(Int48Assign((int48*)New(8), -1), x));
+		uint48* u = (uint48*)New(8), v = (uint48*)New(8), sum = (uint48*)New(8);
 		Uint48Assign(u, 0xFFFFu);
 		Uint48Assign(v, 1u);
 		Assert.Equal(0x10000u, Uint48ToUInt32(Uint48Add(sum, u, v)));
@@ -326,16 +326,16 @@ public unsafe class RecordsTests : IDisposable {
 		t->Place = 4;
 		var text = Text("");
 		TimeFormat(t, text, null, 0, 0);
-		Assert.Equal("1:02.345", S(text));
-		TimeFormat(Time(12345), text, Int48Assign((int48*)N(8), 10), 0, 0);
-		Assert.Equal("12.34", S(text));
-		TimeFormat(Time(3605000), text, Int48Assign((int48*)N(8), 100), 0, 0);
-		Assert.Equal("1:00:05.0", S(text));
+		Assert.Equal("1:02.345", TextOf(text));
+		TimeFormat(Time(12345), text, Int48Assign((int48*)New(8), 10), 0, 0);
+		Assert.Equal("12.34", TextOf(text));
+		TimeFormat(Time(3605000), text, Int48Assign((int48*)New(8), 100), 0, 0);
+		Assert.Equal("1:00:05.0", TextOf(text));
 		Assert.Equal((62345, 1, 0, 0), (TimeGetMilliseconds(t), TimeIsValid(t), TimeIsValid(Time(0)), TimeIsValid(Time(-3))));
 		TimeInit(t);
 		Assert.Equal((0, 0, 0), (TimeGetMilliseconds(t), TimeIsValid(t), t->Place));
 
-		double* d1 = (double*)N(16), d2 = (double*)N(16);
+		double* d1 = (double*)New(16), d2 = (double*)New(16);
 		*d1 = 45000.5;
 		*d2 = 45000.5 + 0.4 / 86400;
 		Assert.True(IsDateEqual((ATL.COleDateTime*)d1, (ATL.COleDateTime*)d2));
@@ -354,28 +354,28 @@ public unsafe class RecordsTests : IDisposable {
 
 	[Fact]
 	public void StringHelpers() {
-		var s = StringInit((CStringEx*)N(4), (char*)CStringGetString(Text("Hello")));
-		var dst = StringInit((CStringEx*)N(4));
+		var s = StringInit((CStringEx*)New(4), (char*)CStringGetString(Text("Hello")));
+		var dst = StringInit((CStringEx*)New(4));
 		Assert.Equal(('e', '\0', '\0'), (StringCharAt(s, 1), StringGetAt(s, 5), StringGetAt(s, -1)));
 		StringCopyRange(s, dst, 3, 10);
 		StringInsert(dst, 'x', 1, 2);
 		StringInsert(dst, Text("!"), 99);
-		Assert.Equal("lxxo!", S(dst));
-		Assert.Equal("olleH", S(StringReverse(StringAssign(dst, s), 0, 10)));
+		Assert.Equal("lxxo!", TextOf(dst));
+		Assert.Equal("olleH", TextOf(StringReverse(StringAssign(dst, s), 0, 10)));
 		Assert.Equal(2, StringTruncate(dst, 2));
 		Assert.Equal((0, -1, 1, 0, -1), (StringCompare(Text("abc"), Text("abd"), 2), StringCompare(Text("abc"), Text("abd"), -1),
 			StringCompare(Text("abcd"), Text("abc"), -1), StringCompareNoCase(Text("ABC"), (char*)CStringGetString(Text("abc")), -1), StringCompareNoCase(Text("ab"), (char*)CStringGetString(Text("abc")), -1)));
 		sbyte* ansi = StringToAnsi(Text("\u00e9t\u00e9"), null, 0);
 		StringAppendAnsi(dst, ansi);
-		Assert.Equal("ol\u00e9t\u00e9", S(dst));
+		Assert.Equal("ol\u00e9t\u00e9", TextOf(dst));
 
 		Assert.Equal((true, false, true, false), (CheckStringForAlphas((ATL.CStringT*)Text("12a")), CheckStringForAlphas((ATL.CStringT*)Text("12")),
 			CheckStringForAlphanumerics((ATL.CStringT*)Text("a1")), CheckStringForAlphanumerics((ATL.CStringT*)Text("a-1"))));
 		Assert.Equal((true, true, true, false), (IsTimeSeparator(':'), IsTimeSeparator('.'), IsTimeSeparator(','), IsTimeSeparator('-')));
-		uint* w = (uint*)N(4);
+		uint* w = (uint*)New(4);
 		*w = 0x11223344;
 		ReverseEndian(w);
-		var flags = (int*)N(4);
+		var flags = (int*)New(4);
 		*flags = 1;
 		SetFlag(flags, 4, true);
 		SetFlag(flags, 1, false);
@@ -384,22 +384,22 @@ public unsafe class RecordsTests : IDisposable {
 
 	[Fact]
 	public void TextFilesPathsModesAndWriting() {
-		var f = (CFileEx*)N(44);
+		var f = (CFileEx*)New(44);
 		SetStr((byte*)f + 24, "C:\\meet.v2\\results.txt");
 		CStringEx* name = Text(""), ext = Text(""), folder = Text("");
 		FileGetName(f, name, false);
 		FileGetExtension(f, ext);
 		FileGetFolder(f, folder);
-		Assert.Equal((11, 10, 19, "results", "txt", "C:\\meet.v2"), (FileGetNameStart(f), FileGetLastBackslash(f), FileGetExtensionStart(f), S(name), S(ext), S(folder)));
-		var g = (CFileEx*)N(44);
+		Assert.Equal((11, 10, 19, "results", "txt", "C:\\meet.v2"), (FileGetNameStart(f), FileGetLastBackslash(f), FileGetExtensionStart(f), TextOf(name), TextOf(ext), TextOf(folder)));
+		var g = (CFileEx*)New(44);
 		FileCopyPath(g, f);
 		CFileSetFilePath((CFile*)g, (char*)CStringGetString(Text("x.txt")));
-		Assert.Equal(("C:\\meet.v2\\results.txt", "x.txt"), (S((byte*)g + 24), S((byte*)g + 12)));
+		Assert.Equal(("C:\\meet.v2\\results.txt", "x.txt"), (TextOf((byte*)g + 24), TextOf((byte*)g + 12)));
 		SetStr((byte*)f + 24, "C:\\meet.v2\\page.html");
 		Assert.Equal(-1, FileGetExtensionStart(f));
 		SetStr((byte*)f + 24, "C:\\ab.c\\d");
 		FileGetExtension(f, ext);
-		Assert.Equal((-1, ""), (FileGetExtensionStart(f), S(ext)));
+		Assert.Equal((-1, ""), (FileGetExtensionStart(f), TextOf(ext)));
 		Throws(() => CFileSetFilePath((CFile*)g, null));
 
 		FileSetReadMode(f, 2);
@@ -415,14 +415,14 @@ public unsafe class RecordsTests : IDisposable {
 		Assert.Equal((0, 2), (FileWriteByteOrderMark(f), FileWriteString(f, Text("b\u00e9"))));
 		CFileClose((CFile*)f);
 		Assert.Equal(new byte[] { 0xFF, 0xFE, 0x61, 0, 0xE9, 0, 0x62, 0xE9 }, File.ReadAllBytes(Path.Combine(dir, "out.txt")));
-		f = (CFileEx*)N(44);
+		f = (CFileEx*)New(44);
 		SetStr((byte*)f + 24, Path.Combine(dir, "none.txt"));
 		Assert.False(FileOpen(f, 0, false, null));
 	}
 
 	// A settings node of the given constructor, named and linked under its group as the tree keeps it.
 	static byte* Node(byte* group, int size, delegate*<void*, void*> ctor, string name) {
-		byte* node = (byte*)ctor(N(size));
+		byte* node = (byte*)ctor(New(size));
 		SetStr(node + 20, name);
 		*(int*)(node + 16) = (int)group;
 		ListAdd((KList*)(group + 32), (KListItem*)node);
@@ -433,7 +433,7 @@ public unsafe class RecordsTests : IDisposable {
 	static void* Float(void* p) => RegistryFloatInit((KRFloat*)p);
 	static void* String(void* p) => RegistryStringInit((KRString*)p);
 	static byte*[] Tree() {
-		byte* root = (byte*)RegistryGroupInit((KRGroup*)N(56)), board = (byte*)RegistryGroupNewSubgroup((KRGroup*)root, null);
+		byte* root = (byte*)RegistryGroupInit((KRGroup*)New(56)), board = (byte*)RegistryGroupNewSubgroup((KRGroup*)root, null);
 		SetStr(board + 20, "Board");
 		ListAdd((KList*)(root + 32), (KListItem*)board);
 		return new[] { root, Node(board, 36, &Bool, "On"), Node(board, 52, &Int, "Port"), Node(board, 56, &Float, "Height"), Node(root, 44, &String, "Title") };
@@ -456,19 +456,19 @@ public unsafe class RecordsTests : IDisposable {
 		CFileClose((CFile*)f);
 		var text = Text("");
 		RegistryStringGetText((KRString*)back[4], text);
-		Assert.Equal((1, 3, 2.25, "Meet = 1"), (*(int*)(back[1] + 32), *(int*)(back[2] + 32), *(double*)(back[3] + 32), S(text)));
+		Assert.Equal((1, 3, 2.25, "Meet = 1"), (*(int*)(back[1] + 32), *(int*)(back[2] + 32), *(double*)(back[3] + 32), TextOf(text)));
 		RegistryBoolReset((KRBool*)back[1]);
 		RegistryIntReset((KRInt*)back[2]);
 		RegistryFloatReset((KRFloat*)back[3]);
 		CStringEmpty((ATL.CSimpleStringT*)text);
 		RegistryBoolGetText((KRBool*)back[1], text);
-		Assert.Equal((0, 0, 0.0, "0"), (*(int*)(back[1] + 32), *(int*)(back[2] + 32), *(double*)(back[3] + 32), S(text)));
+		Assert.Equal((0, 0, 0.0, "0"), (*(int*)(back[1] + 32), *(int*)(back[2] + 32), *(double*)(back[3] + 32), TextOf(text)));
 
 		File.WriteAllText(Path.Combine(dir, "reg.ini"), "board\\port=7\nTitle\\x=1\nBoard\\Ports=9\nboard\\height=\n");
 		f = Open("reg.ini", false);
 		RegistryLoad((KRegistry*)back[0], f);
 		CFileClose((CFile*)f);
-		Assert.Equal((7, 0.0, "Meet = 1"), (*(int*)(back[2] + 32), *(double*)(back[3] + 32), S(back[4] + 32)));
+		Assert.Equal((7, 0.0, "Meet = 1"), (*(int*)(back[2] + 32), *(double*)(back[3] + 32), TextOf(back[4] + 32)));
 	}
 
 	[Theory]
@@ -479,7 +479,7 @@ public unsafe class RecordsTests : IDisposable {
 	[InlineData("port\\x=1", false, true)]
 	[InlineData("por", false, false)]
 	public void SettingKeysMatchWholeNames(string line, bool value, bool group) {
-		var node = N(56);
+		var node = New(56);
 		SetStr(node + 20, "port");
 		Assert.Equal((value, group), (RegistryValueMatchesKey((KRValue*)node, Text(line)), RegistryGroupMatchesPrefix((KRGroup*)node, Text(line))));
 		Assert.True(RegistryGroupIsNamed((KRGroup*)node, Text("PORT")));
@@ -487,8 +487,8 @@ public unsafe class RecordsTests : IDisposable {
 
 	[Fact]
 	public void ListsAndRandom() {
-		var list = ListInit((KList*)N(16));
-		byte* a = N(16), b = N(16), c = N(16);
+		var list = ListInit((KList*)New(16));
+		byte* a = New(16), b = New(16), c = New(16);
 		Assert.Equal((0, 1, 0), (ListAdd(list, (KListItem*)a), ListAdd(list, (KListItem*)b), ListInsert(list, (KListItem*)c, 0)));
 		Assert.Equal((3, 2, -1), (*(int*)((byte*)list + 4), ListIndexOf(list, (KListItem*)b), ListIndexOf(list, null)));
 		Assert.True(ListGetAt(list, 1) == (KListItem*)a && ListGetAt(list, 3) == null);
@@ -496,8 +496,8 @@ public unsafe class RecordsTests : IDisposable {
 		ListDestroy(list);
 		Assert.Equal((0, 0), (*(int*)((byte*)list + 4), *(int*)((byte*)list + 8)));
 
-		var sparse = SparseArrayInit((KSparseArray*)N(20));
-		byte* i1 = N(20), i2 = N(20);
+		var sparse = SparseArrayInit((KSparseArray*)New(20));
+		byte* i1 = New(20), i2 = New(20);
 		*(int*)(i2 + 16) = 5;
 		ListAdd((KList*)sparse, (KListItem*)i1);
 		ListAdd((KList*)sparse, (KListItem*)i2);
@@ -507,9 +507,9 @@ public unsafe class RecordsTests : IDisposable {
 		SparseArrayDestroy(sparse);
 		Assert.Equal((0, 0), (*(int*)((byte*)sparse + 4), *(int*)((byte*)sparse + 16)));
 
-		var random = RandomInit((KRandom*)N(12), 1, 12345, 1103515245);
+		var random = RandomInit((KRandom*)New(12), 1, 12345, 1103515245);
 		Assert.Equal((short)((1103515245u + 12345u) >> 16 & 32767), RandomNext(random));
-		var easy = N(28);
+		var easy = New(28);
 		*(int*)(easy + 20) = 5;
 		*(int*)(easy + 24) = 7;
 		var seen = new System.Collections.Generic.HashSet<int>();
